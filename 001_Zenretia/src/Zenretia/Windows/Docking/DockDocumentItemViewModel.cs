@@ -1,0 +1,26 @@
+using ActiproSoftware.Windows.Controls.Docking;
+using ReactiveUI.SourceGenerators;
+using Zenretia.Framework.Mvvm;
+using Zenretia.Framework.Windows.Docking;
+
+namespace Zenretia.Windows.Docking
+{
+    public partial class DockDocumentItemViewModel : DockItemViewModel
+    {
+        public override bool IsTool => false;
+
+        [Reactive]
+        public partial string FileName { get; set; }
+
+        [Reactive]
+        public partial bool IsReadOnly { get; set; }
+
+        [Reactive]
+        public partial object Content { get; set; }
+
+        public DockDocumentItemViewModel(object content)
+        {
+            Content = content;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Zenretia.CAD.Models;
+
+/// <summary>
+/// None is 0, the default when no corner type is set.
+/// </summary>
+public enum CCornerType
+{
+    None,
+    Extend,
+    Flip,
+    Vertical,
+    Step
+}

@@ -1,0 +1,37 @@
+using System.ComponentModel;
+using Zenretia.Common;
+using Zenretia.Expr;
+using Zenretia.Geometrics;
+using Zenretia.CAD.Models.Expr;
+
+namespace Zenretia.CAD.Models;
+
+public abstract class CCurve : CEntity {
+    private double? cachedLength;
+
+    [CategoryAttribute("Geometry")]
+    [System.ComponentModel.DataAnnotations.DisplayAttribute(Order = 11)]
+    public double Length {
+        // Computed once by GetLength, then served from the cache until InvalidateGeometry clears
+        // it.
+        get {
+            var n = cachedLength;
+            var m = 0.0;
+            if (!n.HasValue) {
+                        m = this.GetLength();
+                        cachedLength = new double?(m);
+                        return m;
+                    }
+            return n.GetValueOrDefault();
+        }
+    }
+    protected internal override void InvalidateGeometry() {
+        // Geometry changed, so the next Length read recomputes.
+        cachedLength = default(double?);
+        base.InvalidateGeometry();
+    }
+    protected abstract double GetLength();
+    public abstract bool IsClosed {
+        get;
+    }
+}

@@ -1,0 +1,26 @@
+namespace Zenretia.CAD.Models
+{
+    public class CLayerGroupAutoRestore : IDisposable
+    {
+        private readonly CLayerGroup _group;
+        private Dictionary<CLayerType, CLayer> _status = new Dictionary<CLayerType, CLayer>();
+        private static CLayerType[] _visibleLayerTypes = { CLayerType.Edit, CLayerType.RecommendLine };
+
+        public CLayerGroupAutoRestore(CLayerGroup group)
+        {
+            _group = group;
+            foreach (var layer in group.All().Except(_visibleLayerTypes.Select(_ => group[_])))
+            {
+                _status.Add(layer.Type, layer);
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (var item in _status)
+            {
+                _group[item.Key].CopyFrom(item.Value);
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Zenretia.CAD.Models;
+
+public enum CNotchType
+{
+    None,
+    I, //engineering notch
+    V, //corresponding notch
+    Out,
+    T,
+    Box,
+    L,
+    U,
+}

@@ -1,0 +1,8 @@
+using Zenretia.Geometrics;
+
+namespace Zenretia.CAD.Models
+{
+    public partial class CPath : CCurve, IDirectionObject
+    {
+    }
+}

@@ -1,0 +1,414 @@
+using System.Collections.Generic;
+using Zenretia.Geometrics;
+using Zenretia.Numerics;
+
+namespace Zenretia.CAD.Models
+{
+   public partial class CPath : CCurve, IDirectionObject
+   {
+      private List<CPath> BuildSubPaths(List<CEdge> edges, double[] lengths, List<CurveSegment> start, double length)
+      {
+         PathBuildState local_bld = default;
+
+         local_bld.length = length;
+         local_bld.path = this;
+
+         // Each segment maps to the cumulative start of its first edge and the summed length of
+         // all its edges. With lengths [0, 3, 7] and both edges in one segment, the entry is (0,
+         // 7).
+         var segment_ranges = new Dictionary<CSegment, (double start, double length)>();
+
+         for (int i = 0; i < edges.Count; i++)
+         {
+            CSegment segment = InstanceHolder178.Segment(edges[i]);
+
+            if (segment != null)
+            {
+               if (segment_ranges.TryGetValue(segment, out var range))
+               {
+                  segment_ranges[segment] = (range.start, range.length + lengths[i + 1] - lengths[i]);
+               }
+               else
+               {
+                  segment_ranges.Add(segment, (lengths[i], lengths[i + 1] - lengths[i]));
+               }
+            }
+         }
+
+         local_bld.paths = InstanceHolder39.EmptyPath();
+         local_bld.segments = InstanceHolder89.Create();
+         local_bld.pendingSpans = InstanceHolder179.Create();
+         local_bld.isClosed = false;
+         local_bld.edges = new List<CEdge>();
+         local_bld.beziers = InstanceHolder27.Create();
+         local_bld.segment = null;
+         local_bld.startVertex = null;
+
+         foreach (CurveSegment item in start)
+         {
+            CurveSegment si = item;
+            CEdge edge = edges[InstanceHolder182.EdgeIndex(ref si)];
+            CSegment segment = InstanceHolder178.Segment(edge);
+
+            if (segment != null)
+            {
+               // A new segment flushes the one being built before it replaces it.
+               if (!ReferenceEquals(local_bld.segment, segment))
+               {
+                  InstanceHolder183.FlushSegment(this, false, ref local_bld);
+                  local_bld.segment = segment;
+               }
+
+               if (local_bld.edges.Count == 0)
+               {
+                  local_bld.isClosed = InstanceHolder184.StartParameter(ref si) > 0.0;
+               }
+
+               // The previous piece's end vertex is reused, so consecutive pieces share one
+               // vertex.
+               CVertex v0 = local_bld.startVertex;
+
+               if (v0 == null)
+               {
+                  v0 = ResolveVertex(VertexAccessor.Start(edge), InstanceHolder184.StartParameter(ref si) <= 0.0, InstanceHolder185.StartPoint(ref si), InstanceHolder186.StartDistance(ref si), segment, segment_ranges);
+               }
+
+               CVertex cloned_v0 = v0;
+
+               CVertex v3 = ResolveVertex(EdgeEnd.Vertex(edge), InstanceHolder188.EndParameter(ref si) >= 1.0, InstanceHolder189.EndPoint(ref si), InstanceHolder190.EndDistance(ref si), segment, segment_ranges);
+
+               // Only the first vertex of a chain and the vertex that ends a path get the link
+               // flag.
+               if (local_bld.startVertex == null)
+               {
+                  VertexLinkSetter.Set(cloned_v0, true);
+               }
+
+               if (InstanceHolder191.EndsPath(ref si))
+               {
+                  VertexLinkSetter.Set(v3, true);
+               }
+
+               CEdge cloned_edge = EdgeFactory.CreateLine(cloned_v0, v3);
+
+               CBezier sb = null;
+
+               if (EdgeNameCheck.IsCurve(edge))
+               {
+                  CBezier cb = EdgeCurve.Get(edge);
+
+                  if (cb is not null)
+                  {
+                     sb = BezierClipper.Clip(cb, InstanceHolder184.StartParameter(ref si), InstanceHolder188.EndParameter(ref si));
+                     // Endpoints are snapped to the resolved vertices, which ResolveVertex may
+                     // have moved off the curve.
+                     sb.p0 = VertexPosition.Get(cloned_v0);
+                     sb.p3 = VertexPosition.Get(v3);
+                     ControlPointASetter.Set(cloned_edge, KnobFactory.Create(sb.p1));
+                     ControlPointBSetter.Set(cloned_edge, KnobFactory.Create(sb.p2));
+                  }
+               }
+
+               local_bld.edges.Add(cloned_edge);
+               // A null is added for straight edges so beziers stays index-aligned with edges.
+               InstanceHolder192.Add(local_bld.beziers, sb);
+               local_bld.startVertex = v3;
+
+               if (InstanceHolder191.EndsPath(ref si))
+               {
+                  InstanceHolder193.EmitPath(this, ref local_bld);
+               }
+            }
+         }
+
+         // The last segment is flushed before the final emit so its pending edges are included.
+         InstanceHolder183.FlushSegment(this, false, ref local_bld);
+
+         InstanceHolder193.EmitPath(this, ref local_bld);
+
+         return local_bld.paths;
+      }
+
+      private static CVertex ResolveVertex(CVertex v, bool keep_original, Vector2d p, double t, CSegment segment, Dictionary<CSegment, (double start, double length)> segment_ranges)
+      {
+         if (keep_original)
+         {
+            return VertexCloner.Clone(v, false);
+         }
+
+         CVertex vertex = VertexFactory.Create(p);
+         VertexLinkSetter.Set(vertex, true);
+
+         CVertex out_v = vertex;
+
+         CVertex first = VertexAccessor.Start(EdgeAccess.At(SegmentEdges.Get(segment), 0));
+
+         EdgeCollection col = SegmentEdges.Get(segment);
+         CVertex last = EdgeEnd.Vertex(EdgeAccess.At(col, EdgeCounter.Count(col) - 1));
+
+         // If neither end of the segment is anchored, the vertex keeps the given point.
+         if (first == null || last == null || (!InstanceHolder195.IsAnchored(first) && !InstanceHolder195.IsAnchored(last)))
+         {
+            return out_v;
+         }
+
+         if (!segment_ranges.TryGetValue(segment, out var item) || (item.length <= 0.0))
+         {
+            return out_v;
+         }
+
+         // The vertex is placed along the chord from first to last by its fraction of the
+         // segment's range. With start 10, length 40 and t 30, the fraction is 0.5, giving the
+         // chord midpoint.
+         double v1 = InstanceHolder158.Clamp((t - item.start) / item.length, 0.0, 1.0);
+         InstanceHolder198.SetPosition(out_v, InstanceHolder196.Position(first) + (InstanceHolder197.Position(last) - InstanceHolder196.Position(first)) * v1);
+
+         return out_v;
+      }
+
+      /// <summary>
+      /// Curves in bez_list stay index-aligned with the segment's edges, and every split inserts
+      /// into both, so index j names the same piece in each.
+      /// </summary>
+      private static void TrimBezierEnds(CSegment segment, List<CBezier> bez_list, bool assign_first0, bool assign_last0, double segment_length)
+      {
+         if (assign_first0 && (bez_list.Count > 0))
+         {
+            CBezier cb = bez_list[0];
+
+            if (cb is not null)
+            {
+               SplitBezierAt(segment, bez_list, 0, GetSplitParameter(cb, true));
+            }
+         }
+
+         if (assign_last0 && (bez_list.Count > 0))
+         {
+            CBezier cb = bez_list[bez_list.Count - 1];
+
+            if (cb is not null)
+            {
+               SplitBezierAt(segment, bez_list, bez_list.Count - 1, GetSplitParameter(cb, false));
+            }
+         }
+
+         // Each pass splits at most once, at the sample furthest from its edge, so passes are
+         // capped at IntConstant(12). Only a distance greater than segment_length counts, and the
+         // loop returns early once no sample exceeds it.
+         for (int i = 0; i < IntConstants.IntConstant(12); i++)
+         {
+            // Earlier passes have inserted edges, so the segment is refreshed before its edges are
+            // read again.
+            InstanceHolder201.Refresh(segment);
+
+            int edge_index = -1;
+            double param_e = 0.0;
+            double max_dist = segment_length;
+
+            // Both bounds are checked because the list and the edge collection can differ in
+            // length.
+            for (int j = 0; j < bez_list.Count && j < EdgeCounter.Count(SegmentEdges.Get(segment)); j++)
+            {
+               CBezier cb = bez_list[j];
+
+               if (cb is not null)
+               {
+                  CEdge edge = EdgeAccess.At(SegmentEdges.Get(segment), j);
+
+                  for (int k = 1; k <= IntConstants.IntConstant(34); k++)
+                  {
+                     double min_param = k / IntConstants.DoubleConstant(33);
+
+                     Vector2d pp = BezierEvaluator.PointAt(cb, min_param);
+                     double dist = ProjectDistance(edge, pp, min_param);
+
+                     if (dist <= max_dist)
+                     {
+                        continue;
+                     }
+
+                     max_dist = dist;
+                     edge_index = j;
+                     param_e = min_param;
+                  }
+               }
+            }
+
+            if (edge_index < 0)
+            {
+               return;
+            }
+
+            SplitBezierAt(segment, bez_list, edge_index, param_e);
+         }
+      }
+
+      private static double GetSplitParameter(CBezier segment, bool forward)
+      {
+         double length = LengthCalculator.Length(segment);
+
+         // Zero or negative length falls back to the fixed fraction, which also avoids dividing by
+         // zero.
+         double t = length <= 0.0 ? IntConstants.DoubleConstant(10) : InstanceHolder203.Min(IntConstants.DoubleConstant(10), IntConstants.DoubleConstant(17) / length);
+
+         // Forward measures that arc length from the start; otherwise it is measured back from the
+         // end.
+         return InstanceHolder158.Clamp(ArcLengthParameter.At(segment, forward ? length * t : length * (1.0 - t)), IntConstants.DoubleConstant(30), IntConstants.DoubleConstant(34));
+      }
+
+      private static void SplitBezierAt(CSegment segment, List<CBezier> bez_list, int edge_index, double tt)
+      {
+         CBezier bez = bez_list[edge_index];
+
+         if (bez is null || edge_index >= EdgeCounter.Count(SegmentEdges.Get(segment)))
+         {
+            return;
+         }
+
+         Vector2d VALUE = BezierEvaluator.PointAt(bez, tt);
+
+         CBezier[] ab = InstanceHolder204.Split(bez, tt);
+
+         // The halves get the exact original endpoints and split point, so neighbouring pieces
+         // share positions without drift.
+         ab[0].p0 = bez.p0;
+         ab[0].p3 = VALUE;
+         ab[1].p0 = VALUE;
+         ab[1].p3 = bez.p3;
+
+         bez_list[edge_index] = ab[0];
+         bez_list.Insert(edge_index + 1, ab[1]);
+
+         CEdge edge = EdgeAccess.At(SegmentEdges.Get(segment), edge_index);
+         CVertex v3 = EdgeEnd.Vertex(edge);
+         CVertex v1 = VertexFactory.Create(VALUE);
+         // The existing edge now ends at the new vertex, and the new edge runs from there to the
+         // old end vertex.
+         InstanceHolder59.SetEndVertex(edge, v1);
+
+         // Control points already on the edge are kept; only missing ones are filled from the
+         // first half.
+         if (ControlPointA.Get(edge) == null)
+         {
+            ControlPointASetter.Set(edge, KnobFactory.Create(ab[0].p1));
+         }
+
+         if (ControlPointB.Get(edge) == null)
+         {
+            ControlPointBSetter.Set(edge, KnobFactory.Create(ab[0].p2));
+         }
+
+         CEdge cedge = EdgeFactory.CreateLine(v1, v3);
+         ControlPointASetter.Set(cedge, KnobFactory.Create(ab[1].p1));
+         ControlPointBSetter.Set(cedge, KnobFactory.Create(ab[1].p2));
+
+         InstanceHolder207.Insert(SegmentEdges.Get(segment), edge_index + 1, cedge);
+      }
+
+      private static double ProjectDistance(CEdge edge, Vector2d cp, double min_param)
+      {
+         if (EdgeTests.IsStraight(edge))
+         {
+            Vector2d? loc = InstanceHolder154.StartPoint(edge);
+            Vector2d p0 = NullableValueGetter.Value(ref loc);
+
+            loc = InstanceHolder155.EndPoint(edge);
+            Vector2d dir = VectorSubtractor.Subtract(NullableValueGetter.Value(ref loc), p0);
+
+            double len_sq = InstanceHolder156.LengthSquared(ref dir);
+            Vector2d diff;
+
+            // A zero-length edge reduces to the distance from its start point.
+            if (len_sq <= 0.0)
+            {
+               diff = VectorSubtractor.Subtract(cp, p0);
+               return VectorLength.Of(ref diff);
+            }
+
+            double t = InstanceHolder158.Clamp(InstanceHolder157.Dot(VectorSubtractor.Subtract(cp, p0), dir) / len_sq, 0.0, 1.0);
+            diff = VectorSubtractor.Subtract(cp, VectorAdder.Add(p0, VectorMultiplier.Multiply(dir, t)));
+
+            return VectorLength.Of(ref diff);
+         }
+
+         CBezier cb = EdgeCurve.Get(edge);
+
+         if (cb is not null)
+         {
+            return FindNearestParameter(cb, cp, min_param);
+         }
+
+         // An edge that is neither straight nor curved returns 0, so it never triggers a split
+         // while segment_length is at least 0.
+         return 0.0;
+      }
+
+      /// <summary>
+      /// Newton's method on f(t) = (B(t) - cp)·B'(t), whose derivative is B'·B' + (B - cp)·B''. It
+      /// returns a distance, not a parameter.
+      /// </summary>
+      private static double FindNearestParameter(CBezier cb, Vector2d cp, double min_param)
+      {
+         double t = min_param;
+         Vector2d diff;
+
+         for (int i = 0; i < IntConstants.IntConstant(34); i++)
+         {
+            Vector2d offset = VectorSubtractor.Subtract(BezierEvaluator.PointAt(cb, t), cp);
+            Vector2d d1 = BezierDerivative.At(cb, t);
+            Vector2d d2 = BezierSecondDerivative.At(cb, t);
+
+            double num7 = InstanceHolder157.Dot(offset, d1);
+            double num8 = InstanceHolder157.Dot(d1, d1) + InstanceHolder157.Dot(offset, d2);
+
+            // A near-flat derivative would make the step blow up, so iteration stops instead.
+            if (AbsoluteMath.Abs(num8) < IntConstants.DoubleConstant(22))
+            {
+               break;
+            }
+
+            double next = t - num7 / num8;
+
+            if (next < 0.0 || next > 1.0)
+            {
+               t = IntConstants.DoubleConstant(35);
+               break;
+            }
+
+            bool converged = AbsoluteMath.Abs(next - t) < IntConstants.DoubleConstant(22);
+
+            t = next;
+
+            if (converged)
+            {
+               diff = VectorSubtractor.Subtract(BezierEvaluator.PointAt(cb, t), cp);
+               return VectorLength.Of(ref diff);
+            }
+         }
+
+         // The window search below runs only when t is NaN; otherwise the last Newton estimate is
+         // used.
+         if (!InstanceHolder209.IsNaN(t))
+         {
+            diff = VectorSubtractor.Subtract(BezierEvaluator.PointAt(cb, t), cp);
+            return VectorLength.Of(ref diff);
+         }
+
+         // The window is min_param plus or minus DoubleConstant(10), clipped to [0, 1].
+         double param_s = InstanceHolder210.Max(0.0, min_param - IntConstants.DoubleConstant(10));
+         double param_e = InstanceHolder203.Min(1.0, min_param + IntConstants.DoubleConstant(10));
+
+         double x = 0.0;
+         Vector2d min_dist_loc = default;
+
+         if (!InstanceHolder161.FindClosest(cb, param_s, param_e, cp, IntConstants.DoubleConstant(18), ref x, ref min_dist_loc))
+         {
+            return 0.0;
+         }
+
+         diff = VectorSubtractor.Subtract(cp, min_dist_loc);
+
+         return VectorLength.Of(ref diff);
+      }
+   }
+}

@@ -1,0 +1,363 @@
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using Zenretia.Numerics;
+
+namespace Zenretia.CAD.Models;
+
+public class CVertex
+    : CPosition, ITransform
+{
+    [Display(Order = 11)]
+    [CategoryAttribute("Attribute")]
+    [Editable(false)]
+    public override Vector2d Position
+    {
+        get => this.position;
+        set { if (this.position != value) { this.position = value; this.InvalidateGeometry(); } }
+    }
+
+    [Display(Order = 12)]
+    [CategoryAttribute("Attribute")]
+    public CPath? Path
+        => this.PrevSegment?.Path ?? this.NextSegment?.Path ?? null;
+
+    [Display(Name = "Prev Segment", Order = 13)]
+    [CategoryAttribute("Attribute")]
+    public CSegment? PrevSegment
+        => this.PrevEdge?.Segment;
+
+    [Display(Name = "Next Segment", Order = 14)]
+    [CategoryAttribute("Attribute")]
+    public CSegment? NextSegment
+        => this.NextEdge?.Segment;
+
+    private CEdge? prevEdge;
+    [Display(Name = "Prev Edge", Order = 15)]
+    [CategoryAttribute("Attribute")]
+    public CEdge? PrevEdge
+    {
+        get => this.prevEdge;
+        internal set
+        {
+            if (!ReferenceEquals(this.prevEdge, value))
+            {
+                this.prevEdge?.InvalidateGeometry();
+                this.prevEdge = value;
+                this.prevEdge?.InvalidateGeometry();
+            }
+        }
+    }
+
+    private CEdge? nextEdge;
+    [Display(Name = "Next Edge", Order = 16)]
+    [CategoryAttribute("Attribute")]
+    public CEdge? NextEdge
+    {
+        get => this.nextEdge;
+        internal set
+        {
+            if (!ReferenceEquals(this.nextEdge, value))
+            {
+                this.nextEdge?.InvalidateGeometry();
+                this.nextEdge = value;
+                this.nextEdge?.InvalidateGeometry();
+            }
+        }
+    }
+
+    [Display(Name = "Turn", Order = 17)]
+    [CategoryAttribute("Attribute")]
+    public bool IsTurn
+        => this.IsCornerTurn(out _);
+
+    [Browsable(false)]
+    public bool IsControl
+        => this.PrevSegment is not null && this.NextSegment is not null && ReferenceEquals(this.PrevSegment, this.NextSegment);
+
+    private CLandmark? landmark;
+    [Display(Order = 18)]
+    [CategoryAttribute("Attribute")]
+    [Editable(false)]
+    public CLandmark? Landmark
+    {
+        get => this.landmark;
+        set { if (this.SetProperty(ref this.landmark, value)) this.Path?.InvalidateChildVerticesLayout(); }
+    }
+
+
+    [Display(Name = "Seam", Order = 0)]
+    [CategoryAttribute("Seam")]
+    public bool IsSeam
+        => this.CornerType != CCornerType.Split;
+
+    private double prevDistance;
+    [Display(Name = "Prev Distance", Order = 1)]
+    [CategoryAttribute("Seam")]
+    [Editable(false)]
+    public double PrevDistance
+    {
+        get => this.prevDistance;
+        set => this.prevDistance = value;
+    }
+
+    private double nextDistance;
+    [Display(Name = "Next Distance", Order = 2)]
+    [CategoryAttribute("Seam")]
+    [Editable(false)]
+    public double NextDistance
+    {
+        get => this.nextDistance;
+        set => this.nextDistance = value;
+    }
+
+    private CCornerType cornerType;
+    [Display(Name = "Corner Type", Order = 3)]
+    [CategoryAttribute("Seam")]
+    [Editable(false)]
+    public CCornerType CornerType
+    {
+        get => this.cornerType;
+        set => this.cornerType = value;
+    }
+
+    private bool cornerReference = true;
+    [Display(Name = "Corner Reference", Order = 4)]
+    [CategoryAttribute("Seam")]
+    [Editable(false)]
+    public bool CornerReference
+    {
+        get => this.cornerReference;
+        set => this.cornerReference = value;
+    }
+
+
+    public CVertex(Vector2d p)
+        => this.Position = p;
+
+    public CVertex(CVertex v)
+    {
+        this.IsVisible = v._isVisible;
+        this.IsLocked = v._isLocked;
+        this.VertexType = v.VertexType;
+        this.CornerType = v.CornerType;
+        this.SeamDistance = v.SeamDistance;
+        this.SeamCornerType = v.SeamCornerType;
+        this.Rules = v.Rules.Select(r => new CGRule { Type = r.Type, LeftDistance = r.LeftDistance, RightDistance = r.RightDistance }).ToList();
+        this.DataDistancePattern = v.DataDistancePattern;
+        this.VertexMenu = v.VertexMenu;
+        this.NotchMenu = v.NotchMenu;
+        this.VertexMenuAdders = v.VertexMenuAdders;
+        this.NotchMenuAdders = v.NotchMenuAdders;
+        this.VertexDeleters = v.VertexDeleters;
+        this.NotchDeleters = v.NotchDeleters;
+        this.CornerReference = v.CornerReference;
+        this.PrevDistance = v.PrevDistance;
+        this.NextDistance = v.NextDistance;
+        this.Landmark = v.Landmark;
+        this.Position = v.Position;
+    }
+
+    public override string ToString()
+        => $"({this.Position.X}, {this.Position.Y}) at {this.OriginIndex}";
+
+    public virtual void InvalidateGeometry()
+    {
+        this.prevEdge?.InvalidateGeometry();
+        this.nextEdge?.InvalidateGeometry();
+    }
+
+    public virtual CVertex Clone(bool isPicking = false)
+    {
+        var c = new CVertex(this.Position)
+        {
+            IsVisible = this._isVisible,
+            IsLocked = this._isLocked,
+            prevDistance = this.prevDistance,
+            nextDistance = this.nextDistance,
+            VertexType = this.VertexType,
+            cornerType = this.cornerType,
+            SeamDistance = this.SeamDistance,
+            SeamCornerType = this.SeamCornerType,
+            DataDistancePattern = this.DataDistancePattern,
+            cornerReference = this.cornerReference,
+            Rules = this.Rules.Select(r => new CGRule { Type = r.Type, LeftDistance = r.LeftDistance, RightDistance = r.RightDistance }).ToList(),
+            VertexMenu = this.VertexMenu,
+            NotchMenu = this.NotchMenu,
+            VertexMenuAdders = this.VertexMenuAdders,
+            NotchMenuAdders = this.NotchMenuAdders,
+            VertexDeleters = this.VertexDeleters,
+            NotchDeleters = this.NotchDeleters,
+            ArcOffset = this.ArcOffset
+        };
+        if (!isPicking)
+        {
+            c.OriginIndex = this.OriginIndex;
+            c.OriginCornerType = this.OriginCornerType;
+        }
+        return c;
+    }
+
+    public CNotch ToNotch(CNotchType type)
+    {
+        var notch = CNotch.Create(this);
+        this.prevEdge?.ReplaceEnd(notch);
+        this.nextEdge?.ReplaceStart(notch);
+        notch.NotchType = type;
+        notch.Direction = CNotchDirection.In;
+        return notch;
+    }
+
+    public CNotch? ToNotch(CVertex? origin)
+        => origin is CNotch c ? this.ToNotch(c) : default;
+
+    public CNotch ToNotch(CNotch origin)
+    {
+        var notch = CNotch.Create(this);
+        this.prevEdge?.ReplaceEnd(notch);
+        this.nextEdge?.ReplaceStart(notch);
+        notch.NotchType = origin.NotchType;
+        notch.Direction = origin.Direction;
+        notch.NotchCopyType = origin.NotchCopyType;
+        notch.Bottom = origin.Bottom;
+        notch.Depth = origin.Depth;
+        notch.Length = origin.Length;
+        return notch;
+    }
+
+    public virtual void CopyPattern(CVertex? origin)
+    {
+        if (origin is null) return;
+        this.CopyGrading(origin);
+        this.CopySeam(origin);
+        this.CopyLandmark(origin);
+    }
+
+    public Vector2d? GetNormal(out Vector2d? prevUnit, out Vector2d? nextUnit)
+    {
+        prevUnit = default;
+        nextUnit = default;
+        Vector2d? prevLeft = default, nextLeft = default,
+            prevRight = default, nextRight = default, t;
+        double? d;
+        bool c;
+        double s;
+
+        if (this.PrevEdge is not null)
+        {
+            CCorner.GetCorner(this.PrevEdge, this.position, CMath.tiny,
+                out _, out prevLeft, out nextLeft,
+                out d, out c, out s);
+            if (prevLeft is null || !nextLeft.HasValue) return null;
+            prevUnit = -prevLeft.Value;
+            if (this.NextEdge is null)
+            {
+                nextUnit = prevLeft.Value;
+            }
+        }
+
+        if (this.NextEdge is not null)
+        {
+            CCorner.GetCorner(this.NextEdge, this.position, CMath.tiny,
+                out _, out nextRight, out prevRight,
+                out d, out c, out s);
+            if (nextRight is null || !prevRight.HasValue) return null;
+
+            nextUnit = nextRight.Value;
+            if (this.PrevEdge is null)
+            {
+                prevUnit = -nextRight.Value;
+            }
+        }
+
+        Vector2d? normal = null;
+        if (nextLeft is not null)
+        {
+            if (prevRight is not null)
+            {
+                if (prevUnit is not null && nextUnit is not null)
+                {
+                    t = nextUnit - prevUnit;
+                    normal = Uvec.Normalize(Uvec.Perpendicular(t.Value), true);
+                }
+            }
+            else if (prevRight is null)
+            {
+                normal = nextLeft;
+            }
+        }
+        else if (nextLeft is null)
+        {
+            if (prevRight is not null)
+            {
+                normal = prevRight;
+            }
+        }
+        return normal;
+    }
+
+    public virtual void Transform(Matrix3x2d m)
+        => this.Position = this.Position.Transform(m);
+
+    public virtual void Translate(Vector2d v)
+        => this.Position = this.Position + v;
+
+    public virtual void Rotate(Vector2d v, double r)
+    {
+        double toR = r;
+        this.Rules.ForEach(r => { r.LeftDistance = r.LeftDistance.Rotate(toR); r.RightDistance = r.RightDistance.Rotate(toR); });
+        this.Position = ((this.Position - v).Rotate(r) + v);
+    }
+
+    public virtual void Mirror(Vector2d v0, Vector2d v1)
+    {
+        Vector2d p = this.Position, v0r, v1r;
+        CVertex v = this;
+        v0r = v0;
+        v1r = v1;
+        this.Rules.ForEach(r => { r.LeftDistance = Uma.Reflect(r.LeftDistance + p, v0r, v1r) - v.Position; r.RightDistance = Uma.Reflect(r.RightDistance + p, v0r, v1r) - v.Position; });
+        this.Position = Uma.Reflect(this.Position, v0r, v1r);
+    }
+
+    public virtual void Scale(double scale)
+        => this.Position = this.Position * scale;
+
+    public virtual void Scale(Vector2d scale)
+        => this.Position = this.Position * scale;
+
+    public void CopySeam(CVertex? origin)
+    {
+        if (origin is null) return;
+        this.PrevDistance = origin.PrevDistance;
+        this.CornerType = origin.CornerType;
+        this.NextDistance = origin.NextDistance;
+        this.CornerReference = origin.CornerReference;
+    }
+
+    public void AddSeam(double distance)
+    {
+        this.PrevDistance = distance;
+        this.NextDistance = distance;
+        this.CornerReference = true;
+        this.CornerType = CCornerType.Round;
+    }
+
+    public void DeleteSeam()
+    {
+        this.PrevDistance = -1;
+        this.NextDistance = -1;
+        this.CornerReference = true;
+        this.CornerType = CCornerType.Split;
+    }
+
+    public void CopyLandmark(CVertex? origin)
+    {
+        if (origin is null) return;
+        this.Landmark = origin.Landmark;
+    }
+
+    public void DeleteLandmark()
+    {
+        this.Landmark = null;
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace Zenretia.CAD.Models
+{
+	/// <summary>
+	/// A run of consecutive pieces of a <see cref="CPath"/> that together can be replaced by a
+	/// curve. <see cref="FirstEdgeIndex"/>/<see cref="EdgeCount"/> give the run's span within
+	/// the path; <see cref="TotalTurnDegree"/> is the total turn along the run.
+	/// </summary>
+	public sealed class CurveCandidateRun
+	{
+		public required CPath Path { get; init; }
+		public required List<CObject> Sections { get; init; }
+		public required int FirstEdgeIndex { get; init; }
+		public required int EdgeCount { get; init; }
+		public required double TotalTurnDegree { get; init; }
+	}
+}

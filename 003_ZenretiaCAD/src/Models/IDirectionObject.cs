@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+using Zenretia.Numerics;
+
+namespace Zenretia.CAD.Models;
+
+/// <summary>
+/// 方向オブジェクト
+/// </summary>
+public interface IDirectionObject
+{
+    public IEnumerable<CVertex> Vertices();
+}

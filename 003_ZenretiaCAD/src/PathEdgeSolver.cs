@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zenretia.CAD.Models;
+using Zenretia.Numerics;
+
+static class PathEdgeSolver {
+	const double DefaultScale = 1000;
+
+	internal static List<CVertex> GetPairVertices(Dictionary<LandmarkPoint, List<CVertex>> vertexMap, LandmarkPoint first, LandmarkPoint second) {
+		List<CVertex> border = GetLandmarkVertices(vertexMap, first);
+		// The second landmark is used only when the first has no vertices. Anything other than
+		// exactly two vertices yields null.
+		if(!border.Any()) border = GetLandmarkVertices(vertexMap, second);
+		if(border.Count != 2)
+			return null;
+		return border;
+	}
+
+	internal static bool TryOffsetAlongPath(CPath path, CEdge anchor, List<CVertex> host, Func<CVertex, bool> isFunctional, double elementSize, List<(CVertex vertex, Vector2d target, Vector2d alt)> targetList) {
+		CVertex sprung_vert = GetVertexEnding(anchor, host);
+		if(null == sprung_vert)
+			return false;
+
+		Vector2d? sdistance = LocateSprungVertex(path, sprung_vert, anchor, elementSize);
+		if(!sdistance.HasValue)
+			return false;
+
+		List<CVertex> walked = CollectVerticesUntil(path, sprung_vert, anchor, isFunctional);
+		if(null == walked)
+			return false;
+
+		// Keeps the first and last walked vertex, plus any vertex for which IsNotch.ldn holds.
+		List<CVertex> selected = walked.Where((CVertex v, int i) => IsNotch.ldn(v) || i == 0 || i == walked.Count - 1).ToList();
+		return CollectOffsetSegments(path, selected, sdistance.Value, targetList);
+	}
+
+	internal static bool TryOffsetSingleVertex(CPath path, CEdge anchor, List<CVertex> host, double elementSize, List<(CVertex vertex, Vector2d target, Vector2d alt)> targetList) {
+		var sprung_vert = GetVertexEnding(anchor, host);
+		if(null == sprung_vert)
+			return false;
+
+		Vector2d? dist2sf = LocateSprungVertex(path, sprung_vert, anchor, elementSize);
+		if(!dist2sf.HasValue)
+			return false;
+
+		var vs = new List<CVertex> { sprung_vert };
+		return CollectOffsetSegments(path, vs, dist2sf.Value, targetList);
+	}
+
+	private static Vector2d? LocateSprungVertex(CPath path, CVertex prev_v, CEdge anchor, double elementSize) {
+		var section = PathSectionListSource.lmk(path).FirstOrDefault((CSection i) => EdgeListGetter.njr(i).Contains(anchor));
+
+		if(null == section || EdgeListGetter.njr(section).Count == 0) return null;
+
+		List<CEdge> edges = EdgeListGetter.njr(section);
+		// The vertex must sit at one end of the section's edge run, or no point is found.
+		bool atStart = VertexAccessor.lqq(edges[0]) == prev_v;
+		if(!atStart && EdgeEnd.lqw(edges[edges.Count - 1]) != prev_v) return null;
+
+		double length = edges.Sum((CEdge edge) => InstanceHolder136.ocn(edge)) + elementSize;
+		double remainder = 0;
+		Vector2d? point = InstanceHolder2713.tpv(path, edges, length, atStart, (CLengthDirection)IntConstants.IntConstant(6), IntConstants.DoubleConstant(27), ref remainder, true);
+		if(!point.HasValue) return null;
+
+		// Returns a displacement from the vertex, not an absolute point.
+		return VectorSubtractor.lbl(point.Value, VertexPosition.laf(prev_v));
+	}
+
+	internal static Vector2d? FindPointAtDistance(CPath path, CEdge boundary, CVertex vertex, Vector2d direction, double distance) {
+		var section = PathSectionListSource.lmk(path).FirstOrDefault((CSection i) => EdgeListGetter.njr(i).Contains(boundary));
+
+		if(null == section || EdgeListGetter.njr(section).Count == 0) return null;
+
+		List<CEdge> edges = EdgeListGetter.njr(section);
+		bool atStart = VertexAccessor.lqq(edges[0]) == vertex;
+		if(!atStart && EdgeEnd.lqw(edges[edges.Count - 1]) != vertex) return null;
+
+		double length = edges.Sum((CEdge edge) => InstanceHolder136.ocn(edge)) + distance;
+		if(length < IntConstants.DoubleConstant(2)) return null;
+
+		Vector2d heading = distance > IntConstants.DoubleConstant(0) ? direction : InstanceHolder5572.stq(direction);
+		double limit = IntConstants.DoubleConstant(27);
+		// For a distance below DoubleConstant(0), the limit comes from reach toward the section's
+		// far end vertex.
+		if(distance < IntConstants.DoubleConstant(0)) {
+			CVertex far = atStart ? EdgeEnd.lqw(edges[edges.Count - 1]) : VertexAccessor.lqq(edges[0]);
+			if(null == far) return null;
+
+			double reach = Dot(VectorSubtractor.lbl(PointProjector.mtw(VertexPosition.laf(far), VertexPosition.laf(vertex), VectorAdder.lcz(VertexPosition.laf(vertex), heading)), VertexPosition.laf(vertex)), heading);
+			if(reach <= IntConstants.DoubleConstant(2)) return null;
+
+			limit = InstanceHolder203.ohr(reach, IntConstants.DoubleConstant(27));
+		}
+
+		Vector2d? point = InstanceHolder2743.tqb(path, edges, length, atStart, heading, limit, true);
+		if(!point.HasValue) return null;
+
+		return VectorSubtractor.lbl(point.Value, VertexPosition.laf(vertex));
+	}
+
+	internal static void ApplyPieceOffsets(CPiece piece, CPath path, List<(CVertex vertex, Vector2d target, Vector2d alt)> targetList) => AddRectificationForPiecePath(piece, path, targetList);
+
+	internal static bool CollectOffsetSegments(CPath path, List<CVertex> moving, Vector2d offset, List<(CVertex vertex, Vector2d target, Vector2d alt)> targetList) {
+		if(moving.Count == 0)
+			return false;
+
+		// Positions are captured before any change and index-aligned with pathVertices, so each
+		// shift below is measured against the same vertex's old position.
+		List<CVertex> pathVertices = PathVertexSource.mfk(path).ToList();
+		List<Vector2d> originals = pathVertices.Select((CVertex v) => VertexPosition.laf(v)).ToList();
+		List<CVertex> valid = pathVertices.Where((CVertex v) => NullCheck.lsu(v)).ToList();
+
+		// The path is reset before and after the move, and the finally block restores the flag on
+		// every vertex that passes NullCheck.lsu, so a throw from cny.qvv still leaves the path in
+		// its reset state.
+		SegmentReset.ptp(path);
+		try {
+			foreach(CVertex v in moving)
+				SmoothFlagSetter.mta(v, true);
+			cny.qvv(path, offset);
+		}
+		finally {
+			SegmentReset.ptp(path);
+			foreach(CVertex v in valid)
+				SmoothFlagSetter.mta(v, true);
+		}
+
+		bool changed = false;
+		for(int i = 0; i < pathVertices.Count; i++) {
+			Vector2d shift = VectorSubtractor.lbl(VertexPosition.laf(pathVertices[i]), originals[i]);
+			// Shifts shorter than DoubleConstant(9) are not recorded, and the method reports false
+			// if none remain.
+			if(VectorLength.lbn(ref shift) < IntConstants.DoubleConstant(9))
+				continue;
+
+			// The "target" slot holds the original position and "alt" holds the shift;
+			// FindTargetOffset reads them in that order.
+			targetList.Add((pathVertices[i], originals[i], shift));
+			changed = true;
+		}
+		return changed;
+	}
+
+	private static void AddRectificationForPiecePath(CPiece piece, CPath path, List<(CVertex vertex, Vector2d target, Vector2d alt)> targetList) {
+		foreach(CPath other in PieceContents.lis(piece).OfType<CPath>()) {
+			if(other == path)
+				continue;
+			if(EntityLockChecker.lro(other))
+				continue;
+			if((int)LayerTypeResolver.lkk(EndWidthReader.lki(other)) != IntConstants.IntConstant(3))
+				continue;
+
+			List<CVertex> vertices = PathVertexSource.mfk(other).ToList();
+			if(vertices.Count == 0)
+				continue;
+
+			bool moved = false;
+			// Distinct keeps a single-vertex path from being shifted twice.
+			foreach(CVertex end in new[] { vertices[0], vertices[vertices.Count - 1] }.Distinct()) {
+				Vector2d? shift = FindTargetOffset(VertexPosition.laf(end), targetList);
+				if(shift.HasValue) {
+					EndpointWriter.mhm(end, VectorAdder.lcz(VertexPosition.laf(end), shift.Value));
+					moved = true;
+				}
+			}
+
+			// Only paths whose ends moved are finalized.
+			if(moved)
+				PathFinalizer.mhy(other);
+		}
+	}
+
+	private static Vector2d? FindTargetOffset(Vector2d point, List<(CVertex vertex, Vector2d target, Vector2d alt)> targetList) {
+		// An end lying within DoubleConstant(2) of a recorded origin takes that shift before any
+		// segment is tried.
+		foreach(var (_, origin, shift) in targetList) {
+			Vector2d gap = VectorSubtractor.lbl(point, origin);
+			if(VectorLength.lbn(ref gap) <= IntConstants.DoubleConstant(2))
+				return shift;
+		}
+
+		// Consecutive entries are treated as segments in list order, even when they came from
+		// separate calls. For start (0,0), end (10,0) and point (4,0.1), t is 4/10 = 0.4.
+		for(int i = 1; i < targetList.Count; i++) {
+			var (_, start, startShift) = targetList[i - 1];
+			var (_, end, endShift) = targetList[i];
+
+			Vector2d segment = VectorSubtractor.lbl(end, start);
+			double segmentLength = VectorLength.lbn(ref segment);
+			if(segmentLength < IntConstants.DoubleConstant(2))
+				continue;
+
+			Vector2d axis = VectorNormalize.lcv(segment);
+			double t = Dot(VectorSubtractor.lbl(point, start), axis) / segmentLength;
+			if(t < IntConstants.DoubleConstant(0) || t > IntConstants.DoubleConstant(4))
+				continue;
+
+			Vector2d projected = VectorAdder.lcz(start, VectorMultiplier.lcx(axis, t * segmentLength));
+			Vector2d gap = VectorSubtractor.lbl(point, projected);
+			if(VectorLength.lbn(ref gap) > IntConstants.DoubleConstant(2))
+				continue;
+
+			// The two shifts are blended linearly by t across the segment.
+			return VectorAdder.lcz(VectorMultiplier.lcx(startShift, IntConstants.DoubleConstant(4) - t), VectorMultiplier.lcx(endShift, t));
+		}
+
+		return null;
+	}
+
+	private static double Dot(Vector2d a, Vector2d b) {
+		return a.X * b.X + a.Y * b.Y;
+	}
+
+	internal static List<CVertex> GetLandmarkVertices(Dictionary<LandmarkPoint, List<CVertex>> data, LandmarkPoint left_span) {
+		if(!data.TryGetValue(left_span, out var result)) {
+			return [];
+		}
+		return result;
+	}
+
+	static CVertex GetVertexEnding(CEdge se, List<CVertex> vs) {
+		// If both ends are in the host list, the lqq end wins.
+		if(vs.Contains(VertexAccessor.lqq(se)))
+			return VertexAccessor.lqq(se);
+
+		if(vs.Contains(EdgeEnd.lqw(se)))
+			return EdgeEnd.lqw(se);
+
+		return null;
+	}
+
+	static CVertex GetVertexNotEnding(CEdge edge, CVertex vertex) {
+		if(null != vertex)
+			if(VertexAccessor.lqq(edge) != vertex)
+				return VertexAccessor.lqq(edge);
+			else
+				return EdgeEnd.lqw(edge);
+		return null;
+	}
+
+	static List<CVertex> CollectVerticesUntil(CPath path, CVertex start, CEdge avoid, Func<CVertex, bool> predicate) {
+		List<CVertex> output = new List<CVertex> { start };
+		CVertex v = start;
+		CEdge e = avoid;
+		// The walk is bounded by the vertex count plus one, so a closed loop ends with null
+		// instead of spinning forever.
+		int maxLength = PathVertexSource.mfk(path).Count() + 1;
+		int length = maxLength;
+		while(length-- > 0) {
+			// Each step leaves by the edge other than the one it arrived on.
+			CEdge ne = (e == v.FrontEdge) ? v.BackEdge : v.FrontEdge;
+			if(ne == null) return null;
+
+			CVertex z = GetVertexNotEnding(ne, v);
+			if(z == null) return null;
+
+			output.Add(z);
+			if(predicate(z)) {
+				return output;
+			}
+
+			v = z; e = ne;
+		}
+		return null;
+	}
+}

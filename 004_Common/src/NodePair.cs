@@ -1,0 +1,6 @@
+internal sealed class NodePair
+{
+    internal TreeNode First;
+
+    internal TreeNode Second;
+}

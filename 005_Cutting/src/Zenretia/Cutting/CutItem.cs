@@ -1,0 +1,21 @@
+namespace Zenretia.Cutting;
+
+
+/// <summary>
+/// Cut items are the basic elements composing a cut tree.
+/// </summary>
+public abstract class CutItem
+{
+    private static long counter = 0;
+    private static long NextCounter()
+    {
+        var x = counter;
+        counter += 1L;
+        return x;
+    }
+
+    public long Uid { get => uid; }
+    private readonly long uid = NextCounter();
+
+    protected CutItem() { }
+}

@@ -1,0 +1,8 @@
+namespace Zenretia.Cutting.Playing;
+
+public enum CutPlayState
+{
+    Stop,
+    Pause,
+    Play,
+}

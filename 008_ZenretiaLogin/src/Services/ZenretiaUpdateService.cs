@@ -1,0 +1,67 @@
+namespace Zenretia.Login.Services
+{
+    public class ZenretiaUpdateService
+    {
+        private readonly ZenretiaLoginService _loginService;
+        public ZenretiaLoginService LoginService => _loginService;
+
+        public ZenretiaUpdateService(ZenretiaLoginService loginService)
+        {
+            _loginService = loginService;
+        }
+
+        public bool ShowUpdate
+        {
+            get
+            {
+                return Properties.Settings.Default.ShowUpdate;
+            }
+            set
+            {
+                if (Properties.Settings.Default.ShowUpdate == value) return;
+                Properties.Settings.Default.ShowUpdate = value;
+                Properties.Settings.Default.Save();
+            }
+        }
+        public bool Run()
+        {
+            try
+            {
+                var version = CheckServerVersion();
+                if (version == null) return false;
+                if (!Common.HelperMethod.AlreadyExistsProcess(LoginService.Config.Type))
+                {
+                    Common.TempFile.CheckUpdateProgram(LoginService.Server.Type, version);
+                    return true;
+                }
+
+                if (ShowUpdate == false) return false;
+
+                // 사용자가 아니요를 선택할경우
+                var sb = new System.Text.StringBuilder();
+                sb.AppendLine(Properties.Resources.getUpdateMsg());
+                sb.AppendLine();
+                if (System.Windows.MessageBox.Show(sb.ToString(), Properties.Resources.getUpdateTitle(), System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question) != System.Windows.MessageBoxResult.Yes)
+                    return false;
+
+                Common.TempFile.CheckUpdateProgram(LoginService.Server.Type, version);
+                return true;
+            }
+            catch { }
+
+            return false;
+        }
+        private string CheckServerVersion()
+        {
+            if (LoginService.Server.Version == null) return null;
+            string serverVersion = LoginService.Server.Version.Version;
+            if (serverVersion == null) return null;
+            var ver = System.Version.Parse(serverVersion);
+            var runtimeVer = System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version;
+
+            // 버전  이 같을경우 업데이트 할필요 없음
+            if (runtimeVer >= ver) return null;
+            return serverVersion;
+        }
+    }
+}

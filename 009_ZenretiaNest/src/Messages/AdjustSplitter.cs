@@ -1,0 +1,8 @@
+namespace Zenretia.Nest.Messages;
+
+/// <summary>
+/// Message to adjust the splitter position
+/// </summary>
+public class AdjustSplitter
+{
+}

@@ -1,0 +1,8 @@
+namespace Zenretia.Nest.Messages;
+
+/// <summary>
+/// Message to show the about window
+/// </summary>
+public class ShowAbout
+{
+}

@@ -1,0 +1,11 @@
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class DialogViewModel : ReactiveObject
+{
+    [Reactive] public partial bool? Result { get; set; }
+    [Reactive] public partial Point Location { get; set; }
+    [Reactive] public partial Size Size { get; set; }
+}

@@ -1,0 +1,70 @@
+using ActiproSoftware.Windows.Controls.Docking;
+using Zenretia.Nest.Models;
+using Zenretia.Nest.Operations;
+using Zenretia.Windows.Docking;
+
+namespace Zenretia.Nest.ViewModels;
+
+public abstract class DockingToolViewModel : ClientViewModel
+{
+    public DockToolItemViewModel DockingItem { get; }
+
+    public override WorkspaceViewModel? Workspace => Main.CurrentWork;
+
+    public override CardViewModel? Card =>
+        Workspace is not { } work ?
+        null :
+        CardViewModel.Get(work);
+
+    public override StackViewModel? Stack =>
+        Workspace is not { } work ?
+        null :
+        StackViewModel.Get(work);
+
+    public override LayoutViewModel? Layout =>
+        Workspace is not { } work ?
+        null :
+        LayoutViewModel.Get(work);
+
+    public override NestingViewModel? Nester =>
+        Workspace is not { } work ?
+        null :
+        NestingViewModel.Get(work);
+
+    public override MkMarker? Marker =>
+        Workspace is not { } work ?
+        null :
+        MarkerViewModel.Get(work);
+
+    public override UndoHistory? History =>
+        Workspace is not { } work ?
+        null :
+        HistoryViewModel.Get(work);
+
+
+    public DockingToolViewModel(MainViewModel main, string name) : base(main)
+    {
+        var tool = new DockToolItemViewModel()
+        {
+            Name = name,
+            DesiredImageSize = new Size(18, 18),
+            Dock = Side.Bottom,
+            IsAutoHidden = true,
+        };
+        DockingItem = tool;
+
+        this.WhenAnyValue(static v => v.Main.CurrentWork)
+            .Subscribe(_ => this.RaisePropertyChanged(nameof(Workspace)));
+
+        this.WhenAnyValue(static v => v.Workspace)
+            .Subscribe(_ =>
+            {
+                this.RaisePropertyChanged(nameof(Card));
+                this.RaisePropertyChanged(nameof(Stack));
+                this.RaisePropertyChanged(nameof(Layout));
+                this.RaisePropertyChanged(nameof(Nester));
+                this.RaisePropertyChanged(nameof(Marker));
+                this.RaisePropertyChanged(nameof(History));
+            });
+    }
+}

@@ -1,0 +1,1028 @@
+using Clipper2Lib;
+using ReactiveUI;
+using ReactiveUI.SourceGenerators;
+using SkiaSharp;
+using SkiaSharp.Views.Desktop;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Input;
+using Zenretia.Geometrics;
+using Zenretia.Nest;
+using Zenretia.Nest.Helpers;
+using Zenretia.Nest.Messages;
+using Zenretia.Nest.Models;
+using Zenretia.Nest.Nesting;
+using Zenretia.Nest.Operations;
+using Zenretia.Nest.Painting;
+using Zenretia.Nest.Tools;
+using Zenretia.Nesting;
+using Zenretia.Numerics;
+using Zenretia.SkiaSharp;
+using Zenretia.SystemEx;
+using Zenretia.UI;
+using Zenretia.UI.ViewModels;
+using Zenretia.Windows;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewModel
+{
+    #region フィールド
+    readonly double _scrollbarWidth = scrollbarWidth;
+    const double _magnifyRoundDigit = 50.0;
+    const double _magnifyMax = 0.001;
+    const double _magnifyMin = 1.0;
+    const double _almostZero = 0.000_001;
+
+    readonly CanvasViewModel _canvas = [];
+    readonly RulerLayoutViewModel _ruler = [];
+    readonly ScrollBarViewModel _scrollBar;
+    readonly MkLayoutTool _moveTool = new();
+    readonly LayoutDragDrop _dragDrop = new();
+
+    readonly List<double> _moveSteps = [1, 5, 10];
+    readonly List<double> _angleSteps = [1, 5, 45, 90, 180];
+
+    bool _isDragging = false;
+    double _prevMouseX;
+
+    #region バリデータ
+    readonly IObservable<bool> _hasMarkerAvailable;
+    readonly IObservable<bool> _anyPartAvailable;
+    readonly IObservable<bool> _placeAvailable;
+    readonly IObservable<bool> _allPlaceAvailable;
+    #endregion バリデータ
+    #endregion フィールド
+
+    #region プロパティ
+    /// <summary>
+    /// アプリ共通設定VM
+    /// </summary>
+    protected PropertyEditViewModel PropertyEdit => Shell.PropertyEdit;
+
+    /// <summary>
+    /// 図面を表すキャンバス
+    /// </summary>
+    public CanvasViewModel Canvas => _canvas;
+
+    /// <summary>
+    /// ルーラーを表す
+    /// </summary>
+    public RulerLayoutViewModel Ruler => _ruler;
+
+    /// <summary>
+    /// スクロールバーを表すVM
+    /// </summary>
+    public ScrollBarViewModel ScrollBar => _scrollBar;
+
+    /// <summary>
+    /// 共通の描画処理
+    /// </summary>
+    internal MkPainter MkPainter => Shell.MkPainter;
+
+    /// <summary>
+    /// 編集中のツール
+    /// </summary>
+    MkLayoutTool MoveTool => _moveTool;
+
+    /// <summary>
+    /// ドラッグ操作ロジック
+    /// </summary>
+    public LayoutDragDrop DragDrop => _dragDrop;
+    #endregion プロパティ
+
+    #region 配置リスト
+    [Reactive] bool _magnetic = false;
+
+    /// <summary>
+    /// 移動ステップ
+    /// </summary>
+    public List<double> MoveSteps => _moveSteps;
+
+    /// <summary>
+    /// 角度ステップ
+    /// </summary>
+    public List<double> AngleSteps => _angleSteps;
+
+    /// <summary>
+    /// 移動ステップ
+    /// </summary>
+    [Reactive] double _moveStep = 0;
+
+    /// <summary>
+    /// 角度ステップ
+    /// </summary>
+    [Reactive] double _angleStep = 0;
+    #endregion 配置リスト
+
+    #region メソッド
+
+    /// <summary>
+    /// 配置キャンバスを作成し、イベントを登録する
+    /// </summary>
+    CanvasViewModel CreateCanvas()
+    {
+        var canvas = new CanvasViewModel(true);
+        canvas.PointerCanvas.MouseLeave += (sender, e) => Shell.ClearHover(canvas);
+        canvas.PointerCanvas.MouseLeave += OnMouseLeave;
+        canvas.PointerCanvas.QueryCursor += OnQueryCursor;
+        canvas.PointerCanvas.MouseWheel += OnMouseWheel;
+        canvas.PointerCanvas.MouseHover += OnMouseHover;
+        canvas.PointerCanvas.MouseMove += OnMouseMove;
+        canvas.PointerCanvas.MouseDown += OnMouseButtonDown;
+        canvas.PointerCanvas.MouseRightDown += OnMouseRightDown;
+        canvas.PointerCanvas.MouseUp += OnMouseButtonUp;
+        canvas.KeyboardTarget.KeyUp += OnKeyUp;
+        canvas.KeyboardTarget.KeyDown += OnKeyDown;
+        canvas.ManipulationTarget.ManipulationStarting += PointerCanvas_ManipulateStarting;
+        canvas.ManipulationTarget.ManipulationDelta += PointerCanvas_ManipulateDelta;
+        canvas.PaintSurface += OnPaintSurface;
+        return canvas;
+    }
+
+    /// <summary>
+    /// 再描画要求
+    /// </summary>
+    void OnRefreshRequested(object? sender, EventArgs e)
+    {
+        Canvas.Invalidate();
+        Ruler.Update(Canvas.Viewport);
+        CaptureDragOrigin();
+    }
+
+    /// <summary>
+    /// キャンバスサイズ変更
+    /// </summary>
+    void OnSizeChanged(System.Windows.Size size)
+    {
+        if (!size.IsEmpty)
+        {
+            ZoomWidth();
+        }
+        CaptureDragOrigin();
+    }
+
+    /// <summary>
+    /// マーカー変更
+    /// </summary>
+    void OnMarkerChanged(MkMarker? marker)
+    {
+        if (marker is not null)
+        {
+            marker.Refresh();
+        }
+        if (marker is not null && marker.Parts.Count() == 0)
+        {
+            CenterView();
+        }
+        else
+        {
+            ZoomWidth();
+        }
+        CaptureDragOrigin();
+        Canvas.Invalidate();
+    }
+
+    void OnQueryCursor(object? sender, QueryCursorEventArgs e)
+    {
+        MoveTool?.OnQueryCursor(sender, e);
+    }
+
+    void OnMouseLeave(object? sender, MouseEventArgs e)
+    {
+        MoveTool?.OnMouseLeave(sender, e);
+    }
+
+    void OnMouseMove(object? sender, MouseEventArgs e)
+    {
+        MoveTool?.OnMouseMove(sender, e);
+    }
+
+    void OnMouseWheel(object? sender, MouseWheelEventArgs e)
+    {
+        MoveTool?.OnMouseWheel(sender, e);
+    }
+
+    void OnMouseHover(object? sender, MouseEventArgs e)
+    {
+        MoveTool?.OnMouseHover(sender, e);
+    }
+
+    void OnMouseButtonDown(object? sender, MouseButtonEventArgs e)
+    {
+        MoveTool?.OnMouseButtonDown(sender, e);
+    }
+
+    void OnMouseRightDown(object? sender, MouseEventArgs e)
+    {
+        MoveTool?.OnMouseRightDown(sender, e);
+    }
+
+    void OnMouseButtonUp(object? sender, MouseButtonEventArgs e)
+    {
+        MoveTool?.OnMouseButtonUp(sender, e);
+    }
+
+    void OnKeyUp(object? sender, KeyEventArgs e)
+    {
+        MoveTool?.OnKeyUp(sender, e);
+    }
+
+    void OnKeyDown(object? sender, KeyEventArgs e)
+    {
+        MoveTool?.OnKeyDown(sender, e);
+    }
+
+    void OnPaintSurface(object? sender, SKPaintSurfaceEventArgs e)
+    {
+        OnCanvasPaintSurface(e.Surface.Canvas);
+    }
+
+    /// <summary>
+    /// 配置タブでパン可能
+    /// </summary>
+    void PointerCanvas_ManipulateStarting(object? sender, ManipulationStartingEventArgs e)
+    {
+        e.Mode = ManipulationModes.Scale | ManipulationModes.Rotate | ManipulationModes.All;
+    }
+
+    /// <summary>
+    /// パンされたときの処理
+    /// </summary>
+    void PointerCanvas_ManipulateDelta(object? sender, ManipulationDeltaEventArgs e)
+    {
+        Matrix3x2d matrix = Canvas.Camera.Matrix;
+        Vector2d position = e.ManipulationOrigin.ToVector2d();
+        var manip = e.DeltaManipulation;
+        var scale = manip.Scale;
+        Vector2d translate = manip.Translation.ToVector2d();
+
+        matrix = matrix * Matrix3x2d.CreateScale(scale.X, scale.Y, position);
+        matrix = matrix * Matrix3x2d.CreateTranslation(translate);
+        Canvas.Camera.Matrix = matrix;
+        e.Handled = true;
+    }
+
+    /// <summary>
+    /// 配置キャンバスの再描画
+    /// </summary>
+    /// <param name="canvas"></param>
+    void OnCanvasPaintSurface(SKCanvas canvas)
+    {
+        if (TopMarker is null)
+        {
+            canvas.Clear(SKColors.Gray);
+            return;
+        }
+        canvas.Clear(SKColors.Transparent);
+        using var save = new SKAutoCanvasRestore(canvas);
+        canvas.SetMatrix(Canvas.Camera.Matrix.ToSKMatrix());
+        MkPainter.Paint_Background(canvas);
+        MkPainter.Paint_Fabric(canvas, TopMarker.Width, TopMarker.Offset);
+        MkPainter.Paint_BeforeMarker(canvas, TopMarker);
+        if (SessionContext.Current.ShowGrid)
+        {
+            MkPainter.Paint_Grid(canvas, TopMarker);
+        }
+        if (Canvas.Camera.Magnification > SessionContext.Current.DetailMagnification)
+        {
+            if (SessionContext.Current.ShowSide1)
+            {
+                MkPainter.Paint_Side1(canvas, TopMarker);
+            }
+            if (SessionContext.Current.ShowSide2)
+            {
+                MkPainter.Paint_Side2(canvas, TopMarker);
+            }
+            if (SessionContext.Current.ShowLength)
+            {
+                MkPainter.Paint_Length(canvas, TopMarker);
+            }
+            if (SessionContext.Current.ShowWeightOfPattern)
+            {
+                MkPainter.Paint_WeightOfPattern(canvas, TopMarker);
+            }
+            if (SessionContext.Current.ShowWeightOfRoll)
+            {
+                MkPainter.Paint_WeightOfRoll(canvas, TopMarker);
+            }
+            if (SessionContext.Current.ShowSpan)
+            {
+                MkPainter.Paint_Span(canvas, TopMarker);
+            }
+            if (SessionContext.Current.ShowYield)
+            {
+                MkPainter.Paint_Yield(canvas, TopMarker);
+            }
+            MkPainter.Paint_MarkerText(canvas, TopMarker);
+        }
+        MkPainter.Paint_Parts(canvas, TopMarker);
+        MkPainter.Paint_AfterMarker(canvas, TopMarker);
+        MoveTool?.Paint(canvas);
+        DragDrop.Paint(canvas);
+    }
+
+    /// <summary>
+    /// マーカー幅を画面にフィットする
+    /// </summary>
+    [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
+    internal void ZoomWidth()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        if (TopMarker is null)
+        {
+            return;
+        }
+        BoundsD bound = TopMarker.Bounds;
+        double margin = 20.0;
+        Vector2d screenPos = new(margin, 0);
+        Vector2d worldPos = Canvas.ScreenToWorld(screenPos);
+        System.Windows.Size size = Canvas.Size;
+        double rate = (size.Height - margin - margin) / bound.Height;
+        size = Canvas.Size;
+        screenPos = new Vector2d(screenPos.X, size.Height / 2);
+        worldPos = new Vector2d(Math.Max(0, worldPos.X), bound.Center.Y);
+
+        Canvas.Camera.SetView(worldPos, screenPos, rate);
+        Canvas.FitBounds(bound, margin);
+        Canvas.Camera.SetView(worldPos, screenPos, rate);
+        Canvas.Invalidate();
+    }
+
+    /// <summary>
+    /// マーカー長さを画面にフィットする
+    /// </summary>
+    [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
+    internal void ZoomLength()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        if (TopMarker is null)
+        {
+            return;
+        }
+        Vector2d canvasSize = ((System.Windows.Point)Canvas.Size).ToVector2d();
+        double length = Math.Min(TopMarker.Length, TopMarker.Fabric.Start + _scrollbarWidth);
+        BoundsD bounds = new(0, 0, length, TopMarker.Fabric.Width);
+        Vector2d center = bounds.Center;
+        System.Windows.Size size = Canvas.Size;
+        double height = Math.Max(1.0, size.Height - 40.0);
+        size = Canvas.Size;
+        double scale = Math.Min(size.Width / bounds.Width, height / bounds.Height);
+        Vector2d screenPos = new(20.0, canvasSize.Y);
+        Vector2d worldPos = new(0, center.Y);
+
+        Canvas.Camera.SetView(worldPos, screenPos, scale);
+    }
+
+    /// <summary>
+    /// 画面中央へ移動する
+    /// </summary>
+    internal void CenterView()
+    {
+        System.Windows.Size size = Canvas.Size;
+        Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
+        Canvas.Camera.CenterOn(center);
+    }
+
+    /// <summary>
+    /// 画面中央へ移動し直す
+    /// </summary>
+    internal void RecenterView()
+    {
+        System.Windows.Size size = Canvas.Size;
+        Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
+        Canvas.Camera.CenterOn(center);
+    }
+
+    /// <summary>
+    /// スクロールバーの値を一段階動かす
+    /// </summary>
+    internal bool NudgeValue(double delta)
+    {
+        if (TopMarker is null || Canvas.Size.IsEmpty)
+        {
+            return false;
+        }
+        double magnification = Math.Max(Canvas.Camera.Magnification, _magnifyMax);
+        double step = _magnifyRoundDigit / magnification;
+        double value = ScrollBar.Value + (delta < 0 ? step : -step);
+        ScrollBar.Value = Math.Clamp(value, ScrollBar.Minimum, ScrollBar.Maximum);
+        return true;
+    }
+
+    /// <summary>
+    /// スクロールバーの値に合わせて表示位置を移動する
+    /// </summary>
+    void ScrollToValue(double value)
+    {
+        if (_isDragging || TopMarker is null || Canvas.Size.IsEmpty)
+        {
+            return;
+        }
+        Vector2d screenPos = new(0, Canvas.Size.Height / 2);
+        Vector2d worldPos = Canvas.ScreenToWorld(screenPos);
+        worldPos = new Vector2d(_prevMouseX + Math.Clamp(value, ScrollBar.Minimum, ScrollBar.Maximum), worldPos.Y);
+        Canvas.Camera.MoveTo(worldPos, screenPos);
+    }
+
+    /// <summary>
+    /// 表示位置からスクロールバーを更新する
+    /// </summary>
+    internal void CaptureDragOrigin()
+    {
+        if (_isDragging)
+        {
+            return;
+        }
+        if (TopMarker is null || Canvas.Size.IsEmpty)
+        {
+            _prevMouseX = 0;
+            UpdateScrollBar(0, 0, 0, 0, 0);
+            return;
+        }
+        double magnification = Math.Max(Canvas.Camera.Magnification, _magnifyMax);
+        double viewWidth = Math.Max(1.0, Canvas.Size.Width) / magnification;
+        BoundsD bounds = TopMarker.Bounds;
+        foreach (var part in TopMarker.Parts)
+        {
+            bounds.Union(part.Bounds);
+        }
+        _prevMouseX = bounds.Left;
+
+        double contentWidth = bounds.Width;
+        double maximum = Math.Max(0, contentWidth - viewWidth);
+        Vector2d screenPos = new(0, Canvas.Size.Height / 2);
+        double offset = Canvas.ScreenToWorld(screenPos).X - _prevMouseX;
+        double value = Math.Clamp(offset, 0, maximum);
+        UpdateScrollBar(0, maximum, value, Math.Min(contentWidth, viewWidth), _magnifyRoundDigit / magnification);
+        if (Math.Abs(offset - value) > _almostZero)
+        {
+            ScrollToValue(value);
+        }
+    }
+
+    /// <summary>
+    /// スクロールバーの範囲と値を設定する
+    /// </summary>
+    void UpdateScrollBar(double minimum, double maximum, double value, double viewportSize, double smallChange)
+    {
+        _isDragging = true;
+        try
+        {
+            ScrollBar.Minimum = minimum;
+            ScrollBar.Maximum = maximum;
+            ScrollBar.ViewportSize = viewportSize;
+            ScrollBar.SmallChange = smallChange;
+            ScrollBar.Value = value;
+        }
+        finally
+        {
+            _isDragging = false;
+        }
+    }
+
+    /// <summary>
+    /// すべて選択
+    /// </summary>
+    [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
+    internal override void SelectAll()
+    {
+        TopMarker.Selection.SelectAll();
+        Canvas.Invalidate();
+    }
+
+    /// <summary>
+    /// 選択解除
+    /// </summary>
+    [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
+    internal override void UnselectAll()
+    {
+        TopMarker.Selection.Clear();
+        Canvas.Invalidate();
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_anyPartAvailable))]
+    public async void PlaceOne()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        if (Project.Markers.Count == 0)
+        {
+            return;
+        }
+        var parts = GetSelectedOrAllParts(TopMarker.Stock.Selection, 1);
+        if (parts.Count == 0)
+        {
+            return;
+        }
+        if (Workspace.Nesting.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
+        {
+            await PlaceCore(parts);
+        }
+        else
+        {
+            await Workspace.Nesting.PlaceAsync(parts);
+        }
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_anyPartAvailable))]
+    public async void PlaceParts()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        var parts = GetSelectedOrAllParts(TopMarker.Stock.Selection);
+        if (parts.Count == 0)
+        {
+            return;
+        }
+        if (Workspace.Nesting.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
+        {
+            await PlaceCore(parts);
+        }
+        else
+        {
+            await Workspace.Nesting.PlaceAsync(parts);
+        }
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_anyPartAvailable))]
+    public async void PlacePartsAll()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        if (TopMarker is null)
+        {
+            return;
+        }
+        var selectedParts = TopMarker.Stock.Selection.Select(c => c.Original).Distinct().ToHashSet();
+        if (selectedParts.Count == 0)
+        {
+            return;
+        }
+        var elements = TopMarker.Stock.Where(c => selectedParts.Contains(c.Original));
+        var parts = MkShape.GetSelectedOrAllParts(TopMarker, elements, null, null, true);
+        if (parts.Count == 0)
+        {
+            return;
+        }
+        if (Workspace.Nesting.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
+        {
+            await PlaceCore(parts);
+        }
+        else
+        {
+            await Workspace.Nesting.PlaceAsync(parts);
+        }
+    }
+
+    private List<MkPart> GetSelectedOrAllParts(IEnumerable<MkPart> elements, int? group = null)
+    {
+        if (TopMarker is null)
+        {
+            return [];
+        }
+        return MkShape.GetSelectedOrAllParts(TopMarker, elements, null, group, true);
+    }
+
+    async System.Threading.Tasks.Task PlaceCore(List<MkPart> parts)
+    {
+        if (parts.Count == 0)
+        {
+            return;
+        }
+
+        var options = new NestOptions()
+        {
+            DegreeStep = 1,
+            Timeout = TimeSpan.FromSeconds(1),
+            AngleMax = 30,
+            IndentMax = 1
+        };
+
+        var items = new List<MkPart>();
+        items.AddRange(TopMarker.Parts);
+        var solver = new NestSolver(TopMarker.NestCache, TopMarker, items.AsReadOnly(), parts, options, false);
+
+        using var busy = new BusyIndicator(Workspace.Nesting, false);
+        await Task.Run(() => RunNesting(solver));
+    }
+
+    /// <summary>
+    /// 自動配置を実行し、結果をUIスレッドで反映する
+    /// </summary>
+    void RunNesting(NestSolver solver)
+    {
+        var profile = solver.Run(CancellationToken.None);
+        Application.Current.Dispatcher.Invoke(() => ApplyNestProfile(profile));
+    }
+
+    /// <summary>
+    /// 自動配置の結果を反映する
+    /// </summary>
+    void ApplyNestProfile(NestProfile profile)
+    {
+        TopMarker.Selection.Clear();
+        if (UndoHistory.RequestAction(c => LayoutLogic.Nest_Memento(c, TopMarker, profile.Places, true), false))
+        {
+            profile.Places.ForEach(c => c.Part.IsSelected = true);
+        }
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    public void Unplace()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        if (TopMarker is null)
+        {
+            return;
+        }
+
+        var parts = TopMarker.Selection.Where(c => !c.IsLocked).ToList();
+        if (parts.Count == 0)
+        {
+            return;
+        }
+
+        if (UndoHistory.RequestAction(c => LayoutLogic.Unplace_Memento(c, parts, true), false))
+        {
+            foreach (var part in parts)
+            {
+                part.IsStockSelected = true;
+            }
+            Canvas.Invalidate();
+            Stack.Canvas.Invalidate();
+            PropertyEdit.Refresh();
+            TopMarker.Update();
+            Shell.NotifyLayoutChanged();
+        }
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    public void UnplaceAll()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        if (TopMarker is null)
+        {
+            return;
+        }
+
+        var parts = TopMarker.Parts.Where(c => !c.IsLocked).ToList();
+
+        if (parts.Count == 0)
+        {
+            return;
+        }
+
+        if (UndoHistory.RequestAction(c => LayoutLogic.Unplace_Memento(c, parts, true), false))
+        {
+            foreach (var part in parts)
+            {
+                part.IsStockSelected = true;
+            }
+            PropertyEdit.Refresh();
+            Canvas.Invalidate();
+            Stack.Canvas.Invalidate();
+            TopMarker.Update();
+            Shell.NotifyLayoutChanged();
+        }
+    }
+
+    internal void AddPlaces(IReadOnlyList<(MkPart Part, Point64 Point)> states, bool forceInside)
+    {
+        if (TopMarker is null)
+        {
+            return;
+        }
+        if (states.Count == 0)
+        {
+            return;
+        }
+
+        TopMarker.Selection.Clear();
+
+        var items = TopMarker.Parts.ToList();
+        var placements = new List<(MkPart Part, Point64 Point)>();
+
+        foreach (var (part, point) in states)
+        {
+            var parts = MkShape.GetSelectedOrAllParts(TopMarker, MkShape.CreateParts(part), items, 1, false);
+            var t = parts.FirstOrDefault();
+            if (t is not null)
+            {
+                items.Remove(t);
+                placements.Add((t, point));
+            }
+        }
+
+        if (placements.Count == 0)
+        {
+            return;
+        }
+
+        foreach (var (part, point) in placements)
+        {
+            part.Position = point;
+            part.Rotation = part.DefaultRotation;
+            part.IsFlipped = false;
+        }
+
+        bool fillPlaces = forceInside ? placements.Count == 1 : false;
+
+        if (UndoHistory.RequestAction(c => placements.Select(item => LayoutLogic.Place_Memento(c, TopMarker, item.Part, fillPlaces)), false))
+        {
+            foreach (var (part, _) in placements)
+            {
+                part.IsSelected = true;
+                part.Update();
+            }
+        }
+    }
+
+    internal void MovePlace(IList<MkPart> parts, Vector2d diff)
+    {
+        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, TopMarker, parts, diff, Magnetic), false))
+        {
+            foreach (var item in parts)
+            {
+                item.Update();
+            }
+            CaptureDragOrigin();
+        }
+    }
+
+    internal void MovePart(MkPart part, Vector2d point)
+    {
+        TopMarker.Selection.Clear();
+        var movedPart = MkShape.GetSelectedOrAllParts(TopMarker, MkShape.CreateParts(part), null, 1, false).FirstOrDefault();
+        if (movedPart is null)
+        {
+            return;
+        }
+        movedPart.Position = part.Position;
+        movedPart.Rotation = part.Rotation;
+        movedPart.IsFlipped = part.IsFlipped;
+        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, TopMarker, movedPart, point, Magnetic), false))
+        {
+            movedPart.IsSelected = true;
+            movedPart.Update();
+        }
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    void RotatePlace()
+    {
+        if (TopMarker is null)
+        {
+            return;
+        }
+        if (!TopMarker.Selection.Any())
+        {
+            return;
+        }
+
+        var parts = TopMarker.Selection.Where(c => !c.IsLocked);
+        if (UndoHistory.RequestAction(c => LayoutLogic.Rotate_Memento(c, parts, Magnetic), false))
+        {
+            foreach (var item in TopMarker.Selection)
+            {
+                item.IsSelected = true;
+            }
+        }
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    internal void Slide(MoveDirection direction)
+    {
+        if (TopMarker is null)
+        {
+            return;
+        }
+
+        var selected = TopMarker.Selection.Where(c => c.IsMovable).ToList();
+        if (selected.Count == 0)
+        {
+            return;
+        }
+        if (selected.Count > 1000)
+        {
+            return;
+        }
+
+        var nonselected = TopMarker.Parts.Except(selected).ToList();
+        var unbound = BoundsD.Union(nonselected.Select(c => c.Box));
+        double slideLength = Math.Max(TopMarker.Length, unbound.IsEmpty ? 0 : unbound.Right) + 10.0;
+
+        var (deltaX, deltaY) = direction.ToOffset();
+        UndoHistory.RequestAction(c => LayoutLogic.Slide_Memento(c, TopMarker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    internal bool TryMoveSlight(MoveDirection direction)
+    {
+        var tuple = direction.ToOffset();
+        double x = tuple.Item1;
+        double y = tuple.Item2;
+        return MoveSlight(x * MoveStep, y * MoveStep);
+    }
+
+    public bool MoveSlight(double dx, double dy)
+    {
+        var part = TopMarker.Selection.FirstOrDefault();
+        if (part is null)
+        {
+            return false;
+        }
+        if (dx == 0 && dy == 0)
+        {
+            return false;
+        }
+
+        double rotation = part.Rotation;
+        Point64 position = part.Position + new Point64((long)Math.Round(dx), (long)Math.Round(dy));
+        if (UndoHistory.RequestAction(c => LayoutLogic.Transform_Memento(c, part, rotation, position, null, false), true))
+        {
+            return true;
+        }
+        return false;
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    internal bool RotateSlight(RotateDirection direction)
+    {
+        double angle = direction switch
+        {
+            RotateDirection.Left => AngleStep,
+            RotateDirection.Right => -AngleStep,
+            _ => 0,
+        };
+        return RotateSlight(angle);
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    internal void Lock()
+    {
+        if (TopMarker is null || UndoHistory is null)
+        {
+            throw new NullReferenceException();
+        }
+
+        if (UndoHistory.RequestAction(LockMementos, false))
+        {
+            PropertyEdit.Refresh();
+            if (Workspace is WorkspaceViewModel workspaceViewModel)
+            {
+                workspaceViewModel.IsModified = true;
+            }
+            if (Layout is LayoutViewModel layoutViewModel)
+            {
+                layoutViewModel.Canvas.Invalidate();
+            }
+        }
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    internal void Unlock()
+    {
+        if (TopMarker is null || UndoHistory is null)
+        {
+            throw new NullReferenceException();
+        }
+
+        if (UndoHistory.RequestAction(UnlockMementos, false))
+        {
+            PropertyEdit.Refresh();
+            if (Workspace is WorkspaceViewModel workspaceViewModel)
+            {
+                workspaceViewModel.IsModified = true;
+            }
+            if (Layout is LayoutViewModel layoutViewModel)
+            {
+                layoutViewModel.Canvas.Invalidate();
+            }
+        }
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    public void Group()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        if (TopMarker is null)
+        {
+            return;
+        }
+
+        var parts = TopMarker.Selection.ToList();
+
+        if (parts.Count < 2)
+        {
+            return;
+        }
+        UndoHistory.RequestAction(c => LayoutLogic.Grouping_Memento(c, parts), false);
+        Canvas.Invalidate();
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
+    public void Ungroup()
+    {
+        if (Project is null)
+        {
+            return;
+        }
+        if (TopMarker is null)
+        {
+            return;
+        }
+
+        var parts = TopMarker.Selection.ToList();
+
+        if (parts.Count == 0)
+        {
+            return;
+        }
+        UndoHistory.RequestAction(c => LayoutLogic.Ungrouping_Memento(c, parts, 0), false);
+        Canvas.Invalidate();
+    }
+
+    [ReactiveCommand(CanExecute = nameof(_allPlaceAvailable))]
+    public void RotateAllPlace()
+    {
+        if (TopMarker is null)
+        {
+            return;
+        }
+
+        var parts = TopMarker.Parts.ToList();
+
+        if (parts.Count == 0)
+        {
+            return;
+        }
+
+        if (MessageBox.Show(Properties.Resources.RotateAllPlaceMessage, Properties.Resources.ConfirmTitle, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
+        {
+            return;
+        }
+
+        double centerX = TopMarker.Fabric.Start + TopMarker.Offset;
+        double centerY = TopMarker.Width;
+
+        if (UndoHistory.RequestAction(c => parts.Select(part => BuildRotateAllMemento(c, part, centerX, centerY)), false))
+        {
+            Canvas.Invalidate();
+            Stack?.Canvas.Invalidate();
+            PropertyEdit.Refresh();
+            TopMarker.Update();
+            Shell.NotifyLayoutChanged();
+        }
+    }
+
+    /// <summary>
+    /// 部品を180度回転させる履歴を作る
+    /// </summary>
+    IMemento BuildRotateAllMemento(UndoContext context, MkPart part, double centerX, double centerY)
+    {
+        double rotation = AngleUtil.Normalize(part.Rotation + 180.0);
+        Matrix3x2d current = PartTransform.Create(part, part.Pivot, part.Scale, part.Rotation);
+        Matrix3x2d rotated = PartTransform.Create(part, part.Pivot, part.Scale, rotation);
+        Point64 position = new(
+            (long)Math.Round(centerX - part.Origin.X - current.M31 - rotated.M31),
+            (long)Math.Round(centerY - part.Origin.Y - current.M32 - rotated.M32));
+        return LayoutLogic.Transform_Memento(context, part, rotation, position, true, true);
+    }
+
+    IEnumerable<IMemento> LockMementos(UndoContext context)
+    {
+        return LayoutLogic.Lock_Memento(context, TopMarker.Selection, true);
+    }
+
+    IEnumerable<IMemento> UnlockMementos(UndoContext context)
+    {
+        return LayoutLogic.Lock_Memento(context, TopMarker.Selection, false);
+    }
+    #endregion
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Reactive.Linq;
+using ReactiveUI;
+using Zenretia.Nest.Canvas.ViewModels;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class MainViewModel : ReactiveObject, IDisposable
+{
+    bool busy;
+
+    public IObservable<bool> CanRelocation => this.WhenAnyValue(
+        x => x.CurrentWork,
+        x => x.IsBusy,
+        x => x.PlaceCount,
+        (w, b, c) => w is { CanDoNesting: true } && !b && c > 0
+    ).StartWith(false);
+}

@@ -1,0 +1,185 @@
+using Microsoft.Extensions.DependencyInjection;
+
+using Notification.Wpf;
+
+using ReactiveUI;
+
+using System;
+using System.Reactive.Disposables.Fluent;
+using System.Reactive.Linq;
+
+using Zenretia.Common.User;
+using Zenretia.Nest.Models;
+using Zenretia.Nest.Painting;
+
+namespace Zenretia.Nest.ViewModels
+{
+    public partial class MainViewModel : ReactiveUI.ReactiveObject, IDisposable
+    {
+        public MainViewModel(IServiceProvider services)
+        {
+            dockDocuments = new();
+            documentWorkspaces = new();
+            nestingActivityTracker = new();
+            disposables = new();
+            isRefreshing = true;
+            isClosing = true;
+
+            Services = services;
+
+            {
+                ApplicationDispatcher.Invoke(Initialize);
+            }
+            {
+                loginService = Services.GetRequiredService<ILoginService>();
+                notificationManager = new NotificationManager(null);
+            }
+            {
+                windowViewModel = new WindowViewModel
+                {
+                    Title = "",
+                };
+                ribbonViewModel = new();
+                accountViewModel = new();
+            }
+            {
+                painter = new MkPainter
+                {
+                    Antialias = true,
+                    RegenerateImage = true,
+                };
+            }
+            {
+                statusBarViewModel = new StatusBarViewModel
+                {
+                    Model = loginService.Model,
+                    License = loginService.LicenseType.ToString(),
+                    Version = Formatter.Format("", GetType().Assembly.GetName().Version.ToString(3)),
+                };
+            }
+            {
+                loginService.LicenseChanged += RefreshOnDispatcher;
+            }
+            {
+                Painter.Options.LineColor = SessionContext.Current.LineColor;
+                Painter.Options.FillColor = SessionContext.Current.FillColor;
+                Painter.Options.BackgroundColor = SessionContext.Current.BackgroundColor;
+                Painter.Options.SelectionColor = SessionContext.Current.SelectionColor;
+            }
+            {
+                dockSiteViewModel = new();
+                DockSite.DocumentItems.Clear();
+            }
+            {
+                partDockViewModel = new(this);
+                markerDockViewModel = new(this);
+                showOptionsViewModel = new(this);
+                propertyEditViewModel = new(this);
+            }
+            {
+                DockSite.ToolItems.AddRange(
+                    [PartDock.DockingItem, MarkerDock.DockingItem, ShowOptions.DockingItem]);
+            }
+            //////////////////////////////////////////////////////////////
+            {
+                busyChanges = IdleChanges
+                    .CombineLatest(
+                        this.WhenAnyValue(e => e.CurrentWork.History.CanUndo),
+                        ConjunctThird);
+
+                projectChanges = IdleChanges
+                    .CombineLatest(
+                        this.WhenAnyValue(e => e.CurrentWork.History.CanRedo),
+                        ConjunctFourth);
+            }
+            {
+                Window.Ribbon = Ribbon;
+                Window.StatusBar = StatusBar;
+                Window.Account = Account;
+                Window.Content = MarkerDock.Content;
+            }
+            {
+                dockDocuments.ChildPropertyChanged += OnChildPropertyChanged;
+            }
+            {
+                this
+                    .WhenAnyValue(
+                        e => e.Project)
+                    .Subscribe(OnProjectChanged)
+                    .DisposeWith(disposables);
+            }
+            {
+                propertyChanged = OnViewPropertyChanged;
+                SessionContext.Current.PropertyChanged += propertyChanged;
+            }
+            {
+                this
+                    .WhenAnyValue(
+                        e => e.CurrentWork)
+                    .Subscribe(ActivateWorkspace)
+                    .DisposeWith(disposables);
+            }
+            {
+                InitializeCommands();
+            }
+            {
+                this
+                    .WhenAnyValue(
+                        e => e.CurrentWork,
+                        e => e.CurrentWork.Marker,
+                        e => e.CurrentWork.Marker.SizeGroups)
+                    .Subscribe(OnMarkerSelectionChanged)
+                    .DisposeWith(disposables);
+            }
+            {
+                this
+                    .WhenAnyValue(
+                        e => e.Project)
+                    .Subscribe(OnProjectLoaded)
+                    .DisposeWith(disposables);
+            }
+            {
+                this
+                    .WhenAnyValue(
+                        e => e.CurrentWork,
+                        e => e.CurrentWork.Marker,
+                        e => e.CurrentWork.Marker.WidthUnit,
+                        e => e.CurrentWork.Marker.MaxLengthUnit,
+                        e => e.CurrentWork.Marker.MarginUnit)
+                    .Subscribe(OnSizeGroupsChanged)
+                    .DisposeWith(disposables);
+            }
+            {
+                var other = MkSettingsFactory.Current;
+
+                other
+                    .WhenAnyValue(
+                        e => e.MarkerWidthUnit,
+                        e => e.MarkerLengthUnit,
+                        e => e.MarkerMarginUnit)
+                    .Subscribe(OnDimensionsChanged);
+            }
+            {
+                this
+                    .WhenAnyValue(e => e.RecentFile)
+                    .Subscribe(OnTitleChanged);
+            }
+            {
+                this
+                    .WhenAnyValue(
+                        e => e.CurrentWork.Card.TotalQuantity)
+                    .Subscribe(SetSelectedIndex);
+            }
+            {
+                this
+                    .WhenAnyValue(
+                        e => e.PartDock.DockingItem.IsActive,
+                        e => e.MarkerDock.DockingItem.IsActive,
+                        e => e.ShowOptions.DockingItem.IsActive)
+                    .Where(CheckThreeFlags)
+                    .Subscribe(SetStatusText)
+                    .DisposeWith(disposables);
+            }
+        }
+    }
+}

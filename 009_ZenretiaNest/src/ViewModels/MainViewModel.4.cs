@@ -1,0 +1,257 @@
+using System.Linq;
+using System.Windows;
+using ReactiveUI;
+using Zenretia.Common;
+using Zenretia.Nest.Common.Threading;
+using Zenretia.Nest.Configurations;
+using Zenretia.Nest.Models;
+using Zenretia.Nest.Views;
+using Zenretia.Windows.Docking;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class MainViewModel : ReactiveObject, IDisposable
+{
+    private void UpdateString()
+    {
+        WorkspaceViewModel? workspace = CurrentWorkspace;
+        MkMarker? marker = workspace is null ? null : workspace.Marker;
+
+        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.LengthUnit : MkSettings.Default.LengthUnit);
+        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.WidthUnit : MkSettings.Default.WidthUnit);
+        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.PositionUnit : MkSettings.Default.PositionUnit);
+    }
+
+    internal void RefreshStatusBar()
+    {
+        if (CurrentWorkspace is null)
+        {
+            PartCount = 0;
+            StatusBarViewModel.SizesText = string.Empty;
+            StatusBarViewModel.上線 = null;
+            StatusBarViewModel.HasSizes = false;
+            StatusBarViewModel.横 = null;
+            StatusBarViewModel.Marker = null;
+            NestingParameters.Parameters = null;
+            StatusBarViewModel.パーツ数 = null;
+            StatusBarViewModel.流れ方向 = null;
+            StatusBarViewModel.パターン数 = null;
+            return;
+        }
+        MkMarker? marker = CurrentWorkspace.Marker;
+
+        StatusBarViewModel.Marker = marker;
+
+        NestingParameters.Parameters = marker.Parameters;
+
+        PartCount = marker.SelectedParts.Count();
+
+        StatusBarViewModel.HasSizes = marker?.SizeBundle?.Items?.Count > 0;
+
+        if (StatusBarViewModel.HasSizes)
+        {
+            StatusBarViewModel.SizesText = string.Join("", marker?.SizeBundle.Items.Select(FormatSizeEntry) ?? Array.Empty<string>());
+        }
+        else
+        {
+            StatusBarViewModel.SizesText = string.Empty;
+        }
+
+        StatusBarViewModel.パーツ数 = marker is null ? 0 : marker.Parts.Where(IsPartValid).Sum(GetPartIndex);
+
+        StatusBarViewModel.上線 = marker is not null ? MkMarker.UnitToLengthString(marker.Length, (DisplayUnit)marker.LengthDisplayUnit) : null;
+
+        if (marker is not null && marker.Sheet.Width != 0)
+        {
+            StatusBarViewModel.横 = MkMarker.UnitToLengthString(marker.Sheet.Width, (DisplayUnit)marker.WidthDisplayUnit);
+        }
+        else
+        {
+            StatusBarViewModel.横 = null;
+        }
+
+        StatusBarViewModel.流れ方向 = marker is null ? null : marker.Sheet.Length;
+
+        StatusBarViewModel.パターン数 = marker is null ? null : marker.PlacedParts.Count();
+
+        CurrentWorkspace.Project.NestingResult.SheetLength = marker is not null ? marker.Sheet.Length : 0;
+
+        CurrentWorkspace.Project.NestingResult.SheetWidth = marker is not null ? marker.Sheet.Width : 0;
+
+        CurrentWorkspace.Project.NestingResult.PlacedPartCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartSelectable);
+
+        CurrentWorkspace.Project.NestingResult.UnplacedPartCount = marker is null ? 0 : marker.Parts.Where(IsPartVisible).Sum(GetPartCount);
+
+        CurrentWorkspace.Project.NestingResult.ResultPartCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartRemovable);
+
+        if (marker is null || marker.PlacedParts.Count() == 0)
+        {
+            CurrentWorkspace.Project.NestingResult.WorkingTime = TimeSpan.Zero;
+            CurrentWorkspace.Project.NestingResult.重複した組数 = 0;
+        }
+    }
+
+    private void DidChangeProject(MkProject? value)
+    {
+        if (gt is not null)
+        {
+            gt.Markers.ForEach(SubscribeMarker);
+        }
+        if (value is not null)
+        {
+            value.Markers.ForEach(UnsubscribeMarker);
+        }
+        gt = value;
+    }
+
+    private void OnLanguageChanged(object? sender, EventArgs e)
+    {
+        var app = App.Current;
+        if (app is null) return;
+        app.Dispatcher.BeginInvoke(new Action(RefreshLayout));
+    }
+
+    public void DoDragDrop(MkDataObject data)
+    {
+        DragDrop.DoDragDrop(App.Current.MainWindow, data, DragDropEffects.Move);
+    }
+
+    [ReactiveCommand]
+    private void ShowPenSettings()
+    {
+        var window = new PenSettingsWindow
+        {
+            Owner = App.Current.MainWindow,
+            WindowStartupLocation = WindowStartupLocation.CenterOwner,
+            ViewModel = PenSettings,
+        };
+
+        window.ShowDialog();
+    }
+
+    [ReactiveCommand(CommandName = nameof(CanRelocation))]
+    private void Start()
+    {
+        WorkspaceViewModel? work = CurrentWorkspace;
+        if (work is null) return;
+        work.Project.StartAutomaticNesting();
+    }
+
+    [ReactiveCommand(CommandName = nameof(CanStart))]
+    private void StartAll()
+    {
+        WorkspaceViewModel? work = CurrentWorkspace;
+        if (work is null) return;
+        work.Project.StartAllAutomaticNesting();
+    }
+
+    [ReactiveCommand(CommandName = nameof(CanStop))]
+    private void Stop()
+    {
+        WorkspaceViewModel? work = CurrentWorkspace;
+        if (work is null) return;
+        work.Project.CancelAutomaticNesting();
+    }
+
+    [ReactiveCommand(CommandName = nameof(HasMarker))]
+    private void Fit()
+    {
+        WorkspaceViewModel? work = CurrentWorkspace;
+        if (work is null) return;
+        work.Fit();
+    }
+
+    [ReactiveCommand(CommandName = nameof(HasMarker))]
+    private void RedrawCanvas()
+    {
+        WorkspaceViewModel? work = CurrentWorkspace;
+        if (work is null) return;
+        work.RedrawCanvas();
+    }
+
+    [ReactiveCommand(CommandName = nameof(HasProject))]
+    private void ShowItem(DockItemViewModel item) => item.IsOpen = true;
+
+    [ReactiveCommand(CommandName = nameof(HasProject))]
+    private void ShowPrimaryPane() => PrimaryPane.DockItem.IsOpen = true;
+
+    [ReactiveCommand(CommandName = nameof(HasProject))]
+    private void ShowSecondaryPane() => SecondaryPane.DockItem.IsOpen = true;
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+        if (el) return;
+        if (disposing)
+        {
+            // Dispose managed resources
+            gs?.Dispose();
+
+            ThreadExtensions.Execute(SaveSettings);
+            if (gr is not null)
+            {
+                LanguageSettings.Current.PropertyChanged -= gr;
+                gr = null;
+            }
+
+            var controller = CurrentWorkspace;
+            if (controller is not null)
+            {
+                var canvas = controller.ManualNestingCanvas.Canvas;
+                if (canvas is not null) canvas.Dispose();
+            }
+
+            var controller1 = CurrentWorkspace;
+            if (controller1 is not null)
+            {
+                var canvas1 = controller1.AutomaticNestingCanvas.Canvas;
+                if (canvas1 is not null) canvas1.Dispose();
+            }
+
+            var controller2 = CurrentWorkspace;
+            if (controller2 is not null)
+            {
+                var canvas2 = controller2.PreviewCanvas.Canvas;
+                if (canvas2 is not null) canvas2.Dispose();
+            }
+
+            var controller3 = CurrentWorkspace;
+            if (controller3 is not null)
+            {
+                var undo = controller3.UndoHistory;
+                if (undo is not null) undo.Dispose();
+            }
+        }
+
+        el = true;
+    }
+
+    protected void ThrowIfDisposed()
+    {
+        if (el)
+        {
+            throw new ObjectDisposedException(GetType().FullName);
+        }
+    }
+
+    public bool CanSwitchNestingEngine => true;
+
+    private void ShowCurrentSolution() => ShowSolution(true);
+
+    [ReactiveCommand]
+    public void ShowNFP()
+    {
+    }
+
+    private bool Contained()
+    {
+        if (ActiveDocument is null) return true;
+        if (ActiveDocument.IsClosed) return true;
+        return gi.Values.All(ConfirmWorkspaceClose);
+    }
+}

@@ -1,0 +1,357 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using ActiproSoftware.Windows.DocumentManagement;
+using Microsoft.Win32;
+using Notification.Core;
+using ReactiveUI;
+using Zenretia.Nest.Configurations;
+using Zenretia.Nest.IO;
+using Zenretia.Nest.Models;
+using Zenretia.SystemEx;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class MainViewModel : ReactiveObject, IDisposable
+{
+    #region SaveAllMarker
+    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    // ReSharper disable once UnusedMethodReturnValue.Local
+    private bool SaveAllMarker()
+    {
+        if (Project is null) return false;
+        if (!Project.Markers.IsEditor) return false;
+        if (!Project.Markers.CanSave) return false;
+
+        var cursor = WaitCursor.Show();
+        var tempFiles = Project.Markers.ToDictionary(m => m, _ => Path.GetTempFileName());
+        foreach (var marker in Project.Markers)
+        {
+            if (marker.Save(tempFiles[marker])) continue;
+            WaitCursor.Hide(cursor);
+            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            return false;
+        }
+
+        foreach (var marker in Project.Markers)
+        {
+            var fileName = Path.Combine(marker.Directory, marker.FileName + "") ?? string.Empty;
+            File.Delete(fileName);
+            File.Move(tempFiles[marker], fileName);
+            marker.LastWriteTime = File.GetLastWriteTime(fileName);
+            AddRecentFile(fileName);
+        }
+
+        documentWorkspaces.Values.ForEach(w => w.IsModified = false);
+        WaitCursor.Hide(cursor);
+        return true;
+    }
+    #endregion
+
+    #region SaveMarker
+    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    public bool SaveMarker(WorkspaceViewModel? work = null)
+    {
+        work ??= ActiveWorkspace;
+        var marker = work?.Marker();
+        if (marker is null) return false;
+        if (!marker.Place.IsEditor) return false;
+        if (!marker.Place.CanSave) return false;
+
+        var cursor = WaitCursor.Show();
+        var tempFile = Path.GetTempFileName();
+        if (!marker.Save(tempFile))
+        {
+            WaitCursor.Hide(cursor);
+            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            return false;
+        }
+
+        var fileName = Path.Combine(marker.Directory, marker.FileName + "") ?? string.Empty;
+        File.Delete(fileName);
+        File.Move(tempFile, fileName);
+        marker.LastWriteTime = File.GetLastWriteTime(fileName);
+        AddRecentFile(fileName);
+        work!.IsModified = false;
+        WaitCursor.Hide(cursor);
+        return true;
+
+    }
+    #endregion
+
+    #region SaveAsMarker
+    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    public void SaveAsMarker()
+    {
+        var marker = ActiveWorkspace?.Marker();
+        if (marker is null) return;
+        var fileName = FileNameUtility.Export(ActiveWorkspace!.Marker()!.FileName + "", ActiveWorkspace.Marker()!.Directory);
+        if(fileName is null) return;
+        if (!marker.Place.CanSave) return;
+        var cursor = WaitCursor.Show();
+        var previousName = marker.FileName;
+        var tempFile = Path.GetTempFileName();
+        marker.FileName = Path.GetFileNameWithoutExtension(fileName);
+        if (!marker.Save(tempFile))
+        {
+            marker.FileName = previousName;
+            WaitCursor.Hide(cursor);
+            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            return;
+        }
+
+        File.Delete(fileName);
+        File.Move(tempFile, fileName);
+        marker.Directory = Path.GetDirectoryName(fileName);
+        marker.LastWriteTime = File.GetLastWriteTime(fileName);
+        AddRecentFile(fileName);
+        ActiveWorkspace.Document.Title = marker.FileName;
+        ActiveWorkspace.IsModified = false;
+        UpdateTitle();
+        WaitCursor.Hide(cursor);
+    }
+    #endregion
+
+    #region RemoveDocument2
+    [ReactiveCommand(CommandName = "NotBusy")]
+    private void RemoveDocument2(IDocumentReference content)
+    {
+        var path = content.Location.LocalPath;
+        if (string.IsNullOrEmpty(path) || !File.Exists(path))
+        {
+            Backstage.RecentDocumentManager.Documents.Remove(content);
+            throw new ExceptionFormat(Local.Message.SelectUnsupportedFormat, Local.Message.UnsupportedFormat, path);
+        }
+
+        Open(new[] { path });
+        if (Backstage.IsOpen) Backstage.IsOpen = false;
+    }
+    #endregion
+
+    #region ResetDocumentView
+    [ReactiveCommand(CommandName = "NotBusy")]
+    private void ResetDocumentView()
+    {
+        Backstage.RecentDocumentManager.Documents.Clear();
+    }
+    #endregion
+
+    #region ExportFile
+    [ReactiveCommand(CommandName = "HasPlace")]
+    private bool ExportFile(FileType? type)
+    {
+        if (ActiveWorkspace?.Marker() is null) throw new ExceptionNull(nameof(Project));
+        if (ActiveWorkspace!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
+
+        var index = type == null ? ExportFilterIndex.GetValueOrDefault() : Array.IndexOf(FileName.NestingStocks, type) + 1;
+        var title = ReferenceEquals(type, FileType.Cut) ? Local.SaveFileDialog.Production : Local.SaveFileDialog.Source;
+        var dialog = new SaveFileDialog
+        {
+            Title = title,
+            Filter = FileName.Filter(FileName.NestingStocks),
+            FilterIndex = index,
+            FileName = ActiveWorkspace!.Marker()!.FileName
+        };
+
+        var result = dialog.ShowDialog();
+        if (result == true)
+        {
+            ExportFilterIndex = dialog.FilterIndex;
+            var extension = Path.GetExtension(dialog.FileName);
+            var format = extension?.ToLowerInvariant();
+            if (format is not null)
+            {
+                if (FileType.Hpgl.Extensions.Contains(format))
+                {
+                    ExportHpgl(dialog.FileName);
+                    return false;
+                }
+
+                if (FileType.Cut.Extensions.Contains(format))
+                {
+                    ExportCut(dialog.FileName);
+                    return false;
+                }
+            }
+
+            throw new NotSupportedException();
+        }
+
+        return false;
+    }
+    #endregion
+
+    #region ExportHpgl
+    [ReactiveCommand(CommandName = "HasPlace")]
+    private void SetHpglFormat() => ExportFile(FileType.Hpgl);
+
+    private bool ExportHpgl(string path)
+    {
+        if (ActiveWorkspace?.Marker() is null) throw new ExceptionNull(nameof(Project));
+        if (ActiveWorkspace!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
+
+        var exporter = new HpglExporter(Plugin.Type);
+        exporter.Translate = ExportSettings.Default.Translate;
+        exporter.Scale = ExportSettings.Default.Scale;
+        exporter.Rotation = ExportSettings.Default.Rotation;
+        exporter.CanvasScale = ExportSettings.Default.CanvasScale;
+        exporter.NestingOptimization = ExportSettings.Default.NestingOptimization;
+        exporter.Clustering = ExportSettings.Default.Clustering;
+        exporter.FlattenCurve = ExportSettings.Default.FlattenCurve;
+
+        var marker = ActiveWorkspace!.Marker()!;
+        exporter.Export(path, marker);
+        ShowNotification(Local.Message.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
+        return true;
+    }
+    #endregion
+
+    #region ExportCut
+    [ReactiveCommand(CommandName = "HasPlace")]
+    private void SetCutFormat() => ExportFile(FileType.Cut);
+
+    private bool ExportCut(string path)
+    {
+        if (ActiveWorkspace?.Marker() is null) throw new ExceptionNull(nameof(Project));
+        if (ActiveWorkspace!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
+
+        var marker = ActiveWorkspace!.Marker()!;
+        var saveRip = marker.Parts.Any(p => p.Rip is not null);
+        if (saveRip)
+            saveRip = MessageBox.Show(Local.Message.SaveRip, Local.Message.QuestionCut, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
+
+        var exporter = new CutExporter();
+        exporter.UseHeader = true;
+        exporter.UseRip = saveRip;
+        exporter.Export(path, marker);
+        ShowNotification(Local.Message.ExportCompleted, path, ExportSettings.Default.OpenCutFolder);
+        return true;
+    }
+    #endregion
+
+    #region ShowReport
+    [ReactiveCommand(CommandName = "HasPlace")]
+    public bool ShowReport()
+    {
+        if (ActiveWorkspace?.Marker()?.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
+        var dialog = new SaveFileDialog
+        {
+            Title = ReportUtility.Title(),
+            Filter = FileType.Report.Filter,
+            FileName = ActiveWorkspace!.Marker()!.FileName
+        };
+
+        var result = dialog.ShowDialog();
+        if (result != true) return false;
+
+        return ShowReport(dialog.FileName, ReportUtility.Content(PluginFormat));
+    }
+
+    private bool ShowReport(string path, string content)
+    {
+        if (Project is null) throw new InvalidOperationException(nameof(Project));
+
+        ReportVisitor.Default.Visit(path, content, ActiveWorkspace!.Marker()!, Plugin.Type);
+        var text = Path.GetFullPath(path);
+        Notification.Show(Local.Message.SaveCompleted, text, NotificationType.Information, "", null, () => Match(path));
+        return true;
+    }
+    #endregion
+
+    #region ShowNotification
+    internal void ShowNotification(string title, string path, bool dismiss = false)
+    {
+        if (!File.Exists(path)) return;
+        if (dismiss)
+        {
+            Reveal(path);
+            return;
+        }
+
+        Notification.Show(title, Path.GetFullPath(path), NotificationType.Information, "", TimeSpan.FromSeconds(8), () => Reveal(path));
+    }
+    #endregion
+
+    #region Close
+    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    private void Close()
+    {
+        Save(null);
+        Application.Current.MainWindow.Close();
+    }
+    #endregion
+
+    #region OpenHelp
+    [ReactiveCommand(CommandName = "NotBusy")]
+    private void OpenHelp()
+    {
+        Application.Current.MainWindow.Close();
+    }
+    #endregion
+
+    #region OnActivated
+    internal void OnActivated()
+    {
+    }
+    #endregion
+
+    #region UndoEdit
+    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    private void UndoEdit()
+    {
+        throw new NotSupportedException();
+    }
+    #endregion
+
+    #region RedoEdit
+    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    private void RedoEdit()
+    {
+        throw new NotSupportedException();
+    }
+    #endregion
+
+    #region CopySelection
+    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    private void CopySelection()
+    {
+        throw new NotSupportedException();
+    }
+    #endregion
+
+    #region SelectAll
+    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    // ReSharper disable once UnusedMember.Local
+    private void SelectAll()
+    {
+        if (Project is null) return;
+        if (Layout is null) return;
+        
+        if (ReferenceEquals(Layout, ActiveWorkspace?.MarkerBox.Canvas))
+        {
+            if (ActiveWorkspace?.Marker() is not null)
+                ActiveWorkspace.MarkerBox.SelectAll();
+        }
+        else if (ReferenceEquals(Layout, ActiveWorkspace?.MinimapBox.Canvas))
+        {
+            if (ActiveWorkspace?.Marker() is not null)
+            {
+                ActiveWorkspace.Marker()!.Items.SelectAll();
+                ActiveWorkspace.MinimapBox.Canvas?.Refresh();
+            }
+        }
+    }
+    #endregion
+
+    #region ReopenLastProject
+    [ReactiveCommand]
+    private void ReopenLastProject()
+    {
+        Dock(null, "");
+        var plugin = PluginDirectory;
+        if (Directory.Exists(plugin))
+            ShellUtility.Open(plugin, "");
+    }
+    #endregion
+}

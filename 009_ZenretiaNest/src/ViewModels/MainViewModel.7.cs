@@ -1,0 +1,65 @@
+using ActiproSoftware.Windows.DocumentManagement;
+using Microsoft.Extensions.DependencyInjection;
+using ReactiveUI;
+using System;
+using System.Reactive;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using System.Windows;
+using Zenretia.Nest.ViewModels.Events;
+using Zenretia.Nest.Views;
+using Zenretia.Nesting;
+using Zenretia.Nesting.IO;
+using Zenretia.StandardGeometry;
+using Zenretia.SystemEx.Grammars;
+using Zenretia.Windows.Docking;
+
+namespace Zenretia.Nest.ViewModels
+{
+    public partial class MainViewModel : ReactiveObject, IDisposable
+    {
+        [ReactiveCommand]
+        private void ShowAbout()
+        {
+            AboutDialog.Show(this.Services.GetRequiredService<AboutDialog>(), Application.Current.MainWindow);
+        }
+
+        private void RefreshOnDispatcher()
+        {
+            var app = Application.Current;
+            if (app == null)
+            {
+                return;
+            }
+
+            app.Dispatcher.BeginInvoke(new Action(UpdateStatus));
+        }
+
+        private void UpdateStatus()
+        {
+            StatusBar.UserName = loginService.UserName;
+            StatusBar.LoginState = loginService.State.ToString();
+        }
+
+        void OnChildPropertyChanged(object? _, NotifyChildPropertyChangedEventArgs e)
+        {
+            if (e.Sender is not DockDocumentItemViewModel documentItem) return;
+            if (!string.Equals(e.PropertyName, nameof(DockDocumentItemViewModel.IsActive))) return;
+            if (!documentWorkspaces.TryGetValue(documentItem, out var workspace))
+            {
+                return;
+            }
+            // first Create document
+            if (workspace.MergeInfo.Source.GUID == Guid.Empty)
+            {
+                if (ActiveWorkspace != null)
+                {
+                    workspace.MergeInfo.Source.GUID = ActiveWorkspace.MergeInfo.Source.GUID;
+                    Workspace.ApplyToWorkspace(workspace.MergeInfo);
+                }
+            }
+
+            ActiveWorkspace = workspace;
+        }
+    }
+}

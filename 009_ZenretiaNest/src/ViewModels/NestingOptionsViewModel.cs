@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using ReactiveUI;
+using ReactiveUI.SourceGenerators;
+using Zenretia.Nest.Models.Nesting;
+using Zenretia.UI.ViewModels;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class NestingOptionsViewModel : ReactiveObject
+{
+    [Reactive]
+    public partial bool UseNfpEngine { get; set; }
+
+    public NestingEngineTypes EngineType
+    {
+        get => UseNfpEngine switch
+        {
+            true => NestingEngineTypes.NFP,
+            _ => NestingEngineTypes.GA
+        };
+        set => UseNfpEngine = (value == NestingEngineTypes.NFP);
+    }
+
+    public string EngineName => UseNfpEngine switch
+    {
+        true => "NFP",
+        _ => "GA"
+    };
+
+    [Reactive]
+    public partial bool UseMaxTime { get; set; }
+
+    public Selection<int> MaxTime { get; } = new(Enumerable.Range(1, 60)) { Value = 10 };
+
+    [Reactive]
+    public partial bool UseMaxIteration { get; set; }
+
+    public Selection<int> Iteration { get; } = new(Enumerable.Range(1, 200)) { Value = 100 };
+
+    [Reactive]
+    public partial bool UseTargetEfficiency { get; set; }
+
+    [Reactive]
+    public partial int TargetEfficiency { get; set; } = 95;
+
+    public NestingStopCriteria StopCriteria => new NestingStopCriteria(UseMaxTime, MaxTime.Value,
+        UseTargetEfficiency, TargetEfficiency);
+
+    public Selection<double> MutationRate { get; } = new(Enumerable.Range(0, 30).Select(a => a / 100.0))
+    {
+        Value = 0.1
+    };
+
+    [Reactive]
+    public partial bool GroupByNesting { get; set; }
+
+    [Reactive] public partial double? GroupSpacing { get; set; }
+
+    public double SideFactor { get; set; }
+
+    void OnEngineTypeChanged(bool a)
+    {
+        this.RaisePropertyChanged(nameof(EngineType));
+        this.RaisePropertyChanged(nameof(EngineName));
+    }
+
+    void OnUseMaxTimeChanged(bool a)
+    {
+        if (!a)
+        {
+            if (!UseMaxIteration)
+            {
+                if (!UseTargetEfficiency)
+                {
+                    UseMaxTime = true;
+                }
+            }
+        }
+    }
+
+    void OnUseMaxIterationChanged(bool a)
+    {
+        if (!a)
+        {
+            if (!UseMaxTime)
+            {
+                if (!UseTargetEfficiency)
+                {
+                    UseMaxIteration = true;
+                }
+            }
+        }
+    }
+
+    void OnUseTargetEfficiencyChanged(bool a)
+    {
+        if (!a)
+        {
+            if (!UseMaxTime)
+            {
+                if (!UseMaxIteration)
+                {
+                    UseTargetEfficiency = true;
+                }
+            }
+        }
+    }
+
+    void OnTargetEfficiencyChanged(int a)
+    {
+        if (a < 10)
+        {
+            TargetEfficiency = 10;
+        }
+
+        if (a > 100)
+        {
+            TargetEfficiency = 100;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using ReactiveUI;
+
+namespace Zenretia.Nest.ViewModels
+{
+    public partial class NestingViewModel : ReactiveObject
+    {
+    }
+}

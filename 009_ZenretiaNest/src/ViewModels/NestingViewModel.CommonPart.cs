@@ -1,0 +1,7 @@
+using ReactiveUI;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class NestingViewModel : ReactiveObject
+{
+}

@@ -1,0 +1,40 @@
+using ReactiveUI;
+using ReactiveUI.SourceGenerators;
+using Zenretia.Nesting;
+
+namespace Zenretia.Nest.ViewModels
+{
+    public partial class NestingWeightsViewModel : ReactiveObject
+    {
+        [Reactive]
+        private double _efficiency;
+        
+        [Reactive]
+        private double _minX;
+        
+        [Reactive]
+        private double _centroid;
+        
+        [Reactive]
+        private double _borderland;
+        
+        public NestingWeightsViewModel()
+        {
+            Efficiency = 6;
+            MinX = 35;
+            Centroid = 30;
+            Borderland = 30;
+        }
+
+        public NestWeights GetWeights()
+        {
+            return new NestWeights
+            {
+                EfficiencyWeight = Efficiency,
+                XWeight = MinX,
+                CenterWeight = Centroid,
+                BorderlandWeight = Borderland
+            };
+        }
+    }
+}

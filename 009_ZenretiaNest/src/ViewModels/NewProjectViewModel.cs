@@ -1,0 +1,137 @@
+using ActiproSoftware.Windows.Controls.Wizard;
+
+using ReactiveUI;
+using ReactiveUI.Primitives;
+using ReactiveUI.SourceGenerators;
+
+using System.Linq;
+using System.Windows;
+
+using Zenretia.CAD.IO;
+using Zenretia.CAD.Models;
+using Zenretia.Interface;
+using Zenretia.Nest.Configurations;
+using Zenretia.Nest.FileIO;
+using Zenretia.Nest.IO;
+using Zenretia.Windows;
+
+using WPFHelpers.Dialog;
+
+using LanguageSettings = Zenretia.Nest.Configurations.LanguageSettings;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class MarkerInfo : ReactiveObject
+{
+    public MarkerInfo(string name, string material, string[] sizes, string sampleSize)
+    {
+        Name = name;
+        Material = material;
+        Width = 150;
+
+        SizeBundle = new(sizes.Select((b) => new SizeBundleInfo(b, 1, b.Compare(sampleSize))));
+        SizeGroups = [];
+    }
+
+    [Reactive] public partial string Name { get; set; }
+    [Reactive] public partial string Material { get; set; }
+    [Reactive] public partial double? Width { get; set; }
+
+    public CCollection<SizeBundleInfo> SizeBundle { get; init; }
+
+    public CCollection<SizeGroupInfo> SizeGroups { get; init; }
+}
+
+public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlacement
+{
+    public NewProjectViewModel(IDialogService dialogService)
+    {
+        dialogService_ = dialogService;
+        SelectFile = new SelectFileControlViewModel(dialogService);
+    }
+
+    private IDialogService dialogService_ { get; }
+
+    public SelectFileControlViewModel SelectFile { get; }
+
+    [Reactive] public partial PatternEditControlViewModel? PatternEdit { get; set; }
+
+    [Reactive] public partial NewMarkerControlViewModel? NewMarker { get; set; }
+
+    public CStyleData? StyleData => Pattern?.Styles;
+
+    public List<List<CPiece>> Pieces(string material) => Pattern.GetPieceSets(material);
+
+    public List<string> Materials
+    {
+        get
+        {
+            var materials = LanguageSettings.Get(40).Split(Strings.NewLine, StringSplitOptions.RemoveEmptyEntries).ToList();
+
+            var list = Pattern.PieceInfoList.Where((b) => b.IsShow == 1).Select(b => b.Material).Distinct().ToList();
+
+            materials.RemoveAll((b) => !list.Contains(b));
+            materials.AddRange(list.Where((b) => !materials.Contains(b)));
+
+            return materials.ToList();
+        }
+    }
+
+    public List<MarkerInfo> Markers => NewMarker!.MarkerList.Where(b => b.SizeBundle.Any((b) => b.POPRatio != 0)).ToList();
+
+    [ReactiveCommand]
+    public void Apply(Window window)
+    {
+        if (NewMarker is null || NewMarker.MarkerList.All((b) => b.SizeBundle.All((b) => b.POPRatio == 0)))
+            return;
+
+        window.CloseWindow(DialogHelper.DialogResultOk);
+    }
+
+    [ReactiveCommand]
+    public void SelectedPageChanged(Wizard wizard)
+    {
+        switch (5)
+        {
+            case var _ when wizard.SelectedPageIndex == 1:
+                {
+                    if (StyleData is null)
+                        return;
+
+                    PatternEdit!.Init(this, StyleData);
+                    break;
+                }
+            case var _ when wizard.SelectedPageIndex == 3:
+                {
+                    if (Pattern is null)
+                        return;
+
+                    using (var cursor = new WaitCursor())
+                    {
+                        var folder = ZenretiaSettings.Get(19);
+                        if (string.IsNullOrEmpty(folder)) folder = ZenretiaSettings.Get(21);
+
+                        var piecesByMaterials = Pattern.Pieces;
+
+                        if (NewMarker is null)
+                            NewMarker = new NewMarkerControlViewModel(piecesByMaterials, Pattern.Materials);
+
+                        NewMarker!.LoadMarkerBundles(folder, LanguageSettings.Get(33));
+                    }
+
+                    break;
+                }
+            default:
+                break;
+        }
+    }
+
+    public bool ShowDialog()
+    {
+        var result = dialogService_.ShowDialog(this,
+            resizeMode: ResizeMode.NoResize,
+            size: new Size(1200, 670));
+
+        return result.GetValueOrDefault();
+    }
+}

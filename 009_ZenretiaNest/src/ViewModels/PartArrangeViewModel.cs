@@ -1,0 +1,43 @@
+using ReactiveUI;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zenretia.Nest.Models;
+
+namespace Zenretia.Nest.ViewModels;
+
+public class PartArrangeViewModel : ClientViewModel
+{
+    private readonly IObservable<bool> hasProject;
+    private readonly WorkspaceViewModel workspace;
+
+    public override WorkspaceViewModel? Workspace => workspace;
+    public override CardViewModel? Card => Workspace?.Card;
+    public override StackViewModel? Stack => Workspace?.Stack;
+    public override LayoutViewModel? Layout => Workspace?.Layout;
+    public override NestingViewModel? Nester => Workspace?.Nester;
+    public override MkMarker? Marker => Workspace?.Marker;
+    public override Nest.Operations.UndoHistory? History => Workspace?.History;
+
+    public PartArrangeViewModel(MainViewModel main, WorkspaceViewModel workspace) : base(main)
+    {
+        hasProject = this.WhenAnyValue(vm => vm.HasProject);
+        this.workspace = workspace;
+    }
+
+    [ReactiveCommand(CommandName = "hasProject")]
+    internal virtual void SelectAll()
+    {
+        var marker = Marker;
+        if (marker == null) return;
+        marker.Selected.AddRange(marker.Locator().Select(d => d.Model));
+    }
+
+    [ReactiveCommand(CommandName = "hasProject")]
+    internal virtual void UnselectAll()
+    {
+        var marker = Marker;
+        if (marker == null) return;
+        marker.Selected.RemoveRange(marker.Locator().Select(d => d.Model));
+    }
+}

@@ -1,0 +1,19 @@
+namespace Zenretia.Nest.ViewModels;
+
+public partial class PropertyEditViewModel(MainViewModel main) : DockingToolViewModel(main, Resources.ToolWindow_Title)
+{
+    [Reactive] public partial object? DataObject { get; set; }
+
+    [Reactive] public partial int RefreshTick { get; private set; }
+
+    public void Clear()
+    {
+        DataObject = null;
+    }
+
+    public void Refresh()
+    {
+        var i = RefreshTick;
+        RefreshTick = ++i;
+    }
+}

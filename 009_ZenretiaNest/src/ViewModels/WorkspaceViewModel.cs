@@ -1,0 +1,281 @@
+using System;
+using System.Windows;
+using ReactiveUI;
+using ReactiveUI.SourceGenerators;
+using Zenretia.Common;
+using Zenretia.Interface;
+using Zenretia.Nest.Canvas;
+using Zenretia.Nest.Configurations;
+using Zenretia.Nest.Models;
+using Zenretia.Nest.Operations;
+using Zenretia.Nest.Properties;
+using Zenretia.Nest.Services;
+
+namespace Zenretia.Nest.ViewModels;
+
+public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
+{
+    #region Fields
+
+    private readonly CardViewModel _card;
+    private readonly StackViewModel _stack;
+    private readonly LayoutViewModel _layout;
+    private readonly NestingViewModel _nester;
+    private readonly MkMarker _marker;
+    private readonly UndoHistory _history;
+
+    private bool _isModify;
+
+    [Reactive] private string _partViewMode = null!;
+
+    [Reactive] private long _expandCardTick;
+
+    [Reactive] private int _placeCount;
+
+    private readonly IObservable<bool> _hasProject;
+
+    #endregion
+    #region Document Part
+    public override WorkspaceViewModel Workspace => this;
+
+    public override CardViewModel Card => _card;
+
+    public override StackViewModel Stack => _stack;
+
+    public override LayoutViewModel Layout => _layout;
+
+    public override NestingViewModel Nester => _nester;
+
+    public override MkMarker Marker => _marker;
+
+    public override UndoHistory History => _history;
+    #endregion
+
+    public bool IsModify { get => _isModify; set => _isModify = value; }
+
+    public WorkspaceViewModel(MainViewModel main, MkMarker marker) : base(main, marker.Name, marker.Name)
+    {
+        #region 初始化
+
+        PartViewMode = "Card";
+
+        _marker = marker;
+        _card = new CardViewModel(main, this);
+        _stack = new StackViewModel(main, this);
+        _layout = new LayoutViewModel(main, this);
+        _nester = new NestingViewModel(main, this);
+
+        _hasProject = _main.HasProjectObservable;
+
+        _history = new UndoHistory(GetCurrentUndoContext, OnOperationExecuted);
+
+        this.WhenAnyValue(x => x.PartViewMode)
+            .Subscribe(mode =>
+            {
+                if (mode == "Stack")
+                {
+                    _card.IsActive = false;
+                    _stack.IsActive = true;
+                    _stack.InvalidateArrange();
+                    return;
+                }
+
+                if (mode == "Card")
+                {
+                    _stack.IsActive = false;
+                    _card.IsActive = true;
+                    _card.InvalidateArrange();
+                }
+            });
+
+        #endregion
+
+        #region Restore Part View Mode from Settings
+
+        try
+        {
+            var settings = TUtHelper.SettingsInstance;
+            var savedMode = settings.PartViewMode;
+            if (savedMode is "Stack" or "Card")
+            {
+                PartViewMode = savedMode;
+            }
+        }
+        catch { }
+
+        #endregion
+
+        #region 同步 Marker 宽度/高度单位
+
+        _ = Marker.WhenAnyValue(x => x.WidthUnit, x => x.MaxLengthUnit)
+            .Subscribe(u =>
+            {
+                _layout.Settings.WidthUnit = ToLengthUnit((DisplayUnit)u.Item1);
+                _layout.Settings.MaxLengthUnit = ToLengthUnit((DisplayUnit)u.Item2);
+            });
+
+        #endregion
+    }
+    #region Commands
+
+    [ReactiveCommand(CanExecute = nameof(_hasProject))]
+    public void SwitchPartView()
+    {
+        var settings = TUtHelper.SettingsInstance;
+
+        var newMode = PartViewMode == "Stack" ? "Card" : "Stack";
+        PartViewMode = newMode;
+        settings.PartViewMode = newMode;
+    }
+
+
+    public void ZoomFit()
+    {
+        if (PartViewMode == "Card")
+        {
+            ExpandCard();
+        }
+        else if (PartViewMode == "Stack")
+        {
+            _stack.ZoomFit();
+        }
+    }
+
+    [ReactiveCommand]
+    public void ExpandCard()
+    {
+        if (_card.IsActive)
+        {
+            ExpandCardTick++;
+        }
+    }
+
+    #endregion
+
+    #region Helper Methods
+
+    private void RefreshViews()
+    {
+        if (_stack.IsActive)
+        {
+            _stack.Canvas.Invalidate();
+        }
+
+        if (_card.IsActive)
+        {
+            _card.Canvas.Invalidate();
+        }
+
+        _layout.Canvas.Invalidate();
+    }
+
+    public void InvalidateArrange()
+    {
+        if (_card.IsActive)
+        {
+            _card.InvalidateArrange();
+        }
+
+        if (_stack.IsActive)
+        {
+            _stack.InvalidateArrange();
+        }
+    }
+
+    public void OnOperationExecuted(UndoContext ctx, long lastModified = 0)
+    {
+        if (ctx.LastOperation > 0)
+        {
+            InvalidateArrange();
+        }
+
+        _marker.ResetViewportAction();
+        _marker.Recalculate();
+
+        _layout.InvalidateProperty();
+        _layout.Canvas.Invalidate();
+
+        if (_stack.IsActive)
+        {
+            _stack.Canvas.Invalidate();
+        }
+
+        if (_card.IsActive)
+        {
+            _card.Canvas.Invalidate();
+        }
+
+        _main.SyncAmdCommandStates();
+
+        IsModify = true;
+    }
+
+    /// <summary>获取当前文档上下文</summary>
+    private UndoContext GetCurrentUndoContext()
+    {
+        return new UndoContext(Marker);
+    }
+
+    internal static LengthUnit ToLengthUnit(DisplayUnit unit)
+    {
+        return unit switch
+        {
+            DisplayUnit.Millimeter => LengthUnit.Millimeter,
+            DisplayUnit.Centimeter => LengthUnit.Centimeter,
+            DisplayUnit.Inch => LengthUnit.Inch,
+            DisplayUnit.FractionalInch => LengthUnit.Inch,
+            DisplayUnit.Foot => LengthUnit.Foot,
+            DisplayUnit.Meter => LengthUnit.Meter,
+            _ => throw new ArgumentOutOfRangeException(),
+        };
+    }
+    #endregion
+    #region Validation Methods
+
+    public bool DocumentClosing()
+    {
+        if (_nester.IsExecuting)
+            return true;
+
+        if (!_isModify)
+            return false;
+
+        var title = I18n.TipSavedQuery;
+
+        MessageBoxResult result = WindowHelper.ShowAlert(
+            $"{I18n.TipSavedContent}{K.CloseProjectSaveQuery}",
+            title,
+            MessageBoxButton.YesNoCancel,
+            MessageBoxImage.Warning);
+
+        if (result == MessageBoxResult.Cancel)
+        {
+            return true;
+        }
+
+        if (result == MessageBoxResult.No)
+        {
+            IsModify = false;
+            return false;
+        }
+
+        if (!_main.SaveDocument(this))
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+
+    #endregion
+
+    #region Cleanup Actions
+
+    public void DocumentClosed()
+    {
+        TagHelper.ClearLinesHighlight(_main, this);
+    }
+
+    #endregion
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Windows;
+using System.Windows.Controls;
+
+using ReactiveUI;
+
+using Zenretia.Nest.ViewModels;
+
+namespace Zenretia.Nest.Views;
+
+/// <summary>
+/// Interaction logic for WorkspaceView.xaml
+/// </summary>
+public partial class WorkspaceView : UserControl
+{
+    public WorkspaceView()
+    {
+        this.InitializeComponent();
+
+        this.Loaded += (s, e) =>
+        {
+            if (DataContext is WorkspaceViewModel viewModel)
+            {
+                viewModel
+                    .WhenAnyValue(vm => vm.ExpandCardTick)
+                    .Subscribe(UpdateRowHeights);
+            }
+        };
+    }
+
+    private void UpdateRowHeights(long _)
+    {
+        if (DataContext is not WorkspaceViewModel viewModel ||
+            !viewModel.Cards.IsExpanded ||
+            viewModel.Cards.CollapsedCards.Count == 0)
+            return;
+
+        var cardHeight = viewModel.Cards.CollapsedCards.Max(c => c.Bounds().Height) +
+            cardView.toolBar.Height;
+        viewModel.Cards.StoreLastCardSize();
+        var splitterHeight = splitter.Height;
+        var mainPanelHeight = ActualHeight - cardHeight - splitterHeight;
+
+        cardHeight = Math.Min(cardHeight, ActualHeight - Configurations.SettingBase.LargeIconSize * 2);
+
+        LayoutRow.Height = new GridLength(mainPanelHeight / (cardHeight + mainPanelHeight), GridUnitType.Star);
+        CardRow.Height = new GridLength(cardHeight / (cardHeight + mainPanelHeight), GridUnitType.Star);
+    }
+}

@@ -1,0 +1,5 @@
+internal sealed class HuffmanTrees
+{
+    internal TreeNode LiteralLengthTree = null!;
+    internal TreeNode DistanceTree = null!;
+}

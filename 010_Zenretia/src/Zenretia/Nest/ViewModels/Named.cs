@@ -1,0 +1,8 @@
+namespace Zenretia.Nest.ViewModels;
+
+public record Named<TValue>(
+    string Name,
+    TValue Value)
+{
+    public override string ToString() => Name;
+}

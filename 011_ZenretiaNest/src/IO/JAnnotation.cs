@@ -1,0 +1,5 @@
+namespace Zenretia.Nest.IO;
+
+public class JAnnotation
+{
+}

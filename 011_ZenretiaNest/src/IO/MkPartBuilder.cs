@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zenretia.CAD.Models;
+using Zenretia.Common;
+using Zenretia.Nest.Models;
+
+namespace Zenretia.Nest.IO
+{
+  public class MkPartBuilder
+  {
+    public static List<MkPart> MakeParts(List<MkSize> sizes,
+      List<List<CPiece>> piecesList, MkSizeBundle sizeBundle)
+    {
+      MkPart sample;
+
+      var firstSizeName = sizes.First(s => s.IsUnitSize()).Name;
+
+      var parts = new List<MkPart>();
+
+      foreach (var piecesInGroup in piecesList)
+      {
+        var firstPiece = piecesInGroup.FirstOrDefault(p => p.Name() == firstSizeName)
+          ?? piecesInGroup.First();
+
+        MkPart firstPart = MakePart(firstPiece, sizes.Single(s => s.Name == firstPiece.Name()), 
+          sizeBundle);
+
+        parts.Add(firstPart);
+
+        foreach (var piece in piecesInGroup.Where(p => p != firstPiece))
+        {
+          sample = (piece == firstPiece ? null : firstPart);
+
+          var part = MakePart(piece, sizes.Single(s => s.Name == piece.Name()),
+            sizeBundle, sample);
+
+          parts.Add(part);
+        }
+      }
+
+      return parts;
+    }
+
+    protected static MkPart MakePart(CPiece piece, MkSize size, 
+      MkSizeBundle sizeBundle, MkPart sample = null)
+    {
+      var shape = piece.GetPieceShape();
+
+      var weight = (shape == null
+        ? 0
+        : shape.GetWeight(sample == null ? null : sample.unitWeight));
+
+      var demand = piece.Quantity() * Convert.ToInt32(sizeBundle[size]);
+
+      return new MkPart(size, shape, piece, weight, demand);
+    }
+  }
+}

@@ -1,0 +1,44 @@
+using System.Text.Json.Nodes;
+
+namespace Zenretia.Nest.IO;
+
+public static class NestReader
+{
+    #region Readers & Writers
+
+    private const int ReadFlowMode = 3;
+
+    private static IEnumerable<JsonNode> GetChildren(JsonNode node)
+    {
+        switch (node)
+        {
+            case JsonArray arr:
+                foreach (var item in arr)
+                {
+                    if (item is not null)
+                        foreach (var child in GetChildren(item))
+                            yield return child;
+                }
+                yield break;
+
+            case JsonObject obj:
+                foreach (var kvp in obj)
+                {
+                    if (kvp.Value is null)
+                        continue;
+
+                    if (PropertyNameComparer.Equals2(kvp.Key, TextResources.DecodeText("", 62778)))
+                    {
+                        yield return kvp.Value;
+                        continue;
+                    }
+
+                    foreach (var child in GetChildren(kvp.Value))
+                        yield return child;
+                }
+                yield break;
+        }
+    }
+
+    #endregion
+}

@@ -1,0 +1,6 @@
+namespace Zenretia.Nest.Models;
+
+/// <summary>According to mirror axis.</summary>
+public enum DrillHoleMirrorType:int {
+  None, NoMirror, OnlyMirror
+}

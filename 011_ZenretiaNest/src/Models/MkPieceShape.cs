@@ -1,0 +1,208 @@
+using NetTopologySuite.Algorithm;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.Geometries.Utilities;
+using Zenretia.Geometrics;
+using Zenretia.Numerics;
+
+namespace Zenretia.Nest.Models;
+
+public class MkPieceShape
+{
+    public long ID { get; } = UniqueID.Generate();
+
+    public MkSurface Surface { get; private set; }
+    public List<LineSegment> GrainLines { get; private set; }
+    public List<LineSegment> MirrorLines { get; private set; }
+    public List<MkNotch> Notches { get; private set; }
+    public List<MkDrillHole> DrillHoles { get; private set; }
+    public List<Geometry> Internals { get; private set; }
+    public List<Geometry> InternalCuts { get; private set; }
+    public List<Geometry> SewLines { get; private set; }
+    public List<MkAnnotation> Annotations { get; private set; }
+    public BoundsD Bounds { get; private set; }
+    public bool IsValid { get; }
+
+    public MkPieceShape(
+        MkSurface surface,
+        IEnumerable<LineSegment> grainlines,
+        IEnumerable<LineSegment> mirrorLines,
+        IEnumerable<MkNotch> notches,
+        IEnumerable<MkDrillHole> drillHoles,
+        IEnumerable<Geometry> internals,
+        IEnumerable<Geometry> internalCuts,
+        IEnumerable<Geometry> sewLines,
+        IEnumerable<MkAnnotation> annotations)
+    {
+        ArgumentNullException.ThrowIfNull(surface, nameof(surface));
+
+        Surface = surface;
+        GrainLines = [.. grainlines];
+        MirrorLines = [.. mirrorLines];
+        Notches = [.. notches];
+        DrillHoles = [.. drillHoles];
+        Internals = [.. internals];
+        InternalCuts = [.. internalCuts];
+        SewLines = [.. sewLines];
+        Annotations = [.. annotations];
+
+        SetNotchBelonging();
+        Bounds = UpdateBounds();
+        IsValid = UpdateIsValid();
+    }
+
+    public MkPieceShape(double width, double height)
+    {
+        Coordinate[] defaultshel =
+        [
+            new(0, 0),
+            new(width, 0),
+            new(width, height),
+            new(0, height),
+            new(0,0)
+        ];
+
+        Polygon defaultshape = new Polygon(new LinearRing(defaultshel));
+
+        Surface = new(defaultshape);
+        GrainLines = [];
+        MirrorLines = [];
+        Notches = [];
+        DrillHoles = [];
+        Internals = [];
+        InternalCuts = [];
+        SewLines = [];
+        Annotations = [];
+
+        SetNotchBelonging();
+        Bounds = UpdateBounds();
+        IsValid = UpdateIsValid();
+    }
+
+    private bool UpdateIsValid()
+    {
+        if (Surface.Shape.IsEmpty)
+        {
+            return false;
+        }
+
+        if (!Surface.Shape.IsValid)
+        {
+            return false;
+        }
+
+        return true;
+    }
+
+    private BoundsD UpdateBounds()
+    {
+        var result = new BoundsD(Surface.Shape);
+
+        foreach (var i in GrainLines)
+        {
+            result.Expand(new BoundsD(i));
+        }
+
+        foreach (var i in MirrorLines)
+        {
+            result.Expand(new BoundsD(i));
+        }
+
+        foreach (var i in Notches)
+        {
+            result.Expand(new BoundsD(i.Shape));
+        }
+
+        foreach (var i in DrillHoles)
+        {
+            result.Expand(new BoundsD(i.Shape));
+        }
+
+        foreach (var i in Internals)
+        {
+            result.Expand(new BoundsD(i));
+        }
+
+        foreach (var i in InternalCuts)
+        {
+            result.Expand(new BoundsD(i));
+        }
+
+        foreach (var i in SewLines)
+        {
+            result.Expand(new BoundsD(i));
+        }
+
+        return result;
+    }
+
+    private void SetNotchBelonging()
+    {
+        LineString shelledge = Surface.Shape.ExteriorRing;
+
+        foreach (var i in Notches)
+        {
+            if (i.Point.ToPoint().IsWithinDistance(shelledge, 1))
+            {
+                i.Belonging = MkNotchBelonging.Outside;
+            }
+            else
+            {
+                i.Belonging = MkNotchBelonging.Inside;
+            }
+        }
+    }
+
+    public void ApplyTransform(Matrix3x2d m)
+    {
+        AffineTransformation transformConverter = m.ToAffineTransformation();
+        Surface.ApplyTransform(transformConverter);
+
+        GrainLines = [.. GrainLines.Select(i => i.Transform(m))];
+        MirrorLines = [.. MirrorLines.Select(i => i.Transform(m))];
+        DrillHoles = [.. DrillHoles.Select(i => i.Transform(m))];
+        Internals = [.. Internals.Select(i => i.Transform(m))];
+        InternalCuts = [.. InternalCuts.Select(i => i.Transform(m))];
+        SewLines = [.. SewLines.Select(i => i.Transform(m))];
+        Annotations = [.. Annotations.Select(i => i.Transform(m))];
+
+        foreach (var i in Notches)
+        {
+            i.Transform(m);
+        }
+
+        Bounds = UpdateBounds();
+    }
+
+    public double GetInitialAngle(double? sampleAngle)
+    {
+        if (GrainLines.Count > 0)
+        {
+            return AngleUtility.ToDegrees(-AngleUtility.Normalize(GrainLines[0].Angle));
+        }
+
+        if (sampleAngle.HasValue)
+        {
+            return sampleAngle.Value;
+        }
+
+        return 90d;
+    }
+
+    public double GetRotationStep()
+    {
+        if (GrainLines.Count == 0)
+        {
+            return 90d;
+        }
+        else if (GrainLines.Count == 1)
+        {
+            return 90d;
+        }
+        else if (GrainLines.Count == 2)
+        {
+            return 90d;
+        }
+
+        return 90d;
+    }
+}

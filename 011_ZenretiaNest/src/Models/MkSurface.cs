@@ -1,0 +1,76 @@
+using DynamicData;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.Geometries.Prepared;
+using NetTopologySuite.Geometries.Utilities;
+using NetTopologySuite.Operation.OverlayNG;
+using NetTopologySuite.Operation.Union;
+using ReactiveUI;
+using Splat;
+using System;
+using System.Linq;
+using Zenretia.Nest.Algorithm;
+using Zenretia.Nest.Extension;
+
+namespace Zenretia.Nest.Models;
+
+public class MkSurface
+{
+	public Polygon Polygon { get; private set; } = null!;
+
+	public Geometry ConvexHull { get; private set; } =
+		GeometryCollection.Empty;
+
+	public double Area { get; private set; }
+
+	public Point InteriorPoint { get; private set; } = null!;
+
+	public MkSurface(
+		Polygon polygon)
+	{
+		if (!polygon.IsValid)
+		{
+			var geometry = MakeValidOp.MakeValid(polygon);
+			polygon = (geometry as Polygon) ??
+
+				(geometry is MultiPolygon multiPolygon
+					? (Polygon)multiPolygon.MaxBy(x => x.Area)!
+
+					: throw new InvalidOperationException());
+		}
+		Polygon = polygon;
+
+		Area = Polygon.Area;
+		ConvexHull = Polygon.ConvexHull();
+		InteriorPoint = FindInteriorPoint();
+
+		return;
+	}
+
+	private Point FindInteriorPoint()
+	{
+		if (Polygon.IsEmpty)
+		{
+			return Point.Empty;
+		}
+		var candidate = Polygon.Centroid;
+		if (Polygon.Contains(candidate))
+		{
+			return candidate;
+		}
+		candidate = Polygon.InteriorPoint;
+		return candidate;
+	}
+
+	public void ApplyTransform(
+		AffineTransformation xform)
+	{
+		Polygon = (Polygon)xform.Transform(Polygon);
+
+		InteriorPoint = (Point)xform.Transform(InteriorPoint);
+
+		ConvexHull = Polygon.ConvexHull();
+		Area = Polygon.Area;
+
+		return;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Zenretia.Nest.Models;
+public class SizeBundleItem(int total, int normal, int reverse)
+{
+    public int Total { get; set; } = total;
+    public int Normal { get; set; } = normal;
+    public int Reverse { get; set; } = reverse;
+}

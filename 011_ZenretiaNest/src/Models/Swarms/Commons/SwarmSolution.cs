@@ -1,0 +1,31 @@
+namespace Zenretia.Nest.Models.Swarms.Commons;
+
+/// <summary>
+/// ソルバーの生成する結果を格納するコンテナです。
+/// </summary>
+public class SwarmSolution
+{
+    /// <summary>
+    /// ストリップ幅を取得または設定します。
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("strip_width")]
+    public double StripWidth { get; set; }
+
+    /// <summary>
+    /// レイアウトを取得または設定します。
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("layout")]
+    public SwarmLayout Layout { get; set; } = new();
+
+    /// <summary>
+    /// 密度を取得または設定します。
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("density")]
+    public double Density { get; set; }
+
+    /// <summary>
+    /// 実行時間を取得または設定します。
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("run_time_sec")]
+    public double RunTimeSec { get; set; }
+}

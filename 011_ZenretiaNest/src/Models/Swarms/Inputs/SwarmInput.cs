@@ -1,0 +1,35 @@
+using System.Text.Json.Serialization;
+using Zenretia.Nest.Models.Swarms.Shapes;
+
+namespace Zenretia.Nest.Models.Swarms.Inputs;
+
+public class SwarmInput
+{
+    [JsonPropertyName("name")]
+    public string Name { get; set; } = "";
+
+    [JsonPropertyName("items")]
+    public List<SwarmInputItem> Items { get; set; } = [];
+
+    [JsonPropertyName("strip_height")]
+    public double StripHeight { get; set; }
+}
+
+public class SwarmInputItem
+{
+    [JsonPropertyName("id")]
+    public long Id { get; set; }
+
+    [JsonPropertyName("demand")]
+    public int Demand { get; set; }
+
+    [JsonPropertyName("allowed_orientations")]
+    public List<double> AllowedOrientations { get; set; } = [];
+
+    [JsonPropertyName("shape")]
+    public required SwarmShapeBase Shape { get; set; }
+
+    [JsonPropertyName("placed_hint")]
+    [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+    public SwarmPlacedHint? PlacedHint { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Zenretia.Nest.Operations;
+
+public interface IMemento {
+  bool IsEmpty();
+  IEnumerable<IMemento> Execute(UndoContext context);
+}

@@ -1,0 +1,5 @@
+internal enum Choice
+{
+	Primary = 1,
+	Secondary
+}

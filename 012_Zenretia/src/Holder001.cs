@@ -1,0 +1,4 @@
+internal sealed class Holder001
+{
+	internal static Holder001 Instance;
+}

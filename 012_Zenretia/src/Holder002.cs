@@ -1,0 +1,4 @@
+internal sealed class Holder002
+{
+	internal static Holder002 Instance;
+}

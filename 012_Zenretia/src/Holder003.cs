@@ -1,0 +1,4 @@
+internal sealed class Holder003
+{
+	public static Holder003 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder004
+{
+	internal static Holder004 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder005
+{
+	internal static Holder005 Instance;
+}

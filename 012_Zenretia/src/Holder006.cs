@@ -1,0 +1,4 @@
+internal sealed class Holder006
+{
+	internal static Holder006 Instance;
+}

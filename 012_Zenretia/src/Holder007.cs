@@ -1,0 +1,4 @@
+internal sealed class Holder007
+{
+	public static Holder007 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder008
+{
+	public static Holder008 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder009
+{
+	public static Holder009 Instance;
+}

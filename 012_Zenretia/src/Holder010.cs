@@ -1,0 +1,4 @@
+internal sealed class Holder010
+{
+	public static Holder010 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder011
+{
+	public static Holder011 Instance;
+}

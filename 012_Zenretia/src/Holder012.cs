@@ -1,0 +1,4 @@
+internal sealed class Holder012
+{
+	public static Holder012 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder013
+{
+	internal static Holder013 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder014
+{
+	internal static Holder014 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder015
+{
+	internal static Holder015 Instance;
+}

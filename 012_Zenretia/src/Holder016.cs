@@ -1,0 +1,4 @@
+internal sealed class Holder016
+{
+	internal static Holder016 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder017
+{
+	internal static Holder017 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder018
+{
+	internal static Holder018 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder019
+{
+	public static Holder019 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder020
+{
+	public static Holder020 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder021
+{
+	public static Holder021 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder022
+{
+	internal static Holder022 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder023
+{
+	internal static Holder023 Instance;
+}

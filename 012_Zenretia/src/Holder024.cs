@@ -1,0 +1,4 @@
+internal sealed class Holder024
+{
+	internal static Holder024 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder025
+{
+	public static Holder025 Instance;
+}

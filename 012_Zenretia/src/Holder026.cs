@@ -1,0 +1,4 @@
+internal sealed class Holder026
+{
+	internal static Holder026 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder027
+{
+	internal static Holder027 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder028
+{
+	internal static Holder028 Instance;
+}

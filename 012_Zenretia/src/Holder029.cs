@@ -1,0 +1,4 @@
+internal sealed class Holder029
+{
+	internal static Holder029 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder030
+{
+	internal static Holder030 Instance;
+}

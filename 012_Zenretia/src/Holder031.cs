@@ -1,0 +1,4 @@
+internal sealed class Holder031
+{
+	internal static Holder031 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder032
+{
+	public static Holder032 Instance;
+}

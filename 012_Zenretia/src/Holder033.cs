@@ -1,0 +1,4 @@
+internal sealed class Holder033
+{
+	public static Holder033 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder034
+{
+	internal static Holder034 Instance;
+}

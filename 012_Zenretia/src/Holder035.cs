@@ -1,0 +1,4 @@
+internal sealed class Holder035
+{
+	public static Holder035 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder036
+{
+	internal static Holder036 Instance;
+}

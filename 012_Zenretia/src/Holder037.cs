@@ -1,0 +1,4 @@
+internal sealed class Holder037
+{
+	internal static Holder037 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder038
+{
+	internal static Holder038 Instance;
+}

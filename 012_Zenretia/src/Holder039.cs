@@ -1,0 +1,4 @@
+internal sealed class Holder039
+{
+	internal static Holder039 Instance;
+}

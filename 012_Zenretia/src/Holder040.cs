@@ -1,0 +1,4 @@
+internal sealed class Holder040
+{
+	public static Holder040 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder041
+{
+	internal static Holder041 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder042
+{
+	internal static Holder042 Instance;
+}

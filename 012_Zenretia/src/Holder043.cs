@@ -1,0 +1,4 @@
+internal sealed class Holder043
+{
+	public static Holder043 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder044
+{
+	public static Holder044 Instance;
+}

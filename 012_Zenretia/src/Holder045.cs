@@ -1,0 +1,4 @@
+internal sealed class Holder045
+{
+	internal static Holder045 Instance;
+}

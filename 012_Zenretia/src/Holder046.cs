@@ -1,0 +1,4 @@
+internal sealed class Holder046
+{
+	internal static Holder046 Instance;
+}

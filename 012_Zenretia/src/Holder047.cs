@@ -1,0 +1,4 @@
+internal sealed class Holder047
+{
+	internal static Holder047 Instance;
+}

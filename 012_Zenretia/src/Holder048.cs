@@ -1,0 +1,4 @@
+internal sealed class Holder048
+{
+	public static Holder048 Instance;
+}

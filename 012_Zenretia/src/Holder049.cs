@@ -1,0 +1,4 @@
+internal sealed class Holder049
+{
+	public static Holder049 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder050
+{
+	internal static Holder050 Instance;
+}

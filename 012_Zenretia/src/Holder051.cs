@@ -1,0 +1,4 @@
+internal sealed class Holder051
+{
+	internal static Holder051 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder052
+{
+	internal static Holder052 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder053
+{
+	public static Holder053 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder054
+{
+	public static Holder054 Instance;
+}

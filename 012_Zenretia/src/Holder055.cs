@@ -1,0 +1,4 @@
+internal sealed class Holder055
+{
+	public static Holder055 Instance;
+}

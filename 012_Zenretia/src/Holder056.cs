@@ -1,0 +1,4 @@
+internal sealed class Holder056
+{
+	public static Holder056 Instance;
+}

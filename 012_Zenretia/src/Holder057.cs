@@ -1,0 +1,4 @@
+internal sealed class Holder057
+{
+	internal static Holder057 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder058
+{
+	public static Holder058 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder059
+{
+	public static Holder059 Instance;
+}

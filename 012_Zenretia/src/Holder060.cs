@@ -1,0 +1,4 @@
+internal sealed class Holder060
+{
+	public static Holder060 Instance;
+}

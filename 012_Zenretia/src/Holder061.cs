@@ -1,0 +1,4 @@
+internal sealed class Holder061
+{
+	internal static Holder061 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder062
+{
+	internal static Holder062 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder063
+{
+	internal static Holder063 Instance;
+}

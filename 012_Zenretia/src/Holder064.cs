@@ -1,0 +1,4 @@
+internal sealed class Holder064
+{
+	public static Holder064 Instance;
+}

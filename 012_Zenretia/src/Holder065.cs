@@ -1,0 +1,4 @@
+internal sealed class Holder065
+{
+	internal static Holder065 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder066
+{
+	internal static Holder066 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder067
+{
+	internal static Holder067 Instance;
+}

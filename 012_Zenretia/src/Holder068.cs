@@ -1,0 +1,4 @@
+internal sealed class Holder068
+{
+	internal static Holder068 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder069
+{
+	public static Holder069 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder070
+{
+	public static Holder070 Instance;
+}

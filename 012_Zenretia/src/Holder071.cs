@@ -1,0 +1,4 @@
+internal sealed class Holder071
+{
+	public static Holder071 Instance;
+}

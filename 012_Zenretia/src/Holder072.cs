@@ -1,0 +1,4 @@
+internal sealed class Holder072
+{
+	internal static Holder072 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder073
+{
+	internal static Holder073 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder074
+{
+	public static Holder074 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder075
+{
+	public static Holder075 Instance;
+}

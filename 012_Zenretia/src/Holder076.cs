@@ -1,0 +1,4 @@
+internal sealed class Holder076
+{
+	internal static Holder076 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder077
+{
+	public static Holder077 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder078
+{
+	internal static Holder078 Instance;
+}

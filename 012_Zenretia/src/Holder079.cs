@@ -1,0 +1,4 @@
+internal sealed class Holder079
+{
+	public static Holder079 Instance;
+}

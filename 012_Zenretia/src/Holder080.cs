@@ -1,0 +1,4 @@
+internal sealed class Holder080
+{
+	internal static Holder080 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder081
+{
+	public static Holder081 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder082
+{
+	internal static Holder082 Instance;
+}

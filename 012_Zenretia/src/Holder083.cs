@@ -1,0 +1,4 @@
+internal sealed class Holder083
+{
+	public static Holder083 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder084
+{
+	public static Holder084 Instance;
+}

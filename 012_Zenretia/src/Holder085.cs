@@ -1,0 +1,4 @@
+internal sealed class Holder085
+{
+	public static Holder085 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder086
+{
+	public static Holder086 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder087
+{
+	public static Holder087 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder088
+{
+	internal static Holder088 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder089
+{
+	public static Holder089 Instance;
+}

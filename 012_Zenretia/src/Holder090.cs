@@ -1,0 +1,4 @@
+internal sealed class Holder090
+{
+	public static Holder090 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder091
+{
+	public static Holder091 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder092
+{
+	internal static Holder092 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder093
+{
+	public static Holder093 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder094
+{
+	public static Holder094 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder095
+{
+	public static Holder095 Instance;
+}

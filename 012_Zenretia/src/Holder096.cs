@@ -1,0 +1,4 @@
+internal sealed class Holder096
+{
+	public static Holder096 Instance;
+}

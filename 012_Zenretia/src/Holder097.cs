@@ -1,0 +1,4 @@
+internal sealed class Holder097
+{
+	public static Holder097 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder098
+{
+	public static Holder098 Instance;
+}

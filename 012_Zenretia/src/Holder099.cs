@@ -1,0 +1,4 @@
+internal sealed class Holder099
+{
+	public static Holder099 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder100
+{
+	public static Holder100 Instance;
+}

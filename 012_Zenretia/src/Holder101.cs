@@ -1,0 +1,4 @@
+internal sealed class Holder101
+{
+	public static Holder101 Instance;
+}

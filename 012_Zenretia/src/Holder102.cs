@@ -1,0 +1,4 @@
+internal sealed class Holder102
+{
+	public static Holder102 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder103
+{
+	public static Holder103 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder104
+{
+	public static Holder104 Instance;
+}

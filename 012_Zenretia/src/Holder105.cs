@@ -1,0 +1,4 @@
+internal sealed class Holder105
+{
+	public static Holder105 Instance;
+}

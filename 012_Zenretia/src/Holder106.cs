@@ -1,0 +1,4 @@
+internal sealed class Holder106
+{
+	public static Holder106 Instance;
+}

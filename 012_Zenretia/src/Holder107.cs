@@ -1,0 +1,4 @@
+internal sealed class Holder107
+{
+	public static Holder107 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder108
+{
+	public static Holder108 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder109
+{
+	public static Holder109 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder110
+{
+	public static Holder110 Instance;
+}

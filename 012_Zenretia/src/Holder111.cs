@@ -1,0 +1,4 @@
+internal sealed class Holder111
+{
+	public static Holder111 Instance;
+}

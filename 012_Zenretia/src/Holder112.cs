@@ -1,0 +1,4 @@
+internal sealed class Holder112
+{
+	public static Holder112 Instance;
+}

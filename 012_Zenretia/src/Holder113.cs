@@ -1,0 +1,4 @@
+internal sealed class Holder113
+{
+	public static Holder113 Instance;
+}

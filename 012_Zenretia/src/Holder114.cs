@@ -1,0 +1,4 @@
+internal sealed class Holder114
+{
+	public static Holder114 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder115
+{
+	public static Holder115 Instance;
+}

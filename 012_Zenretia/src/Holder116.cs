@@ -1,0 +1,4 @@
+internal sealed class Holder116
+{
+	public static Holder116 Instance;
+}

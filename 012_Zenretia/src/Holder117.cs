@@ -1,0 +1,4 @@
+internal sealed class Holder117
+{
+	public static Holder117 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder118
+{
+	public static Holder118 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder119
+{
+	public static Holder119 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder120
+{
+	public static Holder120 Instance;
+}

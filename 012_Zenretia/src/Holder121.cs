@@ -1,0 +1,4 @@
+internal sealed class Holder121
+{
+	public static Holder121 Instance;
+}

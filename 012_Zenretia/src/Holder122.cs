@@ -1,0 +1,4 @@
+internal sealed class Holder122
+{
+	public static Holder122 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder123
+{
+	public static Holder123 Instance;
+}

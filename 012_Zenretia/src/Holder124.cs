@@ -1,0 +1,4 @@
+internal sealed class Holder124
+{
+	internal static Holder124 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder125
+{
+	public static Holder125 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder126
+{
+	internal static Holder126 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder127
+{
+	public static Holder127 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder128
+{
+	internal static Holder128 Instance;
+}

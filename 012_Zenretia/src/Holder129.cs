@@ -1,0 +1,4 @@
+internal sealed class Holder129
+{
+	internal static Holder129 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder130
+{
+	public static Holder130 Instance;
+}

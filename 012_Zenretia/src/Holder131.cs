@@ -1,0 +1,4 @@
+internal sealed class Holder131
+{
+	internal static Holder131 Instance;
+}

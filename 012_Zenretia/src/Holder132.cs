@@ -1,0 +1,4 @@
+internal sealed class Holder132
+{
+	public static Holder132 Instance;
+}

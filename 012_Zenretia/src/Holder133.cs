@@ -1,0 +1,4 @@
+internal sealed class Holder133
+{
+	internal static Holder133 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder134
+{
+	internal static Holder134 Instance;
+}

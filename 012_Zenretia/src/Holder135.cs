@@ -1,0 +1,4 @@
+internal sealed class Holder135
+{
+	internal static Holder135 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder136
+{
+	public static Holder136 Instance;
+}

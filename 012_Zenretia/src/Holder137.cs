@@ -1,0 +1,4 @@
+internal sealed class Holder137
+{
+	public static Holder137 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder138
+{
+	internal static Holder138 Instance;
+}

@@ -1,0 +1,4 @@
+internal sealed class Holder139
+{
+	public static Holder139 Instance;
+}

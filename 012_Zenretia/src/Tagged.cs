@@ -1,0 +1,6 @@
+internal struct Tagged
+{
+	public Kind Kind;
+
+	public object Payload;
+}

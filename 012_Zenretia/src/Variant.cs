@@ -1,0 +1,7 @@
+internal enum Variant
+{
+	Alpha,
+	Beta,
+	Gamma,
+	Delta = 4
+}

@@ -1,0 +1,8 @@
+namespace Zenretia.Nesting {
+    public enum NestPlaceType {
+        None,
+        Inside,
+        Outside,
+        End
+    }
+}

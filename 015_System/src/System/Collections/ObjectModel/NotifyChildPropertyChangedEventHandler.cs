@@ -1,0 +1,3 @@
+namespace System.Collections.ObjectModel;
+
+public delegate void NotifyChildPropertyChangedEventHandler(object? sender, NotifyChildPropertyChangedEventArgs e);

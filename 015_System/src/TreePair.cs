@@ -1,0 +1,4 @@
+sealed class TreePair {
+    internal HuffmanNode LiteralTree;
+    internal HuffmanNode DistanceTree;
+}

@@ -1,0 +1,6 @@
+namespace Zenretia.Interface;
+
+public interface IDialogContext
+{
+    IContext? Content { get; set; }
+}

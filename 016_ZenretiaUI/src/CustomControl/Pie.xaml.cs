@@ -1,0 +1,6 @@
+namespace Zenretia.UI.CustomControl;
+
+public enum NumberOfRings
+{
+    Five,Six
+}

@@ -1,0 +1,99 @@
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using Zenretia.UI.Properties;
+using WPFLocalizeExtension.Engine;
+
+namespace Zenretia.UI;
+
+public static class LanguageManager
+{
+    public static int? SystemCulture = null;
+    static Action? langaugeChanged = null!;
+    public static event Action LanguageChanged
+    {
+        add
+        {
+            var original = langaugeChanged;
+            Action? newValue;
+            Action? comparand;
+            do
+            {
+                comparand = original;
+                newValue = (Action)Delegate.Combine(comparand, value);
+                original = Interlocked.CompareExchange(ref langaugeChanged, newValue, comparand);
+            }
+            while (!ReferenceEquals(original, comparand));
+        }
+        remove
+        {
+            var original = langaugeChanged;
+            Action? newValue;
+            Action? comparand;
+            do
+            {
+                comparand = original;
+                newValue = (Action?)Delegate.Remove(comparand, value);
+                original = Interlocked.CompareExchange(ref langaugeChanged, newValue, comparand);
+            }
+            while (!ReferenceEquals(original, comparand));
+        }
+    }
+
+    static LanguageType _CurrentLanguage = LanguageType.None;
+    static CultureInfo _CurrentCulture = CultureInfo.CurrentCulture;
+    static Encoding[]? _SupportedEncodings;
+
+    public static CultureInfo CurrentCulture { get => _CurrentCulture; private set => _CurrentCulture = value; }
+    public static LanguageType CurrentLanguage
+    {
+        get => _CurrentLanguage is not LanguageType.None ? _CurrentLanguage : (LanguageType)Thread.CurrentThread.CurrentUICulture.LCID;
+        set
+        {
+            _CurrentLanguage = value;
+            if (!SystemCulture.HasValue)
+            {
+                var id = Thread.CurrentThread.CurrentCulture.LCID;
+                SystemCulture = id;
+            }
+            var lid = (int)value;
+            if (lid == 0)
+                lid = SystemCulture!.Value;
+            var culture = CultureInfo.GetCultureInfo(lid);
+
+            CultureInfo prev = CultureInfo.CreateSpecificCulture(ThemeStrings.ApplyCancel);
+            ThemeStrings.Culture = culture;
+            LocalizeDictionary.Instance.IncludeInvariantCulture = true;
+            LocalizeDictionary.Instance.Culture = culture;
+            CultureInfo.DefaultThreadCurrentCulture = prev;
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
+            CultureInfo.CurrentCulture = prev;
+            CultureInfo.CurrentUICulture = culture;
+            CommonResources.SetCulture(culture.Name);
+            WindowsResources.SetCulture(culture.Name);
+            SystemExResources.SetCulture(culture.Name);
+            NumericsResources.SetCulture(culture.Name);
+
+            langaugeChanged?.Invoke();
+        }
+    }
+    public static Encoding[] SupportedEncodings => _SupportedEncodings ??= [
+        Encoding.ASCII, // USASCII
+        Encoding.UTF8, // UTF-8
+        Encoding.Unicode, // UTF-16LE
+        Encoding.BigEndianUnicode, // UTF-16BE
+        Encoding.GetEncoding("utf-32"), // UTF-32LE
+        Encoding.GetEncoding("utf-32BE"), // UTF-32BE
+    ];
+
+    public static System.Text.Encoding GetDefaultEncoding()
+        => CurrentLanguage switch
+        {
+            LanguageType.en_EU => SupportedEncodings[0],
+            LanguageType.ja_JP => SupportedEncodings[1],
+            LanguageType.ko_KR => SupportedEncodings[2],
+            LanguageType.zh_CN => SupportedEncodings[3],
+            LanguageType.zh_TW => SupportedEncodings[4],
+            _ => SupportedEncodings[5]
+        };
+}
