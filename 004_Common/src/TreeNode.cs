@@ -4,6 +4,10 @@ internal sealed class TreeNode
 
     internal ushort Rank;
 
+    internal bool IsLeaf;
+
+    internal ushort SymbolIndex;
+
     internal TreeNode Left;
 
     internal TreeNode Right;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -206,5 +207,25 @@ public static class CommonUtil
         cipher.Mode = CipherMode.CBC;
 
         return cipher;
+    }
+
+    public static bool ToDoubleEx(this string text, out double value)
+    {
+        return double.TryParse(text?.Trim(), NumberStyles.Float, CultureInfo.CurrentCulture, out value);
+    }
+
+    public static int GreatestCommonDivisor(this int a, int b)
+    {
+        return b == 0 ? Math.Abs(a) : b.GreatestCommonDivisor(a % b);
+    }
+
+    public static int ClampedClosedInterval(this int value, int min, int max)
+    {
+        return Math.Clamp(value, min, max);
+    }
+
+    public static string MultipliedBy(this char c, int count)
+    {
+        return new string(c, count);
     }
 }

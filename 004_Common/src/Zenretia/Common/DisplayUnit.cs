@@ -1,5 +1,3 @@
-using Serilog;
-
 namespace Zenretia.Common;
 
 public enum DisplayUnit

@@ -5,12 +5,12 @@ namespace Zenretia.Common;
 
 public enum LengthUnit
 {
-  Millimeter,
-  Centimeter,
-  Meter,
-  Inch,
-  Foot,
-  Yard
+    Millimeter = 0,   // mm
+    Centimeter = 1,   // cm
+    Meter = 2,        // m
+    Inch = 3,
+    Foot = 4,
+    Yard = 5,
 }
 
 public static class LengthUnitExtensions

@@ -205,7 +205,7 @@ public static class UnitConvert
 
   private static double? ToMMFraction(this string m)
   {
-    if (!m.Contains(".."))
+    if (m.Contains(".."))
     {
       return null;
     }
@@ -277,6 +277,6 @@ public static class UnitConvert
   {
     accuracy = accuracy.ClampedClosedInterval(0, 20);
 
-    return accuracy == 0 ? m.ToString("####0") : m.ToString("####0.#2" + ((char)160).MultipliedBy(accuracy));
+    return accuracy == 0 ? m.ToString("####0") : m.ToString("####0." + '#'.MultipliedBy(accuracy));
   }
 }

@@ -114,6 +114,10 @@ public static class UnitExtention
         return str;
     }
 
+    public static int MMDecimal(this DisplayUnit unit) => unit.DecimalPlaces();
+
+    public static string AsMillimetre(this double value, DisplayUnit unit) => value.MMto(unit);
+
     public static int DecimalPlaces(this DisplayUnit unit)
     {
         var provider = _precisionProvider;

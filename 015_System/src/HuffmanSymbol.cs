@@ -1,0 +1,4 @@
+struct HuffmanSymbol {
+    internal int zu;
+    internal int zv;
+}

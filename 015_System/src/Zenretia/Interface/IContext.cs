@@ -1,0 +1,5 @@
+namespace Zenretia.Interface;
+
+public interface IContext
+{
+}
