@@ -71,6 +71,22 @@ public class DxfData {
         return new DxfData(code, Parse(code, valueStr!, line), line);
     }
 
+    public int GetAsInt() =>
+        Value switch {
+            short s => s,
+            int i => i,
+            long l => (int)l,
+            double d => (int)d,
+            string s when int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) => i,
+            _ => 0,
+        };
+
+    public string GetAsString() =>
+        Convert.ToString(Value, CultureInfo.InvariantCulture) ?? string.Empty;
+
+    public bool GetAsBool() =>
+        Value is bool b ? b : Value is string s ? bool.TryParse(s, out var v) && v : GetAsInt() != 0;
+
     public override string ToString() =>
         $"{Code}: {Value}";
 
@@ -193,9 +209,7 @@ public class DxfData {
         for (int i = 0; i < str.Length; i += 1) {
             var c = str[i];
             chr = c;
-            if ('A' <= c && c <= 'F') {
-                chr = (char)(c - (int)'A' + 10);
-            } else if (c == '^') {
+            if (c == '^') {
                 chr = '\t';
             }
             sb.Append(chr);
