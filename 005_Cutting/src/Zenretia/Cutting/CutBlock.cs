@@ -10,11 +10,13 @@ public abstract class CutBlock : CutItem
 	
 	public IEnumerable<CutItem> Items => _items;
 
+	public override CutItem[] GetValue() => [.. _items];
+
 	public IEnumerable<CutPoint> GetPoints()
 	{
 		foreach (var cmd in _items)
 		{
-			if (cmd.MU is { } point)
+			if (cmd.Point() is { } point)
 			{
 				yield return point;
 			}

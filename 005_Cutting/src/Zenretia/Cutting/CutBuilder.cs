@@ -2,7 +2,6 @@ using NetTopologySuite.Geometries;
 using System.Runtime.CompilerServices;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.Text;
 
 namespace Zenretia.Cutting;
 
@@ -55,8 +54,8 @@ public class CutBuilder
     {
         var p = new Vector2d(x, y) * Matrix;
 
-        var px = (int)Math.Round(Unit.FromMetric(p.X));
-        var py = (int)Math.Round(Unit.FromMetric(p.Y));
+        var px = (int)Math.Round(Unit.ConvertMM2CUT(p.X));
+        var py = (int)Math.Round(Unit.ConvertMM2CUT(p.Y));
 
         return (px, py);
     }
@@ -67,10 +66,10 @@ public class CutBuilder
         Y = 0.0;
 
         KnifeUp(true);
-        Append(new CutItem("/Z0/Z", fileId.ToString()));
+        Append(new CutCmd("/Z0/Z", fileId.ToString()));
         MessageStop(fileName);
-        Append(new CutItem(Unit.ToCode(), null));
-        Append(CutItem.Reset);
+        Append(new CutCmd(Unit.Code, null));
+        Append(CutCmd.Reset);
         PenUp(true);
         KnifeUp(true);
     }
@@ -82,12 +81,12 @@ public class CutBuilder
             throw new ArgumentException("Message for MessageStop must not include any whitespace.", "message");
         }
 
-        Append(new CutItem("/Z", null).WithText(message));
+        Append(new CutCmd("/Z", null).WithText(message));
     }
 
     public void EndFile()
     {
-        Append(new CutItem("/S", null));
+        Append(new CutCmd("/S", null));
     }
 
     public void StartPart()
@@ -95,7 +94,7 @@ public class CutBuilder
         int stepCount = PartCount;
 
         KnifeUp(true);
-        Append(new CutItem("/NU PF PF PF   //Part", PartCount.ToString()));
+        Append(new CutCmd("/NU PF PF PF   //Part", PartCount.ToString()));
         PartCount = stepCount + 1;
     }
 
@@ -108,7 +107,7 @@ public class CutBuilder
     {
         if (ignoreState || IsKnifeDown == false)
         {
-            Append(CutItem.KnifeDown);
+            Append(CutCmd.KnifeDown);
             IsKnifeDown = true;
         }
     }
@@ -117,14 +116,14 @@ public class CutBuilder
     {
         if (ignoreState || IsKnifeDown == true)
         {
-            Append(CutItem.KnifeUp);
+            Append(CutCmd.KnifeUp);
             IsKnifeDown = false;
         }
     }
 
     public void KnifeUpMove(int xx, int yy)
     {
-        Append(new CutItem(xx, yy, "/WX"));
+        Append(new CutCmd(xx, yy, "/WX"));
         X = xx;
         Y = yy;
         IsKnifeDown = false;
@@ -132,7 +131,7 @@ public class CutBuilder
 
     public void KnifeDownMove(int xx, int yy)
     {
-        Append(new CutItem(xx, yy, "/LX Z2 WX"));
+        Append(new CutCmd(xx, yy, "/LX Z2 WX"));
         IsKnifeDown = true;
         X = xx;
         Y = yy;
@@ -142,7 +141,7 @@ public class CutBuilder
     {
         if (ignoreState || IsPenDown == false)
         {
-            Append(CutItem.PenDown);
+            Append(CutCmd.PenDown);
             IsPenDown = true;
         }
     }
@@ -151,14 +150,14 @@ public class CutBuilder
     {
         if (ignoreState || IsPenDown == true)
         {
-            Append(CutItem.PenUp);
+            Append(CutCmd.PenUp);
             IsPenDown = false;
         }
     }
 
     private void MoveTo(int x, int y)
     {
-        Append(new CutItem(x, y, null));
+        Append(new CutCmd(x, y, null));
         X = x;
         Y = y;
     }
@@ -263,7 +262,7 @@ public class CutBuilder
         int x = p.X;
         int y = p.Y;
 
-        Append(new CutItem(x, y, "/LS WX"));
+        Append(new CutCmd(x, y, "/LS WX"));
         X = x;
         Y = y;
         KnifeUp();
@@ -302,7 +301,7 @@ public class CutBuilder
         for (int i = 1; i < d; i++)
         {
             double t = i / (double)d;
-            var mp = cb.At(t);
+            var mp = cb.CalculatePoint(t);
             yield return (mp.X, mp.Y);
         }
         yield break;

@@ -36,6 +36,11 @@ namespace Zenretia.Cutting
             Centers.Clear();
         }
 
+        /// <summary>
+        /// The center of a piece's outline, as the sequence optimizer measures from it.
+        /// </summary>
+        public Vector2d GetCachedDataOf(CutPiece piece) => Centers.GetValueOrDefault(piece);
+
         public void Build()
         {
             Geometry inner = default!;
@@ -43,17 +48,17 @@ namespace Zenretia.Cutting
             Clear();
 
             // Blocks.
-            foreach (var block in Root.Descendants)
+            foreach (var block in Root.Blocks<CutBlock>())
             {
                 var cuts = block.OfCuts().ToList();
                 BlockCuts[block] = cuts;
             }
 
             // Pieces.
-            foreach (var piece in Root.Pieces)
+            foreach (var piece in Root.Pieces())
             {
                 // Outlines.
-                var localMoves = piece.OfCuts().SelectMany(x => BlockCuts[x]);
+                var localMoves = piece.Blocks().SelectMany(x => BlockCuts[x]);
                 var lines = localMoves.OfLines();
                 inner = lines.OfGeometry();
                 Outlines[piece] = inner;
@@ -64,11 +69,11 @@ namespace Zenretia.Cutting
             }
 
             // Moves.
-            var pieceMoves = Root.Blocks.OfRoute(new(0, 0));
+            var pieceMoves = Root.Blocks().OfRoute(new(0, 0));
             Moves.AddRange(pieceMoves);
 
             // Centers from outlines.
-            foreach (var piece in Root.Pieces)
+            foreach (var piece in Root.Pieces())
             {
                 var coordinates = piece.OfOutline().Select(x => x.OfCoordinate()).ToList();
 

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Zenretia.Cutting;
 
@@ -25,6 +26,10 @@ public class CutCmd : CutItem
     /// 磨刀
     /// </summary>
     private static readonly CutCmd sharpen = new(null, null, "Sharpen", null);
+    /// <summary>
+    /// 复位
+    /// </summary>
+    private static readonly CutCmd reset = new(null, null, "Reset", null);
 
     /// <summary>
     /// 刀下
@@ -46,6 +51,10 @@ public class CutCmd : CutItem
     /// 磨刀
     /// </summary>
     public static CutCmd Sharpen => sharpen;
+    /// <summary>
+    /// 复位
+    /// </summary>
+    public static CutCmd Reset => reset;
 
     /// <summary>
     /// X坐标
@@ -172,6 +181,10 @@ public class CutCmd : CutItem
         Code = code;
         Arg = arg;
     }
+
+    public CutCmd(string code, string? arg) : this(null, null, code, arg) { }
+
+    public CutCmd(int x, int y, string? code) : this(x, y, code, null) { }
 
     /// <summary>
     /// 创建坐标命令
@@ -310,5 +323,93 @@ public class CutCmd : CutItem
             "Position_Rotate_270" => "坐标旋转270度",
             _ => "自定义",
         };
+    }
+    /// <summary>
+    /// The codes that a cut file line may begin with; what follows the code is its text.
+    /// </summary>
+    private static readonly string[] codes = [.. new[]
+    {
+        "/Z0/Z", "/Z", "/NU PF PF PF   //Part", "/WX", "/LX Z2 WX", "/LS WX", "/S",
+        "KnifeDown", "KnifeUp", "PenDown", "PenUp", "Sharpen", "Reset", "G70", "G71", "G91",
+    }.OrderByDescending(x => x.Length)];
+
+    /// <summary>
+    /// The type that some codes stand for: the file identifier, the message and the piece sequence.
+    /// </summary>
+    private static readonly Dictionary<string, string> types = new()
+    {
+        ["/Z0/Z"] = "#U",
+        ["/Z"] = CutDefault.VK21Char,
+        ["/NU PF PF PF   //Part"] = "SEQ",
+    };
+
+    /// <summary>
+    /// The code, empty for a bare position or text.
+    /// </summary>
+    public string Cmd => Code ?? string.Empty;
+
+    /// <summary>
+    /// The type of the command: "#U", "SEQ", the text type, else its code.
+    /// </summary>
+    public string Type => Code is null ? (Arg is null ? string.Empty : CutDefault.VK21Char) : types.GetValueOrDefault(Code, Code);
+
+    public CutCmd WithText(string text)
+    {
+        Arg = text;
+        return this;
+    }
+
+    public bool IsShortForm() => HasXY();
+
+    /// <summary>
+    /// A bare position, where a knife run starts or goes on.
+    /// </summary>
+    public bool IsTriangle() => IsXY();
+
+    /// <summary>
+    /// Lifts the knife: a knife run ends.
+    /// </summary>
+    public bool IsKnifeType() => IsKnifeUp();
+
+    /// <summary>
+    /// A move to a position with the knife up.
+    /// </summary>
+    public bool IsMoveType() => HasXY() && Code == "/WX";
+
+    public bool IsCmdType() => IsKnifeUp();
+
+    public bool IsDrillType() => Code == "/LS WX" || IsDrill();
+
+    public bool IsLabelType() => Type == CutDefault.VK21Char;
+
+    public bool IsGroupCmd() => Type == "SEQ";
+
+    /// <summary>
+    /// The command with the text line that follows it.
+    /// </summary>
+    public CutItem CombineTo(CutCmd text) => new CutMsgBlock(this, text);
+
+    /// <summary>
+    /// The command with the position line and the text line that follow it.
+    /// </summary>
+    public CutItem CombineTo(CutCmd xy, CutCmd text) => new CutLabelBlock(this, xy, text);
+
+    /// <summary>
+    /// Parses one line as <see cref="Output"/> writes it: " X{x} Y{y}{code}{text};".
+    /// Returns null for a blank line.
+    /// </summary>
+    public static CutCmd? Parse(string line)
+    {
+        var match = Regex.Match(line.TrimEnd('\r', '\n', ';'), @"^\s*(?:X(-?\d+))?\s*(?:Y(-?\d+))?(.*)$", RegexOptions.Singleline);
+        int? x = match.Groups[1].Success ? int.Parse(match.Groups[1].Value) : null;
+        int? y = match.Groups[2].Success ? int.Parse(match.Groups[2].Value) : null;
+        var rest = match.Groups[3].Value;
+        if (x is null && y is null && string.IsNullOrWhiteSpace(rest))
+        {
+            return null;
+        }
+        var code = codes.FirstOrDefault(c => rest.StartsWith(c, StringComparison.Ordinal)) ?? (rest.Length == 0 ? null : rest);
+        var arg = code is null || rest.Length == code.Length ? null : rest[code.Length..];
+        return new(x, y, code, arg);
     }
 }

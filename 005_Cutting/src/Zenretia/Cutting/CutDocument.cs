@@ -1,4 +1,5 @@
 using System.Text;
+using Zenretia.Cutting.IO;
 
 namespace Zenretia.Cutting
 {
@@ -11,15 +12,15 @@ namespace Zenretia.Cutting
 
         public static CutDocument Load(string filePath)
         {
-            Encoding encoding = CutDocument.DetectEncoding(filePath);
-            string text = encoding != null ? CutDocument.ReadFileText(filePath, encoding) : CutDocument.ReadFileText(filePath);
-            CutRoot cutRoot = CutLanguage.Parse(text);
+            Encoding encoding = CutFileEncoding.DetectEncoding(filePath);
+            string text = encoding != null ? File.ReadAllText(filePath, encoding) : File.ReadAllText(filePath);
+            CutRoot cutRoot = CutReader.Read(text);
             CutDocument doc = new CutDocument();
             doc.Root = cutRoot;
             doc.FilePath = filePath;
             doc.Encoding = encoding;
-            doc.Cache = CutCache.Build(cutRoot);
-            doc.Cache.RebuildReferences();
+            doc.Cache = new CutCache(cutRoot);
+            doc.Cache.Build();
             return doc;
         }
 

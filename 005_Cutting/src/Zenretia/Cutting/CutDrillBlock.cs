@@ -1,10 +1,8 @@
-using Zenretia.Text.Encoding;
-
 namespace Zenretia.Cutting;
 
 public class CutDrillBlock : CutBlock
 {
-	public string Code() => Cmds[0].CutType();
+	public string Code() => Cmds[0].Type;
 	
 	public override string ToString() => CutDefault.FromEmpty()
 		.CutAppend(Code());

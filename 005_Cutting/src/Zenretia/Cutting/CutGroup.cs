@@ -37,7 +37,7 @@ public abstract class CutGroup : CutItem {
                     break;
                 }
                 case CutCmd x: {
-                    var p = x.Point;
+                    var p = x.Point();
                     if (p.HasValue) yield return p.Value;
                     break;
                 }
@@ -51,7 +51,7 @@ public abstract class CutGroup : CutItem {
             switch (a) {
                 case CutCmd x: yield return x; break;
                 case CutBlock x: {
-                    foreach (var b in x.Cmds()) yield return b;
+                    foreach (var b in x.Cmds) yield return b;
                     break;
                 }
                 case CutGroup x: {

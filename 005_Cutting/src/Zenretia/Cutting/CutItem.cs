@@ -18,4 +18,9 @@ public abstract class CutItem
     private readonly long uid = NextCounter();
 
     protected CutItem() { }
+
+    /// <summary>
+    /// The item as the items that it stands for.
+    /// </summary>
+    public virtual CutItem[] GetValue() => [this];
 }

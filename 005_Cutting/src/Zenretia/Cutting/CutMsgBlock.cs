@@ -1,5 +1,3 @@
-using Zenretia.Text.Encoding;
-
 namespace Zenretia.Cutting;
 
 public class CutMsgBlock : CutBlock
@@ -15,7 +13,7 @@ public class CutMsgBlock : CutBlock
 
 	public override string ToString() => CutDefault.FromEmpty();
 	
-	public string Label() => Cmds[1].CutText();
+	public string Label() => Cmds[1].Arg ?? string.Empty;
 	
-	public void SetLabel(string label) => Cmds[1].SetCutText(label);
+	public void SetLabel(string label) => Cmds[1].Arg = label;
 }

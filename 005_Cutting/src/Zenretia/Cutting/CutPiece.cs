@@ -27,13 +27,22 @@ public class CutPiece : CutGroup
     }
 
     /// <summary>
+    /// Enumerates the commands that stand directly in the piece.
+    /// </summary>
+    /// <returns></returns>
+    public IEnumerable<CutCmd> Directives()
+    {
+        return Items.OfType<CutCmd>();
+    }
+
+    /// <summary>
     /// Gets the value of the SEQ directive.
     /// </summary>
     /// <returns></returns>
     public int Sequence()
     {
         var cmd = Directives().Where(x => x.Type == "SEQ").Single();
-        return Convert.ToInt32(cmd.Code);
+        return Convert.ToInt32(cmd.Arg);
     }
 
     /// <summary>
@@ -47,7 +56,7 @@ public class CutPiece : CutGroup
             throw new ArgumentException("Sequence may not be negative.");
 
         var cmd = Directives().Where(x => x.Type == "SEQ").Single();
-        cmd.Code = sequence.ToString();
+        cmd.Arg = sequence.ToString();
     }
 
     public override string ToString()

@@ -71,7 +71,7 @@ public class CutRoot : CutGroup
         var cmd = Items.OfType<CutCmd>().Where(x => x.Type == "#U").FirstOrDefault();
         if (cmd == null)
             return null;
-        return cmd.Code;
+        return cmd.Arg;
     }
 
     /// <summary>

@@ -22,6 +22,11 @@ public class CutUnit
     public double FactorCUT2MM { get => factorCUT2MM; }
     public double FactorMM2CUT { get => factorMM2CUT; }
 
+    /// <summary>
+    /// The metric unit (G71), in which files are built unless told otherwise.
+    /// </summary>
+    public static CutUnit Um => CutUnits.G71;
+
     internal CutUnit(double cm, string code, string scaleUnit, string format, string unitSystem)
     {
         this.factorCUT2MM = cm;
@@ -51,4 +56,9 @@ public class CutUnit
     {
         return mm * FactorMM2CUT;
     }
+
+    /// <summary>
+    /// Converts a length in MM to drawing units, which are CUT units.
+    /// </summary>
+    public double ToPixel(double mm) => ConvertMM2CUT(mm);
 }

@@ -36,7 +36,7 @@ public class CutFileEncoding
             }
         }
 
-        using IEnumerator<DetectionDetail> enumerator = CharsetDetector.DetectFromBytes(source).Detected.GetEnumerator();
+        using IEnumerator<DetectionDetail> enumerator = CharsetDetector.DetectFromBytes(source).Details.GetEnumerator();
 
         while (enumerator.MoveNext())
         {

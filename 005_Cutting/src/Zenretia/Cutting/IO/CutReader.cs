@@ -1,7 +1,6 @@
 using System.Text;
 using Zenretia.Cutting.Converters;
 using Zenretia.IO;
-using Zenretia.SkiaSharp;
 
 namespace Zenretia.Cutting.IO;
 
@@ -141,7 +140,7 @@ public class CutReader
 
             if (y.IsTriangle())
             {
-                var knife = new CutKnifeBlock(y);
+                var knife = new CutKnifeBlock([y]);
                 while (i + 1 < x.Count && IsKnifeCandidate(knife, x[i + 1]))
                 {
                     knife.Cmds.Add(x[++i]);
@@ -153,7 +152,7 @@ public class CutReader
 
             if (y.IsMoveType() || y.IsCmdType())
             {
-                var move = new CutMoveBlock(y);
+                var move = new CutMoveBlock([y]);
                 while (i + 1 < x.Count && IsMoveCandidate(move, x[i + 1]))
                 {
                     move.Cmds.Add(x[++i]);
@@ -218,7 +217,7 @@ public class CutReader
                 case CutCmd u:
                     if (u.IsGroupCmd())
                     {
-                        group = new CutGroup(item.GetValue());
+                        group = new CutPiece(item.GetValue());
                         root.Items.Add(group);
                         continue;
                     }
@@ -234,7 +233,7 @@ public class CutReader
                 case CutMoveBlock z:
                     if (i + 1 < items.Count && items[i + 1] is CutCmd v && v.IsGroupCmd() && !z.IsCmdEnd())
                     {
-                        group = new CutGroup(new CutItem[] { z, v }.Combine());
+                        group = new CutPiece(new CutItem[] { z, v }.Combine());
                         root.Items.Add(group);
                         i++;
                         continue;

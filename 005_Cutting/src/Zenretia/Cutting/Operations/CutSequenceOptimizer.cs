@@ -6,7 +6,7 @@ using System.Linq;
 namespace Zenretia.Cutting.Operations;
 public class CutSequenceOptimizer {
     public static void Shuffle(CutRoot root) {
-        var list = root.GetAllPieces().OrderBy(x => x.Guid).ToList();
+        var list = root.Pieces().OrderBy(x => x.Sequence()).ToList();
         for (var i = (list.Count - 1); i > 0; i -= 1) {
             var max = Random.Shared.Next(0, i + 1);
             var x = list[i];
@@ -14,7 +14,7 @@ public class CutSequenceOptimizer {
             list[max] = x;
         }
         for (var i = 0; i < list.Count; i += 1) {
-            list[i].SetChild(i + 1);
+            list[i].SetSequence(i + 1);
         }
     }
 
@@ -37,36 +37,36 @@ public class CutSequenceOptimizer {
     }
 
     public static void Reset(CutRoot root) {
-        var list = root.GetAllPieces().ToList();
-        ProcessorHelper.SetChildFromList(root, list);
+        var list = root.Pieces().ToList();
+        ReorderSequence2(root, list);
     }
 
     private static void ReorderSequence2(CutRoot root, List<CutPiece> pieces) {
         for (var i = 0; i < pieces.Count; i += 1) {
-            pieces[i].SetChild(i + 1);
+            pieces[i].SetSequence(i + 1);
         }
     }
 
     private static void ReorderSequence3(CutRoot root, List<CutPiece> pieces) {
         var list = new List<int>();
-        for (var i = 0; i < root.FirstChild.ChildCount; i += 1) {
-            var raw = root.FirstChild.GetChild(i);
+        for (var i = 0; i < root.Items.Count; i += 1) {
+            var raw = root.Items[i];
             if (raw is CutPiece) {
                 list.Add(i);
             }
         }
         for (var i = 0; i < pieces.Count; i += 1) {
-            root.FirstChild.SetChild(list[i], pieces[i]);
+            root.Items[list[i]] = pieces[i];
         }
     }
 
     public void ReorderSequence(CutRoot root, CutCache cache) {
         var list = EnumerateOrderedPieces(root).ToList();
-        ProcessorHelper.SetChildFromList(root, list);
-        ProcessorHelper.ArrangeElements(root, list);
+        ReorderSequence2(root, list);
+        ReorderSequence3(root, list);
 
         IEnumerable<CutPiece> EnumerateOrderedPieces(CutRoot source) {
-            var remaining = source.GetAllPieces().ToList();
+            var remaining = source.Pieces().ToList();
             if (remaining.Count == 0) {
                 yield break;
             }
@@ -169,7 +169,7 @@ public class CutSequenceOptimizer {
     }
 
     public static void SwapOrder4(CutRoot root, CutCache cache) {
-        var linq = from x in root.GetAllPieces() orderby x.Guid select x;
+        var linq = from x in root.Pieces() orderby x.Sequence() select x;
         var list = linq.ToList();
         for (var i = 0; i < (list.Count - 5); i += 1) {
             var current = list[i];
@@ -183,12 +183,12 @@ public class CutSequenceOptimizer {
             (list[i + 1], list[i + 4]) = (item, list[i + 1]);
         }
         for (var i = 0; i < list.Count; i += 1) {
-            list[i].SetChild(i + 1);
+            list[i].SetSequence(i + 1);
         }
     }
 
     public static void SwapOrder5(CutRoot root, CutCache cache) {
-        var linq = from x in root.GetAllPieces() orderby x.Guid select x;
+        var linq = from x in root.Pieces() orderby x.Sequence() select x;
         var list = linq.ToList();
         for (var i = 0; i < (list.Count - 64); i += 1) {
             var current = list[i];
@@ -207,7 +207,7 @@ public class CutSequenceOptimizer {
             }
         }
         for (var i = 0; i < list.Count; i += 1) {
-            list[i].SetChild(i + 1);
+            list[i].SetSequence(i + 1);
         }
     }
 }

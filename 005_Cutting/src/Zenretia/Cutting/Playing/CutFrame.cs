@@ -1,5 +1,4 @@
 using Zenretia.Numerics;
-using Zenretia.Text;
 
 namespace Zenretia.Cutting.Playing;
 
@@ -16,12 +15,29 @@ public class CutFrame
     private readonly bool isKnifeDown;
     private readonly double length;
     private readonly double lengthSum;
+    private readonly CutPoint from;
+    private readonly bool isStart;
 
     public static CutFrame Start { get => start; }
     public CutPoint End { get => end; }
     public bool IsKnifeDown { get => isKnifeDown; }
     public double Length { get => length; }
     public double LengthSum { get => lengthSum; }
+
+    /// <summary>
+    /// The distance traveled before the command.
+    /// </summary>
+    public double Left { get => lengthSum - length; }
+
+    /// <summary>
+    /// Position of the knife before the command.
+    /// </summary>
+    public CutPoint From() => from;
+
+    /// <summary>
+    /// Whether the knife goes down in this command after it was up: a cut starts.
+    /// </summary>
+    public bool IsStart() => isStart;
 
     private CutFrame(CutPoint end, bool isKnifeDown)
     {
@@ -37,6 +53,8 @@ public class CutFrame
         this.isKnifeDown = isKnifeDown;
         this.length = length;
         this.lengthSum = length + last.LengthSum;
+        this.from = last.End;
+        this.isStart = isKnifeDown && !last.IsKnifeDown;
     }
 
     public override string ToString()

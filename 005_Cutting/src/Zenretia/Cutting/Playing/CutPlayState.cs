@@ -5,4 +5,12 @@ public enum CutPlayState
     Stop,
     Pause,
     Play,
+    /// <summary>
+    /// Loaded and at its start.
+    /// </summary>
+    Init,
+    /// <summary>
+    /// Played to its end.
+    /// </summary>
+    Ready,
 }
