@@ -60,14 +60,14 @@ public class SwarmNestingProvider : IDisposable
         ISwarmNestingSolver Solver = this.GetSolver(SolverId);
 
         if (Solver == null) return (string.Empty, -1);
-        return (Solver.SwarmVersion, Solver.SolverVersion);
+        return (Solver.Version, Solver.VersionId);
     }
 
     public SwarmSolverStates GetSolverState(int SolverId)
     {
         ISwarmNestingSolver Solver = this.GetSolver(SolverId);
         if (Solver == null) return SwarmSolverStates.Free;
-        return Solver.SolverState;
+        return Solver.State;
     }
 
     public bool Run(int SolverId, SwarmSolverRunAsMethods RunAsMethod, SolutionCallback SolutionCallbackAction)
@@ -105,7 +105,7 @@ public class SwarmNestingProvider : IDisposable
     public (bool, string) GetStructureReport(int SolverId)
     {
         ISwarmNestingSolver Solver = this.GetSolver(SolverId);
-        string Res = Solver == null ? null : Solver.GetStructureReport();
+        string Res = Solver == null ? null : Solver.GetStructureReportJson();
         if (Res == null) Res = string.Empty;
 
         return (Convert.ToBoolean(Res.Length), Res);
@@ -116,7 +116,7 @@ public class SwarmNestingProvider : IDisposable
         ISwarmNestingSolver Solver = this.GetSolver(SolverId);
         if (Solver == null) return (0, string.Empty);
 
-        return (Solver.GetLastErrorCode(), Solver.GetLastErrorMessage());
+        return (Solver.LastErrorCode, Solver.LastError);
     }
 
     public (bool, string) Init(int SolverId, string OrgPlacesJson, bool UseHints = false,
@@ -126,7 +126,7 @@ public class SwarmNestingProvider : IDisposable
         if (Solver == null) return (false, string.Empty);
 
         var InitResult = Solver.Init(OrgPlacesJson, UseHints, SwarmParamChanges);
-        if (InitResult) return (InitResult, Solver.GetWorkArea());
+        if (InitResult) return (InitResult, Solver.GetSolutionJson());
 
         return (false, string.Empty);
     }
@@ -136,7 +136,7 @@ public class SwarmNestingProvider : IDisposable
         ISwarmNestingSolver Solver = this.GetSolver(SolverId);
         if (Solver == null) return (false, string.Empty);
 
-        string Res = Solver.GetWorkArea();
+        string Res = Solver.GetSolutionJson();
         var HasRes = ((Res != null) ? Res.Length : 0) > 0;
         if (Res == null) Res = string.Empty;
 
@@ -148,7 +148,7 @@ public class SwarmNestingProvider : IDisposable
         ISwarmNestingSolver Solver = this.GetSolver(SolverId);
         if (Solver == null) return (false, string.Empty);
 
-        string Res = Solver.GetCollisionStatuses();
+        string Res = Solver.GetCollisionStatusJson();
         var HasRes = ((Res != null) ? Res.Length : 0) > 0;
         if (Res == null) Res = string.Empty;
 

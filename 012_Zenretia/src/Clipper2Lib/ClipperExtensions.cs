@@ -159,6 +159,22 @@ public static class ClipperExtensions
     return result;
   }
 
+  /// <summary>
+  /// The paths turned half a turn about the origin: the no-fit polygon of the reversed pair.
+  /// </summary>
+  public static Paths64 Reversed(this Paths64 paths)
+  {
+    var result = new Paths64(paths.Count);
+    foreach (var path in paths)
+      result.Add(path.Flip());
+    return result;
+  }
+
+  public static Paths64 Translate(this Paths64 paths, long dx, long dy)
+  {
+    return Clipper.TranslatePaths(paths, dx, dy);
+  }
+
   public static Path64 Flip(this Path64 path)
   {
     Path64 result = new(path.Count);

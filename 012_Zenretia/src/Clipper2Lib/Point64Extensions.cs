@@ -6,4 +6,9 @@ public static class Point64Extensions
 	{
 		return point.X == 0 && point.Y == 0;
 	}
+
+	public static Point64 Translate(this Point64 point, Point64 offset)
+	{
+		return point + offset;
+	}
 }

@@ -122,6 +122,8 @@ public sealed class SwarmProxy : IDisposable
     public void GetDefaultConfig(ref CSparrowConfig Config) =>
         _sparrowGetDefaultConfigV1_0_0!(ref Config);
 
+    public bool CheckNotDisposed() => !_disposed;
+
     public void FreeString(IntPtr Ptr) =>
         _sparrowFreeStringV1_0_0!(Ptr);
 

@@ -9,12 +9,16 @@ namespace Zenretia.Nesting.Swarm.Solvers
     {
         Created = 0,
         None = Created,
+        Configuring = 1 << 2,
         Initializing = 2 << 2,
         Initialized = Initializing + (1 << 2),
         Running = 4 << 2,
         Stopping = Running + (1 << 2),
         Stopped = 6 << 2,
         Free = 7 << 2,
+        Terminating = 8 << 2,
+        Terminated = Terminating + (1 << 2),
+        Discarded = 10 << 2,
     }
 
     [Flags]

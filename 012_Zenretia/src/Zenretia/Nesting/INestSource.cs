@@ -5,5 +5,9 @@ namespace Zenretia.Nesting {
         NestShape CreateBinShape64(long markerID);
 
         NestShape CreateShape64(ShapeKey key);
+
+        NestShape GetPoints(ShapeKey key) => CreateShape64(key);
+
+        NestShape GetBinShape(long markerID) => CreateBinShape64(markerID);
     }
 }

@@ -162,7 +162,7 @@ namespace Zenretia.Nesting
 			var aPts = aShape.Outline;
 			var bPts = bShape.Outline;
 
-			var mPath = Clipper2Lib.Minkowski.Sum(aPts, bPts, true);
+			var mPath = Clipper2Lib.Minkowski.Diff(aPts, bPts, true);
 			var clean = Clipper2Lib.Clipper.Union(mPath, FillRule.Positive);
 			
 			nfp = new Paths64();

@@ -2,7 +2,6 @@ using System;
 
 using Clipper2Lib;
 
-using Zenretia.Nesting.Domain;
 using Zenretia.Nesting.Genetics;
 
 namespace Zenretia.Nesting;

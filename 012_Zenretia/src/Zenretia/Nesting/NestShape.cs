@@ -18,6 +18,8 @@ public class NestShape
     /// </summary>
     public Path64 Boundary { get; private set; }
 
+    public Path64 Outline => Boundary;
+
     /// <summary>轴对齐包围盒（Rect64），构造时预计算。</summary>
     public Rect64 Bounds { get; init; }
 
@@ -85,7 +87,7 @@ public class NestShape
         {
             if (boundsOverlap is null)
             {
-                Rect64 r = BoundaryOverlap.GetBounds();
+                Rect64 r = BoundaryOverlap.GetRect64();
 
                 boundsOverlap = r;
             }
@@ -162,7 +164,7 @@ public class NestShape
 
         // Clean up near-collinear vertices before inflating to reduce degenerate sliver edges.
         Path64 preparedPath = Clipper.SimplifyPath(originalPath, arcTolerance, true);
-        Paths64 shrinkResult1 = Clipper.BooleanOperation(ClipType.Union, [preparedPath], [], FillRule.NonZero);
+        Paths64 shrinkResult1 = Clipper.BooleanOp(ClipType.Union, [preparedPath], [], FillRule.NonZero);
         Paths64 shrinkResult2 = Clipper.InflatePaths(shrinkResult1, delta, JoinType.Miter, EndType.Polygon, 2.0, 500);
         var outerResult = shrinkResult2.MaxBy(p => Math.Abs(Clipper.Area(p)));
         Path64 inflatePath = Clipper.SimplifyPath(outerResult, arcTolerance, true);

@@ -55,6 +55,23 @@ public partial class NfpCachingWorker : IDisposable
         }
     }
 
+    /// <summary>Stop background processing and wait for the loop to end</summary>
+    public void Stop()
+    {
+        Task? loop;
+        lock (Lock)
+        {
+            if (!Alive)
+                return;
+
+            Cancel.Cancel();
+            loop = Loop;
+            Alive = false;
+        }
+
+        loop?.Wait();
+    }
+
     /// <summary>Queue a group of shapes — pairwise NFPs will be computed between all</summary>
     /// <param name="shapeKeys">ShapeKeys to compute NFPs for</param>
     public void EnqueueSizeGroup(IEnumerable<ShapeKey> shapeKeys)

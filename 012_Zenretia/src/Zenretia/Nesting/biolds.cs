@@ -3,16 +3,19 @@ using System.Collections.Concurrent;
 
 using Clipper2Lib;
 
-using Zenretia.Nesting.Domain;
 using Zenretia.Nesting.Genetics;
 
 using static Zenretia.Nesting.NestMath;
+using HashCode = System.HashCode;
 
 namespace Zenretia.Nesting;
 
 public readonly struct ShapeKey(long uid, bool flip, double buffer, double rot) : IEquatable<ShapeKey>
 {
     public long Uid
+        => uid;
+
+    public long UID
         => uid;
 
     public bool Flip
@@ -49,6 +52,12 @@ public readonly struct PlaceKey(ShapeKey shape, Point64 offset) : IEquatable<Pla
         => shape;
 
     public Point64 Offset
+        => offset;
+
+    public ShapeKey ShapeKey
+        => shape;
+
+    public Point64 Position
         => offset;
 
     public override string ToString()
@@ -114,6 +123,15 @@ public readonly struct NfpKey : IEquatable<NfpKey>
     public ShapeKey BKey
         => new(BId, BFlip, BBuffer, BRot);
 
+    public ShapeKey A
+        => AKey;
+
+    public ShapeKey B
+        => BKey;
+
+    public NfpKey Reversed()
+        => GetReverseKey();
+
     public override string ToString()
         => $"'{AId}','{AFlip}','{ABuffer}','{ARot}','{BId}','{BFlip}','{BBuffer}','{BRot}'";
 
@@ -155,6 +173,9 @@ public readonly struct BinNfpKey : IEquatable<BinNfpKey>
     }
 
     public long AId { get; }
+
+    public long MarkerId
+        => AId;
 
     public long BId { get; }
 

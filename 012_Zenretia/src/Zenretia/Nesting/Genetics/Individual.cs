@@ -16,6 +16,14 @@ public class Individual : IComparable<Individual>
 
     public List<int> PartIds => partIds;
 
+    public List<int> QtyOrder => partIds;
+
+    public static Individual Create(List<int> parts) => new(parts);
+
+    public Individual Clone() => new(this);
+
+    public bool IsCloseTo(Individual? other) => HasSameGenes(other);
+
     public Individual(Individual individual)
     {
         fitness = individual.fitness;
