@@ -139,10 +139,10 @@ internal static class BezierIntersector {
     private static bool TestOverlaps(CBezier a, CBezier b) {
         var ba = a.GetBoundsD();
         var bb = b.GetBoundsD();
-        if (ba.XMax < bb.XMin) return false;
-        if (bb.XMax < ba.XMin) return false;
-        if (ba.YMax < bb.YMin) return false;
-        if (bb.YMax < ba.YMin) return false;
+        if (ba.MaxX < bb.MinX) return false;
+        if (bb.MaxX < ba.MinX) return false;
+        if (ba.MaxY < bb.MinY) return false;
+        if (bb.MaxY < ba.MinY) return false;
         return true;
     }
 

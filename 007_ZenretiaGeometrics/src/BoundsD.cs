@@ -96,6 +96,9 @@ public struct BoundsD : IEquatable<BoundsD>
         maxY = double.Max(maxY, y);
     }
     public void Union(Vector2d v) => Union(v.X, v.Y);
+    public void Update(Vector2d v) => Union(v);
+    public static BoundsD Union(BoundsD b, Vector2d v) { b.Union(v); return b; }
+    public static BoundsD Union(BoundsD a, BoundsD b) { a.Union(b); return a; }
 
     public void Union(BoundsD b)
     {
@@ -215,7 +218,7 @@ public struct BoundsD : IEquatable<BoundsD>
         new(new Vector2d(x - r, y - r), new Vector2d(x + r, y + r));
     public static BoundsD Bitmap(double x, double y, double w, double h, double a)
     {
-        var angle = AngleConverter.Convert(a);
+        var angle = a.ToRadian();
         var p0 = new Vector2d(x, y);
         var p1 = p0.Advance(new(w, h), angle);
         var p2 = p0.Advance(new(0.0, h), angle);
@@ -330,6 +333,8 @@ public struct BoundsD : IEquatable<BoundsD>
         if (minY - tol > rect.maxY + tol) return false;
         return true;
     }
+
+    public readonly bool Intersects(BoundsD rect, double tol) => IntersectsWith(rect, tol);
 
     public static bool TryIntersect(BoundsD a, BoundsD b)
     {

@@ -85,6 +85,11 @@ public class CBezier
         return new[] { b_left, b_right };
     }
 
+    public CBezier[] Subdivide(double u) => Split(u);
+    public CBezier[] Subdivide() => Split();
+    public Vector2d Evaluate(double u) => CalculatePoint(u);
+    public BoundsD GetBoundsD() => GetBounds();
+
     public CBezier[] Split()
     {
         var d1 = (this.ControlPoint0 + ControlPoint1) / 2;
@@ -102,7 +107,7 @@ public class CBezier
 
     public double Length()
     {
-        return CBezierMath.ApproximateLength(ControlPoint0, ControlPoint1, ControlPoint2, ControlPoint3, 0.001);
+        return CubicBezierLengthGaussianQuadrature.CalculateBezierArcLength(ControlPoint0, ControlPoint1, ControlPoint2, ControlPoint3, 0.001);
     }
     
     public double Length(double u)
@@ -176,7 +181,7 @@ public class CBezier
     public Vector2d Tangent(float t)
     {
         var a = this.Derivative(t);
-        return a.Normalized;
+        return a.Normalized();
     }
 
     public Vector2d Derivative(double t)
@@ -260,7 +265,7 @@ public class CBezier
         for (var i = 0; i <= subdivisions; i += 1)
         {
             var t = t0 + (i * t_inc);
-            var location = CBezierMath.ProjectPointOnLine(bezier.CalculatePoint(t), p0, p1);
+            var location = bezier.CalculatePoint(t).PerpendicularDistance(p0, p1);
             if (i == 0 || i == subdivisions)
             {
                 ts.Add(t);
@@ -306,7 +311,7 @@ public class CBezier
         for (var i = 0; i < subdivisions + 1; i += 1)
         {
             var t = t0 + (i * t_inc);
-            var location = CBezierMath.ProjectPointOnLine(bezier.CalculatePoint(t), p0, p1);
+            var location = bezier.CalculatePoint(t).PerpendicularDistance(p0, p1);
             stack.Add(location);
         }
 
@@ -325,7 +330,7 @@ public class CBezier
 
         var d = (isStart) ? p0 : p1;
 
-        var n = bezier.CalculateDiff(isStart ? 0 : 1).Normalized;
+        var n = bezier.CalculateDiff(isStart ? 0 : 1).Normalized();
         var start = (isStart) ? d - (n * targetLength) : d;
         var end = (isStart) ? d : d + (n * targetLength);
         return new CBezier(start, end);
@@ -370,7 +375,7 @@ public class CBezier
         if (!bounds.Intersects(bezier2.GetBounds(), 0.01))
             yield break;
 
-        var bsq = CBezierMath.Bezier2Bezier(bezier1, bezier2);
+        var bsq = BezierIntersector.FindIntersectionParams(bezier1, bezier2);
         for (var q = 0; q < 9; q += 1)
         {
             if (bsq[0][q] < 0.0)
@@ -416,9 +421,9 @@ public class CBezier
             points.Add(new Vector2d(center.X + radius * Math.Cos(angle), center.Y + radius * Math.Sin(angle)));
         }
 
-        var bc = CBezierFactory.FromCircle(addTangentShortening: true);
+        var bc = new BezierCurve(isClosed: true);
         bc.Nodes.AddRange(points.Select(x=> new BezierNode(x)));
-        bc.AdjustHandles();
+        bc.ComputeNobs();
         var beziers = new CBezier[n];
 
         for (var i = 0; i < bc.Nodes.Count; i += 1)

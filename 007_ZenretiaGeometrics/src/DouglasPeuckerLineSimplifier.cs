@@ -57,5 +57,5 @@ public class DouglasPeuckerLineSimplifier
         DouglasPeuckerD(a, iSplit, to, distanceTolerance, removeIndices);
     }
 
-    public static double OrthogonalDistance(Vector2d p, Vector2d L0, Vector2d L1) => LineUtilities.OrthogonalDistance(p, L0, L1);
+    public static double OrthogonalDistance(Vector2d p, Vector2d L0, Vector2d L1) => p.PerpendicularDistance(L0, L1);
 }

@@ -144,3 +144,10 @@ public static class Geom2D
     public static OrientationConst InCircle(Vector2d c1, Vector2d c2, Vector2d c3, Vector2d p) => 
         Geom2D.InCircle(c1.X, c1.Y, c2.X, c2.Y, c3.X, c3.Y, p.X, p.Y);
 }
+
+public enum OrientationConst
+{
+    Collinear,
+    LeftHandSide,
+    RightHandSide
+}

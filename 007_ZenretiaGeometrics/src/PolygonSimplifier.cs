@@ -36,14 +36,14 @@ public static class PolygonSimplifier
         double distMax = double.NegativeInfinity;
         for(int i = 0; i < samples.Length - 1; i++) {
             var vector = samples[i] - samples[i + 1];
-            var distance = vector.LengthSquared;
+            var distance = vector.LengthSquared();
             if(distMax >= distance) continue;
             distMax = distance;
             iMax = i;
         }
 
         var vectorLast = samples[samples.Length - 1] - samples[0];
-        if(vectorLast.LengthSquared > distMax) {
+        if(vectorLast.LengthSquared() > distMax) {
             iMax = samples.Length - 1;
         }
 

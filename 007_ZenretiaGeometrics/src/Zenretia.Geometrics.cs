@@ -95,7 +95,7 @@ namespace Zenretia.Geometrics {
         }
         private static void AlignKnob(int index, BezierNode node, BezierNode neighbour, double ratio) {
             Vector2d offset = node.Location - neighbour.Location;
-            double distance = offset.Length();
+            double distance = offset.Length;
             distance *= ratio;
             double[] line = new double[3];
             CurveMath.IntersectLines(node.Location, node.Knobs[index], line);
@@ -133,8 +133,8 @@ namespace Zenretia.Geometrics {
                 direction.X = Zero;
                 direction.Y = Zero;
             }
-            double incomingLength = incoming.Length();
-            double outgoingLength = outgoing.Length();
+            double incomingLength = incoming.Length;
+            double outgoingLength = outgoing.Length;
             Vector2d unit = Vector2d.Normalize(new Vector2d(direction.X, direction.Y));
             incoming = new Vector2d(unit.X * incomingLength, unit.Y * incomingLength);
             outgoing = new Vector2d(unit.X * outgoingLength, unit.Y * outgoingLength);
@@ -161,8 +161,8 @@ namespace Zenretia.Geometrics {
             Vector2d after = Interpolate(current, next, ratio, rest);
             Vector2d incoming = current - before;
             Vector2d outgoing = after - current;
-            double incomingLength = incoming.Length();
-            double outgoingLength = outgoing.Length();
+            double incomingLength = incoming.Length;
+            double outgoingLength = outgoing.Length;
             if (Math.Abs(incoming.X) < Epsilon && Math.Abs(incoming.Y) < Epsilon) {
                 incoming.X = Zero;
                 incoming.Y = Zero;

@@ -28,7 +28,12 @@ public struct Matrix3x2d : IEquatable<Matrix3x2d>
     public static Matrix3x2d CreateTranslation(double x, double y) => new(1, 0, 0, 1, x, y);
     public static Matrix3x2d CreateTranslation(Vector2d position) => CreateTranslation(position.X, position.Y);
 
+    public static Matrix3x2d Translate(double x, double y) => CreateTranslation(x, y);
+    public static Matrix3x2d FromTranslation(double x, double y) => CreateTranslation(x, y);
+
     public static Matrix3x2d CreateScale(double x, double y) => new(x, 0, 0, y, 0, 0);
+    public static Matrix3x2d ScaleFactor(double x, double y) => CreateScale(x, y);
+    public static Matrix3x2d FromScale(double x, double y) => CreateScale(x, y);
     public static Matrix3x2d CreateScale(double x, double y, Vector2d center) =>
         new(x, 0, 0, y, center.X * (1 - x), center.Y * (1 - y));
 
@@ -41,6 +46,8 @@ public struct Matrix3x2d : IEquatable<Matrix3x2d>
         var s = Math.Sin(radians);
         return new(c, s, -s, c, 0, 0);
     }
+
+    public static Matrix3x2d RotateDeg(double degrees) => CreateRotation(degrees * Math.PI / 180.0);
 
     /// <summary>
     /// Counter-clockwise rotation by <paramref name="radians"/> about <paramref name="center"/>.
@@ -65,6 +72,15 @@ public struct Matrix3x2d : IEquatable<Matrix3x2d>
     /// This transform followed by <paramref name="next"/>.
     /// </summary>
     public readonly Matrix3x2d Multiply(Matrix3x2d next) => Multiply(this, next);
+    public readonly Matrix3x2d Then(Matrix3x2d next) => Multiply(this, next);
+    public readonly Matrix3x2d Rotate(double radians) => Multiply(this, CreateRotation(radians));
+
+    public readonly Vector2d Transform(Vector2d point) => Vector2d.Transform(point, this);
+
+    /// <summary>
+    /// The rotation, in degrees, that <paramref name="m"/> gives the x axis.
+    /// </summary>
+    public readonly double GetRotationAngle(Matrix3x2d m) => Math.Atan2(m.M12, m.M11) * 180.0 / Math.PI;
 
     public static Matrix3x2d operator *(Matrix3x2d a, Matrix3x2d b) => Multiply(a, b);
 

@@ -112,15 +112,15 @@ public static class CubicSpline
         var slope = end - start - curvature;
         var control = start + slope / 2.0 * scale;
 
-        var halves = BezierCurve.SplitQuadratic(start, control, end, weight);
-        var cubic = BezierCurve.QuadraticToCubic(halves[0], halves[1], halves[2]);
+        var halves = QuadraticBezier.Split(start, control, end, weight);
+        var cubic = QuadraticBezier.ConvertToCubic(halves[0], halves[1], halves[2]);
 
         yield return start;
         yield return cubic[1];
         yield return cubic[2];
         yield return middle;
 
-        cubic = BezierCurve.QuadraticToCubic(halves[2], halves[3], halves[4]);
+        cubic = QuadraticBezier.ConvertToCubic(halves[2], halves[3], halves[4]);
 
         yield return cubic[1];
         yield return cubic[2];

@@ -9,6 +9,10 @@ public static class Matrix3x3Extensions
         return next * itransform;
     }
 
+    public static Matrix3x3d? MapTo(this Matrix3x3d prev, Matrix3x3d next) => prev.GetAffineTransform(next);
+    public static Matrix3x3d? TransformTo(this Matrix3x3d prev, Matrix3x3d next) => prev.GetAffineTransform(next);
+    public static Vector2d Apply(this Matrix3x3d transform, Vector2d position) => transform.GetAffinePosition(position);
+
     public static Vector2d GetAffinePosition(this Matrix3x3d transform, Vector2d position)
     {
         var p = new Matrix3x3d(

@@ -26,7 +26,7 @@ public static class Vector2Extensions {
     /// <param name="tolerance">비교 허용 오차 (기본값: 1e-4)</param>
     /// <returns>두 벡터가 동일하면 true, 아니면 false</returns>
     public static bool IsEqual(this Vector2d v0, Vector2d v1, double tolerance = 0.0001) {
-        return (v0 - v1).Length() <= tolerance;
+        return (v0 - v1).Length <= tolerance;
     }
 
     /// <summary>
@@ -175,7 +175,7 @@ public static class Vector2Extensions {
     /// </summary>
     /// <param name="v0">대상 벡터</param>
     /// <returns>단위화된 벡터</returns>
-    public static Vector2d Unit(this Vector2d v0) => v0 / v0.Length();
+    public static Vector2d Unit(this Vector2d v0) => v0 / v0.Length;
 
     /// <summary>
     /// 두 점 사이의 차이를 이용해 단위 벡터(Unit Vector)를 구합니다.
@@ -185,7 +185,7 @@ public static class Vector2Extensions {
     /// <returns>방향 성분만을 담은 단위 벡터</returns>
     public static Vector2d Unit(this Vector2d v0, Vector2d v1) {
         var sub = v1 - v0;
-        return sub / (v1 - v0).Length();
+        return sub / (v1 - v0).Length;
     }
 
     /// <summary>
@@ -280,7 +280,7 @@ public static class Vector2Extensions {
         var perpendicularFoot = v0.Perpendicular(start, end);
         var distance = v0 - perpendicularFoot;
 
-        return distance.Length();
+        return distance.Length;
     }
 
     /// <summary>
@@ -349,7 +349,7 @@ public static class Vector2Extensions {
     public static Vector2d GridLength(this Vector2d v0, Vector2d v1, double? glength) {
         if (glength is not (double.Epsilon or > 0.0)) return v1;
 
-        var length = (v1 - v0).Length();
+        var length = (v1 - v0).Length;
         if (length % glength.Value <= glength.Value / 2) {
             var division = double.Floor(length / glength.Value);
 
@@ -392,7 +392,7 @@ public static class Vector2Extensions {
             angle = division * gangle.Value + gangle.Value;
         }
 
-        length = delta.Length();
+        length = delta.Length;
         var radian = angle.ToRadian();
         double r = double.Round(double.Abs(double.Cos(radian)), MidpointRounding.AwayFromZero);
         if (r == 1)
@@ -411,7 +411,7 @@ public static class Vector2Extensions {
 
         double length;
         var delta = v1 - v0;
-        double rlength = delta.Length();
+        double rlength = delta.Length;
         if (gridLength is double glength) {
             if (rlength % glength <= glength / 2) {
                 var division = double.Floor(rlength / glength);
@@ -497,12 +497,12 @@ public static class Vector2Extensions {
     /// <summary>
     /// 다른 벡터까지의 길이를 구합니다.
     /// </summary>
-    public static double Length(this Vector2d v0, Vector2d v1) => (v1 - v0).Length();
+    public static double Length(this Vector2d v0, Vector2d v1) => (v1 - v0).Length;
 
     /// <summary>
     /// 리스트의 첫 번째 점과 두 번째 점 사이의 길이를 구합니다.
     /// </summary>
-    public static double Length(this List<Vector2d> vectors) => (vectors[1] - vectors[0]).Length();
+    public static double Length(this List<Vector2d> vectors) => (vectors[1] - vectors[0]).Length;
 
     /// <summary>
     /// 두 점 사이의 거리를 구합니다.
@@ -583,7 +583,7 @@ public static class Vector2Extensions {
     /// <summary>
     /// 내적(v0.Dot(v1))을 두 대상 벡터 길이(Length)의 곱으로 정규화하여 두 벡터 사이의 코사인 각도값(Cosine)을 얻습니다.
     /// </summary>
-    public static double Cosine(this Vector2d v0, Vector2d v1) => v0.Dot(v1) / (v0.Length() * v1.Length());
+    public static double Cosine(this Vector2d v0, Vector2d v1) => v0.Dot(v1) / (v0.Length * v1.Length);
 
     /// <summary>
     /// 기준점 v0에서 부채꼴로 분할한 다각형의 넓이를 구합니다.
@@ -776,16 +776,16 @@ public static class Vector2Extensions {
             nearestPoint = bezier.ControlPoint3;
         }
         else {
-            result = bezier.Nearest(0, 1, position, maxDistance, out t, out var np);
+            result = bezier.TryGetNearest(0, 1, position, maxDistance, out t, out var np);
             nearestPoint = np;
         }
 
         if (result) {
-            var pt = bezier.Point(t);
+            var pt = bezier.CalculateDiff(t);
             normal = pt.Normal().Unit();
-            var bderivative = bezier.Derivative(t);
+            var bderivative = bezier.CalculateDiff2(t);
             tangent = pt.Unit();
-            curvature = pt.CCW(bderivative) / double.Pow(pt.Length(), 3);
+            curvature = pt.CCW(bderivative) / double.Pow(pt.Length, 3);
         }
         else {
             nearestPoint = null;
@@ -801,7 +801,7 @@ public static class Vector2Extensions {
     /// 해당 벡터 점이 특정 중심(center)과 반지름(radius) 원 경계에 폭(tolerance)만큼의 오차로 존재하는지 등거리 판별 검사를 진행합니다.
     /// </summary>
     public static bool IsNearest(this Vector2d position, Vector2d center, double radius, double tolerance = 0.0001) {
-        return double.Abs((position - center).Length() - radius) <= tolerance;
+        return double.Abs((position - center).Length - radius) <= tolerance;
     }
 
     /// <summary>
@@ -816,7 +816,7 @@ public static class Vector2Extensions {
     /// 지정된 위치 벡터가 호 형태의 외곽부 곡선 가이드라인 점상에 존재하는지 허용치 이내로 가깝게 검출합니다.
     /// </summary>
     public static bool IsNearest(this Vector2d position, Vector2d center, double radius, Vector2d start, double sweepDeg, bool isCCW, double tolerance = 0.0001) {
-        if (double.Abs((position - center).Length() - radius) > tolerance)
+        if (double.Abs((position - center).Length - radius) > tolerance)
             return false;
 
         return position.IsInsideSweep(center, start, sweepDeg, isCCW, tolerance);
@@ -826,7 +826,7 @@ public static class Vector2Extensions {
     /// 주어진 벡터가 주어진 각 호로 구성된 부채꼴(Sweep Area) 공간 내부에 완전히 포함되는지 위치를 검출합니다.
     /// </summary>
     public static bool IsInside(this Vector2d position, Vector2d center, double radius, Vector2d start, double sweepDeg, bool isCCW, double tolerance = 0.0001) {
-        if (((position - center).Length()) > radius + tolerance)
+        if (((position - center).Length) > radius + tolerance)
             return false;
 
         return position.IsInsideSweep(center, start, sweepDeg, isCCW, tolerance);
@@ -970,7 +970,7 @@ public static class Vector2Extensions {
         if (distance < 1e-10)
             foot = center;
 
-        var length = (center - foot).Length();
+        var length = (center - foot).Length;
         if (double.Abs(length - radius) < 1e-10) {
             yield return foot;
             yield break;
@@ -990,7 +990,7 @@ public static class Vector2Extensions {
     /// </summary>
     public static IEnumerable<Vector2d> GetIntersection(this (Vector2d, double) circle, Vector2d center, double radius) {
         var delta = center - circle.Item1;
-        var dist = delta.Length();
+        var dist = delta.Length;
         var difference = double.Abs(circle.Item2 - radius);
         var sum = circle.Item2 + radius;
         if (double.Abs(difference - dist) < 1e-10 || double.Abs(dist - sum) < 1e-10) {
@@ -1051,7 +1051,7 @@ public static class Vector2Extensions {
     public static List<Vector2d> GetDividePoints(this Vector2d center, Vector2d start, Vector2d end, int n) {
         var points = new List<Vector2d>();
         var vs0 = start - center;
-        var s0 = vs0.Length();
+        var s0 = vs0.Length;
         var startAngle = vs0.Angle().ToDegree();
         var vs1 = end - center;
         var endAngle = vs1.Angle().ToDegree();
@@ -1112,7 +1112,7 @@ public static class Vector2Extensions {
             }
         }
         else {
-            simplifyPoints = points.Simplify(false, tolerance).ToList();
+            simplifyPoints = LineSimplifier.Simplify(points.ToArray(), false, tolerance).ToList();
         }
 
         return simplifyPoints;
