@@ -84,7 +84,7 @@ public class CutSequenceOptimizer {
 
         double GetDistanceFromOrigin(CutPiece piece) {
             var vector2d = cache.GetCachedDataOf(piece);
-            return vector2d.Length();
+            return vector2d.Length;
         }
 
         CutPiece? FindBestCandidate(IList<CutPiece> pieces, Vector2d anchor) {

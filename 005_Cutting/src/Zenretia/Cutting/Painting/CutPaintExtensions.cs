@@ -1,5 +1,6 @@
 using NetTopologySuite.Geometries;
 using SkiaSharp;
+using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
 namespace Zenretia.Cutting.Painting;
@@ -33,6 +34,8 @@ public static class CutPaintExtensions
     public static SKPoint Scale(this SKPoint point, float factor) => new(point.X * factor, point.Y * factor);
 
     public static SKPoint ToPixel(this Coordinate coordinate) => new((float)coordinate.X, (float)coordinate.Y);
+
+    public static BoundsD BoundsD(this IEnumerable<CutPoint> points) => points.Select(x => x.ToVec2d()).GetBounds();
 
     public static SKPoint ToPixel(this Vector2d vector) => new((float)vector.X, (float)vector.Y);
 }

@@ -19,15 +19,15 @@ public class CutPainter
     readonly SKColor gray = SKColors.Gray;
     readonly SKColor red = SKColors.Red;
     readonly SKColor green = SKColors.Green;
-    public CutUnit Unit { get; set; } = new();
-    CutRoot CutRoot(CutCache cache) => (cache as IDiff<CutRoot>).To;
+    public CutUnit Unit { get; set; } = CutUnits.Default;
+    CutRoot CutRoot(CutCache cache) => cache.Root;
 
     public void DrawPoints(SKCanvas canvas, CutCache cache)
     {
         var w = canvas.StrokeWidth(2);
         var d = (float)Unit.ToPixel(0.5f);
         using var paint = new SKPaint() { Color = gray, StrokeWidth = w };
-        foreach (var point in CutRoot(cache).Points())
+        foreach (var point in CutRoot(cache).GetPoints())
         {
             canvas.DrawCircle(point.ToPixel(), d, paint);
         }
@@ -37,7 +37,7 @@ public class CutPainter
     {
         var w = canvas.StrokeWidth(2);
         using var paint = new SKPaint() { Color = drill, StrokeWidth = w };
-        foreach (var (_, value) in cache.LinesByBlock)
+        foreach (var (_, value) in cache.BlockCuts)
         {
             foreach (var item in value)
             {
@@ -55,7 +55,7 @@ public class CutPainter
 
         foreach (var drill in CutRoot(cache).Blocks<CutDrillBlock>())
         {
-            var center = drill.Points().First().ToPixel();
+            var center = drill.GetPoints().First().ToPixel();
             canvas.DrawCircle(
                 center,
                 r * 2,
@@ -78,7 +78,7 @@ public class CutPainter
         using var effect = SKPathEffect.CreateDash([d, d], 0);
         var w = canvas.StrokeWidth(2);
         using var paint = new SKPaint() { Color = selectCmd, StrokeWidth = w, PathEffect = effect };
-        foreach (var item in cache.MoveLines())
+        foreach (var item in cache.Moves)
         {
             var ps = item.Coordinates.Select(x => x.ToPixel()).ToArray();
             canvas.DrawPoints(SKPointMode.Polygon, ps, paint);
@@ -91,7 +91,7 @@ public class CutPainter
         using var paintShapeSelect = new SKPaint() { Color = dash, StrokeWidth = 0 };
         foreach (var p in pieces)
         {
-            if (!cache.PathsByPiece.TryGetValue(p, out var path))
+            if (!cache.OutlinePaths.TryGetValue(p, out var path))
                 continue;
             if (path.IsEmpty)
                 continue;
@@ -107,7 +107,7 @@ public class CutPainter
         var l = (float)Unit.ToPixel(1.0f);
         using var paint = new SKPaint() { Color = red, StrokeWidth = w };
         using var paint2 = new SKPaint() { Color = red, StrokeWidth = 0 };
-        foreach (var line in cache.LinesByBlock.Values.SelectMany(x => x))
+        foreach (var line in cache.BlockCuts.Values.SelectMany(x => x))
         {
             var p1 = line.Coordinates[0].ToPixel();
             var dir = SKPoint.Normalize(line.Coordinates[1].ToPixel() - p1).Scale(l);
@@ -126,9 +126,9 @@ public class CutPainter
         using var paint2 = new SKPaint() { Color = green, StrokeWidth = 0 };
         foreach (var piece in CutRoot(cache).Pieces())
         {
-            var bound = piece.Points().BoundsD();
-            var center = bound.Center.ToPixel();
-            var i = piece.Index;
+            var bound = piece.GetPoints().BoundsD();
+            var center = bound.Center().ToPixel();
+            var i = piece.Sequence();
             var s1 = i.ToString();
             f.MeasureText(s1, out SKRect b1);
             var top = center.Y - (b1.Top + b1.Bottom) / 2;
@@ -136,7 +136,7 @@ public class CutPainter
             {
                 var m = SKMatrix.CreateScale(1, -1, 0, center.Y);
                 canvas.Concat(ref m);
-                canvas.DrawText(s1.AsSpan(), center.X, top, a, f, paint2);
+                canvas.DrawText(s1, center.X, top, a, f, paint2);
             }
         }
     }
@@ -148,7 +148,7 @@ public class CutPainter
         using var paint3 = new SKPaint() { Color = green, StrokeWidth = 0 };
         foreach (var label in CutRoot(cache).Blocks<CutLabelBlock>())
         {
-            var points = label.Points().Select(x => x.ToPixel()).ToArray();
+            var points = label.GetPoints().Select(x => x.ToPixel()).ToArray();
             canvas.DrawPoints(SKPointMode.Polygon, points, paint3);
         }
     }
@@ -166,13 +166,13 @@ public class CutPainter
                 break;
             case CutKnifeBlock value:
                 {
-                    var points = value.Points().ToList().Select(x => x.ToPixel()).ToArray();
+                    var points = value.GetPoints().ToList().Select(x => x.ToPixel()).ToArray();
                     canvas.DrawPoints(SKPointMode.Polygon, points, paint);
                 }
                 break;
             case CutBlock value:
                 {
-                    var points = value.Points().ToList().Select(x => x.ToPixel()).ToArray();
+                    var points = value.GetPoints().ToList().Select(x => x.ToPixel()).ToArray();
                     canvas.DrawPoints(SKPointMode.Polygon, points, paintCmd);
                     break;
                 }
@@ -187,7 +187,7 @@ public class CutPainter
     {
         var w = canvas.StrokeWidth(8);
         using var paint = new SKPaint() { Color = red.WithAlpha(68), StrokeWidth = w };
-        foreach (var (_, value) in cache.LinesByBlock)
+        foreach (var (_, value) in cache.BlockCuts)
         {
             foreach (var item in value)
             {

@@ -48,7 +48,7 @@ public class CutFrame
     public CutFrame(CutPoint end, bool isKnifeDown, CutFrame last)
     {
         Vector2d trip = end.ToVec2d() - last.End.ToVec2d();
-        double length = trip.Length();
+        double length = trip.Length;
         this.end = end;
         this.isKnifeDown = isKnifeDown;
         this.length = length;
