@@ -107,7 +107,7 @@ public class CBezier
 
     public double Length()
     {
-        return CubicBezierLengthGaussianQuadrature.CalculateBezierArcLength(ControlPoint0, ControlPoint1, ControlPoint2, ControlPoint3, 0.001);
+        return CubicBezierLength.CalculateBezierArcLength(ControlPoint0, ControlPoint1, ControlPoint2, ControlPoint3, 0.001);
     }
     
     public double Length(double u)

@@ -13,7 +13,7 @@ public static class PolygonSimplifier
     /// </summary>
     public static Vector2d[] Simplify(Vector2d[] samples, double distanceTolerance)
     {
-        var offset = GetOffsetIndex_MaxDistance(samples);
+        var offset = GetOffsetIndex_MaxDistance(samples) + 1;
         samples = GetCircularShiftRightCopyArray(samples, offset);
 
         var bIndicesLR = DouglasPeuckerLineSimplifier.SimplifyIndex(samples, distanceTolerance);

@@ -1,0 +1,74 @@
+using NetTopologySuite.Geometries;
+using SkiaSharp;
+using Zenretia.Geometrics;
+using Zenretia.Geometrics.Painting;
+using Zenretia.Numerics;
+
+namespace Zenretia.Tests.Geometrics;
+
+public class ShapeTests
+{
+    private static Vector2d V(double x, double y) => new(x, y);
+
+    [Fact]
+    public void DouglasPeuckerDropsPointsWithinTolerance()
+    {
+        Vector2d[] line = [V(0, 0), V(5, 0.05), V(10, 0), V(10, 4), V(10.05, 7), V(10, 10)];
+        Assert.Equal([V(0, 0), V(10, 0), V(10, 10)], LineSimplifier.Simplify(line, false, 0.1));
+        Assert.Equal(line, LineSimplifier.Simplify(line, false, 0.01));
+
+        Vector2d[] square = [V(0, 0), V(5, 0.05), V(10, 0), V(10, 10), V(0, 10)];
+        Assert.Equal(4, LineSimplifier.Simplify(square, true, 0.1).Length);
+    }
+
+    [Fact]
+    public void RingRegionClassifiesPointsOfAConcaveRing()
+    {
+        Vector2d[] ring = [V(0, 0), V(10, 0), V(10, 10), V(5, 10), V(5, 5), V(0, 5), V(0, 0)];
+        var index = new RingRegionIndex(ring);
+
+        foreach (var (point, region) in new[] { (V(7, 7), RingRegion.Inside), (V(2, 7), RingRegion.Outside), (V(5, 7), RingRegion.On), (V(20, 2), RingRegion.Outside) })
+        {
+            Assert.Equal(region, ring.ClassifyRegion(point));
+            Assert.Equal(region, index.Classify(point));
+        }
+        Assert.True(index.IsCCW);
+    }
+
+    [Fact]
+    public void BoundsUnionAndIntersection()
+    {
+        var a = BoundsD.Rect(0, 0, 10, 10);
+        var b = BoundsD.Rect(5, 5, 10, 10);
+
+        var union = BoundsD.Union(a, b);
+        Assert.Equal(new BoundsD(0, 0, 15, 15), union);
+        Assert.True(a.IntersectsWith(b));
+        Assert.False(a.IntersectsWith(BoundsD.Rect(11, 0, 1, 1)));
+        Assert.True(a.Intersects(BoundsD.Rect(10.01, 0, 1, 1), 0.01));
+        Assert.True(BoundsD.Empty.IsEmpty);
+        Assert.Equal(new BoundsD(2, 3, 2, 3), BoundsD.Union(BoundsD.Empty, V(2, 3)));
+
+        var polygon = new GeometryFactory().CreatePolygon([new(1, 2), new(8, 2), new(8, 5), new(1, 2)]);
+        Assert.Equal(new BoundsD(1, 2, 8, 5), polygon.GetBounds());
+    }
+
+    [Fact]
+    public void PolygonWithHoleBecomesAFilledSkiaPathAndBack()
+    {
+        var factory = new GeometryFactory();
+        var shell = factory.CreateLinearRing([new(0, 0), new(0, 10), new(10, 10), new(10, 0), new(0, 0)]);
+        var hole = factory.CreateLinearRing([new(3, 3), new(7, 3), new(7, 7), new(3, 7), new(3, 3)]);
+        var polygon = factory.CreatePolygon(shell, [hole]);
+
+        using var path = polygon.ToSKPathFill();
+
+        Assert.True(path.Contains(1, 1));
+        Assert.False(path.Contains(5, 5));
+        Assert.False(path.Contains(11, 5));
+
+        var points = path.Points.Select(p => new Coordinate(p.X, p.Y)).ToArray();
+        var back = factory.CreatePolygon(factory.CreateLinearRing(points[..5]), [factory.CreateLinearRing(points[5..])]);
+        Assert.True(back.EqualsExact(polygon));
+    }
+}
