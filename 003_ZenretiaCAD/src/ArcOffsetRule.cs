@@ -6,7 +6,7 @@ using Zenretia.Numerics;
 /// <summary>Moves the measured vertex pair along the axis between them; one end for a single-sided apply, both ends otherwise.</summary>
 internal sealed partial class ArcOffsetRule : PomApplyHandler
 {
-    public bool IsDirectionSupported(POMApplyDirection d) => true;
+    public bool CanApply(POMApplyDirection d) => true;
 
     public bool TryApply(CPiece piece, CPOMItem pom, POMApplyDirection direction, double distance)
     {

@@ -5,7 +5,7 @@ using Zenretia.Numerics;
 /// <summary>Moves the arc end vertices along the edges of the measured landmark sequence.</summary>
 internal sealed class ArcTrimRule : PomApplyHandler
 {
-    public bool IsDirectionSupported(POMApplyDirection d) => true;
+    public bool CanApply(POMApplyDirection d) => true;
 
     public bool TryApply(CPiece piece, CPOMItem pom, POMApplyDirection direction, double distance)
     {

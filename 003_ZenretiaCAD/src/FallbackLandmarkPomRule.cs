@@ -11,7 +11,7 @@ internal sealed class FallbackLandmarkPomRule: PomApplyHandler
     /// </summary>
     /// <param name="direction">指定方向</param>
     /// <returns>true(適用する)/false(適用しない)</returns>
-    public bool AcceptsDirection(POMApplyDirection direction) =>
+    public bool CanApply(POMApplyDirection direction) =>
         direction == POMApplyDirection.Vertical;
 
     /// <summary>
@@ -33,7 +33,7 @@ internal sealed class FallbackLandmarkPomRule: PomApplyHandler
             return false;
 
         // 対象がPathでない or edge が空なら終了
-        if (piece.Segment?.Shaped is not CPath path || pomItem.Edges.Count == 0)
+        if (piece.OutlinePath is not CPath path || pomItem.Edges.Count == 0)
             return false;
 
         // ランドマーク取得（無ければ代替）

@@ -11,7 +11,7 @@ internal sealed class LandmarkEdgePomRule: PomApplyHandler
     /// </summary>
     /// <param name="direction">指定方向</param>
     /// <returns>true(適用する)/false(適用しない)</returns>
-    public bool AcceptsDirection(POMApplyDirection direction) => true;
+    public bool CanApply(POMApplyDirection direction) => true;
 
     /// <summary>
     /// 選択辺からランドマークまで頂点移動
@@ -28,7 +28,7 @@ internal sealed class LandmarkEdgePomRule: PomApplyHandler
         double deltaValue)
     {
         // 対象がPathでない or edge が空なら終了
-        if (piece.Segment?.Shaped is not CPath path || pomItem.Edges.Count == 0)
+        if (piece.OutlinePath is not CPath path || pomItem.Edges.Count == 0)
             return false;
 
         // A・Dランドマーク取得

@@ -156,7 +156,7 @@ namespace Zenretia.CAD.Histories
 			_batchContext = null;
 
 			if (mementos is null || mementos.Count == 0) return;
-			IMemento entryMemento = mementos.Count == 1 ? mementos[0] : new Group(mementos);
+			IMemento entryMemento = mementos.Count == 1 ? mementos[0] : new CompositeMemento(mementos);
 			Commit(new HistoryEntry(entryMemento, label, context, targets));
 		}
 

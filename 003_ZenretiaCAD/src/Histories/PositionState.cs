@@ -71,7 +71,7 @@ public static class PositionState
             case CCircle circle:
                 vertices.Add(circle.Center.CenterOrigin());
                 return true;
-            case CArc arc:
+            case Arc arc:
                 vertices.Add(arc.Circular.Center.CenterOrigin());
                 values.Add(arc.ReAngleStart);
                 values.Add(arc.ReAngleEnd);
@@ -169,7 +169,7 @@ public static class PositionState
             case CCircle circle:
                 circle.Center.TranslateCenter(vertices[v++]);
                 return;
-            case CArc arc:
+            case Arc arc:
                 arc.Circular.Center.TranslateCenter(vertices[v++]);
                 arc.SetReAngleStartLocal(values[a++]);
                 arc.SetReAngleEndLocal(values[a++]);

@@ -34,7 +34,7 @@ public partial class Arc
         }
     }
 
-    protected override BoundsD GetBounds() => BoundsD.FromArc(Center, Start, End, IsCCW, true);
+    public override BoundsD GetBounds() => BoundsD.FromArc(Center, Start, End, IsCCW, true);
 
     public BoundsD Oval() => new BoundsD(
         Center - new Vector2d(Radius, Radius),

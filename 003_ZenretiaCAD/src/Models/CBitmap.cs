@@ -213,7 +213,7 @@ namespace Zenretia.CAD.Models
             asc.ndy(this);
         }
 
-        protected override BoundsD GetBounds()
+        public override BoundsD GetBounds()
         {
             return asy.nfr(BoundsPoints);
         }

@@ -194,7 +194,7 @@ public class CCircle : CConic
     /// <summary>
     /// サイズを取得します
     /// </summary>
-    protected override BoundsD GetBounds()
+    public override BoundsD GetBounds()
     {
         return new BoundsD(Center, Radius);
     }

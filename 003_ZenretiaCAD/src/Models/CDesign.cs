@@ -77,7 +77,7 @@ public partial class CDesign : CObject
                 {
                     if (entity is CPath path)
                     {
-                        switch (path.Layer().Layer)
+                        switch (path.Layer.Type)
                         {
                             // This range pattern relies on the declared order of CLayerType. Every
                             // member declared between Stitch and Gridline is skipped too, so
@@ -93,7 +93,7 @@ public partial class CDesign : CObject
                         {
                             // Piece name and info layers are excluded separately because they fall
                             // outside the range above.
-                            switch (path.Layer().Layer)
+                            switch (path.Layer.Type)
                             {
                                 case CLayerType.PieceName:
                                 case CLayerType.PieceInfo:
@@ -155,7 +155,7 @@ public partial class CDesign : CObject
                 {
                     if (entity is CCurve)
                     {
-                        var layer = entity.Layer().Layer;
+                        var layer = entity.Layer.Type;
                         switch (layer)
                         {
                             case >= CLayerType.Stitch and <= CLayerType.Gridline:
@@ -245,7 +245,7 @@ public partial class CDesign : CObject
                     {
                         // PieceName is skipped along with the Stitch to Gridline range. PieceInfo
                         // is not in this list.
-                        switch (entity.Layer().Layer)
+                        switch (entity.Layer.Type)
                         {
                             case CLayerType.PieceName:
                             case >= CLayerType.Stitch and <= CLayerType.Gridline:
@@ -332,7 +332,7 @@ public partial class CDesign : CObject
                             {
                                 if (entity.Locked == false)
                                 {
-                                    var layer = entity.Layer().Layer;
+                                    var layer = entity.Layer.Type;
                                     switch (layer)
                                     {
                                         case >= CLayerType.Stitch and <= CLayerType.Gridline:
@@ -426,7 +426,7 @@ public partial class CDesign : CObject
                                 {
                                     // Only paths on the Seamline layer are classified, and the
                                     // piece and the entity must both be visible and unlocked.
-                                    if (entity is CPath path && path.Layer().Layer == CLayerType.Seamline)
+                                    if (entity is CPath path && path.Layer.Type == CLayerType.Seamline)
                                     {
                                         ClassifyUnlockedSeam(result, regionIndex, path);
                                     }
@@ -516,14 +516,14 @@ public partial class CDesign : CObject
                     {
                         // Applies the same exclusions as the self-intersection check, tested in
                         // the opposite order.
-                        switch (path.Layer().Layer)
+                        switch (path.Layer.Type)
                         {
                             case CLayerType.PieceName:
                             case CLayerType.PieceInfo:
                                 skip = true;
                                 break;
                             default:
-                                switch (path.Layer().Layer)
+                                switch (path.Layer.Type)
                                 {
                                     case >= CLayerType.Stitch and <= CLayerType.Gridline:
                                         skip = true;

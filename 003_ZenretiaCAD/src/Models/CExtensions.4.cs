@@ -80,7 +80,7 @@ public static partial class CExtensions
 			case CCircle circle:
 				intersection = circle.GetIntersection(object2, out targetObjects, out toolObjects, isInside);
 				break;
-			case CArc arc:
+			case Arc arc:
 				intersection = arc.GetIntersection(object2, out targetObjects, out toolObjects, isInside);
 					break;
 			default:
@@ -147,7 +147,7 @@ public static partial class CExtensions
 			case CCircle circle:
 				intersection = circle.GetIntersection(start, end, isInside).ToList();
 				break;
-			case CArc arc:
+			case Arc arc:
 				intersection = arc.GetIntersection(start, end, isInside).ToList();
 					break;
 			default:
@@ -214,7 +214,7 @@ public static partial class CExtensions
 			case CCircle circle:
 				intersection = circle.GetIntersection(center, radius, isInside).ToList();
 				break;
-			case CArc arc:
+			case Arc arc:
 				intersection = arc.GetIntersection(center, radius, isInside).ToList();
 					break;
 			default:
@@ -245,7 +245,7 @@ public static partial class CExtensions
 			CPath path => path.DividePath(positions).Cast<CObject>().ToList(),
 			CSegment segment => segment.DivideSegment(positions).Cast<CObject>().ToList(),
 			CCircle circle => circle.DivideCircle(positions).Cast<CObject>().ToList(),
-			CArc arc =>arc.DivideArc(positions).Cast<CObject>().ToList(),
+			Arc arc =>arc.DivideArc(positions).Cast<CObject>().ToList(),
 			_ => [],
 		};
 

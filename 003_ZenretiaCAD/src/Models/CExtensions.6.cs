@@ -89,7 +89,7 @@ namespace Zenretia.CAD.Models
                 // 대상 객체가 연결되지 않은 단일 Segment인 경우
                 CSegment segment => segment.IsOverlap(toolObject, tolerance),
                 CCircle circle => circle.IsOverlap(toolObject, tolerance),
-                CArc arc => arc.IsOverlap(toolObject, tolerance),
+                Arc arc => arc.IsOverlap(toolObject, tolerance),
 
                 // 지원하지 않는 형태
                 _ => false
@@ -106,7 +106,7 @@ namespace Zenretia.CAD.Models
                 CSection rect => rect.GetCornerPoints(),
                 CSegment segment => segment.GetCornerPoints(),
                 CCircle circle => circle.GetCornerPoints(),
-                CArc arc => arc.GetCornerPoints(),
+                Arc arc => arc.GetCornerPoints(),
                 _ => default,
             };
 

@@ -25,6 +25,15 @@ public abstract class CObject : NotifyBase {
     [Category("Attribute"), Display(Order = 1)]
     public int ID { get => jjg; set => jjg = value; }
 
+    [Browsable(false)]
+    public int Id => jjg;
+
+    /// <summary>
+    /// Entities carry a layer of their own; the parts of an entity show the layer of theirs.
+    /// </summary>
+    [Browsable(false)]
+    public virtual CLayer Layer { get => this.TakeToLayer(); set { } }
+
     [Category("Common")]
     [Display(Name = "Visible", Order = 41)]
     [Editable(false)]

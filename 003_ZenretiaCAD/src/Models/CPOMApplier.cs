@@ -66,22 +66,22 @@ public static class CPOMApplier
     {
         var table = new Dictionary<POMDataType, PomApplyHandler>();
 
-        table[POMDataType.Q_SHOULDER_SEAM_WIDTH] = new ShoulderSeamApplyHandler();
+        table[POMDataType.Q_SHOULDER_SEAM_WIDTH] = new ArcOffsetRule();
 
         // Each type gets its own handler instance, even where several types share a handler class.
-        table[POMDataType.Q_KNEEDIAMETER] = new KneeApplyHandler();
-        table[POMDataType.Q_KNEE_CIRCUMFERENCE] = new KneeApplyHandler();
+        table[POMDataType.Q_KNEEDIAMETER] = new FallbackLandmarkPomRule();
+        table[POMDataType.Q_KNEE_CIRCUMFERENCE] = new FallbackLandmarkPomRule();
 
-        table[POMDataType.Q_INNER_DIAMETER] = new StomachApplyHandler();
-        table[POMDataType.Q_APEX_CURVE_DIM_APEX_CURVE_VERTEX] = new StomachApplyHandler();
+        table[POMDataType.Q_INNER_DIAMETER] = new ArcTrimRule();
+        table[POMDataType.Q_APEX_CURVE_DIM_APEX_CURVE_VERTEX] = new ArcTrimRule();
 
-        table[POMDataType.Q_FRONT_PATTERN_SQUARE] = new HemApplyHandler();
-        table[POMDataType.Q_SKIRT_WAIST_GIRTH] = new HemApplyHandler();
-        table[POMDataType.Q_SKIRT_LENGTH] = new HemApplyHandler();
-        table[POMDataType.Q_FRONT_BOTTOM_CIRCUMFERENCE_HALF] = new HemApplyHandler();
-        table[POMDataType.Q_SMOCK_LENGTH] = new HemApplyHandler();
+        table[POMDataType.Q_FRONT_PATTERN_SQUARE] = new LandmarkEdgePomRule();
+        table[POMDataType.Q_SKIRT_WAIST_GIRTH] = new LandmarkEdgePomRule();
+        table[POMDataType.Q_SKIRT_LENGTH] = new LandmarkEdgePomRule();
+        table[POMDataType.Q_FRONT_BOTTOM_CIRCUMFERENCE_HALF] = new LandmarkEdgePomRule();
+        table[POMDataType.Q_SMOCK_LENGTH] = new LandmarkEdgePomRule();
 
-        table[POMDataType.Q_FRONT_WIDTH] = new FrontWidthApplyHandler();
+        table[POMDataType.Q_FRONT_WIDTH] = new DirectPathPomRule();
 
         // Assigned only after every entry is in place.
         iei = table;

@@ -480,7 +480,7 @@ public partial class CPath : CCurve, IDirectionObject
 	/// <summary>
 	/// 境界ボックスを取得する
 	/// </summary>
-	protected override BoundsD GetBounds( )
+	public override BoundsD GetBounds( )
 	{
 		BoundsD bounds = BoundsD.Empty;
 		

@@ -319,7 +319,7 @@ namespace Zenretia.CAD.Models
 
         public void DeleteLandmark()
         {
-            this.CollectVertices().ForEach(v => v.SetLandmark((PointLandmark)null));
+            this.CollectVertices().ForEach(v => v.SetLandmark((CLandmark)null));
         }
         public void Check()
         {

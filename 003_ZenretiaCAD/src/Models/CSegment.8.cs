@@ -45,7 +45,7 @@ namespace Zenretia.CAD.Models
                         // An arc always forms its own closed group, whatever its end points; so
                         // does any segment whose ends coincide. These singleton groups come first
                         // in the output, in input order.
-                        if (asset is CArc || startVertex.EqualsDedge(endVertex, 2))
+                        if (asset is Arc || startVertex.EqualsDedge(endVertex, 2))
                         {
                             List<CSegment> first = [asset];
                             results.Add(first);
@@ -207,7 +207,7 @@ namespace Zenretia.CAD.Models
                     {
                         Vector2d startVertex = asset.EdgeCollection.StartState.Model;
                         Vector2d endVertex = asset.EdgeCollection.EndState.Model;
-                        if (asset is CArc || startVertex.EqualsDedge(endVertex, 2))
+                        if (asset is Arc || startVertex.EqualsDedge(endVertex, 2))
                         {
                             result = new Tuple<List<CSegment>, List<bool>, bool>([asset], [true], true);
                             results.Add(result);

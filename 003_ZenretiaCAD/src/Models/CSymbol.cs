@@ -86,7 +86,7 @@ public abstract class CSymbol : CFrame
 
 	#region Bounds
 
-	protected override BoundsD GetBounds() => Entities.Select(m => m.Bounds).Accumulate();
+	public override BoundsD GetBounds() => Entities.Select(m => m.Bounds).Accumulate();
 
 	/// <summary>
 	/// Corners come in order Position, RightBottom, RightTop, LeftTop.

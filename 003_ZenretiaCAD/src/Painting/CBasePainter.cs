@@ -64,7 +64,7 @@ namespace Zenretia.CAD.Painting
             {
                 case CPath path: DrawStrokePath(canvas, path, paint); break;
                 case CCircle circle: DrawStrokeCircle(canvas, circle, paint); break;
-                case CArc arc: DrawStrokeArc(canvas, arc, paint); break;
+                case Arc arc: DrawStrokeArc(canvas, arc, paint); break;
                 case CText text: DrawStrokeText(canvas, text, paint); break;
                 case CSymbol symbol: DrawStrokeSymbol(canvas, symbol, paint); break;
                 case CBitmap bitmap: DrawStrokeBitmap(canvas, bitmap, paint); break;
@@ -83,7 +83,7 @@ namespace Zenretia.CAD.Painting
             canvas.DrawCircle(circle.Position.ToSKPoint(), (float)circle.Radius, paint);
         }
 
-        public void DrawStrokeArc(SKCanvas canvas, CArc arc, SKPaint paint)
+        public void DrawStrokeArc(SKCanvas canvas, Arc arc, SKPaint paint)
         {
             var rect = arc.Bounds.ToSKRect();
             canvas.DrawArc(rect, (float)arc.StartAngle, (float)arc.EndAngle, false, paint);
