@@ -1,3 +1,4 @@
+using SkiaSharp;
 using Zenretia.Numerics;
 
 namespace Zenretia.Geometrics;
@@ -21,6 +22,10 @@ public static class BoundsDExtensions
 
 		return result;
 		}
+
+	public static SKRect ToSKRect(this BoundsD bounds) => BoundsD.ToSKRect(bounds);
+
+	public static SKRect AsSKRect(this BoundsD bounds) => BoundsD.ToSKRect(bounds);
 
 	public static BoundsD ToBoundsD(this BoundsI bounds)
 		=> new

@@ -1,4 +1,5 @@
 using System.Numerics;
+using SkiaSharp;
 using Zenretia.Numerics;
 
 namespace Zenretia.Geometrics;
@@ -75,6 +76,19 @@ public struct BoundsD : IEquatable<BoundsD>
     public readonly Vector2d BottomLeft => new(minX, minY);
     public readonly Vector2d BottomRight => new(maxX, minY);
 
+    // Names that callers use in screen terms (y grows downward, as SKRect).
+    public readonly double Left => minX;
+    public readonly double Top => minY;
+    public readonly double Right => maxX;
+    public readonly double Bottom => maxY;
+    public readonly double CenterY => MidY;
+    public readonly double HSize => Width;
+    public readonly double VSize => Height;
+    public readonly Vector2d Size => new(Width, Height);
+    public readonly Vector2d MinPoint => Min;
+    public readonly Vector2d Origin() => Min;
+    public readonly Vector2d LeftBottom() => new(minX, maxY);
+
     public Vector2d[] Corners()
     {
         var vecs = new Vector2d[4];
@@ -97,6 +111,11 @@ public struct BoundsD : IEquatable<BoundsD>
     }
     public void Union(Vector2d v) => Union(v.X, v.Y);
     public void Update(Vector2d v) => Union(v);
+    public void AddPoint(Vector2d v) => Union(v);
+    public void Expand(BoundsD b) => Union(b);
+    public readonly BoundsD Expand(double d) => Margin(d);
+    public readonly BoundsD Inflate(double d) => Margin(d);
+    public static BoundsD Union(IEnumerable<BoundsD> items) => GetBounds(items);
     public static BoundsD Union(BoundsD b, Vector2d v) { b.Union(v); return b; }
     public static BoundsD Union(BoundsD a, BoundsD b) { a.Union(b); return a; }
 
@@ -153,6 +172,8 @@ public struct BoundsD : IEquatable<BoundsD>
     public static bool operator !=(BoundsD a, BoundsD b) => !a.Equals(b);
     public override int GetHashCode() => HashCode.Combine(minX, minY, maxX, maxY);
 
+    public readonly BoundsD Transform(Matrix3x2d matrix) => Transform(this, matrix);
+
     public static BoundsD Transform(BoundsD bounds, Matrix3x2d matrix)
     {
         var corners = bounds.Corners();
@@ -169,6 +190,23 @@ public struct BoundsD : IEquatable<BoundsD>
     }
 
     public double Area() => Width * Height;
+
+    public readonly bool IsNaN() => double.IsNaN(minX) || double.IsNaN(minY) || double.IsNaN(maxX) || double.IsNaN(maxY);
+
+    /// <summary>
+    /// Distance from the point to the nearest point of the bounds; 0 inside.
+    /// </summary>
+    public readonly double Distance(Vector2d v)
+    {
+        var dx = double.Max(double.Max(minX - v.X, v.X - maxX), 0);
+        var dy = double.Max(double.Max(minY - v.Y, v.Y - maxY), 0);
+        return double.Sqrt(dx * dx + dy * dy);
+    }
+    public readonly double DistanceTo(Vector2d v) => Distance(v);
+    public readonly double DistanceToPoint(Vector2d v) => Distance(v);
+    public readonly bool Contains(Vector2d point, double tol) => Margin(tol).Contains(point);
+
+    public static SKRect ToSKRect(BoundsD b) => new((float)b.minX, (float)b.minY, (float)b.maxX, (float)b.maxY);
 
     public override string ToString() => $"({minX}, {minY}) - ({maxX}, {maxY})";
 
@@ -234,6 +272,11 @@ public struct BoundsD : IEquatable<BoundsD>
     }
 
     public static BoundsD Circle(Vector2d v, double r) => Circle(v.X, v.Y, r);
+    public static BoundsD Circumscribe(Vector2d v, double r) => Circle(v.X, v.Y, r);
+    public static BoundsD From(Vector2d v0, Vector2d v1) => Points(v0, v1);
+    public static BoundsD FromRect(double x, double y, double width, double height) => Rect(x, y, width, height);
+    public static BoundsD FromArc(Vector2d c, Vector2d s, Vector2d e, bool ccw, bool isCenter = true) => Arc(c, s, e, ccw, isCenter);
+    public static BoundsD GetBounds(Vector2d s, Vector2d c, Vector2d e, bool isClockwise, bool isCenter = true) => Arc(c, s, e, !isClockwise, isCenter);
 
     public static BoundsD Arc(Vector2d c, Vector2d s, Vector2d e, bool ccw, bool isCenter = true)
     {
@@ -335,6 +378,11 @@ public struct BoundsD : IEquatable<BoundsD>
     }
 
     public readonly bool Intersects(BoundsD rect, double tol) => IntersectsWith(rect, tol);
+    public readonly bool IsIntersect(BoundsD rect, double tol) => IntersectsWith(rect, tol);
+    public readonly bool IsIntersection(BoundsD rect, double tol) => IntersectsWith(rect, tol);
+    public readonly bool IsZone(BoundsD rect, double tol) => IntersectsWith(rect, tol);
+    public readonly bool HasIntersect(BoundsD rect) => IntersectsWith(rect);
+    public static bool IntersectsWith(BoundsD a, BoundsD b, double tol) => a.IntersectsWith(b, tol);
 
     public static bool TryIntersect(BoundsD a, BoundsD b)
     {

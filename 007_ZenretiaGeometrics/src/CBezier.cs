@@ -85,6 +85,29 @@ public class CBezier
         return new[] { b_left, b_right };
     }
 
+    public Vector2d p0 { get => ControlPoint0; set => ControlPoint0 = value; }
+    public Vector2d p1 { get => ControlPoint1; set => ControlPoint1 = value; }
+    public Vector2d p2 { get => ControlPoint2; set => ControlPoint2 = value; }
+    public Vector2d p3 { get => ControlPoint3; set => ControlPoint3 = value; }
+
+    public static CBezier CreateLine(Vector2d p0, Vector2d p1) => new(p0, p1);
+
+    public Vector2d At(double u) => CalculatePoint(u);
+    public Vector2d GetPoint(double u) => CalculatePoint(u);
+    public Vector2d GetTangent(double u) => CalculateDiff(u);
+    public Vector2d SecondDerivative(double u) => CalculateDiff2(u);
+    public double GetLength(double u1, double u2) => Length(u1, u2);
+    public double Time(double lengthAt) => GetParamAtLength(lengthAt);
+    public CBezier Split(double u1, double u2) => Reparam2(u1, u2);
+    public CBezier Extend(double targetLength, bool isStart) => ExtendLineBezier(this, targetLength, isStart);
+    public List<double> GetDivideTimes(double tolerance) => DivideBeziers(this, tolerance);
+    public double DistanceTo(Vector2d point, double u) => (CalculatePoint(u) - point).Length;
+    public bool TryGetClosestPoint(double ua, double ub, Vector2d point, double maxDistance, ref double u, ref Vector2d nearest) =>
+        this.TryGetNearest(ua, ub, point, maxDistance, out u, out nearest);
+    public IEnumerable<Vector2d> GetIntersection(Vector2d start, Vector2d end) => GetIntersection(this, start, end);
+    public IEnumerable<Vector2d> GetIntersection(Vector2d center, double radius) => GetIntersection(this, center, radius);
+    public IEnumerable<Vector2d> GetIntersection(CBezier bezier) => GetIntersection(this, bezier);
+
     public CBezier[] Subdivide(double u) => Split(u);
     public CBezier[] Subdivide() => Split();
     public Vector2d Evaluate(double u) => CalculatePoint(u);

@@ -158,6 +158,8 @@ public sealed class RingRegionIndex
         return RingRegion.Inside;
     }
 
+    public RingRegion Locate(Vector2d point) => Classify(point);
+
     private int GetRowIndex(double y, int rowCount)
     {
         return Math.Clamp((int)((y - _originY) / _rowHeight), 0, rowCount - 1);
