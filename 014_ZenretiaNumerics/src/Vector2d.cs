@@ -39,6 +39,7 @@ public struct Vector2d : IEquatable<Vector2d>
     public readonly double SQNorm2 => LengthSquared();
     public readonly double MagnitudeSquared => LengthSquared();
     public readonly bool IsFinite => double.IsFinite(X) && double.IsFinite(Y);
+    public readonly bool IsValid() => IsFinite;
 
     public readonly Vector2d Normalize() => Normalize(this);
     public readonly Vector2d Normalized() => Normalize(this);
