@@ -285,7 +285,7 @@ public partial class CPath : CCurve, IDirectionObject
         lastTicks = now;
     }
 
-    void TrimCorners(CPath referencePath)
+    internal void TrimCorners(CPath referencePath)
     {
         var num = 0.0;
         CPath cpath = null;
@@ -322,7 +322,7 @@ public partial class CPath : CCurve, IDirectionObject
         }
     }
 
-    double? ComputeSeamOffset(CPath seamPath, (double item1, double item2, bool item3)?[] seamValues, double? seamValue)
+    internal double? ComputeSeamOffset(CPath seamPath, (double item1, double item2, bool item3)?[] seamValues, double? seamValue)
     {
         var count = EdgeCountReader.lmm(InstanceHolder11.nsw(this));
         var cpath = InstanceHolder553.piq(InstanceHolder38.nuy(this, false), null);

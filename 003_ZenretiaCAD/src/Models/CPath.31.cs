@@ -177,7 +177,7 @@ public partial class CPath : CCurve, IDirectionObject
         return result;
     }
 
-    private void BuildSegments(bool isSplitReady, ref PathBuildState state)
+    internal void BuildSegments(bool isSplitReady, ref PathBuildState state)
     {
         if (state.edges.Count == 0 || state.segment == null)
         {
@@ -205,7 +205,7 @@ public partial class CPath : CCurve, IDirectionObject
         state.isClosed = false;
     }
 
-    private void FlushSegments(ref PathBuildState state)
+    internal void FlushSegments(ref PathBuildState state)
     {
         this.BuildSegments(true, ref state);
         if (state.segments.Count == 0)

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Zenretia.CAD.Models;
+using Zenretia.Geometrics;
+using Zenretia.Numerics;
+using static Zenretia.CAD.Models.CPath;
+
+// Each class stands for one call on its arguments, worked out from the arguments, the use of the
+// result and the code around the call. Where one class is called under two names, both forward
+// to the same call.
+
+internal static class InstanceHolder0802 { public static Vector2d tbc(Vector2d point, Vector2d lineStart, Vector2d lineEnd) => point.Mirror(lineStart, lineEnd); }
+internal static class InstanceHolder0912 { public static void tby(ref DefaultInterpolatedStringHandler handler, string text) => handler.AppendFormatted(text); }
+internal static class InstanceHolder060 { public static bool rhi(string a, string b) => string.Equals(a, b); }
+internal static class InstanceHolder11 { public static List<CSection> nsw(CPath path) => path.Sections; }
+internal static class InstanceHolder12 { public static CSection nsy(List<CSection> sections, int index) => sections[index]; }
+internal static class InstanceHolder13 { public static int nta(List<CEdge> edges) => edges.Count; }
+internal static class InstanceHolder14
+{
+    public static CEdge ntc(List<CEdge> edges, int index) => edges[index];
+}
+internal static class InstanceHolder136
+{
+    public static double GetLength(CEdge edge) => edge.Length;
+    public static double ocn(CEdge edge) => edge.Length;
+}
+internal static class InstanceHolder1503 { public static void tgm<T>(List<T> list, T item) => list.Add(item); }
+internal static class InstanceHolder154 { public static Vector2d? StartPoint(CEdge edge) => edge.Start; }
+internal static class InstanceHolder155 { public static Vector2d? EndPoint(CEdge edge) => edge.End; }
+internal static class InstanceHolder156 { public static double LengthSquared(ref Vector2d v) => v.LengthSquared(); }
+internal static class InstanceHolder157
+{
+    public static double Dot(Vector2d a, Vector2d b) => Vector2d.Dot(a, b);
+    public static double oed(Vector2d a, Vector2d b) => Vector2d.Dot(a, b);
+}
+internal static class InstanceHolder158 { public static double Clamp(double value, double min, double max) => Math.Clamp(value, min, max); }
+internal static class InstanceHolder161 { public static bool FindClosest(CBezier curve, double ua, double ub, Vector2d point, double maxDistance, ref double u, ref Vector2d nearest) => curve.TryGetNearest(ua, ub, point, maxDistance, out u, out nearest); }
+internal static class InstanceHolder178
+{
+    public static CSegment? Segment(CEdge edge) => edge.Segment;
+    public static CSegment? oft(CEdge edge) => edge.Segment;
+}
+internal static class InstanceHolder179 { public static List<(CSegment, List<CBezier>, bool, bool)> Create() => new(); }
+internal static class InstanceHolder182 { public static int EdgeIndex(ref CurveSegment segment) => segment.Index; }
+internal static class InstanceHolder183 { public static void FlushSegment(CPath path, bool isSplitReady, ref PathBuildState state) => path.BuildSegments(isSplitReady, ref state); }
+internal static class InstanceHolder184 { public static double StartParameter(ref CurveSegment segment) => segment.StartParam; }
+internal static class InstanceHolder185 { public static Vector2d StartPoint(ref CurveSegment segment) => segment.StartPoint; }
+internal static class InstanceHolder186 { public static double StartDistance(ref CurveSegment segment) => segment.StartWidth; }
+internal static class InstanceHolder188 { public static double EndParameter(ref CurveSegment segment) => segment.EndParam; }
+internal static class InstanceHolder189 { public static Vector2d EndPoint(ref CurveSegment segment) => segment.EndPoint; }
+internal static class InstanceHolder190 { public static double EndDistance(ref CurveSegment segment) => segment.EndWidth; }
+internal static class InstanceHolder191 { public static bool EndsPath(ref CurveSegment segment) => segment.IsReversed; }
+internal static class InstanceHolder192 { public static void Add(List<CBezier> list, CBezier item) => list.Add(item); }
+internal static class InstanceHolder193 { public static void EmitPath(CPath path, ref PathBuildState state) => path.FlushSegments(ref state); }
+internal static class InstanceHolder196
+{
+    public static Vector2d Position(CVertex vertex) => vertex.Position;
+    /// <summary>The seam width after the vertex, where a section starts.</summary>
+    public static double ohd(CVertex vertex) => vertex.NextDistance;
+}
+internal static class InstanceHolder197
+{
+    public static Vector2d Position(CVertex vertex) => vertex.Position;
+    /// <summary>The seam width before the vertex, where a section ends.</summary>
+    public static double ohf(CVertex vertex) => vertex.PrevDistance;
+}
+internal static class InstanceHolder198 { public static void SetPosition(CVertex vertex, Vector2d position) => vertex.Position = position; }
+internal static class InstanceHolder201
+{
+    public static void Refresh(CSegment segment) => segment.EnsureGeometry();
+    public static void Check(CSegment segment) => segment.EnsureGeometry();
+}
+internal static class InstanceHolder2012 { public static IEnumerable<Vector2d> rse(CPath path, int count) => path.SamplePoints(count); }
+internal static class InstanceHolder2022 { public static Vector2d[] rsg(CSection section, int count) => section.SamplePoints(count).ToArray(); }
+internal static class InstanceHolder203
+{
+    public static double Min(double a, double b) => Math.Min(a, b);
+    public static double ohr(double a, double b) => Math.Min(a, b);
+}
+internal static class InstanceHolder204 { public static CBezier[] Split(CBezier curve, double u) => curve.Split(u); }
+internal static class InstanceHolder2042 { public static Vector2d[] rsk(CCircle circle, int count) => circle.GetFlattenPoints(count).ToArray(); }
+internal static class InstanceHolder2052 { public static Vector2d[] rsm(Arc arc, int count) => arc.GetFlattenPoints(count).ToArray(); }
+internal static class InstanceHolder207 { public static void Insert(EdgeCollection edges, int index, CEdge edge) => edges.Insert(index, edge); }
+internal static class InstanceHolder209
+{
+    public static bool IsNaN(double value) => double.IsNaN(value);
+    public static bool oid(double value) => double.IsNaN(value);
+}
+internal static class InstanceHolder210
+{
+    public static double Max(double a, double b) => Math.Max(a, b);
+    public static double oif(double a, double b) => Math.Max(a, b);
+}
+internal static class InstanceHolder227 { public static CVertex? ojn(CPath path, Vector2d position, double tolerance) => path.GetVertex(position, tolerance); }
+internal static class InstanceHolder2332 { public static IReadOnlyList<Vector2d> ruq(CBitmap bitmap) => bitmap.BoundsPoints; }
+internal static class InstanceHolder259 { public static bool olz(List<Vector2d> polygon, Vector2d point) => Geom2D.IsPointInPolygon(point, polygon.ToArray()); }
+internal static class InstanceHolder2662 { public static bool rxe<T>(IEnumerable<T> items, T item) => items.Contains(item); }
+internal static class InstanceHolder27 { public static List<CBezier> Create() => new(); }
+internal static class InstanceHolder285 { public static double onz(double value) => Math.Sqrt(value); }
+internal static class InstanceHolder2903 { public static void trh(CEntity entity, CLayer layer) => entity.Layer = layer; }
+internal static class InstanceHolder293 { public static void oop(CVertex vertex, double width) => vertex.PrevDistance = width; }
+internal static class InstanceHolder294 { public static void oor(CVertex vertex, double width) => vertex.NextDistance = width; }
+internal static class InstanceHolder3023 { public static SkiaSharp.SKBitmap tsg(CBitmap bitmap) => bitmap.Bitmap; }
+internal static class InstanceHolder3033 { public static void tsi(CBitmap bitmap, SkiaSharp.SKBitmap image) => bitmap.Bitmap = image; }
+internal static class InstanceHolder315 { public static void oqh(CVertex vertex, CCornerType type) => vertex.CornerType = type; }
+internal static class InstanceHolder317 { public static void oql(CVertex vertex, bool value) => vertex.CornerReference = value; }
+internal static class InstanceHolder350 { public static List<int> Create() => new(); }
+internal static class InstanceHolder3510 { public static TKey uqg<TKey, T>(IGrouping<TKey, T> group) => group.Key; }
+internal static class InstanceHolder360 { public static void Add(List<int> bucket, int item) => bucket.Add(item); }
+internal static class InstanceHolder362 { public static bool otx(ref bool? value) => value.HasValue; }
+internal static class InstanceHolder38 { public static CPath nuy(CPath path, bool isPicking) => path.Clone(isPicking); }
+internal static class InstanceHolder3802 { public static IEnumerable<CObject> sfz(CEntity entity) => entity.Objects; }
+internal static class InstanceHolder39 { public static List<CPath> EmptyPath() => new(); }
+internal static class InstanceHolder390 { public static Vector2d owc(Vector2d v, double scale) => v * scale; }
+internal static class InstanceHolder400 { public static double oww(ref double? value) => value!.Value; }
+internal static class InstanceHolder425 { public static int oyu(int a, int b) => Math.Max(a, b); }
+internal static class InstanceHolder428 { public static PathPoint oza() => new(); }
+internal static class InstanceHolder432 { public static int ozi(List<PathPoint> points) => points.Count; }
+internal static class InstanceHolder433 { public static int ozk(List<List<PathPoint>> chains) => chains.Count; }
+internal static class InstanceHolder435 { public static PathPoint ozo(List<PathPoint> points, int index) => points[index]; }
+internal static class InstanceHolder448 { public static IFormatProvider pao() => CultureInfo.InvariantCulture; }
+internal static class InstanceHolder455 { public static bool pbc(HitTester hitTester, Vector2d point, double distance) => hitTester.IsWithin(point, distance); }
+internal static class InstanceHolder464 { public static double pbu(Func<double, double> distanceAt, double t) => distanceAt(t); }
+internal static class InstanceHolder473 { public static bool pcm(int index, ref ChainLinkState state) => IsOutsideRange(index, ref state); }
+internal static class InstanceHolder477 { public static double pcu(Vector2d point, ref DistanceState state) => DistanceToPoint(point, ref state); }
+internal static class InstanceHolder490
+{
+    public static double Compute(double value) => Math.Ceiling(value);
+    public static double pdu(double value) => Math.Ceiling(value);
+}
+internal static class InstanceHolder491 { public static bool pdw(HitTester hitTester, Vector2d point, double distance) => hitTester.IsWithin(point, distance); }
+internal static class InstanceHolder501 { public static List<(List<PathPoint>, bool)> peq(int capacity) => new(capacity); }
+internal static class InstanceHolder502 { public static List<(int, bool)> pes() => new(); }
+internal static class InstanceHolder503 { public static Dictionary<(int, bool), (int, bool)> peu() => new(); }
+internal static class InstanceHolder504 { public static PathPoint pew((int, bool) end, ref SegmentState state) => GetEdgeEndpoint(end, ref state); }
+/// <summary>Two chain ends may be joined when the gap between them crosses no chain.</summary>
+internal static class InstanceHolder505 { public static bool pey((int, bool) a, (int, bool) b, ref SegmentState state) => !IntersectsSegment(GetEdgeEndpoint(a, ref state).position, GetEdgeEndpoint(b, ref state).position, ref state); }
+internal static class InstanceHolder506 { public static int pfa(List<(int, bool)> ends) => ends.Count; }
+internal static class InstanceHolder507 { public static void pfc(List<(int, bool)> ends, int index) => ends.RemoveAt(index); }
+internal static class InstanceHolder508 { public static List<(List<PathPoint>, bool)> pfe() => new(); }
+internal static class InstanceHolder509 { public static List<PathPoint> pfg((int, bool) start, ref bool isClosed, ref SegmentState state) => TraceLoop(start, out isClosed, ref state); }
+internal static class InstanceHolder510 { public static long pfi() => Stopwatch.GetTimestamp(); }
+internal static class InstanceHolder543 { public static bool phw(ref (double, double, bool)? range) => range.HasValue; }
+internal static class InstanceHolder547 { public static double pie(CSection section, Vector2d position, double maxDistance, ref Vector2d? point, ref Vector2d? tangent, ref Vector2d? normal, ref double? curvature, ref CEdge edge, bool isStart) => section.GetLength(position, maxDistance, out point, out tangent, out normal, out curvature, out edge, isStart); }
+internal static class InstanceHolder548 { public static double pig(CSection section) => section.Length; }
+internal static class InstanceHolder549 { public static double? pii(CPath path, CPath seamPath, (double, double, bool)?[] seamValues, double? seamValue) => path.ComputeSeamOffset(seamPath, seamValues, seamValue); }
+internal static class InstanceHolder550 { public static void pik(CPath path, CPath seamPath) => path.TrimCorners(seamPath); }
+internal static class InstanceHolder555 { public static double piu(List<double> values) => values.Average(); }
+/// <summary>Corrects a width by the difference between the wanted and the measured value.</summary>
+internal static class InstanceHolder556 { public static double piw(double current, double target, double measured) => current + (target - measured); }
+internal static class InstanceHolder5572 { public static Vector2d stq(Vector2d v) => -v; }
+internal static class InstanceHolder59 { public static void SetEndVertex(CEdge edge, CVertex vertex) => edge.NextVertex = vertex; }
+internal static class InstanceHolder62 { public static bool nwu(CPath path) => path.IsCounterClockwise; }
+internal static class InstanceHolder89 { public static List<CSegment> Create() => new(); }
+internal static class InstanceHolder99 { public static void nzq(CVertex vertex, CVertex origin) => vertex.CopyPattern(origin); }
