@@ -14,8 +14,6 @@ public struct Matrix3x2d : IEquatable<Matrix3x2d>
 
     public static Matrix3x2d Identity => _identity;
 
-    public readonly bool IsIdentity => Equals(_identity);
-
     public Matrix3x2d(double m11, double m12, double m21, double m22, double m31, double m32)
     {
         M11 = m11; M12 = m12;
