@@ -12,5 +12,11 @@ public enum CCommonType
     ByValue,
 
     [Description("By layer")]
-    ByLayer
+    ByLayer,
+
+    All,
+
+    Grain,
+
+    Section
 }

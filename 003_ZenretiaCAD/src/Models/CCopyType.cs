@@ -9,5 +9,8 @@ public enum CCopyType
     None,
     X,
     Y,
-    XY
+    XY,
+    LeftToRight = 4,
+    RightToLeft = 8,
+    All = LeftToRight | RightToLeft
 }

@@ -90,7 +90,7 @@ public class CGuideLine : CObject
     public void SetType(CGuideLineType type, double angle = 0)
     {
         Type = type;
-        Angle = type is CGuideLineType.Oblique ? Normalize(angle) : Degree;
+        Angle = type is CGuideLineType.Angle ? Normalize(angle) : Degree;
     }
 
     /// <summary>Y座標を指定して<see cref="CGuideLineType.Horizontal"/>タイプのインスタンスを生成します。</summary>
@@ -122,7 +122,7 @@ public class CGuideLine : CObject
 
         if ((degree - 90).Abs() < Arithmetic.Epsilon) return new(CGuideLineType.Vertical, start);
 
-        return new(CGuideLineType.Oblique, start, degree);
+        return new(CGuideLineType.Angle, start, degree);
     }
 
     /// <summary>度数を正規化します。</summary>

@@ -30,4 +30,5 @@ public enum CLineType
 
     [LocalizedDescription(nameof(Resources.Dash_double_dotted_line), typeof(Resources))]
     DashDoubleDotted,
+    Dash = Dashed,
 }

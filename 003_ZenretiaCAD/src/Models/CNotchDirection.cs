@@ -8,5 +8,8 @@ public enum CNotchDirection
     None,
     Default,
     Grain, //3个方向需要一样
-    User //3个方向不一样
+    User, //3个方向不一样
+    In,
+    Auto = Default,
+    Custom = User
 }

@@ -415,7 +415,7 @@ public partial class CPOMData
 		// or CB neck when CF is absent.
 		if (underarm.Count > 1)
 		{
-			AddItem(POMDataType.CHEST_WIDTH, a, a + new Vector2d((underarm[1].Position - a).X, 0));
+			AddItem(POMDataType.ChestWidth, a, a + new Vector2d((underarm[1].Position - a).X, 0));
 			return;
 		}
 
@@ -424,12 +424,12 @@ public partial class CPOMData
 
 		if (cfNeck.Count > 0)
 		{
-			AddItem(POMDataType.CHEST_WIDTH, a, a + new Vector2d((cfNeck[0].Position - a).X * 2, 0));
+			AddItem(POMDataType.ChestWidth, a, a + new Vector2d((cfNeck[0].Position - a).X * 2, 0));
 			return;
 		}
 
 		if (cbNeck.Count > 0)
-			AddItem(POMDataType.CHEST_WIDTH, a, a + new Vector2d((cbNeck[0].Position - a).X * 2, 0));
+			AddItem(POMDataType.ChestWidth, a, a + new Vector2d((cbNeck[0].Position - a).X * 2, 0));
 	}
 
 	private void UpdatePOM_Neck()
@@ -451,18 +451,18 @@ public partial class CPOMData
 		// NECK_WIDTH items.
 		if (hps.Count > 1)
 		{
-			AddItem(POMDataType.NECK_WIDTH, a, a + new Vector2d((hps[1].Position - a).X, 0));
+			AddItem(POMDataType.NeckWidth, a, a + new Vector2d((hps[1].Position - a).X, 0));
 
 			if (cfNeck.Count > 0)
 			{
 				Vector2d b = cfNeck[0].Position;
-				AddItem(POMDataType.FRONT_NECK_DROP, b, b + new Vector2d(0, (a - b).Y));
+				AddItem(POMDataType.FrontNeckDrop, b, b + new Vector2d(0, (a - b).Y));
 			}
 
 			if (cbNeck.Count > 0)
 			{
 				Vector2d b = cbNeck[0].Position;
-				AddItem(POMDataType.BACK_NECK_DROP, b, b + new Vector2d(0, (a - b).Y));
+				AddItem(POMDataType.BackNeckDrop, b, b + new Vector2d(0, (a - b).Y));
 			}
 		}
 		else
@@ -470,15 +470,15 @@ public partial class CPOMData
 			if (cfNeck.Count > 0)
 			{
 				Vector2d b = cfNeck[0].Position;
-				AddItem(POMDataType.NECK_WIDTH, a, a + new Vector2d((b - a).X * 2, 0));
-				AddItem(POMDataType.FRONT_NECK_DROP, b, b + new Vector2d(0, (a - b).Y));
+				AddItem(POMDataType.NeckWidth, a, a + new Vector2d((b - a).X * 2, 0));
+				AddItem(POMDataType.FrontNeckDrop, b, b + new Vector2d(0, (a - b).Y));
 			}
 
 			if (cbNeck.Count > 0)
 			{
 				Vector2d b = cbNeck[0].Position;
-				AddItem(POMDataType.NECK_WIDTH, a, a + new Vector2d((b - a).X * 2, 0));
-				AddItem(POMDataType.BACK_NECK_DROP, b, b + new Vector2d(0, (a - b).Y));
+				AddItem(POMDataType.NeckWidth, a, a + new Vector2d((b - a).X * 2, 0));
+				AddItem(POMDataType.BackNeckDrop, b, b + new Vector2d(0, (a - b).Y));
 			}
 		}
 	}
@@ -507,7 +507,7 @@ public partial class CPOMData
 					b = candidate;
 			}
 
-			AddItem(POMDataType.ARMHOLE_STRAIGHT, a, b);
+			AddItem(POMDataType.ArmholeStraight, a, b);
 			return;
 		}
 
@@ -522,7 +522,7 @@ public partial class CPOMData
 					b = candidate;
 			}
 
-			AddItem(POMDataType.ARMHOLE_STRAIGHT, a, b);
+			AddItem(POMDataType.ArmholeStraight, a, b);
 		}
 	}
 
@@ -557,7 +557,7 @@ public partial class CPOMData
 			}
 
 			if (farthest.HasValue)
-				AddItem(POMDataType.SLEEVE_LENGTH, a, farthest.Value);
+				AddItem(POMDataType.SleeveLength, a, farthest.Value);
 		}
 
 		List<CVertex> sleeveUnderarm = GetVertices(LandmarkPoint.SLEEVE_UNDERARM);
@@ -626,7 +626,7 @@ public partial class CPOMData
 		ProcessItemPair(
 			LandmarkPoint.FRONT_LEG_HEM,
 			LandmarkPoint.BACK_LEG_HEM,
-			POMDataType.LEG_OPENING);
+			POMDataType.LegOpening);
 	}
 
 	/// <summary>
@@ -728,8 +728,8 @@ public partial class CPOMData
 		// Entry i's edge ends at vertex i, so the ranges are contiguous and each one ends on its
 		// landmark. For a path of 10 entries with hem 2, hem end 4, side waist 6 and waist 7:
 		// INSEAM 0–2, HEM 3–4, OUTSEAM 5–6, WAIST 7, RISE 8–9.
-		groups[POMGroupType.INSEAM] = ValidatePathStructure(path, 0, hemIndex);
-		groups[POMGroupType.RISE] = Snap(path, waistIndex + 1, path.Count - 1);
+		groups[POMGroupType.InSeam] = ValidatePathStructure(path, 0, hemIndex);
+		groups[POMGroupType.Rise] = Snap(path, waistIndex + 1, path.Count - 1);
 
 		int hemEnd;
 		if (hem is LandmarkPoint.FRONT_LEG_HEM or LandmarkPoint.BACK_LEG_HEM)
@@ -748,7 +748,7 @@ public partial class CPOMData
 		if (hemEnd <= hemIndex || hemEnd >= waistIndex)
 			return groups;
 
-		groups[hem == LandmarkPoint.SIDE_HEM ? POMGroupType.HEM : POMGroupType.LEG_HEM] = ValidatePathStructure(path, hemIndex + 1, hemEnd);
+		groups[hem == LandmarkPoint.SIDE_HEM ? POMGroupType.Hem : POMGroupType.LegOpening] = ValidatePathStructure(path, hemIndex + 1, hemEnd);
 
 		int sideWaist = FindLandmark(path, LandmarkPoint.FRONT_SIDE_WAIST, 0, hemEnd + 1);
 		if (sideWaist < 0)
@@ -757,8 +757,8 @@ public partial class CPOMData
 		if (sideWaist < 0 || sideWaist >= waistIndex)
 			return groups;
 
-		groups[POMGroupType.OUTSEAM] = ValidatePathStructure(path, hemEnd + 1, sideWaist);
-		groups[POMGroupType.WAIST] = ValidatePathStructure(path, sideWaist + 1, waistIndex);
+		groups[POMGroupType.OutSeam] = ValidatePathStructure(path, hemEnd + 1, sideWaist);
+		groups[POMGroupType.Waist] = ValidatePathStructure(path, sideWaist + 1, waistIndex);
 		return groups;
 	}
 
@@ -775,15 +775,15 @@ public partial class CPOMData
 		if (!waist.HasValue)
 			return;
 
-		if (!groups.ContainsKey(POMGroupType.RISE) && IsPresent(LandmarkPoint.CROTCH_POINT))
+		if (!groups.ContainsKey(POMGroupType.Rise) && IsPresent(LandmarkPoint.CROTCH_POINT))
 		{
 			// With no exclusion, every other landmark blocks the rise path.
 			List<(CEdge, CVertex)> path = FindPath(waist.Value, LandmarkPoint.CROTCH_POINT, null);
 			if (path != null)
-				groups[POMGroupType.RISE] = Snap(path, 0, path.Count - 1);
+				groups[POMGroupType.Rise] = Snap(path, 0, path.Count - 1);
 		}
 
-		if (!groups.ContainsKey(POMGroupType.WAIST))
+		if (!groups.ContainsKey(POMGroupType.Waist))
 		{
 			LandmarkPoint? sideWaist = FindClosestLandmark(LandmarkPoint.FRONT_SIDE_WAIST, LandmarkPoint.BACK_SIDE_WAIST);
 			if (sideWaist.HasValue)
@@ -796,7 +796,7 @@ public partial class CPOMData
 
 				List<(CEdge, CVertex)> path = FindPath(sideWaist.Value, waist.Value, zipperTop);
 				if (path != null)
-					groups[POMGroupType.WAIST] = ValidatePathStructure(path, 0, path.Count - 1);
+					groups[POMGroupType.Waist] = ValidatePathStructure(path, 0, path.Count - 1);
 			}
 		}
 	}

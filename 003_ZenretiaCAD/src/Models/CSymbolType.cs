@@ -16,5 +16,6 @@ public enum CSymbolType
     DiagonalLine = 9,
     Perpendicular = 10,
     Arrow = 11,
-    DiagonalStitch = 12
+    DiagonalStitch = 12,
+    FoldingLine = FoldLine
 }

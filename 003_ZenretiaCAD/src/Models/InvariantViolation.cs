@@ -49,6 +49,22 @@ public enum InvariantRule
 
     /// <summary>所有锁车缝 section 共享同一个绝对起点（缝线塌缩为单点，放码无法推导）。</summary>
     CollapsedLockedSeam,
+
+    EntityHasNoLayer,
+    PieceBoundaryCount,
+    PieceShapeCount,
+    PieceSectionCount,
+    PieceBoundaryNotClosed,
+    PieceBoundaryIsRectangle,
+    PieceSectionMismatch,
+    PieceSectionNotClosed,
+    PieceSizeConcerning,
+    PieceForeignEntityInEntities,
+    DiagramOrphanPathNoPositions,
+    PathIsEmpty,
+    PathOpenEndpointNotAbsolute,
+    PathHasZeroLengthEdge,
+    PathSectionsOutOfSync,
 }
 
 /// <summary>

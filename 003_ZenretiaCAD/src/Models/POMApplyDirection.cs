@@ -13,5 +13,9 @@ public enum POMApplyDirection
     OneWay,
 
     [LocalizedDescription(nameof(Resources.Both_ways), typeof(Resources))]
-    BothWays
+    BothWays,
+
+    Horizontal,
+
+    Vertical
 }

@@ -10,5 +10,6 @@ public enum POMGroupType
     LegOpening, //裤口
     Opening, //袖口
     InSeam, //内长
-    Rise //直裆
+    Rise, //直裆
+    Hem
 }

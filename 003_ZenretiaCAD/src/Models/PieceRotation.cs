@@ -17,5 +17,10 @@ public enum PieceRotation
     Twoway = 180,
 
     [LocalizedDescription(nameof(Resources.Fourway), typeof(Resources))]
-    Fourway = 90
+    Fourway = 90,
+    NoFlipRotationClockwise90 = 270,
+    NoFlipRotationCounterClockwise90 = 450,
+    Default = Oneway,
+    Flip = Twoway,
+    Double = Fourway
 }

@@ -7,5 +7,6 @@ public enum PleatType
 {
     Oneway,
     Inverted,
-    Pivot
+    Pivot,
+    Square
 }

@@ -14,5 +14,10 @@ public enum SampleGradingPolicy
     ResetToTurns,
 
     /// <summary>完全从所有段清空 grading（回到 AddSampleGrading 之前的状态），让 sample 退化为单纯的几何基准。</summary>
-    ResetWhenEmpty
+    ResetWhenEmpty,
+    None,
+    Propagate,
+    PerSample,
+    ClearEmptyPaths,
+    ClearAll
 }

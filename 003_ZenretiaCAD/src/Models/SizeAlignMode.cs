@@ -24,5 +24,7 @@ public enum SizeAlignMode
     BoundaryStart,
 
     /// <summary>不做对齐（logging 显示为底线），逃生口。</summary>
-    None
+    None,
+    GeomAvgNearTargetSize,
+    ProportionalBbox
 }

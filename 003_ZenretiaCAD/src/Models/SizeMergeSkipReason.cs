@@ -16,4 +16,6 @@ public enum SizeMergeSkipReason
     EntityOrderMismatch,
     GradingCountMismatch,
     BoundaryMismatch,
+    SampleSizeMissing,
+    TranslationLimit,
 }

@@ -14,4 +14,5 @@ public enum SizeMergeStatus
     Merged,
     Partial,
     Skipped,
+    MergedWithWarnings,
 }

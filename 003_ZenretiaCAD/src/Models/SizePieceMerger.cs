@@ -187,7 +187,7 @@ public static class SizePieceMerger
 
     public static void Align(CPiece sample, CPiece piece, SizeAlignMode mode)
     {
-        if (mode == SizeAlignMode.Off)
+        if (mode == SizeAlignMode.None)
             return;
 
         var sample2 = GetAlignVector(piece, mode);
