@@ -1,0 +1,7 @@
+// Stand-in for Notification.Wpf's NotificationType: the kind of a notification.
+namespace Notification.Core;
+
+public enum NotificationType
+{
+    Information,
+}
