@@ -110,5 +110,13 @@ namespace Zenretia.Login {
                 this["AutoLogin_Default"] = value;
             }
         }
+        
+        public string LoginID { get => ID; set => ID = value; }
+        
+        public string Password { get => PW; set => PW = value; }
+        
+        public string IDHistory { get => History; set => History = value; }
+        
+        public bool UpgradeRequired { get => IsInstall; set => IsInstall = value; }
     }
 }

@@ -37,12 +37,14 @@ public class CommonReq
 {
     private string _SessionID = null!;
     public string SessionID { get => _SessionID; set => _SessionID = value; }
+    [JsonIgnore] public string BackKey { get => _SessionID; set => _SessionID = value; }
 }
 
 public class UseAddonReq
 {
     private string _SessionID = string.Empty;
     public string SessionID { get => _SessionID; set => _SessionID = value; }
+    [JsonIgnore] public string BackKey { get => _SessionID; set => _SessionID = value; }
     
     private string _AddonType = string.Empty;
     public string AddonType { get => _AddonType; set => _AddonType = value; }
@@ -55,6 +57,7 @@ public class AddonCommonReq
 {
     private string _SessionID = string.Empty;
     public string SessionID { get => _SessionID; set => _SessionID = value; }
+    [JsonIgnore] public string BackKey { get => _SessionID; set => _SessionID = value; }
     
     private string _AddonType = string.Empty;
     public string AddonType { get => _AddonType; set => _AddonType = value; }
@@ -64,6 +67,7 @@ public class LicenseReq
 {
     private string _SessionID = null!;
     public string SessionID { get => _SessionID; set => _SessionID = value; }
+    [JsonIgnore] public string BackKey { get => _SessionID; set => _SessionID = value; }
     
     private int _LicenseID = 0;
     public int LicenseID { get => _LicenseID; set => _LicenseID = value; }
@@ -100,6 +104,7 @@ public class DownloadReq
 {
     private string _SessionID = string.Empty;
     public string SessionID { get => _SessionID; set => _SessionID = value; }
+    [JsonIgnore] public string BackKey { get => _SessionID; set => _SessionID = value; }
     
     private string _ItemID = string.Empty;
     public string ItemID { get => _ItemID; set => _ItemID = value; }
@@ -161,6 +166,7 @@ public class LoginRes
 {
     private ResultCode _ErrorCode = default;
     public ResultCode ErrorCode { get => _ErrorCode; set => _ErrorCode = value; }
+    [JsonIgnore] public ResultCode ResultCode { get => _ErrorCode; set => _ErrorCode = value; }
     
     private string _SessionID = null!;
     public string SessionID { get => _SessionID; set => _SessionID = value; }
@@ -288,6 +294,7 @@ public class IntResult
 {
     private int _Result = 0;
     public int Result { get => _Result; set => _Result = value; }
+    [JsonIgnore] public int IntValue { get => _Result; set => _Result = value; }
 }
 
 public class AddonListRes

@@ -56,5 +56,25 @@ public class UserRes : IUser
         set => _subscriptionCancel = value; 
     }
 
+    private bool _isSupport;
+    public bool IsSupport 
+    { 
+        get => _isSupport; 
+        set => _isSupport = value; 
+    }
+
+    private UserType _userType;
+    public UserType UserType 
+    { 
+        get => _userType; 
+        set => _userType = value; 
+    }
+
     public bool IsNormalUser => this.IsNormal();
+}
+
+internal static class UserExtensions
+{
+    /// <summary>A user whose licence is not None.</summary>
+    public static bool IsNormal(this IUser user) => user.LicenseType != LicenseType.None;
 }

@@ -12,6 +12,12 @@ public class ZenretiaLoginData
     public string PCAccount => _pcAccount;
     public string EncKey => _encKey;
     public string DeviceID => _deviceId;
+    public string EncryptionKey => _encKey;
+    public string MacAddress => GetMACAddress();
+    public string MachineName => Environment.MachineName;
+
+    /// <summary>Wait between two polls of the server while the program runs (ms).</summary>
+    public const int NormalUseInterval = 60000;
 
     public bool IsNormal { get; private set; }
 

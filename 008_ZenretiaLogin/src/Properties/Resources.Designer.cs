@@ -37,9 +37,39 @@ namespace Zenretia.Login.Properties {
             }
         }
         
+        public static string AcquisitionFailed {
+            get {
+                return ResourceManager.GetString("AcquisitionFailed", resourceCulture);
+            }
+        }
+        
+        public static string AdditionalFunction {
+            get {
+                return ResourceManager.GetString("AdditionalFunction", resourceCulture);
+            }
+        }
+        
+        public static string AdditionFailed {
+            get {
+                return ResourceManager.GetString("AdditionFailed", resourceCulture);
+            }
+        }
+        
         public static string Agree {
             get {
                 return ResourceManager.GetString("Agree", resourceCulture);
+            }
+        }
+        
+        public static string AlreadyLogin {
+            get {
+                return ResourceManager.GetString("AlreadyLogin", resourceCulture);
+            }
+        }
+        
+        public static string ApplicationExitMessage {
+            get {
+                return ResourceManager.GetString("ApplicationExitMessage", resourceCulture);
             }
         }
         
@@ -67,9 +97,39 @@ namespace Zenretia.Login.Properties {
             }
         }
         
+        public static string CheckLicenseCommand {
+            get {
+                return ResourceManager.GetString("CheckLicenseCommand", resourceCulture);
+            }
+        }
+        
         public static string Clear_login_history {
             get {
                 return ResourceManager.GetString("Clear_login_history", resourceCulture);
+            }
+        }
+        
+        public static string Communication {
+            get {
+                return ResourceManager.GetString("Communication", resourceCulture);
+            }
+        }
+        
+        public static string ConnectionClosed {
+            get {
+                return ResourceManager.GetString("ConnectionClosed", resourceCulture);
+            }
+        }
+        
+        public static string ConnectionEnd {
+            get {
+                return ResourceManager.GetString("ConnectionEnd", resourceCulture);
+            }
+        }
+        
+        public static string ContactAdministrator {
+            get {
+                return ResourceManager.GetString("ContactAdministrator", resourceCulture);
             }
         }
         
@@ -109,9 +169,76 @@ namespace Zenretia.Login.Properties {
             }
         }
         
+        public static string DuplicateLoginMessage {
+            get {
+                return ResourceManager.GetString("DuplicateLoginMessage", resourceCulture);
+            }
+        }
+        
+        public static byte[] EnglishImage {
+            get {
+                object obj = ResourceManager.GetObject("EnglishImage", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        public static string ErrorConnectionDisabled {
+            get {
+                return ResourceManager.GetString("ErrorConnectionDisabled", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessage {
+            get {
+                return ResourceManager.GetString("ErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string Exception {
+            get {
+                return ResourceManager.GetString("Exception", resourceCulture);
+            }
+        }
+        
+        public static string ExceptionGetVersion {
+            get {
+                return ResourceManager.GetString("ExceptionGetVersion", resourceCulture);
+            }
+        }
+        
         public static string Find_ID_Password {
             get {
                 return ResourceManager.GetString("Find_ID_Password", resourceCulture);
+            }
+        }
+        
+        public static string FinishMessage {
+            get {
+                return ResourceManager.GetString("FinishMessage", resourceCulture);
+            }
+        }
+        
+        public static string ForceLoginMessage {
+            get {
+                return ResourceManager.GetString("ForceLoginMessage", resourceCulture);
+            }
+        }
+        
+        public static string GetAddCommandAddCommand {
+            get {
+                return ResourceManager.GetString("GetAddCommandAddCommand", resourceCulture);
+            }
+        }
+        
+        public static string GetUpdateCommand {
+            get {
+                return ResourceManager.GetString("GetUpdateCommand", resourceCulture);
+            }
+        }
+        
+        public static string HandleReceiveAgreement {
+            get {
+                return ResourceManager.GetString("HandleReceiveAgreement", resourceCulture);
             }
         }
         
@@ -181,6 +308,12 @@ namespace Zenretia.Login.Properties {
             }
         }
         
+        public static string InvalidServerResponse {
+            get {
+                return ResourceManager.GetString("InvalidServerResponse", resourceCulture);
+            }
+        }
+        
         public static string It_is_using_on_another_PC {
             get {
                 return ResourceManager.GetString("It_is_using_on_another_PC", resourceCulture);
@@ -190,6 +323,32 @@ namespace Zenretia.Login.Properties {
         public static string It_will_be_terminated_by_logging_in_from_another_PC {
             get {
                 return ResourceManager.GetString("It_will_be_terminated_by_logging_in_from_another_PC", resourceCulture);
+            }
+        }
+        
+        public static byte[] JapaneseImage {
+            get {
+                object obj = ResourceManager.GetObject("JapaneseImage", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        public static byte[] KoreanImage {
+            get {
+                object obj = ResourceManager.GetObject("KoreanImage", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        public static string LicenseExpirationFormat {
+            get {
+                return ResourceManager.GetString("LicenseExpirationFormat", resourceCulture);
+            }
+        }
+        
+        public static string LicenseExpiredMessage {
+            get {
+                return ResourceManager.GetString("LicenseExpiredMessage", resourceCulture);
             }
         }
         
@@ -211,9 +370,27 @@ namespace Zenretia.Login.Properties {
             }
         }
         
+        public static string LoginCommand {
+            get {
+                return ResourceManager.GetString("LoginCommand", resourceCulture);
+            }
+        }
+        
         public static string Mypage_logout {
             get {
                 return ResourceManager.GetString("Mypage_logout", resourceCulture);
+            }
+        }
+        
+        public static string NetworkDisabled {
+            get {
+                return ResourceManager.GetString("NetworkDisabled", resourceCulture);
+            }
+        }
+        
+        public static string NetworkNotOpen {
+            get {
+                return ResourceManager.GetString("NetworkNotOpen", resourceCulture);
             }
         }
         
@@ -232,6 +409,12 @@ namespace Zenretia.Login.Properties {
         public static string Notice {
             get {
                 return ResourceManager.GetString("Notice", resourceCulture);
+            }
+        }
+        
+        public static string NoUpdate {
+            get {
+                return ResourceManager.GetString("NoUpdate", resourceCulture);
             }
         }
         
@@ -289,6 +472,30 @@ namespace Zenretia.Login.Properties {
             }
         }
         
+        public static string RecieveAgreementExpression {
+            get {
+                return ResourceManager.GetString("RecieveAgreementExpression", resourceCulture);
+            }
+        }
+        
+        public static string RetryMessage {
+            get {
+                return ResourceManager.GetString("RetryMessage", resourceCulture);
+            }
+        }
+        
+        public static string SendGetVersion {
+            get {
+                return ResourceManager.GetString("SendGetVersion", resourceCulture);
+            }
+        }
+        
+        public static string SendReleaseAddonCommand {
+            get {
+                return ResourceManager.GetString("SendReleaseAddonCommand", resourceCulture);
+            }
+        }
+        
         public static string Server_connection_failed {
             get {
                 return ResourceManager.GetString("Server_connection_failed", resourceCulture);
@@ -304,6 +511,24 @@ namespace Zenretia.Login.Properties {
         public static string Server_returned_an_error {
             get {
                 return ResourceManager.GetString("Server_returned_an_error", resourceCulture);
+            }
+        }
+        
+        public static string ServerBusy {
+            get {
+                return ResourceManager.GetString("ServerBusy", resourceCulture);
+            }
+        }
+        
+        public static string ServiceStoppedMessage {
+            get {
+                return ResourceManager.GetString("ServiceStoppedMessage", resourceCulture);
+            }
+        }
+        
+        public static string SessionSynchronized {
+            get {
+                return ResourceManager.GetString("SessionSynchronized", resourceCulture);
             }
         }
         
@@ -325,9 +550,39 @@ namespace Zenretia.Login.Properties {
             }
         }
         
+        public static string UntilExpiration {
+            get {
+                return ResourceManager.GetString("UntilExpiration", resourceCulture);
+            }
+        }
+        
         public static string Update {
             get {
                 return ResourceManager.GetString("Update", resourceCulture);
+            }
+        }
+        
+        public static string UpdateExpirationFormat {
+            get {
+                return ResourceManager.GetString("UpdateExpirationFormat", resourceCulture);
+            }
+        }
+        
+        public static string UpdateUntilExpiration {
+            get {
+                return ResourceManager.GetString("UpdateUntilExpiration", resourceCulture);
+            }
+        }
+        
+        public static string UserStatus {
+            get {
+                return ResourceManager.GetString("UserStatus", resourceCulture);
+            }
+        }
+        
+        public static string VersionInfoProblem {
+            get {
+                return ResourceManager.GetString("VersionInfoProblem", resourceCulture);
             }
         }
         

@@ -180,7 +180,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     }
     private static ZenretiaLoginData? _sharedLoginData;
     private ZenretiaLoginData LoginData => SharedLoginData;
-    private static ZenretiaLoginData SharedLoginData => _sharedLoginData ??= ZenretiaLoginData.Create();
+    private static ZenretiaLoginData SharedLoginData => _sharedLoginData ??= new ZenretiaLoginData();
 
     /// <summary>認証情報保護文字列</summary>
     public const string ProtectedPrefix = "v1:";
@@ -200,7 +200,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         return false;
     }
 
-    public ZenretiaLoginService(string type) : this(type, ZenretiaRestService.Create())
+    public ZenretiaLoginService(string type) : this(type, new ZenretiaRestService())
     {
         if (Settings.Default.UpgradeRequired)
         {
@@ -239,7 +239,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     /// <summary>ユーザ情報再取得の待機 テスト置換可能</summary>
     internal Action<int> ThreadSleeper { get; set; } = Thread.Sleep;
 
-    public string UserID => CurrentUser.UserID;
+    public string UserID => CurrentUser.ID;
     public LicenseType LicenseType => CurrentUser.LicenseType;
     public bool IsNormalUser => CurrentUser.IsNormalUser;
 
@@ -291,7 +291,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             if (Type == "")
                 Splash.Hide();
 
-            if (LoginData.CanAutoLogin)
+            if (LoginData.IsNormal)
             {
                 ResultCode result = ResultCode.InvalideData;
                 if (useSessionLogin)
@@ -465,7 +465,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         if (!NormalLogin) return;
         IUser user = CurrentUser;
-        DateTime? dueDate = user.DueDate;
+        DateTime? dueDate = user.ExpirationDate;
         if (dueDate.HasValue)
         {
             int days = (dueDate.Value.Date - DateTime.Now.Date).Days;
@@ -481,7 +481,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
                     , MessageBoxButton.OK, MessageBoxImage.Information);
             }
         }
-        DateTime? updateDueDate = user.UpdateDueDate;
+        DateTime? updateDueDate = user.UpdateExpirationDate;
         if (updateDueDate.HasValue)
         {
             int days = (updateDueDate.Value.Date - DateTime.Now.Date).Days;
@@ -660,9 +660,9 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     /// <summary>更新期限内かどうか</summary>
     public bool IsValidUpdateDate()
     {
-        if (_user != null && _user.LicenseType == LicenseType.Rental && _user.UpdateDueDate.HasValue)
+        if (_user != null && _user.LicenseType == LicenseType.Rental && _user.UpdateExpirationDate.HasValue)
         {
-            return DateTime.Now.Date <= _user.UpdateDueDate.Value.Date;
+            return DateTime.Now.Date <= _user.UpdateExpirationDate.Value.Date;
         }
         return true;
     }
@@ -672,8 +672,8 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         try
         {
             Logger.Info(ServerAddress, "");
-            var res = _service.GetUser(new CommonReq { BackKey = ServerAddress }).Result;
-            if (res != null && res.LicenseType != LicenseType.Invalid && res.UserType != UserType.Invalid)
+            var res = _service.User(new CommonReq { BackKey = ServerAddress }).Result;
+            if (res != null && res.LicenseType != LicenseType.InvalideData && res.UserType != UserType.Invalid)
             {
                 return res;
             }
@@ -693,7 +693,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         {
             Logger.Info($"{ServerAddress} {licenseID} {force}", "");
             var req = new LicenseReq { BackKey = ServerAddress, LicenseID = licenseID, Force = force };
-            var result = _service.SetLicense(req).Result.ResultCode;
+            var result = _service.License(req).Result.ErrorCode;
             if (result == ResultCode.InvalideData)
             {
                 Logger.Error($"{result}", "");
@@ -734,18 +734,18 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         try
         {
             Logger.Info(Zenretia.Login.Properties.Resources.CheckLicenseCommand + ServerAddress, Zenretia.Login.Properties.Resources.Communication);
-            var res = _service.GetLicenseList(new CommonReq { BackKey = ServerAddress }).Result;
-            if (res.IntValue == -1)
+            var res = _service.LicenseList(new CommonReq { BackKey = ServerAddress }).Result;
+            if (res.Count == -1)
             {
-                Logger.Error($"{Zenretia.Login.Properties.Resources.CheckLicenseCommand}{res.IntValue}", Zenretia.Login.Properties.Resources.Communication);
+                Logger.Error($"{Zenretia.Login.Properties.Resources.CheckLicenseCommand}{res.Count}", Zenretia.Login.Properties.Resources.Communication);
                 ServerConnectionClosed();
                 IsConnection = false;
             }
             else
             {
-                UpdateLicense(res.Licenses);
+                UpdateLicense(res.License);
             }
-            return res.Licenses;
+            return res.License;
         }
         catch(Exception ex)
         {
@@ -774,12 +774,12 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
                 ID = username,
                 Password = password,
                 Force = force,
-                ClientInfo = LoginData.ToString(),
-                Version = version,
-                MacAddress = LoginData.MacAddress,
-                LoginType = Type,
+                PCInfo = LoginData.ToString(),
+                CurrentVersion = version,
+                DeviceID = LoginData.DeviceID,
+                ProgramType = Type,
             };
-            LoginRes res = ExecuteWithRetry(() => _service.LoginCommand(request).Result, username);
+            LoginRes res = ExecuteWithRetry(() => _service.Login(request).Result, username);
             if (res.ResultCode != ResultCode.InvalideData)
             {
                 Logger.Info($"{Zenretia.Login.Properties.Resources.LoginCommand}{res.ResultCode}{Zenretia.Login.Properties.Resources.UserStatus}{res.SessionID}", Zenretia.Login.Properties.Resources.Communication);
@@ -817,15 +817,15 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             Logger.Debug($"{LoginData.MachineName} {sessionKey} {force} {version} {LoginData.MacAddress}", "");
             var request = new SessionLoginReq
             {
-                SessionKey = sessionKey,
-                MdID = md_id,
+                WebID = sessionKey,
+                ID = md_id,
                 Force = force,
-                MachineName = LoginData.MachineName,
-                Version = version,
-                MacAddress = LoginData.MacAddress,
-                LoginType = Type,
+                PCInfo = LoginData.MachineName,
+                CurrentVersion = version,
+                DeviceID = LoginData.DeviceID,
+                ProgramType = Type,
             };
-            LoginRes res = ExecuteWithRetry(() => _service.SessionLoginCommand(request).Result, sessionKey);
+            LoginRes res = ExecuteWithRetry(() => _service.SessionLogin(request).Result, sessionKey);
             if (res.ResultCode != ResultCode.InvalideData)
             {
                 Logger.Info($"{res.ResultCode} {res.SessionID}", "");
@@ -850,7 +850,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         try
         {
             Logger.Info($"{Zenretia.Login.Properties.Resources.SendGetVersion}{Assembly.GetEntryAssembly()?.GetName().Version}", Zenretia.Login.Properties.Resources.AdditionalFunction);
-            var version = _service.GetVersion(Type).Result.Version;
+            var version = _service.Version(Type).Result.FinalVersion;
             Logger.Info(Zenretia.Login.Properties.Resources.SendGetVersion + version, Zenretia.Login.Properties.Resources.AdditionalFunction);
             if(string.IsNullOrEmpty(version))
             {
@@ -871,7 +871,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         try
         {
             Logger.Info("GetAddonHealth " + ServerAddress, Zenretia.Login.Properties.Resources.AdditionalFunction);
-            var res = _service.GetAddonHealth(new CommonReq { BackKey = ServerAddress }).Result;
+            var res = _service.Health(new CommonReq { BackKey = ServerAddress }).Result;
             Logger.Info($"GetAddonHealth {res.IntValue}", Zenretia.Login.Properties.Resources.AdditionalFunction);
             return (Health)res.IntValue;
         }
@@ -895,7 +895,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             IntResult r = new IntResult();
             for (int i = 0; i < 5; i++)
             {
-                r = _service.LogoutCommand(new CommonReq { BackKey = ServerAddress }).Result;
+                r = _service.Logout(new CommonReq { BackKey = ServerAddress }).Result;
                 var flag = (Logout)r.IntValue switch
                 {
                     Services.Logout.Success or Services.Logout.AlreadyLogout => true,
@@ -941,14 +941,14 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
                     language = "";
                     break;
             }
-            var result = _service.ReadCommand(language).Result;
+            var result = _service.Read(language).Result;
 
-            if (string.IsNullOrEmpty(result.Text))
+            if (string.IsNullOrEmpty(result.Content))
             {
                 Logger.Error(Zenretia.Login.Properties.Resources.SessionSynchronized, Zenretia.Login.Properties.Resources.SessionSynchronized);
                 throw new TimeoutException();
             }
-            return result.Text;
+            return result.Content;
         }
         catch(Exception e)
         {
@@ -968,7 +968,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             Logger.Info(Zenretia.Login.Properties.Resources.RecieveAgreementExpression, Zenretia.Login.Properties.Resources.Communication);
 
             AgreeReq req = new() { LicenseID = licenseID };
-            _ = _service.AgreeCommand(req).Result;
+            _ = _service.Agree(req).Result;
         }
         catch(Exception ex)
         {
@@ -988,11 +988,11 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             {
                  BackKey = ServerAddress,
                  ItemID = it_id,
-                 IOno = io_no,
+                 OptionNO = io_no,
                  CartID= cart_id
             };
 
-            return _service.DownloadCommand(req).Result;
+            return _service.Download(req).Result;
         }
         catch(Exception ex)
         {
@@ -1012,10 +1012,10 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             {
                 BackKey = ServerAddress,
                 ItemID = it_id,
-                IOno = io_no,
+                OptionNO = io_no,
                 CartID = cart_id
             };
-            _ = _service.AddCommand(req).Result;
+            _ = _service.AddCount(req).Result;
         }
         catch(Exception ex)
         {
@@ -1095,7 +1095,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         {
             Logger.Info(string.Concat("GetAddonHealthCheckCommand ", ServerAddress, ", addonType: ", AddonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
             var req = new AddonCommonReq { BackKey = ServerAddress, AddonType = AddonType };
-            var res = _service.AddonHealthCheck(req).Result;
+            var res = _service.HealthAddon(req).Result;
             Logger.Info($"GetAddonHealthCheckCommand {res.IntValue}", Zenretia.Login.Properties.Resources.AdditionalFunction);
             return (HealthAddon)res.IntValue;
         }
@@ -1121,7 +1121,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             for (int i = 0; i < 5; i++)
             {
                 var req = new AddonCommonReq { BackKey = ServerAddress, AddonType = AddonType };
-                r = _service.ReleaseAddonCommand(req).Result;
+                r = _service.ReleaseAddon(req).Result;
                 if (r.IntValue != 0)
                 {
                     if (r.IntValue == 1) break;
@@ -1143,13 +1143,13 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         try
         {
             Logger.Info(ServerAddress, "");
-            var res = _service.GetAddonList(new CommonReq { BackKey = ServerAddress }).Result;
-            if (res.IntValue == -1)
+            var res = _service.AddonList(new CommonReq { BackKey = ServerAddress }).Result;
+            if (res.Count == -1)
             {
-                Logger.Error($"{res.IntValue}", "");
+                Logger.Error($"{res.Count}", "");
                 ServerConnectionClosed();
             }
-            return res.Addons;
+            return res.Addon;
         }
         catch (Exception ex)
         {
@@ -1161,9 +1161,9 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
 
     private bool IsCurrentType(LincenseData license)
     {
-        if (license.IsEnabled)
+        if (license.Current)
         {
-            return license.LoginType == Type;
+            return license.ProgramType == Type;
         }
         return false;
     }

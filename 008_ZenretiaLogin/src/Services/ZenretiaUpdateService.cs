@@ -14,24 +14,27 @@ namespace Zenretia.Login.Services
         {
             get
             {
-                return Properties.Settings.Default.ShowUpdate;
+                return Settings.Default.ShowUpdate;
             }
             set
             {
-                if (Properties.Settings.Default.ShowUpdate == value) return;
-                Properties.Settings.Default.ShowUpdate = value;
-                Properties.Settings.Default.Save();
+                if (Settings.Default.ShowUpdate == value) return;
+                Settings.Default.ShowUpdate = value;
+                Settings.Default.Save();
             }
         }
+        /// <summary>Offers a newer version; false once its update program runs, so the program ends.</summary>
+        public bool CheckForUpdate() => !Run();
+
         public bool Run()
         {
             try
             {
                 var version = CheckServerVersion();
                 if (version == null) return false;
-                if (!Common.HelperMethod.AlreadyExistsProcess(LoginService.Config.Type))
+                if (!Common.HelperMethod.AlreadyExistsProcess(LoginService.Type))
                 {
-                    Common.TempFile.CheckUpdateProgram(LoginService.Server.Type, version);
+                    Common.TempFile.CheckUpdateProgram(LoginService.Type, version);
                     return true;
                 }
 
@@ -39,12 +42,12 @@ namespace Zenretia.Login.Services
 
                 // 사용자가 아니요를 선택할경우
                 var sb = new System.Text.StringBuilder();
-                sb.AppendLine(Properties.Resources.getUpdateMsg());
+                sb.AppendLine(Properties.Resources.Would_you_like_to_update);
                 sb.AppendLine();
-                if (System.Windows.MessageBox.Show(sb.ToString(), Properties.Resources.getUpdateTitle(), System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question) != System.Windows.MessageBoxResult.Yes)
+                if (System.Windows.MessageBox.Show(sb.ToString(), Properties.Resources.Update, System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question) != System.Windows.MessageBoxResult.Yes)
                     return false;
 
-                Common.TempFile.CheckUpdateProgram(LoginService.Server.Type, version);
+                Common.TempFile.CheckUpdateProgram(LoginService.Type, version);
                 return true;
             }
             catch { }
@@ -53,9 +56,8 @@ namespace Zenretia.Login.Services
         }
         private string CheckServerVersion()
         {
-            if (LoginService.Server.Version == null) return null;
-            string serverVersion = LoginService.Server.Version.Version;
-            if (serverVersion == null) return null;
+            string serverVersion = LoginService.GetVersion();
+            if (string.IsNullOrEmpty(serverVersion)) return null;
             var ver = System.Version.Parse(serverVersion);
             var runtimeVer = System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version;
 

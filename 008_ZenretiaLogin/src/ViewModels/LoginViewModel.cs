@@ -51,11 +51,11 @@ public partial class LoginViewModel : ReactiveObject
         IDHistory = [];
         IDPlaceHolderVisible = Visibility.Collapsed;
         PWPlaceHolderVisible = Visibility.Collapsed;
-        WarningImage = ToImage(Resources.Warning);
+        WarningImage = ToImage(Resources.Image_warning);
         Service = service;
-        IsAutoLogin = Service.IsAutoLogin;
+        IsAutoLogin = Service.AutoLogin;
         
-        string? lang = service.Type;
+        string? lang = service.LCID switch { 1042 => "KR", 1041 => "JP", _ => "EN" };
         
         if (lang == "KR")
         {
@@ -74,9 +74,9 @@ public partial class LoginViewModel : ReactiveObject
             throw new NotSupportedException();
         }
         
-        if (Service.ClickID is not null)
+        if (Service.History is not null)
         {
-            IDHistory = Service.ClickID.ToList();
+            IDHistory = Service.History.ToList();
             ID = IDHistory.FirstOrDefault()!;
         }
 
@@ -110,16 +110,16 @@ public partial class LoginViewModel : ReactiveObject
         this.WhenAnyValue(x => x.ID, x => x.PW).Subscribe(_ => OnCredentialChanged());
         var idIsNull = this.WhenAnyValue(x => x.ID, x => x.PW).Select(_ => 
             !string.IsNullOrEmpty(ID) && !string.IsNullOrEmpty(PW));
-        this.WhenAnyValue(x => x.IsAutoLogin).Subscribe(isAutoLogin => Service.IsAutoLogin = isAutoLogin);
+        this.WhenAnyValue(x => x.IsAutoLogin).Subscribe(isAutoLogin => Service.AutoLogin = isAutoLogin);
         LoginCommand = ReactiveCommand.Create<Window>(Login, idIsNull);
     }
 
     private void Login(Window window)
     {
-        Log.Info("LoginViewModel.Login");
+        Logger.Info("LoginViewModel.Login");
         if (!string.IsNullOrEmpty(ID) && !string.IsNullOrEmpty(PW))
         {
-            ResultCode errorCode = Service.Login(ID, PW, false).Result;
+            ResultCode errorCode = Service.Login(ID, PW, false).ResultCode;
             StringBuilder message;
             switch (errorCode)
             {
@@ -127,10 +127,10 @@ public partial class LoginViewModel : ReactiveObject
                     if (IsClearHistory)
                     {
                         IDHistory.Clear();
-                        Service.ClickID = null;
+                        Service.History = null;
                     }
 
-                    Log.Info("Navigate to VisualUpdater");
+                    Logger.Info("Navigate to VisualUpdater");
                     window.DialogResult = true;
                     return;
 
@@ -166,7 +166,7 @@ public partial class LoginViewModel : ReactiveObject
                                 Service.Splash.IsShowSignup = false;
                             }
                             
-                            UriExtensions.OpenBrowser(_joinUri, "");
+                            CommonUtil.OpenProcess(_joinUri, "");
                         }
                     }
                     return;

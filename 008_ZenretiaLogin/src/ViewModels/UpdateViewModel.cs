@@ -13,10 +13,8 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Threading;
-using Zenretia.Login.Manager;
 using System.IO;
 using System.Diagnostics.Metrics;
-using Zenretia.Login.Views.Popup;
 
 namespace Zenretia.Login.ViewModels
 {
@@ -80,7 +78,7 @@ namespace Zenretia.Login.ViewModels
 
         public async Task DownloadFileAsync(string fileUrl, string destinationFilePath, CancellationToken cancellationToken, Window window)
         {
-            using var client = Provider.GetClient();
+            using var client = HttpMessageHandlerProvider.GetMessageHandler();
 
             using var response = await client.GetAsync(fileUrl, HttpCompletionOption.ResponseHeadersRead, cancellationToken);
             response.EnsureSuccessStatusCode();
@@ -106,7 +104,7 @@ namespace Zenretia.Login.ViewModels
                         double Total = (double)totalRead/ 1024.0 / 1024.0;
                         double All = (double)totalBytes / 1024.0 / 1024.0;
                         window.Dispatcher.Invoke(() => Percent = Math.Round(Total / All * 100, 2));
-                        Msg = $"{Math.Round(Total, 1)}M/{Math.Round(All, 1)}M({Percent}%)   {SpeedHelper.GetDownloadSpeedInMbps(this)}";
+                        Msg = $"{Math.Round(Total, 1)}M/{Math.Round(All, 1)}M({Percent}%)   {SpeedHelper.GetDownloadSpeedInMbps(this, totalRead)}";
                     }
                 }
                 fileStream.Dispose();

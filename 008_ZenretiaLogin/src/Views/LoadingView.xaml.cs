@@ -15,6 +15,9 @@ namespace Zenretia.Login.Views
         bool bInitCompleted;
         #endregion
 
+        /// <summary>Off once the user has gone to the sign-up site.</summary>
+        public bool IsShowSignup { get; set; } = true;
+
         public LoadingView(string programType)
         {
             this.InitializeComponent();

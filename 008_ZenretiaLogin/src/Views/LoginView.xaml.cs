@@ -78,7 +78,7 @@ namespace Zenretia.Login.Views
         {
             if (DataContext != null)
             {
-                ((dynamic)DataContext).Password_Changed = ((PasswordBox)sender).Password;
+                ((dynamic)DataContext).PW = ((PasswordBox)sender).Password;
             }
         }
 

@@ -12,19 +12,20 @@ namespace Refit.Implementation
     [global::Preserve]
     [EditorBrowsable(EditorBrowsableState.Never)]
     [global::System.Runtime.CompilerServices.CompilerGenerated]
-    internal static class Generated
+    internal static partial class Generated
     {
         [global::System.Runtime.CompilerServices.ModuleInitializer]
         [global::System.Diagnostics.CodeAnalysis.DynamicDependency(global::System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.All, typeof(Generated))]
         public static void Initialize()
         {
+            global::Refit.RestService.RegisterGeneratedFactory<IZenretiaRestService>((client, requestBuilder) => new ZenretiaLoginServicesIZenretiaRestService(client, requestBuilder));
         }
 
         [ExcludeFromCodeCoverage]
         [DebuggerNonUserCode]
         [global::Preserve]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        private class ZenretiaLoginServicesIZenretiaRestService(System.Net.Http.HttpClient client, IRequestBuilder requestBuilder) : IZenretiaRestService
+        private partial class ZenretiaLoginServicesIZenretiaRestService(System.Net.Http.HttpClient client, IRequestBuilder requestBuilder) : IZenretiaRestService
         {
             public System.Net.Http.HttpClient Client { get; } = client;
 

@@ -41,6 +41,11 @@ public interface IUser
     bool SubscriptionCancel { get; }
 
     /// <summary>
+    /// Whether the user has a support contract
+    /// </summary>
+    bool IsSupport { get; }
+
+    /// <summary>
     /// 일반 사용자인지 여부 (라이선스가 None이 아닌지 확인)
     /// </summary>
     bool IsNormalUser { get; }

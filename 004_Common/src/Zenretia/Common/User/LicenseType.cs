@@ -16,6 +16,15 @@ public enum LicenseType
     None = 0,
 
     /// <summary>
+    /// Licence types of the login server: 1 to 5
+    /// </summary>
+    Normal,
+    Trial,
+    Rental,
+    PaidPlus,
+    Limit,
+
+    /// <summary>
     /// 개인 라이선스
     /// </summary>
     Personal = 6,

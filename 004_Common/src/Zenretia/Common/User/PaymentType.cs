@@ -25,4 +25,9 @@ public enum PaymentType
     /// </summary>
     Automatic,
 
+    /// <summary>
+    /// Paid licence (login server)
+    /// </summary>
+    Payment,
+
 }
