@@ -277,4 +277,9 @@ public abstract class CObject : NotifyBase {
     public override string ToString() => $"{ID}, {Name}";
 
     internal enum ChangeKind { Visibility, Lock, Selection, Activity, Refresh }
+
+    /// <summary>Drawn highlighted (picked) or hovered; the view sets these.</summary>
+    public bool IsHighlighted { get; set; }
+
+    public bool IsHovered { get; set; }
 }

@@ -55,10 +55,10 @@ namespace Zenretia.CAD.Models {
 			if (nextPath == null) {
 				return prevPath;
 			}
-			CVertex prevStart = prevPath.Segments[0x0].Edges[0x0].Start;
+			CVertex prevStart = prevPath.Segments[0x0].Edges[0x0].PrevVertex;
 			SegmentCollection segments = nextPath.Segments;
 			EdgeCollection edges = segments[segments.Count - 0x1].Edges;
-			CVertex nextEnd = edges[edges.Count - 0x1].End;
+			CVertex nextEnd = edges[edges.Count - 0x1].NextVertex;
 			if (prevStart == null || nextEnd == null) {
 				return origin;
 			}
@@ -90,7 +90,7 @@ namespace Zenretia.CAD.Models {
 			}
 			// Vertices are updated in place. The first and last vertices are left untouched so the
 			// path ends stay fixed.
-			IEnumerable<CVertex> innerVertices = origin.Vertices.Skip(0x1).SkipLast(0x1);
+			IEnumerable<CVertex> innerVertices = origin.Vertices().Skip(0x1).SkipLast(0x1);
 			Action<CVertex> action = DelegateCache.VertexActionB ??= DelegateCache.Instance.UpdateVertex;
 			System.Linq.LinqExtensions.ForEach(innerVertices, action);
 		}
@@ -111,10 +111,10 @@ namespace Zenretia.CAD.Models {
 			CPath[] cpaths = [origin, parallel];
 			for (int index = 0x0; index < cpaths.Length; index += 0x1) {
 				CPath current = cpaths[index];
-				CVertex start = current.Segments[0x0].Edges[0x0].Start;
+				CVertex start = current.Segments[0x0].Edges[0x0].PrevVertex;
 				SegmentCollection segments = current.Segments;
 				EdgeCollection edges = segments[segments.Count - 0x1].Edges;
-				CVertex last = edges[edges.Count - 0x1].End;
+				CVertex last = edges[edges.Count - 0x1].NextVertex;
 				if (start != null) {
 					if (last != null) {
 						ret = Math.Max(ret, Math.Max(start.Radius, last.Radius));
@@ -131,16 +131,16 @@ namespace Zenretia.CAD.Models {
 			double distance = prevOrigin.GetDistance(nextOrigin);
 			SegmentCollection prevOriginSegments = prevOrigin.Segments;
 			EdgeCollection prevOriginEdges = prevOriginSegments[prevOriginSegments.Count - 0x1].Edges;
-			CVertex prevOriginEnd = prevOriginEdges[prevOriginEdges.Count - 0x1].End;
-			CVertex nextOriginStart = nextOrigin.Segments[0x0].Edges[0x0].Start;
-			CVertex prevParallelStart = prevParallel.Segments[0x0].Edges[0x0].Start;
+			CVertex prevOriginEnd = prevOriginEdges[prevOriginEdges.Count - 0x1].NextVertex;
+			CVertex nextOriginStart = nextOrigin.Segments[0x0].Edges[0x0].PrevVertex;
+			CVertex prevParallelStart = prevParallel.Segments[0x0].Edges[0x0].PrevVertex;
 			SegmentCollection prevParallelSegments = prevParallel.Segments;
 			EdgeCollection prevParallelEdges = prevParallelSegments[prevParallelSegments.Count - 0x1].Edges;
-			CVertex prevParallelEnd = prevParallelEdges[prevParallelEdges.Count - 0x1].End;
-			CVertex nextParallelStart = nextParallel.Segments[0x0].Edges[0x0].Start;
+			CVertex prevParallelEnd = prevParallelEdges[prevParallelEdges.Count - 0x1].NextVertex;
+			CVertex nextParallelStart = nextParallel.Segments[0x0].Edges[0x0].PrevVertex;
 			SegmentCollection nextParallelSegments = nextParallel.Segments;
 			EdgeCollection nextParallelEdges = nextParallelSegments[nextParallelSegments.Count - 0x1].Edges;
-			CVertex nextParallelEnd = nextParallelEdges[nextParallelEdges.Count - 0x1].End;
+			CVertex nextParallelEnd = nextParallelEdges[nextParallelEdges.Count - 0x1].NextVertex;
 			if (prevOriginEnd == null || nextOriginStart == null || prevParallelStart == null || prevParallelEnd == null || nextParallelStart == null || nextParallelEnd == null) {
 				return new List<CPath>();
 			}
@@ -191,12 +191,12 @@ namespace Zenretia.CAD.Models {
 						cpath = prevParallel.Clone();
 						SegmentCollection segments4 = cpath.Segments;
 						EdgeCollection edges4 = segments4[segments4.Count - 0x1].Edges;
-						CVertex newEnd = edges4[edges4.Count - 0x1].End;
+						CVertex newEnd = edges4[edges4.Count - 0x1].NextVertex;
 						if (newEnd != null) {
 							newEnd.SetPosition(result.Value);
 						}
 						cpath2 = nextParallel.Clone();
-						CVertex newStart = cpath2.Segments[0x0].Edges[0x0].Start;
+						CVertex newStart = cpath2.Segments[0x0].Edges[0x0].PrevVertex;
 						if (newStart != null) {
 							newStart.SetPosition(result.Value);
 						}

@@ -16,7 +16,7 @@ public partial class CPath : CCurve, IDirectionObject {
     /// <returns></returns>
     public List<CPath> EqualDividePath(CPath path, List<bool> isStarts, int count) {
         if (ReferenceEquals(this, path)) return [];
-        if (EqualObject(path, EqualingArgs.Structure)) return [];
+        if (IsDuplicate(path)) return [];
         if (IsStructureFromVertices || path.IsStructureFromVertices) return [];
         if (isStarts.Count != 2) return [];
         if (IsClosed || path.IsClosed) return [];
@@ -52,7 +52,7 @@ public partial class CPath : CCurve, IDirectionObject {
             }
 
             foreach (var item in dic) {
-                var cPath2 = item.Value.GetClosedPath(Flag.None, false);
+                var cPath2 = Join(item.Value, item.Value.ConvertAll(_ => true), false);
                 result.Add(cPath2);
             }
 
@@ -153,7 +153,7 @@ public partial class CPath : CCurve, IDirectionObject {
     /// <param name="circle"> 指定円 </param>
     /// <returns></returns>
     public bool IsInsideDivideCircle(CCircle circle) {
-        var list = GetDividePoints(circle.Center, circle.Radius, true);
+        var list = GetIntersection(circle.Center, circle.Radius, true);
         // Two conditions must hold: GetDividePoints gives exactly one point, and the center lies
         // inside this path's render polygon.
         return list.Count == 1 && IsInsidePolygon(FreezePoints(VntMode.Render), circle.Center);
@@ -167,7 +167,7 @@ public partial class CPath : CCurve, IDirectionObject {
         // Only the arc's midpoint is tested: start angle θθ plus half the sweep Θ, in degrees. For
         // example, θθ = 30 and Θ = 60 give 60°, converted to radians for the point.
         var d = arc.θθ + arc.Θ * 0.5;
-        var p = new Vector2d(arc.Center, arc.Radius, d.ToRadians());
+        var p = arc.Center.Rotate(arc.Radius, d.ToRadian());
         return IsInsidePolygon(FreezePoints(VntMode.Render), p);
     }
 
@@ -197,7 +197,7 @@ public partial class CPath : CCurve, IDirectionObject {
         cVertex.IsFirst = true;
         // Fills the null end slot left by CreatePoint, so the line stays one segment with one
         // edge.
-        result.Segments[^1].Edges[^1].Vertices[^1] = cVertex;
+        result.Segments[^1].Edges[^1].NextVertex = cVertex;
         result.Create();
         return result;
     }
@@ -215,9 +215,9 @@ public partial class CPath : CCurve, IDirectionObject {
             var cVertex3 = new CVertex(points[i]);
             // The second point fills the null end slot. Every later point adds an edge starting at
             // the previous end vertex.
-            if (edges[^1].Vertices[^1] is null) edges[^1].Vertices[^1] = cVertex3;
+            if (edges[^1].NextVertex is null) edges[^1].NextVertex = cVertex3;
             else {
-                var edge = CVertex.ToVertexEdge(edges[^1].Vertices[^1], cVertex3);
+                var edge = CVertex.ToVertexEdge(edges[^1].NextVertex, cVertex3);
                 edges.Add(edge);
             }
         }
@@ -227,7 +227,7 @@ public partial class CPath : CCurve, IDirectionObject {
         result.Segments.Add(segment2);
         // Marks the end vertex IsFirst as well. Interior vertices stay unmarked. This needs at
         // least two points.
-        result.Segments[^1].Edges[^1].Vertices[^1].IsFirst = true;
+        result.Segments[^1].Edges[^1].NextVertex.IsFirst = true;
         result.Create();
 
         return result;
@@ -241,8 +241,8 @@ public partial class CPath : CCurve, IDirectionObject {
         // Needs at least two points. Every further point starts its own segment that shares the
         // previous end vertex.
         var cPath = CreateLine(points[0], points[1]);
-        CVertex cVertex = cPath.Segments[0].Edges[0].Vertices[0];
-        CVertex cVertex2 = cPath.Segments[^1].Edges[^1].Vertices[^1];
+        CVertex cVertex = cPath.Segments[0].Edges[0].PrevVertex;
+        CVertex cVertex2 = cPath.Segments[^1].Edges[^1].NextVertex;
         for (var i = 2; i < points.Length; i++) {
             CVertex cVertex3 = new(points[i]) { IsFirst = true };
             CVertex item = cVertex3;
@@ -299,9 +299,9 @@ public partial class CPath : CCurve, IDirectionObject {
             path = CreatePoint(p);
             lastSegment = path.Segments[^1];
         } else {
-            var cVertex = path.Segments[^1].Edges[^1].Vertices[^1];
+            var cVertex = path.Segments[^1].Edges[^1].NextVertex;
             var cVertex2 = new CVertex(p);
-            if (cVertex is null) path.Segments[^1].Edges[^1].Vertices[^1] = cVertex2;
+            if (cVertex is null) path.Segments[^1].Edges[^1].NextVertex = cVertex2;
             else {
                 var cEdge = CVertex.ToVertexEdge(cVertex, cVertex2);
                 // Without a held control segment, each new edge becomes its own segment.
@@ -357,7 +357,7 @@ public partial class CPath : CCurve, IDirectionObject {
         }
 
         // The path is closed only when asked and the last vertex is flagged IsFirst.
-        if (isClose) result.IsClosed = v[v.Count - 1].IsFirst;
+        if (isClose) result.ChangeClosed(v[v.Count - 1].IsFirst);
         result.Create();
         return result;
     }
@@ -401,7 +401,7 @@ public partial class CPath : CCurve, IDirectionObject {
         }
 
         // The path is closed only when asked and the last flag is true.
-        if (isClose) result.IsClosed = isControls[isControls.Count - 1];
+        if (isClose) result.ChangeClosed(isControls[isControls.Count - 1]);
         result.Create();
         return result;
     }

@@ -31,7 +31,7 @@ namespace Zenretia.CAD.Models
             Vector2d? secondPoint = null;
 
             var bounds = this.Bounds;
-            var center = bounds.Center;
+            var center = bounds.Center();
             bounds = this.Bounds;
             var width = bounds.Width;
             bounds = this.Bounds;
@@ -152,10 +152,10 @@ namespace Zenretia.CAD.Models
                 return;
             }
 
-            var firstVertex = this.Segments[0].Edges[0].StartVertex();
+            var firstVertex = this.Segments[0].Edges[0].PrevVertex;
             var segments = this.Segments;
             var lastEdges = segments[segments.Count - 1].Edges;
-            var endVertex = lastEdges[lastEdges.Count - 1].EndVertex();
+            var endVertex = lastEdges[lastEdges.Count - 1].NextVertex;
 
             if (firstVertex == null ||
                 endVertex == null)
@@ -163,7 +163,7 @@ namespace Zenretia.CAD.Models
                 return;
             }
 
-            var addVertex = point.ToPoint();
+            var addVertex = new CVertex(point);
 
             CEdge edge;
 
@@ -272,7 +272,7 @@ namespace Zenretia.CAD.Models
                 return null;
             }
 
-            vertex = point.ToPoint();
+            vertex = new CVertex(point);
 
             if (isControl)
             {
@@ -280,7 +280,7 @@ namespace Zenretia.CAD.Models
                 {
                     // The old end is read before ChangeEndVertex replaces it, so the new edge can
                     // run on from the new vertex to it.
-                    var endPoint = edge1.EndVertex();
+                    var endPoint = edge1.NextVertex;
 
                     edge1.ChangeEndVertex(vertex);
 
@@ -295,7 +295,7 @@ namespace Zenretia.CAD.Models
 
                     edge1.ChangeEndVertex(vertex);
 
-                    var edge2 = vertex.ConnectTo(localSegment.Edges[nIndex + 1].StartVertex());
+                    var edge2 = vertex.ConnectTo(localSegment.Edges[nIndex + 1].PrevVertex);
 
                     localSegment.Edges.Insert(nIndex + 1, edge2);
                 }
@@ -308,7 +308,7 @@ namespace Zenretia.CAD.Models
                     // becomes a new segment placed right after the original.
                     var nIndex = this.Segments.IndexOf(localSegment);
 
-                    var endPoint = edge1.EndVertex();
+                    var endPoint = edge1.NextVertex;
 
                     edge1.ChangeEndVertex(vertex);
 
@@ -325,7 +325,7 @@ namespace Zenretia.CAD.Models
                     // The edges after edge1 go to the new segment, which is led by an edge from
                     // the new vertex.
                     var edges = localSegment.Edges.Split(edgeIndex + 1, false).ToList();
-                    edges.Insert(0, vertex.ConnectTo(edges[0].StartVertex()));
+                    edges.Insert(0, vertex.ConnectTo(edges[0].PrevVertex));
 
                     var nIndex = this.Segments.IndexOf(localSegment);
 
@@ -335,16 +335,16 @@ namespace Zenretia.CAD.Models
 
             if (vertex != null)
             {
-                vertex.ChangeControl(vertex.IsControl());
+                vertex.ChangeControl(vertex.IsControl);
                 if (vertex.HasPrev())
                 {
-                    var prevEdge = vertex.PrevEdge();
+                    var prevEdge = vertex.PrevEdge;
                     if (prevEdge != null)
                     {
                         prevEdge.Refresh(false);
                     }
 
-                    var nextEdge = vertex.NextEdge();
+                    var nextEdge = vertex.NextEdge;
                     if (nextEdge != null)
                     {
                         nextEdge.Refresh(false);

@@ -3,11 +3,8 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using Zenretia.CAD.ViewModels;
-using Zenretia.CAD.Kernel;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 namespace Zenretia.CAD.Models
 {
     public partial class CPath
@@ -333,7 +330,7 @@ namespace Zenretia.CAD.Models
                     if (!vertex1.Selected || !vertex2.Selected)
                         continue;
 
-                    Vector2d d = vertex1.GetPosition() - vertex2.GetPosition();
+                    Vector2d d = vertex1.Position - vertex2.Position;
                     // The vertex count is checked before the gap test, so once the path is down to
                     // minCount vertices the merge stops, even if the current edge is too long to
                     // merge.
@@ -473,7 +470,7 @@ namespace Zenretia.CAD.Models
                     {
                         // An edge counts as zero-length if its length is below GeometricEpsilon or
                         // its endpoints coincide within that tolerance.
-                        if ((member.GetLength() < NumericHelper.GeometricEpsilon) || vertex1.GetPosition().IsSameAs(vertex2.GetPosition(), NumericHelper.GeometricEpsilon))
+                        if ((member.GetLength() < NumericHelper.GeometricEpsilon) || vertex1.Position.IsNear(vertex2.Position, NumericHelper.GeometricEpsilon))
                         {
                             edgeList.Add(member);
                         }

@@ -384,7 +384,7 @@ public partial class CPath
             return 0;
 
         // Validate all edges are in this path
-        var pathEdges = Edges.ToList();
+        var pathEdges = Edges().ToList();
         if ( runEdges.Count > pathEdges.Count )
             return 0;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models;
 
@@ -24,7 +23,7 @@ public partial class CPath : CCurve, IDirectionObject
     }
     List<CBezier> beziers = new List<CBezier>(count);
     List<CVertex> vertices = new List<CVertex>(count + 1);
-    CVertex? first = edges[0].Start;
+    CVertex? first = edges[0].PrevVertex;
     if (first == null)
     {
       return 0;
@@ -37,7 +36,7 @@ public partial class CPath : CCurve, IDirectionObject
       {
         return 0;
       }
-      CVertex? end = edge.End;
+      CVertex? end = edge.NextVertex;
       if (end == null)
       {
         return 0;
@@ -50,7 +49,7 @@ public partial class CPath : CCurve, IDirectionObject
     {
       // Lengths are floored at 1E-10 so the divisions by total and by lengths[index] never divide
       // by zero.
-      lengths[i] = Math.Max(beziers[i].Length, 1E-10);
+      lengths[i] = Math.Max(beziers[i].Length(), 1E-10);
     }
     bool[] keep = new bool[count + 1];
     // Both outer vertices are always kept; notches and corners are kept too, so no span ever
@@ -115,8 +114,8 @@ public partial class CPath : CCurve, IDirectionObject
         // span.
         edge.Bezier = null;
         edge.Next = null;
-        edge.End = null;
-        edge.End = vertices[i];
+        edge.NextVertex = null;
+        edge.NextVertex = vertices[i];
         segment.Edges.Add(edge);
         start = i;
       }
@@ -162,7 +161,7 @@ public partial class CPath : CCurve, IDirectionObject
           for (int k = 1; k <= 32; k++)
           {
             double t = k / 32.0;
-            UpdateNearest(merged.DistanceTo(beziers[i].GetPoint(t), (offset + t * lengths[i]) / total), i, t, ref state);
+            UpdateNearestHit(merged.DistanceTo(beziers[i].GetPoint(t), (offset + t * lengths[i]) / total), i, t, ref state);
           }
           offset += lengths[i];
         }
@@ -193,7 +192,7 @@ public partial class CPath : CCurve, IDirectionObject
           {
             distance = Math.Min(distance, beziers[index + 1].DistanceTo(point, 0.0));
           }
-          UpdateNearest(distance, index, localParam, ref state);
+          UpdateNearestHit(distance, index, localParam, ref state);
         }
         if (state.count >= 0)
         {
@@ -214,7 +213,7 @@ public partial class CPath : CCurve, IDirectionObject
     {
       return 0;
     }
-    List<CEdge> edges = Edges.ToList();
+    List<CEdge> edges = Edges().ToList();
     if (runEdges.Count > edges.Count)
     {
       return 0;
@@ -236,7 +235,7 @@ public partial class CPath : CCurve, IDirectionObject
       return 0;
     }
     List<CVertex> vertices = new List<CVertex>();
-    CVertex? first = runEdges[0].Start;
+    CVertex? first = runEdges[0].PrevVertex;
     if (first == null)
     {
       return 0;
@@ -244,7 +243,7 @@ public partial class CPath : CCurve, IDirectionObject
     vertices.Add(first);
     for (int i = 0; i < runEdges.Count; i++)
     {
-      CVertex? end = runEdges[i].End;
+      CVertex? end = runEdges[i].NextVertex;
       if (end == null)
       {
         return 0;
@@ -273,7 +272,7 @@ public partial class CPath : CCurve, IDirectionObject
         {
           // The outgoing edge takes over the incoming edge's start, so the interior vertex falls
           // out of the path.
-          outgoing.Start = incoming.Start;
+          outgoing.PrevVertex = incoming.PrevVertex;
           Segments.Remove(incomingSegment, false);
           merged++;
         }
@@ -283,7 +282,7 @@ public partial class CPath : CCurve, IDirectionObject
     {
       return 0;
     }
-    if (IsClosed && Positions.Count() < 2)
+    if (IsClosed && Positions().Count() < 2)
     {
       first.IsLinked = true;
       last.IsLinked = true;
@@ -294,7 +293,7 @@ public partial class CPath : CCurve, IDirectionObject
   
   public void ConvertRectangle(Vector2d corner)
   {
-    Vector2d origin = Segments[0].Edges[0].Start.Position;
+    Vector2d origin = Segments[0].Edges[0].PrevVertex.Position;
     // The corners go around the rectangle in order, and segment i's start moves to corner i.
     Vector2d[] corners = new Vector2d[4]
     {
@@ -302,14 +301,14 @@ public partial class CPath : CCurve, IDirectionObject
     };
     for (int i = 0; i < Segments.Count; i++)
     {
-      Segments[i].Edges[0].Start.Position = corners[i];
+      Segments[i].Edges[0].PrevVertex.Position = corners[i];
     }
     Update();
     if (IsClosed)
     {
       if (HasStartPosition)
       {
-        CVertex? start = Segments[0].Edges[0].Start;
+        CVertex? start = Segments[0].Edges[0].PrevVertex;
         if (start != null)
         {
           // The start position is set again so it follows the moved first vertex.
@@ -331,7 +330,7 @@ public partial class CPath : CCurve, IDirectionObject
     {
       if (segment.IsLine)
       {
-        List<Vector2d> divided = segment.GetDividePoints(1.0);
+        List<Vector2d> divided = segment.GetDividePoints((int)Math.Ceiling(segment.Length)).ToList();
         points.AddRange(divided);
       }
     }

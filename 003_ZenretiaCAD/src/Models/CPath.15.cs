@@ -110,7 +110,7 @@ namespace Zenretia.CAD.Models
         internal double? MeasureLength(List<CEdge> allEdges, Vector2d position, bool isStart, bool isSection)
         {
 
-            var positions = GetDetailedEdgesByPosition(allEdges, position, isStart, isSection);
+            var positions = CollectVertexTargets(allEdges, position, isStart, isSection);
             if (positions == null)
             {
                 return null;

@@ -236,7 +236,7 @@ namespace Zenretia.CAD.Models
 		{
 			var nearest = default(CVertex);
 			var currentDistance = Constant.MaxDistance;
-			var vertices = this.ToList();
+			var vertices = this.Vertices().ToList();
 			// The first and last vertices are never candidates, and paths with fewer than four
 			// vertices return null.
 			if (vertices.Count < 4)

@@ -10,7 +10,7 @@ public partial class CPath : CCurve, IDirectionObject
     /// Runs up to 30 passes. Each pass recomputes the crossings, because every edit below moves or
     /// renumbers points. Returns once none remain or a pass changes nothing.
     /// </summary>
-    private static void RemoveOverlaps(List<PathPoint> points)
+    internal static void RemoveOverlaps(List<PathPoint> points)
     {
         DistanceState state = default;
 

@@ -118,7 +118,7 @@ public partial class CPath : CCurve, IDirectionObject
             while (EnumeratorMoveNext3.ljo(enumerator))
             {
                 var cvertex4 = VertexEnumCurrent.mfo(enumerator);
-                if (!IsNotch.ldn(cvertex4))
+                if (!global::IsNotch.ldn(cvertex4))
                     InstanceHolder254.olp(cvertex4);
             }
         }

@@ -1,4 +1,3 @@
-using Zenretia.Common.SystemEx;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
@@ -58,19 +57,19 @@ public partial class CPath : CCurve, IDirectionObject
 			return null;
 		}
 
-		var vertex = Segments [ 0 ]. Edges [ 0 ]. Start;
+		var vertex = Segments [ 0 ]. Edges [ 0 ]. PrevVertex;
 		if ( vertex == null )
 		{
 			return null;
 		}
 		Vector2d? v = null;
 		Vector2d? w = null;
-		SetVertexStartEnd( vertex. Point, ref v, ref w, null );
+		SetVertexStartEnd( vertex. Position, ref v, ref w, null );
 		if ( !v.HasValue )
 		{
 			return null;
 		}
-		return ( vertex. Point, vertex. Point + v. Value. Normalize( ) );
+		return ( vertex. Position, vertex. Position + v. Value. Normalize( ) );
 	}
 
 	/// <summary>
@@ -162,13 +161,7 @@ public partial class CPath : CCurve, IDirectionObject
 	/// </summary>
 	public IEnumerable < CVertex > Vertices ( )
 	{
-		foreach ( var seg in Segments )
-		{
-			foreach ( var vertex in seg. Vertices )
-			{
-				yield return vertex;
-			}
-		}
+		return new PathVertexEnumerator( IntConstants.IntConstant( 55 ) ) { Source = this };
 	}
 		
 	/// <summary>
@@ -243,22 +236,22 @@ public partial class CPath : CCurve, IDirectionObject
 	/// </summary>
 	public List < Vector2d > GetBlendCheckPoints ( CPath path )
 	{
-		var thisPoint = Segments [ 0 ]. Edges [ 0 ]. Start. Point;
-		var thatpoint = path. Segments [ 0 ]. Edges [ 0 ]. Start. Point;
+		var thisPoint = Segments [ 0 ]. Edges [ 0 ]. Start. Value;
+		var thatpoint = path. Segments [ 0 ]. Edges [ 0 ]. Start. Value;
 		List < Vector2d > list = [ ];
 		var thisEdges = Segments [ Segments. Count - 1 ]. Edges;
-		var thisEnd = thisEdges [ thisEdges. Count - 1 ]. End. Point;
+		var thisEnd = thisEdges [ thisEdges. Count - 1 ]. End. Value;
 		var thatEdges = path. Segments [ path. Segments. Count - 1 ]. Edges;
-		var thatEnd = thatEdges [ thatEdges. Count - 1 ]. End. Point;
+		var thatEnd = thatEdges [ thatEdges. Count - 1 ]. End. Value;
 		double blendLength = Tolerance.BlendLength;
 		double delta = Tolerance.Tolerant2Times;
 		// The result is either empty or holds four points: the far end of this path, the shared
 		// end of path, a point blendLength along path from that end, and path's other end. The
 		// start-touching case is checked first.
-		if ( thisPoint. IsTolerant( thatpoint, delta ) ||
-		     thisEnd. IsTolerant( thatpoint, delta ) )
+		if ( thisPoint. IsNear( thatpoint, delta ) ||
+		     thisEnd. IsNear( thatpoint, delta ) )
 		{
-			if ( thisPoint. IsTolerant( thatpoint, delta ) )
+			if ( thisPoint. IsNear( thatpoint, delta ) )
 			{
 				list. Add( thisEnd );
 			}
@@ -267,7 +260,7 @@ public partial class CPath : CCurve, IDirectionObject
 
 			list. Add( thatpoint );
 			Vector2d? v = null;
-			if ( path. End. Any && path. GetLength( ) > blendLength + Tolerance.Tolerant2Times )
+			if ( path. End. HasValue && path. GetLength( ) > blendLength + Tolerance.Tolerant2Times )
 			{
 				v = path. GetByLength( blendLength, true );
 			}
@@ -281,10 +274,10 @@ public partial class CPath : CCurve, IDirectionObject
 
 			list. Add( thatEnd );
 		}
-		else if ( thisPoint. IsTolerant( thatEnd, delta ) ||
-		          thisEnd. IsTolerant( thatEnd, delta ) )
+		else if ( thisPoint. IsNear( thatEnd, delta ) ||
+		          thisEnd. IsNear( thatEnd, delta ) )
 		{
-			if ( thisPoint. IsTolerant( thatEnd, delta ) )
+			if ( thisPoint. IsNear( thatEnd, delta ) )
 			{
 				list. Add( thisEnd );
 			}
@@ -293,7 +286,7 @@ public partial class CPath : CCurve, IDirectionObject
 
 			list. Add( thatEnd );
 			Vector2d? v = null;
-			if ( path. End. Any && path. GetLength( ) > blendLength + Tolerance.Tolerant2Times )
+			if ( path. End. HasValue && path. GetLength( ) > blendLength + Tolerance.Tolerant2Times )
 			{
 				v = path. GetByLength( blendLength, false );
 			}
@@ -326,14 +319,14 @@ public partial class CPath : CCurve, IDirectionObject
 			// A closed path has no opposite end, so the given point comes back unchanged.
 			return point;
 		}
-		var thisPoint = Segments [ 0 ]. Edges [ 0 ]. Start. Point;
+		var thisPoint = Segments [ 0 ]. Edges [ 0 ]. Start. Value;
 		var lastEdges = Segments [ Segments. Count - 1 ]. Edges;
-		var thatPoint = lastEdges [ lastEdges. Count - 1 ]. End. Point;
-		if ( thisPoint. IsTolerant( point, tolerance ) )
+		var thatPoint = lastEdges [ lastEdges. Count - 1 ]. End. Value;
+		if ( thisPoint. IsNear( point, tolerance ) )
 		{
 			return thatPoint;
 		}
-		if ( thatPoint. IsTolerant( point, tolerance ) )
+		if ( thatPoint. IsNear( point, tolerance ) )
 		{
 			return thisPoint;
 		}
@@ -461,7 +454,7 @@ public partial class CPath : CCurve, IDirectionObject
 			}
 		}
 
-		values = LinkPaths( paths );
+		values = GetGroup( paths );
 			
 		// The outline is built only when every piece links into a single chain.
 		if ( values. Count != 1 )
@@ -485,8 +478,8 @@ public partial class CPath : CCurve, IDirectionObject
 		BoundsD bounds = BoundsD.Empty;
 		
 		// The bounds include notches as well as segments.
-		GetNotches( ).ForEach( notch => bounds = bounds + notch );
-		LinqExtensions.ForEach( Segments, segment => bounds += segment );
+		GetNotches( ).ForEach( notch => bounds.Union( notch.Position ) );
+		LinqExtensions.ForEach( Segments, segment => bounds.Union( segment.Bounds ) );
 		return bounds;
 	}
 
@@ -512,7 +505,7 @@ public partial class CPath : CCurve, IDirectionObject
 		{
 			return 0;
 		}
-		return ( end. Point - start. Point ). Angle. ToDegree( );
+		return ( end. Value - start. Value ). Angle( ). ToDegree( );
 	}
 
 	
@@ -533,7 +526,7 @@ public partial class CPath : CCurve, IDirectionObject
 		}
 
 		Vector2d? triangleCenter = null;
-		return points [ 0 ]. GetArea( points, ref triangleCenter );
+		return points [ 0 ]. Area( points, out triangleCenter );
 	}
 
 	#endregion

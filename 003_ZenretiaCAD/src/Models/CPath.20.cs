@@ -7,7 +7,7 @@ namespace Zenretia.CAD.Models;
 
 public partial class CPath : CCurve, IDirectionObject
 {
-	private bool TrySnapToCurve(CPath left, double offset)
+	internal bool TrySnapToCurve(CPath left, double offset)
 	{
 		var offsetApplier = new OffsetApplier();
 		offsetApplier.Offset = offset;
@@ -105,7 +105,7 @@ public partial class CPath : CCurve, IDirectionObject
 		);
 	}
 	
-	private static double GetClosestDistance
+	internal static double GetClosestDistance
 	(
 		CPath r1, CPath r2, 
 		Vector2d? center = default, double radius = 0
@@ -120,7 +120,7 @@ public partial class CPath : CCurve, IDirectionObject
 			if (center != null)
 			{
 				var ad = point - center.Value;
-				if (ad.Magnitude > radius) continue;
+				if (ad.Magnitude() > radius) continue;
 			}
 			
 			var uPos = FindClosestPointOnPolygon(v2, point, out _, out _);
@@ -147,7 +147,7 @@ public partial class CPath : CCurve, IDirectionObject
 		return Math.Round(pos2, 1);
 	}
 	
-	private (double Pos, double Thicc, bool IsTerrible)? ComputeOverlapRange
+	internal (double Pos, double Thicc, bool IsTerrible)? ComputeOverlapRange
 	(
 		CSection section, CPath other
 	)
@@ -196,10 +196,10 @@ public partial class CPath : CCurve, IDirectionObject
 			if (_validate2 != null && _validate1 != null)
 			{
 				var vertP2 = _validate2.Value - cVert;
-				var dist2 = vertP2.Magnitude;
+				var dist2 = vertP2.Magnitude();
 				
 				vertP2 = _validate1.Value - cVert;
-				var dist1 = vertP2.Magnitude;
+				var dist1 = vertP2.Magnitude();
 				
 				if (Math.Abs(dist2 - dist1) < IntConstants.DoubleConstant(2)) continue;
 				bias += dist2 < dist1 ? 1 : -1;
@@ -231,7 +231,7 @@ public partial class CPath : CCurve, IDirectionObject
 			if (_target != null)
 			{
 				var flat = _target.Value - rightA;
-				thickness = flat.Magnitude;
+				thickness = flat.Magnitude();
 				if (thickness > proMaxValueA * IntConstants.DoubleConstant(17) + IntConstants.DoubleConstant(4)) continue;
 				
 				FindClosestPointOnPolygon(smp1, _target.Value, out var edge, out _);
@@ -268,14 +268,14 @@ public partial class CPath : CCurve, IDirectionObject
 			}
 		}
 
-		filter.Slope = ComputeSlope(candidates);
+		filter.Slope = MedianPairwiseSlope(candidates);
 		filter.Intercept = candidates.Select(filter.ComputeResidual).Max();
 
 		var audit = candidates.Where(filter.IsNearLine).ToList();
 		// Refits only when the near-line filter drops some samples yet keeps enough.
 		if (audit.Count >= IntConstants.IntConstant(4) && audit.Count < candidates.Count)
 		{
-			filter.Slope = ComputeSlope(audit);
+			filter.Slope = MedianPairwiseSlope(audit);
 			filter.Intercept = audit.Select(filter.ComputeResidualAlt).Max();
 		}
 		else
@@ -352,7 +352,7 @@ public partial class CPath : CCurve, IDirectionObject
 	/// Item2 of the nearest filled entry, forward yields Item1. Null when no other entry is filled
 	/// or the array holds at most one.
 	/// </summary>
-	private static double? FindNearestValidValue((double, double, bool)?[] values, int index, bool backward)
+	internal static double? FindNearestValidValue((double, double, bool)?[] values, int index, bool backward)
 	{
 		for (int count = values.Length, step = 1; step < count; step++)
 		{

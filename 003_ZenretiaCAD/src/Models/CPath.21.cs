@@ -12,7 +12,7 @@ public partial class CPath : CCurve, IDirectionObject
     /// decimal. Returns the most frequent value, with ties going to the smaller value. Example:
     /// 1.24, 1.21, 3.0 round to 1.2, 1.2, 3.0 and give 1.2.
     /// </summary>
-    private static double? FindMostCommonGradient((double FromX, double ToX, bool HasConnector)?[] m)
+    internal static double? FindMostCommonGradient((double FromX, double ToX, bool HasConnector)?[] m)
     {
         var list = new List<double>();
         for (var i = 0; i < m.Length; i += 1) {
@@ -27,7 +27,7 @@ public partial class CPath : CCurve, IDirectionObject
         return arg.Count <= 0 ? null : arg[0].Key;
     }
 
-    private static double ClampGradingValue(double m, double? n)
+    internal static double ClampGradingValue(double m, double? n)
     {
         // Snapping to n happens before the floor check, so a snapped value below the floor still
         // becomes zero.
@@ -71,7 +71,7 @@ public partial class CPath : CCurve, IDirectionObject
     /// Only sections whose grading offsets come back as exactly one path take part. Each section is
     /// then paired with the next to choose the corner style at their shared vertex.
     /// </summary>
-    private void ApplyCornerSeams(CPath m)
+    internal void ApplyCornerSeams(CPath m)
     {
         List<List<Vector2d>>? cache = null;
         CVertex? end = null;
@@ -194,7 +194,7 @@ public partial class CPath : CCurve, IDirectionObject
         Vector2d b = default;
         var num = IntConstants.DoubleConstant(18);
         n = null;
-        IEnumerator<CVertex> enumerator = Vertices.GetEnumerator();
+        IEnumerator<CVertex> enumerator = Vertices().GetEnumerator();
         try {
             while (enumerator.MoveNext()) {
                 CVertex current = enumerator.Current;
@@ -221,7 +221,7 @@ public partial class CPath : CCurve, IDirectionObject
         var d = m - n;
         var num = d.Length;
         var num2 = IntConstants.DoubleConstant(18);
-        foreach (var cVertex in Vertices) {
+        foreach (var cVertex in Vertices()) {
             var segment = cVertex.Segment;
             CVertex? cVertex2;
             if (segment == null) {
@@ -287,7 +287,7 @@ public partial class CPath : CCurve, IDirectionObject
 
     public CPath DeleteSeam()
     {
-        Vertices.ForEach(m => {
+        Vertices().ForEach(m => {
             m.SeamInsert = false;
             m.IsGradingChangeVertex = false;
             m.UVSize = CCornerType.Linear;

@@ -371,7 +371,7 @@ public partial class CPath : CCurve, IDirectionObject
     int num = Math.Min(list.Count - 1, Environment.ProcessorCount);
     if (!CPath.UseParallel && num > 1)
     {
-      Parallel.For(0, list.Count, new ParallelOptions
+      System.Threading.Tasks.Parallel.For(0, list.Count, new ParallelOptions
       {
         MaxDegreeOfParallelism = num
       }, bZ.UpdateCache);

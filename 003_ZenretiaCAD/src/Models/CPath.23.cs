@@ -5,7 +5,6 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Union;
 using NetTopologySuite.Operation.Linemerge;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
 
 namespace Zenretia.CAD.Models;
 
@@ -191,7 +190,7 @@ public partial class CPath : CCurve, IDirectionObject
         // Gathers each run of consecutive matching edges into its own group.
         var groups = new List<List<CEdge>> { new List<CEdge>() };
         var groupIndex = 0;
-        var edges = this.Edges.ToList();
+        var edges = this.Edges().ToList();
         for (var i = 0; i < edges.Count; i++)
         {
             var edge = edges[i];
@@ -300,7 +299,7 @@ public partial class CPath : CCurve, IDirectionObject
         }
         foreach (var item in paths)
         {
-            foreach (var vertex in item.Vertices)
+            foreach (var vertex in item.Vertices())
             {
                 // Divide works on a clone, so each piece's vertex data is copied back from the
                 // matching vertex of this path.

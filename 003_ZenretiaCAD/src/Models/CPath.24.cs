@@ -1,3 +1,6 @@
+using Zenretia.Geometrics;
+using Zenretia.Numerics;
+
 namespace Zenretia.CAD.Models;
 
 /// <summary>
@@ -134,7 +137,7 @@ public partial class CPath : CCurve, IDirectionObject
 
             // Links each piece's vertices to the vertex at the same position on this path, within
             // the default 0.01 tolerance.
-            foreach (var vertex in item.Vertices)
+            foreach (var vertex in item.Vertices())
             {
                 var found = GetVertex(vertex.Position);
                 if (found is not null)
@@ -148,7 +151,7 @@ public partial class CPath : CCurve, IDirectionObject
                 endVertex.IsLinked = true;
 
             // Only boundary pieces get their start segment restored.
-            if (item.SourceLayer.Type == ELayerType.BOUNDARY)
+            if (item.Layer.Type == CLayerType.Boundary)
             {
                 if (option is not null)
                     item.SetStartSegment(option);
@@ -205,7 +208,7 @@ public partial class CPath : CCurve, IDirectionObject
         if(otherPath is null)
             return null;
         // Only a seam path can hold the matching notch.
-        if (Layer.Type != ELayerType.SEAM)
+        if (Layer.Type != CLayerType.Sew)
             return null;
         var myNotch = boundaryNotch.SegmentParent;
         var otherNotch = boundaryNotch.OtherSegment;
@@ -241,7 +244,7 @@ public partial class CPath : CCurve, IDirectionObject
         else
         {
             // The notch angle is in degrees, measured from the +X axis.
-            var aheadVect = Vector2d.UnitX.Rotate(GeneralHelper.ToRadians(boundaryNotch.Angle));
+            var aheadVect = Vector2d.UnitX.Rotate(boundaryNotch.Angle.ToRadian());
 
             var aheadFindVect = aheadVect.Normalize();
             var target = boundaryNotch.Position + aheadFindVect;
@@ -282,7 +285,7 @@ public partial class CPath : CCurve, IDirectionObject
         // Returns the first vertex within tolerance in enumeration order, not the closest one.
         foreach (var vertex in EnumerateSegmentVertices())
         {
-            if (vertex.Position.EqualsTo(position,tolerance))
+            if (vertex.Position.IsNear(position,tolerance))
                 return vertex;
         }
 
@@ -301,7 +304,7 @@ public partial class CPath : CCurve, IDirectionObject
         // groups.
         if (IsEmpty)
             return [];
-        var edges = Edges.ToList();
+        var edges = Edges().ToList();
         if (edges.Count == 0)
             return [];
 
@@ -423,7 +426,7 @@ public partial class CPath : CCurve, IDirectionObject
         // vertex found wins.
         foreach (var obj in EnumerateSegmentVertices().ToList())
         {
-            var distance = (position - obj.Position).Magnitude;
+            var distance = (position - obj.Position).Magnitude();
             if (distance < minDistance)
             {
                 result = obj.SegmentParent;

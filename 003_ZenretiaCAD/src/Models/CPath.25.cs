@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenretia.CAD.Models.Geometries;
-using Zenretia.CAD.Models.Sections;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models
@@ -18,15 +16,15 @@ namespace Zenretia.CAD.Models
             CVertex? lastVertex = null;
 
             // A path containing any CSegment position never yields a section.
-            if (this.Positions.Any(p => p is CSegment))
+            if (this.Positions().Any(p => p is CSegment))
             {
                 return null;
             }
 
             foreach (var section in this.Sections)
             {
-                firstVertex = section.Edges[0].Vertices[0];
-                lastVertex = section.Edges[^1].Vertices[^1];
+                firstVertex = section.Edges[0].PrevVertex;
+                lastVertex = section.Edges[^1].NextVertex;
 
                 // This matches on vertex Index, not position. Both the first and last index must
                 // agree, and the first such section wins.
@@ -106,7 +104,7 @@ namespace Zenretia.CAD.Models
                 {
                     if (!isClosed)
                     {
-                        newPath.IsClosed = false;
+                        newPath.ChangeClosed(false);
                     }
                 }
 
@@ -199,8 +197,8 @@ namespace Zenretia.CAD.Models
                     continue;
                 }
 
-                var startPoint = path.GetFirstSection().Edges.First().Vertices.First().Position;
-                var endPoint = path.GetLastSection().Edges.Last().Vertices.Last().Position;
+                var startPoint = path.GetFirstSection().Edges.First().PrevVertex.Position;
+                var endPoint = path.GetLastSection().Edges.Last().NextVertex.Position;
 
                 // Closed paths, and open paths whose ends meet within the tolerance of 2, each
                 // form a single closed group with one true start flag.
@@ -226,8 +224,8 @@ namespace Zenretia.CAD.Models
                 var startFlags = new List<bool>() { true };
                 bool reverseFlagM = false;
 
-                var startPoint = baseItem.GetFirstSection().Edges.First().Vertices.First().Position;
-                var endPoint = baseItem.GetLastSection().Edges.Last().Vertices.Last().Position;
+                var startPoint = baseItem.GetFirstSection().Edges.First().PrevVertex.Position;
+                var endPoint = baseItem.GetLastSection().Edges.Last().NextVertex.Position;
 
                 // The base path is removed before the search so it cannot match its own ends.
                 remainingItems.Remove(baseItem);
@@ -244,8 +242,8 @@ namespace Zenretia.CAD.Models
 
                     foreach (var remainingItem in remainingItems)
                     {
-                        var remainingItemStartPoint = remainingItem.GetFirstSection().Edges.First().Vertices.First().Position;
-                        var remainingItemEndPoint = remainingItem.GetLastSection().Edges.Last().Vertices.Last().Position;
+                        var remainingItemStartPoint = remainingItem.GetFirstSection().Edges.First().PrevVertex.Position;
+                        var remainingItemEndPoint = remainingItem.GetLastSection().Edges.Last().NextVertex.Position;
 
                         if (s == null)
                         {
@@ -345,9 +343,9 @@ namespace Zenretia.CAD.Models
                 }
 
                 // 始点と終点が一致していたら閉じたグループとする
-                startPoint = sectionPaths[0].GetFirstSection().Edges.First().Vertices.First().Position;
+                startPoint = sectionPaths[0].GetFirstSection().Edges.First().PrevVertex.Position;
                 var endSection = sectionPaths[^1].GetLastSection();
-                endPoint = endSection.Edges.Last().Vertices.Last().Position;
+                endPoint = endSection.Edges.Last().NextVertex.Position;
 
                 if (startPoint.Equals(endPoint, 2))
                 {

@@ -16,14 +16,14 @@ namespace Zenretia.CAD.Models
         /// </summary>
         private static CVertex FirstVertexOf(CPath path)
         {
-            return path.Shapes[0].Edges[0].Start;
+            return path.Shapes[0].Edges[0].PrevVertex;
         }
 
         private static CVertex LastVertexOf(CPath path)
         {
             var shapes = path.Shapes;
             var edges = shapes[shapes.Count - 1].Edges;
-            return edges[edges.Count - 1].End;
+            return edges[edges.Count - 1].NextVertex;
         }
 
         /// <summary>
@@ -337,7 +337,7 @@ namespace Zenretia.CAD.Models
             var lines = new List<CPath>();
             for (var i = 0; i < inPoints.Count; i++)
             {
-                var line = CPoint.Get(inPoints[i], outPoints[i]);
+                var line = CPath.CreateLine(inPoints[i], outPoints[i]);
                 lines.Add(line);
             }
 

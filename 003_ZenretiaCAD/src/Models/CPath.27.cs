@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenretia.CAD.Utils;
 using Zenretia.Numerics;
 
 
@@ -240,9 +239,9 @@ namespace Zenretia.CAD.Models
             if (!IsValid) return;
             var dicGradingOffsets = new Dictionary<CVertex, Vector2d>();
 
-            for (var i = 0; i < Section.Count; i++)
+            for (var i = 0; i < Sections.Count; i++)
             {
-                var section = Section[i];
+                var section = Sections[i];
                 var gstVertex = section.Edges[0].StartVertex;
                 var arcls = section.Edges;
                 var genVertex = arcls[arcls.Count - 1].EndVertex;
@@ -320,7 +319,7 @@ namespace Zenretia.CAD.Models
             // Unlike the single-position overload, a negative sampleIndex does nothing here.
             if (sampleIndex < 0) return;
             var orgPositions = origin.GetPositions().Select(v => v.Position).ToList();
-            var cPositions = CList.Create<CPosition>();
+            var cPositions = new List<CPosition>();
             foreach (var cPos in GetPositions())
             {
                 if (!cPos.IsDefine) continue;

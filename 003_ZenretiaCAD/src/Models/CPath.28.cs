@@ -300,7 +300,7 @@ namespace Zenretia.CAD.Models
             // Rules are cleared on every vertex as well as in the list. Returns this so calls can
             // be chained.
             this.CollectVertices().ForEach(v => v.SetGRules(new List<CGRule>()));
-            this.GradingPositions.Clear();
+            this.GradingPositions().Clear();
             return this;
         }
 

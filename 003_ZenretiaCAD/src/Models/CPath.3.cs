@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using Zenretia.CAD;
-using Zenretia.Dxf.Entities;
+
 using Zenretia.Numerics;
 using Zenretia.Geometrics;
 using Zenretia.Dxf;
@@ -22,7 +22,7 @@ namespace Zenretia.CAD.Models
             {
                 return false;
             }
-            if (s.Edges.ToList().Count < 2)
+            if (s.Edges().ToList().Count < 2)
             {
                 return false;
             }
@@ -65,7 +65,7 @@ namespace Zenretia.CAD.Models
                     s.Segments.Add(new CSegment(p));
                 }
             }
-            List<CPosition> l = s.Positions.ToList();
+            List<CPosition> l = s.Positions().ToList();
             if (l.Count < 2 || (s.IsCCW && l.Count == 2))
             {
                 CPath.ProcessOrEdges(s);
@@ -204,7 +204,7 @@ namespace Zenretia.CAD.Models
                 }
                 return this;
             }
-            List<CEdge> le = this.Edges.ToList();
+            List<CEdge> le = this.Edges().ToList();
             int index = le.FindIndex(e => e.StartVertex == rv);
             // Covers both an index of 0 and an index of -1, where no edge starts at the matched
             // vertex. The path is then rebuilt through Split instead of being rotated in place.
@@ -352,8 +352,8 @@ namespace Zenretia.CAD.Models
                 {
                     for (int i = 0; i < sr.Notches.Count; i++)
                     {
-                        CSection n = this.Notches[i];
-                        CSection k = sr.Notches[i];
+                        CNotch n = this.Notches[i];
+                        CNotch k = sr.Notches[i];
                         if (n.IsHighlighted)
                             k.IsHighlighted = n.IsHighlighted;
                         if (n.IsHovered)

@@ -55,7 +55,7 @@ public partial class CPath : CCurve, IDirectionObject
 
         Vector2d? intersection = null;
         var beziers = new List<CBezier>();
-        foreach (var edge in piece.Edges)
+        foreach (var edge in piece.Edges())
         {
             // The edges are broken into Beziers so the end direction comes from the first or last
             // curve.

@@ -393,5 +393,19 @@ public partial class CPath : CCurve, IDirectionObject
         return result;
     }
 
-    internal readonly partial record struct CrossingPoint(int Index, double Distance, Vector2d Point, double Parameter, Vector2d Direction);
+    internal readonly partial struct CrossingPoint(int edgeIndex, double t, Vector2d position, double lengthToAnchor, Vector2d tangent)
+    {
+        private readonly int index = edgeIndex;
+        private readonly double distance = t;
+        private readonly Vector2d point = position;
+        private readonly double angle = lengthToAnchor;
+        private readonly Vector2d direction = tangent;
+        public int EdgeIndex => index;
+        public double T => distance;
+        public Vector2d Position => point;
+        public double LengthToAnchor => angle;
+        public double ScaledStartAngle => angle;
+        public double ScaledFinishAngle => distance;
+        public Vector2d Direction => direction;
+    }
 }

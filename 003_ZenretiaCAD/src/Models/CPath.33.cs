@@ -181,6 +181,8 @@ public partial class CPath : CCurve, IDirectionObject
             get => isReversed;
             init => isReversed = value;
         }
+        public int Start => row;
+        public int End => column;
 
         public override string ToString()
         {
@@ -272,6 +274,8 @@ public partial class CPath : CCurve, IDirectionObject
             get => endOffset;
             init => endOffset = value;
         }
+        public double WorkingTolerance { get; init; }
+        public CPath? Boundary { get; init; }
         public int SegmentCount => PointListCount.Get(GradingPointsAccessor.Get(this)) - IndexConstants.IntConstant(1);
 
         public double WrappedDelta(double first, double second)
@@ -294,7 +298,7 @@ public partial class CPath : CCurve, IDirectionObject
         {
             return InstanceHolder203.Min(InstanceHolder203.Min(GradingSpanDistance.Compute(this, SpanIndexer.Get(GradingDistancesAccessor.Get(this), first), second), GradingSpanDistance.Compute(this, SpanIndexer.Get(GradingDistancesAccessor.Get(this), first + IndexConstants.IntConstant(1)), second)), InstanceHolder203.Min(GradingSpanDistance.Compute(this, SpanIndexer.Get(GradingDistancesAccessor.Get(this), second), first), GradingSpanDistance.Compute(this, SpanIndexer.Get(GradingDistancesAccessor.Get(this), second + IndexConstants.IntConstant(1)), first)));
         }
-        private double WrapToPeriod(double value)
+        internal double WrapToPeriod(double value)
         {
             double n = value % GradingPeriodAccessor.Get(this);
             return n < IndexConstants.DoubleConstant(0) ? n + GradingPeriodAccessor.Get(this) : n;

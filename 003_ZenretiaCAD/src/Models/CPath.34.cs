@@ -307,7 +307,7 @@ namespace Zenretia.CAD.Models
             {
                 // ??= assigns only while the slot is null, so the first delegate stored is kept
                 // for every later call.
-                return path.Vertices.Select(VertexPointSelector ??= Instance.GetVertexPoint).ToList();
+                return path.Vertices().Select(VertexPointSelector ??= Instance.GetVertexPoint).ToList();
             }
             internal Vector2d GetVertexPoint(CVertex vertex)
             {
@@ -652,7 +652,7 @@ namespace Zenretia.CAD.Models
                 // then keeps its old contents. ToList stores a snapshot, so later edits to the
                 // path's Positions do not reach the cache.
                 try { CPath path = Paths.GetOrNull(index); if (path != null)
-                    { Positions2[index] = path.Positions.ToList(); } } catch { }
+                    { Positions2[index] = path.Positions().ToList(); } } catch { }
             }
         }
         internal sealed class ThresholdPredicate

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Zenretia.GDI;
-using Zenretia.IntMath;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;
@@ -100,7 +98,7 @@ public partial class CPath : CCurve, IDirectionObject
                         // The state is -1 while the enumerator is being created, so a throw here
                         // leaves nothing for Dispose to release.
                         state = -1;
-                        vertices = SourcePath.Vertices.Where(DelegateCache.Instance.IsVertexUnlinked).GetEnumerator();
+                        vertices = SourcePath.Vertices().Where(DelegateCache.Instance.IsVertexUnlinked).GetEnumerator();
                         state = -3;
                         break;
                     case 1:
@@ -231,7 +229,7 @@ public partial class CPath : CCurve, IDirectionObject
                         state = -1;
                         // OfType drops elements that are null or not CNotch, so the count may be
                         // lower than the vertex count.
-                        notches = ((IEnumerable)SourcePath.Vertices).OfType<CNotch>().GetEnumerator();
+                        notches = SourcePath.Vertices().OfType<CNotch>().GetEnumerator();
                         state = -3;
                         break;
                     case 1:
@@ -352,7 +350,7 @@ public partial class CPath : CCurve, IDirectionObject
                 {
                     case 0:
                         state = -1;
-                        vertices = SourcePath.Vertices.GetEnumerator();
+                        vertices = SourcePath.Vertices().GetEnumerator();
                         state = -3;
                         break;
                     case 1:
@@ -504,7 +502,7 @@ public partial class CPath : CCurve, IDirectionObject
                         state = -1;
                         // Requires at least one segment whose first edge exists. This indexing
                         // runs on the first MoveNext.
-                        previousVertex = path.Segments[0].Edges[0].StartVertex;
+                        previousVertex = path.Segments.Count > 0 && path.Segments[0].Edges.Count > 0 ? path.Segments[0].Edges[0].PrevVertex : null;
                         segments = path.Segments.GetEnumerator();
                         state = -3;
                         break;
@@ -526,7 +524,7 @@ public partial class CPath : CCurve, IDirectionObject
                         // Yields each edge's start vertex and skips edges that have none.
                         while (edges.MoveNext())
                         {
-                            CVertex vertex = edges.Current.StartVertex;
+                            CVertex vertex = edges.Current.PrevVertex;
                             if (vertex != null)
                             {
                                 current = vertex;
@@ -540,14 +538,14 @@ public partial class CPath : CCurve, IDirectionObject
                         // After a segment's edges are exhausted, the last segment may add its
                         // final end vertex. Example: open A→B, B→C yields A, B, C. Closed A→B,
                         // B→C, C→A yields A, B, C and skips the repeated A.
-                        CVertex first = segment.Edges[0].StartVertex;
+                        CVertex first = segment.Edges[0].PrevVertex;
                         SegmentCollection pathSegments = path.Segments;
                         // The comparison is by reference, so only the very last segment object in
                         // the collection qualifies.
                         if (ReferenceEquals(segment, pathSegments[pathSegments.Count - 1]))
                         {
                             EdgeCollection segmentEdges = segment.Edges;
-                            CVertex last = segmentEdges[segmentEdges.Count - 1].EndVertex;
+                            CVertex last = segmentEdges[segmentEdges.Count - 1].NextVertex;
                             if (last != null && !ReferenceEquals(last, first) && !ReferenceEquals(last, previousVertex))
                             {
                                 current = last;

@@ -16,7 +16,7 @@ namespace Zenretia.CAD.Models
             transform.Transform2 = m;
 
             // apply generalized CTM transform
-            Vertices.ForEach(transform.TransformVertex);
+            Vertices().ForEach(transform.TransformVertex);
 
             // update cached data
             UpdateCache();
@@ -28,7 +28,7 @@ namespace Zenretia.CAD.Models
             translate.Offset = v;
 
             // apply translation to all vertices
-            Vertices.ForEach(translate.ShiftVertex);
+            Vertices().ForEach(translate.ShiftVertex);
 
             // update cached data
             UpdateCache();
@@ -41,7 +41,7 @@ namespace Zenretia.CAD.Models
             rotate.Factor = r;
 
             // apply rotation transform
-            Vertices.ForEach(rotate.ScaleVertex);
+            Vertices().ForEach(rotate.ScaleVertex);
 
             // update cached data
             UpdateCache();
@@ -54,7 +54,7 @@ namespace Zenretia.CAD.Models
             mirror.Max = v1;
 
             // apply mirror transform (using given axis)
-            Vertices.ForEach(mirror.ClampVertex);
+            Vertices().ForEach(mirror.ClampVertex);
 
             // update cached data
             UpdateCache();
@@ -78,7 +78,7 @@ namespace Zenretia.CAD.Models
             scaler.Value = scale;
 
             // apply scale transform
-            pathvtxs = Vertices.ToList();
+            pathvtxs = Vertices().ToList();
             pathvtxs.ForEach(scaler.ApplyValue);
 
             // remove duplicates
@@ -115,7 +115,7 @@ namespace Zenretia.CAD.Models
             scaler.Delta = scale;
 
             // apply 2-axis scale transform
-            pathvtxs = Vertices.ToList();
+            pathvtxs = Vertices().ToList();
             pathvtxs.ForEach(scaler.ApplyDelta);
 
             // remove duplicates
@@ -144,7 +144,7 @@ namespace Zenretia.CAD.Models
             //move selected vertices to specified vector, will try to smooth move as possible
             if (IsLocked) { return; }
 
-            List<CEdge> edges = Edges.ToList<CEdge>();
+            List<CEdge> edges = Edges().ToList<CEdge>();
 
             // An empty edge list would leave the first run empty and break the indexing of list[0]
             // below.
@@ -157,7 +157,7 @@ namespace Zenretia.CAD.Models
             bool nonLinearPathFlag = segments.Any(DelegateCache.Instance.IsSegmentLinked);
 
             //check if selected vertices forms nice line with each other
-            List<CVertex> selectedVerts = Vertices.Where(
+            List<CVertex> selectedVerts = Vertices().Where(
                 DelegateCache.Instance.IsVertexLinked).ToList<CVertex>();
 
             if (selectedVerts.Count == 0)
@@ -166,7 +166,7 @@ namespace Zenretia.CAD.Models
             }
 
             // When every vertex is selected the whole path moves rigidly and no runs are built.
-            if (selectedVerts.Count == Vertices.Count())
+            if (selectedVerts.Count == Vertices().Count())
             {
                 Translate(v); return;
             }
@@ -288,7 +288,7 @@ namespace Zenretia.CAD.Models
 
             // Positions are written only after the check above, so a dropped move leaves the path
             // unchanged. Vertices with no entry keep their position.
-            foreach (CVertex vertex in Vertices)
+            foreach (CVertex vertex in Vertices())
             {
                 Vector2d pos;
                 if (dict.TryGetValue(vertex, out pos))
@@ -306,7 +306,7 @@ namespace Zenretia.CAD.Models
             LocalTranslateContext vertexTranslator = new LocalTranslateContext();
             vertexTranslator.Offset = v;
             // don't translate non-selected vertices
-            List<CVertex> selectedVerts = Vertices.Where(DelegateCache.Instance.IsVertexLinkedAlt).ToList();
+            List<CVertex> selectedVerts = Vertices().Where(DelegateCache.Instance.IsVertexLinkedAlt).ToList();
 
             // With no selected vertex the cache is not updated.
             if (selectedVerts.Count == 0) { return; }
@@ -327,7 +327,7 @@ namespace Zenretia.CAD.Models
             if (Sections.Count == 0) { return; }
 
             // Grading runs only when exactly one position passes IsPositionLinked.
-            if (Positions.Where(DelegateCache.Instance.IsPositionLinked).ToList().Count != 1)
+            if (Positions().Where(DelegateCache.Instance.IsPositionLinked).ToList().Count != 1)
             {
                 return;
             }
@@ -378,7 +378,7 @@ namespace Zenretia.CAD.Models
                 pathedges.Add(ydf);
             }
 
-            foreach (CVertex vertex in Vertices)
+            foreach (CVertex vertex in Vertices())
             {
                 Vector2d yex;
                 if (moved.TryGetValue(vertex, out yex))

@@ -113,7 +113,7 @@ namespace Zenretia.CAD.Models
 			double totalLength = lengths[lengths.Length - 1];
 			if (totalLength <= IndexConstants.DoubleConstant(2)) { return []; }
 
-			bool wrap = this.Closed;
+			bool wrap = this.IsClosed;
 			var anchors = new List<CrossingPoint>();
 
 			foreach (Vector2d position in positions)
@@ -143,7 +143,7 @@ namespace Zenretia.CAD.Models
 				ordered = rotated;
 			}
 
-			return CreateSubPaths(edges, lengths, ordered, shapeTolerance);
+			return BuildSubPaths(edges, lengths, ordered, shapeTolerance);
 		}
 
 		/// <summary>
@@ -157,7 +157,7 @@ namespace Zenretia.CAD.Models
 
 			foreach (CPath path in CutAt([position]))
 			{
-				if (path.DistanceTo(referencePoint, IndexConstants.DoubleConstant(1), out var pathPosition, out _, out _, out _, out _, out _, out _, out _))
+				if (path.GetNearest(referencePoint, IndexConstants.DoubleConstant(1), out var pathPosition, out _, out _, out _, out _, out _, out _, out _))
 				{
 					if (pathPosition.HasValue)
 					{
@@ -205,7 +205,7 @@ namespace Zenretia.CAD.Models
 					Vector2d lineStart = linePosition.Value;
 					linePosition = edge.EndPosition;
 					Vector2d direction = linePosition.Value - lineStart;
-					double lengthSquared = direction.LengthSquared;
+					double lengthSquared = direction.LengthSquared();
 
 					// Zero-length lines have no direction to project onto.
 					if (lengthSquared <= IndexConstants.DoubleConstant(0))

@@ -14,8 +14,8 @@ public partial class CPath : CCurve, IDirectionObject
         {
             return [];
         }
-        var startVertex = Segments[0].Edges[0].Vertices[0];
-        var endVertex = Segments[^1].Edges[^1].Vertices[^1];
+        var startVertex = Segments[0].Edges[0].PrevVertex;
+        var endVertex = Segments[^1].Edges[^1].NextVertex;
         if (startVertex == null || endVertex == null)
         {
             return [];
@@ -29,8 +29,8 @@ public partial class CPath : CCurve, IDirectionObject
             {
                 var segment = Segments[i];
                 endT += segment.GetLength();
-                var segmentStart = segment.Edges[0].Vertices[0];
-                var segmentEnd = segment.Edges[^1].Vertices[^1];
+                var segmentStart = segment.Edges[0].PrevVertex;
+                var segmentEnd = segment.Edges[^1].NextVertex;
                 if (segmentStart == null || segmentEnd == null)
                 {
                     continue;
@@ -86,8 +86,8 @@ public partial class CPath : CCurve, IDirectionObject
         foreach (var tuple in tuples)
         {
             var (t, segment, position) = tuple;
-            var segmentStart = segment.Edges[0].Vertices[0];
-            var segmentEnd = segment.Edges[^1].Vertices[^1];
+            var segmentStart = segment.Edges[0].PrevVertex;
+            var segmentEnd = segment.Edges[^1].NextVertex;
             if (segmentStart == null || segmentEnd == null)
             {
                 continue;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Zenretia.Commons;
 using Zenretia.Numerics;
 using Zenretia.Geometrics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models;
 
@@ -135,7 +133,7 @@ public partial class CPath
                 }
 
                 CPath path = seg.ToPath();
-                foreach (CVertex vertex in path.Vertices)
+                foreach (CVertex vertex in path.Vertices())
                 {
                     // A new vertex within tolerance of an original vertex takes that vertex
                     // through SetSegment. Unmatched vertices keep their own state.
@@ -166,7 +164,7 @@ public partial class CPath
         {
             // Maps each segment to the division points that lie on it. Segments that are not in
             // the map stay whole.
-            var DsDict = this.MakePs(places);
+            var DsDict = this.GetSegmentToDividePositions(places);
             if (isSelectedOnly)
             {
                 DsDict = DsDict.Where(kv => kv.Key.IsSelected).ToDictionary(kv => kv.Key, kv => kv.Value);
@@ -343,7 +341,7 @@ public partial class CPath
                 }
 
                 CPath path = split.ToPath();
-                foreach (CVertex vertex in path.Vertices)
+                foreach (CVertex vertex in path.Vertices())
                 {
                     var cVertex = closePath.FindVertex(vertex.Position, IntConstants.DoubleConstant(2));
                     if (cVertex != null)
@@ -393,7 +391,7 @@ public partial class CPath
     /// </summary>
     public CPath Divide(Vector2d position, Vector2d referencePoint)
     {
-        var a = this.GetPerpendicular(position, false).Cast<CPath>();
+        var a = this.Divide([position], false).Cast<CPath>();
         CPath divided = null;
         double distance = IntConstants.DoubleConstant(18);
         Vector2d? perpendicular = null, intersect = null, other = null;

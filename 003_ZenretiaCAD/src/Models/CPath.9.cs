@@ -139,7 +139,7 @@ namespace Zenretia.CAD.Models
         return [];
       }
       // Only a closed outline can be split, and only by an open tool.
-      if (!IsClosed() || toolPath.IsClosed())
+      if (!IsClosed || toolPath.IsClosed)
       {
         return [];
       }
@@ -175,7 +175,7 @@ namespace Zenretia.CAD.Models
       }
       else
       {
-        extendToolPath = Intersectn(toolPath, this, sampleIndex);
+        extendToolPath = toolPath.ExtendBothSideInternalLine(this, sampleIndex);
         if (extendToolPath == null)
         {
           return [];
@@ -255,7 +255,7 @@ namespace Zenretia.CAD.Models
           CPath joined = bp.DivideByInternalPaths(UGeo.Tolerance, beClosed: true);
 
           // Step 3-4. Add the joined path when it is closed
-          if (joined.IsClosed())
+          if (joined.IsClosed)
           {
             // Each closed result is rotated to begin at the original outline's first vertex.
             joined = joined.TrimAt(GLocation(vsOrg), false);
@@ -316,7 +316,7 @@ namespace Zenretia.CAD.Models
       List<CPath> pDivided;
 
       // Step 0. Check the validity operation
-      if (!IsClosed())
+      if (!IsClosed)
       {
         return [];
       }
@@ -334,7 +334,7 @@ namespace Zenretia.CAD.Models
         CPath toolP = linePaths[i];
 
         // Step 3-2. Check validity of the path object
-        if (toolP.Count == 0 || toolP.IsClosed())
+        if (toolP.Count == 0 || toolP.IsClosed)
         {
           // One invalid tool aborts the whole operation and discards the pieces already completed.
           return [];
@@ -349,7 +349,7 @@ namespace Zenretia.CAD.Models
         }
 
         // Step 3-4. Generate a point beside the line path toward the outside direction
-        Vector2d dev = (GLocation(sPos) + GLocation(ePos)) * IndexConstants.DoubleConstant(6) + Vector2d.Normalize((GLocation(ePos) - GLocation(sPos)).GTranspose(isNormal));
+        Vector2d dev = (GLocation(sPos) + GLocation(ePos)) * IndexConstants.DoubleConstant(6) + Vector2d.Normalize((GLocation(ePos) - GLocation(sPos)).Normal(isNormal));
 
         // Step 3-5. Find the divided paths
         pDivided = pDived.SplitByInternalLine(toolP, isClosed, out _);

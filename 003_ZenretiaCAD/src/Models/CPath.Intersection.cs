@@ -109,7 +109,7 @@ namespace Zenretia.CAD.Models
             Vector2d start, Vector2d end, bool isInside = true)
         {
             var intersections = new List<Vector2d>();
-            foreach (var edge in Edges)
+            foreach (var edge in Edges())
             {
                 var tempIntersections = edge.GetIntersection(start, end, isInside);
                 foreach (var intersection in tempIntersections)
@@ -127,7 +127,7 @@ namespace Zenretia.CAD.Models
             Vector2d center, double radius, bool isInside = true)
         {
             var intersections = new List<Vector2d>();
-            foreach (var edge in Edges)
+            foreach (var edge in Edges())
             {
                 var tempIntersections = edge.GetIntersection(center, radius, isInside);
                 foreach (var intersection in tempIntersections)

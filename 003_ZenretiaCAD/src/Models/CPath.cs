@@ -6,8 +6,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using SkiaSharp;
-using Zenretia.CAD.Utilities;
-using Zenretia.Geometry;
+using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;
@@ -25,11 +24,11 @@ public partial class CPath : CCurve, IDirectionObject
     [Category("Attribute")]
     [Display(Name = "Path Type", Order = 11)]
     public CPathType PathType =>
-        IsPoint ? CPathType.CPoint
-        : IsLine ? CPathType.CLine
-        : IsCurve ? CPathType.CCurve
-        : IsPolyline ? CPathType.CPolyline
-        : CPathType.CPath;
+        IsPoint ? CPathType.Point
+        : IsLine ? CPathType.Line
+        : IsCurve ? CPathType.Curve
+        : IsPolyline ? CPathType.Polyline
+        : CPathType.Path;
 
     /// <summary>
     /// If true, this CPath formally qualifies as a CPoint, having one segment, which is just a point.
@@ -59,7 +58,7 @@ public partial class CPath : CCurve, IDirectionObject
     /// If true, this CPath formally qualifies as a CPolyline, having two or more segments whose edges are all lines.
     /// </summary>
     [Browsable(false)]
-    public bool IsPolyline => Segments.Count > 1 && !Edges.Any(edge => !edge.IsLine);
+    public bool IsPolyline => Segments.Count > 1 && !Edges().Any(edge => !edge.IsLine);
 
     /// <summary>
     /// If true, this path has several segments and qualifies as none of the simpler path types.
@@ -82,8 +81,8 @@ public partial class CPath : CCurve, IDirectionObject
                 || Segments[0].Edges.Count <= 0
                 || Segments[^1].Edges.Count <= 0)
                 return false;
-            var first = Segments[0].Edges[0].Start;
-            var last = Segments[^1].Edges[^1].End;
+            var first = Segments[0].Edges[0].PrevVertex;
+            var last = Segments[^1].Edges[^1].NextVertex;
             // Closure needs the very same vertex object at both ends; two separate vertices at
             // equal positions still count as open.
             return first != null && last != null && ReferenceEquals(first, last);
@@ -107,7 +106,7 @@ public partial class CPath : CCurve, IDirectionObject
         if (asPositions.First() == asPositions.Last())
             asPositions.RemoveAt(asPositions.Count - 1);
         // A negative clockwise area means the vertices run counter-clockwise.
-        return asPositions.ClockwisePathArea() < 0.0;
+        return asPositions.GetSignedArea() > 0.0;
     }
 
     /// <summary>
@@ -144,7 +143,7 @@ public partial class CPath : CCurve, IDirectionObject
                 var end = End;
                 var start = Start;
                 centroid = end.HasValue && start.HasValue
-                    ? (end.Value - start.Value) * IntConstants.DoubleConstant(17)
+                    ? (end.Value + start.Value) * IntConstants.DoubleConstant(6)
                     : null;
             }
             else
@@ -153,7 +152,7 @@ public partial class CPath : CCurve, IDirectionObject
                 // An area-weighted centroid needs at least three sampled positions; with fewer,
                 // the result stays null.
                 if (asPositions.Count > 2)
-                    centroid = asPositions.CentroidAreaWt(asPositions.First());
+                    centroid = asPositions.First().Centroid(asPositions);
             }
             return centroid;
         }
@@ -216,7 +215,7 @@ public partial class CPath : CCurve, IDirectionObject
                     builder.AddPath(cutShapeSubject.SKPath, SKPathAddMode.Append);
                     // With even-odd fill, the region covered by both the outline and the cut shape
                     // is left unfilled. Without a cut shape, the default fill type is kept.
-                    builder.SetFillType(SKPathFillType.EvenOdd);
+                    builder.FillType = SKPathFillType.EvenOdd;
                 }
                 // Detach takes the finished path out of the builder before the using declaration
                 // disposes it.
@@ -362,7 +361,7 @@ public partial class CPath : CCurve, IDirectionObject
     {
         if (Segments.Count == 0)
             return EmptySKPath;
-        var start = Segments[0].Edges[0].Start;
+        var start = Segments[0].Edges[0].PrevVertex;
         if (start == null)
             return EmptySKPath;
         // A point has no extent to stroke, so it draws nothing.
@@ -372,16 +371,16 @@ public partial class CPath : CCurve, IDirectionObject
         var layerType = this.GetLayerType();
         if (layerType == CLayerType.CDXFText || layerType == CLayerType.CDXFMText)
         {
-            var textStart = Segments[0].Edges[0].Start.Position;
-            var textEnd = Segments[^1].Edges[^1].End.Position;
+            var textStart = Segments[0].Edges[0].PrevVertex.Position;
+            var textEnd = Segments[^1].Edges[^1].NextVertex.Position;
             // Coincident ends give no direction for the tick, so nothing is drawn.
-            if (textStart.NearlyEquals(textEnd, IntConstants.DoubleConstant(9)))
+            if (textStart.IsNear(textEnd, IntConstants.DoubleConstant(9)))
                 return EmptySKPath;
             builder.MoveTo(textStart.ToSKPoint());
             // The tick length scales with the distance between the ends.
-            var textLength = (textStart - textEnd).Norm * IntConstants.DoubleConstant(28);
-            var textAngle = (textEnd - textStart).Angle.ToDegrees() + IntConstants.DoubleConstant(29);
-            var textMark = textEnd.ArcPoint(textLength, textAngle.ToRadians());
+            var textLength = (textStart - textEnd).Length * IntConstants.DoubleConstant(28);
+            var textAngle = (textEnd - textStart).Angle().ToDegree() + IntConstants.DoubleConstant(29);
+            var textMark = textEnd.Rotate(textLength, textAngle.ToRadian());
             builder.LineTo(textEnd.ToSKPoint());
             builder.LineTo(textMark.ToSKPoint());
             return builder.Detach();
@@ -390,22 +389,22 @@ public partial class CPath : CCurve, IDirectionObject
         {
             // The circle layer is drawn as an arrow: a shaft from start to end, then two head
             // strokes at plus and minus the same angle offset.
-            var circleStart = Segments[0].Edges[0].Start.Position;
-            var lineEnd = Segments[^1].Edges[^1].End.Position;
-            if (circleStart.NearlyEquals(lineEnd, IntConstants.DoubleConstant(9)))
+            var circleStart = Segments[0].Edges[0].PrevVertex.Position;
+            var lineEnd = Segments[^1].Edges[^1].NextVertex.Position;
+            if (circleStart.IsNear(lineEnd, IntConstants.DoubleConstant(9)))
                 return EmptySKPath;
             var circleDirection = circleStart - lineEnd;
             // Head length is proportional to the shaft length.
-            var headLength = circleDirection.Norm * IntConstants.DoubleConstant(30);
-            var headAngle = (lineEnd - circleStart).Angle.ToDegrees() + IntConstants.DoubleConstant(29);
-            var head = lineEnd.ArcPoint(headLength, headAngle.ToRadians());
+            var headLength = circleDirection.Length * IntConstants.DoubleConstant(30);
+            var headAngle = (lineEnd - circleStart).Angle().ToDegree() + IntConstants.DoubleConstant(29);
+            var head = lineEnd.Rotate(headLength, headAngle.ToRadian());
             builder.MoveTo(circleStart.ToSKPoint());
             builder.LineTo(lineEnd.ToSKPoint());
             builder.LineTo(head.ToSKPoint());
             // Returning to the tip makes both head strokes start from the arrow point.
             builder.LineTo(lineEnd.ToSKPoint());
-            headAngle = (lineEnd - circleStart).Angle.ToDegrees() - IntConstants.DoubleConstant(29);
-            head = lineEnd.ArcPoint(headLength, headAngle.ToRadians());
+            headAngle = (lineEnd - circleStart).Angle().ToDegree() - IntConstants.DoubleConstant(29);
+            head = lineEnd.Rotate(headLength, headAngle.ToRadian());
             builder.LineTo(head.ToSKPoint());
             return builder.Detach();
         }
@@ -419,13 +418,13 @@ public partial class CPath : CCurve, IDirectionObject
                 // Point edges add no drawing and are not counted.
                 if (edge.IsPoint)
                     continue;
-                var edgeStart = edge.Start.Position;
-                var edgeEnd = edge.End.Position;
+                var edgeStart = edge.PrevVertex.Position;
+                var edgeEnd = edge.NextVertex.Position;
                 if (edge.IsLine)
                 {
                     // Zero-length lines are skipped and not counted, so a path made only of them
                     // comes out empty.
-                    if (edgeStart.NearlyEquals(edgeEnd, IntConstants.DoubleConstant(9)))
+                    if (edgeStart.IsNear(edgeEnd, IntConstants.DoubleConstant(9)))
                         continue;
                     builder.LineTo(edgeEnd.ToSKPoint());
                 }

@@ -213,6 +213,15 @@ public class EdgeCollection: IReadOnlyList<CEdge>
         return edges;
     }
 
+    /// <summary>Other names the path code reads, removes and splits off edges under.</summary>
+    public CEdge GetEdge(int index) => this[index];
+
+    public void RemoveEdge(CEdge edge, bool isArrange = true) => Remove(edge, isArrange);
+
+    public CEdge[] Split(int index, bool isArrange = true) => RemoveRange(index, isArrange);
+
+    public CEdge[] BlindEntries(int index, bool isArrange = true) => RemoveRange(index, isArrange);
+
     /// <summary>
     /// エッジの削除
     /// </summary>

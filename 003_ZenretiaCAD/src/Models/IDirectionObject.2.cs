@@ -5,7 +5,7 @@ namespace Zenretia.CAD.Models;
 /// <summary>
 /// Start and End are nullable, so either may be missing.
 /// </summary>
-public interface IDirectionObject
+public partial interface IDirectionObject
 {
     #region Public Properties
 

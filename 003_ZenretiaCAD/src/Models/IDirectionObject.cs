@@ -7,7 +7,7 @@ namespace Zenretia.CAD.Models;
 /// <summary>
 /// 方向オブジェクト
 /// </summary>
-public interface IDirectionObject
+public partial interface IDirectionObject
 {
     public IEnumerable<CVertex> Vertices();
 }

@@ -247,6 +247,15 @@ public class SegmentCollection : IReadOnlyList<CSegment> {
             _mSegments.Add(item);
         }
     }
+    /// <summary>Other names the path code reads and removes segments under.</summary>
+    public CSegment GetSegment(int index) => this[index];
+
+    public void RemoveSegment(CSegment segment, bool isArrange = true) => Remove(segment, isArrange);
+
+    public void StartFrom(CSegment first) => Rotate(first);
+
+    public CSegment[] RemoveFrom(int index, bool isArrange = true) => RemoveRange(index, isArrange);
+
     #endregion
 
     #region Dispose
@@ -265,8 +274,8 @@ public class SegmentCollection : IReadOnlyList<CSegment> {
     void Arrange(CSegment m) {
         // m.Path must still be set here. Every non-null edge of the owning path is removed, not
         // only edges that touch m.
-        for (var i = 0; i < m.Path!.Edges.Count; i++) {
-            var item = m.Path.Edges[i];
+        for (var i = 0; i < m.Path!.Edges().Count; i++) {
+            var item = m.Path.Edges()[i];
             if (item is not null)
                 m.Path.RemoveEdge(item);
         }
