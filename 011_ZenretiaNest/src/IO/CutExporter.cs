@@ -2,6 +2,8 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.Noding.Snapround;
 using System.Text;
 using Zenretia.Cutting;
+using Zenretia.Cutting.IO;
+using Zenretia.Cutting.Operations;
 using Zenretia.Nest.Models;
 using Zenretia.Numerics;
 using Geometry = NetTopologySuite.Geometries.Geometry;
@@ -12,56 +14,54 @@ public class CutExporter
 {
     public bool OptimizeSequence { get; set; } = false;
     public bool IsContainInternalLine { get; set; } = false;
-    public CutUnit Unit { get; set; } = CutUnit.Millimeter;
+    public CutUnit Unit { get; set; } = CutUnit.Um;
     public bool NotchFirst { get; set; } = false;
 
-    public CutBuilder builder = new CutBuilder { SetUnit = CutUnit.Millimeter };
+    public CutBuilder builder = new CutBuilder { Unit = CutUnit.Um };
 
     public void Export(string filePath, MkMarker marker)
     {
         string name = Path.GetFileNameWithoutExtension(filePath);
 
         /// group boundaries and their features (internal line, notches, drill holes)
-        builder.StartCutGroup(1, name);
-        foreach (var part in marker.Parts)
+        builder.StartFile(1, name);
+        foreach (var part in marker.Places)
         {
             AddGroup(part);
         }
-        builder.EndCutGroup();
+        builder.EndFile();
 
-        CutRoot cut = new CutRoot(builder.Build().CutCommands());
+        CutRoot cut = CutReader.BuildRoot(builder.Root.Cmds());
 
         if (OptimizeSequence)
         {
-            var cache = PathOptimizer.Cache(cut);
+            var cache = new CutCache(cut);
             cache.Build();
-            PathOptimizer.Default.Optimize(cut, cache);
+            new CutSequenceOptimizer().OptimizeAll(cut, cache);
         }
 
-        cut.AddCommandToPath();
-        
         StringBuilder text = new();
 
-        foreach (var command in cut.CutCommands())
-            text.AppendLine(command.ToString());
+        foreach (var command in cut.Cmds())
+            text.AppendLine(command.Output());
 
         File.WriteAllText(filePath, text.ToString());
     }
 
     private void AddGroup(MkPart part)
     {
-        builder.StartCutPath();
+        builder.StartPart();
 
         var midpoint = part.Pivot;
         var transform = Matrix3x2d.Multiply(part.Transform, Matrix3x2d.CreateTranslation(midpoint.X, midpoint.Y));
-        builder.SetTransform(transform);
+        builder.PushMatrix(transform);
 
-        var group = part.Group;
+        var group = part.Shape;
 
         foreach (var hole in group.DrillHoles)
         {
             var drillPoint = hole.Point;
-            builder.SetPoint(drillPoint.X, drillPoint.Y);
+            builder.AppendDrill(drillPoint.X, drillPoint.Y);
         }
 
         var surface = group.Surface.Polygon;
@@ -69,25 +69,25 @@ public class CutExporter
 
         if (group.Notches.Count == 0)
         {
-            builder.SetPolylineRelative(exterior);
+            builder.AppendCut(exterior);
         }
         else if (NotchFirst)
         {
             //write notch first
-            foreach (var notch in group.Notches.Where(x => x.Type == NotchType.Standard))
-                builder.SetPolylineRelative((LineString)notch);
+            foreach (var notch in group.Notches.Where(x => x.Type == MkNotchType.Slit))
+                builder.AppendCut((LineString)notch);
 
             //exterior
-            builder.SetPolylineRelative(exterior);
+            builder.AppendCut(exterior);
         }
         else
         {
-            var notchLines = group.Notches.Where(x => x.Type == NotchType.Standard).Select(x => (LineString)x).ToList();
+            var notchLines = group.Notches.Where(x => x.Type == MkNotchType.Slit).Select(x => (LineString)x).ToList();
             var boundaries = GetBoundaryNotchesLineStrings(surface.Shell, notchLines).ToList();
 
             foreach (var line in boundaries)
             {
-                if (line is LineString notch) builder.SetPolylineRelative(notch);
+                if (line is LineString notch) builder.AppendCut(notch);
                 else throw new NotSupportedException();
             }
         }
@@ -101,14 +101,14 @@ public class CutExporter
                 foreach (var line in lines)
                 {
                     if (line is LineString notch)
-                        builder.SetPolylineRelative(notch);
+                        builder.AppendCut(notch);
 
                 }
             }
         }
 
-        builder.ResetTransform();
-        builder.EndCutPath();
+        builder.ResetMatrix();
+        builder.EndPart();
 
     }
 

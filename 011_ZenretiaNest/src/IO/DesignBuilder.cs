@@ -7,7 +7,6 @@ using System.Text.Json;
 using Zenretia.CAD.IO;
 using Zenretia.CAD.Models;
 using Zenretia.Dxf;
-using Zenretia.Nest.Models.CadDesigns;
 
 namespace Zenretia.Nest.IO;
 

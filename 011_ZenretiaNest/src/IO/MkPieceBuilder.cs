@@ -3,10 +3,8 @@ using NetTopologySuite.Geometries.Utilities;
 using Zenretia.CAD.Models;
 using Zenretia.Cutting;
 using Zenretia.Geometrics;
-using Zenretia.Geometrics.Objects;
 using Zenretia.Nest.Models;
 using Zenretia.Numerics;
-using Zenretia.Nesting.Models;
 
 namespace Zenretia.Nest.IO;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text.Json;
-using Zenretia.CAD.Exceptions;
 using Zenretia.CAD.IO;
 using Zenretia.CAD.Models;
 using Zenretia.Nest.Models;

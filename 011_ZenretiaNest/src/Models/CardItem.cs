@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using SkiaSharp.RichTextKit;
+using Topten.RichTextKit;
 
 namespace Zenretia.Nest.Models
 {
@@ -18,8 +18,8 @@ namespace Zenretia.Nest.Models
         public double Height { get; set; }
         public double MiniatureHeight { get; set; }
         public double SizeItemHeight { get; set; }
-        public BoundsD Bounds => new BoundsD(X, Y, Width, Height);
-        public BoundsD MiniatureBounds => new BoundsD(X, Y, Width, MiniatureHeight);
+        public BoundsD Bounds => BoundsD.Rect(X, Y, Width, Height);
+        public BoundsD MiniatureBounds => BoundsD.Rect(X, Y, Width, MiniatureHeight);
         public MkPart Part { get; }
         public MkPart[] SizeItems { get; }
 
@@ -60,7 +60,7 @@ namespace Zenretia.Nest.Models
 
         public BoundsD GetSizeItemBounds(int index)
         {
-            return new BoundsD(X, Y + MiniatureHeight + index * SizeItemHeight,
+            return BoundsD.Rect(X, Y + MiniatureHeight + index * SizeItemHeight,
                 Width, SizeItemHeight);
         }
         public MkPart HitTestSizeItem(Vector2d pos)
@@ -99,6 +99,9 @@ namespace Zenretia.Nest.Models
             }
             return count;
         }
+
+        public IEnumerable<MkPart> Parts => SizeItems.Length > 0 ? SizeItems : [Part];
+        public int PlaceCount => SumOfPlaces();
 
         public int SumOfPlaces() => SizeItems.Sum(a => a.QuantityPerBin);
         public int SumOfQuantity() => SizeItems.Sum(a => a.Quantity);

@@ -27,7 +27,7 @@ public static class HitTestExtensions
 
             if (!box.IntersectsWith(part.Bounds)) continue;
 
-            var clipped = Clipper.RectClip((box - part.Location).ToRect64(), part.LocalPoly);
+            var clipped = Clipper.RectClip((box - part.PlaceOffset).ToRect64(), part.LocalPoly);
             if (clipped.Count <= 0) continue;
             if (Clipper.Area(clipped[0]) <= 0) continue;
 
@@ -66,8 +66,8 @@ public static class HitTestExtensions
     }
 
     private static Rect64 ToRect64(this BoundsD a) => new(
-        a.Left.ToLong(),
-        a.Top.ToLong(),
-        a.Right.ToLong(),
-        a.Bottom.ToLong());
+        (a.Left * MkPart.ExactScale).ToLong(),
+        (a.Top * MkPart.ExactScale).ToLong(),
+        (a.Right * MkPart.ExactScale).ToLong(),
+        (a.Bottom * MkPart.ExactScale).ToLong());
 }

@@ -13,6 +13,13 @@ namespace Zenretia.Nest.Models
 		public double Height { get; set; }
 		public double WidthFactor { get; set; } = DataTables.GetDouble(1);
 
+		public string Text { get => Content; set => Content = value; }
+		public double Size => Height;
+		public double Scale { get => WidthFactor; set => WidthFactor = value; }
+		public double Rotation { get => Angle; set => Angle = value; }
+		public double AnchorX { get => X; set => X = value; }
+		public double AnchorY { get => Y; set => Y = value; }
+
 		public MkAnnotation() { }
 
 		public MkAnnotation Transform(Matrix3x2d m)

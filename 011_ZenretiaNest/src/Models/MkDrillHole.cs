@@ -38,6 +38,12 @@ namespace Zenretia.Nest.Models
 			return this;
 		}
 
+		public Vector2d Center => Position;
+
+		public Vector2d Point => Position;
+
+		public Geometry Shape => GetGeometry();
+
 		public Geometry GetGeometry()
 		{
 			return new Point(Position.X, Position.Y);

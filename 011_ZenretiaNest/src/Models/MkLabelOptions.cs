@@ -7,5 +7,9 @@ namespace Zenretia.Nest.Models
 		public bool ShowMaterial { get; set; } = true;
 		public bool ShowQuantity { get; set; } = true;
 		public bool RemoveEmptyLines { get; set; } = true;
+		public bool ShowIndex { get; set; } = true;
+		public bool ShowIndexOrName { get; set; }
+		public bool ShowPlace { get; set; } = true;
+		public bool ShowPlaceNo { get => ShowPlace; set => ShowPlace = value; }
 	}
 }

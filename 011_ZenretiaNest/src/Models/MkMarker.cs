@@ -91,7 +91,7 @@ public partial class MkMarker : ReactiveObject {
 
 		SizeBundle = sizeBundle;
 		SizeGroups = sizeGroup;
-		_cache = new(new(CACHE_SIZE));
+		_cache = new(new NestSource(this));
 		_nfpWorker = new(_cache);
 		_parts = new();
 		_placeSelection = new(this);
@@ -122,7 +122,7 @@ public partial class MkMarker : ReactiveObject {
 
 		SizeBundle = sizeBundle;
 		SizeGroups = sizeGroup;
-		_cache = new(new(CACHE_SIZE));
+		_cache = new(new NestSource(this));
 		_nfpWorker = new(_cache);
 		MkProject.PartCollection partsCol = new();
 		partsCol.AddRange(parts);
@@ -205,7 +205,7 @@ public partial class MkMarker : ReactiveObject {
 
 				used.Add(part);
 				var tmp = placement;
-				tmp.Part = part;
+				tmp = tmp with { Part = part };
 				result[i] = tmp;
 			}
 		}
@@ -244,7 +244,7 @@ public partial class MkMarker : ReactiveObject {
 		if (master.PieceShape is null || master.PieceShape.Outline.Area.IsNearZero())
 			return;
 
-		master.Label = master.Piece.Attributes.Label;
+		master.Label = master.Piece.Info.PieceName;
 		master.Quantity = master.Multiplicity * (int)Math.Round(SizeBundle.GetRatio(master.Size));
 		_parts.AddRange([master]);
 		RebalanceGroup(master);
@@ -368,7 +368,7 @@ public partial class MkMarker : ReactiveObject {
 
 	private static MkPart CreateCopy(MkPart part) {
 		var step = Math.Sign(part.OffsetX) != 0 ? Math.Sign(part.OffsetX) : 1;
-		var copy = new MkPart(part, part.IsFlipped, part.OffsetX + 34 * step, part);
+		var copy = new MkPart(part, part.IsFlipped, part.Angle, part.Master) { IsReverse = part.IsReverse, OffsetX = part.OffsetX + 34 * step };
 		copy.IsCopy = true;
 		return copy;
 	}
@@ -506,14 +506,14 @@ public partial class MkMarker : ReactiveObject {
 		foreach (var piece in zenretiaPieces) {
 			var pieceMasters = masters[piece].ToList();
 			var oldShape = pieceMasters.FirstOrDefault()?.PieceShape;
-			var newShape = new MkPieceShape(piece);
+			var newShape = MkPieceShape.From(piece);
 			pieceMasters.ForEach(p => p.PieceShape = newShape);
 
 			if (oldShape is not null &&
 				Math.Abs(Math.Abs(oldShape.Outline.Area) - Math.Abs(newShape.Outline.Area)) > 25)
 				_cache.Remove(oldShape.Key);
 
-			if (piece.Attributes.IsExcluded) {
+			if (piece.Info.Exclude) {
 				foreach (var part in partsByPiece[piece]) {
 					if (part.IsPlaced)
 						Unplace(part, true);
@@ -534,8 +534,8 @@ public partial class MkMarker : ReactiveObject {
 			}
 
 			foreach (var part in partsByPiece[piece]) {
-				part.Label = piece.Attributes.Label;
-				part.Quantity = piece.Attributes.Quantity * (int)Math.Round(SizeBundle.GetRatio(part.Size));
+				part.Label = piece.Info.PieceName;
+				part.Quantity = piece.Info.Quantity * (int)Math.Round(SizeBundle.GetRatio(part.Size));
 
 				if (part.IsMaster)
 					RefreshLayout(part);
@@ -546,7 +546,7 @@ public partial class MkMarker : ReactiveObject {
 
 			var flippedMaster = pieceMasters.FirstOrDefault(p => p.IsFlipped);
 
-			if (piece.Attributes.IsMirrored) {
+			if (piece.Info.Flip) {
 				if (flippedMaster is null) {
 					foreach (var master in pieceMasters.Where(p => !p.IsFlipped).ToList()) {
 						var mirror = master.CreateMirror();
@@ -678,7 +678,7 @@ public partial class MkMarker : ReactiveObject {
 	public void Unplace(MkPart part, bool resetPlaceFlip = true) {
 		part.IsPlaced = false;
 		part.PlaceMirror = false;
-		if (resetPlaceFlip) part.PlaceFlip = false;
+		if (resetPlaceFlip) part.IsPlaceFlipped = false;
 
 		part.PlaceCount--;
 
@@ -734,7 +734,7 @@ public partial class MkMarker : ReactiveObject {
 
 	public void InvalidateGeometry() {
 		_shape64 = null;
-		_cache.RemoveContainer(GetClipBounds());
+		_cache.ClearBin(ID);
 		_nesting = null;
 	}
 
@@ -743,7 +743,7 @@ public partial class MkMarker : ReactiveObject {
 	}
 
 	public ShapeKey GetShapeKey() {
-		return new ShapeKey(GetClipBounds(), false, 0.0, 0.0);
+		return new ShapeKey(ID, false, 0.0, 0.0);
 	}
 
 	public NestShape Shape64 => _shape64 ??= CreateShape64();
@@ -755,10 +755,10 @@ public partial class MkMarker : ReactiveObject {
 	}
 
 	private NestShape CreateShape64() {
-		return _cache.GetContainerShape(GetClipBounds());
+		return _cache.GetBinShape64(ID);
 	}
 
-	public MkPlaceCounter Counter => _counter ??= new(this);
+	public MkPlaceCounter Counter => _counter ??= MkPlaceCounter.Calculate(this);
 
 	public void InvalidateCounter() {
 		_counter = null;
@@ -954,7 +954,7 @@ public partial class MkMarker : ReactiveObject {
 
 		target.X = placed.X + (target.OffsetX - placed.OffsetX);
 		target.Y = placed.Y;
-		target.PlaceFlip = placed.PlaceFlip;
+		target.IsPlaceFlipped = placed.IsPlaceFlipped;
 		target.PlaceMirror = placed.PlaceMirror;
 		target.Rotation = placed.Rotation;
 		target.Angle = placed.Angle;

@@ -3,9 +3,9 @@ namespace Zenretia.Nest.Models;
 using System.Linq;
 using CAD.Models;
 using Dxf;
-using Dxf.Entities;
 using Geometrics;
 using Nesting;
+using Zenretia.Nest.Nesting;
 using Numerics;
 
 public class MkMeasure
@@ -48,14 +48,19 @@ public class MkMeasure
 
     public Dictionary<int, BoundsD> Regions { get; } = [];
 
+    public Dictionary<int, BoundsD> GroupBounds => Regions;
+
+    public static MkMeasure Create(double markerWidth, double markerMargin, IReadOnlyCollection<NestPlace> places) =>
+        Calculate(markerWidth, markerMargin, places);
+
     public static MkMeasure Calculate(double markerWidth, double markerMargin, IReadOnlyCollection<NestPlace> places)
     {
         MkMeasure result = new() { PlaceAreaSum = places.Sum(a => a.Area) };
         result.PlaceBounds = places.Select(a => a.Bounds).Union();
         result.Width = markerWidth;
-        result.Length = result.PlaceBounds.IsEmpty ? 0 : result.PlaceBounds.Height;
-        result.FabricBounds = new(0, 0, markerWidth, result.Length + markerMargin);
-        result.Efficiency = result.PlaceBounds.IsEmpty ? 0 : result.PlaceAreaSum / result.FabricBounds.Area;
+        result.Length = result.PlaceBounds.IsEmpty ? 0 : result.PlaceBounds.MaxX;
+        result.FabricBounds = new(0, 0, result.Length + markerMargin, markerWidth);
+        result.Efficiency = result.PlaceBounds.IsEmpty ? 0 : result.PlaceAreaSum / result.FabricBounds.Area();
         foreach (var number in places.Select(a => a.Number).Distinct().Where(a => a > 0))
         {
             var regionBounds = places.Where(a => a.Number == number).Select(a => a.Bounds).Union();

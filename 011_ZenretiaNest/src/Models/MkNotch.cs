@@ -5,10 +5,10 @@ using Numerics;
 
 public class MkNotch
 {
-    public required MkNotchType NotchType { set; get; }
+    public MkNotchType NotchType { set; get; }
     public MkNotchBelonging Belonging { set; get; }
 
-    public required Vector2d Position { set; get; }
+    public Vector2d Position { set; get; }
     public Vector2d NextVector { set; get; }
     public double? Width { set; get; }
     public double? Depth { set; get; }
@@ -30,8 +30,8 @@ public class MkNotch
     {
         var angle = (Angle ?? 0.0) * Math.PI / 180;
         var length = Depth ?? DefaultHeight;
-        var x = length * angle.Cos();
-        var y = length * angle.Sin();
+        var x = length * Math.Cos(angle);
+        var y = length * Math.Sin(angle);
         return new(x, y);
     }
 
@@ -50,5 +50,31 @@ public class MkNotch
         cs[0] = new(Position.X, Position.Y);
         cs[1] = new(Position.X + HeightVector.X, Position.Y + HeightVector.Y);
         return new LineString(cs);
+    }
+
+    public MkNotchType Type { get => NotchType; set => NotchType = value; }
+
+    public Vector2d Point => Position;
+
+    public Vector2d Direction => HeightVector;
+
+    public double X { get => Position.X; set => Position = new(value, Position.Y); }
+
+    public double Y { get => Position.Y; set => Position = new(Position.X, value); }
+
+    public double? Length { get => Depth; set => Depth = value; }
+
+    public double? Height { get => Depth; set => Depth = value; }
+
+    public Geometry Shape => GetGeometry();
+
+    public static explicit operator LineString(MkNotch notch) => (LineString)notch.GetGeometry();
+
+    public SkiaSharp.SKPath GetSKPath()
+    {
+        using var builder = new SkiaSharp.SKPathBuilder();
+        builder.MoveTo(Position.ToSKPoint());
+        builder.LineTo((Position + HeightVector).ToSKPoint());
+        return builder.Detach();
     }
 }

@@ -3,7 +3,6 @@ namespace Zenretia.Nest.Models;
 using System.Runtime.CompilerServices;
 using Clipper2Lib;
 using Dxf;
-using Dxf.Entities;
 using Geometrics;
 using Numerics;
 

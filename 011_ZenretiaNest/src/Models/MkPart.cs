@@ -16,7 +16,7 @@ using Zenretia.Numerics;
 
 namespace Zenretia.Nest.Models;
 
-public class MkPart : MkObject
+public partial class MkPart : MkObject
 {
     public const long ExactScale = 10000;
     public const double AngleTolerance = 0.001;
@@ -38,7 +38,7 @@ public class MkPart : MkObject
     private int reversePlaceCount;
     private bool isSelected;
     private bool flip;
-    private Zenretia.CAD.Models.PieceRotation rotation = Zenretia.CAD.Models.PieceRotation.Default;
+    private Zenretia.CAD.Models.PieceRotation rotation = Zenretia.CAD.Models.PieceRotation.Oneway;
     private double angle;
     private double buffer;
     private Vector2d offset;
@@ -114,7 +114,7 @@ public class MkPart : MkObject
     [Browsable(false)] public double DefaultRotation { get { return (int)Size.Rotation; } }
     [Browsable(false)] public bool DefaultFlip { get { return Size.Flip; } }
     [Browsable(false)] public bool IsExcluded { get { return Size.IsExcluded; } }
-    public MkPartGroup Group { get => group; private set => group = value; }
+    public MkPartGroup Group { get => group ?? new MkPartGroup(this.Marker?.Parts.Where(p => p.Master == this.Master).ToList() ?? [this]); private set => group = value; }
     public bool IsGroup { get { return Group != null; } }
     [Category("Count")]
     [Display(Order = 11)]
@@ -124,8 +124,8 @@ public class MkPart : MkObject
         set => addQuantity = value;
     }
 
-    public int NormalQuantity { get { return PlaceCount * this.Marker.Bundle.GetItem(this.Size).NormalCount; } }
-    public int ReverseQuantity { get { return PlaceCount * this.Marker.Bundle.GetItem(this.Size).ReverseCount; } }
+    public int NormalQuantity { get { return Master.Multiplicity * this.Marker.Bundle.GetItem(this.Size).NormalCount; } }
+    public int ReverseQuantity { get { return Master.Multiplicity * this.Marker.Bundle.GetItem(this.Size).ReverseCount; } }
 
     public int NormalAddQuantity
     {
@@ -323,8 +323,8 @@ public class MkPart : MkObject
     [Display(Order = 41)]
     public Vector2d PlaceOffset
     {
-        get => new(this.PlaceOffset64.X, this.PlaceOffset64.Y);
-        set => PlaceOffset64 = new(Convert.ToInt64(value.X), Convert.ToInt64(value.Y));
+        get => new(this.PlaceOffset64.X / (double)ExactScale, this.PlaceOffset64.Y / (double)ExactScale);
+        set => PlaceOffset64 = new(Convert.ToInt64(value.X * ExactScale), Convert.ToInt64(value.Y * ExactScale));
     }
 
     [Category("Geometry")]
@@ -357,7 +357,7 @@ public class MkPart : MkObject
     public void ApplyNonComputePlacement(double angle, Vector2d offset)
     {
         var a = Tools.ModulusDouble(angle);
-        var b = new Point64(Convert.ToInt64(offset.X), Convert.ToInt64(offset.Y));
+        var b = new Point64(Convert.ToInt64(offset.X * ExactScale), Convert.ToInt64(offset.Y * ExactScale));
         if (this.placeOffset64 != b || this.placeAngle != a)
         {
             this.placeAngle = a;
@@ -559,14 +559,14 @@ public class MkPart : MkObject
             this.placeFlipState64 = a;
         }
 
-        var c = new Point64(this.PlaceOffset64.X * ExactScale, this.PlaceOffset64.Y * ExactScale);
+        var c = this.PlaceOffset64;
         return this.placeFastPath64.Translate(c);
     }
 
     private Path64 GetResolvedPlaceProjectedPath64()
     {
         var a = this.Shape.Polygon.Geometry;
-        var isNts = SettingsBank.CurrentEngineType == NestingEngineTypes.Nts;
+        var isNts = SettingsBank.CurrentEngineType == NestingEngineTypes.Swarm;
         if (isNts)
         {
             var f = GeometryFixer.Fix(a, true);
@@ -650,17 +650,17 @@ public class MkPart : MkObject
     private BoundsD GetPlaceBounds()
     {
         var a = this.PlaceShape64.Bounds;
-        return new BoundsD(a.left, a.top, a.right, a.bottom);
+        return new BoundsD(a.left / (double)ExactScale, a.top / (double)ExactScale, a.right / (double)ExactScale, a.bottom / (double)ExactScale);
     }
 
     public ShapeKey GetPlaceShapeKey()
     {
-        return new ShapeKey(this.Shape.GetKeyString(), this.PlaceFlip, this.Buffer, this.PlaceAngle);
+        return new ShapeKey(this.Shape.ID, this.PlaceFlip, this.Buffer, this.PlaceAngle);
     }
 
     public ShapeKey GetPlaceShapeKey(double angle)
     {
-        return new ShapeKey(this.Shape.GetKeyString(), this.PlaceFlip, this.Buffer, angle);
+        return new ShapeKey(this.Shape.ID, this.PlaceFlip, this.Buffer, angle);
     }
 
     public PlaceKey GetPlaceKey()
@@ -711,7 +711,7 @@ public class MkPart : MkObject
 
     private bool OutOfMarker()
     {
-        if (SettingsBank.CurrentEngineType != NestingEngineTypes.Nts)
+        if (SettingsBank.CurrentEngineType != NestingEngineTypes.Swarm)
         {
             return IsOutOfMarker64();
         }
@@ -739,7 +739,7 @@ public class MkPart : MkObject
         var c = e.top / (double)ExactScale;
         var d = e.bottom / (double)ExactScale;
         var margin = this.Marker.Margin;
-        if (b - this.Marker.Width > 0) { return true; }
+        if (b - this.Marker.Length > 0) { return true; }
         if (margin - a > 0) { return true; }
         if (margin - c > 0) { return true; }
         return d - (this.Marker.Height - margin) > 0;
@@ -770,7 +770,7 @@ public class MkPart : MkObject
     {
         if (!IsPlacePhysical) { return false; }
 
-        var a = new Point64(Convert.ToInt64(hit.X), Convert.ToInt64(hit.Y));
+        var a = new Point64(Convert.ToInt64(hit.X * ExactScale), Convert.ToInt64(hit.Y * ExactScale));
         return Clipper.PointInPolygon(a, this.PlaceShape64.Path) != PointInPolygonResult.IsOutside;
     }
 
@@ -796,11 +796,12 @@ public class MkPart : MkObject
     }
 
     public MkPart(MkSize size, MkPieceShape shape, Zenretia.CAD.Models.CPiece zenretiaPiece, double defaultAngle, int quantity) :
-        this(Tools.NewID(), null, size, defaultAngle, false, zenretiaPiece.Rotation, 0, quantity, false, null, false)
+        this(Tools.NewID(), null, size, defaultAngle, false, zenretiaPiece.Info.Rotation, 0, quantity, false, null, false)
     {
         this.shape = shape;
         this.zenretiaPiece = zenretiaPiece;
         this.defaultAngle = defaultAngle;
+        this.Multiplicity = quantity;
     }
 
     public MkPart(MkPart part, bool flip, double angle = 0, MkPart master = null) :
@@ -886,16 +887,16 @@ public class MkPart : MkObject
 
     public IEnumerable<double> AllowedAngles()
     {
-        if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Default)
+        if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Oneway)
         {
             yield return this.Angle;
         }
-        else if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Flip)
+        else if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Twoway)
         {
             yield return this.Angle;
             yield return Tools.ModulusDouble(this.Angle + 180);
         }
-        else if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Double)
+        else if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Fourway)
         {
             yield return this.Angle;
             yield return Tools.ModulusDouble(this.Angle + 90);
@@ -910,12 +911,12 @@ public class MkPart : MkObject
 
     public ShapeKey GetShapeKey()
     {
-        return new ShapeKey(this.Shape.GetKeyString(), this.Flip, this.Buffer, this.Angle);
+        return new ShapeKey(this.Shape.ID, this.Flip, this.Buffer, this.Angle);
     }
 
     public ShapeKey GetShapeKey(double angle)
     {
-        return new ShapeKey(this.Shape.GetKeyString(), this.Flip, this.Buffer, angle);
+        return new ShapeKey(this.Shape.ID, this.Flip, this.Buffer, angle);
     }
 
     public string GetLabelText(MkLabelOptions options)
@@ -943,7 +944,7 @@ public class MkPart : MkObject
     public Matrix3x2d GetPieceTransform(bool flip, double buffer, double angle)
     {
         var a = flip ? Matrix3x2d.CreateScale(-1, 1) : Matrix3x2d.Identity;
-        var b = Matrix3x2d.CreateRotation(angle).Multiply(a);
+        var b = Matrix3x2d.RotateDeg(angle).Multiply(a);
         var c = this.Shape.Polygon.Geometry.Shell.Coordinates.Select(d => d.ToVector2d()).ToList();
         for (var i = 0; i < c.Count; i++)
         {

@@ -31,8 +31,8 @@ namespace Zenretia.Nest.Models
 		public Vector2d PositionOf(MkPart part)
 		{
 			var p = Position!.Value;
-			p = p + part.Bounds.Center;
-			p -= Part.Bounds.Center;
+			p = p + part.Bounds.Center();
+			p -= Part.Bounds.Center();
 			return p;
 		}
 	}

@@ -15,9 +15,13 @@ public class MkPartGroup
 
     public List<MkPartGroupItem> Items => _items;
 
+    public IEnumerable<MkPart> Parts => _items.Select(i => i.Part);
+
+    public IEnumerable<MkSize> Sizes => Parts.Select(p => p.Size).Distinct();
+
     public MkPartGroup(IList<MkPart> places)
     {
-        _items.AddRange(places.Select(a => new MkPartGroupItem(a, a.Offset, a.Rotation)));
+        _items.AddRange(places.Select(a => new MkPartGroupItem(a, a.PlaceOffset64, a.PlaceAngle)));
     }
 }
 

@@ -2,11 +2,8 @@ using System.ComponentModel;
 using Splat;
 using Zenretia.CAD.IO;
 using Zenretia.CAD.Models;
-using Zenretia.Extensions;
 using Zenretia.Geometrics;
-using Zenretia.Models;
 using Zenretia.Numerics;
-using Zenretia.Units;
 using NetTopologySuite.Geometries;
 
 namespace Zenretia.Nest.Models;
@@ -100,8 +97,8 @@ public class MkPiece : MkObject
         var rotationBeforeTheta = isFlip ? Matrix3x2d.CreateScale(-1, 1) : Matrix3x2d.Identity;
         var whiteboardRotate = Matrix3x2d.CreateRotation(Utility.Rad(angle)) * rotationBeforeTheta;
 
-        var outputVector2ds = Shape.CPiece.GetLinestringCoordinatesWithoutClosingPoint()
-            .Select(a => new Vector2d(a)).ToList();
+        var outputVector2ds = Shape.Surface.Polygon.Shell.Coordinates.SkipLast(1)
+            .Select(a => a.ToVector2d()).ToList();
 
         //transform to convert original shape to new shape
         for (var i = 0; i < outputVector2ds.Count; i++)

@@ -95,41 +95,41 @@ public class MkPieceShape
 
     private BoundsD UpdateBounds()
     {
-        var result = new BoundsD(Surface.Shape);
+        var result = Surface.Shape.GetBounds();
 
         foreach (var i in GrainLines)
         {
-            result.Expand(new BoundsD(i));
+            result.Expand(i.GetBounds());
         }
 
         foreach (var i in MirrorLines)
         {
-            result.Expand(new BoundsD(i));
+            result.Expand(i.GetBounds());
         }
 
         foreach (var i in Notches)
         {
-            result.Expand(new BoundsD(i.Shape));
+            result.Expand(i.Shape.GetBounds());
         }
 
         foreach (var i in DrillHoles)
         {
-            result.Expand(new BoundsD(i.Shape));
+            result.Expand(i.Shape.GetBounds());
         }
 
         foreach (var i in Internals)
         {
-            result.Expand(new BoundsD(i));
+            result.Expand(i.GetBounds());
         }
 
         foreach (var i in InternalCuts)
         {
-            result.Expand(new BoundsD(i));
+            result.Expand(i.GetBounds());
         }
 
         foreach (var i in SewLines)
         {
-            result.Expand(new BoundsD(i));
+            result.Expand(i.GetBounds());
         }
 
         return result;
@@ -143,11 +143,11 @@ public class MkPieceShape
         {
             if (i.Point.ToPoint().IsWithinDistance(shelledge, 1))
             {
-                i.Belonging = MkNotchBelonging.Outside;
+                i.Belonging = MkNotchBelonging.Boundary;
             }
             else
             {
-                i.Belonging = MkNotchBelonging.Inside;
+                i.Belonging = MkNotchBelonging.None;
             }
         }
     }
@@ -205,4 +205,31 @@ public class MkPieceShape
 
         return 90d;
     }
+
+    public MkSurface Polygon => Surface;
+
+    public MkSurface Outline => Surface;
+
+    public Geometry Geometry => Surface.Polygon;
+
+    public long Key => ID;
+
+    public List<LineSegment> MkGrainline => GrainLines;
+
+    /// <summary>The lines drawn inside the piece: its grain lines, drawn as arrows.</summary>
+    public List<LineSegment> MkInternals => GrainLines;
+
+    public List<Geometry> MkSewLines => SewLines;
+
+    public List<Geometry> MkInternalCuts => InternalCuts;
+
+    public List<MkNotch> MkNotches => Notches;
+
+    /// <summary>The lines cut inside the piece.</summary>
+    public List<Geometry> IntoBoudariesAndInternalLinesIntoArray() => Internals;
+
+    /// <summary>The outline of the piece.</summary>
+    public SkiaSharp.SKPath GetSKPath() => Zenretia.Nest.Painting.PaintingExtensions.GetSKPath([Surface.Polygon]);
+
+    public static MkPieceShape From(Zenretia.CAD.Models.CPiece piece) => Zenretia.Nest.IO.MkPieceShapeBuilder.MakePieceShape(piece);
 }

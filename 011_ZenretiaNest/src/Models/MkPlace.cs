@@ -53,6 +53,8 @@ public class MkPlace : MkObject
 
     #region Basic
 
+    private static long NewID() => Tools.NewID();
+
     private NestPlaceType _placeType;
     [System.ComponentModel.Browsable(false)]
     public NestPlaceType PlaceType { get => _placeType; set => _placeType = value; }
@@ -305,7 +307,7 @@ public class MkPlace : MkObject
 
     public ShapeKey GetShapeKey()
     {
-        return new ShapeKey(this.ZenretiaPiece.UID,
+        return new ShapeKey(this.Shape.ID,
             this.Flip,
             this.Buffer,
             this.Angle);
@@ -315,7 +317,7 @@ public class MkPlace : MkObject
         return new PlaceKey(GetShapeKey(), this.Offset64);
     }
     [System.ComponentModel.Browsable(false)]
-    public long ShapeID => this.ZenretiaPiece.UID;
+    public long ShapeID => this.Shape.ID;
 	#endregion
 
 	#region OutOfMarker

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Text;
-using Zenretia.Geometrics.Clipper2Ex;
-using Zenretia.ListEx;
 
 namespace Zenretia.Nest.Models;
 

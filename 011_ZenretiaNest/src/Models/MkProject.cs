@@ -3,11 +3,10 @@ using ReactiveUI;
 using SkiaSharp;
 using Zenretia.CAD.Models;
 using Zenretia.Nesting;
-using static Zenretia.CAD.IO.Dxf.CMarkerConvertImpls.CDxfConverterImpl;
 
 namespace Zenretia.Nest.Models;
 
-public class MkProject : ReactiveObject
+public partial class MkProject : ReactiveObject
 {
     public class MarkerCollection : ObservableCollection<MkMarker>
     {
@@ -59,7 +58,7 @@ public class MkProject : ReactiveObject
         }
 
         List<MkPart> parts = MakePartListForSizes(sizebundle.Sizes.ToList(), piecesList, sizebundle);
-        return new MkMarker(name, material, savePath, width, new CDocument(piecesList.First()), new ReadOnlyCCollection<MkScrap>(Array.Empty<MkScrap>()), sizebundle, sizeGroup, parts, new CDiagnoseData(), new NestDiagnose(), new NestStatistics());
+        return new MkMarker(name, material, savePath, width, MkSettings.Default.MarkerLength, MkSettings.Default.MarkerMargin, sizebundle, sizeGroup, parts, MkSettings.Default.MarkerWidthUnit, MkSettings.Default.MarkerLengthUnit, MkSettings.Default.MarkerMarginUnit);
     }
 
     public static void UpdateSizeColors(IList<MkSize> sizes)
@@ -113,7 +112,7 @@ public class MkProject : ReactiveObject
         new SKColor(0, 0, 128)
     };
 
-    public class PartCollection : CCollection<MkPart>
+    public partial class PartCollection : CCollection<MkPart>
     {
         private readonly MkPartSelection selection;
 

@@ -45,4 +45,28 @@ public class MkSize(string name, bool isSample) : IEquatable<MkSize>, IComparabl
 
         return IsSample.CompareTo(other.IsSample);
     }
+
+    public string SizeName => Name;
+
+    /// <summary>The base (sample) size of the grading.</summary>
+    public bool IsBase => IsSample;
+
+    /// <summary>Garments of this size a bundle takes.</summary>
+    public int Quantity { get; set; } = 1;
+
+    public Zenretia.CAD.Models.PieceRotation Rotation { get; set; } = Zenretia.CAD.Models.PieceRotation.Oneway;
+
+    public bool Flip { get; set; }
+
+    public bool IsExcluded { get; set; }
+
+    public byte ColorR { get => Color.Red; set => Color = Color.WithRed(value); }
+
+    public byte ColorG { get => Color.Green; set => Color = Color.WithGreen(value); }
+
+    public byte ColorB { get => Color.Blue; set => Color = Color.WithBlue(value); }
+
+    public void SetColorRGB(SKColor color) => Color = color;
+
+    public static MkSize Create(string name, bool isSample) => new(name, isSample);
 }

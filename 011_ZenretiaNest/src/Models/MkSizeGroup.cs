@@ -16,4 +16,11 @@ public record MkSizeGroup(
         var quantitySuffix = "";
         return $"{Size}{sizeSeparator}{Quantity}{quantitySuffix}";
     }
+    public string SizeName => Size;
+
+    public bool IsFront => IsNormal;
+
+    public int Count => Quantity;
+
+    public static MkSizeGroup Create(string size, bool isNormal, int quantity, SKColor color) => new(size, isNormal, quantity, color);
 }

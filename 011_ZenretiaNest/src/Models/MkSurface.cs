@@ -8,8 +8,6 @@ using ReactiveUI;
 using Splat;
 using System;
 using System.Linq;
-using Zenretia.Nest.Algorithm;
-using Zenretia.Nest.Extension;
 
 namespace Zenretia.Nest.Models;
 
@@ -29,7 +27,7 @@ public class MkSurface
 	{
 		if (!polygon.IsValid)
 		{
-			var geometry = MakeValidOp.MakeValid(polygon);
+			var geometry = GeometryFixer.Fix(polygon);
 			polygon = (geometry as Polygon) ??
 
 				(geometry is MultiPolygon multiPolygon
@@ -72,5 +70,26 @@ public class MkSurface
 		Area = Polygon.Area;
 
 		return;
+	}
+
+	public Polygon Shape => Polygon;
+
+	public IEnumerable<Zenretia.Numerics.Vector2d> Path => BufferPath;
+
+	public Polygon Geometry => Polygon;
+
+	/// <summary>The outline's points.</summary>
+	public IEnumerable<Zenretia.Numerics.Vector2d> BufferPath =>
+		Polygon.Shell.Coordinates.Select(c => new Zenretia.Numerics.Vector2d(c.X, c.Y));
+
+	/// <summary>Where the label goes: a point inside the outline.</summary>
+	public Zenretia.Numerics.Vector2d LabelPoint => new(InteriorPoint.X, InteriorPoint.Y);
+
+	/// <summary>A copy of the surface transformed by <paramref name="m"/>.</summary>
+	public MkSurface Transformed(Zenretia.Numerics.Matrix3x2d m)
+	{
+		var copy = new MkSurface((Polygon)Polygon.Copy());
+		copy.ApplyTransform(Zenretia.Geometrics.GeometryTransformationExtensions.ToAffineTransformation(m));
+		return copy;
 	}
 }

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SkiaSharp.RichTextKit;
+using Topten.RichTextKit;
 using Zenretia.Geometrics;
-using Zenretia.Nest.Models.CutSeqences;
 using Zenretia.Nesting;
 using Zenretia.Numerics;
 
@@ -34,8 +33,8 @@ namespace Zenretia.Nest.Models
         public double Height { get; set; }
         public double MiniatureHeight { get; set; }
         public double SizeItemHeight { get; set; }
-        public BoundsD Bounds => new BoundsD(X, Y, Width, Height);
-        public BoundsD MiniatureBounds => new BoundsD(X, Y, Width, MiniatureHeight);
+        public BoundsD Bounds => BoundsD.Rect(X, Y, Width, Height);
+        public BoundsD MiniatureBounds => BoundsD.Rect(X, Y, Width, MiniatureHeight);
         public MkPart Part { get; }
         public MkPart[] SizeItems { get; }
         static IStyle LabelStyle { get; } = new Style { FontSize = DataTables.GetFloat(2) };
@@ -48,7 +47,7 @@ namespace Zenretia.Nest.Models
             block.MaxWidth = (float)(Width - 16);
             return block;
         }
-        public BoundsD GetSizeItemBounds(int index) => new BoundsD(X, Y + MiniatureHeight + index * SizeItemHeight, Width, SizeItemHeight);
+        public BoundsD GetSizeItemBounds(int index) => BoundsD.Rect(X, Y + MiniatureHeight + index * SizeItemHeight, Width, SizeItemHeight);
         public MkPart? HitTestSizeItem(Vector2d pos)
         {
             if (pos.Y < Bounds.Top) return null;
@@ -85,6 +84,9 @@ namespace Zenretia.Nest.Models
             }
             return result;
         }
+        public int OrderQuantity => SumOfQuantity();
+        public int PlaceCount => SumOfPlaces();
+
         public int SumOfPlaces()
         {
             return SizeItems.Sum(x => x.Places);

@@ -1,8 +1,6 @@
 using NetTopologySuite.Geometries;
 using System.Collections.Generic;
 using System.Linq;
-using Zenretia.Nest.Algorithm;
-using Zenretia.SkiaSharp;
 
 namespace Zenretia.Nest.Models;
 
@@ -13,7 +11,7 @@ public static class PlaceGroupExtensions
 		MkMarker marker)
 	{
 		var markerMkPart =
-			marker.Where(x => x.ReqNum != 0);
+			marker.Places.Where(x => x.ReqNum != 0);
 
 		var keys = places
 			.Where(x => x.ReqNum != 0)

@@ -2,11 +2,6 @@ using System;
 using System.Collections.Immutable;
 using System.Linq;
 using Zenretia.CAD.Models;
-using Zenretia.CAD.Models.Entities;
-using Zenretia.Nesting.Bucketing;
-using Zenretia.Nesting.Swarms;
-using Zenretia.Nesting.Swarms.NestingSolveFitForInnerNfpPosition;
-using Zenretia.Nesting.Swarms.NestingSolveNfp;
 using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.Nesting

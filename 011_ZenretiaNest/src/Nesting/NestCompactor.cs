@@ -12,7 +12,7 @@ namespace Zenretia.Nest.Nesting
         public static HashSet<MkPart> Compact(MkMarker marker, double maxSlideXmm, double maxSlideYmm)
         {
             var fixedParts = new HashSet<MkPart>();
-            var parts = marker.Parts.Where(p => !p.Ignore).ToList();
+            var parts = marker.Places.Where(p => !p.IsLocked).ToList();
             if (parts.Count == 0) return fixedParts;
 
             var slideLeftDict = parts.ToDictionary(p => p, p => Utils.MmToMu(maxSlideXmm));
@@ -21,11 +21,11 @@ namespace Zenretia.Nest.Nesting
             for (int iter = 0; iter < MaxIterations; iter++)
             {
                 bool changed = false;
-                foreach (var part in parts.OrderBy(p => p.GetBounds64().left))
+                foreach (var part in parts.OrderBy(p => p.PlaceExactBounds64.left))
                 {
                     changed |= TryTranslate(part, -1, 0, slideLeftDict, fixedParts);
                 }
-                foreach (var part in parts.OrderBy(p => p.GetBounds64().top))
+                foreach (var part in parts.OrderBy(p => p.PlaceExactBounds64.top))
                 {
                     changed |= TryTranslate(part, 0, -1, slideRightDict, fixedParts);
                 }

@@ -26,7 +26,7 @@ namespace Zenretia.Nest.Nesting
         {
             this.cache = cache;
             this.profile = profile;
-            this.places = profile.Places.ToList();
+            this.places = profile.Places().ToList();
             this.markerRect64 = profile.MarkerPath64.ToRect();
             this.markerWidth64 = (long)(profile.Width * Utils.MU);
             this.markerPath64 = profile.MarkerPath64;

@@ -24,7 +24,8 @@ namespace Zenretia.Nest.Nesting
         public NestPlaceType PlaceType => placeType;
         public int RegionIndex { get => regionIndex; set => regionIndex = value; }
         public bool Flip => flip;
-        private NestPlace(double score, MkPart part, double rot, Point64 pos, NestPlaceType placeType, bool flip)
+        public int Number => regionIndex;
+        internal NestPlace(double score, MkPart part, double rot, Point64 pos, NestPlaceType placeType, bool flip)
         {
             ArgumentNullException.ThrowIfNull(part);
             this.rot = rot;
@@ -35,6 +36,8 @@ namespace Zenretia.Nest.Nesting
             this.placeType = placeType;
         }
         public double Area => part.Area;
+        public double GetArea() => Area;
+        public MkPart ToPart() => part;
         public ShapeKey GetShapeKey()
             => new ShapeKey(part.DocID, Flip, part.GetDocumentPartIndex(), Rot);
         public PlaceKey GetPlaceKey()
@@ -58,7 +61,7 @@ namespace Zenretia.Nest.Nesting
     {
         public static NestPlace ToNestPlace(this MkPart part)
         {
-            NestPlace item = new NestPlace(0, part, part.Rot, part.Location, part.Flip);
+            NestPlace item = new NestPlace(0, part, part.Rot, part.Location, part.PlaceType, part.PlaceFlip);
             item.RegionIndex = part.RegionIndex;
             return item;
         }

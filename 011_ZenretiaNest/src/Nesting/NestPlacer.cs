@@ -11,7 +11,7 @@ using Zenretia.Nest.Models;
 using Zenretia.Nesting;
 using Zenretia.Numerics;
 
-public class NestPlacer
+public partial class NestPlacer
 {
 	private const double CUTLINE_RATIO_LONG = 200d;
 	private const double CUTLINE_RATIO_EXTREME = 2e+06;
@@ -34,15 +34,15 @@ public class NestPlacer
 		if (offsetX.IsInvalid())
 			return false;
 
-		place.SetState(place.Location() + offsetX);
-		PartPlacer.MagnetizeNext(place.Marker());
+		place.SetState(place.Location + offsetX);
+		PartPlacer.MagnetizeNext(place.Marker);
 		return true;
 	}
 
 	public bool Rotate(MkPart place)
 	{
 		double offsetY2 = place.LargestRotationToOOB();
-		if (offsetY2 == place.Rotation())
+		if (offsetY2 == place.PlaceAngle)
 			return false;
 
 		place.SetRotation(offsetY2);
@@ -55,7 +55,7 @@ public class NestPlacer
 		int offsetUV = 0;
 		Point64 offsetXY2 = default;
 
-		MkMarker? current = subject.Marker();
+		MkMarker? current = subject.Marker;
 		if (current == null)
 			return false;
 
@@ -66,7 +66,7 @@ public class NestPlacer
 			if (nullable.HasValue)
 			{
 				Point64 offsetXY = nullable.Value;
-				subject.SetState(subject.Location() + offsetXY);
+				subject.SetState(subject.Location + offsetXY);
 				PartPlacer.MagnetizeNext(current);
 				operation = true;
 			}
@@ -77,7 +77,7 @@ public class NestPlacer
 			Point64? overlapOffset = MinOffsetForOverlap(subject);
 			if (overlapOffset.HasValue)
 			{
-				subject.SetState(subject.Location() + overlapOffset.Value);
+				subject.SetState(subject.Location + overlapOffset.Value);
 				PartPlacer.MagnetizeNext(current);
 				return true;
 			}
@@ -86,7 +86,7 @@ public class NestPlacer
 		if (operation && !subject.OverlapsParts())
 			return true;
 
-		Path64 outline = subject.Outline();
+		Path64 outline = subject.PlaceExactPath64;
 		int count = outline.Count;
 		long[] maxX = new long[count];
 		long[] minX = new long[count];
@@ -105,12 +105,12 @@ public class NestPlacer
 			maxY[offsetUV] = Math.Max(pos.Y, offsetXY2.Y);
 		}
 
-		Rect64 bounds = subject.Bounds();
-		IEnumerable<(MkPart Part, double Gap)> nearby = current.Parts()
+		Rect64 bounds = subject.PlaceExactBounds64;
+		IEnumerable<(MkPart Part, double Gap)> nearby = current.Places
 			.Where(other => !ReferenceEquals(other, subject))
 			.Select(other =>
 			{
-				Rect64 otherBounds = other.Bounds();
+				Rect64 otherBounds = other.PlaceExactBounds64;
 				long gapX = Math.Max(0L, Math.Max(otherBounds.left - bounds.right, bounds.left - otherBounds.right));
 				long gapY = Math.Max(0L, Math.Max(otherBounds.top - bounds.bottom, bounds.top - otherBounds.bottom));
 				return (other, (double)gapX * (double)gapX + (double)gapY * (double)gapY);
@@ -120,10 +120,10 @@ public class NestPlacer
 		foreach ((MkPart part, double gap) in nearby.OrderBy(entry => entry.Gap).ToList())
 		{
 			if (!(gap >= nearest))
-				CollectClosest(part.Outline());
+				CollectClosest(part.PlaceExactPath64);
 		}
 
-		CollectClosest(ScalePath(current.Perimeter().ToPath64(), DataTables.GetInt(15)));
+		CollectClosest(current.Bounds64.AsPath());
 
 		int tries = 0;
 		foreach (var (_, direction) in hits.OrderBy(hit => hit.Distance))
@@ -139,7 +139,7 @@ public class NestPlacer
 			if (offset.IsInvalid())
 				return operation;
 
-			subject.SetState(subject.Location() + offset);
+			subject.SetState(subject.Location + offset);
 			PartPlacer.MagnetizeNext(current);
 			return true;
 		}
@@ -181,8 +181,8 @@ public class NestPlacer
 
 	private static Point64? MinOffsetForOOB(MkPart subject)
 	{
-		Rect64 sheetBounds = subject.Marker().Bounds();
-		Rect64 subjectBoundingBox = subject.Bounds();
+		Rect64 sheetBounds = subject.Marker.Bounds64;
+		Rect64 subjectBoundingBox = subject.PlaceExactBounds64;
 
 		long offsetPX = 0;
 		if (subjectBoundingBox.Width <= sheetBounds.Width)
@@ -220,7 +220,7 @@ public class NestPlacer
 
 	private Point64? MinOffsetForOverlap(MkPart part)
 	{
-		Point64 location = part.Location();
+		Point64 location = part.Location;
 		Paths64 obstacles = CollectObstacles(part);
 		if (obstacles.Count == 0)
 			return null;
@@ -271,23 +271,23 @@ public class NestPlacer
 
 	private Paths64 CollectObstacles(MkPart place)
 	{
-		Rect64 bounds = place.Bounds();
+		Rect64 bounds = place.PlaceExactBounds64;
 		double maxGap = DataTables.GetDouble(9);
 		Paths64 obstacles = new();
 
-		foreach (MkPart other in place.Marker().Parts())
+		foreach (MkPart other in place.Marker.Places)
 		{
 			if (ReferenceEquals(other, place))
 				continue;
 
-			Rect64 otherBounds = other.Bounds();
+			Rect64 otherBounds = other.PlaceExactBounds64;
 			long gapX = Math.Max(0L, Math.Max(otherBounds.left - bounds.right, bounds.left - otherBounds.right));
 			long gapY = Math.Max(0L, Math.Max(otherBounds.top - bounds.bottom, bounds.top - otherBounds.bottom));
 			if ((double)gapX * (double)gapX + (double)gapY * (double)gapY > maxGap)
 				continue;
 
-			Paths64 noFit = _cache.NoFitPolygon(other.Shape(), place.Shape());
-			obstacles.AddRange(Clipper.TranslatePaths(noFit, other.Location().X, other.Location().Y));
+			Paths64 noFit = _cache.NoFitPolygon(other.GetPlaceShapeKey(), place.GetPlaceShapeKey());
+			obstacles.AddRange(Clipper.TranslatePaths(noFit, other.Location.X, other.Location.Y));
 		}
 
 		if (obstacles.Count != 0)
@@ -397,7 +397,7 @@ public class NestPlacer
 
 	private static bool FitsAt(MkPart place, Point64 offset)
 	{
-		Point64 location = place.Location();
+		Point64 location = place.Location;
 		place.SetState(location + offset);
 		bool fits = !place.OverlapsBoundary() && !place.OverlapsParts();
 		place.SetState(location);

@@ -49,6 +49,8 @@ namespace Zenretia.Nest.Nesting
 		public NestShape MarkerShape64 => _outlineShape;
 		public double MarkerWidth => _width;
 		public double MarkerMargin => _margin;
+		public double Width => _width;
+		public Clipper2Lib.Path64 MarkerPath64 => _outlineShape.Boundary;
 
 
 		public IReadOnlyCollection<NestPlace> PlacesFixed => _fixedPlaces;
@@ -65,10 +67,10 @@ namespace Zenretia.Nest.Nesting
 
 		public List<MkPart> PartsRemains => _partsRemain;
 
-		public MkMeasure Measure => _measure ??= new MkMeasure(
+		public MkMeasure Measure => _measure ??= MkMeasure.Calculate(
 			MarkerWidth,
-			FixedPlacesArea,
-			Places().ToList().GetUsedArea());
+			MarkerMargin,
+			Places().ToList());
 
 		public void InvalidateMeasure() => _measure = null;
 

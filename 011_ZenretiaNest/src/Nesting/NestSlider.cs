@@ -2,7 +2,6 @@ using Clipper2Lib;
 using Zenretia.Geometrics;
 using Zenretia.Nesting;
 using Zenretia.Numerics;
-using Zenretia.Plotting.Shapes;
 using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.Nesting
@@ -51,14 +50,14 @@ namespace Zenretia.Nest.Nesting
 
 			Point64 start = subject.Min;
 
-			NestShape subject64 = Zenretia.Nesting.Extensions.ToShape64(subject);
+			NestShape subject64 = subject.PlaceShape64;
 
-			var others = marker.Where(_ => !ReferenceEquals(_, subject))
-							   .Select(_ => _.ToKey())
+			var others = marker.Places.Where(_ => !ReferenceEquals(_, subject))
+							   .Select(_ => _.GetPlaceKey())
 							   .ToList();
-			Paths64? inflated = _core.GetPaths(
-										ShapeToNestShape(marker),
-										others, subject64);
+			Paths64? inflated = _core.CalculatePositions(
+										marker.ID,
+										others, subject.GetPlaceShapeKey());
 
 
 			if (inflated is null || inflated.Count == 0) { return false; }

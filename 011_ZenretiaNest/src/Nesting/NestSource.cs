@@ -1,4 +1,5 @@
 using System.Linq;
+using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.Nesting;
 
@@ -15,25 +16,25 @@ public class NestSource(Zenretia.Nest.Models.MkMarker marker) : Zenretia.Nesting
         var margin = Marker.Margin;
         var sheetL = Marker.Length;
         var rect = new Clipper2Lib.RectD(
-            margin,
-            margin,
-            sheetW - margin,
-            sheetL - margin
+            margin * MkPart.ExactScale,
+            margin * MkPart.ExactScale,
+            (sheetL - margin) * MkPart.ExactScale,
+            (sheetW - margin) * MkPart.ExactScale
         );
         return new Zenretia.Nesting.NestShape(
             Clipper2Lib.Clipper.Path64(new Clipper2Lib.PathD(rect.AsPath())),
-            isBin: true
+            isSheet: true
         );
     }
 
     public Zenretia.Nesting.NestShape CreateShape64(Zenretia.Nesting.ShapeKey key)
     {
-        var part = Marker.Parts.First(_ => _.IsEnabled && _.Shape.ID == key.ShapeID);
+        var part = Marker.Parts.First(_ => _.IsEnabled && _.Shape.ID == key.Uid);
         return new Zenretia.Nesting.NestShape(this.PartToPath64(part,
-            key.IsMirrored,
-            key.ExpansionAmount,
-            key.CurveTolerance
-        ), isBin: false);
+            key.Flip,
+            key.Buffer,
+            key.Rot
+        ), isSheet: false);
     }
 
     private Clipper2Lib.Path64 PartToPath64(
@@ -46,7 +47,7 @@ public class NestSource(Zenretia.Nest.Models.MkMarker marker) : Zenretia.Nesting
         if (expansionAmount < 0.0)
             throw new System.ArgumentException("The expansion amount must be nonnegative");
         var m = Zenretia.Nesting.Utilities.CoreUtilities.CreateTransformation(part, isMirrored, expansionAmount, tolerance);
-        var polygon = Zenretia.CAD.Core.GeometryUtility.ExtractLargestPolygon(part.Shape.Geometry);
+        var polygon = part.Shape.Surface.Polygon;
         var fixedGeometry = NetTopologySuite.Geometries.Utilities.GeometryFixer.Fix(polygon, true);
         if (fixedGeometry is NetTopologySuite.Geometries.Polygon fixedPolygon)
         {

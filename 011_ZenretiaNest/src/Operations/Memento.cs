@@ -15,6 +15,8 @@ namespace Zenretia.Nest.Operations
 
 		public static IMemento Empty => empty;
 
+		public static MementoGroup Merge(IEnumerable<IMemento> mementos) => new(mementos);
+
 		public abstract IEnumerable<IMemento> Execute(UndoContext context);
 		public virtual bool IsEmpty() => false;
 	}

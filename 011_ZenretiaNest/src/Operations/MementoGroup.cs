@@ -10,6 +10,8 @@ namespace Zenretia.Nest.Operations
 
 		public List<IMemento> Items => items;
 
+		public List<IMemento> Mementos => items;
+
 		public Boolean IsEmpty() => Items.All(x => x.IsEmpty());
 
 		public MementoGroup(IEnumerable<IMemento> items)

@@ -32,7 +32,7 @@ namespace Zenretia.Nest.Operations
         public PlaceGroupMemento(MkPart place)
         {
             ID = place.ID;
-            GroupID = place.Group.ID;
+            GroupID = place.PlaceGroupID;
         }
 
         long ID { get; }

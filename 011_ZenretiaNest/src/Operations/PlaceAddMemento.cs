@@ -10,11 +10,11 @@ public class PlaceAddMemento(MkMarker marker, MkPart place) : Memento
 
 	private readonly long groupId = place.GroupId;
 
-	private readonly double angle = place.Angle;
+	private readonly double angle = place.PlaceAngle;
 
 	private readonly bool angleManual = place.AngleManual;
 
-	private readonly bool isFlipped = place.IsFlipped;
+	private readonly bool isFlipped = place.IsPlaceFlipped;
 
 	private readonly Clipper2Lib.Point64 offset64 = place.Offset64;
 
@@ -29,9 +29,9 @@ public class PlaceAddMemento(MkMarker marker, MkPart place) : Memento
 		MkMarker marker = ctx.Marker;
 		MkPart place = ctx.RestorePart(placeId);
 		place.GroupId = groupId;
-		place.Angle = angle;
+		place.PlaceAngle = angle;
 		place.AngleManual = angleManual;
-		place.IsFlipped = isFlipped;
+		place.IsPlaceFlipped = isFlipped;
 		place.Offset64 = offset64;
 		place.OffsetManual = offsetManual;
 		place.IsChecked = isChecked;

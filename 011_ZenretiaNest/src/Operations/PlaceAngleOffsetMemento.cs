@@ -14,7 +14,7 @@ public class PlaceAngleOffsetMemento : Memento
 	public bool AngleManual { get; }
 
 	public PlaceAngleOffsetMemento(MkPart place)
-		: this(place, place.Angle, place.Offset64)
+		: this(place, place.PlaceAngle, place.Offset64)
 	{
 	}
 

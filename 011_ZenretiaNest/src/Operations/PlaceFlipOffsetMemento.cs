@@ -12,7 +12,7 @@ public class PlaceFlipOffsetMemento : Memento
 	public Clipper2Lib.Point64 Offset64 { get; }
 
 	public PlaceFlipOffsetMemento(MkPart place)
-		: this(place, place.IsFlipped, place.Offset64)
+		: this(place, place.IsPlaceFlipped, place.Offset64)
 	{
 	}
 

@@ -6,6 +6,7 @@ using Zenretia.CAD.Models;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Nesting;
 using Zenretia.Numerics;
+using V2d = Zenretia.Numerics.Vector2d;
 
 namespace Zenretia.Nest.Operations;
 
@@ -26,10 +27,10 @@ public partial class UndoContext
         => Marker.Parts.FirstOrDefault(e => e.ID == partID);
 
     public MkPart? GetPlace(long partID)
-        => Marker.Places.Values.FirstOrDefault(e => e.ID == partID);
+        => Marker.Places.FirstOrDefault(e => e.ID == partID);
 
     public MkPart? GetPlace(long partID, MkMarker marker)
-        => marker.Places.Values.FirstOrDefault(e => e.ID == partID);
+        => marker.Places.FirstOrDefault(e => e.ID == partID);
 
     public IEnumerable<IMemento> SetPartQuantity(IEnumerable<MkPart> parts, int quantity)
     {
@@ -72,7 +73,7 @@ public partial class UndoContext
         if (part.Rotation == rotation) return new VoidMemento();
         var f = new PartRotationMemento(part);
         part.Rotation = rotation;
-        part.Project.Design.GetPreviewByRotation(part.Rotation);
+        part.InvalidateGeometry();
         PartLayoutTick++;
         PartChangeTick++;
         return f;
@@ -156,7 +157,7 @@ public partial class UndoContext
     {
         foreach (var nestPlace in add)
         {
-            var v = AddPlace(marker, nestPlace.Part.Part);
+            var v = AddPlace(marker, nestPlace.Part);
             if (v is not VoidMemento) yield return v;
         }
         foreach (var part in remove)
@@ -176,7 +177,7 @@ public partial class UndoContext
     {
         foreach (var i in places)
         {
-            var v = AddPlace(marker, i.Part.Part, clearAngleManual);
+            var v = AddPlace(marker, i.Part, clearAngleManual);
             if (v is not VoidMemento) yield return v;
         }
     }
@@ -184,7 +185,7 @@ public partial class UndoContext
     public IMemento AddPlace(MkMarker marker, MkPart place, bool magnetic = false)
     {
         var m = new PlaceRemoveMemento(marker, place);
-        marker.Places.Add(place.ID, place);
+        marker.Place(place);
         if (magnetic)
         {
             var np = marker.GetPlacer(magnetic);
@@ -204,7 +205,7 @@ public partial class UndoContext
     public IMemento AddPlaceMove(MkMarker marker, MkPart place, Vector2d move, bool magnetic)
     {
         var m = new PlaceRemoveMemento(marker, place);
-        marker.Places.Add(place.ID, place);
+        marker.Place(place);
         var np = marker.GetPlacer(magnetic);
         np.Move(place, move);
         np.Insert(place);
@@ -252,9 +253,9 @@ public partial class UndoContext
         if (!allowLocked && place.Locked) return new VoidMemento();
 
         var tp = manual ?? place.AngleManual;
-        if (place.Angle == angle && place.Shift64 == offset64 && place.AngleManual == tp) return new VoidMemento();
+        if (place.PlaceAngle == angle && place.Shift64 == offset64 && place.AngleManual == tp) return new VoidMemento();
         var m = new PlaceAngleOffsetMemento(place);
-        place.Angle = angle;
+        place.PlaceAngle = angle;
         place.Shift64 = offset64;
         place.AngleManual = tp;
         place.InvalidatePreview();
@@ -281,13 +282,11 @@ public partial class UndoContext
 
     public IEnumerable<IMemento> FlipAllPlaces(MkMarker marker)
     {
-        var parts = marker.Places.Values.ToArray();
-        Array.Sort(parts, static (a, b) => a.Preview.Rotation.CompareTo(b.Preview.Rotation));
+        var parts = marker.Places.ToArray();
+        Array.Sort(parts, static (a, b) => a.Rotation.CompareTo(b.Rotation));
         foreach (var part in parts)
         {
-            var q = part.Angle + (
-                        part.Preview.Rotation == PieceRotation.NoFlipRotationClockwise90 ? +ClipperMath.Epsilon :
-                        part.Preview.Rotation == PieceRotation.NoFlipRotationCounterClockwise90 ? -ClipperMath.Epsilon : 0);
+            var q = part.PlaceAngle;
             var v = SetPlaceFlipOffset(part, !part.IsPlaceFlipped, part.Shift64);
             if (v is not VoidMemento) yield return v;
             v = SetPlaceAngleOffset(part, q, part.Shift64);
@@ -305,17 +304,13 @@ public partial class UndoContext
 
     private IEnumerable<IMemento> PartRotate90Deg(MkPart place, bool magnetic)
     {
-        var p = place.Preview;
-
-        var voff = new Point64(-(place.Shift64.Y - p.ArbitraryOffset64.X + p.T64.X),
-            (place.Shift64.X - p.ArbitraryOffset64.Y + p.T64.Y));
-        voff = magnetic ? default
-            : MkPlacer.GetLowLeftNoElasticClampPosition(place.Project.Elastics, place.Preview.Parts64.ChainUnion(),
-                p.ArbitraryOffset64 + voff, note: "part_rotate90deg").p64;
+        // turn about the centre of the place's bounds: width and height swap
+        var b = place.PlaceExactBounds64;
+        var voff = new Point64((b.left + b.right - b.Height) / 2, (b.top + b.bottom - b.Width) / 2);
 
         var v = SetPlaceFlipOffset(place, place.IsPlaceFlipped, voff);
         if (v is not VoidMemento) yield return v;
-        v = SetPlaceAngleOffset(place, place.Angle + 90, voff, false);
+        v = SetPlaceAngleOffset(place, place.PlaceAngle + 90, voff, false);
         if (v is not VoidMemento) yield return v;
     }
 
@@ -332,19 +327,15 @@ public partial class UndoContext
     internal IEnumerable<IMemento> SlideSinglePlace(MkMarker marker, MkPart part,
         Vector2d direction, double maxLimitRight = double.MaxValue)
     {
-        var epi = new ElasticPathsInvasionYAxis(
-            marker.Places.Values.Where(e => !ReferenceEquals(part, e)),
-            part.Project.Elastics, direction);
         if (ClipperMath.EqP(direction, new Vector2d(1, 0)))
         {
-            var pabx = part.Preview.Parts64.BoundsX();
-            var pnf = pabx.Left - part.Shift64.X;
-            var abx = new LongRange(maxLimitRight - pabx.Length, maxLimitRight);
-            var f = epi.GetBestFit(pabx.Offset(pnf), (pabx.Center - pnf) * 2, [abx]);
-            if (f != null)
+            var bounds = marker.Bounds64;
+            bounds.right = (long)Math.Min(bounds.right, maxLimitRight * MkPart.ExactScale);
+            var f = new MkPlaceMagnetSlider(marker.GetPlacer(true), bounds, direction).GetMaxMagnetSlideDistance(marker.Places, part);
+            if (!double.IsNaN(f))
             {
                 var m = SetPlaceFlipOffset(part, part.IsPlaceFlipped,
-                    new Point64(f.Value.First - pnf, part.Shift64.Y));
+                    new Point64(part.Shift64.X + (long)Math.Round(f * MkPart.ExactScale), part.Shift64.Y));
                 if (m is not VoidMemento) yield return m;
                 yield break;
             }
@@ -358,20 +349,20 @@ public partial class UndoContext
     {
         var placer = marker.GetPlacer(true);
         var sliders = new MkPlaceMagnetSlider[7];
-        sliders[0] = new MkPlaceMagnetSlider(placer, marker.Project.Elastics,
-            marker.Sheet.Preview.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(1, 0));
-        sliders[1] = new MkPlaceMagnetSlider(placer, marker.Project.Elastics,
-            marker.Sheet.Preview.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(-1, 0));
-        sliders[2] = new MkPlaceMagnetSlider(placer, marker.Project.Elastics,
-            marker.Sheet.Preview.Bounds64.Inflate(0, Nudge64.Max(maxSlideYmm)), new V2d(0, 1));
-        sliders[3] = new MkPlaceMagnetSlider(placer, marker.Project.Elastics,
-            marker.Sheet.Preview.Bounds64.Inflate(0, Nudge64.Max(maxSlideYmm)), new V2d(0, -1));
-        sliders[4] = new MkPlaceMagnetSlider(placer, marker.Project.Elastics,
-            marker.Sheet.Preview.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(1, 1));
-        sliders[5] = new MkPlaceMagnetSlider(placer, marker.Project.Elastics,
-            marker.Sheet.Preview.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(1, -1));
-        sliders[6] = new MkPlaceMagnetSlider(placer, marker.Project.Elastics,
-            marker.Sheet.Preview.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(-1, -1));
+        sliders[0] = new MkPlaceMagnetSlider(placer,
+            marker.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(1, 0));
+        sliders[1] = new MkPlaceMagnetSlider(placer,
+            marker.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(-1, 0));
+        sliders[2] = new MkPlaceMagnetSlider(placer,
+            marker.Bounds64.Inflate(0, Nudge64.Max(maxSlideYmm)), new V2d(0, 1));
+        sliders[3] = new MkPlaceMagnetSlider(placer,
+            marker.Bounds64.Inflate(0, Nudge64.Max(maxSlideYmm)), new V2d(0, -1));
+        sliders[4] = new MkPlaceMagnetSlider(placer,
+            marker.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(1, 1));
+        sliders[5] = new MkPlaceMagnetSlider(placer,
+            marker.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(1, -1));
+        sliders[6] = new MkPlaceMagnetSlider(placer,
+            marker.Bounds64.Inflate(Nudge64.Max(maxSlideXmm), 0), new V2d(-1, -1));
         var directions = new[]
         {
             new Vector2d(1, 0), new Vector2d(-1, 0), new Vector2d(0, 1), new Vector2d(0, -1),
@@ -384,13 +375,13 @@ public partial class UndoContext
             ok = false;
             foreach (var i in marker.Places)
             {
-                if (i.Value.Locked) continue;
+                if (i.Locked) continue;
                 var max = 0.0;
                 var slider_dir_vector = default(Vector2d);
                 for (var k = 0; k < sliders.Length; k++)
                 {
                     var d = 0.0;
-                    d = sliders[k].GetMaxMagnetSlideDistance(marker.Places, i.Value);
+                    d = sliders[k].GetMaxMagnetSlideDistance(marker.Places, i);
                     if (!double.IsNaN(d) && d > max)
                     {
                         max = d;
@@ -400,7 +391,7 @@ public partial class UndoContext
 
                 if (max > Nudge64.Epsilon)
                 {
-                    var v = MovePlace(marker, [i.Value], max * slider_dir_vector, true);
+                    var v = MovePlace(marker, [i], max * slider_dir_vector, true);
                     foreach (var j in v) yield return j;
                     ok = true;
                 }

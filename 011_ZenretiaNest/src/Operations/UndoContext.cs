@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenretia.Numerics;
 using Zenretia.Nest.Models;
-using Zenretia.Nest.Models.Patterns;
 using Zenretia.Nesting;
 
 namespace Zenretia.Nest.Operations

@@ -4,14 +4,11 @@ using Zenretia.CAD.IO;
 using Zenretia.CAD.Models;
 using Zenretia.Geometrics;
 using Zenretia.Nest.Models;
-using Zenretia.Nest.Models.Nestings.FieldPushings;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp.Plotting;
-using Zenretia.Text;
 
 namespace Zenretia.Nest.Painting;
 
-public class MkPainter
+public partial class MkPainter
 {
     #region constructors and private and public
 
@@ -332,7 +329,7 @@ public class MkPainter
                                 part.Matrix, 
                                 Matrix3x2d.CreateScale(scale, scale)),
                             Matrix3x2d.CreateTranslation(cardBounds.Left, cardBounds.Top)),
-                        Matrix3x2d.CreateScale(DataTables.GetDouble(1), DataTables.GetDouble(2), cardBounds.Center)),
+                        Matrix3x2d.CreateScale(DataTables.GetDouble(1), DataTables.GetDouble(2), cardBounds.Center())),
                     Matrix3x2d.CreateTranslation(
                         (cardBounds.Width - scaledWidth) * DataTables.GetDouble(3),
                         cardBounds.Height - (cardBounds.Height - scaledHeight) * DataTables.GetDouble(3)))
@@ -411,7 +408,7 @@ public class MkPainter
                             part.Matrix,
                             Matrix3x2d.CreateScale(scale, scale)),
                         Matrix3x2d.CreateTranslation(cardBounds.Left, cardBounds.Top)),
-                    Matrix3x2d.CreateScale(DataTables.GetDouble(1), DataTables.GetDouble(2), cardBounds.Center)),
+                    Matrix3x2d.CreateScale(DataTables.GetDouble(1), DataTables.GetDouble(2), cardBounds.Center())),
                 Matrix3x2d.CreateTranslation(
                     (cardBounds.Width - scaledWidth) * DataTables.GetDouble(3),
                     cardBounds.Height - (cardBounds.Height - scaledHeight) * DataTables.GetDouble(3)))
@@ -1172,7 +1169,7 @@ public class MkPainter
 
         var partMatrix = part.Matrix;
         var partBounds = part.Bounds;
-        var pos = position + partBounds.Center;
+        var pos = position + partBounds.Center();
 
         var partMatrix2 = Matrix3x2d.Multiply(partMatrix, 
             Matrix3x2d.CreateTranslation(pos - partBounds.Min)).ToSKMatrix();

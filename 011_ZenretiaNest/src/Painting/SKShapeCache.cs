@@ -2,6 +2,7 @@ using Microsoft.Extensions.Caching.Memory;
 using SkiaSharp;
 using Zenretia.Common;
 using Zenretia.Nest.Models;
+using Zenretia.Numerics;
 
 namespace Zenretia.Nest.Painting
 {
@@ -31,6 +32,8 @@ namespace Zenretia.Nest.Painting
 			return true;
 		}
 
+		public bool TryGet(MkPart part, out SKPieceShape shape) => TryGetOrCreate(part, out shape);
+
 		private SKPieceShape CreateShapeFrom(MkPart part)
 		{
 			return new SKPieceShape
@@ -39,7 +42,7 @@ namespace Zenretia.Nest.Painting
 				Internals = CreateInternalsPath(part),
 				Grainline=part.PieceID.MkGrainline.GetSKPath(),
 				SewLines=part.PieceID.MkSewLines.GetSKPath(),
-				Notches = BuildNotchPath(part.PieceID.MkNotches.Where(x => x.Shape!=MkNotchShape.None)),
+				Notches = BuildNotchPath(part.PieceID.MkNotches.Where(x => x.NotchType!=MkNotchType.None)),
 				InternalCuts=part.PieceID.MkInternalCuts.GetSKPath(),
 			};
 		}
@@ -89,6 +92,13 @@ namespace Zenretia.Nest.Painting
 		private readonly SKPath _sewLines;
 
 		private readonly SKPath _notches;
+
+		public SKPath ClipPath => _boundary;
+		public SKPath GrainlinePath => _grainline;
+		public SKPath InternalPath => _internals;
+		public SKPath InternalCutPath => _internalCuts;
+		public SKPath SewLinePath => _sewLines;
+		public SKPath NotchPath => _notches;
 
 		public required SKPath Boundary
 		{

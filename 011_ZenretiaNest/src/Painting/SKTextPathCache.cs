@@ -1,6 +1,6 @@
 using Microsoft.Extensions.Caching.Memory;
 using SkiaSharp;
-using SkiaSharp.RichTextKit;
+using Topten.RichTextKit;
 using System;
 using Zenretia.Common;
 
@@ -28,11 +28,13 @@ namespace Zenretia.Nest.Painting
 			return true;
 		}
 
+		public bool TryGet(string text, out SKPath path) => TryGetOrCreate(text, out path);
+
 		private SKPath CreateTextPath(string text)
 		{
 			var textBlock = new TextBlock();
 			textBlock.Alignment=TextAlignment.Center;
-			textBlock.AddText(text, new Style { Color = SKColors.Black });
+			textBlock.AddText(text, new Style { TextColor = SKColors.Black });
 
 			return textBlock.GetPath();
 		}

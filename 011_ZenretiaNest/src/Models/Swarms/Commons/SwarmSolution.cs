@@ -28,4 +28,13 @@ public class SwarmSolution
     /// </summary>
     [System.Text.Json.Serialization.JsonPropertyName("run_time_sec")]
     public double RunTimeSec { get; set; }
+
+    /// <summary>
+    /// 二つの角度（度）の差を 0 から 180 の範囲で返却します。
+    /// </summary>
+    public static double AngleDistance(double a, double b)
+    {
+        var d = Math.Abs((a - b) % 360.0);
+        return d > 180.0 ? 360.0 - d : d;
+    }
 }
