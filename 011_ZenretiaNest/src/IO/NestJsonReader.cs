@@ -211,7 +211,7 @@ namespace Zenretia.Nest.IO
                 return existing;
             }
 
-            JsonElement property = a.GetProperty("shape");
+            JsonElement property = a.GetProperty("count");
             int count = property.GetInt32();
 
             property = a.GetProperty("quantity");
@@ -222,6 +222,7 @@ namespace Zenretia.Nest.IO
             MkPart part = MkPart.Create(size, GetPieceShape(piece), piece, factor, count);
 
             Map[a.GetProperty("id").GetInt32()] = part;
+            ReadState(a, part);
 
             return part;
         }

@@ -7,24 +7,24 @@ using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.IO;
 
-public class NestJsonWriter(Stream stream) : JsonWriter(stream)
+public partial class NestJsonWriter(Stream stream) : JsonWriter(stream)
 {
     public void Write(MkMarker marker)
     {
         Writer.WriteStartObject();
 
-        WriteProperty("shapeType", marker.ShapeType);
-        WriteArray("parts", marker.Parts);
-        WriteArray("labels", marker.Labels);
-        WriteProperty(nameof(marker.Pos), marker.Pos);
-        WriteProperty(nameof(marker.Radius), marker.Radius);
-        WriteProperty(nameof(marker.Rotation), marker.Rotation);
-        WriteProperty(nameof(marker.Destinations), marker.Destinations);
-        WriteProperty(nameof(marker.Width), marker.Width);
-        WriteProperty(nameof(marker.Length), marker.Length);
-        WriteProperty("sizeGroups", marker.SizeGroups);
-        Write("size", marker.Size);
-        WriteArray("items", marker.Items.ToArray());
+        WriteProperty("size_items", marker.Material);
+        WriteProperty("partShapes", marker.Width);
+        WriteProperty("description", marker.MaxLength);
+        WriteProperty("tool_items", marker.Margin);
+        WriteProperty("sheet_number", marker.WidthUnit);
+        WriteProperty("priority", marker.MaxLengthUnit);
+        WriteProperty("variant", marker.MarginUnit);
+        Write("match_key", marker.SizeBundle);
+        WriteProperty("size_groups", marker.SizeGroups);
+        WriteArray("single_parts", marker.Parts.Where(p => p.IsMaster).ToArray());
+        WriteArray("pieces", marker.Places);
+        WriteArray("placements", marker.ExcludedParts.ToArray());
         Writer.WriteEndObject();
     }
 
@@ -57,6 +57,7 @@ public class NestJsonWriter(Stream stream) : JsonWriter(stream)
     NestObjectType GetPartOrSizeType(object item) =>
         item is MkPart ? NestObjectType.Part :
         item is MkSize ? NestObjectType.Size :
+        item is MkPieceShape ? NestObjectType.Piece :
         throw new InvalidOperationException();
 
     void WriteArray(string name, MkPart[] parts)
@@ -82,21 +83,11 @@ public class NestJsonWriter(Stream stream) : JsonWriter(stream)
         if (WriteIndexOrDefinition(name, part))
             return;
 
-        WriteProperty(nameof(part.Labels), part.Labels);
-        WriteProperty(nameof(part.Name), part.Name);
-        WriteProperty(nameof(part.Width), part.Width);
-        WriteProperty(nameof(part.Height), part.Height);
-        Write("date", part.Date);
+        WriteProperty("count", part.Multiplicity);
+        WriteProperty("quantity", part.DefaultAngle);
         Write("size", part.Size);
-        WriteProperty("destination", part.Destination);
-        WriteProperty("webbing", part.Webbing);
-        WriteProperty("meta", part.Meta);
-        WriteProperty(nameof(part.Glazing), part.Glazing);
-        WriteProperty(nameof(part.Polygon), part.Polygon);
-        if (part.IsOriginal)
-            WriteProperty("original", (object?)null);
-        else
-            Write("original", part.Original);
+        WriteShape("shape", part);
+        WriteState(part);
         Writer.WriteEndObject();
     }
 
@@ -106,16 +97,17 @@ public class NestJsonWriter(Stream stream) : JsonWriter(stream)
 
         WriteProperty("id", Map.Count);
         Map[new object()] = Map.Count;
-        WriteProperty("objectType", NestObjectType.Instance);
-        Write("part", part);
-        WriteProperty(nameof(part.Pos), part.Pos);
-        WriteProperty(nameof(part.Rotation), part.Rotation);
-        WriteProperty(nameof(part.IsFlipped), part.IsFlipped);
-        WriteProperty(nameof(part.Count), part.Count);
-        WriteProperty(nameof(part.IsLocked), part.IsLocked);
-        WriteProperty(nameof(part.Priority), part.Priority);
-        WriteProperty(nameof(part.Margin), part.Margin);
-        WriteProperty(nameof(part.AllowFlip), part.AllowFlip);
+        WriteProperty("objectType", NestObjectType.Place);
+        Write("part", part.Master);
+        WriteProperty("angle", part.PlaceAngle);
+        WriteProperty("x", part.Offset64.X);
+        WriteProperty("y", part.Offset64.Y);
+        WriteProperty("locked", part.IsLocked);
+        WriteProperty("region", part.RegionIndex);
+        WriteProperty("partIndex", part.PartIndex);
+        WriteProperty("placeIndex", part.PlaceIndex);
+        WriteProperty("manual", part.IsPlaceAngleManual);
+        WriteProperty("flipped", part.IsPlaceFlipped);
 
         Writer.WriteEndObject();
     }
@@ -139,10 +131,10 @@ public class NestJsonWriter(Stream stream) : JsonWriter(stream)
     void Write(MkSizeGroup sizeGroup)
     {
         Writer.WriteStartObject();
-        WriteProperty("part", sizeGroup.MkPart);
-        WriteProperty("line", sizeGroup.Width);
-        WriteProperty("thickness", sizeGroup.Height);
-        WriteProperty(nameof(sizeGroup.Count), sizeGroup.Count);
+        WriteProperty("name", sizeGroup.Size);
+        WriteProperty("priority", sizeGroup.Quantity);
+        WriteProperty("cacheable", sizeGroup.IsNormal);
+        WriteProperty("color", sizeGroup.Color);
         Writer.WriteEndObject();
     }
 
@@ -151,7 +143,7 @@ public class NestJsonWriter(Stream stream) : JsonWriter(stream)
         Writer.WritePropertyName(name);
 
         Writer.WriteStartObject();
-        WriteProperty("items", sizeBundle.Items);
+        WriteProperty("materials", sizeBundle.Items);
         Writer.WriteEndObject();
     }
 
@@ -168,7 +160,7 @@ public class NestJsonWriter(Stream stream) : JsonWriter(stream)
     {
         Writer.WriteStartObject();
         Write("size", sizeBundle.Key);
-        Write("value", sizeBundle.Value);
+        Write("volume", sizeBundle.Value);
         Writer.WriteEndObject();
     }
 
@@ -177,9 +169,9 @@ public class NestJsonWriter(Stream stream) : JsonWriter(stream)
         if (WriteIndexOrDefinition(name, size))
             return;
 
-        WriteProperty(nameof(size.Name), size.Name);
-        WriteProperty("sizeGroup", size.SizeGroup);
-        WriteProperty(nameof(size.Options), size.Options);
+        WriteProperty("name", size.Name);
+        WriteProperty("cacheable", size.IsSample);
+        WriteProperty("color", size.Color);
         Writer.WriteEndObject();
     }
 
@@ -188,9 +180,9 @@ public class NestJsonWriter(Stream stream) : JsonWriter(stream)
         Writer.WritePropertyName(name);
 
         Writer.WriteStartObject();
-        WriteProperty(nameof(item.Count), item.Count);
-        WriteProperty(nameof(item.OrderPriorityDate), item.OrderPriorityDate);
-        WriteProperty(nameof(item.ArrivalDate), item.ArrivalDate);
+        WriteProperty("price", item.Total);
+        WriteProperty("limit", item.Normal);
+        WriteProperty("stock", item.Reverse);
         Writer.WriteEndObject();
     }
 

@@ -41,4 +41,20 @@ public static class NestReader
     }
 
     #endregion
+
+    /// <summary>Reads a marker file written by <see cref="NestWriter"/>.</summary>
+    public static Zenretia.Nest.Models.MkMarker Read(System.IO.Compression.ZipArchive archive)
+    {
+        var headerEntry = archive.GetEntry(ZenretiaNestStatic.EntryHeader) ?? throw new InvalidDataException("The marker file has no header.");
+        var bodyEntry = archive.GetEntry(ZenretiaNestStatic.EntryBody) ?? throw new InvalidDataException("The marker file has no body.");
+
+        ZenretiaNestHeader header;
+        using (var stream = headerEntry.Open())
+            header = System.Text.Json.JsonSerializer.Deserialize<ZenretiaNestHeader>(stream, System.Text.Json.JsonOptions.Header);
+
+        using var body = new MemoryStream();
+        using (var stream = bodyEntry.Open())
+            stream.CopyTo(body);
+        return NestBody.Read(body.ToArray(), header);
+    }
 }

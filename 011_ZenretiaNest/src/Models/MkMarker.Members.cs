@@ -68,4 +68,7 @@ public partial class MkMarker
 
     /// <summary>Writes the marker file (see <see cref="Zenretia.Nest.IO.NestWriter"/>).</summary>
     public bool Save(string filePath) => Zenretia.Nest.IO.NestWriter.Save(this, filePath);
+
+    /// <summary>Reads a marker file (see <see cref="Zenretia.Nest.IO.NestReader"/>).</summary>
+    public static MkMarker FromArchive(System.IO.Compression.ZipArchive archive) => Zenretia.Nest.IO.NestReader.Read(archive);
 }

@@ -184,6 +184,12 @@ public partial class MkPart
 
     public IEnumerable<MkPart> Sizes() => [this];
 
+    /// <summary>A part read back from a file as a piece of its own.</summary>
+    public bool IsSubPart { get; set; }
+
+    public static MkPart Create(MkSize size, MkPieceShape shape, Zenretia.CAD.Models.CPiece piece, double defaultAngle, int quantity) =>
+        new(size, shape, piece, defaultAngle, quantity);
+
     /// <summary>The master and the side of the part's group of units.</summary>
     public MkPart Source => Master;
     public bool IsNoFill => IsReverse;

@@ -38,10 +38,10 @@ public readonly struct MkPlacement(
 
     public static MkPlacement Of(MkPart part)
     {
-        return new MkPlacement(part, part.Angle, part.Offset64, part.IsLocked, part.RegionIndex, part.PartIndex, part.PlaceIndex, part.IsPlaceAngleManual, part.IsPlaceFlipped);
+        return new MkPlacement(part, part.PlaceAngle, part.Offset64, part.IsLocked, part.RegionIndex, part.PartIndex, part.PlaceIndex, part.IsPlaceAngleManual, part.IsPlaceFlipped);
     }
 
-    public void Apply() => (Part.Angle, Part.Offset64, Part.IsLocked, Part.RegionIndex, Part.PartIndex, Part.PlaceIndex, Part.IsPlaceAngleManual, Part.IsPlaceFlipped) = (Angle, Offset64, IsLocked, RegionIndex, PartIndex, PlaceIndex, IsPlaceAngleManual, IsPlaceFlipped);
+    public void Apply() => (Part.PlaceAngle, Part.Offset64, Part.IsLocked, Part.RegionIndex, Part.PartIndex, Part.PlaceIndex, Part.IsPlaceAngleManual, Part.IsPlaceFlipped) = (Angle, Offset64, IsLocked, RegionIndex, PartIndex, PlaceIndex, IsPlaceAngleManual, IsPlaceFlipped);
 
     public override string ToString()
     {
