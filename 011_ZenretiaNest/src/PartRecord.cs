@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 
 internal sealed record PartRecord(
+    string Id,
     string Name,
-    string Code,
     double Width,
-    double Height,
-    IReadOnlyList<PartIdentity> Outline,
-    double Clearance,
-    double Weight,
-    bool AllowRotation,
-    bool AllowMirror,
-    bool Locked);
+    double Margin,
+    IReadOnlyList<PartIdentity> Sizes,
+    double Length,
+    double Yield,
+    bool IsComplete,
+    bool HasOverlap,
+    bool HasOutOfMarkerPiece);

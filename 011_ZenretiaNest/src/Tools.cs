@@ -118,3 +118,20 @@ public static class DoubleArithmetic
 
     public static long Clamp(long value) => Math.Clamp(value, -Limit, Limit);
 }
+
+public static class IntHelpers
+{
+    /// <summary>The preferred value where it is set (above zero), else the fallback.</summary>
+    public static int Pick(int preferred, int fallback) => preferred > 0 ? preferred : fallback;
+}
+
+public static class WorkerDefaults
+{
+    public static int GetCount() => Math.Max(1, Environment.ProcessorCount);
+}
+
+public static class BoundsUtil
+{
+    /// <summary>An angle in degrees as the solvers take it: radians in [0, 2π).</summary>
+    public static double NormalizeAngle(double degrees) => Tools.ModulusDouble(degrees) * Math.PI / 180.0;
+}

@@ -1,1 +1,1 @@
-internal sealed record PartIdentity(string Name, int Width, int Height, int Spacing, bool Flipped);
+internal sealed record PartIdentity(string SizeLabel, int Division, int BundleSize, int PartialBundleSize, bool SizeNumber);

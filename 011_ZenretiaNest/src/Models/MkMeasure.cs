@@ -50,6 +50,10 @@ public class MkMeasure
 
     public Dictionary<int, BoundsD> GroupBounds => Regions;
 
+    public double LengthValue => Length;
+
+    public double AsepValue => Efficiency;
+
     public static MkMeasure Create(double markerWidth, double markerMargin, IReadOnlyCollection<NestPlace> places) =>
         Calculate(markerWidth, markerMargin, places);
 

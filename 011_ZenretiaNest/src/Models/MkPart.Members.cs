@@ -64,6 +64,9 @@ public partial class MkPart
     public int QuantityPerBin => PlaceCount;
     public string MkLabel => Label;
     public bool IsUnused() => !IsUsed;
+    public bool IsActive => IsUsed;
+    public int RemainingCount => Remaining;
+    public bool IsOutOfMaker => IsOutOfMarker;
     public MkSize SourceEntity => Size;
     public bool Highlighted => IsPlaceSelected;
     public bool IsChecked { get => IsPlaceSelected; set => IsPlaceSelected = value; }
@@ -104,6 +107,7 @@ public partial class MkPart
     public double OffsetX { get => Offset.X; set => Offset = new(value, Offset.Y); }
     public Vector2d Position => Offset;
     public Vector2d PlacePosition => PlaceOffset;
+    public Vector2d Anchor => PlaceOffset;
     /// <summary>The point the place is put at: its offset.</summary>
     public Vector2d Pivot => PlaceOffset;
 

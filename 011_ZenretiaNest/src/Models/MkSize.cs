@@ -48,6 +48,10 @@ public class MkSize(string name, bool isSample) : IEquatable<MkSize>, IComparabl
 
     public string SizeName => Name;
 
+    public string Label => Name;
+
+    public bool Number => IsSample;
+
     /// <summary>The base (sample) size of the grading.</summary>
     public bool IsBase => IsSample;
 

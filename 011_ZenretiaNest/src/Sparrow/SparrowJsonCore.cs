@@ -42,22 +42,22 @@ public sealed class SparrowShapeJsonConverter : JsonConverter<SparrowShapeBase>
         if (type == "simple_polygon")
         {
             var points = JsonSerializer.Deserialize<List<SparrowPoint2D>>(data, o);
-            return new SimplePolygonShape { Points = points };
+            return new SimplePolygonShape { Data = points };
         }
         else if (type == "rectangle")
         {
             var rect = JsonSerializer.Deserialize<SparrowRectangle>(data, o);
-            return new RectangleShape { Rectangle = rect };
+            return new RectangleShape { Data = rect };
         }
         else if (type == "polygon")
         {
             var poly = JsonSerializer.Deserialize<SparrowPolygon>(data, o);
-            return new PolygonShape { Polygon = poly };
+            return new PolygonShape { Data = poly };
         }
         else if (type == "multi_polygon")
         {
             var polys = JsonSerializer.Deserialize<List<SparrowPolygon>>(data, o);
-            return new MultiPolygonShape { Polygons = polys };
+            return new MultiPolygonShape { Data = polys };
         }
         else
         {
@@ -73,19 +73,19 @@ public sealed class SparrowShapeJsonConverter : JsonConverter<SparrowShapeBase>
         w.WritePropertyName("data");
         if (sps != null)
         {
-            JsonSerializer.Serialize(w, sps.Points, o);
+            JsonSerializer.Serialize(w, sps.Data, o);
         }
         else if (value is RectangleShape rs)
         {
-            JsonSerializer.Serialize(w, rs.Rectangle, o);
+            JsonSerializer.Serialize(w, rs.Data, o);
         }
         else if (value is PolygonShape ps)
         {
-            JsonSerializer.Serialize(w, ps.Polygon, o);
+            JsonSerializer.Serialize(w, ps.Data, o);
         }
         else if (value is MultiPolygonShape mps)
         {
-            JsonSerializer.Serialize(w, mps.Polygons, o);
+            JsonSerializer.Serialize(w, mps.Data, o);
         }
         else
         {

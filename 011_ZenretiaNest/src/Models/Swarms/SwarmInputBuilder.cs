@@ -77,7 +77,7 @@ namespace Zenretia.Nest.Models.Swarms
                     item.PlacedHint = new SwarmPlacedHint
                     {
                         ItemId = itemId,
-                        IsFreeze = false,
+                        IsFreeze = 0,
                         TrX = (float)(place.Anchor.X - margin + hint.X),
                         TrY = (float)(place.Anchor.Y - margin + hint.Y),
                         RotAngleInRad = DataTables.GetFloat(4),
@@ -101,7 +101,7 @@ namespace Zenretia.Nest.Models.Swarms
                 item.PlacedHint = new SwarmPlacedHint
                 {
                     ItemId = itemId,
-                    IsFreeze = true,
+                    IsFreeze = 1,
                     TrX = (float)(place.Anchor.X - margin + hint.X),
                     TrY = (float)(place.Anchor.Y - margin + hint.Y),
                     RotAngleInRad = DataTables.GetFloat(4),
@@ -149,7 +149,7 @@ namespace Zenretia.Nest.Models.Swarms
                 item.PlacedHint = new SwarmPlacedHint
                 {
                     ItemId = itemId,
-                    IsFreeze = true,
+                    IsFreeze = 1,
                     TrX = (float)(place.Anchor.X - margin + hint.X),
                     TrY = (float)(place.Anchor.Y - margin + hint.Y),
                     RotAngleInRad = DataTables.GetFloat(4),
@@ -365,7 +365,7 @@ namespace Zenretia.Nest.Models.Swarms
                 item1.PlacedHint = new SwarmPlacedHint
                 {
                     ItemId = itemId,
-                    IsFreeze = isFreeze,
+                    IsFreeze = isFreeze ? 1 : 0,
                     TrX = (float)(part.Anchor.X - margin + value.X),
                     TrY = (float)(part.Anchor.Y - margin + value.Y),
                     RotAngleInRad = DataTables.GetFloat(4),

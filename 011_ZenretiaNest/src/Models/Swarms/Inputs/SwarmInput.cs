@@ -13,6 +13,23 @@ public class SwarmInput
 
     [JsonPropertyName("strip_height")]
     public double StripHeight { get; set; }
+
+    private Zenretia.Geometrics.BoundsD baseBounds;
+
+    /// <summary>The part of the marker the items go in: the strip is as high as it is.</summary>
+    [JsonIgnore]
+    public Zenretia.Geometrics.BoundsD BaseBounds
+    {
+        get => baseBounds;
+        set
+        {
+            baseBounds = value;
+            StripHeight = value.Height;
+        }
+    }
+
+    [JsonPropertyName("max_length")]
+    public double MaxLength { get; set; }
 }
 
 public class SwarmInputItem
@@ -27,9 +44,15 @@ public class SwarmInputItem
     public List<double> AllowedOrientations { get; set; } = [];
 
     [JsonPropertyName("shape")]
-    public required SwarmShapeBase Shape { get; set; }
+    public SwarmShapeBase Shape { get; set; }
 
     [JsonPropertyName("placed_hint")]
     [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
     public SwarmPlacedHint? PlacedHint { get; set; }
+
+    [JsonIgnore]
+    public int RepeatQuantity { get => Demand; set => Demand = value; }
+
+    [JsonIgnore]
+    public List<double> Rotations { get => AllowedOrientations; set => AllowedOrientations = value; }
 }

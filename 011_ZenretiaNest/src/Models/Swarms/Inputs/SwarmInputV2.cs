@@ -10,22 +10,38 @@ public sealed class SwarmInputV2
     public int SchemaVersion { get; set; } = DataTables.GetInt(9);
 
     [JsonPropertyName("nesting")]
-    public required SwarmNestingOptions Nesting { get; set; }
+    public SwarmNestingOptions Nesting { get; set; }
 
     [JsonPropertyName("instance")]
-    public required SwarmInput Instance { get; set; }
+    public SwarmInput Instance { get; set; }
 
     [JsonPropertyName("regions")]
     public List<SwarmRegion> Regions { get; set; } = [];
 
     [JsonPropertyName("place_groups")]
     public List<SwarmPlaceGroup> PlaceGroups { get; set; } = [];
+
+    [JsonIgnore]
+    public SwarmNestingOptions Options { get => Nesting; set => Nesting = value; }
+
+    [JsonIgnore]
+    public SwarmInput Core { get => Instance; set => Instance = value; }
+
+    /// <summary>SHA-256 of the request without it, so that an unchanged request can be told apart.</summary>
+    [JsonPropertyName("hash")]
+    public string? Hash { get; set; }
+
+    public void ComputeHash()
+    {
+        Hash = null;
+        Hash = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Json.JsonSerializer.SerializeToUtf8Bytes(this)));
+    }
 }
 
 public sealed class SwarmNestingOptions
 {
     [JsonPropertyName("mode")]
-    public string Mode { get; set; } = SwarmNestingModes.HighAccuracy;
+    public string Mode { get; set; } = SwarmNestingModes.AllItems;
 
     [JsonPropertyName("group_workers")]
     public int GroupWorkers { get; set; } = IntHelpers.Pick(DataTables.GetInt(1), WorkerDefaults.GetCount());
@@ -50,6 +66,15 @@ public sealed class SwarmRegion
 
     [JsonPropertyName("gap_after_mm")]
     public double GapAfterMm { get; set; } = 0;
+
+    [JsonIgnore]
+    public string RegionId { get => Id; set => Id = value; }
+
+    [JsonIgnore]
+    public string RegionName { get => Kind; set => Kind = value; }
+
+    [JsonIgnore]
+    public double SpacingMm { get => GapAfterMm; set => GapAfterMm = value; }
 }
 
 public sealed class SwarmPlaceGroup
@@ -59,6 +84,12 @@ public sealed class SwarmPlaceGroup
 
     [JsonPropertyName("member_item_ids")]
     public List<long> MemberItemIds { get; set; } = [];
+
+    [JsonIgnore]
+    public long Quantity { get => Id; set => Id = value; }
+
+    [JsonIgnore]
+    public List<long> Items { get => MemberItemIds; set => MemberItemIds = value; }
 }
 
 public sealed class SwarmInputValidationException : InvalidOperationException
