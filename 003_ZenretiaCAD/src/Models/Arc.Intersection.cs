@@ -1,7 +1,6 @@
 using Zenretia.CAD.Models.Utils;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models;
 

@@ -1,10 +1,7 @@
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
-using Zenretia.CAD.Models.Interfaces;
 using Zenretia.CAD.Models.Utils;
-using Zenretia.Dxf.Models;
-using Zenretia.Dxf.Models.Tables.Records;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
 

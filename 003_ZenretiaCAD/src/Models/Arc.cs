@@ -1,7 +1,4 @@
-using Zenretia.CAD.Models.Interfaces;
 using Zenretia.CAD.Models.Utils;
-using Zenretia.Dxf.Models;
-using Zenretia.Dxf.Models.Tables.Records;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
 

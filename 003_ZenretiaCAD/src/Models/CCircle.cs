@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using Zenretia.Common;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
 
 namespace Zenretia.CAD.Models;
 

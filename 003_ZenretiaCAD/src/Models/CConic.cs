@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenretia.CAD.Models.Expr;
 using Zenretia.Common;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.CAD.Models.SegFit;
 
 namespace Zenretia.CAD.Models;
 

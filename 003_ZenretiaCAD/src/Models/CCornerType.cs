@@ -9,5 +9,15 @@ public enum CCornerType
     Extend,
     Flip,
     Vertical,
-    Step
+    Step,
+    Round,
+    Edge,
+    Linear,
+    Split,
+    Point,
+    Straight,
+    Notch,
+    Custom,
+    Chamfered,
+    Bumped
 }

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using Zenretia.Common;
-using Zenretia.Expr;
 using Zenretia.Geometrics;
-using Zenretia.CAD.Models.Expr;
 
 namespace Zenretia.CAD.Models;
 

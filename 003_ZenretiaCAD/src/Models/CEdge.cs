@@ -6,7 +6,6 @@ using System.Linq;
 
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models;
 
@@ -170,7 +169,7 @@ public class CEdge : CObject, IDirectionObject
     {
         if (this.IsPoint is false)
         {
-            return new BoundsD(this.FlattenPoints);
+            return BoundsD.Points(this.FlattenPoints);
         }
         if (this.PrevVertex is null)
         {
@@ -316,7 +315,7 @@ public class CEdge : CObject, IDirectionObject
         }
         var c0 = this.PrevKnob!.Position;
         var c1 = this.NextKnob!.Position;
-        return Bezier.DividePoints(start, c0, c1, end, n);
+        return Zenretia.Geometrics.Bezier.DividePoints(start, c0, c1, end, n);
     }
 
     /// <summary>
@@ -333,7 +332,7 @@ public class CEdge : CObject, IDirectionObject
         }
         if (this.PrevKnob is null && this.NextKnob is null)
         {
-            return Bezier.Evaluate(this.PrevVertex.Position, this.NextVertex.Position, t);
+            return Vector2d.Lerp(this.PrevVertex.Position, this.NextVertex.Position, t);
         }
 
         return new CBezier(this.PrevVertex.Position, this.PrevKnob!.Position, this.NextKnob!.Position, this.NextVertex.Position).Evaluate(t);
@@ -692,7 +691,7 @@ public class CEdge : CObject, IDirectionObject
         }
         foreach (var position in positions)
         {
-            if (BezierOperator.GetNearest(position, bezier, 0.01, out double t, out _, out _, out _, out _))
+            if (position.GetNearest(bezier, 0.01, out double t, out _, out _, out _, out _))
             {
                 if (times.Contains(t) is false)
                 {
@@ -794,7 +793,7 @@ public class CEdge : CObject, IDirectionObject
         }
         else if (obj is CPath path)
         {
-            foreach (var e in path.Edges)
+            foreach (var e in path.Edges())
             {
                 foreach (var intersection in this.GetIntersection(e, isInside))
                 {
@@ -1145,7 +1144,7 @@ public class CEdge : CObject, IDirectionObject
 
         if (this.IsLine)
         {
-            if (SegmentCollection.GetNearest(position, this.Start!.Value, this.End!.Value, maxDistance, out double _, out lengthPoint, out tangent, out normal, out curvature))
+            if (position.GetNearest(this.Start!.Value, this.End!.Value, maxDistance, out double _, out lengthPoint, out tangent, out normal, out curvature))
             {
                 if (isStart)
                 {
@@ -1160,15 +1159,15 @@ public class CEdge : CObject, IDirectionObject
         else
         {
             var bezier = this.GetBezier()!;
-            if (BezierOperator.GetNearest(position, bezier, maxDistance, out double t, out lengthPoint, out tangent, out normal, out curvature))
+            if (position.GetNearest(bezier, maxDistance, out double t, out lengthPoint, out tangent, out normal, out curvature))
             {
                 if (isStart)
                 {
-                    ret = BezierOperator.GetLength(bezier, 0, t);
+                    ret = bezier.Length(0, t);
                 }
                 else
                 {
-                    ret = BezierOperator.GetLength(bezier, t, 1);
+                    ret = bezier.Length(t, 1);
                 }
             }
         }
@@ -1363,7 +1362,7 @@ public class CEdge : CObject, IDirectionObject
         }
         else if (this.IsLine)
         {
-            ret = SegmentCollection.GetNearest(position, this.Start!.Value, this.End!.Value, maxDistance, out double t, out nearestPoint, out tangent, out normal, out curvature);
+            ret = position.GetNearest(this.Start!.Value, this.End!.Value, maxDistance, out double t, out nearestPoint, out tangent, out normal, out curvature);
             isStart = t <= 0.5;
             if (ret)
             {
@@ -1378,11 +1377,11 @@ public class CEdge : CObject, IDirectionObject
         else
         {
             var bezier = this.GetBezier()!;
-            ret = BezierOperator.GetNearest(position, bezier, maxDistance, out double t, out nearestPoint, out tangent, out normal, out curvature);
+            ret = position.GetNearest(bezier, maxDistance, out double t, out nearestPoint, out tangent, out normal, out curvature);
             isStart = t <= 0.5;
             if (ret)
             {
-                startLength = BezierOperator.GetLength(bezier, 0, t);
+                startLength = bezier.Length(0, t);
             }
             else
             {
@@ -1575,5 +1574,163 @@ public class CEdge : CObject, IDirectionObject
             }
         }
         return new CEdge(start, end);
+    }
+
+    //==================================================================
+    // 他の呼び名
+    //==================================================================
+
+    [Browsable(false)] public CVertex? StartVertex { get => this.PrevVertex; set => this.PrevVertex = value; }
+    [Browsable(false)] public CVertex? EndVertex { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? Vertex_Start { get => this.PrevVertex; set => this.PrevVertex = value; }
+    [Browsable(false)] public CVertex? Vertex_End { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? Vertex0 { get => this.PrevVertex; set => this.PrevVertex = value; }
+    [Browsable(false)] public CVertex? Vertex1 { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? Point0 { get => this.PrevVertex; set => this.PrevVertex = value; }
+    [Browsable(false)] public CVertex? Point1 { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? Position0 { get => this.PrevVertex; set => this.PrevVertex = value; }
+    [Browsable(false)] public CVertex? Position1 { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? VertexFirst { get => this.PrevVertex; set => this.PrevVertex = value; }
+    [Browsable(false)] public CVertex? VertexLast { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? Source { get => this.PrevVertex; set => this.PrevVertex = value; }
+    [Browsable(false)] public CVertex? Target { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? FromVertex => this.PrevVertex;
+    [Browsable(false)] public CVertex? ToVertex => this.NextVertex;
+    [Browsable(false)] public CVertex? From => this.PrevVertex;
+    [Browsable(false)] public CVertex? To => this.NextVertex;
+    [Browsable(false)] public CVertex? V_Fro => this.PrevVertex;
+    [Browsable(false)] public CVertex? V_End => this.NextVertex;
+    [Browsable(false)] public CVertex? Begin => this.PrevVertex;
+    [Browsable(false)] public CVertex? Vertex => this.PrevVertex;
+    [Browsable(false)] public CVertex? P0 { get => this.PrevVertex; set => this.PrevVertex = value; }
+    [Browsable(false)] public CVertex? P1 { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? P3 { get => this.NextVertex; set => this.NextVertex = value; }
+    [Browsable(false)] public CVertex? EndState => this.NextVertex;
+    [Browsable(false)] public CVertex? EndPoint => this.NextVertex;
+    [Browsable(false)] public CObject? AccessPosition => this.PrevVertex;
+    [Browsable(false)] public CObject? JunctionPosition => this.NextVertex;
+    [Browsable(false)] public Vector2d? StartPosition => this.Start;
+    [Browsable(false)] public Vector2d? EndPosition => this.End;
+    [Browsable(false)] public Knob? StartKnob => this.PrevKnob;
+    [Browsable(false)] public Knob? EndKnob => this.NextKnob;
+    [Browsable(false)] public Knob? P0Knob => this.PrevKnob;
+    [Browsable(false)] public Knob? P1Knob => this.NextKnob;
+    [Browsable(false)] public Knob? ControlA => this.PrevKnob;
+    [Browsable(false)] public Knob? ControlB => this.NextKnob;
+    [Browsable(false)] public Vector2d? ControlPoint1 => this.PrevKnob?.Position;
+    [Browsable(false)] public Vector2d? ControlPoint2 => this.NextKnob?.Position;
+    [Browsable(false)] public CSegment? Owner { get => this.Segment; set => this.Segment = value; }
+    [Browsable(false)] public CEntity? Entity => this.Path;
+    [Browsable(false)] public CSection? Section => this.GetSection();
+    [Browsable(false)] public Vector2d[] Points => this.FlattenPoints;
+    [Browsable(false)] public Vector2d[] PathVertices => this.FlattenPoints;
+    [Browsable(false)] public BoundsD EdgeBounds => this.Bounds;
+    [Browsable(false)] public BoundsD NativeBounds => this.LocalBounds;
+    [Browsable(false)] public double EdgeLength => this.Length;
+    [Browsable(false)] public double SeamLength => this.Length;
+    [Browsable(false)] public bool IsStraight => this.IsLine;
+    [Browsable(false)] public bool IsHidden => !this.IsVisible;
+    [Browsable(false)] public bool IsMirror => this.Segment?.IsMirror == true;
+    [Browsable(false)] public bool IsGeometricEmpty => this.IsPoint || this.Length <= IndexConstants.DoubleConstant(2);
+    [Browsable(false)] public int Index => this.Segment?.Edges.IndexOf(this) ?? -1;
+    [Browsable(false)] public CEdgeType Type => this.EdgeType;
+
+    /// <summary>
+    /// The handles of an edge without knobs, kept as angle and magnitude.
+    /// </summary>
+    [Browsable(false)] public Vector2d? P0Offset { get; set; }
+    [Browsable(false)] public Vector2d? P1Offset { get; set; }
+
+    [Browsable(false)] public int DisplayOrder { get; set; }
+    [Browsable(false)] public SkiaSharp.SKColor? LineColor { get; set; }
+    [Browsable(false)] public byte LineAlpha { get; set; }
+    [Browsable(false)] public double LineWidth { get; set; }
+    [Browsable(false)] public CLineType LineType { get; set; }
+    [Browsable(false)] public double LineScale { get; set; }
+    [Browsable(false)] public bool IsDefined { get; set; }
+    [Browsable(false)] public object? Tag { get; set; }
+
+    /// <summary>
+    /// The cubic of a curved edge, null for a line; setting null turns the edge into a line.
+    /// </summary>
+    [Browsable(false)]
+    public CBezier? Bezier
+    {
+        get => this.IsCurve ? this.GetBezier() : null;
+        set
+        {
+            this.PrevKnob = value is null ? null : new Knob(value.ControlPoint1);
+            this.NextKnob = value is null ? null : new Knob(value.ControlPoint2);
+            this.InvalidateGeometry();
+        }
+    }
+
+    [Browsable(false)] public CBezier? Curve => this.Bezier;
+    [Browsable(false)] public CBezier? BaseCurve => this.GetBezier();
+
+    public CSegment? TakeSegment() => this.Segment;
+    public CSegment? GetSegment() => this.Segment;
+    public static CSegment? GetSegment(CEdge edge) => edge.Segment;
+    public CPath? TakePath() => this.Path;
+    public CVertex? GetStartVertex() => this.PrevVertex;
+    public CVertex? GetEndVertex() => this.NextVertex;
+    public Vector2d? GetStartNode() => this.Start;
+    public Vector2d? GetEndNode() => this.End;
+    public IEnumerable<CVertex> GetVertices() => this.Vertices();
+    public IEnumerable<Vector2d> GetPoints(int n = 32) => this.GetDividePoints(n);
+    public static IEnumerable<Vector2d> EnumeratePoints(CEdge edge, int n = 32) => edge.GetDividePoints(n);
+    public IEnumerable<CBezier> DivideByBezier(IEnumerable<Vector2d> positions, double tolerance = 0.2) => this.DivideBezier(positions, tolerance);
+    public Vector2d? GetPointAt(double length, bool isStart = true) => this.GetPosition(length, isStart);
+    public Vector2d? FromPath(double length, out Vector2d? tangent, out Vector2d? normal, out double? curvature, bool isStart = true)
+        => this.GetPosition(length, out tangent, out normal, out curvature, isStart);
+    public bool IsNull() => this.IsPoint;
+    public bool IsToZeroLength() => this.IsGeometricEmpty;
+    public bool IsEqual2d(CVertex? v0, CVertex? v1, double tolerance = 0.0001)
+        => v0 is not null && v1 is not null && v0.Position.IsNear(v1.Position, tolerance);
+    public void ReverseImpl() => this.Reverse();
+    public bool IsOnPosition(Vector2d position) => this.GetNearest(position);
+    public void Reset() => this.InvalidateGeometry();
+
+    public bool Update()
+    {
+        this.InvalidateGeometry();
+        return true;
+    }
+
+    public void SetStartVertex(CVertex? vertex) => this.PrevVertex = vertex;
+    public void SetEndVertex(CVertex? vertex) => this.NextVertex = vertex;
+    public void ReplaceStart(CVertex? vertex) => this.PrevVertex = vertex;
+    public void ReplaceEnd(CVertex? vertex) => this.NextVertex = vertex;
+
+    public CSegment ToSegment() => new CSegment(this);
+    public static CEdge Create(CVertex? v0, CVertex? v1) => new CEdge(v0!, v1!);
+    public static CEdge CreateLine(Vector2d p0, Vector2d p1) => new CEdge(p0, p1);
+    public static CEdge Create(Vector2d p0, Vector2d p1) => new CEdge(p0, p1);
+
+    /// <summary>
+    /// The beziers the edge is drawn with: the whole edge, or its pieces between the given positions.
+    /// </summary>
+    public IEnumerable<CBezier> GetBeziers(double appScale = 10d)
+        => this.GetBezier() is { } bezier ? [bezier] : [];
+
+    public IEnumerable<CBezier> GetBeziers(IEnumerable<Vector2d> positions, double tolerance)
+        => this.DivideBezier(positions, tolerance);
+
+    /// <summary>
+    /// The crossing with the line start–end nearest to <paramref name="position"/>.
+    /// </summary>
+    public Vector2d? Intersect(Vector2d start, Vector2d end, Vector2d position, bool isInside = true)
+        => this.GetIntersection(start, end, isInside).Select(p => (Vector2d?)p).MinBy(p => p!.Value.Distance(position));
+
+    /// <summary>
+    /// Takes the positions of the vertices and knobs of <paramref name="edge"/>, and its cached geometry.
+    /// </summary>
+    public void CopyGeometryFrom(CEdge edge)
+    {
+        if (this.PrevVertex is not null && edge.PrevVertex is not null) this.PrevVertex.Position = edge.PrevVertex.Position;
+        if (this.NextVertex is not null && edge.NextVertex is not null) this.NextVertex.Position = edge.NextVertex.Position;
+        if (this.PrevKnob is not null && edge.PrevKnob is not null) this.PrevKnob.Position = edge.PrevKnob.Position;
+        if (this.NextKnob is not null && edge.NextKnob is not null) this.NextKnob.Position = edge.NextKnob.Position;
+        this.CopyCacheFrom(edge);
     }
 }

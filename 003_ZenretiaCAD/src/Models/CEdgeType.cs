@@ -7,5 +7,6 @@ public enum CEdgeType
 {
     Point,
     Line,
-    Curve
+    Curve,
+    Straight = Line
 }

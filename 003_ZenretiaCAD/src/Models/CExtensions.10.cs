@@ -3,7 +3,6 @@ namespace Zenretia.CAD.Models
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Zenretia.Geometrics.Shapes;
     using Zenretia.Numerics;
     using NetTopologySuite.Geometries;
     using NetTopologySuite.Operation.Polygonize;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Buffer;
-using Zenretia.Geometrics.Gradings;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;

@@ -1,4 +1,3 @@
-using Zenretia.CAD.Models.Geometry;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;

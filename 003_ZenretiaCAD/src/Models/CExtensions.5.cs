@@ -4,7 +4,6 @@ using NetTopologySuite.Simplify;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenretia.Jump.Extensions;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;

@@ -6,7 +6,7 @@ using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models
 {
-    public static class CExtensions
+    public static partial class CExtensions
     {
         #region 占쏙옙CObject 占쏙옙占쏙옙
 
@@ -392,5 +392,31 @@ namespace Zenretia.CAD.Models
         }
 
         #endregion
+
+        /// <summary>
+        /// The vector as its angle (radians) and its length.
+        /// </summary>
+        public static Vector2d ToAngleWithMagnitude(this Vector2d v) => new(v.Angle(), v.Length);
+
+        /// <summary>
+        /// Replaces the points of the polyline by <paramref name="n"/> + 1 points spaced evenly along
+        /// its length, from its first point to its last.
+        /// </summary>
+        public static void Distribute(this List<Vector2d> points, int n)
+        {
+            if (points.Count < 2 || n < 1) return;
+            var lengths = new List<double> { 0 };
+            for (int i = 1; i < points.Count; i++) lengths.Add(lengths[^1] + points[i - 1].Distance(points[i]));
+            var result = new List<Vector2d>();
+            for (int k = 0, j = 1; k <= n; k++)
+            {
+                double at = lengths[^1] * k / n;
+                while (j < points.Count - 1 && lengths[j] < at) j++;
+                double span = lengths[j] - lengths[j - 1];
+                result.Add(span <= 0 ? points[j] : Vector2d.Lerp(points[j - 1], points[j], (at - lengths[j - 1]) / span));
+            }
+            points.Clear();
+            points.AddRange(result);
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System.Text.Json;
-using Zenretia.Models;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models

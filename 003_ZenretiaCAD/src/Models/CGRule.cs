@@ -30,5 +30,18 @@ namespace Zenretia.CAD.Models
 		}
 
 		public bool HasGrading => !Delta.X.EqualsTo(0) || !Delta.Y.EqualsTo(0) || !Translate.X.EqualsTo(0) || !Translate.Y.EqualsTo(0);
+
+		/// <summary>The size the rule belongs to.</summary>
+		public string Type { get => Size; set => Size = value; }
+
+		/// <summary>The step from the neighbouring size nearer the sample.</summary>
+		public Vector2d X { get => Delta; set => Delta = value; }
+
+		/// <summary>The total offset of the size from the sample.</summary>
+		public Vector2d Y { get => Translate; set => Translate = value; }
+
+		public void SetX(Vector2d x) => Delta = x;
+
+		public void SetY(Vector2d y) => Translate = y;
 	}
 }

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 
-using Zenretia.CAD.ComponentModel;
 
 using DisplayAttribute = System.ComponentModel.DataAnnotations.DisplayAttribute;
 

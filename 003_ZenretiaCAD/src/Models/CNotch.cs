@@ -139,9 +139,9 @@ public class CNotch : CVertex
 				// Rules are copied one by one so that edits on the clone leave the original
 				// untouched.
 				CGRule _m = new CGRule();
-				_m.RuleType = m.RuleType;
-				_m.Operator = m.Operator;
-				_m.Value = m.Value;
+				_m.Type = m.Type;
+				_m.X = m.X;
+				_m.Y = m.Y;
 				return _m;
 			}).ToList(),
 			PrevDepthExpression = PrevDepthExpression,
@@ -223,7 +223,7 @@ public class CNotch : CVertex
 	{
 		base.Rotate(v, r);
 		// Angle is kept in degrees, while r is in radians.
-		Angle = Angle + MathHelper.RadiansToDegrees(r);
+		Angle = Angle + r.ToDegree();
 	}
 
 	public override void Mirror(Vector2d v0, Vector2d v1)
@@ -231,12 +231,12 @@ public class CNotch : CVertex
 		// The tip is taken one unit along the current direction before the vertex moves. Mirroring
 		// reverses orientation, so the angle has to be rebuilt from the mirrored tip rather than
 		// adjusted.
-		Vector2d normal = Vector2d.UnitX.Rotate(MathHelper.DegreesToRadians(Angle));
+		Vector2d normal = Vector2d.UnitX.Rotate(Angle.ToRadian());
 		Vector2d tip = Point + normal;
 
 		base.Mirror(v0, v1);
 
-		double angle = MathHelper.RadiansToDegrees((tip.Mirror(v0, v1) - Point).Angle());
+		double angle = (tip.Mirror(v0, v1) - Point).Angle().ToDegree();
 
 		if (!double.IsNaN(angle))
 		{
@@ -379,7 +379,7 @@ public class CNotch : CVertex
 			}
 			else if (Type == CNotchType.UShape)
 			{
-				vertices = GeometryHelper.ArcPoints(A, innerLeft, innerRight, IndexConstants.IntConstant(12));
+				vertices = A.GetDividePoints(innerLeft, innerRight, IndexConstants.IntConstant(12));
 				vertices.Insert(0, left.Value);
 				vertices.Add(right.Value);
 			}
@@ -393,7 +393,7 @@ public class CNotch : CVertex
 		Vector2d? normal = InternalGetNotchNormal(out prevUnit, out nextUnit, out bool isOutlineEdge);
 
 		// On an open or missing path, the raw normal is returned and Direction is left unresolved.
-		if (Path is null || Path.IsOpen)
+		if (Path is null || !Path.IsClosed)
 		{
 			return normal;
 		}
@@ -402,13 +402,13 @@ public class CNotch : CVertex
 		{
 			// On an internal layer, Auto becomes Custom, and Angle is normalised through a vector
 			// round trip.
-			if (Path.Layer.Type == CLayerType.Internal)
+			if (Path.Layer.Type == CLayerType.InternalLine)
 			{
 				Direction = CNotchDirection.Custom;
 
-				normal = Vector2d.UnitX.Rotate(MathHelper.DegreesToRadians(Angle));
+				normal = Vector2d.UnitX.Rotate(Angle.ToRadian());
 
-				double angle = MathHelper.RadiansToDegrees(normal.Value.Angle());
+				double angle = normal.Value.Angle().ToDegree();
 
 				if (double.IsNaN(angle))
 				{
@@ -426,9 +426,9 @@ public class CNotch : CVertex
 		}
 
 		// Internal layers always follow the stored Angle.
-		if (Path.Layer.Type == CLayerType.Internal)
+		if (Path.Layer.Type == CLayerType.InternalLine)
 		{
-			return Vector2d.UnitX.Rotate(MathHelper.DegreesToRadians(Angle));
+			return Vector2d.UnitX.Rotate(Angle.ToRadian());
 		}
 
 		if (Direction == CNotchDirection.Grain)
@@ -442,7 +442,7 @@ public class CNotch : CVertex
 
 			if (grainNormal.HasValue)
 			{
-				Angle = MathHelper.RadiansToDegrees(grainNormal.Value.Angle());
+				Angle = grainNormal.Value.Angle().ToDegree();
 
 				return grainNormal;
 			}
@@ -453,7 +453,7 @@ public class CNotch : CVertex
 			return InternalSetAngle(normal);
 		}
 
-		Vector2d userNormal = Vector2d.UnitX.Rotate(MathHelper.DegreesToRadians(Angle));
+		Vector2d userNormal = Vector2d.UnitX.Rotate(Angle.ToRadian());
 
 		if (CalculatePolygonNormalContraints(normal, prevUnit, nextUnit, isOutlineEdge,
 			out Vector2d r, out double t, out double v))
@@ -471,21 +471,21 @@ public class CNotch : CVertex
 
 	private Vector2d? InternalGetNotchNormal(out Vector2d? prevUnit, out Vector2d? nextUnit, out bool isOutlineEdge)
 	{
-		Vector2d? normal = CalculateNormal(out prevUnit, out nextUnit);
+		Vector2d? normal = GetNormal(out prevUnit, out nextUnit);
 
 		isOutlineEdge = false;
 
-		if (Path is null || Path.IsOpen)
+		if (Path is null || !Path.IsClosed)
 		{
 			return normal;
 		}
 
-		bool isClockwise = Path.IsClockwise;
+		bool isClockwise = !Path.IsCounterClockwise;
 
 		if (Type == CNotchType.InvertedTriangle)
 		{
 			// An inverted triangle points the opposite way, so the orientation test is flipped.
-			isClockwise = !Path.IsClockwise;
+			isClockwise = Path.IsCounterClockwise;
 		}
 
 		if (normal is not null)
@@ -533,7 +533,7 @@ public class CNotch : CVertex
 		}
 
 		// A NaN angle is stored as 0.
-		double _ = MathHelper.RadiansToDegrees(normal.Value.Angle());
+		double _ = normal.Value.Angle().ToDegree();
 
 		if (double.IsNaN(_))
 		{
@@ -601,12 +601,12 @@ public class CNotch : CVertex
 	/// <returns>Returns whether the angle was set successfully.</returns>
 	public bool SetUserAngle(double userValue)
 	{
-		if (Path is null || Path.IsOpen)
+		if (Path is null || !Path.IsClosed)
 		{
 			return false;
 		}
 
-		if (Path.Layer.Type == CLayerType.Internal)
+		if (Path.Layer.Type == CLayerType.InternalLine)
 		{
 			return false;
 		}
@@ -625,7 +625,7 @@ public class CNotch : CVertex
 			v * (userValue - IndexConstants.DoubleConstant(7)) / IndexConstants.DoubleConstant(7)
 			;
 
-		double dy = MathHelper.RadiansToDegrees(r.Rotate(u).Angle());
+		double dy = r.Rotate(u).Angle().ToDegree();
 
 		if (double.IsNaN(dy))
 		{
@@ -640,7 +640,7 @@ public class CNotch : CVertex
 
 	public double? GetUserValue()
 	{
-		if (Path is null || Path.IsOpen)
+		if (Path is null || !Path.IsClosed)
 		{
 			return default;
 		}
@@ -652,7 +652,7 @@ public class CNotch : CVertex
 			return default;
 		}
 
-		double u = SignedAngle(r, Vector2d.UnitX.Rotate(MathHelper.DegreesToRadians(Angle)));
+		double u = SignedAngle(r, Vector2d.UnitX.Rotate(Angle.ToRadian()));
 
 		// This is the inverse of the mapping in SetUserAngle. A zero offset returns the midpoint,
 		// and the sign of u decides which half of the scale applies.
@@ -678,14 +678,14 @@ public class CNotch : CVertex
 
 		CPath? grainLine = path?.Piece?.GrainLine;
 
-		Vector2d? q = grainLine?.StartPoint;
+		Vector2d? q = grainLine?.Start;
 
 		if (!q.HasValue)
 		{
 			return default;
 		}
 
-		Vector2d? end = grainLine!.EndPoint;
+		Vector2d? end = grainLine!.End;
 
 		if (!end.HasValue)
 		{
@@ -725,4 +725,23 @@ public class CNotch : CVertex
 
 		return maxNormal;
 	}
+
+	[Browsable(false)] public bool IsDogBone { get; set; }
+	[Browsable(false)] public double TileOffsetValue { get; set; }
+	[Browsable(false)] public bool TileOffsetEnabled { get; set; }
+	[Browsable(false)] public bool IsTile { get; set; }
+	[Browsable(false)] public CVertex? LinkedVertex { get; set; }
+	[Browsable(false)] public double EdgeTileOffsetValue { get; set; }
+	[Browsable(false)] public bool EdgeDuplicationEnabled { get; set; }
+	[Browsable(false)] public string? PrevDepthExpression { get; set; }
+	[Browsable(false)] public string? PrevWidthExpression { get; set; }
+	[Browsable(false)] public string? UserDepthExpression { get; set; }
+	[Browsable(false)] public string? UserWidthExpression { get; set; }
+	[Browsable(false)] public object? Region { get; set; }
+	[Browsable(false)] public object? Workflow { get; set; }
+	[Browsable(false)] public double BitDepthOffset { get; set; }
+	[Browsable(false)] public object? Transition { get; set; }
+	[Browsable(false)] public object? CutTransition { get; set; }
+	[Browsable(false)] public CVertex? PreviousPatternVertex { get; set; }
+	[Browsable(false)] public CVertex? PatternVertex { get; set; }
 }

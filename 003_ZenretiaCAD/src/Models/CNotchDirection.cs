@@ -8,5 +8,7 @@ public enum CNotchDirection
     None,
     Default,
     Grain, //3个方向需要一样
-    User //3个方向不一样
+    User, //3个方向不一样
+    Auto = Default,
+    Custom = User,
 }

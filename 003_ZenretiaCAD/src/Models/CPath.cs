@@ -523,4 +523,15 @@ public partial class CPath : CCurve, IDirectionObject
 
     internal bool IsGeometryReady => geometryPending && !ensuringGeometry;
     #endregion
+
+    /// <summary>
+    /// Brings the geometry of a path that was just built up to date.
+    /// </summary>
+    public void MakeValid() => this.UpdateGeometry();
+
+    /// <summary>
+    /// The crossing with the line start–end nearest to <paramref name="position"/>.
+    /// </summary>
+    public Vector2d? Intersect(Vector2d start, Vector2d end, Vector2d position, bool isInside = true)
+        => Segments.Select(s => s.GetIntersection(start, end, position, isInside)).Where(p => p.HasValue).MinBy(p => p!.Value.Distance(position));
 }

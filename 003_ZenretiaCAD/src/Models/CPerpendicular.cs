@@ -1,7 +1,5 @@
 using System.Text.Json;
-using Zenretia.Drawing;
 using Zenretia.Geometrics;
-using Zenretia.Models;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;

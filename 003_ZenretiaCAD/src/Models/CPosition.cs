@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.Numerics.Analysis;
 
 namespace Zenretia.CAD.Models
 {
@@ -214,19 +213,19 @@ namespace Zenretia.CAD.Models
 
             for (int i = 0; i < GRules.Count; i++)
             {
-                // RightToLeft takes only the x components from the source, LeftToRight only the y
+                // X takes only the x components from the source, Y only the y
                 // components; the other component keeps its current value.
-                if (copyType == CCopyType.RightToLeft)
+                if (copyType == CCopyType.X)
                 {
                     GRules[i].SetX(new Vector2d(flags[i].X.X, GRules[i].X.Y));
                     GRules[i].SetY(new Vector2d(flags[i].Y.X, GRules[i].Y.Y));
                 }
-                else if (copyType == CCopyType.LeftToRight)
+                else if (copyType == CCopyType.Y)
                 {
                     GRules[i].SetX(new Vector2d(GRules[i].X.X, flags[i].X.Y));
                     GRules[i].SetY(new Vector2d(GRules[i].Y.X, flags[i].Y.Y));
                 }
-                else if (copyType == CCopyType.All)
+                else if (copyType == CCopyType.XY)
                 {
                     GRules[i].SetX(new Vector2d(flags[i].X.X, flags[i].X.Y));
                     GRules[i].SetY(new Vector2d(flags[i].Y.X, flags[i].Y.Y));
@@ -429,8 +428,8 @@ namespace Zenretia.CAD.Models
             {
                 for (num = 0; num < source.Length; num += 2)
                 {
-                    var x = source[num].ConvertToDouble() * unitFactor;
-                    y = source[num + 1].ConvertToDouble() * unitFactor;
+                    var x = double.Parse(source[num], System.Globalization.CultureInfo.InvariantCulture) * unitFactor;
+                    y = double.Parse(source[num + 1], System.Globalization.CultureInfo.InvariantCulture) * unitFactor;
                     array[num / 2] = new Vector2d(x, y);
                 }
             }
@@ -600,7 +599,7 @@ namespace Zenretia.CAD.Models
 
             // Candidates sit at ratio·length2 from the graded previous point and ratio·length3
             // from the graded next point, so the triangle keeps its shape at the new scale.
-            var list = (value4, ratio * length2).Intersect(value5, ratio * length3).ToList();
+            var list = (value4, ratio * length2).GetIntersection(value5, ratio * length3).ToList();
             if (list.Count == 0)
             {
                 return null;
@@ -697,20 +696,20 @@ namespace Zenretia.CAD.Models
                 return new List<CSection>();
             }
 
-            var path = vertex.GetParentPath();
+            var path = vertex.Path;
             if (path == null)
             {
                 return new List<CSection>();
             }
 
             var cEdges = new List<CEdge>();
-            var value = vertex.Source();
+            var value = vertex.PrevEdge;
             if (value != null)
             {
                 cEdges.Add(value);
             }
 
-            var value2 = vertex.Target();
+            var value2 = vertex.NextEdge;
             if (value2 != null)
             {
                 cEdges.Add(value2);
@@ -745,14 +744,14 @@ namespace Zenretia.CAD.Models
 
             // Snaps both ends to the given points when they match in either order within
             // tolerance; a reversed match assigns them swapped.
-            if (CMath.IsApproxEpsilon((Position, last.Position), (points[0], points[1]), tolerance))
+            if ((Position, last.Position).IsMatchEqual((points[0], points[1]), tolerance))
             {
                 Position = points[0];
                 last.Position = points[1];
                 return true;
             }
 
-            if (CMath.IsApproxEpsilon((Position, last.Position), (points[1], points[0]), tolerance))
+            if ((Position, last.Position).IsMatchEqual((points[1], points[0]), tolerance))
             {
                 Position = points[1];
                 last.Position = points[0];
@@ -761,5 +760,28 @@ namespace Zenretia.CAD.Models
 
             return false;
         }
+
+        [Browsable(false)]
+        public List<CGRule> Rules { get => GRules; set => GRules = value; }
+
+        [Browsable(false)]
+        public bool IsNotch => this is CNotch;
+
+        public Vector2d AsVector() => Position;
+
+        [Browsable(false)]
+        public List<CSection> Sections => GetSections();
+
+        public Vector2d GetPosition() => Position;
+
+        public Vector2d GetLocation() => Position;
+
+        public Vector2d ToVector2d() => Position;
+
+        [Browsable(false)]
+        public Vector2d P => Position;
+
+        [Browsable(false)]
+        public Vector2d Model => Position;
     }
 }

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Zenretia.CAD.Extensions;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models;
 

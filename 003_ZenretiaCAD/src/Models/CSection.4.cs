@@ -1,8 +1,4 @@
-using Zenretia.CAD.Utilities;
 using Zenretia.Geometrics;
-using Zenretia.Geometrics.Analysis;
-using Zenretia.Geometrics.Filtering;
-using Zenretia.Geometrics.Generators;
 using Zenretia.Numerics;
 using static Zenretia.Geometrics.Analysis.EdgeSpatialAnalysis;
 using static Zenretia.Geometrics.Analysis.VertexNeighborhoodAnalysis;

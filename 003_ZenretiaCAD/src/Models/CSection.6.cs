@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
 
-using Zenretia.Common.Languages;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.Services;
-using Zenretia.SystemEx;
-using Zenretia.SystemEx.LinqEx;
 
 namespace Zenretia.CAD.Models
 {

@@ -1,4 +1,3 @@
-using Zenretia.Core;
 using System.Diagnostics.CodeAnalysis;
 using Zenretia.Numerics;
 using SkiaSharp;

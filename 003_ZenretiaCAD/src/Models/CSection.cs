@@ -8,7 +8,7 @@ using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;
 
-public class CSection : CObject, IDirectionObject
+public partial class CSection : CObject, IDirectionObject
 {
     private readonly List<CEdge> edges = [];
     private BoundsD? boundsCache;

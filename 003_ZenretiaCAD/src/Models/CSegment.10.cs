@@ -4,7 +4,6 @@ using System.Text.Json.Serialization;
 using Zenretia.Common;
 using Zenretia.Dxf;
 using Zenretia.Geometrics;
-using Zenretia.ModelInterfaces;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;

@@ -1,7 +1,6 @@
 using System.Text.Json.Serialization;
 using Zenretia.Common;
 using Zenretia.Geometrics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models;
 

@@ -5,7 +5,6 @@ using System.Text.Json.Serialization;
 using Zenretia.Common;
 using Zenretia.Dxf;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models
 {
@@ -25,15 +24,15 @@ namespace Zenretia.CAD.Models
             {
                 foreach (var edge in Edges)
                 {
-                    var v = edge.Start;
+                    var v = edge.StartVertex;
                     if (v != null)
                         yield return v;
                 }
 
                 if (Edges.Count > 0)
                 {
-                    var start = Edges[0].Start;
-                    var end = Edges[Edges.Count - 1].End;
+                    var start = Edges[0].StartVertex;
+                    var end = Edges[Edges.Count - 1].EndVertex;
                     if (end != null && !ReferenceEquals(end, start))
                         yield return end;
                 }

@@ -2,52 +2,50 @@ namespace Zenretia.CAD.Models {
 
     using Zenretia.Common;
     using Zenretia.Numerics;
-    using static Zenretia.Common.EdgeExt;
-    using static Zenretia.Common.CircularExt;
 
     public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITransform {
 
         #region Transformations
 
         public void Transform(Matrix3x2d m) {
-            _ = this.Vertices.ForEach(x => {
+            this.Vertices.ForEach(x => {
                 x.Position = m.Transform(x.Position);
             });
             // Every vertex moves, so cached data derived from positions must be rebuilt.
-            this.ResetCache();
+            this.InvalidateGeometry();
         }
         public void Translate(Vector2d v) {
-            _ = this.Vertices.ForEach(x => {
+            this.Vertices.ForEach(x => {
                 x.Position += v;
             });
-            this.ResetCache();
+            this.InvalidateGeometry();
         }
         public void Rotate(Vector2d v, double r) {
-            _ = this.Vertices.ForEach(x => {
-                x.Position = Numerics.LinalgExt.RotatedVector(x.Position, v, r);
+            this.Vertices.ForEach(x => {
+                x.Position = (x.Position - v).Rotate(r) + v;
             });
-            this.ResetCache();
+            this.InvalidateGeometry();
         }
         public void Mirror(Vector2d v0, Vector2d v1) {
-            _ = this.Vertices.ForEach(x => {
-                x.Position = Numerics.LinalgExt.MirroredVector(x.Position, v0, v1);
+            this.Vertices.ForEach(x => {
+                x.Position = x.Position.Mirror(v0, v1);
             });
-            this.ResetCache();
+            this.InvalidateGeometry();
         }
         /// <summary>
         /// Scales about the origin, not about the segment.
         /// </summary>
         public void Scale(double scale) {
-            _ = this.Vertices.ForEach(x => {
+            this.Vertices.ForEach(x => {
                 x.Position *= scale;
             });
-            this.ResetCache();
+            this.InvalidateGeometry();
         }
         public void Scale(Vector2d scale) {
-            _ = this.Vertices.ForEach(x => {
+            this.Vertices.ForEach(x => {
                 x.Position *= scale;
             });
-            this.ResetCache();
+            this.InvalidateGeometry();
         }
 
         #endregion
@@ -56,18 +54,18 @@ namespace Zenretia.CAD.Models {
 
         public void SelectedGlobalTranslate(Vector2d v) {
             // Without a selection this does nothing.
-            if (this.Selection == null) return;
-            _ = this.Selection.ContinuousShift(v);
+            if (!this.IsSelected) return;
+            this.Translate(v);
         }
 
         public void SelectedLocalTranslate(Vector2d v) {
             var vertices = this.Vertices
-                .Where(x => x.AbsoluteSelection)
+                .Where(x => x.IsSelected)
                 .ToList();
             // With no selected vertex this returns before resetting the cache.
-            if (vertices.IsNullOrEmpty()) return;
+            if (vertices.Count == 0) return;
             vertices.ForEach(x => x.Position += v);
-            this.ResetCache();
+            this.InvalidateGeometry();
         }
 
         #endregion
@@ -77,13 +75,13 @@ namespace Zenretia.CAD.Models {
         public override IEnumerable<CPosition> Positions() {
             // Only edge sources are listed, so an open segment's final target is never included.
             foreach (var edge in this.Edges)
-                yield return new CPosition(Key: edge.Source, Value: edge.Source.Position);
+                yield return edge.Source!;
         }
 
         public override IEnumerable<CPosition> GradingPositions() {
             foreach (var edge in this.Edges)
-                if (edge.Source.IsGradingUnitSource)
-                    yield return new CPosition(Key: edge.Source, Value: edge.Source.Position);
+                if (edge.Source!.IsGrading)
+                    yield return edge.Source;
         }
 
         public override CPosition GetGradingPosition(int id) {
@@ -108,8 +106,8 @@ namespace Zenretia.CAD.Models {
             // An empty segment, or one whose first source or last target is missing, yields an
             // empty map.
             if (this.IsEmpty) return [];
-            var start = this.Edges.GetAsEdge(0).Source;
-            var end = this.Edges.GetAsEdge(this.Edges.Count - 1).Target;
+            var start = this.Edges[0].Source;
+            var end = this.Edges[this.Edges.Count - 1].Target;
             if (start == null || end == null) return [];
 
             var vertices = new List<Tuple<double, CEdge, Vector2d>>();
@@ -120,7 +118,7 @@ namespace Zenretia.CAD.Models {
                 // from the segment's start.
                 double z = 0;
                 for (int i = 0; i < this.Edges.Count; i++) {
-                    var e = this.Edges.GetAsEdge(i);
+                    var e = this.Edges[i];
                     var startVert = e.Source;
                     // The running length is added before any match test, so at this point z is the
                     // length up to the end of edge i.
@@ -128,37 +126,30 @@ namespace Zenretia.CAD.Models {
                     var endVert = e.Target;
                     if (startVert == null || endVert == null) continue;
 
-                    Vector2d? found = null, start_angle = null, end_angle = null;
-                    double? radius = null;
-                    double theta = 0;
-                    bool counter = false;
+                    Vector2d? found = null;
                     double divided = 0;
 
-                    if (Zenretia.Numerics.LinalgExt.AreEqual(
-                        position, startVert.Position)) {
+                    if (position.IsNear(startVert.Position)) {
                         found = startVert.Position;
                         // Example: with edges of length 3 and 4, a position on edge 1's source
                         // gets 7 - 4 = 3.
                         divided = (i == 0) ? 0 : z - e.GetLength();
                     }
-                    else if (Zenretia.Numerics.LinalgExt.AreEqual(
-                        position, endVert.Position)) {
+                    else if (position.IsNear(endVert.Position)) {
                         found = endVert.Position;
                         divided = z;
                     }
                     else {
-                        if (!GetRadialDividedSourceInfo(e, position,
-                            searchThreshold: Zenretia.Numerics.LinalgExt.ComparisonThreshold,
-                            out found, out start_angle, out end_angle, out radius,
-                            out counter, out theta)) continue;
+                        if (!e.GetNearest(position, ComparisonThreshold,
+                            out found, out _, out _, out _, out _, out double theta)) continue;
                         if (!found.HasValue) continue;
 
                         var diff = position - found.Value;
                         // A projected point farther than ComparisonThreshold from the requested
                         // position is not a split point.
-                        if (diff.Norm() > Zenretia.Numerics.LinalgExt.ComparisonThreshold) continue;
+                        if (diff.Norm() > ComparisonThreshold) continue;
 
-                        divided = (i == 0) ? theta : z + theta;
+                        divided = z - e.GetLength() + theta;
                     }
 
                     if (found.HasValue) {
@@ -185,14 +176,14 @@ namespace Zenretia.CAD.Models {
 
                 // A point on an edge's source is filed under the edge returned by the source
                 // vertex's GetNext().
-                if (LinalgExt.AreEqual(source_vert.Position, p)) {
-                    ex = source_vert.GetNext();
+                if (source_vert.Position.IsNear(p)) {
+                    ex = source_vert.NextEdge;
                 }
                 if (ex != null) {
                     if (dictionary.TryGetValue(ex, out var value)) {
                         // Points within ComparisonThreshold of one already listed for the same
                         // edge are not added again.
-                        if (!value.Contains(p, LinalgExt.ComparisonThreshold)) {
+                        if (!value.Contains(p, ComparisonThreshold)) {
                             value.Add(p);
                         }
                     }
@@ -222,15 +213,20 @@ namespace Zenretia.CAD.Models {
             new List<Vector2d>([position]));
 
         public List<CSegment> Divide(List<Vector2d> positions) {
-            // Closed segments are split circularly and open ones linearly; an empty segment gives
+            // A line is split by DivideLine and a curve by DivideCurve; an empty segment gives
             // an empty list.
             return !this.IsEmpty
-                ? this.IsClosed
-                ? CircularExt.Divide(this, positions)
-                : EdgeExt.DivideLinear(this, positions)
+                ? this.IsLine
+                ? this.DivideLine(positions)
+                : this.DivideCurve(positions)
                 : [];
         }
 
         #endregion
+
+        /// <summary>
+        /// Distance within which a position counts as lying on the segment when it is divided.
+        /// </summary>
+        private const double ComparisonThreshold = 0.01;
     }
 }

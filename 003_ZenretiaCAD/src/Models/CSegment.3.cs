@@ -10,13 +10,13 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     /// </summary>
     public List<CSegment> DivideLine(List<Vector2d> positions)
     {
-        if (this.GetShapeType() != ShapeTypes.Line)
+        if (!this.IsLine)
         {
             return [];
         }
 
-        var start = this.Edges.First().Start;
-        var end = this.Edges.Last().End;
+        var start = this.Edges.First()!.StartVertex;
+        var end = this.Edges.Last()!.EndVertex;
 
         if (start is null || end is null)
         {
@@ -52,7 +52,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             return [];
         }
 
-        var edgeHits = this.SplitEdge(hit);
+        var edgeHits = this.GetEdgeToDividePositions(hit);
 
         if (edgeHits.Count is 0)
         {
@@ -64,7 +64,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         List<Vector2d> ps =
         [
             start.ToVector2d(),
-            .. edgeHits[this.Edges.First()],
+            .. edgeHits[this.Edges.First()!],
             end.ToVector2d()
         ];
 
@@ -83,7 +83,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             // points through Origin; every inner joint is marked IsDivided instead.
             if (i is 0)
             {
-                var a = e.Start;
+                var a = e.StartVertex;
 
                 if (a is not null)
                 {
@@ -92,12 +92,12 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             }
             else if (i == ps.Count - 2)
             {
-                if (e.Start is not null)
+                if (e.StartVertex is not null)
                 {
-                    e.Start.IsDivided = true;
+                    e.StartVertex.IsDivided = true;
                 }
 
-                var a = e.End;
+                var a = e.EndVertex;
 
                 if (a is not null)
                 {
@@ -106,16 +106,16 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             }
             else
             {
-                if (e.Start is not null)
+                if (e.StartVertex is not null)
                 {
-                    e.Start.IsDivided = true;
+                    e.StartVertex.IsDivided = true;
                 }
             }
 
             var s = new CSegment(e);
 
-            var prev = s.Edges.First().Start;
-            var next = s.Edges.Last().End;
+            var prev = s.Edges.First()!.StartVertex;
+            var next = s.Edges.Last()!.EndVertex;
 
             if (prev is null || next is null)
             {
@@ -156,8 +156,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             return [];
         }
 
-        var start = this.Edges.First().Start;
-        var end = this.Edges.Last().End;
+        var start = this.Edges.First()!.StartVertex;
+        var end = this.Edges.Last()!.EndVertex;
 
         if (start is null || end is null)
         {
@@ -214,7 +214,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             return [];
         }
 
-        var edgeHits = this.SplitEdge(hit);
+        var edgeHits = this.GetEdgeToDividePositions(hit);
 
         if (edgeHits.Count is 0)
         {
@@ -236,17 +236,17 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             // Edges without cut points are carried over whole by dividing them at no points.
             if (edgeHits.TryGetValue(item, out var hs1) is false || hs1.Count <= 0)
             {
-                cbeziers[count].AddRange(CBezier.Divide(item, [], 0.01));
+                cbeziers[count].AddRange(item.DivideBezier([], 0.01));
                 continue;
             }
 
-            var end1 = item.End!.ToVector2d();
+            var end1 = item.End!.Value;
 
             // A single cut exactly at the edge's end closes the group at the edge boundary without
             // splitting the edge; at the curve's last edge no new group is opened.
             if (hs1.Count is 1 && hs1[0].IsNearly(end1, 0.01))
             {
-                cbeziers[count].AddRange(CBezier.Divide(item, [], 0.01));
+                cbeziers[count].AddRange(item.DivideBezier([], 0.01));
 
                 // 終点だったら終わる
                 if (item == this.Edges.Last())
@@ -259,7 +259,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                 continue;
             }
 
-            var bezier = CBezier.Divide(item, hs1, 0.01).ToList();
+            var bezier = item.DivideBezier(hs1, 0.01).ToList();
 
             for (var i = 0; i < bezier.Count; i += 1)
             {
@@ -269,7 +269,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
                 // A piece ending on a cut point closes its group, except at the final end of the
                 // curve.
-                if (cbezier.p3.IsNearly(hs1, 0.01))
+                if (cbezier.p3.IsNear(hs1, 0.01))
                 {
                     if (item == this.Edges.Last() && cbezier.p3.IsNearly(end1, 0.01))
                     {
@@ -304,7 +304,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             var lastCurve = cbeziers[cbeziers.Count - 1];
             var lastPosition = lastCurve[lastCurve.Count - 1].p3;
 
-            if (firstPosition.IsNearly(hit, this.LengthTolerance) is false)
+            if (firstPosition.IsNear(hit, this.LengthTolerance) is false)
             {
                 if (firstPosition.IsNearly(lastPosition, this.LengthTolerance))
                 {
@@ -341,10 +341,10 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                 continue;
             }
 
-            var s = CCurve.New(item, false);
+            var s = CSegment.Create(item, false);
 
-            var start2 = s.Edges.First().Start;
-            var end2 = s.Edges.Last().End;
+            var start2 = s.Edges.First()!.StartVertex;
+            var end2 = s.Edges.Last()!.EndVertex;
 
             if (start2 is not null && end2 is not null)
             {
@@ -360,7 +360,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
                 s.SetNeighbor(this, false);
 
-                s.CopyAttributes(this);
+                s.CopyPattern(this);
 
                 result.Add(s);
             }
@@ -375,11 +375,11 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     {
         // Only a line divided against a curve takes the first path; every other pairing goes to
         // EqualDivideCurveByLine.
-        if (this.GetShapeType() == ShapeTypes.Line && segment.IsCurve)
+        if (this.IsLine && segment.IsCurve)
         {
-            return this.EqualDivideLineByCurve(segment, isStarts, count);
+            return this.EqualDivideLine(segment, isStarts, count);
         }
 
-        return this.EqualDivideCurveByLine(segment, isStarts, count);
+        return this.EqualDivideCurve(segment, isStarts, count);
     }
 }

@@ -28,12 +28,12 @@ public partial class CSegment
 		bool is0Start = isStarts[0];
 		bool is1Start = isStarts[1];
 		
-		Vector2d s0V = s0.PosV2D;
-		Vector2d t0V = t0.PosV2D;
+		Vector2d s0V = s0.Position;
+		Vector2d t0V = t0.Position;
 		if (!is0Start) (s0V, t0V) = (t0V, s0V);
 		
-		Vector2d s1V = s1.PosV2D;
-		Vector2d t1V = t1.PosV2D;
+		Vector2d s1V = s1.Position;
+		Vector2d t1V = t1.Position;
 		if (!is1Start) (s1V, t1V) = (t1V, s1V);
 		
 		// 長さが0の線分がある場合。
@@ -46,7 +46,7 @@ public partial class CSegment
 		List<(Vector2d start, Vector2d end)> dividedPoints = [];
 		
 		// 線が交差する場合
-		if (NumericsExtensions.TryGetLineIntersection((s0V, t0V), s1V, t1V) is {} crosspoint)
+		if ((s0V, t0V).GetIntersection(s1V, t1V) is {} crosspoint)
 		{
 			Vector2d start = s0V;
 			Vector2d end = s1V;
@@ -73,17 +73,17 @@ public partial class CSegment
 			double angle = startAngle.SweepAngle(endAngle, isCounterClockwise) / count;
 			for (int i = 1; i < count; i++)
 			{
-				Vector2d arc = Vector2d.RotateAround(crosspoint, startDir, (angle * i).ToRadians());
+				Vector2d arc = Vector2d.RotateAround(crosspoint, startDir, (angle * i).ToRadian());
 				
 				// When the start ends coincide, every ray passes through that point and the line
 				// between them has zero length, so the point is used directly.
 				Vector2d? p0 = s0V.IsValidEqual(s1V) ?
 					s0V :
-					(crosspoint, arc).TryGetLineIntersection(s0V, s1V);
+					(crosspoint, arc).GetIntersection(s0V, s1V);
 				
 				Vector2d? p1 = t0V.IsValidEqual(t1V) ?
 					t0V :
-					(crosspoint, arc).TryGetLineIntersection(t0V, t1V);
+					(crosspoint, arc).GetIntersection(t0V, t1V);
 				
 				// 交点が得られない場合はスルー
 				if (p0 == null || p1 == null) continue;
@@ -109,7 +109,7 @@ public partial class CSegment
 		
 		foreach (var (s, t) in dividedPoints)
 		{
-			CPath path = CPath.Create(Create([s, t]));
+			CPath path = new CPath(Create([s, t]));
 			path.MakeValid();
 			paths.Add(path);
 		}
@@ -131,10 +131,10 @@ public partial class CSegment
 		bool is1Start = isStarts[1];
 		
 		// Copies are reversed so the caller's segments stay unchanged.
-		CSegment segment0 = Copy(false);
+		CSegment segment0 = Clone(false);
 		if (!is0Start) segment0.Reverse();
 		
-		CSegment segment1 = segment.Copy(false);
+		CSegment segment1 = segment.Clone(false);
 		if (!is1Start) segment1.Reverse();
 		
 		CVertex? s0 = segment0.VertexFirst;
@@ -147,16 +147,16 @@ public partial class CSegment
 		
 		// 分割の基準点を取得する
 		List<Vector2d> p0 = (segment0.IsLine) ?
-			[s0.PosV2D, t0.PosV2D] :
-			segment0.EqualDivide(2).ToList();
+			[s0.Position, t0.Position] :
+			segment0.GetDividePoints(2).ToList();
 		
 		List<Vector2d> p1 = (segment1.IsLine) ?
-			[s1.PosV2D, t1.PosV2D] :
-			segment1.EqualDivide(2).ToList();
+			[s1.Position, t1.Position] :
+			segment1.GetDividePoints(2).ToList();
 		
 		// 点数が多い方に合わせる
-		if (p0.Count > p1.Count) p1 = segment1.ChangeDivideCount(segment0, p0);
-		else if (p0.Count < p1.Count) p0 = segment0.ChangeDivideCount(segment1, p1);
+		if (p0.Count > p1.Count) p1 = segment1.GetRatioPoints(segment0, p0);
+		else if (p0.Count < p1.Count) p0 = segment0.GetRatioPoints(segment1, p1);
 		
 		// 点数が一致しない場合
 		if (p0.Count != p1.Count) return [];
@@ -189,7 +189,7 @@ public partial class CSegment
 		foreach (var e in dividedPoints)
 		{
 			// Dividers are built open even if their ends meet.
-			CPath path = CPath.Create(Create(e, false));
+			CPath path = new CPath(Create(e, false));
 			path.MakeValid();
 			paths.Add(path);
 		}
@@ -209,11 +209,11 @@ public partial class CSegment
 		if (s == null || t == null) return null;
 		
 		// 始終点が一致する場合はそのまま返す。
-		if (s.PosV2D.IsValidEqual(t.PosV2D)) return this;
+		if (s.Position.IsValidEqual(t.Position)) return this;
 		
 		List<CObject>? objects0 = null;
 		List<CObject>? objects1 = null;
-		List<Vector2d> intersections = GetIntersections(this, ref objects0, ref objects1, true);
+		List<Vector2d> intersections = GetIntersection(this, out objects0, out objects1, true);
 		
 		// 交点がない場合はそのまま返す
 		if (intersections.Count == 0) return this;
@@ -225,8 +225,8 @@ public partial class CSegment
 			
 			if (q == null || r == null) continue;
 			
-			if (q.PosV2D.IsValidEqual(r.PosV2D) &&
-				(q.PosV2D, r.PosV2D).IsOnLine(intersections[0], intersections[0]))
+			if (q.Position.IsValidEqual(r.Position) &&
+				q.Position.IsNear(intersections[0], LengthTolerance))
 			{
 				return segment;
 			}
@@ -248,7 +248,7 @@ public partial class CSegment
 				CVertex? prevend = edges[^1].VertexLast;
 				// Points within Tolerance of the previous end are dropped to avoid zero-length
 				// edges. The first pair is not checked.
-				if (prevend != null && (prevend.PosV2D - points[i]).Length >= DoubleExtensions.Tolerance)
+				if (prevend != null && (prevend.Position - points[i]).Length >= IndexConstants.DoubleConstant(25))
 				{
 					CVertex newend = CVertex.Create(points[i]);
 					newEdge = CEdge.Create(prevend, newend);
@@ -259,12 +259,11 @@ public partial class CSegment
 			segment.Edges.AddRange(edges);
 			
 			if (isClosed &&
-				edges[0].VertexFirst!.PosV2D.IsValidEqual(edges[^1].VertexLast!.PosV2D))
+				edges[0].VertexFirst!.Position.IsValidEqual(edges[^1].VertexLast!.Position))
 			{
 				// Sharing the first vertex object closes the outline by identity, not just by
 				// position.
 				edges[^1].VertexLast = edges[0].VertexFirst;
-				segment.SnapAllPenultimateHandlesToVertex();
 			}
 		}
 		else if (points.Count == 1)
@@ -281,29 +280,31 @@ public partial class CSegment
 	/// </summary>
 	public static CSegment Create(List<CBezier> beziers, bool isClosed = true)
 	{
-		List<Vector2d> p = [];
+		CSegment segment = new();
+		CVertex? prev = null;
 		
-		for (int i = 0; i < beziers.Count; i++)
+		foreach (CBezier bezier in beziers)
 		{
-			CBezier bezier = beziers[i];
-			
-			p.Add(bezier.p0);
-			
-			if (ReferenceEquals(bezier, beziers[^1]))
+			CEdge edge = CEdge.Create(prev ?? CVertex.Create(bezier.p0), CVertex.Create(bezier.p3));
+			// A bezier whose handles lie on its chord is a straight edge.
+			if (!bezier.ControlPoint1.IsOnLine(bezier.p0, bezier.p3) || !bezier.ControlPoint2.IsOnLine(bezier.p0, bezier.p3))
 			{
-				p.Add(bezier.p3);
+				edge.Bezier = bezier;
 			}
+			segment.Edges.Add(edge);
+			prev = edge.EndVertex;
 		}
 		
-		return Create(p.ToList().SubBezierPoints(isClosed, 2).ToList(), isClosed);
+		if (isClosed && segment.Edges.Count > 1 && segment.FirstVertex!.Position.IsNear(segment.LastVertex!.Position))
+		{
+			segment.Edges[^1].EndVertex = segment.FirstVertex;
+		}
+		
+		return segment;
 	}
 	
 	public static CSegment CreateLine(Vector2d start, Vector2d end)
 	{
-		CSegment segment = Create([start, end]);
-		segment.Edges[0].StartHandle.IsBridged = true;
-		segment.Edges[0].EndHandle.IsBridged = true;
-		segment.SnapAllPenultimateHandlesToVertex();
-		return segment;
+		return Create([start, end]);
 	}
 }

@@ -3,15 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
 using Zenretia.Geometrics;
-using Zenretia.Geometrics.Geometries;
-using Zenretia.Geometrics.Headers;
-using Zenretia.Geometrics.Intersections;
-using Zenretia.Geometrics.Joints;
-using Zenretia.Geometrics.Resources;
-using Zenretia.Geometrics.Transforms;
 using Zenretia.Numerics;
-using Zenretia.Numerics.Linerals;
-using Zenretia.Numerics.Observabilities;
 
 namespace Zenretia.CAD.Models
 {

@@ -6,11 +6,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using Zenretia.ComponentModel;
 using Zenretia.Dxf;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 
 
 namespace Zenretia.CAD.Models;
@@ -466,11 +464,6 @@ public partial class CSegment : CObject, IDirectionObject
 
             vertex.SeamWidth = ts + dv * (te - ts);
         }
-    }
-
-    public IEnumerable<CNotch> Notches()
-    {
-        return this.Where((s) => s is CNotch).Cast<CNotch>();
     }
 
     /// <summary>

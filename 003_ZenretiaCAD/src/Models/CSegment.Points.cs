@@ -43,6 +43,25 @@ public partial class CSegment
         return (flags, default);
     }
 
+    /// <summary>
+    /// Four entries per edge of the polyline (or ring): its start, the offsets of its two handles
+    /// from its ends, a sixth of the chord between its neighbours, and its end.
+    /// </summary>
+    private static IEnumerable<Vector2d> offs(Vector2d[] p, bool closed)
+    {
+        int n = p.Length;
+        for (int i = 0; i < (closed ? n : n - 1); i++)
+        {
+            Vector2d a = p[i], b = p[(i + 1) % n];
+            Vector2d prev = closed || i > 0 ? p[(i - 1 + n) % n] : a;
+            Vector2d next = closed || i + 2 < n ? p[(i + 2) % n] : b;
+            yield return a;
+            yield return (b - prev) / 6;
+            yield return (a - next) / 6;
+            yield return b;
+        }
+    }
+
     private void RebuildEdges()
     {
         if (EdgeCollection.Count == 0)
@@ -61,10 +80,10 @@ public partial class CSegment
 
         // Holds the start of the first edge and then every edge end, so n edges give n + 1 points.
         var ss = new List<Vector2d>(EdgeCollection.Count + 1);
-        ss.Add(EdgeCollection[0].P0.GetPosition());
+        ss.Add(EdgeCollection[0].P0!.Position);
         foreach (var edge in EdgeCollection)
         {
-            ss.Add(edge.P1.GetPosition());
+            ss.Add(edge.P1!.Position);
         }
 
         var iii = ReducePointsWithIndices(ss, IsClosed);
@@ -110,26 +129,13 @@ public partial class CSegment
     }
 
     /// <summary>
-    /// Throws when there are no edges. A closed outline yields its shared start vertex twice.
-    /// </summary>
-    public IEnumerable<CVertex> Vertices()
-    {
-        yield return EdgeCollection.First().P0;
-
-        foreach (var edge in EdgeCollection)
-        {
-            yield return edge.P1;
-        }
-    }
-
-    /// <summary>
     /// Edge ends come from the vertices and only the interior samples come from each edge, so every
     /// joint point is yielded exactly once.
     /// </summary>
     public IEnumerable<Vector2d> GetFlattenPoints(double appScale = 10)
     {
         var v = EdgeCollection.First();
-        yield return v.P0.GetPosition();
+        yield return v.P0!.Position;
 
         foreach (var edge in EdgeCollection)
         {
@@ -141,14 +147,14 @@ public partial class CSegment
                     yield return item;
                 }
             }
-            yield return edge.P1.GetPosition();
+            yield return edge.P1!.Position;
         }
     }
 
     public IEnumerable<Vector2d> GetEdgeDividePoints(int n = 32)
     {
         var v = EdgeCollection.First();
-        yield return v.P0.GetPosition();
+        yield return v.P0!.Position;
 
         foreach (var edge in EdgeCollection)
         {
@@ -160,7 +166,7 @@ public partial class CSegment
                     yield return item;
                 }
             }
-            yield return edge.P1.GetPosition();
+            yield return edge.P1!.Position;
         }
     }
 
@@ -201,7 +207,7 @@ public partial class CSegment
         var p = new List<CBezier>();
         foreach (var edge in EdgeCollection)
         {
-            var edges = edge.GetBezierPoints().ToList();
+            var edges = edge.GetBeziers().ToList();
             p.AddRange(edges);
         }
 
@@ -216,7 +222,7 @@ public partial class CSegment
             }
         }
 
-        var cc = points.ToArray().GetOffsetIPoints(IsClosed, tolerance).ToList();
+        var cc = points.GetSimplifyPoints(tolerance);
         return cc;
     }
 
@@ -233,18 +239,18 @@ public partial class CSegment
 
         // Segments shorter than this limit give an empty list, which also keeps the ratio from
         // dividing by a zero length.
-        if (GetLength() < IntConstants.DoubleConstant(2) || segment.GetLength() < IntConstants.DoubleConstant(2))
+        if (Length < IntConstants.DoubleConstant(2) || segment.Length < IntConstants.DoubleConstant(2))
         {
             return [];
         }
 
-        var totalLength = segment.GetLength();
+        var totalLength = segment.Length;
 
         var points = new List<Vector2d>();
         for (int i = 0; i < segmentPoints.Count; i++)
         {
-            var ratio = segment.GetNearestPoint(segmentPoints[i]).GetLength(true) / totalLength;
-            var v = GetLength() * ratio;
+            var ratio = segment.GetLength(segmentPoints[i], true) / totalLength;
+            var v = Length * ratio;
             var vp = GetPointAtLength(v, true);
             if (vp.HasValue)
             {
@@ -256,7 +262,7 @@ public partial class CSegment
 
     public List<Vector2d> GetSimplifyPoints(int n = 32)
     {
-        return GetRatioPoints([.. GetSimplifyEdgesPoints(n)], 2);
+        return GetDividePoints(n).ToList().GetSimplifyPoints();
     }
 
     public double GetAngle()
@@ -267,8 +273,8 @@ public partial class CSegment
         {
             return 0;
         }
-        var line = b.GetPosition() - a.GetPosition();
-        return ProcessingObject.toDegree(line.GetAngle());
+        var line = b.Position - a.Position;
+        return line.Angle().ToDegree();
     }
 
     /// <summary>
@@ -360,7 +366,7 @@ public partial class CSegment
             }
         }
         EdgeCollection.AddRange(edges);
-        UpdatePointsForTransform();
+        InvalidateGeometry();
     }
 
     public CSegment Clone(bool isPicking = false, CVertex? firstVertex = null)
@@ -419,9 +425,9 @@ public partial class CSegment
             return;
         }
 
-        p.CopyValuesFrom(p3);
-        p4.CopyValuesFrom(p2);
-        CopyValuesFrom(origin);
+        p.CopyPattern(p3);
+        p4.CopyPattern(p2);
+        IsMirror = origin.IsMirror;
     }
 
     public bool IsDuplicate(CSegment segment, double tolerance = 0.0001)
@@ -459,11 +465,11 @@ public partial class CSegment
 
         // Ends must match in the same or the opposite direction. An opposite match reverses the
         // clone so the edges line up in order.
-        if (pp0.Position.IsEquals(ps0.Position, tolerance) && ps1.Position.IsEquals(s20.Position, tolerance))
+        if (pp0.Position.IsNear(ps0.Position, tolerance) && ps1.Position.IsNear(s20.Position, tolerance))
         {
             isReserve = true;
         }
-        else if (pp0.Position.IsEquals(s20.Position, tolerance) && ps1.Position.IsEquals(ps0.Position, tolerance))
+        else if (pp0.Position.IsNear(s20.Position, tolerance) && ps1.Position.IsNear(ps0.Position, tolerance))
         {
             s2.Reverse();
             isReserve = true;
@@ -474,7 +480,7 @@ public partial class CSegment
             return false;
         }
 
-        if (Math.Abs(GetLength() - s2.GetLength()) > IntConstants.DoubleConstant(2))
+        if (Math.Abs(Length - s2.Length) > IntConstants.DoubleConstant(2))
         {
             return false;
         }
@@ -498,6 +504,16 @@ public partial class CSegment
         }
 
         return flag;
+    }
+
+    /// <summary>
+    /// Compares the flattened outlines point by point.
+    /// </summary>
+    private bool IsDuplicateIntoPoints(CSegment segment, double tolerance = 0.0001)
+    {
+        var p0 = GetFlattenPoints().ToList();
+        var p1 = segment.GetFlattenPoints().ToList();
+        return p0.Count == p1.Count && p0.Zip(p1).All(p => p.First.IsNear(p.Second, tolerance));
     }
 
     public bool IsDuplicates(List<CSegment> segments, double tolerance = 0.0001)

@@ -2,8 +2,6 @@ using System.Linq;
 using Zenretia.Common;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models;
 
@@ -80,7 +78,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     private Zenretia.Geometrics.BoundsD ComputeBounds()
     {
         Zenretia.Geometrics.BoundsD bounds = Zenretia.Geometrics.BoundsD.Empty;
-        System.Linq.LinqExtensions.ForEach(this.Edges, (CEdge e) => { bounds = Zenretia.Numerics.Utils.Union(e.GetBounds(), bounds); });
+        System.Linq.LinqExtensions.ForEach(this.Edges, (CEdge e) => { bounds = Zenretia.Geometrics.BoundsD.Union(e.Bounds, bounds); });
         return bounds;
     }
 
@@ -97,7 +95,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     private Zenretia.Geometrics.BoundsD ComputeExtentBounds()
     {
         Zenretia.Geometrics.BoundsD bounds = Zenretia.Geometrics.BoundsD.Empty;
-        this.Edges.ForEach(e => { bounds = Zenretia.Numerics.Utils.Union(e.NativeBounds, bounds); });
+        this.Edges.ForEach(e => { bounds = Zenretia.Geometrics.BoundsD.Union(e.NativeBounds, bounds); });
         return bounds;
     }
 
@@ -139,9 +137,9 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         {
             if (this.path != value)
             {
-                this.path?.UnmarkGeometry();
+                this.path?.MarkGeometryPending();
                 this.path = value;
-                this.path?.UnmarkGeometry();
+                this.path?.MarkGeometryPending();
             }
         }
     }
@@ -289,7 +287,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                     CPath? owner = this.Path;
                     if (owner is not null)
                     {
-                        owner.Dependents.IncrementVersion();
+                        owner.IncrementGeometryRevision();
                     }
                 }
             }
@@ -335,7 +333,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             return CSegment.EmptySKPath;
         }
         using SkiaSharp.SKPathBuilder builder = new SkiaSharp.SKPathBuilder();
-        if (this.Path is not null && this.Path.Layer.LayerType == CLayerType.GrainLine)
+        if (this.Path is not null && this.Path.Layer.Type == CLayerType.Grain)
         {
             EdgeCollection edges = this.Edges;
             CVertex? endVertex = edges[edges.Count - 1].EndVertex;
@@ -401,7 +399,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         CPath? owner = this.Path;
         if (owner is not null)
         {
-            owner.UnmarkGeometry();
+            owner.MarkGeometryPending();
         }
     }
 
@@ -473,5 +471,113 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         this.cachedBounds = CSegment.cachedBounds;
         this.cachedExtentBounds = CSegment.cachedExtentBounds;
         this.cachedLength = CSegment.cachedLength;
+    }
+
+    //==================================================================
+    // 他の呼び名
+    //==================================================================
+
+    [System.ComponentModel.Browsable(false)] public EdgeCollection EdgeCollection => this.edges;
+    [System.ComponentModel.Browsable(false)] public bool IsEmpty => this.Edges.Count == 0;
+    [System.ComponentModel.Browsable(false)] public CVertex? VertexFirst => this.FirstVertex;
+    [System.ComponentModel.Browsable(false)] public CVertex? VertexLast => this.LastVertex;
+    [System.ComponentModel.Browsable(false)] public CVertex? StartVertex => this.FirstVertex;
+    [System.ComponentModel.Browsable(false)] public CVertex? EndVertex => this.LastVertex;
+    [System.ComponentModel.Browsable(false)] public Zenretia.Numerics.Vector2d? StartPoint => this.Start;
+    [System.ComponentModel.Browsable(false)] public Zenretia.Numerics.Vector2d? EndPoint => this.End;
+    [System.ComponentModel.Browsable(false)] public CEdge? StartEdge => this.FirstEdge;
+    [System.ComponentModel.Browsable(false)] public CEdge? EndEdge => this.LastEdge;
+    [System.ComponentModel.Browsable(false)] public CEntity? Entity => this.Path;
+    [System.ComponentModel.Browsable(false)] public Zenretia.Geometrics.BoundsD SegmentBounds => this.Bounds;
+    [System.ComponentModel.Browsable(false)] public double SegmentLength => this.Length;
+    [System.ComponentModel.Browsable(false)] public double Angle => this.GetAngle();
+    [System.ComponentModel.Browsable(false)] public int VertexCount => this.Vertices.Count();
+    [System.ComponentModel.Browsable(false)] public int ChainIndex => this.Path?.Segments.IndexOf(this) ?? -1;
+    [System.ComponentModel.Browsable(false)] public List<CSection> Sections => this.GetSections();
+
+    /// <summary>
+    /// Distance within which two positions on the segment are taken as one.
+    /// </summary>
+    [System.ComponentModel.Browsable(false)] public double LengthTolerance => IndexConstants.DoubleConstant(9);
+
+    [System.ComponentModel.Browsable(false)] public bool ExistPattern { get; set; }
+    [System.ComponentModel.Browsable(false)] public bool CanSelect { get; set; } = true;
+    [System.ComponentModel.Browsable(false)] public bool CanTransform { get; set; } = true;
+    [System.ComponentModel.Browsable(false)] public bool EnableDynamicDuplicate { get; set; }
+    [System.ComponentModel.Browsable(false)] public SkiaSharp.SKColor? HighlightFillBrush { get; set; }
+    [System.ComponentModel.Browsable(false)] public SkiaSharp.SKColor? SelectedOutlineBrush { get; set; }
+    [System.ComponentModel.Browsable(false)] public SkiaSharp.SKColor? SelectedFillBrush { get; set; }
+    [System.ComponentModel.Browsable(false)] public object? ctLineSegment { get; set; }
+    [System.ComponentModel.Browsable(false)] public object? segmentKnob { get; set; }
+    [System.ComponentModel.Browsable(false)] public Zenretia.Numerics.Matrix3x2d TransformProperty { get; set; } = Zenretia.Numerics.Matrix3x2d.Identity;
+
+    /// <summary>
+    /// The segment a divided piece came from, and the pieces a divided segment was replaced by.
+    /// </summary>
+    [System.ComponentModel.Browsable(false)] public CSegment? Neighbor { get; private set; }
+    [System.ComponentModel.Browsable(false)] public List<CSegment> Neighbors { get; } = [];
+
+    public void SetNeighbor(CSegment segment, bool isNext) => this.Neighbor = segment;
+
+    public void ReplaceNeighbors(List<CSegment> segments)
+    {
+        this.Neighbors.Clear();
+        this.Neighbors.AddRange(segments);
+    }
+
+    public void ValidateGeometry() => this.EnsureGeometry();
+
+    private void ComputeGeometry()
+    {
+        this.cachedBounds = null;
+        this.cachedExtentBounds = null;
+        this.cachedLength = null;
+        this.skPathCache = null;
+    }
+
+    /// <summary>
+    /// Recomputes the geometry after the edges of a closed segment were joined again.
+    /// </summary>
+    public void UpdateOffset() => this.UpdateGeometry();
+
+    public void Update() => this.UpdateGeometry();
+
+    public static void Update(CSegment segment) => segment.UpdateGeometry();
+
+    public CPath? TakePath() => this.Path;
+    public CVertex? GetStartVertex() => this.FirstVertex;
+    public CVertex? GetEndVertex() => this.LastVertex;
+    public Zenretia.Numerics.Vector2d? GetStartNode() => this.Start;
+    public Zenretia.Numerics.Vector2d? GetEndNode() => this.End;
+    public IEnumerable<CVertex> GetVertices() => this.Vertices;
+    public IEnumerable<CVertex> TakeVertex() => this.Vertices;
+    public bool IsStraight() => this.IsLine;
+    public bool IsValid() => !this.IsEmpty && this.Length > 0;
+    public bool IsOnPosition(Zenretia.Numerics.Vector2d position) => this.GetNearest(position);
+    public bool HasOneVertexAt(Zenretia.Numerics.Vector2d position) => this.Vertices.Any(v => v.Position.IsNear(position));
+    public Zenretia.Numerics.Vector2d? GetPointAtLength(double length, bool isStart = true) => this.GetPosition(length, isStart);
+    public List<CSegment> DivideSegment(List<Zenretia.Numerics.Vector2d> positions) => this.Divide(positions);
+    public IEnumerable<Zenretia.Numerics.Vector2d> GetCornerPoints() => this.Vertices.Select(v => v.Position);
+    public static CSegment FromPoints(List<Zenretia.Numerics.Vector2d> points, bool isClosed = true) => Create(points, isClosed);
+    public static CSegment FromEdge(CEdge edge) => new CSegment(edge);
+
+    /// <summary>
+    /// An open segment that is more than a point: one that can be divided against another.
+    /// </summary>
+    [System.ComponentModel.Browsable(false)] public bool IsCurve0Simple => !this.IsPoint && !this.IsClosed;
+
+    /// <summary>
+    /// Joins each edge to the end of the one before it where the two ends lie on one point.
+    /// </summary>
+    public void ReorderEdges()
+    {
+        for (int i = 1; i < this.Edges.Count; i++)
+        {
+            CEdge edge = this.Edges[i], prev = this.Edges[i - 1];
+            if (!ReferenceEquals(edge.PrevVertex, prev.NextVertex) && edge.Start is { } s && prev.End is { } e && s.IsNear(e))
+            {
+                edge.PrevVertex = prev.NextVertex;
+            }
+        }
     }
 }

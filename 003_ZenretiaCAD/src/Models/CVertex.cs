@@ -82,7 +82,7 @@ public class CVertex
     public CLandmark? Landmark
     {
         get => this.landmark;
-        set { if (this.SetProperty(ref this.landmark, value)) this.Path?.InvalidateChildVerticesLayout(); }
+        set { if (this.SetProperty(ref this.landmark, value)) this.Path?.MarkGeometryPending(); }
     }
 
 
@@ -143,7 +143,7 @@ public class CVertex
         this.CornerType = v.CornerType;
         this.SeamDistance = v.SeamDistance;
         this.SeamCornerType = v.SeamCornerType;
-        this.Rules = v.Rules.Select(r => new CGRule { Type = r.Type, LeftDistance = r.LeftDistance, RightDistance = r.RightDistance }).ToList();
+        this.GRules = v.GRules.Select(r => new CGRule { Type = r.Type, X = r.X, Y = r.Y }).ToList();
         this.DataDistancePattern = v.DataDistancePattern;
         this.VertexMenu = v.VertexMenu;
         this.NotchMenu = v.NotchMenu;
@@ -181,7 +181,7 @@ public class CVertex
             SeamCornerType = this.SeamCornerType,
             DataDistancePattern = this.DataDistancePattern,
             cornerReference = this.cornerReference,
-            Rules = this.Rules.Select(r => new CGRule { Type = r.Type, LeftDistance = r.LeftDistance, RightDistance = r.RightDistance }).ToList(),
+            GRules = this.GRules.Select(r => new CGRule { Type = r.Type, X = r.X, Y = r.Y }).ToList(),
             VertexMenu = this.VertexMenu,
             NotchMenu = this.NotchMenu,
             VertexMenuAdders = this.VertexMenuAdders,
@@ -200,11 +200,11 @@ public class CVertex
 
     public CNotch ToNotch(CNotchType type)
     {
-        var notch = CNotch.Create(this);
+        var notch = new CNotch(this);
         this.prevEdge?.ReplaceEnd(notch);
         this.nextEdge?.ReplaceStart(notch);
-        notch.NotchType = type;
-        notch.Direction = CNotchDirection.In;
+        notch.Type = type;
+        notch.Direction = CNotchDirection.Default;
         return notch;
     }
 
@@ -213,15 +213,15 @@ public class CVertex
 
     public CNotch ToNotch(CNotch origin)
     {
-        var notch = CNotch.Create(this);
+        var notch = new CNotch(this);
         this.prevEdge?.ReplaceEnd(notch);
         this.nextEdge?.ReplaceStart(notch);
-        notch.NotchType = origin.NotchType;
+        notch.Type = origin.Type;
         notch.Direction = origin.Direction;
-        notch.NotchCopyType = origin.NotchCopyType;
-        notch.Bottom = origin.Bottom;
+        notch.IsCut = origin.IsCut;
+        notch.Angle = origin.Angle;
         notch.Depth = origin.Depth;
-        notch.Length = origin.Length;
+        notch.Width = origin.Width;
         return notch;
     }
 
@@ -239,15 +239,9 @@ public class CVertex
         nextUnit = default;
         Vector2d? prevLeft = default, nextLeft = default,
             prevRight = default, nextRight = default, t;
-        double? d;
-        bool c;
-        double s;
-
         if (this.PrevEdge is not null)
         {
-            CCorner.GetCorner(this.PrevEdge, this.position, CMath.tiny,
-                out _, out prevLeft, out nextLeft,
-                out d, out c, out s);
+            prevLeft = TangentAt(this.PrevEdge, true, out nextLeft);
             if (prevLeft is null || !nextLeft.HasValue) return null;
             prevUnit = -prevLeft.Value;
             if (this.NextEdge is null)
@@ -258,9 +252,7 @@ public class CVertex
 
         if (this.NextEdge is not null)
         {
-            CCorner.GetCorner(this.NextEdge, this.position, CMath.tiny,
-                out _, out nextRight, out prevRight,
-                out d, out c, out s);
+            nextRight = TangentAt(this.NextEdge, false, out prevRight);
             if (nextRight is null || !prevRight.HasValue) return null;
 
             nextUnit = nextRight.Value;
@@ -278,7 +270,7 @@ public class CVertex
                 if (prevUnit is not null && nextUnit is not null)
                 {
                     t = nextUnit - prevUnit;
-                    normal = Uvec.Normalize(Uvec.Perpendicular(t.Value), true);
+                    normal = t.Value.Normal().Normalize();
                 }
             }
             else if (prevRight is null)
@@ -305,7 +297,7 @@ public class CVertex
     public virtual void Rotate(Vector2d v, double r)
     {
         double toR = r;
-        this.Rules.ForEach(r => { r.LeftDistance = r.LeftDistance.Rotate(toR); r.RightDistance = r.RightDistance.Rotate(toR); });
+        this.GRules.ForEach(r => { r.X = r.X.Rotate(toR); r.Y = r.Y.Rotate(toR); });
         this.Position = ((this.Position - v).Rotate(r) + v);
     }
 
@@ -315,8 +307,8 @@ public class CVertex
         CVertex v = this;
         v0r = v0;
         v1r = v1;
-        this.Rules.ForEach(r => { r.LeftDistance = Uma.Reflect(r.LeftDistance + p, v0r, v1r) - v.Position; r.RightDistance = Uma.Reflect(r.RightDistance + p, v0r, v1r) - v.Position; });
-        this.Position = Uma.Reflect(this.Position, v0r, v1r);
+        this.GRules.ForEach(r => { r.X = (r.X + p).Mirror(v0r, v1r) - v.Position; r.Y = (r.Y + p).Mirror(v0r, v1r) - v.Position; });
+        this.Position = this.Position.Mirror(v0r, v1r);
     }
 
     public virtual void Scale(double scale)
@@ -360,4 +352,53 @@ public class CVertex
     {
         this.Landmark = null;
     }
+
+    private Vector2d position;
+
+    private static Vector2d? TangentAt(CEdge edge, bool atEnd, out Vector2d? normal)
+    {
+        edge.GetPosition(0, out Vector2d? tangent, out normal, out _, !atEnd);
+        return tangent;
+    }
+
+    /// <summary>
+    /// True where the outline changes direction at this vertex; <paramref name="angle"/> is the turn in degrees.
+    /// </summary>
+    public bool IsCornerTurn(out double angle)
+    {
+        angle = 0;
+        if (this.PrevEdge is null || this.NextEdge is null) return false;
+        Vector2d? incoming = TangentAt(this.PrevEdge, true, out _);
+        Vector2d? outgoing = TangentAt(this.NextEdge, false, out _);
+        if (incoming is null || outgoing is null) return false;
+        angle = incoming.Value.Angle(outgoing.Value).ToDegree();
+        return System.Math.Abs(angle) > IndexConstants.DoubleConstant(73);
+    }
+
+    [Browsable(false)] public int VertexType { get; set; }
+    [Browsable(false)] public double SeamDistance { get; set; }
+    [Browsable(false)] public CCornerType SeamCornerType { get; set; }
+    [Browsable(false)] public string? DataDistancePattern { get; set; }
+    [Browsable(false)] public object? VertexMenu { get; set; }
+    [Browsable(false)] public object? NotchMenu { get; set; }
+    [Browsable(false)] public object? VertexMenuAdders { get; set; }
+    [Browsable(false)] public object? NotchMenuAdders { get; set; }
+    [Browsable(false)] public object? VertexDeleters { get; set; }
+    [Browsable(false)] public object? NotchDeleters { get; set; }
+    [Browsable(false)] public int OriginIndex { get; set; }
+    [Browsable(false)] public CCornerType OriginCornerType { get; set; }
+    [Browsable(false)] public double ArcOffset { get; set; }
+    [Browsable(false)] public bool IsDefined { get; set; }
+
+    [Browsable(false)] public Vector2d Point { get => this.Position; set => this.Position = value; }
+
+    public static CVertex Create(Vector2d p) => new CVertex(p);
+
+    /// <summary>
+    /// Set on the pieces of a divided segment: the end of the original that a piece ends on
+    /// (<see cref="Origin"/>, <see cref="Result"/>) and the joints made by the division.
+    /// </summary>
+    [Browsable(false)] public CVertex? Origin { get; set; }
+    [Browsable(false)] public CVertex? Result { get; set; }
+    [Browsable(false)] public bool IsDivided { get; set; }
 }

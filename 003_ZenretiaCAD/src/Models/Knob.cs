@@ -57,5 +57,16 @@ namespace Zenretia.CAD.Models
                 _ = e.Update();
             }
         }
+
+        /// <summary>
+        /// The knob as an offset from the vertex of its edge that it belongs to.
+        /// </summary>
+        public Vector2d OffsetFromSegment
+        {
+            get => Position - Anchor;
+            set => Position = Anchor + value;
+        }
+
+        private Vector2d Anchor => (ReferenceEquals(Edge?.PrevKnob, this) ? Edge.PrevVertex : Edge?.NextVertex)?.Position ?? Vector2d.Zero;
     }
 }

@@ -19,4 +19,13 @@ public enum PointMatchSource
 
     /// <summary>未匹配（指定顺序匹配时超界，主算法 fallthrough，匹配器自身 0）。</summary>
     Unmatched,
+    /// <summary>Shifted by the offset of the bounds when no point of the other size matches.</summary>
+    Approximated,
+    /// <summary>Paired with a vertex by the assignment of the two outlines.</summary>
+    Matched,
+    Exact = Index,
+    Vertex = AnchorVertex,
+    Snapped = VertexSnap,
+    Interpolated = CurveInterpolated,
+    Empty = Unmatched,
 }
