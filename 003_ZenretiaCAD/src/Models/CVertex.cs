@@ -204,7 +204,7 @@ public class CVertex
         this.prevEdge?.ReplaceEnd(notch);
         this.nextEdge?.ReplaceStart(notch);
         notch.Type = type;
-        notch.Direction = CNotchDirection.Default;
+        notch.Direction = CNotchDirection.In;
         return notch;
     }
 
