@@ -213,19 +213,19 @@ namespace Zenretia.CAD.Models
 
             for (int i = 0; i < GRules.Count; i++)
             {
-                // X takes only the x components from the source, Y only the y
+                // RightToLeft takes only the x components from the source, LeftToRight only the y
                 // components; the other component keeps its current value.
-                if (copyType == CCopyType.X)
+                if (copyType == CCopyType.RightToLeft)
                 {
                     GRules[i].SetX(new Vector2d(flags[i].X.X, GRules[i].X.Y));
                     GRules[i].SetY(new Vector2d(flags[i].Y.X, GRules[i].Y.Y));
                 }
-                else if (copyType == CCopyType.Y)
+                else if (copyType == CCopyType.LeftToRight)
                 {
                     GRules[i].SetX(new Vector2d(GRules[i].X.X, flags[i].X.Y));
                     GRules[i].SetY(new Vector2d(GRules[i].Y.X, flags[i].Y.Y));
                 }
-                else if (copyType == CCopyType.XY)
+                else if (copyType == CCopyType.All)
                 {
                     GRules[i].SetX(new Vector2d(flags[i].X.X, flags[i].X.Y));
                     GRules[i].SetY(new Vector2d(flags[i].Y.X, flags[i].Y.Y));
