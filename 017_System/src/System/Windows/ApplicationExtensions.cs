@@ -4,8 +4,8 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 
-using Zenretia.Extensions;
-using Zenretia.SystemEx;
+using Splat;
+using Zenretia.SystemEx.Extensions;
 
 namespace System.Windows;
 
@@ -134,5 +134,24 @@ public static class ApplicationExtensions
 
         if (IsFlushFrameUI)
             Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(() => { }, DispatcherPriorityOfFlushFrameUI);
+    }
+
+    public static void ShowException(this Application app, Exception ex)
+    {
+        app.Dispatcher.Invoke(() =>
+        {
+            var topWindow = app?.MainWindow;
+
+            var message = $"{ex.Message}";
+
+            if (topWindow != null)
+            {
+                MessageBox.Show(topWindow, message, "Error");
+            }
+            else
+            {
+                MessageBox.Show(message, "Error");
+            }
+        });
     }
 }

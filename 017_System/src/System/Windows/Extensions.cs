@@ -11,14 +11,16 @@ public static class Extensions
         return new Vector2d(vector.X, vector.Y);
     }
 
-    public static SizeD ToSizeD(this Size size)
+    public static bool IsNaN(this Size size) => double.IsNaN(size.Width) || double.IsNaN(size.Height);
+
+    public static Vector2d ToSizeD(this Size size)
     {
         if (size.IsNaN() == true)
         {
-            return SizeD.NaN;
+            return Vector2d.Invalid;
         }
 
-        return new SizeD(size.Width, size.Height);
+        return new Vector2d(size.Width, size.Height);
     }
 
     public static Matrix3x2d ToMatrix3x2d(this Matrix m)

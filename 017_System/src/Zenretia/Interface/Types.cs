@@ -130,5 +130,6 @@ namespace Zenretia.Interface
 		void HandleMouseDown       (UIElement         sender, MouseButtonEventArgs e);
 		void HandleMouseUp         (UIElement         sender, MouseButtonEventArgs e);
 		void HandleMouseWheel      (object            sender, MouseWheelEventArgs  e);
+		void HandlePreviewMouseMove(object            sender, MouseEventArgs       e) { }
 	}
 }

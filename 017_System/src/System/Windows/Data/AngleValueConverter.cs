@@ -2,7 +2,6 @@ using System.Windows.Data;
 using System;
 using System.Globalization;
 using System.Linq;
-using Zenretia.Common.Extensions;
 using Zenretia.SystemEx.Extensions;
 using Zenretia.Geometrics;
 

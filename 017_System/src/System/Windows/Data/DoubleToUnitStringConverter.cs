@@ -24,7 +24,7 @@ namespace System.Windows.Data
             }
             if ((values[0] == null))
             {
-                return $"{0} {DisplayUnit.GetValueStrings(myUnit)}";
+                return $"{0} {myUnit.UnitString()}";
             }
 
             double myDouble;
@@ -36,7 +36,7 @@ namespace System.Windows.Data
             {
                 return Binding.DoNothing;
             }
-            return DisplayUnit.GetValueStrings(myDouble, myUnit) + " " + DisplayUnit.GetValueStrings(myUnit);
+            return myDouble.MMto(myUnit) + " " + myUnit.UnitString();
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

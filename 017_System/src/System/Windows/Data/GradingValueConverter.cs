@@ -4,9 +4,7 @@ using System.Globalization;
 using Zenretia.SystemEx.Extensions;
 using Zenretia.Common;
 using Zenretia.Geometrics;
-using Zenretia.Geometrics.Drawings;
 using Zenretia.Windows.Classes;
-using Zenretia.SystemEx.TypeWrappers;
 
 namespace System.Windows.Data
 {
@@ -44,7 +42,7 @@ namespace System.Windows.Data
             {
                 return Binding.DoNothing;
             }
-            return DisplayUnit.GetValueStrings(myValue, myUnit);
+            return myValue.MMto(myUnit);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
@@ -56,7 +54,7 @@ namespace System.Windows.Data
             }
             DisplayUnit displayUnit = (ZenretiaSettings.Default["windows_MainWindow_DisplayUnitCombobox_SelectedItem"] as DisplayUnit?).GetValueOrDefault();
 
-            double? myNullableDouble = DisplayUnit.GetDouble(valueString, displayUnit);
+            double? myNullableDouble = valueString.ToMM(displayUnit);
             if (myNullableDouble.HasValue)
             {
                 if (valueString.Contains('-'))

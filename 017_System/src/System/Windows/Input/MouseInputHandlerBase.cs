@@ -114,7 +114,7 @@ public class MouseInputHandlerBase : IMouseInputHandler
         // Mouse down
         {
           DownPoint = e.GetPosition(sender);
-          var mouseButton = e.GetMouseButton();
+          var mouseButton = e.ChangedButton;
           ActiveButton = mouseButton;
           LeadPoint = DownPoint;
           _isDragged = false;
@@ -142,7 +142,7 @@ public class MouseInputHandlerBase : IMouseInputHandler
       return;
     }
     if (sender.IsMouseCaptured) {
-      var mouseButton = e.GetMouseButton();
+      var mouseButton = e.ChangedButton;
       if (mouseButton == ActiveButton) {
         try {
           _ignoreLostMouseCapture = true;

@@ -36,8 +36,8 @@ public class EnumBindingSourceExtension : MarkupExtension
 
         var underlyingType = Nullable.GetUnderlyingType(EnumType) ?? EnumType;
         var enumValues = ByDeclared ? underlyingType.GetFields(BindingFlags.Public | BindingFlags.Static)
-                .Filter(x=>x.FieldType == EnumType)
-                .Map(x=>x.GetValue(null))
+                .Where(x=>x.FieldType == EnumType)
+                .Select(x=>x.GetValue(null))
                 .ToArray() :
                 Enum.GetValues(underlyingType);
 

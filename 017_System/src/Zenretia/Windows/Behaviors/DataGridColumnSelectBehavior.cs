@@ -133,7 +133,7 @@ namespace Zenretia.Windows.Behaviors
             }
 
             //verify they are both grid columns and we're going to be able to select them
-            if (!(Columns[columnIndex] is IGroupColumn groupColumn) || groupColumn.IsColumnsMakeUp == false)
+            if (!(Columns[columnIndex] is IGroupColumn groupColumn) || groupColumn.CanSelect == false)
             {
                 SelectedColumn = null;
                 return;
@@ -142,7 +142,7 @@ namespace Zenretia.Windows.Behaviors
             foreach (var item in AssociatedObject.Items)
             {
                 AssociatedObject.SelectedCells.Add(new DataGridCellInfo(item, dataGridColumn));
-                foreach (var subColumn in groupColumn.Columns)
+                foreach (var subColumn in groupColumn.GetGroup())
                 {
                     AssociatedObject.SelectedCells.Add(new DataGridCellInfo(item, AssociatedObject.Columns[Columns.IndexOf(subColumn)]));
                 }

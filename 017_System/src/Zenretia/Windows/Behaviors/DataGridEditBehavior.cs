@@ -89,7 +89,7 @@ public class DataGridEditBehavior : Behavior<DataGrid>
 	private void AssociatedObject_BeginningEdit(object? sender, DataGridBeginningEditEventArgs e)
 	{
 		// 編集対象がIEditableで編集が有効でなければ編集をキャンセル
-		if (e.Row.DataContext is IEditable edit && !edit.IsValied)
+		if (e.Row.DataContext is IEditable edit && !edit.CanEdit)
 		{
 			e.Cancel = true;
 		}

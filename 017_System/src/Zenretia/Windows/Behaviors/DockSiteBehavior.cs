@@ -32,7 +32,7 @@ namespace Zenretia.Windows.Behaviors
             PropertyInfo? property = content.GetType().GetProperty("document");
             var doc = property?.GetValue(content) as IDocument;
             if (doc is null) return;
-            e.Cancel = doc.IsModified;
+            e.Cancel = doc.DocumentClosing();
         }
 
         private void OnWindowsClosed(object? sender, DockingWindowsEventArgs e)
@@ -48,7 +48,7 @@ namespace Zenretia.Windows.Behaviors
             }
             PropertyInfo? property = content.GetType().GetProperty("document");
             var doc = property?.GetValue(content) as IDocument;
-            doc?.Close();
+            doc?.DocumentClosed();
         }
     }
 }

@@ -44,7 +44,7 @@ public class KeyInputBehavior : Behavior<UIElement>
         var handler = InputHandler;
         if (handler == null) return;
 
-        handler.PreviewKeyDown((UIElement)sender, e);
+        handler.HandlePreviewKeyDown((UIElement)sender, e);
     }
 
     private void AssociatedObject_PreviewKeyUp(object sender, KeyEventArgs e)
@@ -52,7 +52,7 @@ public class KeyInputBehavior : Behavior<UIElement>
         var handler = InputHandler;
         if (handler == null) return;
 
-        handler.PreviewKeyUp((UIElement)sender, e);
+        handler.HandlePreviewKeyUp((UIElement)sender, e);
     }
 
     private void AssociatedObject_KeyDown(object sender, KeyEventArgs e)
@@ -60,7 +60,7 @@ public class KeyInputBehavior : Behavior<UIElement>
         var handler = InputHandler;
         if (handler == null) return;
 
-        handler.KeyDown((UIElement)sender, e);
+        handler.HandleKeyDown((UIElement)sender, e);
     }
 
     private void AssociatedObject_KeyUp(object sender, KeyEventArgs e)
@@ -68,6 +68,6 @@ public class KeyInputBehavior : Behavior<UIElement>
         var handler = InputHandler;
         if (handler == null) return;
 
-        handler.KeyUp((UIElement)sender, e);
+        handler.HandleKeyUp((UIElement)sender, e);
     }
 }

@@ -3,7 +3,6 @@ using Microsoft.Xaml.Behaviors;
 using System.Windows;
 using System.Windows.Input;
 using Zenretia.Common;
-using Zenretia.Windows.Extensions;
 
 namespace Zenretia.Windows.Behaviors;
 
@@ -14,7 +13,7 @@ public class LengthUnitBehavior : Behavior<DoubleEditBox>
         typeof(LengthUnit),
         typeof(LengthUnitBehavior),
         new FrameworkPropertyMetadata(
-            defaultValue: LengthUnit.Metre,
+            defaultValue: LengthUnit.Meter,
             FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
             UnitProperty_Changed)
         );
@@ -30,7 +29,7 @@ public class LengthUnitBehavior : Behavior<DoubleEditBox>
         {
             var edit = AssociatedObject;
             var value = edit.Value;
-            var unitDelta = oldUnit.GetUnitCount() / newUnit.GetUnitCount();
+            var unitDelta = oldUnit.Factor() / newUnit.Factor();
             edit.Value = value == null ? null : value.Value * unitDelta;
         }
     }
@@ -62,11 +61,11 @@ public class LengthUnitBehavior : Behavior<DoubleEditBox>
         switch (e.Key)
         {
             case Key.C:
-                Unit = LengthUnit.Centimetre;
+                Unit = LengthUnit.Centimeter;
                 e.Handled = true;
                 break;
             case Key.F:
-                Unit = LengthUnit.Feet;
+                Unit = LengthUnit.Foot;
                 e.Handled = true;
                 break;
             case Key.I:
@@ -74,7 +73,7 @@ public class LengthUnitBehavior : Behavior<DoubleEditBox>
                 e.Handled = true;
                 break;
             case Key.M:
-                Unit = LengthUnit.Metre;
+                Unit = LengthUnit.Meter;
                 e.Handled = true;
                 break;
         }

@@ -41,20 +41,20 @@ public class ManiplationBehavior : Behavior<UIElement>
     {
         if (Handler == null) return;
 
-        Handler.ManipulationStarting(sender, e);
+        Handler.HandleManiplationStaring(sender, e);
     }
 
     private void AssociatedObject_Core(object sender, ManipulationDeltaEventArgs e)
     {
         if (Handler == null) return;
 
-        Handler.Manipulating(sender, e);
+        Handler.HandleManiplationDelta(sender, e);
     }
 
     private void AssociatedObject_Core(object sender, ManipulationCompletedEventArgs e)
     {
         if (Handler == null) return;
 
-        Handler.ManipulationCompleted(sender, e);
+        Handler.HandleManiplationCompleted(sender, e);
     }
 }

@@ -51,55 +51,55 @@ public class MouseInputBehavior : Behavior<UIElement>
     {
         if (InputHandler == null) return;
 
-        InputHandler.QueryCursor((UIElement)sender, e);
+        InputHandler.HandleQueryCursor((UIElement)sender, e);
     }
 
     private void AssociatedObject_MouseDown(object sender, MouseButtonEventArgs e)
     {
         if (InputHandler == null) return;
 
-        InputHandler.MouseDown((UIElement)sender, e);
+        InputHandler.HandleMouseDown((UIElement)sender, e);
     }
 
     private void AssociatedObject_MouseUp(object sender, MouseButtonEventArgs e)
     {
         if (InputHandler == null) return;
 
-        InputHandler.MouseUp((UIElement)sender, e);
+        InputHandler.HandleMouseUp((UIElement)sender, e);
     }
 
     private void AssociatedObject_MouseMove(object sender, MouseEventArgs e)
     {
         if (InputHandler == null) return;
 
-        InputHandler.MouseMove((UIElement)sender, e);
+        InputHandler.HandleMouseMove((UIElement)sender, e);
     }
 
     private void AssociatedObject_MouseWheel(object sender, MouseWheelEventArgs e)
     {
         if (InputHandler == null) return;
 
-        InputHandler.MouseWheel((UIElement)sender, e);
+        InputHandler.HandleMouseWheel((UIElement)sender, e);
     }
 
     private void AssociatedObject_MouseEnter(object sender, MouseEventArgs e)
     {
         if (InputHandler == null) return;
 
-        InputHandler.MouseEnter((UIElement)sender, e);
+        InputHandler.HandleMouseEnter((UIElement)sender, e);
     }
 
     private void AssociatedObject_PreviewMouseMove(object sender, MouseEventArgs e)
     {
         if (InputHandler == null) return;
 
-        InputHandler.PreviewMouseMove((UIElement)sender, e);
+        InputHandler.HandlePreviewMouseMove((UIElement)sender, e);
     }
 
     private void AssociatedObject_MouseLeave(object sender, MouseEventArgs e)
     {
         if (InputHandler == null) return;
 
-        InputHandler.MouseLeave((UIElement)sender, e);
+        InputHandler.HandleMouseLeave((UIElement)sender, e);
     }
 }

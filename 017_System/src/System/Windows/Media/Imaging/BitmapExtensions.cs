@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace System.Windows.Media.Imaging;
 
 public static class BitmapExtensions {
