@@ -18,7 +18,7 @@ namespace Zenretia.CAD.Histories
 
 		public IMemento Execute()
 		{
-			_design.CreateObjects(Entities);
+			_design.Entities.Union(Entities);
 			return new RemoveEntities(_design, Entities);
 		}
 	}

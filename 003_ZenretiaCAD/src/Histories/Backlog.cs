@@ -2,20 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenretia.CAD.Models;
-using Zenretia.CAD.Models.Graphical;
-using Zenretia.Common.Algorithms;
-using Zenretia.Common.Interfaces.Windows;
 using Zenretia.Dxf;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using ZenretiaGrading.Common.Meshes;
 
 namespace Zenretia.CAD.Histories;
 
 /// <summary>
 /// Represents the position, scale, and path vertex states of an entity.
 /// </summary>
-public readonly record struct EntityPose(Vector2d[] Positions, double[] Scalars, CVertex[] PathVertices);
+public readonly record struct EntityPose(Vector2d[] Positions, double[] Scalars, CVertex[] PathVertices)
+{
+    // The names PositionState reads.
+    public Vector2d[] Vertices => Positions;
+    public double[] Angles => Scalars;
+    public CVertex[] Slots => PathVertices;
+}
 
 /// <summary>
 /// Memento that holds states of entities, and provides bidirectional undo/redo capabilities.

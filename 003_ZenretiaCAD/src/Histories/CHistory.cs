@@ -44,7 +44,7 @@ namespace Zenretia.CAD.Histories
 			}
 			_undoStack.Push(entry);
 			Changed?.Invoke();
-			EntryChanged?.Invoke(entry, HistoryEntryChange.Added);
+			EntryChanged?.Invoke(entry, HistoryEntryChange.Executed);
 		}
 		private bool EnforceCommitInvariants(ref HistoryEntry entry)
 		{

@@ -7,5 +7,11 @@ namespace Zenretia.CAD.Histories
         IMemento Memento,
         string? Label = null,
         string? Context = null,
-        IReadOnlyList<CObject>? Targets = null);
+        IReadOnlyList<CObject>? Targets = null)
+    {
+        /// <summary>
+        /// The same entry holding the memento that reverses the one just executed.
+        /// </summary>
+        public HistoryEntry WithMemento(IMemento memento) => this with { Memento = memento };
+    }
 }

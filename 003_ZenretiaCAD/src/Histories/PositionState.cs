@@ -48,20 +48,20 @@ public static class PositionState
     {
         if (m is CPath path)
         {
-            foreach (CVertex vertex in path.Vertices)
+            foreach (CVertex vertex in path.Vertices())
             {
                 slots.Add(vertex);
-                vertices.Add(vertex.GetVectorLocal());
+                vertices.Add(vertex.Position);
                 foreach (CGRule rule in vertex.GRules)
                 {
-                    vertices.Add(rule.GetVectorLocal());
-                    vertices.Add(rule.ConnectorCarry.GetVectorLocal());
+                    vertices.Add(rule.Delta);
+                    vertices.Add(rule.Translate);
                 }
                 if (vertex is CNotch notch)
                 {
-                    values.Add(notch.Circular.Radius);
-                    values.Add(notch.Circular.AngleAmount);
-                    values.Add(notch.Circular.AngleActual);
+                    values.Add(notch.Depth);
+                    values.Add(notch.Width);
+                    values.Add(notch.Angle);
                 }
             }
             return true;
@@ -69,40 +69,40 @@ public static class PositionState
         switch (m)
         {
             case CCircle circle:
-                vertices.Add(circle.Center.CenterOrigin());
+                vertices.Add(circle.Center);
                 return true;
             case Arc arc:
-                vertices.Add(arc.Circular.Center.CenterOrigin());
-                values.Add(arc.ReAngleStart);
-                values.Add(arc.ReAngleEnd);
-                values.Add(arc.Ccw ? 1 : 0);
+                vertices.Add(arc.Center);
+                values.Add(arc.StartAngle);
+                values.Add(arc.EndAngle);
+                values.Add(arc.IsCCW ? 1 : 0);
                 return true;
             case CText text:
                 vertices.Add(text.InsertAt);
                 values.Add(text.Rotation);
                 return true;
             case CBitmap image:
-                vertices.Add(image.At);
+                vertices.Add(image.Location);
                 values.Add(image.Rotation);
-                values.Add(image.IsRotation ? 1 : 0);
+                values.Add(image.IsFlipped ? 1 : 0);
                 return true;
             case CLineSymbol line:
-                for (int k = 0; k < line.Points; k++)
-                    vertices.Add(line.GetPoint(k).GetVectorLocal());
-                values.Add(line.ConnectionToSlot);
-                foreach (CEntity child in line.Children)
+                for (int k = 0; k < line.Count; k++)
+                    vertices.Add(line[k].Position);
+                values.Add(line.Angle);
+                foreach (CEntity child in line.Entities)
                     if (!DescribeLocal(child, vertices, values, slots)) return false;
                 return true;
             case CSymbol dropper:
                 // 折線は両端の点も運ぶ。
                 if (dropper is CFoldLine fold)
                 {
-                    vertices.Add(fold.Head.GetVectorLocal());
-                    vertices.Add(fold.Tail.GetVectorLocal());
+                    vertices.Add(fold.StartPoint);
+                    vertices.Add(fold.EndPoint);
                 }
-                vertices.Add(dropper.Anchor.GetVectorLocal());
-                values.Add(dropper.ConnectionToSlot);
-                foreach (CEntity child in dropper.Children)
+                vertices.Add(dropper.GradingHandle!.Position);
+                values.Add(dropper.Angle);
+                foreach (CEntity child in dropper.Entities)
                     if (!DescribeLocal(child, vertices, values, slots)) return false;
                 return true;
             default: return false;
@@ -132,7 +132,7 @@ public static class PositionState
         CVertex[] slots = pose.Slots;
         if (entity is CPath path)
         {
-            CVertex[] live = path.Vertices.ToArray();
+            CVertex[] live = path.Vertices().ToArray();
             if (s + live.Length > slots.Length) throw new InvalidOperationException();
             // 頂点の並びが記録と一致しなければ、経路を反転してから照合し直す。
             bool idMatch = true;
@@ -141,86 +141,69 @@ public static class PositionState
             if (!idMatch)
             {
                 path.Reverse();
-                live = path.Vertices.ToArray();
+                live = path.Vertices().ToArray();
                 for (int k = 0; k < live.Length; k++)
                     if (!ReferenceEquals(live[k], slots[s + k])) throw new InvalidOperationException();
             }
             foreach (CVertex vertex in live)
             {
-                vertex.SetVectorLocal(vertices[v++]);
+                vertex.Position = vertices[v++];
                 foreach (CGRule rule in vertex.GRules)
                 {
-                    rule.SetVectorLocal(vertices[v++]);
-                    rule.ConnectorCarry.SetVectorLocal(vertices[v++]);
+                    rule.Delta = vertices[v++];
+                    rule.Translate = vertices[v++];
                 }
                 if (vertex is CNotch notch)
                 {
-                    notch.SetRadiusLocal(values[a++]);
-                    notch.SetAngleAmountLocal(values[a++]);
-                    notch.SetAngleActualLocal(values[a++]);
+                    notch.Depth = values[a++];
+                    notch.Width = values[a++];
+                    notch.Angle = values[a++];
                 }
             }
             s = s + live.Length;
-            path.AlignInlineFinish();
+            path.InvalidateGeometry();
             return;
         }
         switch (entity)
         {
             case CCircle circle:
-                circle.Center.TranslateCenter(vertices[v++]);
+                circle.Center = vertices[v++];
                 return;
             case Arc arc:
-                arc.Circular.Center.TranslateCenter(vertices[v++]);
-                arc.SetReAngleStartLocal(values[a++]);
-                arc.SetReAngleEndLocal(values[a++]);
-                arc.SetCcwLocal(values[a++] > 0);
-                arc.ClearOutlinePointsLocal();
+                arc.Center = vertices[v++];
+                arc.StartAngle = values[a++];
+                arc.EndAngle = values[a++];
+                arc.IsCCW = values[a++] > 0;
                 return;
             case CText text:
                 text.SetInsertAtLocal(vertices[v++]);
                 text.SetRotationLocal(values[a++]);
                 return;
             case CBitmap image:
-                image.SetAtLocal(vertices[v++]);
-                image.SetRotationLocal(values[a++]);
-                image.SetIsRotationLocal(values[a++] != 0);
+                image.Location = vertices[v++];
+                image.Rotation = values[a++];
+                image.IsFlipped = values[a++] != 0;
                 return;
             case CLineSymbol line:
-                line.SetConnectorsLocal(true);
-                try
-                {
-                    for (int k = 0; k < line.Points; k++)
-                        line.GetPoint(k).SetVectorLocal(vertices[v++]);
-                }
-                finally
-                {
-                    line.SetConnectorsLocal(false);
-                }
-                line.SetConnectionToSlotLocal(values[a++]);
-                foreach (CEntity child in line.Children)
+                for (int k = 0; k < line.Count; k++)
+                    line[k].Position = vertices[v++];
+                line.Angle = values[a++];
+                foreach (CEntity child in line.Entities)
                     Apply(child, pose, ref v, ref a, ref s);
-                line.ClearOutlinePointsLocal();
+                line.InvalidateGeometry();
                 return;
             case CSymbol dropper:
                 // 折線は両端の点を書き戻す。
                 if (dropper is CFoldLine fold)
                 {
-                    fold.SetConnectorsLocal(true);
-                    try
-                    {
-                        fold.Head.SetVectorLocal(vertices[v++]);
-                        fold.Tail.SetVectorLocal(vertices[v++]);
-                    }
-                    finally
-                    {
-                        fold.SetConnectorsLocal(false);
-                    }
+                    fold.StartPoint = vertices[v++];
+                    fold.EndPoint = vertices[v++];
                 }
-                dropper.Anchor.SetVectorLocal(vertices[v++]);
-                dropper.SetConnectionToSlotLocal(values[a++]);
-                foreach (CEntity child in dropper.Children)
+                dropper.GradingHandle!.Position = vertices[v++];
+                dropper.Angle = values[a++];
+                foreach (CEntity child in dropper.Entities)
                     Apply(child, pose, ref v, ref a, ref s);
-                dropper.ClearOutlinePointsLocal();
+                dropper.InvalidateGeometry();
                 return;
             default: throw new InvalidOperationException($"対応している座標の持主ではありません '{entity.GetType().Name}'.");
         }

@@ -18,7 +18,7 @@ namespace Zenretia.CAD.Histories
 
 		public IMemento Execute()
 		{
-			_design.RemoveObjects(Entities);
+			_design.Entities.Subtract(Entities);
 			return new AddEntities(_design, Entities);
 		}
 	}

@@ -5,6 +5,7 @@ using System.Linq;
 using Zenretia.CAD.Models;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
+using Zenretia.SkiaSharp;
 using Topten.RichTextKit;
 
 namespace Zenretia.CAD.Painting
@@ -80,7 +81,7 @@ namespace Zenretia.CAD.Painting
 
         public void DrawStrokeCircle(SKCanvas canvas, CCircle circle, SKPaint paint)
         {
-            canvas.DrawCircle(circle.Position.ToSKPoint(), (float)circle.Radius, paint);
+            canvas.DrawCircle(circle.Center.ToSKPoint(), (float)circle.Radius, paint);
         }
 
         public void DrawStrokeArc(SKCanvas canvas, Arc arc, SKPaint paint)
@@ -119,7 +120,7 @@ namespace Zenretia.CAD.Painting
             using (var count = canvas.PushMatrix(matrix.ToSKMatrix()))
             {
                 var style = new Style();
-                style.SetStrokeOrFill(paint.Color);
+                style.TextColor = paint.Color;
                 var block = new TextBlock();
                 block.AddText(text, style);
                 // Centred horizontally on the origin, with the block's bottom edge on it.
@@ -140,7 +141,7 @@ namespace Zenretia.CAD.Painting
             using (var count = canvas.PushMatrix(matrix.ToSKMatrix()))
             {
                 var style = new Style();
-                style.SetStrokeOrFill(paint.Color);
+                style.TextColor = paint.Color;
                 var block = new TextBlock();
                 block.AddText(text, style);
                 // Centred on the origin both horizontally and vertically.
@@ -163,18 +164,18 @@ namespace Zenretia.CAD.Painting
             // A null bitmap draws nothing, not even its outline.
             if (bitmap.Bitmap != null)
             {
-                // Restoring on dispose keeps the translate and scale from affecting the outline or
+                // Restoring on dispose keeps the translate and rotation from affecting the outline or
                 // later draws.
                 using (var count = new SKAutoCanvasRestore(canvas))
                 {
-                    canvas.Translate((float)bitmap.Position.X, (float)bitmap.Position.Y);
-                    canvas.Scale((float)bitmap.Angle);
+                    canvas.Translate((float)bitmap.Location.X, (float)bitmap.Location.Y);
+                    canvas.RotateDegrees((float)bitmap.Rotation);
                     var sampling = new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None);
                     canvas.DrawBitmap(bitmap.Bitmap, 0.0f, 0.0f, sampling, null);
                 }
                 // The outline is drawn untransformed. Paint may be null here, in which case only
                 // the image is drawn.
-                if (!bitmap.Bounds.IsEmpty() && paint != null)
+                if (!bitmap.Bounds.IsEmpty && paint != null)
                 {
                     canvas.DrawPath(bitmap.SKPath, paint);
                 }
@@ -189,7 +190,7 @@ namespace Zenretia.CAD.Painting
 
         public void DrawStrokeEdge(SKCanvas canvas, CEdge edge, SKPaint paint)
         {
-            var vectors = edge.PathVertices;
+            var vectors = edge.FlattenPoints;
             var points = vectors.Select(v => v.ToSKPoint()).ToArray();
             // Polygon mode joins consecutive points into an open polyline. Fewer than two points
             // would draw nothing anyway.
@@ -205,7 +206,7 @@ namespace Zenretia.CAD.Painting
             // Position get a dot.
             var pointSize = canvas.ConvertPixelsToMM(3.0f);
             canvas.DrawCircle(circle.Center.ToSKPoint(), pointSize, paint);
-            canvas.DrawCircle(circle.Position.ToSKPoint(), pointSize, paint);
+            canvas.DrawCircle(circle.Center.ToSKPoint(), pointSize, paint);
         }
     }
 }

@@ -85,6 +85,12 @@ namespace Zenretia.CAD.Painting
             return p;
         }
 
+        public SKPaint StrokePaint(SKColor color) => GetStroke(color);
+
+        public SKPaint GetPaint(SKColor color, CLineType kind, float scale) => GetStroke(color, kind, scale);
+
+        public SKPaint FillPaint(SKColor color) => GetFill(color);
+
         public static SKPaint CreateFill(SKColor color)
         {
             var paint = new SKPaint();

@@ -9,6 +9,7 @@ using Zenretia.CAD.Picking;
 using Zenretia.Common;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
+using Zenretia.SkiaSharp;
 
 namespace Zenretia.CAD.Painting
 { 
@@ -16,19 +17,21 @@ namespace Zenretia.CAD.Painting
   {
     public CPaints Paints => paints;
 
+    public CPaints SelectedTheme => paints;
+
     readonly CPaints paints;
 
     public CPainter()
     {
       stopwatch = new Stopwatch();
-      paints = CPaints.Create();
+      paints = new CPaints();
     }
 
     public SKPaint GetPaints(CObject obj, float pixelScale = 1, PaintType paintType = PaintType.Stroke)
     {
-      var ent = obj.ToEntity();
-      var color = ent?.GetColor() ?? paints.DefaultColor;
-      var lineType = obj.ToEntity()?.LineType ?? CLineType.Solid;
+      var ent = obj.TakeToEntity();
+      var color = ent?.Color ?? ent?.Layer?.Color ?? paints.DefaultColor;
+      var lineType = obj.TakeToEntity()?.LineType ?? CLineType.Solid;
 
       return paintType switch
       {
@@ -100,10 +103,10 @@ namespace Zenretia.CAD.Painting
           case CSection section:
             DrawStrokeSection(canvas, section, paint);
 
-            if (section.IsNull) continue;
+            if (section.Edges.Count == 0) continue;
             if (!DrawNotches) continue;
 
-            section.Notches.ForEach(i =>
+            section.Notches().ForEach(i =>
             {
               DrawStrokeNotch(canvas, i, paint);
             });
@@ -113,7 +116,7 @@ namespace Zenretia.CAD.Painting
           case CSegment segment:
             DrawStrokeSegment(canvas, segment, paint);
 
-            if (segment.IsNull) continue;
+            if (segment.Edges.Count == 0) continue;
             if (!DrawNotches) continue;
 
             segment.Notches.ForEach(i =>
@@ -144,15 +147,13 @@ namespace Zenretia.CAD.Painting
 
         if (piece.IsSeamVisible
           && seamPath != null
-          && seamPath.Kind == CPathKind.Allowance
-          && seamPath.IsEnabled
-          && seamPath.IsClosed
-          && seamPath.Layer.Usage == CLayerUsage.Fill)
+          && seamPath.IsVisible
+          && seamPath.IsClosed)
         {
-          var s = fillColor ?? seamPath.FillColor ?? paints.FillColor;
+          var s = fillColor ?? seamPath.Color ?? paints.FillColor;
           var paint = paints.Cache.FillPaint(s);
 
-          canvas.DrawPath(seamPath.FillSKPath, paint);
+          canvas.DrawPath(seamPath.SeamSKPath, paint);
         }
 
         var cutPath = piece.CutPath;
@@ -164,7 +165,7 @@ namespace Zenretia.CAD.Painting
           SKColor color;
           if (showMaterialColor && material != null)
           {
-            var index = material.ColorIndex % count;
+            var index = material.ColorNo % count;
             color = fillColor ?? CPaints.MaterialColors[index];
           }
           else
@@ -212,7 +213,7 @@ namespace Zenretia.CAD.Painting
             return;
           }
 
-          path.Notches.ForEach(a => DrawStrokeNotch(canvas, a, notchPaint));
+          path.Notches().ForEach(a => DrawStrokeNotch(canvas, a, notchPaint));
           return;
 
         case CCircle circle:
@@ -244,19 +245,13 @@ namespace Zenretia.CAD.Painting
         return;
       }
 
-      if (path.CombineType == CCombineType.None)
+      if (path.Sections.Count <= 1)
       {
         canvas.DrawPath(path.SKPath, paint);
         return;
       }
 
-      if (path.CombinedLocations.Count == 0)
-      {
-        canvas.DrawPath(path.SKPath, paint);
-        return;
-      }
-
-      foreach (var loc in path.CombinedLocations)
+      foreach (var loc in path.Sections)
       {
         if (loc.SKPath == CSection.EmptySKPath)
         {
@@ -274,14 +269,14 @@ namespace Zenretia.CAD.Painting
 
     public void DrawStrokeArc(SKCanvas canvas, Arc arc, SKPaint paint)
     {
-      var bounds = arc.CircleBounds.AsSKRect();
+      var bounds = BoundsD.Circle(arc.Center, arc.Radius).AsSKRect();
 
       canvas.DrawArc(bounds, (float)arc.StartAngle, (float)arc.SweepAngle, false, paint);
     }
 
     public void DrawStrokeText(SKCanvas canvas, CText text, SKPaint paint)
     {
-      if (text.String.IsNullOrWhiteSpace())
+      if (string.IsNullOrWhiteSpace(text.String))
       {
         return;
       }
@@ -296,7 +291,7 @@ namespace Zenretia.CAD.Painting
 
     public void DrawStrokeScaleText(SKCanvas canvas, CText text, SKPaint paint)
     {
-      if (text.String.IsNullOrWhiteSpace())
+      if (string.IsNullOrWhiteSpace(text.String))
       {
         return;
       }
@@ -337,7 +332,7 @@ namespace Zenretia.CAD.Painting
 
     public void DrawStrokeBitmap(SKCanvas canvas, CBitmap bitmap, SKPaint? paint)
     {
-      if (bitmap.Handle is not null)
+      if (bitmap.Bitmap is not null)
       {
         const int fw = 8;
         SKPaint imagePaint;
@@ -354,11 +349,11 @@ namespace Zenretia.CAD.Painting
         {
           imagePaint.IsAntialias = true;
 
-          canvas.Translate((float)bitmap.Insertion.X, (float)bitmap.Insertion.Y);
+          canvas.Translate((float)bitmap.Location.X, (float)bitmap.Location.Y);
 
-          canvas.RotateDegrees((float)bitmap.Angle);
+          canvas.RotateDegrees((float)bitmap.Rotation);
 
-          if (bitmap.FlipX)
+          if (bitmap.IsFlipped)
           {
             canvas.Translate((float)bitmap.Width, 0);
             canvas.Scale(-1, 1);
@@ -368,17 +363,18 @@ namespace Zenretia.CAD.Painting
 
           var desiredRect = new SKRect(0, 0, (float)bitmap.Width, (float)bitmap.Height);
 
-          canvas.DrawImage(bitmap.Handle, desiredRect, sampling, imagePaint);
+          using var image = SKImage.FromBitmap(bitmap.Bitmap);
+          canvas.DrawImage(image, desiredRect, sampling, imagePaint);
         }
 
-        var bounds = bitmap.TryGetBounds();
+        var bounds = bitmap.Bounds;
 
-        if (bounds.IsNull == false)
+        if (bounds.IsEmpty == false)
         {
           if (paint != null)
           {
             paint = this.paints.Cache.FillPaint(paint.Color.WithAlpha(0x40));
-            canvas.DrawPath(bitmap.ToFillPath(), paint);
+            canvas.DrawPath(bitmap.SKPath, paint);
           }
         }
       }
@@ -386,15 +382,15 @@ namespace Zenretia.CAD.Painting
 
     public void DrawBitmap(SKCanvas canvas, CBitmap bitmap, float scale = 1)
     {
-      if (bitmap.Handle is not null)
+      if (bitmap.Bitmap is not null)
       {
         using var state = canvas.Snapshot();
         {
-          canvas.Translate((float)bitmap.Insertion.X * scale, (float)bitmap.Insertion.Y * scale);
+          canvas.Translate((float)bitmap.Location.X * scale, (float)bitmap.Location.Y * scale);
 
-          canvas.RotateDegrees((float)bitmap.Angle);
+          canvas.RotateDegrees((float)bitmap.Rotation);
 
-          if (bitmap.FlipX)
+          if (bitmap.IsFlipped)
           {
             canvas.Translate((float)bitmap.Width * scale, 0);
             canvas.Scale(-1, 1);
@@ -407,7 +403,8 @@ namespace Zenretia.CAD.Painting
 
           var sampling = new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None);
 
-          canvas.DrawImage(bitmap.Handle, desiredRect, sampling, bitmapPaint);
+          using var image = SKImage.FromBitmap(bitmap.Bitmap);
+          canvas.DrawImage(image, desiredRect, sampling, bitmapPaint);
         }
       }
     }
@@ -419,7 +416,7 @@ namespace Zenretia.CAD.Painting
         return;
       }
 
-      if (piece.OutlinePath.IsEnabled == false || piece.CutPath.IsEnabled == false)
+      if (piece.OutlinePath.IsVisible == false || piece.CutPath.IsVisible == false)
       {
         return;
       }
@@ -427,9 +424,9 @@ namespace Zenretia.CAD.Painting
       var scale = canvas.GetScale() * 16.0;
 
       var segments = piece.OutlinePath.Segments;
-      var begin = segments[0].Edges[0].Begin.Position;
+      var begin = segments[0].Edges[0].PrevVertex.Position;
       var lastEdges = segments[segments.Count - 1].Edges;
-      var end = lastEdges[lastEdges.Count - 1].End.Position;
+      var end = lastEdges[lastEdges.Count - 1].NextVertex.Position;
 
       var direction = (end - begin).Normalized().GetNormal(true);
 
@@ -442,11 +439,11 @@ namespace Zenretia.CAD.Painting
         direction = -direction;
       }
 
-      var d = direction.Angle;
+      var d = direction.Angle();
 
-      var bounds = piece.OutlinePath.TryGetBounds();
+      var bounds = piece.OutlinePath.Bounds;
 
-      var textInsertion = bounds.Center - new Vector2d(0, 7 / scale).Rotated(d);
+      var textInsertion = bounds.Center() - new Vector2d(0, 7 / scale).Rotated(d);
 
       var showArray = new bool[4];
       showArray[0] = true; //name
@@ -513,14 +510,14 @@ namespace Zenretia.CAD.Painting
 
       var textColor = paints.DefaultColor;
 
-      if (piece.CutPath.Kind == CPathKind.Normal && piece.CutPath.IsLocked)
+      if (piece.CutPath.IsLocked)
       {
         textColor = paints.LockedColor;
       }
 
       if (showArray[0])
       {
-        DrawStrokeName(canvas, scale, piece.ManuInfo.Name, textInsertion, d, textColor);
+        DrawStrokeName(canvas, scale, piece.ManuInfo.PieceName, textInsertion, d, textColor);
 
         textInsertion -= new Vector2d(0, 8 / scale).Rotated(d);
       }
@@ -541,10 +538,10 @@ namespace Zenretia.CAD.Painting
 
       if (showArray[3])
       {
-        var targetlength = piece.CutPath?.PathLength ?? 0;
+        var targetlength = piece.CutPath?.Length ?? 0;
         if (targetlength > 1)
         {
-          var tValue = $"{"寸法計算(周長): "}{targetlength.ToDisplayGeometricString(unit.Value)}";
+          var tValue = $"{"寸法計算(周長): "}{targetlength.MMto(unit.Value)}";
           DrawStrokeName(canvas, scale, tValue, textInsertion, d, textColor);
         }
       }
@@ -560,9 +557,9 @@ namespace Zenretia.CAD.Painting
       var scale = canvas.GetScale() * 16.0;
 
       var segments = piece.OutlinePath.Segments;
-      var begin = segments[0].Edges[0].Begin.Position;
+      var begin = segments[0].Edges[0].PrevVertex.Position;
       var lastEdges = segments[segments.Count - 1].Edges;
-      var end = lastEdges[lastEdges.Count - 1].End.Position;
+      var end = lastEdges[lastEdges.Count - 1].NextVertex.Position;
 
       var direction = (end - begin).Normalized().GetNormal(true);
 
@@ -575,18 +572,18 @@ namespace Zenretia.CAD.Painting
         direction = -direction;
       }
 
-      var d = direction.Angle;
+      var d = direction.Angle();
 
-      var bounds = piece.OutlinePath.TryGetBounds();
+      var bounds = piece.OutlinePath.Bounds;
 
-      var textInsertion = bounds.Center - new Vector2d(0, 7 / scale).Rotated(d);
+      var textInsertion = bounds.Center() - new Vector2d(0, 7 / scale).Rotated(d);
 
       if ((int)(begin.DistanceTo(end) * scale / 7) == 0)
       {
         return;
       }
 
-      DrawStrokeName(canvas, scale, piece.ManuInfo.Name, textInsertion, d, paints.SelectColor);
+      DrawStrokeName(canvas, scale, piece.ManuInfo.PieceName, textInsertion, d, paints.SelectColor);
     }
 
     public void DrawPieceInfoForPrint(SKCanvas canvas, CPiece piece, SKColor color, double scale = 0)
@@ -602,9 +599,9 @@ namespace Zenretia.CAD.Painting
       }
 
       var segments = piece.OutlinePath.Segments;
-      var begin = segments[0].Edges[0].Begin.Position;
+      var begin = segments[0].Edges[0].PrevVertex.Position;
       var lastEdges = segments[segments.Count - 1].Edges;
-      var end = lastEdges[lastEdges.Count - 1].End.Position;
+      var end = lastEdges[lastEdges.Count - 1].NextVertex.Position;
 
       var direction = (end - begin).Normalized().GetNormal(true);
 
@@ -617,11 +614,11 @@ namespace Zenretia.CAD.Painting
         direction = -direction;
       }
 
-      var d = direction.Angle;
+      var d = direction.Angle();
 
-      var bounds = piece.OutlinePath.TryGetBounds();
+      var bounds = piece.OutlinePath.Bounds;
 
-      var textInsertion = bounds.Center - new Vector2d(0, 7 / scale).Rotated(d);
+      var textInsertion = bounds.Center() - new Vector2d(0, 7 / scale).Rotated(d);
 
       var showArray = new bool[3];
       showArray[0] = true; //name
@@ -668,7 +665,7 @@ namespace Zenretia.CAD.Painting
 
       if (showArray[0])
       {
-        DrawStrokeName(canvas, scale, piece.ManuInfo.Name, textInsertion, d, color);
+        DrawStrokeName(canvas, scale, piece.ManuInfo.PieceName, textInsertion, d, color);
 
         textInsertion -= new Vector2d(0, 8 / scale).Rotated(d);
       }
@@ -688,7 +685,7 @@ namespace Zenretia.CAD.Painting
 
     public void DrawStrokeName(SKCanvas canvas, double scale, string text, Vector2d position, double angle, SKColor color)
     {
-      if (text.IsNullOrWhiteSpace())
+      if (string.IsNullOrWhiteSpace(text))
       {
         return;
       }
@@ -721,7 +718,7 @@ namespace Zenretia.CAD.Painting
 
     public void DrawStrokeValue(SKCanvas canvas, string text, Vector2d position, SKColor? color)
     {
-      if (text.IsNullOrWhiteSpace())
+      if (string.IsNullOrWhiteSpace(text))
       {
         return;
       }
@@ -758,11 +755,11 @@ namespace Zenretia.CAD.Painting
       {
         var color2 = color;
 
-        if (pos.IsSelect)
+        if (pos.IsSelected)
         {
           color2 = paints.SelectColor;
         }
-        else if (pos.IsHighlighted)
+        else if (pos.IsActive)
         {
           color2 = paints.HighlightColor;
         }
@@ -773,7 +770,7 @@ namespace Zenretia.CAD.Painting
 
     public void DrawStrokeID(SKCanvas canvas, string text, Vector2d position, SKColor? color)
     {
-      if (text.IsNullOrWhiteSpace())
+      if (string.IsNullOrWhiteSpace(text))
       {
         return;
       }
@@ -810,23 +807,23 @@ namespace Zenretia.CAD.Painting
 
       foreach (var pos in positions)
       {
-        if (pos is not CVertex vertex || vertex.Mark is null)
+        if (pos is not CVertex vertex || vertex.Landmark is null)
         {
           continue;
         }
 
         var c = paints.MarkColor;
 
-        if (vertex.IsSelect)
+        if (vertex.IsSelected)
         {
           c = paints.SelectColor;
         }
-        else if (vertex.IsHighlighted)
+        else if (vertex.IsActive)
         {
           c = paints.HighlightColor;
         }
 
-        DrawStrokeName(canvas, scale, vertex.Mark.ToString(), vertex.Position, 0, c);
+        DrawStrokeName(canvas, scale, vertex.Landmark.ToString(), vertex.Position, 0, c);
       }
     }
 
@@ -860,13 +857,13 @@ namespace Zenretia.CAD.Painting
 
     public void DrawStrokeEdge(SKCanvas canvas, CEdge edge, SKPaint? paint)
     {
-      if (edge.IsHidden)
+      if (!edge.IsVisible)
       {
         return;
       }
 
-      var begin = edge.Begin;
-      var end = edge.End;
+      var begin = edge.PrevVertex;
+      var end = edge.NextVertex;
 
       if (begin is null || end is null)
       {
@@ -883,18 +880,18 @@ namespace Zenretia.CAD.Painting
       using var path = new SKPathBuilder();
 
       path.MoveTo(begin.Position.AsSKPoint());
-      if (edge.IsStraight)
+      if (edge.IsLine)
       {
         path.LineTo(end.Position.AsSKPoint());
       }
       else
       {
-        var k1 = edge.StartKnob;
-        var k2 = edge.EndKnob;
+        var k1 = edge.PrevKnob;
+        var k2 = edge.NextKnob;
 
         if (k1 is null || k2 is null) return;
 
-        path.CubicTo(k1.Location.AsSKPoint(), k2.Location.AsSKPoint(), end.Position.AsSKPoint());
+        path.CubicTo(k1.Position.AsSKPoint(), k2.Position.AsSKPoint(), end.Position.AsSKPoint());
       }
 
       canvas.DrawPath(path.Detach(), paint);
@@ -909,27 +906,27 @@ namespace Zenretia.CAD.Painting
 
       notch.Path?.Update();
 
-      _ = notch.Points;
+      _ = notch.FlattenPoints;
 
       var print = paint;
 
       if (print is null
-        || print.Color == CLayerSettings.Current.CutLayer.Color
-        || print.Color == CLayerSettings.Current.SewLayer.Color
+        || print.Color == CLayerGroup.Instance.BoundaryLayer.Color
+        || print.Color == CLayerGroup.Instance.SewLayer.Color
         || print.Color == paints.MarkColor)
       {
         print = paints.StrokePaint;
 
-        if (notch.IsQuill)
+        if (notch.IsCut)
         {
           print = paints.QuillNotchPaint;
         }
 
-        if (notch.IsSelect)
+        if (notch.IsSelected)
         {
           print = paints.SelectNotchPaint;
         }
-        else if (notch.IsHighlighted)
+        else if (notch.IsActive)
         {
           print = paints.HighlightNotchPaint;
         }
@@ -937,7 +934,7 @@ namespace Zenretia.CAD.Painting
 
       if (notch.Type == CNotchType.Square)
       {
-        var ps = notch.Points.Select(a => a.AsSKPoint()).ToArray();
+        var ps = notch.FlattenPoints.Select(a => a.AsSKPoint()).ToArray();
 
         if (ps.Length != 4)
         {
@@ -951,7 +948,7 @@ namespace Zenretia.CAD.Painting
         return;
       }
 
-      var pv = notch.Points.Select(a => a.AsSKPoint()).ToArray();
+      var pv = notch.FlattenPoints.Select(a => a.AsSKPoint()).ToArray();
 
       if (pv.Length >= 2)
       {
@@ -968,13 +965,13 @@ namespace Zenretia.CAD.Painting
 
       notch.Path?.Update();
 
-      _ = notch.Points;
+      _ = notch.FlattenPoints;
 
       var cache = new CPaintCache();
 
       var print = cache.StrokePaint(SKColors.Black);
 
-      if (notch.IsQuill)
+      if (notch.IsCut)
       {
         print = cache.StrokePaint(new SKColor(0x0FF_B_0_0));
       }
@@ -982,16 +979,16 @@ namespace Zenretia.CAD.Painting
       var p = notch.Path;
 
       if (p != null
-        && p.IsPlotted
-        && p.Layer != CLayerSettings.Current.CutLayer
-        && p.Layer != CLayerSettings.Current.SewLayer)
+        && p.IsVisible
+        && p.Layer != CLayerGroup.Instance.BoundaryLayer
+        && p.Layer != CLayerGroup.Instance.SewLayer)
       {
         print = cache.StrokePaint(SKColors.Black);
       }
 
       if (notch.Type == CNotchType.Square)
       {
-        var ps = notch.Points.Select(a => a.AsSKPoint()).ToArray();
+        var ps = notch.FlattenPoints.Select(a => a.AsSKPoint()).ToArray();
 
         if (ps.Length == 4)
         {
@@ -1003,7 +1000,7 @@ namespace Zenretia.CAD.Painting
         return;
       }
 
-      var pv = notch.Points.Select(a => a.AsSKPoint()).ToArray();
+      var pv = notch.FlattenPoints.Select(a => a.AsSKPoint()).ToArray();
 
       if (pv.Length >= 2)
       {
@@ -1063,16 +1060,16 @@ namespace Zenretia.CAD.Painting
 
       var appendPointSize = 27.0f;
 
-      if (position.IsHighlighted || position.IsSelect || fillPaint.Color == paints.LocationColor)
+      if (position.IsActive || position.IsSelected || fillPaint.Color == paints.LocationColor)
       {
         appendPointSize += 12.0f;
       }
 
-      if (position is CVertex vertex && vertex.IsCorner)
+      if (position is CVertex vertex && vertex.IsTurn)
       {
         var vertexSize = canvas.GetPixelSize(appendPointSize);
 
-        canvas.DrawCircleMarker(vertex.Position.AsSKPoint(), vertexSize, position.IsFixed ? fillPaint : strokePaint);
+        canvas.DrawCircleMarker(vertex.Position.AsSKPoint(), vertexSize, position.IsLocked ? fillPaint : strokePaint);
 
         return;
       }
@@ -1081,7 +1078,7 @@ namespace Zenretia.CAD.Painting
 
       var pointSize = canvas.GetPixelSize(appendPointSize);
 
-      canvas.DrawRectMarker(position.Position.AsSKPoint(), pointSize, position.IsFixed ? fillPaint : strokePaint);
+      canvas.DrawRectMarker(position.Position.AsSKPoint(), pointSize, position.IsLocked ? fillPaint : strokePaint);
     }
 
     public void DrawBoxMark(SKCanvas canvas, IEnumerable<Vector2d> points, SKColor color)
@@ -1106,11 +1103,11 @@ namespace Zenretia.CAD.Painting
 
         if (mark.Value)
         {
-          canvas.DrawRectMarker(mark.Key.LeftPoint!.Value.AsSKPoint(), scale, paint);
+          canvas.DrawRectMarker(mark.Key.Start!.Value.AsSKPoint(), scale, paint);
         }
         else
         {
-          canvas.DrawRectMarker(mark.Key.RightPoint!.Value.AsSKPoint(), scale, paint);
+          canvas.DrawRectMarker(mark.Key.End!.Value.AsSKPoint(), scale, paint);
         }
       }
     }
@@ -1164,7 +1161,7 @@ namespace Zenretia.CAD.Painting
 
       switch (snap.Type)
       {
-        case SnapType.EndPoint:
+        case SnapType.Node:
           scale = 16.0f;
           if (isSelected)
           {
@@ -1173,7 +1170,7 @@ namespace Zenretia.CAD.Painting
           canvas.DrawRectMarker(snapPoint.AsSKPoint(), canvas.GetPixelSize(scale), mark);
           break;
 
-        case SnapType.OutsideIntersection:
+        case SnapType.Intersection:
           scale = 17.0f;
           if (isSelected)
           {
@@ -1236,15 +1233,15 @@ namespace Zenretia.CAD.Painting
     {
       var paint = paints.BoundsPaint;
 
-      var bounds = new BoundsD(point, aperture);
+      var bounds = BoundsD.Snap(point, aperture);
 
       canvas.DrawRect(bounds.AsSKRect(), paint);
 
-      bounds = new BoundsD(point, hitSnapTol);
+      bounds = BoundsD.Snap(point, hitSnapTol);
 
       canvas.DrawRect(bounds.AsSKRect(), paint);
 
-      bounds = new BoundsD(point, nearSnapTol);
+      bounds = BoundsD.Snap(point, nearSnapTol);
 
       canvas.DrawRect(bounds.AsSKRect(), paint);
     }
@@ -1279,7 +1276,7 @@ namespace Zenretia.CAD.Painting
       {
         var normalizedVector = vector.Normalized();
 
-        var angle = normalizedVector.Angle;
+        var angle = normalizedVector.Angle();
 
         var endPosition = beginPosition + normalizedVector * lineLength;
 
@@ -1330,7 +1327,7 @@ namespace Zenretia.CAD.Painting
 
       var directionVector = (endPosition - beginPosition).Normalized();
 
-      var angle = directionVector.Angle - Math.PI / 2;
+      var angle = directionVector.Angle() - Math.PI / 2;
 
       var lineEnd = beginPosition + directionVector * length;
 
@@ -1343,30 +1340,30 @@ namespace Zenretia.CAD.Painting
 
       markSize = canvas.GetPixelSize(10.0f);
 
-      canvas.DrawArrowHead((float)lineEnd.X, (float)lineEnd.Y, (float)angle.ToDegrees(), markSize, fillPaint);
+      canvas.DrawArrowHead((float)lineEnd.X, (float)lineEnd.Y, (float)angle.ToDegree(), markSize, fillPaint);
     }
 
     public void DrawGradingCoordinate(SKCanvas canvas, CPosition position)
     {
       var lineLength = 30;
 
-      var angle = position.Grading;
+      var angle = position.GRuleAngle;
 
       var beginPosition = position.Position;
 
-      var textPosition = beginPosition + (Vector2d.UnitX * lineLength).Rotated(angle.ToRadians());
+      var textPosition = beginPosition + (Vector2d.UnitX * lineLength).Rotated(angle.ToRadian());
 
       canvas.DrawLine((float)beginPosition.X, (float)beginPosition.Y,
         (float)textPosition.X, (float)textPosition.Y, paints.LocationPaint);
 
-      DrawStrokeAxisLabel(canvas, "X", textPosition, angle.ToRadians(), paints.LocationColor, false);
+      DrawStrokeAxisLabel(canvas, "X", textPosition, angle.ToRadian(), paints.LocationColor, false);
 
-      textPosition = beginPosition + (Vector2d.UnitX * lineLength).Rotated((angle + 90).ToRadians());
+      textPosition = beginPosition + (Vector2d.UnitX * lineLength).Rotated((angle + 90).ToRadian());
 
       canvas.DrawLine((float)beginPosition.X, (float)beginPosition.Y,
         (float)textPosition.X, (float)textPosition.Y, paints.LocationPaint);
 
-      DrawStrokeAxisLabel(canvas, "Y", textPosition, angle.ToRadians(), paints.LocationColor, true);
+      DrawStrokeAxisLabel(canvas, "Y", textPosition, angle.ToRadian(), paints.LocationColor, true);
     }
         
     public void DrawStrokeAxisLabel(

@@ -2,6 +2,7 @@ using SkiaSharp;
 using Zenretia.CAD.Models;
 using Zenretia.Common;
 using Zenretia.Geometrics;
+using Zenretia.SkiaSharp;
 
 namespace Zenretia.CAD.Painting;
 
@@ -193,7 +194,7 @@ public class CPaints
         DoneStroke = Cache.GetStroke(Done);
         // The only paint built with a line type and the zoom scale, so it is the one that goes
         // stale if zoom changes without another Reset.
-        PreviewStroke = Cache.GetStroke(Preview, CLineType.Dash, zoomScale);
+        PreviewStroke = Cache.GetStroke(Preview, CLineType.Dashed, zoomScale);
         PlotPagePreviewStroke = Cache.GetStroke(PlotPagePreview);
         GuideStroke = Cache.GetStroke(Guide);
         SnapStroke = Cache.GetStroke(Default);
@@ -378,6 +379,29 @@ public class CPaints
     public SKPaint SelectionBox { get; set; }
 
     public SKPaint PrintStroke { get; set; }
+
+    #endregion
+
+    #region The names the painter reads
+
+    public SKColor DefaultColor => Default;
+    public SKColor BackgroundColor => Background;
+    public SKColor SelectColor => Select;
+    public SKColor LockedColor => Locked;
+    public SKColor HighlightColor => Active;
+    public SKColor FillColor => Surface;
+    public SKColor MarkColor => Snap;
+    public SKColor LocationColor => DigitText;
+    public SKPaint StrokePaint => DefaultStroke;
+    public SKPaint BoundsPaint => Bounds;
+    public SKPaint PointPaint => DefaultFill;
+    public SKPaint QuillNotchPaint => NotchStroke;
+    public SKPaint SelectNotchPaint => SelectStroke;
+    public SKPaint HighlightNotchPaint => ActiveStroke;
+    public SKPaint SnapMarkPaint => SnapFill;
+    public SKPaint MarkPaint => Cache.GetFill(MarkColor);
+    public SKPaint LocationPaint => Cache.GetStroke(LocationColor);
+    public SKPaint DirectionPaint => GuideStroke;
 
     #endregion
 }

@@ -69,6 +69,15 @@ public class CSnap
         set => _normal = value;
     }
 
+    // The names the snap data sets and the painter reads.
+    public double Thick { get => _objectLength; set => _objectLength = value; }
+    public SnapType SnapType { get => _type; set => _type = value; }
+    public bool Outer { get => _isStart; set => _isStart = value; }
+    public Vector2d? Grading { get => _position; set => _position = value; }
+    public Vector2d? Point => _position;
+    public double GradingValue { get => _length; set => _length = value; }
+    public Vector2d? GradingOrigin { get => _normal; set => _normal = value; }
+
     public CSnap()
     {
         _object = null;

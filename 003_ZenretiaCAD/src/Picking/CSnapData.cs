@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenretia.CAD.Models;
-using Zenretia.Geometrics.Primitive2d;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Picking;
@@ -13,6 +12,7 @@ namespace Zenretia.CAD.Picking;
 /// </summary>
 public class CSnapData
 {
+  private const double ErrAccuracy = 1e-4;
   public Vector2d? Pointer { get; private set; }
   public bool ShowGrading { get; set; }
   public bool ShowNonGrading { get; set; } = false;
@@ -85,11 +85,11 @@ public class CSnapData
       {
         Object = bitmap,
         Vertex = null,
-        Thick = (Line.Item1 - Line.Item2).Length(),
+        Thick = (Line.Item1 - Line.Item2).Length,
         SnapType = SnapType.Node,
         Outer = IsStart,
         Grading = p1,
-        GradingValue = (Line.Item1 - Line.Item2).Length()
+        GradingValue = (Line.Item1 - Line.Item2).Length
       };
       Snaps.Add(snap);
       gradings.Add(snap.Grading.Value);
@@ -98,7 +98,7 @@ public class CSnapData
     }
     else if (Object is CSymbol symbol)
     {
-      var positions = symbol.Positions.ToList();
+      var positions = symbol.Positions().ToList();
       for (int i = 0; i < positions.Count; i++)
       {
         // Only a symbol's first and last positions are node snaps.
@@ -121,23 +121,23 @@ public class CSnapData
     }
     else
     {
-      var grading = Object.GetGradingPoint(IsStart);
+      var grading = Object.GetNode(IsStart);
       if (grading != null)
       {
         var snap = new CSnap()
         {
           Object = Object,
           Vertex = Object.GetVertex(IsStart),
-          Thick = Object.Length,
+          Thick = Object.GetLength(),
           SnapType = SnapType.Node,
           Outer = IsStart,
           Grading = grading,
-          GradingValue = Object.GetGradingLine(grading.Value, out var origin, true),
+          GradingValue = Object.GetLength(grading.Value, out var origin, true),
           GradingOrigin = origin
         };
         Snaps.Add(snap);
         gradings.Add(snap.Grading.Value);
-        var other = Object.GetGradingPoint(!IsStart);
+        var other = Object.GetNode(!IsStart);
         if (other != null)
         {
           // For a circle the opposite grading point is not recorded, so an intersection there can
@@ -155,10 +155,10 @@ public class CSnapData
     // Guards the division below against a zero or missing divider.
     if (divider is null or 0) return;
 
-    double distance = Object.Length;
+    double distance = Object.GetLength();
     if (Object is CBitmap)
     {
-      distance = (Line.Item1 - Line.Item2).Length();
+      distance = (Line.Item1 - Line.Item2).Length;
     }
     // Only interior points are produced. For example, length 10 with divider 4 gives sep 2.5 and
     // points at 2.5, 5 and 7.5, while divider 1 gives none.
@@ -178,7 +178,7 @@ public class CSnapData
         Thick = distance,
         SnapType = SnapType.Divide,
         Outer = IsStart,
-        Grading = Object.GetDivide(length, out var origin, true),
+        Grading = Object.GetPosition(length, out var origin, true),
         GradingValue = length,
         GradingOrigin = origin,
       };
@@ -209,11 +209,11 @@ public class CSnapData
     Vector2d? position;
     if (Object is CCircle circle)
     {
-      position = circle.Position;
+      position = circle.Center;
     }
     else if (Object is Arc arc)
     {
-      position = arc.Position;
+      position = arc.Center;
     }
     else return;
 
@@ -222,7 +222,7 @@ public class CSnapData
     {
       Object = Object,
       Vertex = null,
-      Thick = Object.Length,
+      Thick = Object.GetLength(),
       SnapType = SnapType.Center,
       Outer = IsStart,
       Grading = position,
@@ -240,7 +240,7 @@ public class CSnapData
     // Entities never yield vertex snaps.
     if (Object is CEntity) return;
 
-    var positions = Object.Positions.ToList();
+    var positions = Object.Positions().ToList();
     List<CPosition> points = [];
     for (int i = 0; i < positions.Count; i++)
     {
@@ -264,7 +264,7 @@ public class CSnapData
     }
     if (points.Count == 0) return;
 
-    var thick = Object.Length;
+    var thick = Object.GetLength();
     foreach (var point in points)
     {
       CVertex? vertex = null;
@@ -280,7 +280,7 @@ public class CSnapData
           SnapType = SnapType.Vertex,
           Outer = IsStart,
           Grading = point.Position,
-          GradingValue = Object.GetGradingLine(point.Position, out var origin, true),
+          GradingValue = Object.GetLength(point.Position, out var origin, true),
           GradingOrigin = origin,
         };
       }
@@ -300,8 +300,8 @@ public class CSnapData
 
     var grads = new List<Vector2d>();
     var results = edge == null
-      ? Object.GetIntersections(objects, out List<CObject>? others, out List<CObject>? crossed, true)
-      : edge.GetIntersections(objects, out crossed, out others, true);
+      ? Object.GetIntersection(objects, out List<CObject>? others, out List<CObject>? crossed, true)
+      : edge.GetIntersection(objects, out crossed, out others, true);
     foreach (var result in results)
     {
       // Points already taken by earlier snaps, within ErrAccuracy, are dropped so that an
@@ -317,11 +317,11 @@ public class CSnapData
       {
         Object = Object,
         Vertex = Object.GetVertex(position),
-        Thick = Object.Length,
-        SnapType = SnapType.Intersect,
+        Thick = Object.GetLength(),
+        SnapType = SnapType.Intersection,
         Outer = IsStart,
         Grading = position,
-        GradingValue = Object.GetGradingLine(position, out var origin, true),
+        GradingValue = Object.GetLength(position, out var origin, true),
         GradingOrigin = origin,
       };
       Snaps.Add(snap);
@@ -343,11 +343,11 @@ public class CSnapData
     if (Object == null || Pointer == null)
       return null;
 
-    bool near = Object.GetNear(Pointer.Value, out var point, out var grading, out var isStart, false);
+    bool near = Object.GetNearest(Pointer.Value, out var point, out var grading, out var isStart, false);
     // For a bitmap, the result from Line replaces the one from GetNear.
     if (Object is CBitmap)
     {
-      near = CBitmap.GetFlipNear(Pointer.Value, Line.Item1, Line.Item2, ErrAccuracy, out _, out point, out grading, out _, out _);
+      near = Pointer.Value.GetNearest(Line.Item1, Line.Item2, ErrAccuracy, out _, out point, out grading, out _, out _);
     }
     if (!near || point == null) return null;
 
@@ -355,11 +355,11 @@ public class CSnapData
     {
       Object = Object,
       Vertex = Object.GetVertex(point.Value),
-      Thick = Object.Length,
+      Thick = Object.GetLength(),
       SnapType = SnapType.Near,
       Outer = IsStart,
       Grading = point,
-      GradingValue = Object.GetGradingLine(point.Value, out var origin, IsStart, ErrAccuracy),
+      GradingValue = Object.GetLength(point.Value, out var origin, IsStart, ErrAccuracy),
       GradingOrigin = origin,
     };
   }

@@ -15,5 +15,10 @@ namespace Zenretia.CAD.Picking
         /// </summary>
         Point = 0x5,
         Center = 0x6,
+        Vertex = 0x7,
+        InsideIntersection = 0x8,
+        AnchorEnd = 0x9,
+        Horizontal = 0xA,
+        Vertical = 0xB,
     }
 }
