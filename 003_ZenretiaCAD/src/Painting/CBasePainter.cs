@@ -5,7 +5,6 @@ using System.Linq;
 using Zenretia.CAD.Models;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
 using Topten.RichTextKit;
 
 namespace Zenretia.CAD.Painting

@@ -9,7 +9,6 @@ using Zenretia.CAD.Picking;
 using Zenretia.Common;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
 
 namespace Zenretia.CAD.Painting
 { 

@@ -2,7 +2,6 @@ using SkiaSharp;
 using Zenretia.CAD.Models;
 using Zenretia.Common;
 using Zenretia.Geometrics;
-using Zenretia.SkiaSharp;
 
 namespace Zenretia.CAD.Painting;
 

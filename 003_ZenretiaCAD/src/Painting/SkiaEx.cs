@@ -1,7 +1,7 @@
 using System;
 using SkiaSharp;
 
-namespace Zenretia.SkiaSharp;
+namespace Zenretia.CAD.Painting;
 
 /// <summary>
 /// SkiaSharp helpers of the painters: shared paints, the canvas scale (pixels per model unit),
