@@ -82,6 +82,8 @@ public class CCollection<T> : ObservableCollection<T>
 
     public void RemoveRange(IEnumerable<T> items) => Subtract(items);
 
+    public void AddRange(IEnumerable<T> items) => Union(items);
+
     /// <summary>
     /// Empties the collection and reports a Reset, even when it was empty already.
     /// </summary>

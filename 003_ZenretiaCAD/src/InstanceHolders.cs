@@ -28,7 +28,7 @@ internal static class InstanceHolder136
     public static double GetLength(CEdge edge) => edge.Length;
     public static double ocn(CEdge edge) => edge.Length;
 }
-internal static class InstanceHolder1503 { public static void tgm<T>(List<T> list, T item) => list.Add(item); }
+internal static class InstanceHolder1503 { public static void tgm<T>(ICollection<T> list, T item) => list.Add(item); }
 internal static class InstanceHolder154 { public static Vector2d? StartPoint(CEdge edge) => edge.Start; }
 internal static class InstanceHolder155 { public static Vector2d? EndPoint(CEdge edge) => edge.End; }
 internal static class InstanceHolder156 { public static double LengthSquared(ref Vector2d v) => v.LengthSquared(); }
@@ -75,7 +75,7 @@ internal static class InstanceHolder201
     public static void Check(CSegment segment) => segment.EnsureGeometry();
 }
 internal static class InstanceHolder2012 { public static IEnumerable<Vector2d> rse(CPath path, int count) => path.SamplePoints(count); }
-internal static class InstanceHolder2022 { public static Vector2d[] rsg(CSection section, int count) => section.SamplePoints(count).ToArray(); }
+internal static class InstanceHolder2022 { public static Vector2d[] rsg(CSection section, int count) => section.GetDividePoints(count).ToArray(); }
 internal static class InstanceHolder203
 {
     public static double Min(double a, double b) => Math.Min(a, b);
@@ -157,3 +157,108 @@ internal static class InstanceHolder59 { public static void SetEndVertex(CEdge e
 internal static class InstanceHolder62 { public static bool nwu(CPath path) => path.IsCounterClockwise; }
 internal static class InstanceHolder89 { public static List<CSegment> Create() => new(); }
 internal static class InstanceHolder99 { public static void nzq(CVertex vertex, CVertex origin) => vertex.CopyPattern(origin); }
+
+// The calls of the design's own operations (CDesign): candidate runs, piece keys, duplicate lines.
+internal static class AbsoluteMath { public static double mqw(double value) => Math.Abs(value); }
+internal static class InstanceHolder478 { public static int pcw(double value) => Math.Sign(value); }
+internal static class Marker084 { public static CurveCandidateRun vmn(CPath path, List<CEdge> edges, Dictionary<CEdge, CSection> sections, int start, int count, double turn) => CDesign.CreateCandidateRun(path, edges, sections, start, count, turn); }
+internal static class Marker085 { public static void vmp(List<CurveCandidateRun> runs, CurveCandidateRun run) => runs.Add(run); }
+internal static class SegmentIsClosed { public static bool otv(CSegment segment) => segment.IsClosed; }
+internal static class BoolChecks { public static bool nrm(ref bool? value) => value.GetValueOrDefault(); }
+internal static class EdgeEndVertex { public static CVertex? lqw(CEdge edge) => edge.NextVertex; }
+internal static class Marker086 { public static bool vmr(CVertex vertex) => CDesign.IsFreeVertex(vertex); }
+internal static class MirrorTest { public static bool lji(CSegment? segment) => segment?.IsMirror == true; }
+internal static class EdgeRunSlicer { public static List<CObject> uzu(List<CEdge> edges, Dictionary<CEdge, CSection> sections, int start, int count) => CDesign.CollectSectionObjects(edges, sections, start, count); }
+internal static class Marker092 { public static void vnd(List<StraightCandidateRun> runs, StraightCandidateRun run) => runs.Add(run); }
+internal static class Marker094 { public static void vnh(CEntity entity, CDesign? design) => entity.SetDesign(design); }
+internal static class DesignPieces { public static CCollection<CPiece> uvs(CDesign design) => design.Pieces; }
+internal static class Marker095 { public static bool vnj(CCollection<CPiece> pieces, CPiece piece) => pieces.Contains(piece); }
+internal static class PieceEntityAccess { public static CPieceData lky(CPiece piece) => piece.PieceData; }
+internal static class PieceIdReader { public static string lrw(CPieceData data) => data.Size; }
+internal static class PieceNameReader { public static string lrs(CPieceData data) => data.PieceName; }
+internal static class Marker005 { public static CStyleData vgl(CDesign design) => design.StyleData; }
+internal static class Marker020 { public static string vhp(CStyleData style) => style.SampleSize; }
+internal static class Marker042 { public static string vjh(string a, string b, string c, string d) => string.Concat(a, b, c, d); }
+internal static class InstanceHolder5142 { public static void sqh(CPieceData data, string name) => data.PieceName = name; }
+internal static class InstanceHolder5342 { public static void srv(CPieceData data, string size) => data.Size = size; }
+internal static class BuilderSource { public static System.Text.StringBuilder mcm() => new(); }
+internal static class StringAppender { public static System.Text.StringBuilder mco(System.Text.StringBuilder builder, string text) => builder.Append(text); }
+internal static class CharAppender { public static System.Text.StringBuilder mcs(System.Text.StringBuilder builder, char c) => builder.Append(c); }
+internal static class BuilderText { public static string mcu(System.Text.StringBuilder builder) => builder.ToString(); }
+internal static class BoolReader { public static bool vbj(in CDesign.LineMatch match) => match.Reversed; }
+internal static class FloatReader { public static double vbv(in CDesign.LineMatch match) => match.Weight; }
+internal static class Marker097 { public static bool vnn(CDesign.LineMatch left, CDesign.LineMatch right) => left.Equals(right); }
+internal static class Marker098 { public static bool vnp(in CDesign.LineMatch left, CDesign.LineMatch right) => left.Equals(right); }
+internal static class HashSeedProvider { public static EqualityComparer<bool> qdf() => EqualityComparer<bool>.Default; }
+internal static class DoubleHashSeed { public static EqualityComparer<double> qcl() => EqualityComparer<double>.Default; }
+internal static class HashMixer { public static int qdh(EqualityComparer<bool> comparer, bool value) => comparer.GetHashCode(value); }
+internal static class DoubleHasher { public static int qcn(EqualityComparer<double> comparer, double value) => comparer.GetHashCode(value); }
+internal static class BoolEquality { public static bool qdj(EqualityComparer<bool> comparer, bool a, bool b) => comparer.Equals(a, b); }
+internal static class DoubleEquality { public static bool qcv(EqualityComparer<double> comparer, double a, double b) => comparer.Equals(a, b); }
+internal static class Marker099 { public static CDesign.DelegateCache vnr() => new(); }
+internal static class Marker100 { public static bool vnt(CDesign.Candidate candidate) => candidate.IsClosed; }
+internal static class Marker101 { public static double vnv(CDesign.Candidate candidate) => candidate.Offset; }
+internal static class Marker102 { public static double vnx(CDesign.Candidate candidate) => candidate.Tolerance; }
+internal static class Marker103 { public static int vnz(CDesign.Candidate candidate) => candidate.Count; }
+internal static class ComponentCheck { public static bool lke(CEntity entity) => entity.IsStencil; }
+internal static class BoundsCalculator2 { public static BoundsD lpw(CEntity entity) => entity.Bounds; }
+internal static class EntityCast { public static CPiece? mms(CEntity entity) => entity.Piece; }
+internal static class Marker104 { public static void vob(CPiece piece) => piece.SetDesign(null); }
+internal static class PieceContents { public static CCollection<CEntity> lis(CPiece piece) => piece.Entities; }
+internal static class EntityListCounter { public static int mxc(CCollection<CEntity> entities) => entities.Count; }
+internal static class PieceSourceKey { public static string? plq(CPiece piece) => piece.GradedSource; }
+internal static class Marker030 { public static bool vij(string? a, string? b) => string.Equals(a, b); }
+internal static class Marker016 { public static bool vhh(char c) => char.IsDigit(c); }
+internal static class PathPositionReader { public static IEnumerable<CPosition> nin(CEntity entity) => entity.Positions(); }
+internal static class EndWidthReader { public static CLayer lki(CEntity entity) => entity.Layer; }
+internal static class LayerTypeResolver { public static CLayerType lkk(CLayer layer) => layer.Type; }
+internal static class EdgeKeyOf { public static int mmy(CPath path) => path.Index; }
+internal static class InterpolatedBuild { public static string ngv(ref DefaultInterpolatedStringHandler handler) => handler.ToStringAndClear(); }
+internal static class InterpolatedAppendLiteral { public static void ngr(ref DefaultInterpolatedStringHandler handler, string text) => handler.AppendLiteral(text); }
+internal static class StringComparer { public static bool kwj(string? a, string? b) => string.Equals(a, b); }
+internal static class Marker049 { public static bool vjv(CPath other, CPath path) => CDesign.ArePathsCoincident(other, path); }
+internal static class SkiaHelper
+{
+    public static Zenretia.CAD.Painting.CPainter CreateContext() => new();
+    public static SkiaSharp.SKAutoCanvasRestore RestoreSave(SkiaSharp.SKCanvas canvas, SkiaSharp.SKMatrix matrix)
+    {
+        var restore = new SkiaSharp.SKAutoCanvasRestore(canvas, true);
+        canvas.Concat(in matrix);
+        return restore;
+    }
+}
+internal static class RenderUtil { public static void RenderEntities(Zenretia.CAD.Painting.CPainter painter, SkiaSharp.SKCanvas canvas, CEntity[] entities) => painter.DrawStrokeEntities(canvas, entities, null); }
+internal static class ParameterSource
+{
+    /// <summary>
+    /// The turn at the neighbouring joint <paramref name="direction"/> steps away: none (-1) past the
+    /// end of an open path, nothing (0) where that joint is of the excluded rank.
+    /// </summary>
+    public static double uzm(int direction, ref CDesign.SampleState state)
+    {
+        int count = state.Values.Length, index = state.Start + direction * state.Limit;
+        if (index < 0 || index >= count)
+        {
+            if (!state.Closed || count == 0)
+                return -1;
+            index = (index % count + count) % count;
+        }
+        return state.Ranks[index] == state.Rank ? 0 : Math.Abs(state.Values[index]);
+    }
+}
+internal static class IntClamp { public static int poy(int value, int min, int max) => Math.Clamp(value, min, max); }
+internal static class RingIndexBuilder { public static RingRegionIndex vae(List<Vector2d> ring, double tolerance) => new(ring, tolerance); }
+internal static class RingRegionLookup { public static RingRegion uwu(RingRegionIndex region, Vector2d point) => region.Locate(point); }
+internal static class OutsideLeftKeys { public static HashSet<CObject> vag(OutsideElementResult result) => result.PartiallyOutside; }
+internal static class OutsideRightKeys { public static HashSet<CObject> vai(OutsideElementResult result) => result.FullyOutside; }
+internal static class SymbolEntityList { public static IEnumerable<CEntity> low(CSymbol symbol) => symbol.Entities; }
+internal static class ListAppender2 { public static void laz(List<Vector2d> points, IEnumerable<Vector2d> items) => points.AddRange(items); }
+internal static class ObjectPointReader { public static IEnumerable<Vector2d> uwg(CObject drawing) => CDesign.SampleObjectPoints(drawing); }
+internal static class TextPointSampler { public static IReadOnlyList<Vector2d> vak(CText text) => text.GetBounds().Corners(); }
+internal static class SymbolPointSampler { public static IReadOnlyList<Vector2d> vam(CSymbol symbol) => symbol.GetBounds().Corners(); }
+internal static class PointIteratorFactory { public static CDesign.PointIterator vav(int state) => new(state); }
+internal static class CandidateFactory { public static List<CDesign.Candidate> vax(List<CEntity> entities, double tolerance) => CDesign.BuildContourParts(entities, tolerance); }
+internal static class LineMatcher { public static CDesign.LineMatch vbh(CDesign.Candidate candidate, IEnumerable<CDesign.Candidate> others, double tolerance, bool requireAll) => CDesign.FindOverlap(candidate, others, tolerance, requireAll); }
+internal static class LineResultKey { public static HashSet<CObject> vbl(DuplicateLineResult result) => result.FullDuplicates; }
+internal static class LineResultValue { public static CObject vbn(CDesign.Candidate candidate) => candidate.Owner; }
+internal static class LineResultFailure { public static HashSet<CObject> vbx(DuplicateLineResult result) => result.PartialOverlaps; }

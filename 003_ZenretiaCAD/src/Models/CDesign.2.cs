@@ -13,7 +13,7 @@ namespace Zenretia.CAD.Models
         /// <summary>
         /// 開始位置から指定個数の辺に対応する区間を、重複を除いて集める。
         /// </summary>
-        private static List<CObject> CollectSectionObjects(List<CEdge> edges, Dictionary<CEdge, CSection> sectionMap, int start, int count)
+        internal static List<CObject> CollectSectionObjects(List<CEdge> edges, Dictionary<CEdge, CSection> sectionMap, int start, int count)
         {
             List<CObject> result = new();
             HashSet<CSection> seen = new();
@@ -40,7 +40,7 @@ namespace Zenretia.CAD.Models
         /// </summary>
         private static Vector2d EdgeVector(CEdge edge)
         {
-            return edge.End.Point - edge.Origin.Point;
+            return edge.End!.Value - edge.Start!.Value;
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace Zenretia.CAD.Models
 
                 Vector2d currentVector = EdgeVector(current);
                 Vector2d nextVector = EdgeVector(next);
-                double scale = (currentVector.Magnitude + nextVector.Magnitude) / IntConstants.DoubleConstant(17);
+                double scale = (currentVector.Magnitude() + nextVector.Magnitude()) / IntConstants.DoubleConstant(17);
 
                 // Two zero-length edges give a zero scale; the fallback avoids dividing by it.
                 if (scale <= 0)
@@ -128,11 +128,11 @@ namespace Zenretia.CAD.Models
                 double neighbor = 0;
                 // Open paths give the first and last edge only one neighbour; adding count before
                 // the modulo keeps index -1 from giving a negative remainder.
-                if (path.Closed || index > 0)
+                if (path.IsClosed || index > 0)
                 {
                     neighbor = Math.Max(neighbor, InstanceHolder136.ocn(edges[(index - 1 + count) % count]));
                 }
-                if (path.Closed || index < count - 1)
+                if (path.IsClosed || index < count - 1)
                 {
                     neighbor = Math.Max(neighbor, InstanceHolder136.ocn(edges[(index + 1) % count]));
                 }
@@ -148,7 +148,7 @@ namespace Zenretia.CAD.Models
         private static double SolveCurveParameter(Vector2d start, Vector2d middle, Vector2d end)
         {
             Vector2d direction = end - start;
-            double length = direction.Magnitude;
+            double length = direction.Magnitude();
 
             // Coincident start and end give no chord direction, so the deviation is taken as zero.
             if (length <= 0)
@@ -161,10 +161,10 @@ namespace Zenretia.CAD.Models
             Vector2d firstSpan = middle - start;
             // The inner control point is set back from the middle along the start-to-end
             // direction, so both halves meet at the middle with a tangent parallel to that chord.
-            double first = FindMaxCubicDistance(start, start + (middle - start) / IntConstants.DoubleConstant(24), middle - direction * (firstSpan.Magnitude / IntConstants.DoubleConstant(24)), middle);
+            double first = FindMaxCubicDistance(start, start + (middle - start) / IntConstants.DoubleConstant(24), middle - direction * (firstSpan.Magnitude() / IntConstants.DoubleConstant(24)), middle);
 
             Vector2d secondSpan = end - middle;
-            return Math.Max(first, FindMaxCubicDistance(middle, middle + direction * (secondSpan.Magnitude / IntConstants.DoubleConstant(24)), end - (end - middle) / IntConstants.DoubleConstant(24), end));
+            return Math.Max(first, FindMaxCubicDistance(middle, middle + direction * (secondSpan.Magnitude() / IntConstants.DoubleConstant(24)), end - (end - middle) / IntConstants.DoubleConstant(24), end));
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace Zenretia.CAD.Models
         private static double FindMaxCubicDistance(Vector2d p0, Vector2d p1, Vector2d p2, Vector2d p3)
         {
             Vector2d chord = p3 - p0;
-            double length = chord.Magnitude;
+            double length = chord.Magnitude();
 
             if (length <= 0)
             {
@@ -201,15 +201,16 @@ namespace Zenretia.CAD.Models
             return maxDistance;
         }
 
-        private static CurveCandidateRun CreateCandidateRun(CPath path, List<CEdge> edges, Dictionary<CEdge, CSection> sectionMap, int start, int count, double tolerance)
+        internal static CurveCandidateRun CreateCandidateRun(CPath path, List<CEdge> edges, Dictionary<CEdge, CSection> sectionMap, int start, int count, double tolerance)
         {
-            CurveCandidateRun run = RunFactory.uzq();
-            RunPathSetter.uzs(run, path);
-            RunEdgeSetter.uzw(run, CollectSectionObjects(edges, sectionMap, start, count));
-            RunRegionSetter.uzy(run, start);
-            RunIndexSetter.vaa(run, count);
-            RunToleranceSetter.vac(run, tolerance);
-            return run;
+            return new CurveCandidateRun
+            {
+                Path = path,
+                Sections = CollectSectionObjects(edges, sectionMap, start, count),
+                FirstEdgeIndex = start,
+                EdgeCount = count,
+                TotalTurnDegree = tolerance
+            };
         }
 
         /// <summary>
@@ -222,13 +223,13 @@ namespace Zenretia.CAD.Models
 
             // On failure region is null and points is empty, except below, where points keeps the
             // samples.
-            if (path == null || !path.Closed)
+            if (path == null || !path.IsClosed)
             {
                 return false;
             }
 
             double maxLength = 0;
-            foreach (CEdge edge in path.Edges)
+            foreach (CEdge edge in path.Edges())
             {
                 if (InstanceHolder136.ocn(edge) > maxLength)
                 {
@@ -296,7 +297,7 @@ namespace Zenretia.CAD.Models
             InstanceHolder1503.tgm(OutsideRightKeys.vai(result), target);
         }
 
-        private static IEnumerable<Vector2d> SampleObjectPoints(CObject target)
+        internal static IEnumerable<Vector2d> SampleObjectPoints(CObject target)
         {
             return target switch
             {

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using Zenretia.Geometrics;
-using Zenretia.Geometrics.Sections;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;
@@ -14,7 +13,7 @@ public partial class CDesign : CObject {
     
     // Internal
 
-    static List<Candidate> BuildContourParts(List<CEntity> entities, double tolerance) {
+    internal static List<Candidate> BuildContourParts(List<CEntity> entities, double tolerance) {
         var parts = new List<Candidate>();
 
         foreach (var entity in entities) {
@@ -26,7 +25,7 @@ public partial class CDesign : CObject {
                 continue;
             }
 
-            var layerType = entity.Layer.LayerType;
+            var layerType = entity.Layer.Type;
 
             if (layerType is CLayerType.Grain or CLayerType.Remark or CLayerType.Guideline) {
                 continue;
@@ -54,14 +53,14 @@ public partial class CDesign : CObject {
                 CPath? path = obj is CSection section ? section.Path : null;
 
                 parts.Add(new() {
-                    Entity = obj,
+                    Owner = obj,
                     Path = path,
-                    Local = local,
-                    Length = path != null ? path.GetLength() : length,
-                    TotalLength = length,
-                    BaseLength = path != null ? path.Index : entity.Index,
-                    Marking = new([.. samples.Select(s => s.Item1)]),
-                    SST = samples
+                    IsClosed = local,
+                    Offset = path != null ? path.GetLength() : length,
+                    Tolerance = length,
+                    Count = path != null ? path.Index : entity.Index,
+                    Bounds2 = samples.Select(s => s.Item1).GetBounds(),
+                    Points = samples
                 });
             }
         }
@@ -108,15 +107,15 @@ public partial class CDesign : CObject {
     static IEnumerable<Vector2d> GetSectionPoints(CObject obj, double length, double step) {
         switch (obj) {
             case CSection section: {
-                var count = (int)Math.Ceiling((length / step) / Math.Max(1, section.Sections.Length));
+                var count = (int)Math.Ceiling((length / step) / Math.Max(1, section.Edges.Count));
 
-                return section.Tessellation(Math.Clamp(count, 6, 69));
+                return section.GetDividePoints(Math.Clamp(count, 6, 69));
             }
             case CCircle circle: {
-                return circle.Tessellation(69);
+                return circle.GetFlattenPoints(69);
             }
             case Arc arc: {
-                return arc.Tessellation(24);
+                return arc.GetFlattenPoints(24);
             }
             default: {
                 return [];
@@ -124,11 +123,11 @@ public partial class CDesign : CObject {
         }
     }
 
-    static LineMatch FindOverlap(Candidate part, IEnumerable<Candidate> others, double tolerance, bool requireAll) {
+    internal static LineMatch FindOverlap(Candidate part, IEnumerable<Candidate> others, double tolerance, bool requireAll) {
         List<(Candidate, BoundsD)> neighbours = [];
 
         foreach (var other in others) {
-            if (ReferenceEquals(other, part) || ReferenceEquals(other.Entity, part.Entity)) {
+            if (ReferenceEquals(other, part) || ReferenceEquals(other.Owner, part.Owner)) {
                 continue;
             }
 
@@ -136,10 +135,10 @@ public partial class CDesign : CObject {
                 continue;
             }
 
-            var partBounds = part.GetBounds();
+            var partBounds = part.Bounds2;
 
-            if (partBounds.Intersects(other.GetBounds(), tolerance)) {
-                neighbours.Add((other, other.GetBounds().Inflate(tolerance)));
+            if (partBounds.IntersectsWith(other.Bounds2, tolerance)) {
+                neighbours.Add((other, other.Bounds2.Inflate(tolerance)));
             }
         }
 
@@ -151,7 +150,7 @@ public partial class CDesign : CObject {
         var current = -1;
         var start = -1;
         var startNeighbour = -1;
-        List<(Vector2d, double)> samples = part.SST;
+        List<(Vector2d, double)> samples = part.Points;
         var overlap = 0.0;
 
         for (var i = 0; i < samples.Count; i++) {
@@ -207,13 +206,13 @@ public partial class CDesign : CObject {
     }
 
     static bool HitTestPart(Candidate part, Vector2d point, double tolerance) {
-        Vector2d offset = part.SST[0].Item1 - point;
+        Vector2d offset = part.Points[0].Item1 - point;
 
         if (offset.Length <= tolerance) {
             return true;
         }
 
-        List<(Vector2d, double)> samples = part.SST;
+        List<(Vector2d, double)> samples = part.Points;
         offset = samples[^1].Item1 - point;
 
         return offset.Length <= tolerance;
@@ -224,7 +223,7 @@ public partial class CDesign : CObject {
             return false;
         }
 
-        if (!HitTestEntity(neighbour.Item1.Entity, point, tolerance)) {
+        if (!HitTestEntity(neighbour.Item1.Owner, point, tolerance)) {
             return false;
         }
 
@@ -249,7 +248,7 @@ public partial class CDesign : CObject {
     }
 
     static bool IsCrossing(Candidate part, Candidate other, int start, int end) {
-        List<(Vector2d, double)> samples = part.SST;
+        List<(Vector2d, double)> samples = part.Points;
 
         Vector2d span = samples[end].Item1 - samples[start].Item1;
         double spanLength = span.Length;
@@ -269,7 +268,7 @@ public partial class CDesign : CObject {
     }
 
     static Vector2d FindClosestPoint(Candidate part, Vector2d point) {
-        List<(Vector2d, double)> samples = part.SST;
+        List<(Vector2d, double)> samples = part.Points;
         var closest = 0;
         var minimum = 100.0;
 
@@ -292,9 +291,9 @@ public partial class CDesign : CObject {
     /// </summary>
     static bool HitTestEntity(CObject obj, Vector2d point, double tolerance) {
         return obj switch {
-            CSection a => a.Contains(point, tolerance),
-            CCircle a => a.Contains(point, tolerance),
-            Arc a => a.Contains(point, tolerance),
+            CSection a => a.GetNearest(point, tolerance),
+            CCircle a => a.GetNearest(point, tolerance),
+            Arc a => a.GetNearest(point, tolerance),
             _ => false
         };
     }

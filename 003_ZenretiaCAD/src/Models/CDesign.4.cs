@@ -3,19 +3,16 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Zenretia.CAD.Data;
-using Zenretia.CAD.Helpers;
 using Zenretia.Geometrics;
-using Zenretia.Data;
 
 namespace Zenretia.CAD.Models;
 
 public partial class CDesign : CObject
 {
     private BoundsD CalculateBounds() =>
-        entities.Where(o => o.IsStencil).Select(o => o.Geom).Union();
+        entities.Where(o => o.IsStencil).Select(o => o.Geom).GetBounds();
 
-    private CStyleData styleData = UCStyle.DefaultData;
+    private CStyleData styleData = new();
 
     private CCollection<CText> digitTexts = UCCollection.Empty<CText>();
 
@@ -256,4 +253,10 @@ public partial class CDesign : CObject
     }
 
     public void InvalidateGeometry() => bounds = null;
+
+    private void Initialise(CStyleData sst) => styleData = sst;
+
+    private CGrading? GetGrading() => grading;
+
+    private void OnPiecesUpdated() => OnPropertyChanged(nameof(Pieces));
 }

@@ -1,13 +1,10 @@
 using Zenretia.Common;  
-using Zenretia.CAD.Models.Serializer;
 using Zenretia.CAD.Painting;
-using Zenretia.CAD.Models.EditorModes;
 using Zenretia.Dxf;
 
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenretia.SystemEx;
 using Zenretia.Numerics;
 using Zenretia.Geometrics;
 
@@ -16,9 +13,16 @@ using Zenretia.Geometrics;
 namespace Zenretia.CAD.Models {
     public partial class CDesign : CObject
     { 
+        private static readonly char[] _gradingSeparators = [']'];
+
+        private void InvalidateGradingEntities()
+        {
+            foreach (var entity in entities)
+                entity.InvalidateGeometry();
+        }
 
         public void InvalidateGradingPiece() {
-            if (this.GradingSettings.Data.Split(_gradingSeparators, StringSplitOptions.TrimEntries).ToList().Count < 2) {
+            if (this.StyleData.SizeList.Split(_gradingSeparators, StringSplitOptions.TrimEntries).ToList().Count < 2) {
                 HasGradingPiece = false;
                 return;
             }
@@ -27,10 +31,10 @@ namespace Zenretia.CAD.Models {
 
         public void Clear()
         {
-            EntityList.Clear();
+            Entities.Clear();
             this.Pieces.Clear();
             if (this.Grading != null) Grading.Clear();
-            Selection.Clear();
+            ClearSelection();
         }
 
 
@@ -48,7 +52,7 @@ namespace Zenretia.CAD.Models {
         public static string GetNextPieceName(List<CPiece> pieces, string pieceName = null)
         {
             String rootName = pieceName;
-            if (rootName.IsNullOrWhiteSpace()) rootName = "A";
+            if string.IsNullOrWhiteSpace((rootName)) rootName = "A";
 
             int rootNumber = 1;
             if (!pieces.Any(p => p.Name == rootName)) return rootName;
@@ -87,15 +91,15 @@ namespace Zenretia.CAD.Models {
             if (addOrigin) known.AddRange(this.Pieces);
                 
             foreach (var p in pieces) {
-                if (p.Pack().Name.IsNullOrWhiteSpace()) p.Pack().Name = "";
+                if string.IsNullOrWhiteSpace((p.Pack().PieceName)) p.Pack().PieceName = "";
 
-                if (known.Any(pc => pc.Name == p.Pack().Name)) {
-                    data = (p.Pack().Name, 1);
+                if (known.Any(pc => pc.Name == p.Pack().PieceName)) {
+                    data = (p.Pack().PieceName, 1);
                     while (known.Any(pc => pc.Name == (data.Item1 + "-" + data.Item2))) {
                         data.Item2 = data.Item2 + 1;
                     }
                     changes.Add((data.Item1, data.Item1 + "-" + data.Item2));
-                    p.Pack().Name = data.Item1 + "-" + data.Item2;
+                    p.Pack().PieceName = data.Item1 + "-" + data.Item2;
                     known.Add(p);
                 } else {
                     known.Add(p);
@@ -117,8 +121,8 @@ namespace Zenretia.CAD.Models {
         /// </summary>
         public void UpdateGradingVisual()
         {
-            var gradingData = this.GradingSettings.Data;
-            var piece = this.GradingSettings.Piece;
+            var gradingData = this.StyleData.SizeList;
+            var piece = this.StyleData.SampleSize;
 
             if (Grading == null) Grading = new();
             this.Grading.Annotations.Clear();
@@ -126,7 +130,7 @@ namespace Zenretia.CAD.Models {
             this.Grading.Reference = string.Empty;
             this.Grading.Sizes = Array.Empty<string>();
 
-            if (gradingData.IsNullOrWhiteSpace()) {
+            if string.IsNullOrWhiteSpace((gradingData)) {
                 this.Grading.ClearGraded();
 
                 InvalidateGradingEntities();
@@ -162,7 +166,7 @@ namespace Zenretia.CAD.Models {
             // Sizes before the reference are collected in reverse order,
             // sizes after it in their own order.
             foreach (var gP in gradingPieces) {
-                if (gP.EqualsEx(piece)) {
+                if (string.Equals(gP, piece, StringComparison.OrdinalIgnoreCase)) {
                     seenReference = true;
                     continue;
                 }
@@ -188,7 +192,7 @@ namespace Zenretia.CAD.Models {
 
             this.Grading.Load();
 
-            this.Grading.SetGraded(this.EntityList.Where(DelegateCache.Instance.HasPieceEntry));
+            this.Grading.SetGraded(this.Entities.Where(DelegateCache.Instance.HasPieceEntry));
 
             InvalidateGradingEntities();
         }
@@ -198,22 +202,22 @@ namespace Zenretia.CAD.Models {
             if (pieces == null) { pieces = Pieces; }
             foreach (var p in pieces) {
                 var parameter = p.Pack();
-                parameter.GradingPiece = this.GradingSettings.Piece;
-                parameter.GradingData = this.GradingSettings.Data;
+                parameter.SampleSize = this.StyleData.SampleSize;
+                parameter.SizeList = this.StyleData.SizeList;
 
-                if (parameter.GradedDesign == this.GradingSettings.Piece) {
+                if (parameter.Size == this.StyleData.SampleSize) {
                     p.GradedSource = null;
                     continue;
                 }
 
-                if (!parameter.GradedDesign.IsNullOrWhiteSpace()) {
-                    if (!parameter.Name.Contains("" + parameter.GradedDesign + "")) {
-                        parameter.Name = parameter.Name + "" + parameter.GradedDesign + "";
+                if (!string.IsNullOrWhiteSpace(parameter.Size)) {
+                    if (!parameter.PieceName.Contains("" + parameter.Size + "")) {
+                        parameter.PieceName = parameter.PieceName + "" + parameter.Size + "";
                     }
                 }
 
-                var old = parameter.GradedDesign;
-                parameter.GradedDesign = this.GradingSettings.Piece;
+                var old = parameter.Size;
+                parameter.Size = this.StyleData.SampleSize;
                 p.GradedSource = old;
             }
         }
@@ -227,7 +231,7 @@ namespace Zenretia.CAD.Models {
             CLayerType layerType = default;
             bool isSpecial = default;
 
-            foreach (var entity in this.EntityList.Where(DelegateCache.Instance.HasPositions)) {
+            foreach (var entity in this.Entities.Where(DelegateCache.Instance.HasPositions)) {
                 entity.ClearPositions();
             }
 
@@ -238,12 +242,12 @@ namespace Zenretia.CAD.Models {
 
                 if (ei == null || exits == null) {
                     remove.Add(piece);
-                } else if (!ei.IsClosed()) {
+                } else if (!ei.IsClosed) {
                     remove.Add(piece);
                 }
-                else if (piece.IsClosed()) {
+                else if (piece.IsClosed) {
                     var basePath = piece.BasePath;
-                    if (basePath != null && !basePath.IsClosed()) {
+                    if (basePath != null && !basePath.IsClosed) {
                         remove.Add(piece);
                     }
                 }
@@ -257,7 +261,7 @@ namespace Zenretia.CAD.Models {
 
             foreach (var piece in remove) {
                 foreach (var entity in piece.Entities) {
-                    invalidEntityList.Add(entity);
+                    invalidEntities.Add(entity);
                     layerType = entity.Layer.Type;
                     isSpecial = layerType is CLayerType.Reference or CLayerType.Grading;
 
@@ -283,9 +287,9 @@ namespace Zenretia.CAD.Models {
                 }
             }
 
-            this.EntityList.RemoveRange(invalidEntityList);
+            this.Entities.RemoveRange(invalidEntityList);
             this.Pieces.RemoveRange(remove);
-            this.EntityList.AddRange(improperlyConvertedLinkSections);
+            this.Entities.AddRange(improperlyConvertedLinkSections);
         }
 
 
@@ -296,7 +300,7 @@ namespace Zenretia.CAD.Models {
                 piece.EnsureGeometry();
             }
             
-            foreach (var entity in EntityList.OfType<CPath>())
+            foreach (var entity in Entities.OfType<CPath>())
             {
                 entity.EnsureGeometry();
             }
@@ -308,7 +312,7 @@ namespace Zenretia.CAD.Models {
         /// <returns>Number of section references rebound.</returns>
         public int NormalizeZeroLengthSections() {
             int rebound = 0;
-            HashSet<CPath> allPathsSet = EntityList.OfType<CPath>().ToHashSet();
+            HashSet<CPath> allPathsSet = Entities.OfType<CPath>().ToHashSet();
 
             foreach (var piece in Pieces) {
                 allPathsSet.UnionWith(piece.Entities.OfType<CPath>());

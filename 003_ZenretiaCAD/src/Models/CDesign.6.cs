@@ -6,17 +6,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
-using Zenretia.Common.Algorithms;
-using Zenretia.Common.Descriptors;
-using Zenretia.CAD.Models.Descriptors;
 using Zenretia.Dxf;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-
-using PointC = Zenretia.Common.Descriptors.Point;
-using VectorC = Zenretia.Common.Descriptors.Vector;
-using VectorV = Zenretia.Numerics.Vector2d;
-using SpaceC = Zenretia.Common.Descriptors.Space;
 using Zenretia.Common;
 
 namespace Zenretia.CAD.Models;
@@ -196,11 +188,13 @@ public partial class CDesign : CObject
         }
 
         var runs = state.StraightRuns;
-        var run = Marker087.vmt();
-        Marker088.vmv(run, state.SourcePath);
-        Marker089.vmx(run, EdgeRunSlicer.uzu(state.LineEdges, state.SectionMap, start, n));
-        Marker090.vmz(run, start);
-        Marker091.vnb(run, n);
+        var run = new StraightCandidateRun
+        {
+            Path = state.SourcePath,
+            Sections = EdgeRunSlicer.uzu(state.LineEdges, state.SectionMap, start, n),
+            FirstEdgeIndex = start,
+            EdgeCount = n
+        };
         Marker092.vnd(runs, run);
     }
 
@@ -916,13 +910,6 @@ public partial class CDesign : CObject
         {
             return ((object)other == (object)path ? 1 : 0) == IndexConstants.kmo(0);
         }
-    }
-
-    internal sealed partial class DesignPieceTable
-    {
-        public CDesign Design;
-
-        public System.ValueTuple<CPiece, System.Collections.Generic.List<CPath>, System.Collections.Generic.List<CPath>>[] Pieces2;
     }
 
     #endregion

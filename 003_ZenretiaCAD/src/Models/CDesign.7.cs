@@ -4,11 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO.Compression;
 using System.Runtime.InteropServices;
 using SkiaSharp;
-using Zenretia.CAD.Dimensions;
-using Zenretia.CAD.Dxf;
-using Zenretia.CAD.Models.Serialization;
 using Zenretia.CAD.Painting;
-using Zenretia.CAD.Rules;
 using Zenretia.Common;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
@@ -45,7 +41,7 @@ public partial class CDesign : CObject
                 return;
             }
 
-            if (obj2.Layer.LayerType != LayerType.Notch)
+            if (obj2.Layer.Type != CLayerType.Notch)
             {
                 return;
             }
@@ -65,7 +61,7 @@ public partial class CDesign : CObject
                             CSegment item = enumerator.Current;
                             // A curved segment throws here. The catch below then clears both lists
                             // for this piece.
-                            if (!item.IsLinear)
+                            if (!item.IsLine)
                             {
                                 throw new NotSupportedException();
                             }
@@ -81,9 +77,9 @@ public partial class CDesign : CObject
                 }
                 // A closing segment is added only when the ends are more than 1E-09 apart, so an
                 // already closed outline gets no zero-length segment.
-                if (cPath.EndPoint.DistanceTo(cPath.StartPoint) > 1E-09)
+                if (cPath.End.Value.DistanceTo(cPath.Start.Value) > 1E-09)
                 {
-                    cPath.Add(new CSegment(cPath.EndPoint, cPath.StartPoint));
+                    cPath.Add(new CSegment(cPath.End.Value, cPath.Start.Value));
                 }
 
                 CPath cPath2 = CPath.GetNotchConversionPath(cPath, cPiece);
@@ -173,7 +169,7 @@ public partial class CDesign : CObject
 
         internal bool Accepts(SelfIntersectionHit hit)
         {
-            Vector2d vector = hit.DividedCoordinate.ToVector2d() - Start;
+            Vector2d vector = hit.Position - Start;
             // A hit exactly at Tolerance from an end is rejected, and so is a NaN length, because
             // the test is a negated "greater than".
             if (!(vector.Length > Limits.Tolerance))
@@ -181,7 +177,7 @@ public partial class CDesign : CObject
                 return false;
             }
 
-            vector = hit.DividedCoordinate.ToVector2d() - End;
+            vector = hit.Position - End;
             // A hit is accepted only when it lies farther than Tolerance from both Start and End.
             return vector.Length > Limits.Tolerance;
         }

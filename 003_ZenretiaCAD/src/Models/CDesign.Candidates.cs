@@ -11,7 +11,7 @@ namespace Zenretia.CAD.Models
         public List<StraightCandidateRun> FindStraightCandidates(double maxDeviation, double curveDeviation)
         {
             List<StraightCandidateRun> results = new List<StraightCandidateRun>();
-            foreach( CEntity entity in this.AllEntities )
+            foreach( CEntity entity in this.Entities )
             {
                 if( !entity.IsVisible ) continue;
                 if( entity.IsLocked ) continue;
@@ -41,12 +41,12 @@ namespace Zenretia.CAD.Models
 
         public HashSet<CObject> FindDetachedEndpoints(double maxLength)
         {
-            // The state is passed by ref, so changes made by ConnectDetachedEndpoints carry over
+            // The state is passed by ref, so changes made by RecordVertexPair carry over
             // between calls.
             DetachedEndpointState state = default;
             state.Weight = maxLength;
             List<(CVertex, CVertex, bool)> candidates = new List<(CVertex, CVertex, bool)>();
-            foreach( CEntity entity in this.AllEntities )
+            foreach( CEntity entity in this.Entities )
             {
                 if( !entity.IsVisible ) continue;
                 if( entity.IsLocked ) continue;
@@ -62,10 +62,10 @@ namespace Zenretia.CAD.Models
                     densityLayerType == CLayerType.Density69;
                 if(excludedLayer) continue;
 
-                CVertex? v1 = path.Segments[0].EdgeCollection[0].StartVertex;
+                CVertex? v1 = path.Segments[0].Edges[0].PrevVertex;
                 SegmentCollection segments = path.Segments;
-                EdgeCollection lastEdges = segments[segments.Count - 1].EdgeCollection;
-                CVertex? v2 = lastEdges[lastEdges.Count - 1].EndVertex;
+                EdgeCollection lastEdges = segments[segments.Count - 1].Edges;
+                CVertex? v2 = lastEdges[lastEdges.Count - 1].NextVertex;
                 if(v1 == null || v2 == null)
                     continue;
                 // The flag marks paths longer than maxLength. Only their two ends are tested
@@ -79,13 +79,13 @@ namespace Zenretia.CAD.Models
             for( int i = 0; i < candidates.Count; i++ )
             {
                 if( candidates[i].Item3 )
-                    ConnectDetachedEndpoints( candidates[i].Item1, candidates[i].Item2, ref state );
+                    RecordVertexPair( candidates[i].Item1, candidates[i].Item2, ref state );
                 for( int j = i + 1; j < candidates.Count; j++ )
                 {
-                    ConnectDetachedEndpoints( candidates[i].Item1, candidates[j].Item1, ref state );
-                    ConnectDetachedEndpoints( candidates[i].Item1, candidates[j].Item2, ref state );
-                    ConnectDetachedEndpoints( candidates[i].Item2, candidates[j].Item1, ref state );
-                    ConnectDetachedEndpoints( candidates[i].Item2, candidates[j].Item2, ref state );
+                    RecordVertexPair( candidates[i].Item1, candidates[j].Item1, ref state );
+                    RecordVertexPair( candidates[i].Item1, candidates[j].Item2, ref state );
+                    RecordVertexPair( candidates[i].Item2, candidates[j].Item1, ref state );
+                    RecordVertexPair( candidates[i].Item2, candidates[j].Item2, ref state );
                 }
             }
             return state.Objects;
@@ -96,7 +96,7 @@ namespace Zenretia.CAD.Models
             StuckPointContext context = new StuckPointContext();
             HashSet<CObject> results = new HashSet<CObject>();
             context.Tolerance = maxGap;
-            foreach( CEntity entity in this.AllEntities )
+            foreach( CEntity entity in this.Entities )
             {
                 if( !entity.IsVisible ) continue;
                 if( entity.IsLocked ) continue;
@@ -108,13 +108,13 @@ namespace Zenretia.CAD.Models
                     CLayerType.Density68 || densityLayerType == CLayerType.Density69;
                 if(excludedLayer) continue;
 
-                List<CEdge> edges = path.EdgeCollection.ToList();
+                List<CEdge> edges = path.Edges().ToList();
                 if(edges.Count < 2) continue;
                 double[] edgeVectorLengths = new double[edges.Count];
                 for( int i = 0; i < edges.Count; i++ )
                 {
-                    CVertex? v1Start = edges[i].StartVertex;
-                    CVertex? v1End = edges[i].EndVertex;
+                    CVertex? v1Start = edges[i].PrevVertex;
+                    CVertex? v1End = edges[i].NextVertex;
                     if(v1Start == null || v1End == null)
                     {
                         // An edge missing a vertex gets a fixed length rather than a measured one,
@@ -145,15 +145,15 @@ namespace Zenretia.CAD.Models
                         // edge reaches this check.
                         if(selfIntersections == null)
                             selfIntersections = path.FindSelfIntersections();
-                        filter.Start = edges[i].StartVertex.Position;
-                        filter.End = edges[i].EndVertex.Position;
+                        filter.Start = edges[i].PrevVertex.Position;
+                        filter.End = edges[i].NextVertex.Position;
                         if(selfIntersections.All( filter.Accepts ))
                             continue;
                     }
                     // Both endpoints are added, and the set merges a vertex shared by two flagged
                     // edges.
-                    results.Add( edges[i].StartVertex );
-                    results.Add( edges[i].EndVertex );
+                    results.Add( edges[i].PrevVertex );
+                    results.Add( edges[i].NextVertex );
                 }
             }
             return results;
@@ -194,7 +194,7 @@ namespace Zenretia.CAD.Models
             CurveFitState state = default;
             state.CurveRuns = runs;
             state.Path = path;
-            state.Edges = state.Path.EdgeCollection.ToList();
+            state.Edges = state.Path.Edges().ToList();
             if(state.Edges.Count < 4) return;
             // This counts joints between consecutive edges: n - 1 for an open path with n edges,
             // and n for a closed one, counting the wrap from last to first.
@@ -203,8 +203,8 @@ namespace Zenretia.CAD.Models
             state.Indices = new int[state.Count];
             state.Lengths = new double[state.Count];
             state.Offsets = new double[state.Count];
-            double[] samples = BuildCurveSamples( state.Edges, state.Count );
-            bool[] loopSections = BuildLoopSections( state.Path, state.Edges );
+            double[] samples = ComputeCornerAngles( state.Edges, state.Count );
+            bool[] loopSections = FindCurvatureExtrema( state.Path, state.Edges );
 
             for(int i = 0; i < state.Count; i++)
             {
@@ -213,9 +213,9 @@ namespace Zenretia.CAD.Models
                 if(!edge.IsLine || !next.IsLine) continue;
                 if(loopSections[i] || loopSections[(i + 1) % state.Edges.Count]) continue;
 
-                Vector2d v1 = EdgeDirection( edge );
-                Vector2d v2 = EdgeDirection( next );
-                if(v1.LengthSquared <= 0 || v2.LengthSquared <= 0) continue;
+                Vector2d v1 = EdgeVector( edge );
+                Vector2d v2 = EdgeVector( next );
+                if(v1.LengthSquared() <= 0 || v2.LengthSquared() <= 0) continue;
                 double cross = v1.X * v2.Y - v1.Y * v2.X;
                 double dot = v1.X * v2.X + v1.Y * v2.Y;
                 // The sign of the cross product keeps the turn direction, so left and right turns
@@ -232,8 +232,8 @@ namespace Zenretia.CAD.Models
                 }
                 if(absAngle > IntConstants.DoubleConstant( 72 )) continue;
 
-                state.Offsets[i] = ChordDeviation( edge.StartVertex.Position,
-                    edge.EndVertex.Position, next.EndVertex.Position );
+                state.Offsets[i] = SolveCurveParameter( edge.PrevVertex.Position,
+                    edge.NextVertex.Position, next.NextVertex.Position );
                 if(state.Offsets[i] <= maxDeviation)
                     state.Indices[i] = 2;
             }
@@ -244,7 +244,7 @@ namespace Zenretia.CAD.Models
             for(int i = 0; i < state.Count; i++)
             {
                 if(state.Indices[i] != 0)
-                    isolated[i] = IsCurveTurn( samples, state.Indices, 0, 1, i, state.Path.IsClosed );
+                    isolated[i] = IsSplitValid( samples, state.Indices, 0, 1, i, state.Path.IsClosed );
             }
             for(int i = 0; i < state.Count; i++)
             {
@@ -263,7 +263,7 @@ namespace Zenretia.CAD.Models
             // run.
             if(state.Path.IsClosed && state.Indices.All( index => index != 0 ))
             {
-                EmitCurveRun( 0, state.Count, true, ref state );
+                ExtractRuns( 0, state.Count, true, ref state );
                 return;
             }
 
@@ -287,7 +287,7 @@ namespace Zenretia.CAD.Models
                 }
                 else if(runStart >= 0)
                 {
-                    EmitCurveRun( runStart, offset + k - runStart, false, ref state );
+                    ExtractRuns( runStart, offset + k - runStart, false, ref state );
                     runStart = -1;
                 }
             }
@@ -299,7 +299,7 @@ namespace Zenretia.CAD.Models
             RingState ring = default;
             ring.StraightRuns = runs;
             ring.SourcePath = path;
-            ring.LineEdges = ring.SourcePath.EdgeCollection.ToList();
+            ring.LineEdges = ring.SourcePath.Edges().ToList();
             ring.Total = ring.LineEdges.Count;
             if(ring.Total < 2) return;
 
@@ -308,8 +308,8 @@ namespace Zenretia.CAD.Models
             // the modulo.
             foreach(CurveCandidateRun curve in FindCurveCandidates( ring.SourcePath, curveDeviation ))
             {
-                for(int k = 0; k < curve.Length; k++)
-                    ring.Visited[(curve.Start + k) % ring.Total] = true;
+                for(int k = 0; k < curve.EdgeCount; k++)
+                    ring.Visited[(curve.FirstEdgeIndex + k) % ring.Total] = true;
             }
 
             ring.Cursor = ring.SourcePath.IsClosed ? ring.Total : ring.Total - 1;
@@ -320,7 +320,7 @@ namespace Zenretia.CAD.Models
             {
                 for(int i = 0; i < ring.Total; i++)
                 {
-                    if(IsRunEdge( i, ref ring ) && IsStraightSpan( ring.LineEdges, i, 2, maxDeviation ))
+                    if(IsBoundaryStart( i, ref ring ) && IsStraightSpan( ring.LineEdges, i, 2, maxDeviation ))
                         continue;
                     first = (i + 1) % ring.Total;
                     break;
@@ -341,20 +341,20 @@ namespace Zenretia.CAD.Models
             for(int k = 0; k < ring.Total - 1; k++)
             {
                 int index = (first + k) % ring.Total;
-                if(IsRunEdge( index, ref ring ) &&
+                if(IsBoundaryStart( index, ref ring ) &&
                     IsStraightSpan( ring.LineEdges, runStart, runLength + 1, maxDeviation ))
                 {
                     runLength++;
                     continue;
                 }
-                FinishStraightRun( runStart, runLength, ref ring );
+                AddCandidateRun( runStart, runLength, ref ring );
                 runStart = (index + 1) % ring.Total;
                 runLength = 1;
             }
-            FinishStraightRun( runStart, runLength, ref ring );
+            AddCandidateRun( runStart, runLength, ref ring );
         }
 
-        private static bool IsFreeVertex(CVertex vertex)
+        internal static bool IsFreeVertex(CVertex vertex)
         {
             if(!(vertex is CNotch) && !vertex.HasNotch)
                 return vertex.IsFixed;
@@ -368,8 +368,8 @@ namespace Zenretia.CAD.Models
         private static bool IsStraightSpan(List<CEdge> edges, int start, int count, double tolerance)
         {
             int total = edges.Count;
-            Vector2d origin = edges[start].StartVertex.Position;
-            Vector2d chord = edges[(start + count - 1) % total].EndVertex.Position - origin;
+            Vector2d origin = edges[start].PrevVertex.Position;
+            Vector2d chord = edges[(start + count - 1) % total].NextVertex.Position - origin;
             double chordLength = chord.Length;
             // A chord of zero length has no direction, so such a span never counts as straight.
             if(chordLength <= 0)
@@ -377,7 +377,7 @@ namespace Zenretia.CAD.Models
 
             for(int k = 0; k < count - 1; k++)
             {
-                Vector2d point = edges[(start + k) % total].EndVertex.Position - origin;
+                Vector2d point = edges[(start + k) % total].NextVertex.Position - origin;
                 // The perpendicular distance is |cross| / chord length. Example: chord (10,0) and
                 // point (4,0.3) give 3 / 10 = 0.3.
                 if(Math.Abs( point.X * chord.Y - point.Y * chord.X ) / chordLength > tolerance)

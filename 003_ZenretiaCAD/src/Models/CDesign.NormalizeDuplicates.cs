@@ -5,8 +5,7 @@ using System.Threading.Tasks;
 using SkiaSharp;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
-using Zenretia.SystemEx;
+using Zenretia.CAD.Painting;
 
 namespace Zenretia.CAD.Models;
 
@@ -44,11 +43,11 @@ partial class CDesign {
             changed++;
             if (remove.Count > 0) {
                 piece.RemoveChildren([.. remove]);
-                Shapes.RemoveChildren([.. remove]);
+                Entities.RemoveRange([.. remove]);
             }
 
             foreach (var path in others)
-                path.Layout(Layout.StandardLayer.CreateDye());
+                path.Layer = new CLayer(path.Layer) { Type = CLayerType.InternalLine };
 
             if (others.Count > 0)
                 piece.ReverseChildrenSequentials();
@@ -71,7 +70,7 @@ partial class CDesign {
                 continue;
 
             var candidates = piece.Children.OfType<CPath>().Where(DelegateCache.Instance.IsPathKindFour).ToList();
-            bool outOfRange = matcher.path.Vertices.Any(DelegateCache.Instance.IsVertexOutOfRange);
+            bool outOfRange = matcher.path.Vertices().Any(DelegateCache.Instance.IsVertexOutOfRange);
             var remove = new List<CPath>();
             var separate = new List<CPath>();
 
@@ -101,11 +100,11 @@ partial class CDesign {
             changed++;
             if (remove.Count > 0) {
                 piece.RemoveChildren([.. remove]);
-                Shapes.RemoveChildren([.. remove]);
+                Entities.RemoveRange([.. remove]);
             }
 
             foreach (var path in separate)
-                path.Layout(Layout.StandardLayer.CreateDye());
+                path.Layer = new CLayer(path.Layer) { Type = CLayerType.InternalLine };
 
             if (separate.Count > 0)
                 piece.ReverseChildrenSequentials();
@@ -114,13 +113,13 @@ partial class CDesign {
         return changed;
     }
 
-    static bool ArePathsCoincident(CPath first, CPath second) {
+    internal static bool ArePathsCoincident(CPath first, CPath second) {
         if (Math.Abs(first.Length - second.Length) > 2.0)
             return false;
 
         // Every vertex of the first path must lie on the second one.
-        foreach (var vertex in first.Vertices) {
-            if (!second.IsNearPoint(vertex.Point, 2.0))
+        foreach (var vertex in first.Vertices()) {
+            if (!second.GetNearest(vertex.Position, 2.0, out _))
                 return false;
         }
         return true;
@@ -136,7 +135,7 @@ partial class CDesign {
                 continue;
 
             var basePath = piece.BasePath;
-            if (basePath == null || basePath.Layer.Type != LayerType.Seam)
+            if (basePath == null || basePath.Layer.Type != CLayerType.Sew)
                 continue;
             if (!outline.IsClosed || !basePath.IsClosed)
                 continue;
@@ -155,9 +154,9 @@ partial class CDesign {
                 piece.RemoveChildren([basePath]);
                 piece.AddChildren([seed]);
 
-                var index = Shapes.IndexOf(basePath);
+                var index = Entities.IndexOf(basePath);
                 if (index >= 0)
-                    Shapes[index] = seed;
+                    Entities[index] = seed;
 
                 changed++;
             } catch { }
@@ -182,8 +181,8 @@ partial class CDesign {
         NormalizeCollapsedSeams();
 
         Version? version = null;
-        if (string.Equals(Header.Application, ResourceStrings.Get("", 63423), StringComparison.CurrentCultureIgnoreCase)) {
-            if (!Version.TryParse(Header.Version, out version))
+        if (string.Equals(StyleData.Product, ResourceStrings.Get("", 63423), StringComparison.CurrentCultureIgnoreCase)) {
+            if (!Version.TryParse(StyleData.Version, out version))
                 return false;
         }
 
@@ -223,14 +222,14 @@ partial class CDesign {
                 piece.AddChildren([.. after]);
 
             for (int i = 0; i < before.Count; i++) {
-                var index = Shapes.IndexOf(before[i]);
+                var index = Entities.IndexOf(before[i]);
                 if (index < 0)
                     continue;
 
                 if (after != null && i < after.Count)
-                    Shapes[index] = after[i];
+                    Entities[index] = after[i];
                 else
-                    Shapes.RemoveAt(index);
+                    Entities.RemoveAt(index);
             }
         }
 
@@ -261,14 +260,13 @@ partial class CDesign {
 					return null;
 				}
 
-				drawer.Canvas = SkiaEx.Create(bitmap);
+				drawer.Canvas = new SKCanvas(bitmap);
 				try {
-					var gMatrix = bounds.GetTransformMatrix(new BoundsD(0, 0, width, height), true).AsSkMatrix();
+					var gMatrix = bounds.GetTransformMatrix(new BoundsD(0, 0, width, height), true).AsSKMatrix();
 					drawer.Painter = SkiaHelper.CreateContext();
 
 					using (var context = SkiaHelper.RestoreSave(drawer.Canvas, gMatrix)) {
-						drawer.Painter.Attach(drawer.Canvas);
-						RenderUtil.RenderEntities(drawer.Painter, drawer.Canvas, [.. Shapes]);
+						RenderUtil.RenderEntities(drawer.Painter, drawer.Canvas, [.. Entities]);
 						Pieces.ForEach(drawer.DrawPiece);
 					}
 
@@ -283,7 +281,7 @@ partial class CDesign {
 	}
 
 	internal static void RecordVertexPair(CVertex first, CVertex second, ref DetachedEndpointState state) {
-		var offset = first.Point - second.Point;
+		var offset = first.Position - second.Position;
 		var distance = offset.Length;
 
 		if (distance < 2.0)
@@ -294,5 +292,43 @@ partial class CDesign {
 
 		state.Objects.Add(first);
 		state.Objects.Add(second);
+	}
+
+	/// <summary>
+	/// Paths of files written before the current version carry zero-length sections.
+	/// </summary>
+	void UpgradeLegacyPaths() => NormalizeZeroLengthSections();
+
+	/// <summary>
+	/// The pieces and the design measure themselves anew after a normalisation.
+	/// </summary>
+	void UpdateCascades() {
+		foreach (var piece in Pieces)
+			piece.InvalidateGeometry();
+		bounds = null;
+	}
+
+	static void AccumulateNotchBounds(CNotch notch, ref Vector2d? minPoint, ref Vector2d? maxPoint) {
+		var p = notch.Position;
+		minPoint = minPoint is { } min ? new Vector2d(Math.Min(min.X, p.X), Math.Min(min.Y, p.Y)) : p;
+		maxPoint = maxPoint is { } max ? new Vector2d(Math.Max(max.X, p.X), Math.Max(max.Y, p.Y)) : p;
+	}
+
+	static void PaintPiece(CPainter painter, SKCanvas canvas, CPiece piece, SKPaint? paint, bool isSelected) =>
+		painter.DrawStrokeEntities(canvas, piece.Entities, paint);
+}
+
+internal static class BoundsTransform {
+	/// <summary>
+	/// The matrix that maps these bounds into <paramref name="target"/>: scaled, and centred when
+	/// <paramref name="isUniform"/> keeps the aspect ratio.
+	/// </summary>
+	public static Matrix3x2d GetTransformMatrix(this BoundsD bounds, BoundsD target, bool isUniform) {
+		double sx = target.Width / bounds.Width, sy = target.Height / bounds.Height;
+		if (isUniform)
+			sx = sy = Math.Min(sx, sy);
+		double dx = target.MinX + (target.Width - bounds.Width * sx) / 2 - bounds.MinX * sx;
+		double dy = target.MinY + (target.Height - bounds.Height * sy) / 2 - bounds.MinY * sy;
+		return Matrix3x2d.CreateScale(sx, sy) * Matrix3x2d.CreateTranslation(dx, dy);
 	}
 }

@@ -18,13 +18,13 @@ public partial class CDesign : CObject
     /// Static readonly rather than const because Math.Cos is not a compile-time constant, so it is
     /// computed once per type. With MarkAngle taken as 45 degrees, this is 5 × 0.7071 ≈ 3.54.
     /// </summary>
-    private static readonly double EndpointTolerance = MarkSize * Math.Cos(MarkAngle.Deg2Rad());
+    private static readonly double EndpointTolerance = MarkSize * Math.Cos(MarkAngle.ToRadian());
     private const double DoubleMarkSize = 10;
     /// <summary>
     /// Uses the same projection on half the mark size, so it is always exactly half of
     /// EndpointTolerance (≈ 1.77 at 45 degrees).
     /// </summary>
-    private static readonly double SegmentTolerance = MarkSize / 2 * Math.Cos(MarkAngle.Deg2Rad());
+    private static readonly double SegmentTolerance = MarkSize / 2 * Math.Cos(MarkAngle.ToRadian());
     private const double FitTolerance = 0.005;
     private const double MinSegmentLength = 0.1;
     private const double UnitLength = 1;
@@ -132,10 +132,10 @@ public partial class CDesign : CObject
             }
         }
         // Unlike the other checks, no visibility or lock filter is applied here.
-        DuplicateLineResult.Collect(result, looseEntities, tolerance);
+        RemoveDuplicateLines(result, looseEntities, tolerance);
         foreach (var piece in this.Pieces)
         {
-            DuplicateLineResult.Collect(result, piece.Entities, tolerance);
+            RemoveDuplicateLines(result, piece.Entities.ToList(), tolerance);
         }
         return result;
     }
@@ -182,9 +182,9 @@ public partial class CDesign : CObject
                                         skip = true;
                                         break;
                                 }
-                                if (skip != true && part.Length <= maxLength)
+                                if (skip != true && part.GetLength() <= maxLength)
                                 {
-                                    result.ShortObjects.Add(part);
+                                    result.UnderLength.Add(part);
                                 }
                             }
                             if (entity is CPath path)
@@ -213,7 +213,7 @@ public partial class CDesign : CObject
                                         {
                                             if (edge.Segment is CSegment segment)
                                             {
-                                                result.ShortSegments.Add(segment);
+                                                result.ZeroLength.Add(segment);
                                             }
                                         }
                                     }
@@ -266,9 +266,9 @@ public partial class CDesign : CObject
                                     // not affect the result.
                                     if (section.IsSelected)
                                     {
-                                        CVertex start = section.Edges[0].Start;
+                                        CVertex start = section.Edges[0].PrevVertex;
                                         List<CEdge> edges = section.Edges;
-                                        CVertex end = edges[edges.Count - 1].End;
+                                        CVertex end = edges[edges.Count - 1].NextVertex;
                                         if (start != null && end != null)
                                         {
                                             double deltaX =
@@ -324,7 +324,7 @@ public partial class CDesign : CObject
                 {
                     // A piece whose outline cannot be indexed is skipped entirely, and none of its
                     // entities are reported.
-                    if (TryCreateRegionIndex(piece.Outline, out var regionIndex, out var outlinePoints))
+                    if (TryGetRingRegion(piece.Outline, out var regionIndex, out var outlinePoints))
                     {
                         foreach (CEntity entity in piece.Entities)
                         {
@@ -372,7 +372,7 @@ public partial class CDesign : CObject
                                                 }
                                                 if (skip != true)
                                                 {
-                                                    result.Add(regionIndex, part, part.GetPoints());
+                                                    ReportOutsideElements(result, regionIndex, part, SampleObjectPoints(part));
                                                 }
                                             }
                                             // A curve entity never reaches the bounds fallback
@@ -384,15 +384,15 @@ public partial class CDesign : CObject
                                             // A symbol that yields points is tested point by
                                             // point. Otherwise it falls through to the bounds test
                                             // like any other entity.
-                                            if (symbol.TryGetPoints(out var symbolPoints))
+                                            if (TryCollectSymbolPoints(symbol, out var symbolPoints))
                                             {
-                                                result.Add(regionIndex, symbol, symbolPoints);
+                                                ReportOutsideElements(result, regionIndex, symbol, symbolPoints);
                                                 continue;
                                             }
                                         }
-                                        // The fallback tests the entity's bounds against the
-                                        // outline points rather than against the region index.
-                                        result.Add(regionIndex, outlinePoints, entity, entity.GetBounds());
+                                        // The fallback tests the points along the entity's own
+                                        // outline: a text's box, a symbol's or a bitmap's corners.
+                                        ReportOutsideElements(result, regionIndex, entity, YieldPoints(GetEntityPoints(entity)));
                                     }
                                 }
                             }
@@ -416,7 +416,7 @@ public partial class CDesign : CObject
             {
                 if (piece.Locked == false)
                 {
-                    if (TryCreateRegionIndex(piece.Outline, out var regionIndex, out var outlinePoints))
+                    if (TryGetRingRegion(piece.Outline, out var regionIndex, out var outlinePoints))
                     {
                         foreach (CEntity entity in piece.Entities)
                         {
@@ -477,25 +477,25 @@ public partial class CDesign : CObject
 
         if (hasInside && hasOutside)
         {
-            result.CrossingPaths.Add(path);
+            result.Straddling.Add(path);
             return;
         }
 
         // Samples on the outline do not prevent a path from counting as inside.
         if (hasInside && hasOutside == false)
         {
-            result.InsidePaths.Add(path);
+            result.Inside.Add(path);
             return;
         }
 
         if (hasInside == false && hasOutside)
         {
-            result.OutsidePaths.Add(path);
+            result.Outside.Add(path);
             return;
         }
 
         // Reached only when every sample was neither inside nor outside.
-        result.BoundaryPaths.Add(path);
+        result.SameAsBoundary.Add(path);
     }
 
     /// <summary>
@@ -537,7 +537,7 @@ public partial class CDesign : CObject
                         }
                         if (skip != true)
                         {
-                            CollectCurveCandidates(runs, path, maxDeviation);
+                            FindCurveCandidates2(runs, path, maxDeviation);
                         }
                     }
                 }
@@ -554,7 +554,7 @@ public partial class CDesign : CObject
         // This overload applies no visibility, lock or layer filtering and always starts from an
         // empty list.
         List<CurveCandidateRun> runs = new List<CurveCandidateRun>();
-        CDesign.CollectCurveCandidates(runs, path, maxDeviation);
+        CDesign.FindCurveCandidates2(runs, path, maxDeviation);
         return runs;
     }
 }

@@ -185,6 +185,22 @@ public abstract class CEntity : CObject, IDrawable
 
     public virtual bool IsInside(Vector2d v) => false;
 
+    /// <summary>
+    /// Set on a copy that stands in for an entity of the file.
+    /// </summary>
+    [Browsable(false)]
+    public bool Modified { get; set; }
+
+    /// <summary>
+    /// Gives the entity a handle of its own, as a copy needs.
+    /// </summary>
+    public void AssignNewHandle() => Handle = ID.ToString("X");
+
+    /// <summary>
+    /// Builds the parts of the entity anew from its geometry.
+    /// </summary>
+    public virtual void ResetSegments() => InvalidateGeometry();
+
     public virtual bool IsOverlapLine(CObject obj, double tolerance = 0.01) => false;
 
     #endregion

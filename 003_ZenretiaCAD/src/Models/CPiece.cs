@@ -206,6 +206,28 @@ public class CPiece : CEntity
 
     public CPOMData GetOrInferLandmarks() => GetLandmark();
 
+    /// <summary>
+    /// The path a piece cannot be without: its outline.
+    /// </summary>
+    [Browsable(false)]
+    public CPath? Entry => OutlinePath;
+
+    /// <summary>
+    /// The path that lays the piece on the fabric: its grain line.
+    /// </summary>
+    [Browsable(false)]
+    public CPath? Exit => Grainline;
+
+    /// <summary>
+    /// Puts the entities back into their drawing order after some of them changed their layer.
+    /// </summary>
+    public void ReverseChildrenSequentials()
+    {
+        var ordered = entities.OrderBy(e => e.Index).ToList();
+        for (int i = 0; i < ordered.Count; i++)
+            entities.Move(entities.IndexOf(ordered[i]), i);
+    }
+
     #endregion
 
     #region Geometry
