@@ -25,7 +25,7 @@ public class DockSite : ContentControl
     protected override void OnContextMenuOpening(ContextMenuEventArgs e)
     {
         var kind = DockingMenuKind.Document;
-        for (var node = e.OriginalSource as DependencyObject; node is not null && node != this; node = VisualTreeHelper.GetParent(node))
+        for (var node = e.OriginalSource as DependencyObject; node is not null && node != this; node = ParentOf(node))
         {
             if (node is ToolWindowContainer)
             {
@@ -38,6 +38,9 @@ public class DockSite : ContentControl
         if (args.Handled) e.Handled = true;
         else base.OnContextMenuOpening(e);
     }
+
+    internal static DependencyObject? ParentOf(DependencyObject node) =>
+        (node is Visual visual ? VisualTreeHelper.GetParent(visual) : null) ?? LogicalTreeHelper.GetParent(node);
 }
 
 public class DockingWindow : ContentControl
@@ -45,7 +48,7 @@ public class DockingWindow : ContentControl
     public bool Close()
     {
         DependencyObject? node = this;
-        while (node is not null and not DockSite) node = VisualTreeHelper.GetParent(node) ?? LogicalTreeHelper.GetParent(node);
+        while (node is not null and not DockSite) node = DockSite.ParentOf(node);
         if (node is DockSite site && !site.Close(this)) return false;
         Visibility = Visibility.Collapsed;
         return true;
