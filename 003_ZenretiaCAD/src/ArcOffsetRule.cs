@@ -31,26 +31,38 @@ internal sealed partial class ArcOffsetRule : PomApplyHandler
             return false;
 
         Vector2d axis = Vector2d.Normalize(delta);
-        var vertexShift = ZenretiaGrading.GetVertexShifts();
+        var vertexShift = new List<(CVertex vertex, Vector2d target, Vector2d alt)>();
         // Horizontal moves only the end vertex by the full distance. Other directions move both
         // ends in opposite senses along the axis, each by the distance times the same factor.
         if (direction == POMApplyDirection.Horizontal)
         {
-            if (!ZenretiaGrading.TryFindVertexShift(outer, new List<CVertex> { endVertex }, axis * distance, vertexShift))
+            if (!PathEdgeSolver.CollectOffsetSegments(outer, new List<CVertex> { endVertex }, axis * distance, vertexShift))
                 return false;
         }
         else
         {
-            if (!ZenretiaGrading.TryFindVertexShift(outer, new List<CVertex> { endVertex }, axis * (distance * IntConstants.DoubleConstant(6)), vertexShift))
+            if (!PathEdgeSolver.CollectOffsetSegments(outer, new List<CVertex> { endVertex }, axis * (distance * IntConstants.DoubleConstant(6)), vertexShift))
                 return false;
-            if (!ZenretiaGrading.TryFindVertexShift(outer, new List<CVertex> { startVertex }, -axis * (distance * IntConstants.DoubleConstant(6)), vertexShift))
+            if (!PathEdgeSolver.CollectOffsetSegments(outer, new List<CVertex> { startVertex }, -axis * (distance * IntConstants.DoubleConstant(6)), vertexShift))
                 return false;
         }
 
         // Shifts are only collected up to here, so any earlier false return leaves the outline
         // unrebuilt.
-        ZenretiaGrading.SetOuterPathFromVertexShifts(piece, outer, vertexShift);
+        PathEdgeSolver.ApplyPieceOffsets(piece, outer, vertexShift);
         return true;
+    }
+
+    /// <summary>
+    /// The measured pair of a shoulder seam: the side neck point and the shoulder point, ordered by
+    /// the any-direction constraint when the piece has one; otherwise the first side neck vertex
+    /// paired with the first shoulder vertex.
+    /// </summary>
+    private static (CVertex StartVertex, CVertex EndVertex)? GetMeasurementVertexPair(CPiece piece, POMConstraintType constraintType, POMApplyDirection direction)
+    {
+        Dictionary<LandmarkPoint, List<CVertex>> vertsByLandmark = piece.GetOrInferLandmarks().LandmarkToVertices;
+        return GetAxisVertexPair(piece, vertsByLandmark, LandmarkPoint.NP_S, LandmarkPoint.SP_F, direction)
+            ?? PairWithFirst(PathEdgeSolver.GetLandmarkVertices(vertsByLandmark, LandmarkPoint.NP_S), FirstVertexAtLandmarks(vertsByLandmark, LandmarkPoint.SP_F, LandmarkPoint.SP_B));
     }
 
     private static (CVertex StartVertex, CVertex EndVertex)? PairWithFirst(List<CVertex> vertices, CVertex? vertex)
@@ -71,7 +83,7 @@ internal sealed partial class ArcOffsetRule : PomApplyHandler
     {
         foreach (LandmarkPoint landmark in landmarks)
         {
-            List<CVertex> vertices = ZenretiaGrading.GetVerticesAtLandmark(vertsByLandmark, landmark);
+            List<CVertex> vertices = PathEdgeSolver.GetLandmarkVertices(vertsByLandmark, landmark);
             if (vertices.Count <= 0)
                 continue;
             return vertices[0];
@@ -81,16 +93,16 @@ internal sealed partial class ArcOffsetRule : PomApplyHandler
 
     private static (CVertex StartVertex, CVertex EndVertex)? GetAxisVertexPair(CPiece piece, Dictionary<LandmarkPoint, List<CVertex>> vertsByLandmark, LandmarkPoint landmark1, LandmarkPoint landmark2, POMApplyDirection direction)
     {
-        List<CVertex>? landmarkVertices = ZenretiaGrading.GetVerticesAtLandmarks(vertsByLandmark, landmark1, landmark2);
+        List<CVertex>? landmarkVertices = PathEdgeSolver.GetPairVertices(vertsByLandmark, landmark1, landmark2);
         if (landmarkVertices == null)
             return null;
 
-        List<CPOMItem> poms = ZenretiaGrading.GetConstraintsPOMs(piece.GetOrInferLandmarks());
+        List<CPOMItem> poms = piece.GetOrInferLandmarks().Items;
         CPOMItem? anyDir = poms.FirstOrDefault(m => m.ConstraintType == POMConstraintType.AnyDirection);
-        if (anyDir != null && anyDir.LandmarkSequence.Count > 0)
+        if (anyDir != null && anyDir.Edges.Count > 0)
         {
             HashSet<CVertex> excludeGrain = new();
-            foreach (CEdge edge in anyDir.LandmarkSequence)
+            foreach (CEdge edge in anyDir.Edges)
             {
                 if (edge.FromVertex != null) excludeGrain.Add(edge.FromVertex);
                 if (edge.ToVertex != null) excludeGrain.Add(edge.ToVertex);
@@ -107,4 +119,11 @@ internal sealed partial class ArcOffsetRule : PomApplyHandler
             return null;
         return (landmarkVertices[0], landmarkVertices[1]);
     }
+}
+
+/// <summary>How a point of measure is constrained when it is applied.</summary>
+public enum POMConstraintType
+{
+    None,
+    AnyDirection,
 }

@@ -12,15 +12,15 @@ internal sealed class ArcTrimRule : PomApplyHandler
         CPath? outer = piece.GetOuterPath();
         // The first and last sequence edges guide the end and start targets, so an empty sequence
         // cannot be applied.
-        if (outer == null || pom.LandmarkSequence.Count == 0)
+        if (outer == null || pom.Edges.Count == 0)
             return false;
 
         Dictionary<LandmarkPoint, List<CVertex>> vertsByLandmark = piece.GetOrInferLandmarks().LandmarkToVertices;
-        List<CVertex> startVertices = ZenretiaGrading.GetVerticesAtLandmark(vertsByLandmark, LandmarkPoint.ArcStart);
-        List<CVertex> endVertices = ZenretiaGrading.GetVerticesAtLandmark(vertsByLandmark, LandmarkPoint.ArcEnd);
+        List<CVertex> startVertices = PathEdgeSolver.GetLandmarkVertices(vertsByLandmark, LandmarkPoint.ArcStart);
+        List<CVertex> endVertices = PathEdgeSolver.GetLandmarkVertices(vertsByLandmark, LandmarkPoint.ArcEnd);
         // The midpoint stands in as the end when no ArcEnd vertex exists.
         if (endVertices.Count == 0)
-            endVertices = ZenretiaGrading.GetVerticesAtLandmark(vertsByLandmark, LandmarkPoint.ArcMidpoint);
+            endVertices = PathEdgeSolver.GetLandmarkVertices(vertsByLandmark, LandmarkPoint.ArcMidpoint);
         if (startVertices.Count == 0 || endVertices.Count == 0)
             return false;
 
@@ -31,35 +31,35 @@ internal sealed class ArcTrimRule : PomApplyHandler
             return false;
 
         Vector2d axis = Vector2d.Normalize(delta);
-        var vertexShift = ZenretiaGrading.GetVertexShifts();
+        var vertexShift = new List<(CVertex vertex, Vector2d target, Vector2d alt)>();
         if (direction == POMApplyDirection.Horizontal)
         {
-            Vector2d? endTarget = ZenretiaGrading.FindArcShiftTarget(outer, pom.LandmarkSequence[0], endVertex, axis, distance);
+            Vector2d? endTarget = PathEdgeSolver.FindPointAtDistance(outer, pom.Edges[0], endVertex, axis, distance);
             if (!endTarget.HasValue)
                 return false;
-            if (!ZenretiaGrading.TryFindVertexShift(outer, new List<CVertex> { endVertex }, endTarget.Value, vertexShift))
+            if (!PathEdgeSolver.CollectOffsetSegments(outer, new List<CVertex> { endVertex }, endTarget.Value, vertexShift))
                 return false;
         }
         else
         {
-            Vector2d? endTarget = ZenretiaGrading.FindArcShiftTarget(outer, pom.LandmarkSequence[0], endVertex, axis, distance * IntConstants.DoubleConstant(6));
+            Vector2d? endTarget = PathEdgeSolver.FindPointAtDistance(outer, pom.Edges[0], endVertex, axis, distance * IntConstants.DoubleConstant(6));
             if (!endTarget.HasValue)
                 return false;
-            if (!ZenretiaGrading.TryFindVertexShift(outer, new List<CVertex> { endVertex }, endTarget.Value, vertexShift))
+            if (!PathEdgeSolver.CollectOffsetSegments(outer, new List<CVertex> { endVertex }, endTarget.Value, vertexShift))
                 return false;
 
-            List<CEdge> sequence = pom.LandmarkSequence;
+            List<CEdge> sequence = pom.Edges;
             // The start mirrors the end: the last sequence edge instead of the first, the reversed
             // axis, and the same scaled distance.
-            Vector2d? startTarget = ZenretiaGrading.FindArcShiftTarget(outer, sequence[sequence.Count - 1], startVertex, -axis, distance * IntConstants.DoubleConstant(6));
+            Vector2d? startTarget = PathEdgeSolver.FindPointAtDistance(outer, sequence[sequence.Count - 1], startVertex, -axis, distance * IntConstants.DoubleConstant(6));
             if (!startTarget.HasValue)
                 return false;
-            if (!ZenretiaGrading.TryFindVertexShift(outer, new List<CVertex> { startVertex }, startTarget.Value, vertexShift))
+            if (!PathEdgeSolver.CollectOffsetSegments(outer, new List<CVertex> { startVertex }, startTarget.Value, vertexShift))
                 return false;
         }
 
         // The outline is only rebuilt once every target and shift was found.
-        ZenretiaGrading.SetOuterPathFromVertexShifts(piece, outer, vertexShift);
+        PathEdgeSolver.ApplyPieceOffsets(piece, outer, vertexShift);
         return true;
     }
 }

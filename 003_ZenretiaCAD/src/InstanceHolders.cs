@@ -159,13 +159,13 @@ internal static class InstanceHolder89 { public static List<CSegment> Create() =
 internal static class InstanceHolder99 { public static void nzq(CVertex vertex, CVertex origin) => vertex.CopyPattern(origin); }
 
 // The calls of the design's own operations (CDesign): candidate runs, piece keys, duplicate lines.
-internal static class AbsoluteMath { public static double mqw(double value) => Math.Abs(value); }
+internal static partial class AbsoluteMath { public static double mqw(double value) => Math.Abs(value); }
 internal static class InstanceHolder478 { public static int pcw(double value) => Math.Sign(value); }
 internal static class Marker084 { public static CurveCandidateRun vmn(CPath path, List<CEdge> edges, Dictionary<CEdge, CSection> sections, int start, int count, double turn) => CDesign.CreateCandidateRun(path, edges, sections, start, count, turn); }
 internal static class Marker085 { public static void vmp(List<CurveCandidateRun> runs, CurveCandidateRun run) => runs.Add(run); }
 internal static class SegmentIsClosed { public static bool otv(CSegment segment) => segment.IsClosed; }
 internal static class BoolChecks { public static bool nrm(ref bool? value) => value.GetValueOrDefault(); }
-internal static class EdgeEndVertex { public static CVertex? lqw(CEdge edge) => edge.NextVertex; }
+internal static partial class EdgeEndVertex { public static CVertex? lqw(CEdge edge) => edge.NextVertex; }
 internal static class Marker086 { public static bool vmr(CVertex vertex) => CDesign.IsFreeVertex(vertex); }
 internal static class MirrorTest { public static bool lji(CSegment? segment) => segment?.IsMirror == true; }
 internal static class EdgeRunSlicer { public static List<CObject> uzu(List<CEdge> edges, Dictionary<CEdge, CSection> sections, int start, int count) => CDesign.CollectSectionObjects(edges, sections, start, count); }
@@ -181,19 +181,19 @@ internal static class Marker020 { public static string vhp(CStyleData style) => 
 internal static class Marker042 { public static string vjh(string a, string b, string c, string d) => string.Concat(a, b, c, d); }
 internal static class InstanceHolder5142 { public static void sqh(CPieceData data, string name) => data.PieceName = name; }
 internal static class InstanceHolder5342 { public static void srv(CPieceData data, string size) => data.Size = size; }
-internal static class BuilderSource { public static System.Text.StringBuilder mcm() => new(); }
-internal static class StringAppender { public static System.Text.StringBuilder mco(System.Text.StringBuilder builder, string text) => builder.Append(text); }
-internal static class CharAppender { public static System.Text.StringBuilder mcs(System.Text.StringBuilder builder, char c) => builder.Append(c); }
-internal static class BuilderText { public static string mcu(System.Text.StringBuilder builder) => builder.ToString(); }
+internal static partial class BuilderSource { public static System.Text.StringBuilder mcm() => new(); }
+internal static partial class StringAppender { public static System.Text.StringBuilder mco(System.Text.StringBuilder builder, string text) => builder.Append(text); }
+internal static partial class CharAppender { public static System.Text.StringBuilder mcs(System.Text.StringBuilder builder, char c) => builder.Append(c); }
+internal static partial class BuilderText { public static string mcu(System.Text.StringBuilder builder) => builder.ToString(); }
 internal static class BoolReader { public static bool vbj(in CDesign.LineMatch match) => match.Reversed; }
 internal static class FloatReader { public static double vbv(in CDesign.LineMatch match) => match.Weight; }
 internal static class Marker097 { public static bool vnn(CDesign.LineMatch left, CDesign.LineMatch right) => left.Equals(right); }
 internal static class Marker098 { public static bool vnp(in CDesign.LineMatch left, CDesign.LineMatch right) => left.Equals(right); }
-internal static class HashSeedProvider { public static EqualityComparer<bool> qdf() => EqualityComparer<bool>.Default; }
+internal static partial class HashSeedProvider { public static EqualityComparer<bool> qdf() => EqualityComparer<bool>.Default; }
 internal static class DoubleHashSeed { public static EqualityComparer<double> qcl() => EqualityComparer<double>.Default; }
-internal static class HashMixer { public static int qdh(EqualityComparer<bool> comparer, bool value) => comparer.GetHashCode(value); }
+internal static partial class HashMixer { public static int qdh(EqualityComparer<bool> comparer, bool value) => comparer.GetHashCode(value); }
 internal static class DoubleHasher { public static int qcn(EqualityComparer<double> comparer, double value) => comparer.GetHashCode(value); }
-internal static class BoolEquality { public static bool qdj(EqualityComparer<bool> comparer, bool a, bool b) => comparer.Equals(a, b); }
+internal static partial class BoolEquality { public static bool qdj(EqualityComparer<bool> comparer, bool a, bool b) => comparer.Equals(a, b); }
 internal static class DoubleEquality { public static bool qcv(EqualityComparer<double> comparer, double a, double b) => comparer.Equals(a, b); }
 internal static class Marker099 { public static CDesign.DelegateCache vnr() => new(); }
 internal static class Marker100 { public static bool vnt(CDesign.Candidate candidate) => candidate.IsClosed; }
@@ -209,7 +209,7 @@ internal static class EntityListCounter { public static int mxc(CCollection<CEnt
 internal static class PieceSourceKey { public static string? plq(CPiece piece) => piece.GradedSource; }
 internal static class Marker030 { public static bool vij(string? a, string? b) => string.Equals(a, b); }
 internal static class Marker016 { public static bool vhh(char c) => char.IsDigit(c); }
-internal static class PathPositionReader { public static IEnumerable<CPosition> nin(CEntity entity) => entity.Positions(); }
+internal static partial class PathPositionReader { public static IEnumerable<CPosition> nin(CEntity entity) => entity.Positions(); }
 internal static class EndWidthReader { public static CLayer lki(CEntity entity) => entity.Layer; }
 internal static class LayerTypeResolver { public static CLayerType lkk(CLayer layer) => layer.Type; }
 internal static class EdgeKeyOf { public static int mmy(CPath path) => path.Index; }
@@ -246,7 +246,7 @@ internal static class ParameterSource
         return state.Ranks[index] == state.Rank ? 0 : Math.Abs(state.Values[index]);
     }
 }
-internal static class IntClamp { public static int poy(int value, int min, int max) => Math.Clamp(value, min, max); }
+internal static partial class IntClamp { public static int poy(int value, int min, int max) => Math.Clamp(value, min, max); }
 internal static class RingIndexBuilder { public static RingRegionIndex vae(List<Vector2d> ring, double tolerance) => new(ring, tolerance); }
 internal static class RingRegionLookup { public static RingRegion uwu(RingRegionIndex region, Vector2d point) => region.Locate(point); }
 internal static class OutsideLeftKeys { public static HashSet<CObject> vag(OutsideElementResult result) => result.PartiallyOutside; }

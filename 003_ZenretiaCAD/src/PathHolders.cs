@@ -53,12 +53,11 @@ internal static class ScalarProductCalculator
     public static double muq(Vector2d a, Vector2d b) => Vector2d.Cross(a, b);
     public static double Compute(Vector2d a, Vector2d b) => Vector2d.Cross(a, b);
 }
-internal static class AbsoluteMath
+internal static partial class AbsoluteMath
 {
-    public static double mqw(double value) => Math.Abs(value);
     public static double Abs(double value) => Math.Abs(value);
 }
-internal static class IntClamp { public static int Clamp(int value, int min, int max) => Math.Clamp(value, min, max); }
+internal static partial class IntClamp { public static int Clamp(int value, int min, int max) => Math.Clamp(value, min, max); }
 internal static class PointNear { public static bool ltm(Vector2d a, Vector2d b, double distance) => (a - b).Length <= distance; }
 internal static class PointProjector { public static Vector2d mtw(Vector2d point, Vector2d lineStart, Vector2d lineEnd) => point.Perpendicular(lineStart, lineEnd); }
 internal static class NullableValueGetter
@@ -108,9 +107,8 @@ internal static class EdgeEnd
     public static CVertex? lqw(CEdge edge) => edge.NextVertex;
     public static CVertex? Vertex(CEdge edge) => edge.NextVertex;
 }
-internal static class EdgeEndVertex
+internal static partial class EdgeEndVertex
 {
-    public static CVertex? lqw(CEdge edge) => edge.NextVertex;
     public static CVertex? Get(CEdge edge) => edge.NextVertex;
 }
 internal static class EndpointWriter { public static void mhm(CVertex vertex, Vector2d position) => vertex.Position = position; }
@@ -162,7 +160,7 @@ internal static class EdgeCountReader { public static int lmm(List<CSection> sec
 internal static class PathSectionListSource { public static List<CSection> lmk(CPath path) => path.Sections; }
 internal static class PathVertexSource { public static IEnumerable<CVertex> mfk(CPath path) => path.Vertices(); }
 internal static class ayh { public static IEnumerable<CVertex> nqk(CPath path) => path.Vertices(); }
-internal static class PathPositionReader { public static IEnumerable<CPosition> nin(CSection section) => section.Positions(); }
+internal static partial class PathPositionReader { public static IEnumerable<CPosition> nin(CSection section) => section.Positions(); }
 internal static class VertexEnumerator { public static IEnumerator<CVertex> mfm(IEnumerable<CVertex> vertices) => vertices.GetEnumerator(); }
 internal static class VertexEnumCurrent { public static CVertex mfo(IEnumerator<CVertex> enumerator) => enumerator.Current; }
 internal static class PositionEnumeratorFactory2 { public static IEnumerator<CPosition> lso(IEnumerable<CPosition> positions) => positions.GetEnumerator(); }
@@ -171,18 +169,17 @@ internal static class EnumeratorMoveNext3 { public static bool ljo<T>(IEnumerato
 internal static class PathClosedChecker { public static bool lkg(CPath path) => path.IsClosed; }
 internal static class PathReverser { public static void mhk(CPath path) => path.Reverse(); }
 internal static class PathFinalizer { public static void mhy(CPath path) => path.UpdateGeometry(); }
-internal static class PieceContents { public static IEnumerable<CEntity> lis(CPiece piece) => piece.Entities; }
 internal static class EntityLockChecker { public static bool lro(CEntity entity) => entity.IsLocked; }
 
-internal static class StringAppender { public static StringBuilder Append(StringBuilder builder, string text) => builder.Append(text); }
-internal static class CharAppender { public static StringBuilder Append(StringBuilder builder, char c) => builder.Append(c); }
-internal static class BuilderSource { public static StringBuilder Create() => new(); }
-internal static class BuilderText { public static string ToText(StringBuilder builder) => builder.ToString(); }
+internal static partial class StringAppender { public static StringBuilder Append(StringBuilder builder, string text) => builder.Append(text); }
+internal static partial class CharAppender { public static StringBuilder Append(StringBuilder builder, char c) => builder.Append(c); }
+internal static partial class BuilderSource { public static StringBuilder Create() => new(); }
+internal static partial class BuilderText { public static string ToText(StringBuilder builder) => builder.ToString(); }
 internal static class IntComparerProvider { public static EqualityComparer<int> Get() => EqualityComparer<int>.Default; }
 internal static class IntHasher { public static int Hash(EqualityComparer<int> comparer, int value) => comparer.GetHashCode(value); }
-internal static class HashSeedProvider { public static EqualityComparer<bool> Get() => EqualityComparer<bool>.Default; }
-internal static class HashMixer { public static int Hash(EqualityComparer<bool> comparer, bool value) => comparer.GetHashCode(value); }
-internal static class BoolEquality { public static bool Compare(EqualityComparer<bool> comparer, bool a, bool b) => comparer.Equals(a, b); }
+internal static partial class HashSeedProvider { public static EqualityComparer<bool> Get() => EqualityComparer<bool>.Default; }
+internal static partial class HashMixer { public static int Hash(EqualityComparer<bool> comparer, bool value) => comparer.GetHashCode(value); }
+internal static partial class BoolEquality { public static bool Compare(EqualityComparer<bool> comparer, bool a, bool b) => comparer.Equals(a, b); }
 internal static class SegmentBucketFactory { public static Dictionary<(int, int), List<int>> Create() => new(); }
 internal static class DoubleListFactory { public static List<double> lcj() => new(); }
 internal static class DoubleSetAdd { public static void lcl(List<double> values, double value) => values.Add(value); }
@@ -372,8 +369,6 @@ internal static class Segment
 internal static class HitTesterFallback { public static bool Test(HitTester hitTester, Vector2d point, double tolerance) => hitTester.HitTest(point, tolerance); }
 
 internal static class alw { public static CLayer mrq(CPath path) => path.Layer; }
-internal static class EndWidthReader { public static CLayer lki(CPath path) => path.Layer; }
-internal static class LayerTypeResolver { public static CLayerType lkk(CLayer layer) => layer.Type; }
 internal static class aod { public static bool mwc(CPath path) => path.IsCounterClockwise; }
 internal static class InstanceHolder553 { public static CPath? piq(CPath path, CPiece? piece) => CPath.ToPath(path, piece); }
 internal static class InstanceHolder554 { public static double pis(CPath reference, CPath path, Vector2d center, double radius) => GetClosestDistance(reference, path, center, radius); }
@@ -412,4 +407,171 @@ internal static class GMath
     }
 
     public static bool IsEqual(Vector2d point, List<Vector2d> points) => point.IsContain(points);
+}
+
+internal static class CGConstants
+{
+    public const double EPSILON = 1e-6;
+    public const double EPSILON_2X = EPSILON * 2;
+
+    /// <summary>True when the two pairs hold the same two points, in either order.</summary>
+    public static bool ArePointsMatched((Vector2d, Vector2d) a, (Vector2d, Vector2d) b, double tolerance)
+        => a.Item1.IsNear(b.Item1, tolerance) && a.Item2.IsNear(b.Item2, tolerance) || a.Item1.IsNear(b.Item2, tolerance) && a.Item2.IsNear(b.Item1, tolerance);
+}
+
+internal static class PathJoinExtensions { public static CPath ToPath(this List<CPath> paths, double tolerance, bool isClosed) => CPath.Join(paths, paths.ConvertAll(_ => true), isClosed); }
+
+internal static class MathEx
+{
+    public static List<Vector2d> GetBezierIntersectionsD(CPath path, CPath other, bool isInside) => path.GetIntersection(other, isInside) ?? [];
+    public static bool IsSamePosition(Vector2d a, Vector2d b, double tolerance) => a.IsNear(b, tolerance);
+    public static bool IsSamePosition(CVertex first, CVertex last, List<Vector2d> points, double tolerance)
+        => first.Position.IsNear(points, tolerance) && last.Position.IsNear(points, tolerance);
+    public static bool IsSamePosition((Vector2d, Vector2d) ends, List<Vector2d> points, double tolerance)
+        => ends.Item1.IsNear(points, tolerance) && ends.Item2.IsNear(points, tolerance);
+}
+
+internal static class GPathD
+{
+    public static Vector2d? GetFirstExtendingIntersection(CPath target, Vector2d start, Vector2d end, Vector2d reference, bool isInside)
+        => CPath.FindRayIntersection(target, start, end, reference, isInside);
+}
+
+internal static class BaseCEdge
+{
+    public static bool EqualAnyOr((Vector2d, Vector2d) ends, List<Vector2d> points, double tolerance)
+        => ends.Item1.IsNear(points, tolerance) || ends.Item2.IsNear(points, tolerance);
+}
+
+internal static class BaseCSegment
+{
+    public static void SetBackup(CSegment segment, List<CBezier> beziers, bool isClosed, bool isSplitReady, double length)
+        => TrimBezierEnds(segment, beziers, isClosed, isSplitReady, length);
+}
+
+internal static class Clip2dUtility
+{
+    /// <summary>The paths chained into one run of vertices, with the flags that keep curve runs in one segment.</summary>
+    public static List<(List<CVertex>, List<bool>)> IntersectionClip(List<CPath> paths)
+    {
+        if (paths.Count == 0)
+            return [];
+        var vertices = CPath.Join(paths, paths.ConvertAll(_ => true), false).Vertices().ToList();
+        return [(vertices, vertices.Select(v => v.IsControl).ToList())];
+    }
+}
+
+internal static class PointsCloud
+{
+    public static CVertex? SearchNearestForPoint(CPath path, Vector2d point, double tolerance)
+        => path.Vertices().Where(v => (v.Position - point).Length <= Math.Max(tolerance, 1e-3)).MinBy(v => (v.Position - point).Length);
+}
+
+internal static class VectorSameExtensions { public static bool IsSame(this Vector2d v, Vector2d other, double tolerance) => v.IsNear(other, tolerance); }
+internal static class Quantizer { public static int ToCell(SegmentGrid grid, double value) => (int)Math.Floor(value / grid.cellSize); }
+
+internal static class Constants
+{
+    public const double Infinity = double.PositiveInfinity;
+    public const double Epsilon = 1e-4;
+}
+
+internal static class MathUtil
+{
+    public static bool HasTolerance(Vector2d point, List<Vector2d> points) => point.IsNear(points, Constants.Epsilon);
+    public static Vector2d GetNormalize(Vector2d v) => v.Normalize();
+    /// <summary>True when a point of the other set lies inside the polygon.</summary>
+    public static bool IsInTriangle(IEnumerable<Vector2d> polygon, IEnumerable<Vector2d> points, double tolerance)
+    {
+        var ring = polygon.ToArray();
+        return points.Any(p => Geom2D.IsPointInPolygon(p, ring));
+    }
+    public static bool IsInside(CPath path, Vector2d point) => path.ContainsPoint(point);
+}
+
+internal static class VectorUtil { public static bool HasTolerance(Vector2d a, Vector2d b, bool for3D) => a.IsNear(b, Constants.Epsilon); }
+
+internal static class MeasureUtil { public static bool HasInterference(BoundsD a, BoundsD b) => a.IntersectsWith(b); }
+
+/// <summary>Clearing a closed path of the loops where it crosses itself (CPath.RemoveClosedSelfIntersections).</summary>
+internal static class NtsPolygon
+{
+    /// <summary>The outline of the largest area the path encloses once its crossings are resolved.</summary>
+    public static List<Vector2d>? RemovePositions(CPath path, List<SelfIntersectionHit> hits)
+    {
+        var ring = path.AsPositions().ToList();
+        if (ring.Count < 3)
+            return null;
+        if (!ring[0].Equals(ring[^1]))
+            ring.Add(ring[0]);
+        var fixedGeometry = ring.CreatePolygon().Buffer(0);
+        var largest = Enumerable.Range(0, fixedGeometry.NumGeometries).Select(fixedGeometry.GetGeometryN)
+            .OfType<NetTopologySuite.Geometries.Polygon>().MaxBy(p => p.Area);
+        return largest?.ExteriorRing.Coordinates.Select(c => c.ToVector2d()).ToList();
+    }
+}
+
+internal static class NtsGeometryBuilder
+{
+    /// <summary>A closed path through the ring, starting at its point nearest to start, running clockwise unless isCCW.</summary>
+    public static CPath CreatePath(List<Vector2d> ring, Vector2d start, bool isCCW)
+    {
+        var points = ring.Count > 1 && ring[0].Equals(ring[^1]) ? ring.Take(ring.Count - 1).ToList() : ring;
+        if (points.IsCCWByArea() != isCCW)
+            points.Reverse();
+        var first = points.IndexOf(points.MinBy(p => (p - start).Length));
+        return CPath.CreatePolyline([.. points.Skip(first), .. points.Take(first)], true);
+    }
+}
+
+internal static class NtsRepairCore { public static void NormalizeTransform(CPath path) => path.UpdateGeometry(); }
+
+internal static class My
+{
+    public static bool NearPos(Vector2d a, Vector2d b) => a.IsNear(b, IntConstants.DoubleConstant(9));
+    public static Vector2d Sub(Vector2d a, Vector2d b) => a - b;
+    public static double Radian(Vector2d v) => v.Angle();
+    public static Vector2d Polar(Vector2d origin, double distance, double radians) => origin.Rotate(distance, radians);
+}
+
+internal static class Extensions { public static CPath Clone(CPath path, bool isPicking) => path.Clone(isPicking); }
+
+internal static class Modify
+{
+    public static CPath? Lengthen(CPath path, double length, bool isStart) => path.Extend(length, isStart);
+    public static CPath Trim(CPath path, Vector2d point, bool isStart) => path.TrimAt(point, isStart);
+}
+
+internal static class Get
+{
+    /// <summary>Where the two paths meet, nearest to the given points.</summary>
+    public static Vector2d? DoesOverlap(CPath first, CPath second, List<Vector2d> points, bool isInside)
+        => (first.GetIntersection(second, isInside) ?? []).OrderBy(p => points.Count == 0 ? 0 : points.Min(q => (p - q).Length)).Cast<Vector2d?>().FirstOrDefault();
+}
+
+/// <summary>The colours section lines are drawn in.</summary>
+internal sealed class CListPreset
+{
+    public static CListPreset Default { get; } = new();
+    public SkiaSharp.SKColor Color { get; init; } = SkiaSharp.SKColors.Black;
+}
+
+// Moving the vertices of a path by an offset (PathEdgeSolver.CollectOffsetSegments): the vertices to
+// move are flagged smooth, moved, and the flags reset.
+internal static class SegmentReset
+{
+    public static void ptp(CPath path)
+    {
+        foreach (var vertex in path.Vertices())
+            vertex.IsSmooth = false;
+    }
+}
+internal static class cny
+{
+    public static void qvv(CPath path, Vector2d offset)
+    {
+        foreach (var vertex in path.Vertices().Where(v => v.IsSmooth).ToList())
+            vertex.Position += offset;
+        path.Invalidate();
+    }
 }

@@ -49,5 +49,8 @@ namespace Zenretia.CAD.Models
         {
             return $"{this.Name}={this.Value}";
         }
+
+        /// <summary>How the measure is constrained when applied (ArcOffsetRule).</summary>
+        public POMConstraintType ConstraintType { get; set; }
     }
 }

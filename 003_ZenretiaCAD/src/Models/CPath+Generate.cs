@@ -22,7 +22,7 @@ namespace Zenretia.CAD.Models {
 						if (edge.Start != null) {
 							if (edge.End != null) {
 								if (edge.GetLength() > gapSize * IndexConstants.DoubleConstant(17)) {
-									rejoinEdges.Add((edge.Start.ToVector2d(), edge.End.ToVector2d()));
+									rejoinEdges.Add((edge.Start.Value, edge.End.Value));
 								}
 							}
 						}

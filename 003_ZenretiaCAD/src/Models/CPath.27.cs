@@ -14,7 +14,7 @@ namespace Zenretia.CAD.Models
         private void AttachNotchesTo(List<CPath> othPaths)
         {
             if (!othPaths.Any()) return;
-            if (!IsValid) return;
+            if (!IsValid()) return;
             var line = Layer.LayerType;
             if (line == CLayerType.Contour) return;
 
@@ -236,7 +236,7 @@ namespace Zenretia.CAD.Models
                 }
             }
 
-            if (!IsValid) return;
+            if (!IsValid()) return;
             var dicGradingOffsets = new Dictionary<CVertex, Vector2d>();
 
             for (var i = 0; i < Sections.Count; i++)

@@ -1,18 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenretia.Common.OperationResult;
 using Zenretia.Geometrics;
-using Zenretia.Geometrics.Object;
-using Zenretia.Geometrics.Object.Collections;
-using Zenretia.Geometrics.Topology;
-using Zenretia.Geometrics.Objects;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
 using NetTopologySuite.Geometries;
 using SkiaSharp;
-using Zenretia.Geometrics.Object.PatternMaking.Module;
-using Zenretia.Geometrics.PatternMaking.GradingIntergration;
 namespace Zenretia.CAD.Models
 {
     public partial class CPath : CCurve, IDirectionObject
@@ -163,7 +155,7 @@ namespace Zenretia.CAD.Models
             }
             var matchOptions = new MatchOptions()
             {
-                SizeAlignMode = SizeAlignMode.GeomAvgNearTargetSize
+                AlignMode = SizeAlignMode.GeomAvgNearTargetSize
             };
             for (int i = 0; i < gradingPaths.Count; i++)
             {
@@ -187,11 +179,11 @@ namespace Zenretia.CAD.Models
                     }
                     else
                     {
-                        var matchedPositions = PointMatchService.Default.MatchPositions(this, gradingPath, matchOptions);
+                        var matchedPositions = GradingPointMatcher.Instance.Match(this, gradingPath, matchOptions);
                         for (int j = 0; j < firstPositions.Count; j++)
                         {
                             var v = matchedPositions
-                            .FirstOrDefault(pm => pm.Matched.Contains(firstPositions[j]))?.InsertPoint;
+                            .FirstOrDefault(pm => pm.Sample == firstPositions[j])?.Target;
                             if (v is Vector2d mp)
                             {
                                 positionM[j][i] = mp - firstPositions[j].Position;
@@ -300,7 +292,7 @@ namespace Zenretia.CAD.Models
             // Rules are cleared on every vertex as well as in the list. Returns this so calls can
             // be chained.
             this.CollectVertices().ForEach(v => v.SetGRules(new List<CGRule>()));
-            this.GradingPositions().Clear();
+            this.GradingPositions().ToList().ForEach(p => p.RemoveAllGRules());
             return this;
         }
 

@@ -304,7 +304,7 @@ public partial class CPath
             var targetBeziers = new List<CBezier>();
             foreach (var edges2 in basePath.AllSegmentsEdges0)
             {
-                var beziers = edges2.ToBeziers(Array.Empty<Vector2d>(), 0.01).ToList();
+                var beziers = edges2.DivideBezier(Array.Empty<Vector2d>(), 0.01).ToList();
                 targetBeziers.AddRange(beziers);
             }
 

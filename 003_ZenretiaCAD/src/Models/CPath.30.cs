@@ -42,7 +42,7 @@ public partial class CPath : CCurve, IDirectionObject
         }
 
         var piece = pieces[0];
-        if (piece.IsEmpty || piece.IsPoint || piece.IsCircle || piece.Closed) { return null; }
+        if (piece.IsEmpty || piece.IsPoint || piece.IsCircle() || piece.IsClosed) { return null; }
 
         var startVertex = piece.Segments[0].Edges[0].P0;
         var pieceSegments = piece.Segments;
@@ -117,8 +117,8 @@ public partial class CPath : CCurve, IDirectionObject
             // The straight gap from the chosen end to the hit is added to the curve's length. The
             // end is then snapped onto the hit, so it lands there exactly.
             var offset = startVertex.Position - intersection.Value;
-            var addLength = offset.Length();
-            if (!atStart) { offset = endVertex.Position - intersection.Value; addLength = offset.Length(); }
+            var addLength = offset.Length;
+            if (!atStart) { offset = endVertex.Position - intersection.Value; addLength = offset.Length; }
 
             var newLength = piece.Length + addLength;
             var segment = piece.Segments[0].SplitOrCurve(newLength, atStart);
@@ -153,7 +153,7 @@ public partial class CPath : CCurve, IDirectionObject
             paths.Add(piece);
         }
 
-        return paths.ToPath(App.Config.Zero, false);
+        return paths.ToPath(0.0, false);
     }
 
     /// <summary>
@@ -165,9 +165,9 @@ public partial class CPath : CCurve, IDirectionObject
     {
         // The path must be open and not linear, the outline must be closed, and the start must lie
         // within the outline's bounds.
-        if (Closed || IsLinear) { return null; }
+        if (IsClosed || IsLinear) { return null; }
 
-        if (!targetPath.Closed) { return null; }
+        if (!targetPath.IsClosed) { return null; }
 
         BoundsD bounds = targetPath.Bounds;
         if (!bounds.Contains(StartPos, IntConstants.DoubleConstant(2))) { return null; }
@@ -295,7 +295,7 @@ public partial class CPath : CCurve, IDirectionObject
     /// <returns>経路が延長後の、新規 CPath。失敗した場合は null</returns>
     public CPath? ExtendBothSide(CPath targetFirst, CPath targetLast)
     {
-        if (IsLinear || Closed) { return null; }
+        if (IsLinear || IsClosed) { return null; }
 
         var m = this.Clone(false);
         var first = m.Segments[0].Edges[0].P0;

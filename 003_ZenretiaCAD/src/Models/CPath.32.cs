@@ -56,6 +56,8 @@ public partial class CPath : CCurve, IDirectionObject
     }
     internal readonly struct CurveSegment : IEquatable<CurveSegment>
     {
+        /// <summary>True for a piece that ends on a cut, where a closed path is opened.</summary>
+        public bool HasHighestRank() => IsReversed;
         public CurveSegment(int index, double startParam, double endParam, Vector2d startPoint, Vector2d endPoint, double startWidth, double endWidth, bool isReversed)
         {
             Index = index;

@@ -46,14 +46,14 @@ public partial class CPath : CCurve, IDirectionObject
         {
             InstanceHolder201.Check(segment);
             EdgeCollection edges = SegmentEdges.GetEdges(segment);
-            startDistances = new double[EdgeCount.Get(edges)];
-            segmentLengths = new double[EdgeCount.Get(edges)];
-            startPoints = new Vector2d[EdgeCount.Get(edges)];
-            endPoints = new Vector2d[EdgeCount.Get(edges)];
-            curves = new CBezier[EdgeCount.Get(edges)];
-            arcTables = new double[EdgeCount.Get(edges)][];
+            startDistances = new double[global::EdgeCount.Get(edges)];
+            segmentLengths = new double[global::EdgeCount.Get(edges)];
+            startPoints = new Vector2d[global::EdgeCount.Get(edges)];
+            endPoints = new Vector2d[global::EdgeCount.Get(edges)];
+            curves = new CBezier[global::EdgeCount.Get(edges)];
+            arcTables = new double[global::EdgeCount.Get(edges)][];
             double distance = IndexConstants.DoubleConstant(0);
-            for (int i = IndexConstants.IntConstant(0); i < EdgeCount.Get(edges); i += IndexConstants.IntConstant(1))
+            for (int i = IndexConstants.IntConstant(0); i < global::EdgeCount.Get(edges); i += IndexConstants.IntConstant(1))
             {
                 CEdge edge = EdgeAt.Get(edges, i);
                 double length = InstanceHolder136.GetLength(edge);
@@ -275,6 +275,8 @@ public partial class CPath : CCurve, IDirectionObject
             init => endOffset = value;
         }
         public double WorkingTolerance { get; init; }
+        public List<double> Starts => distances;
+        public double OffsetDistance(double first, double second) => WrappedDelta(first, second);
         public CPath? Boundary { get; init; }
         public int SegmentCount => PointListCount.Get(GradingPointsAccessor.Get(this)) - IndexConstants.IntConstant(1);
 
@@ -307,7 +309,7 @@ public partial class CPath : CCurve, IDirectionObject
     
     internal sealed partial class SegmentGrid
     {
-        private readonly double cellSize;
+        internal readonly double cellSize;
         private readonly Dictionary<(int, int), List<int>> cellBuckets = SegmentBucketFactory.Create();
         private readonly int[] cellCounts;
         private int cellTotal;

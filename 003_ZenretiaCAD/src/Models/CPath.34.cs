@@ -9,7 +9,6 @@ using Zenretia.CAD;
 using Zenretia.CAD.Models;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 
 #endregion
 
@@ -128,7 +127,7 @@ namespace Zenretia.CAD.Models
             }
             internal void RemoveSegment(CSegment segment)
             {
-                segment.Remove();
+                segment.Path?.Segments.Remove(segment);
             }
             internal void FlushSegment(CSegment segment)
             {
@@ -273,11 +272,11 @@ namespace Zenretia.CAD.Models
             }
             internal Vector2d GetHitPoint(SelfIntersectionHit hit)
             {
-                return hit.Point;
+                return hit.Position;
             }
             internal Vector2d GetHitPointAlt(SelfIntersectionHit hit)
             {
-                return hit.Point;
+                return hit.Position;
             }
             internal CSegment GetEdgeSegment(CEdge edge)
             {
@@ -596,7 +595,7 @@ namespace Zenretia.CAD.Models
             public double Offset;
             internal void ApplyOffset(CPath path)
             {
-                path.offset = Offset;
+                path.OffsetDistance = Offset;
             }
         }
         internal sealed class ScaledOffsetApplier
@@ -651,7 +650,7 @@ namespace Zenretia.CAD.Models
                 // Any exception, including an index outside Positions2, is swallowed, and the slot
                 // then keeps its old contents. ToList stores a snapshot, so later edits to the
                 // path's Positions do not reach the cache.
-                try { CPath path = Paths.GetOrNull(index); if (path != null)
+                try { CPath path = Paths.ElementAtOrDefault(index); if (path != null)
                     { Positions2[index] = path.Positions().ToList(); } } catch { }
             }
         }

@@ -170,7 +170,7 @@ namespace Zenretia.CAD.Models
       /// Curves in bez_list stay index-aligned with the segment's edges, and every split inserts
       /// into both, so index j names the same piece in each.
       /// </summary>
-      private static void TrimBezierEnds(CSegment segment, List<CBezier> bez_list, bool assign_first0, bool assign_last0, double segment_length)
+      internal static void TrimBezierEnds(CSegment segment, List<CBezier> bez_list, bool assign_first0, bool assign_last0, double segment_length)
       {
          if (assign_first0 && (bez_list.Count > 0))
          {

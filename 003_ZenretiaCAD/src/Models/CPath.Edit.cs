@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SystemEx;
 
 using Zenretia.Numerics;
 
-using static Zenretia.CAD.Models.Check;
-using static Zenretia.CAD.Models.Create;
-using static Zenretia.CAD.Models.Extension;
-using static Zenretia.CAD.Models.Get;
-using static Zenretia.CAD.Models.Modify;
 
 namespace Zenretia.CAD.Models
 {
@@ -152,7 +146,7 @@ namespace Zenretia.CAD.Models
 				}
 			}
 
-			if (this.IsClosed())
+			if (this.IsClosed)
 			{
 				if (Empty(this))
 				{
@@ -240,13 +234,13 @@ namespace Zenretia.CAD.Models
 				var sPath = this.GetGrainPath(sEdge);
 				if (sPath != null)
 				{
-					sEdges = sPath.Edges.ToList();
+					sEdges = sPath.Edges().ToList();
 				}
 
 				var ePath = this.GetGrainPath(eEdge);
 				if (ePath != null)
 				{
-					eEdges = ePath.Edges.ToList();
+					eEdges = ePath.Edges().ToList();
 				}
 			}
 
@@ -315,7 +309,7 @@ namespace Zenretia.CAD.Models
 			// The third point sits at 0.28 of the chord length, 120 degrees from the start-to-end
 			// direction. For example, a chord of 100 at 0 degrees puts it 28 away at 120 degrees
 			// from the end vertex.
-			double dist = v.Length() * 0.28d;
+			double dist = v.Length * 0.28d;
 			double actualAngle = AngleDouble.ToDegree(My.Radian(My.Sub(eVertex.AsSegment2d(), sVertex.AsSegment2d()))) + 120d;
 			Vector2d v2 = My.Polar(eVertex.AsSegment2d(), dist, AngleDouble.ToRadian(actualAngle));
 
@@ -457,7 +451,7 @@ namespace Zenretia.CAD.Models
 			// This fails as soon as any point is neither on this path nor near either endpoint.
 			foreach (var v in vectors)
 			{
-				if ((!IsOverlapLine(v, tolerance)))
+				if ((!IsOnPath(v, tolerance)))
 				{
 					if (!sVertex.AsSegment2d().NearPos(v, tolerance))
 					{
@@ -475,16 +469,16 @@ namespace Zenretia.CAD.Models
 		public override bool IsInside(Vector2d v)
 		{
 			// An open path never contains a point.
-			if (!this.IsClosed())
+			if (!this.IsClosed)
 			{
 				return false;
 			}
-			return Create.CreatePolygon(this, 8d).IsInside(v);
+			return AsPositions(8d).IsInside(v);
 		}
 
 		public Vector2d? GetIntersection(CObject obj, Vector2d position, bool isInside = true)
 		{
-			return GetIntersection(this, obj, [position], isInside);
+			return GetIntersection(obj, [position], isInside);
 		}
 	}
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Zenretia.Application;
-using Zenretia.SystemEx;
 using Zenretia.Numerics;
 using Zenretia.Common;
 
@@ -17,7 +15,7 @@ namespace Zenretia.CAD.Models
             var dist = Constants.Infinity;
 
             var tempPositions = GetIntersection(obj, isInside);
-            if (CommonUtil.HasItem(tempPositions))
+            if (tempPositions is { Count: > 0 })
             {
                 foreach (var pt in tempPositions)
                 {
@@ -149,7 +147,7 @@ namespace Zenretia.CAD.Models
                 return default;
             }
 
-            segment.GetIntersection(position, out var position2);
+            segment.GetNearest(position, out var position2, out _, null);
             if (position2 != null)
             {
                 var position1 = position;
@@ -230,7 +228,7 @@ namespace Zenretia.CAD.Models
             }
             else
             {
-                verticesB = GetVertices(entity);
+                verticesB = GetVertices(entity).Select(v => v.Position);
             }
 
             if (MathUtil.IsInTriangle(rawVertices, verticesB, 0))
@@ -286,7 +284,7 @@ namespace Zenretia.CAD.Models
                 return this;
             }
             // An open path is only cleaned when its ends meet within Epsilon.
-            if (!IsClosed && (vertex.Position.GetDistance(vertex2.Position) > Constants.Epsilon))
+            if (!IsClosed && (vertex.Position.DistanceTo(vertex2.Position) > Constants.Epsilon))
             {
                 return this;
             }
@@ -306,7 +304,7 @@ namespace Zenretia.CAD.Models
             {
                 // This is a shallow clone, validated without the self-intersection check, because
                 // the path is known to cross itself.
-                normalized = this.Clone(shouldDeepCopy: false) as CPath;
+                normalized = this.Clone(isPicking: false) as CPath;
                 if (normalized == null || !normalized.IsValid(shouldCheckSelfIntersection: false))
                 {
                     return this;

@@ -33,7 +33,7 @@ public partial class CPath
 
     public bool IsEmpty => Segments.Count == 0 || Segments.All(s => s.Edges.Count == 0);
 
-    public bool IsValid => !IsEmpty && AsPositions().Skip(1).Any();
+    public bool IsValid(bool shouldCheckSelfIntersection = false) => !IsEmpty && AsPositions().Skip(1).Any() && (!shouldCheckSelfIntersection || FindSelfIntersections().Count == 0);
 
     /// <summary>Cached winding; HashIsCCW tells whether it is held.</summary>
     public bool IsCCW { get => isCCW ??= IsCounterClockwise; set => isCCW = value; }
@@ -483,9 +483,9 @@ public partial class CPath
 
     public bool IsGeometricEmpty => IsEmpty || GetLength() <= IntConstants.DoubleConstant(2);
 
-    public bool IsValidPath() => IsValid;
+    public bool IsValidPath() => IsValid();
 
-    public bool Validate() => IsValid;
+    public bool Validate() => IsValid();
 
     public bool IsEnabled => IsVisible && !IsEmpty;
 
@@ -578,7 +578,7 @@ public partial class CPath
 
     public double GetDistanceToPointFromStart(Vector2d position, bool isStart = true) => GetLength(position, isStart);
 
-    public IEnumerable<Vector2d> GetCores(int count) => GetDividePoints(count);
+    public IEnumerable<Vector2d> GetCores(int count = 100) => GetDividePoints(count);
 
     public IEnumerable<Vector2d> GetDivisions(int count) => GetDividePoints(count);
 
@@ -646,7 +646,12 @@ public partial class CPath
         return this;
     }
 
-    public void RemoveEdge(CEdge edge) => edge.Segment?.Edges.Remove(edge);
+    /// <summary>Drops what the path derived from the edge before the edge's segment is taken out.</summary>
+    public void RemoveEdge(CEdge edge)
+    {
+        edge.InvalidateGeometry();
+        Invalidate();
+    }
 
     public static CPath FromPoints(IEnumerable<Vector2d> points, bool isClosed = false) => CreatePolyline(points.ToArray(), isClosed);
 
@@ -881,7 +886,7 @@ public partial class CPath
     internal static CPath? ToPath(CPath path, CPiece? piece)
     {
         var widths = path.Vertices().Select(v => v.NextDistance).ToList();
-        var width = widths.Count == 0 ? 0 : widths.Average();
+        var width = path.OffsetDistance > 0 ? path.OffsetDistance : widths.Count == 0 ? 0 : widths.Average();
         return path.Parallel(width, width, !path.IsCounterClockwise).FirstOrDefault();
     }
 
@@ -1138,7 +1143,417 @@ public partial class CPath
 
     /// <summary>The path a nesting outline was merged from.</summary>
     public CPath? NestingPath { get => Source; set => Source = value; }
+    // Grading.
+
+    /// <summary>
+    /// The rules of a position between two graded ones: each size's rule interpolated by where the
+    /// position falls along the line from start to end.
+    /// </summary>
+    private static List<CGRule> ComputeGRules(CPosition position, CPosition? start, CPosition? end, int sampleIndex)
+    {
+        if (start is null || end is null || start.GRules.Count == 0 || start.GRules.Count != end.GRules.Count)
+            return [];
+        var axis = end.Position - start.Position;
+        var lengthSquared = axis.LengthSquared();
+        var t = lengthSquared <= IntConstants.DoubleConstant(51) ? 0 : Math.Clamp(Vector2d.Dot(position.Position - start.Position, axis) / lengthSquared, 0, 1);
+        return start.GRules.Zip(end.GRules, (a, b) => new CGRule { Type = a.Type, X = a.X + (b.X - a.X) * t, Y = a.Y + (b.Y - a.Y) * t }).ToList();
+    }
+
+    /// <summary>The sections of this path whose ends lie on the other path.</summary>
+    public List<CSection> ComputeGSection(CPath other)
+        => Sections.Where(s => s.Start is { } a && s.End is { } b && other.IsOnPath(a) && other.IsOnPath(b)).ToList();
+
+    public bool GetTargetInfo(Vector2d position, double tolerance, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal,
+        out double? curvature, out bool isStart, out double startLength, out CEdge edge, out CSegment segment)
+        => GetNearest(position, Math.Max(tolerance, IntConstants.DoubleConstant(9)), out nearest, out tangent, out normal, out curvature, out isStart, out startLength, out edge, out segment);
+
+    public bool TryGetTargetInfo(Vector2d position, double tolerance, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal,
+        out double? curvature, out bool isStart, out double startLength, out CEdge edge, out CSegment segment)
+        => GetTargetInfo(position, tolerance, out nearest, out tangent, out normal, out curvature, out isStart, out startLength, out edge, out segment);
+
+    public CSection? GetGradingSection(CEdge? edge) => GetSection(edge);
+
+    public CSection? GetBiasSection(object? key) => key switch
+    {
+        CEdge edge => GetSection(edge),
+        CSection section => section,
+        _ => null,
+    };
+
+    public CPosition? FindGradingPosition(Vector2d position, double tolerance)
+        => Positions().FirstOrDefault(p => p.Position.IsNear(position, Math.Max(tolerance, IntConstants.DoubleConstant(39))));
+
+    public CPosition? TryFindGradingPosition(Vector2d position, double tolerance) => FindGradingPosition(position, tolerance);
+
+    /// <summary>Derives the rules of every defined position from its graded neighbours.</summary>
+    public void UpdateGRules()
+    {
+        foreach (var position in Positions().ToList())
+            UpdateGRules(position);
+    }
+    // Extending and trimming against other paths.
+
+    public bool GetTRatio(Vector2d position, double tolerance, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal,
+        out double? curvature, out bool isStart, out double startLength, out CEdge edge, out CSegment segment)
+        => GetNearest(position, tolerance, out nearest, out tangent, out normal, out curvature, out isStart, out startLength, out edge, out segment);
+
+    public CPath? ExtendSinglePath(double length, bool isStart) => Extend(length, isStart);
+
+    public static CSegment? ExtendSegment(CSegment segment, double targetLength, bool isStart) => segment.Extend(targetLength, isStart);
+
+    public static CBezier ExtendBezier(CBezier bezier, double length, bool isStart) => bezier.Extend(length, isStart);
+
+    public Vector2d? GetPositionAtLength(double length, bool isStart = true) => GetPosition(length, isStart);
+
+    public static CPath CreatePath(CSegment segment) => new(segment);
+
+    /// <summary>A path a segment, each a copy.</summary>
+    public static List<CPath> SplitIntoSinglePaths(CPath path, bool isPicking)
+        => path.Segments.Where(s => !s.IsExcluded).Select(s => new CPath(s.Clone(isPicking))).ToList();
+
+    public IEnumerable<CEdge> AllSegmentsEdges0 => Edges();
+
+    /// <summary>The crossing of the path with the target nearest to the point.</summary>
+    public static Vector2d? SearchIntersection(CPath path, CPath target, Vector2d point, bool isInside)
+        => (path.GetIntersection(target, isInside) ?? []).OrderBy(p => (p - point).Length).Cast<Vector2d?>().FirstOrDefault();
+
+    public static CPath? SplitPathByPosition(CPath path, Vector2d position, bool isStart) => path.TrimAt(position, isStart);
+
+    public static CPath? SplitPathByLength(CPath path, double length, bool isStart) => path.Extend(length, isStart);
+
+    public static List<Vector2d> GetTargetPathIntersectionPoints(CPath path, CPath target, bool isInside) => path.GetIntersection(target, isInside) ?? [];
+
+    /// <summary>Where the line from start to end meets the target, nearest to the point.</summary>
+    public static Vector2d? FindRayIntersection(CPath target, Vector2d start, Vector2d end, Vector2d point, bool isInside)
+        => target.GetIntersection(start, end, isInside).OrderBy(p => (p - point).Length).Cast<Vector2d?>().FirstOrDefault();
+
+    public void ClearSmooth()
+    {
+        foreach (var segment in Segments)
+            segment.IsSmooth = false;
+    }
+
+    public List<CPath> GetSmoothPaths(bool isPicking) => GetPathsOf(Segments.Where(s => s.IsSmooth));
+
+    public List<CPath> GetNonSmoothPaths(bool isPicking) => GetPathsWithout(s => s.IsSmooth);
+
+    /// <summary>Gives each piece cut from the origin the grading rules of the origin's positions.</summary>
+    public static void SetArcs(CPath origin, List<Vector2d> intersections, List<CPath> pieces, int sampleIndex)
+    {
+        foreach (var piece in pieces)
+            piece.UpdateGRules(origin, sampleIndex);
+    }
+
+    private static bool IntersectsWith(NetTopologySuite.Geometries.Polygon a, NetTopologySuite.Geometries.Polygon b, double tolerance)
+        => tolerance > 0 ? a.Buffer(tolerance).Intersects(b) : a.Intersects(b);
+
+    /// <summary>The path trimmed where it first (isStart) or last crosses the other path.</summary>
+    public CPath GetSplitPath(CPath other, bool isStart)
+    {
+        var points = GetIntersection(other, true) ?? [];
+        if (points.Count == 0)
+            return this;
+        var point = isStart ? points.MinBy(p => GetLength(p, true)) : points.MaxBy(p => GetLength(p, true));
+        return TrimAt(point, isStart);
+    }
+
+    /// <summary>A copy running clockwise (or counter-clockwise when isCCW).</summary>
+    public CPath AdjustClockwise(bool isCCW)
+    {
+        var path = Clone();
+        if (path.IsClosed && path.IsCounterClockwise != isCCW)
+            path.Reverse();
+        return path;
+    }
+
+    public List<Vector2d> Interject(CObject obj, bool isInside) => GetIntersection(obj, isInside) ?? [];
+    public CPath GetSplitPath(double addLength, bool isStart) => Extend(Length + addLength, isStart) ?? this;
+
+    public void GetClosestPointOnCurve(Vector2d point, ref Vector2d? tangent, ref Vector2d? normal, CSegment? except)
+    {
+        if (GetNearest(point, double.MaxValue, out _, out var t, out var n, out _, out _, out _, out _, out _))
+        {
+            tangent = t;
+            normal = n;
+        }
+    }
+
+    /// <summary>The part of the path between the two points.</summary>
+    public CPath? GetSegment(List<Vector2d> points) => points.Count == 2 ? GetSubPath((points[0], points[1])) : null;
+
+    /// <summary>The path's parallel line at the distance, to its right.</summary>
+    public CPath? Offset(double distance) => Parallel(distance, distance, false).FirstOrDefault();
+
+    public CPath? ExtendToLength(double targetLength, bool isStart) => Extend(targetLength, isStart);
+    /// <summary>Rounds the corner at the vertex.</summary>
+    public void CreateCurveFillet(CVertex vertex, bool isUpdate, bool isRound)
+    {
+        vertex.CornerType = CCornerType.Round;
+        Invalidate();
+    }
+
+    /// <summary>Tries the candidate seam width in place of the offset.</summary>
+    public void ComputeMinimumClearance(double offset, double candidate) => OffsetDistance = candidate;
+    // Editing sections and grain lines (CPath.Edit).
+
+    private void SetLines(Vector2d point) => InsertVertex(point, true);
+
+    private void SetOutsideLines(Vector2d point) => InsertVertex(point, false);
+
+    private static bool Empty(CPath path) => path.IsEmpty;
+
+    private static void SetEmptyEdge(CPath path) => path.Invalidate();
+
+    private static void SetLine(CVertex vertex, Vector2d position) => vertex.Position = position;
+
+    private static void Combine(CPath path) => path.Create();
+
+    public void Combine(Vector2d point, bool isControl) => InsertVertex(point, isControl);
+
+    private IEnumerable<(CVertex, Vector2d)> GetSemiVertices(List<CEdge> edges, Vector2d start, Vector2d end)
+        => BuildVertexFrames(edges, start, end).Select(p => (p.Key, p.Value));
+
+    /// <summary>The grain path an edge of this path belongs to: this path.</summary>
+    public CPath? GetGrainPath(CEdge edge) => edge.Segment is { } segment && Segments.IndexOf(segment) >= 0 ? this : null;
+
+    private static ArrangeType GetArrangeType(CPath path) => path.IsLinear ? ArrangeType.Polyline : ArrangeType.Curve;
+
+    public static CPath CreatePath(List<Vector2d> points, bool isClosed) => isClosed ? CreatePolyline([.. points], true) : CreateCurve([.. points]);
+
+    private static void Debug(CPath path) => debugLog?.AppendLine($"path: {path}");
+
+    public void SetSectionLineColor(SkiaSharp.SKColor color) => Color = color;
+
+    // Self-intersection (CPath.Intersection).
+
+    /// <summary>The points where two segments of the path that are not neighbours cross or touch.</summary>
+    public List<SelfIntersectionHit> FindSelfIntersections()
+    {
+        var hits = new List<SelfIntersectionHit>();
+        var count = Segments.Count;
+        for (int i = 0; i < count; i++)
+        {
+            for (int j = i + 1; j < count; j++)
+            {
+                var neighbours = j == i + 1 || IsClosed && i == 0 && j == count - 1;
+                foreach (var point in Segments[i].GetIntersection(Segments[j], out _, out _, true))
+                {
+                    var isJoint = Segments[i].Start is { } a && a.IsNear(point, IntConstants.DoubleConstant(9)) || Segments[i].End is { } b && b.IsNear(point, IntConstants.DoubleConstant(9));
+                    if (neighbours && isJoint)
+                        continue;
+                    if (!hits.Any(h => h.Position.IsNear(point, IntConstants.DoubleConstant(9))))
+                        hits.Add(new SelfIntersectionHit(Segments[i], Segments[j], point, isJoint ? SelfIntersectionKind.Touch : SelfIntersectionKind.Crossing));
+                }
+            }
+        }
+        return hits;
+    }
+
+    private IEnumerable<Vector2d> GetApproximatePositions(double epsilon) => AsPositions(epsilon);
+
+    private bool GetEdgePosition(Vector2d position, double maxDistance, out Vector2d? point)
+    {
+        var found = GetNearest(position, maxDistance, out point);
+        return found && point.HasValue;
+    }
+
+    private bool GetEdgePosition(Vector2d position, double maxDistance, out Vector2d? point, out Vector2d? tangent, out Vector2d? normal,
+        out double? curvature, out bool isStart, out double startLength, out CEdge edge, out CSegment segment)
+        => GetNearest(position, maxDistance, out point, out tangent, out normal, out curvature, out isStart, out startLength, out edge, out segment);
+
+    public bool GetValueByEnum(CurveMaskEnum mask) => mask == CurveMaskEnum.IsClosed && IsClosed;
+
+    public void CopyAttribute(CPath source) => EquipTo(source);
+    public bool RemoveVertex(CVertex vertex) => Remove(vertex);
+
+    // Seam corners (CPath+Generate).
+
+    /// <summary>A copy lengthened (or shortened) to the length at its end, or at its start when isStart.</summary>
+    public CPath Duplicate(double length, bool isStart = false) => Clone().Extend(length, isStart) ?? Clone();
+
+    /// <summary>The gap between this path's end and the other path's start.</summary>
+    public double GetDistance(CPath other) => End is { } end && other.Start is { } start ? (start - end).Length : 0;
+
+    /// <summary>Where the two paths, or the lines that continue them, cross nearest to the candidates.</summary>
+    private static Vector2d? FindCrossing(CPath first, CPath second, List<Vector2d> candidates, bool isInside)
+        => Get.DoesOverlap(first, second, candidates, isInside) ?? first.GetExtendingIntersection(second, candidates, isInside);
+
+    private static List<CPath>? FlipJoin(CPath prevOrigin, CPath nextOrigin, CPath prevParallel, CPath nextParallel, bool isStart)
+        => BuildParallelPaths(prevOrigin, nextOrigin, prevParallel, nextParallel, isStart);
+
+    private static List<CPath> FlipCross(CPath prevOrigin, CPath nextOrigin, CPath prevParallel, CPath nextParallel)
+        => Extend(prevOrigin, nextOrigin, prevParallel, nextParallel);
+    // Members other parts of the model call.
+
+    public CPath ResetPosition(Vector2d start, bool isCCW) => Reorder(start, isCCW);
+
+    public bool IsClose { get => IsClosed; set => ChangeClosed(value); }
+
+    public static CPath Create(IEnumerable<Vector2d> points) => CreatePolyline(points.ToArray());
+
+    /// <summary>Gives the start its own vertex, so the path no longer closes on it.</summary>
+    public void DetachStart()
+    {
+        if (Segments.First?.Edges.First is { PrevVertex: { } start } first && IsClosed)
+        {
+            first.PrevVertex = start.Clone();
+            Invalidate();
+        }
+    }
+
+    /// <summary>Gives the end its own vertex, so the path no longer closes on it.</summary>
+    public void DetachEnd()
+    {
+        if (Segments.Last?.Edges.Last is { NextVertex: { } end } last && IsClosed)
+        {
+            last.NextVertex = end.Clone();
+            Invalidate();
+        }
+    }
+
+    /// <summary>Removes the edges of no length; the count of edges removed.</summary>
+    public int NormalizeZeroLengthSections()
+    {
+        var before = Edges().Count();
+        RemoveSameVertices();
+        return before - Edges().Count();
+    }
+
+    /// <summary>The outline with its notches drawn in, as nesting reads it; null when it has none.</summary>
+    public static CPath? GetNotchConversionPath(CPath path, CPiece piece)
+    {
+        path.GetNestingPoints(out var nestPath);
+        return nestPath;
+    }
+
+    public CPath? FitTo(CPiece piece)
+    {
+        Piece = piece;
+        return this;
+    }
+
+    public bool GetNearestPointAndDirection(Vector2d point, double maxDistance, out Vector2d? nearest, out Vector2d? direction)
+        => GetNearest(point, maxDistance, out nearest, out direction, out _, out _, out _, out _, out _, out _);
+
+    public void UpdateTag() => Invalidate();
+
+    public void UpdateArrowSymbols() => Invalidate();
+
+    public CPath pathPolygon() => IsClosed ? Clone() : CreatePolyline(AsPositions().ToArray(), true);
+
+    public List<CEntity> findChildPaths(List<Vector2d> positions, bool isSelectedOnly) => SplitAt(positions, isSelectedOnly);
+
+    public CVertex? V0 => Segments.First?.Edges.First?.PrevVertex;
+
+    public CVertex? Vn => Segments.Last?.Edges.Last?.NextVertex;
+
+    /// <summary>The vertex in the middle of the path's run.</summary>
+    public CVertex? VTransform => Vertices().ElementAtOrDefault(CountVertices() / 2);
+
+    public bool HasNonMathics() => Edges().Any(e => e.IsPoint);
+
+    public CPath ToContourPaths() => Clone();
+
+    public List<CEntity> DividePath(Vector2d position) => SplitAt([position], false);
+
+    public bool IsOverlap(CObject obj, double tolerance) => IsOverlapLine(obj, tolerance);
+
+    public List<Vector2d> IsOverlap(CEntity entity, bool isInside) => GetIntersection(entity, isInside) ?? [];
+
+    public CLayer GetLayer() => Layer;
+
+    public void Flip() => Reverse();
+
+    /// <summary>True when the text stands inside the closed path; otherwise it is given back as outside.</summary>
+    public bool GetInsideText(CText text, out List<CEntity> outsideEntities)
+    {
+        var inside = ContainsPoint(text.Position);
+        outsideEntities = inside ? [] : [text];
+        return inside;
+    }
+
+    public bool GetInsideCell(CSymbol cell, out List<CEntity> outsideEntities)
+    {
+        var inside = ContainsPoint(cell.Bounds.Center());
+        outsideEntities = inside ? [] : [cell];
+        return inside;
+    }
+
+    public bool Closest(Vector2d position, double maxDistance, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal,
+        out double? curvature, out bool isStart, out double startLength, out CEdge edge, out CSegment segment)
+        => GetNearest(position, maxDistance, out nearest, out tangent, out normal, out curvature, out isStart, out startLength, out edge, out segment);
+
+    /// <summary>The point the distance along the path from its start, or from its end.</summary>
+    public Vector2d? NearestPoint(double distance, bool isStart) => GetPosition(distance, isStart);
+
+    public CSection[] Seams => Sections.ToArray();
+
+    public double SeamLength => Sections.Sum(s => s.Length);
+
+    public List<List<CEdge>> GetSimilarSeams() => GetEdgeGroup();
+
+    public List<List<CEdge>> ComputeSectionEdges() => GetEdgeGroup();
+
+    public bool HasSection => Sections.Count > 0;
+
+    public void SetParent(CEntity? parent) => Parent = parent;
+
+    /// <summary>The paths chained into one; null when they do not form one chain.</summary>
+    public static CPath? Merge(List<CPath> paths, List<CPath> others, bool isClosed)
+    {
+        var all = paths.Concat(others).ToList();
+        var groups = GetGroup(all);
+        return groups.Count == 1 ? Join(groups[0].Item1, groups[0].Item2, isClosed || groups[0].Item3) : null;
+    }
+
+    /// <summary>A path chained from the pieces, each forward where isStarts says so.</summary>
+    public CPath(List<CPath> paths, List<bool> isStarts, bool isClosed) : this()
+    {
+        Segments.AddRange(Join(paths, isStarts, isClosed).Segments.ToList());
+        Invalidate();
+    }
+
+    /// <summary>A path is walked segment by segment.</summary>
+    public IEnumerator<CSegment> GetEnumerator() => Segments.GetEnumerator();
+
+    private CStyle? style;
+
+    /// <summary>The path's drawing style; its path type follows the path.</summary>
+    public CStyle Style
+    {
+        get
+        {
+            style ??= new CStyle();
+            style.PathType = PathType;
+            return style;
+        }
+        set => style = value;
+    }
 }
+
+/// <summary>How a path is drawn: its line width and the kind of path it is.</summary>
+public sealed class CStyle
+{
+    public CPathType PathType { get; set; }
+
+    public double LineWidth { get; set; } = 1.0;
+
+    public static CStyle FromSettings(CSettings settings) => new() { LineWidth = settings.LineWidth };
+}
+
+/// <summary>The kinds of a grain line's arrangement.</summary>
+public enum ArrangeType
+{
+    Polyline,
+    Curve,
+}
+
+/// <summary>The flags of a curve that GetValueByEnum reads.</summary>
+public enum CurveMaskEnum
+{
+    IsClosed,
+}
+
 
 /// <summary>Which line of a piece a notch is read from.</summary>
 public enum EMarginLine

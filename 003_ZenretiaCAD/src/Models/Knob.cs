@@ -39,6 +39,9 @@ namespace Zenretia.CAD.Models
             }
         }
 
+        /// <summary>The edge the knob shapes, under the name the path code sets it by.</summary>
+        public CEdge EndEdge { get => Edge; internal set => Edge = value; }
+
         public Knob()
         {
         }

@@ -256,6 +256,9 @@ public class SegmentCollection : IReadOnlyList<CSegment> {
 
     public CSegment[] RemoveFrom(int index, bool isArrange = true) => RemoveRange(index, isArrange);
 
+    /// <summary>A path built from pieces of another takes that path's attributes back.</summary>
+    internal static void RestoreBackup(CPath path, CPath source) => path.EquipTo(source);
+
     #endregion
 
     #region Dispose
@@ -274,8 +277,7 @@ public class SegmentCollection : IReadOnlyList<CSegment> {
     void Arrange(CSegment m) {
         // m.Path must still be set here. Every non-null edge of the owning path is removed, not
         // only edges that touch m.
-        for (var i = 0; i < m.Path!.Edges().Count; i++) {
-            var item = m.Path.Edges()[i];
+        foreach (var item in m.Path!.Edges().ToList()) {
             if (item is not null)
                 m.Path.RemoveEdge(item);
         }

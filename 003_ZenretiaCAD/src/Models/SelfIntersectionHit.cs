@@ -44,5 +44,10 @@ namespace Zenretia.CAD.Models
         /// Defaults to <see cref="Position"/>.
         /// </summary>
         public Zenretia.Numerics.Vector2d SpanEnd { get; init; } = Position;
+
+        /// <summary>
+        /// The self-intersections of the path.
+        /// </summary>
+        public static List<SelfIntersectionHit> GetHits(CPath path) => path.FindSelfIntersections();
     }
 }
