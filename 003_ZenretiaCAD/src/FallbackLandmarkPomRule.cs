@@ -39,9 +39,9 @@ internal sealed class FallbackLandmarkPomRule: PomApplyHandler
         // ランドマーク取得（無ければ代替）
         var landmarks = piece.GetLandmark().LandmarkToVertices;
         // VX vertices are the target, and C is used only when no VX vertex exists.
-        var vertices = landmarks.GetValueOrDefault(LandmarkPoint.VX);
+        var vertices = landmarks.GetValueOrDefault(LandmarkPoint.VX, []);
         if (vertices.Count == 0)
-            vertices = landmarks.GetValueOrDefault(LandmarkPoint.C);
+            vertices = landmarks.GetValueOrDefault(LandmarkPoint.C, []);
 
         // Collects each moved vertex with its two vectors for the single Apply call.
         var anchors = new List<(CVertex, Vector2d, Vector2d)>();

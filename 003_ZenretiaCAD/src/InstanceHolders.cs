@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Zenretia;
 using Zenretia.CAD.Models;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
@@ -115,7 +116,11 @@ internal static class InstanceHolder362 { public static bool otx(ref bool? value
 internal static class InstanceHolder38 { public static CPath nuy(CPath path, bool isPicking) => path.Clone(isPicking); }
 internal static class InstanceHolder3802 { public static IEnumerable<CObject> sfz(CEntity entity) => entity.Objects; }
 internal static class InstanceHolder39 { public static List<CPath> EmptyPath() => new(); }
-internal static class InstanceHolder390 { public static Vector2d owc(Vector2d v, double scale) => v * scale; }
+internal static class InstanceHolder390
+{
+    public static Vector2d owc(Vector2d v, double scale) => v * scale;
+    public static Vector2d owc(Vector2d v, Vector2d scale) => new(v.X * scale.X, v.Y * scale.Y);
+}
 internal static class InstanceHolder400 { public static double oww(ref double? value) => value!.Value; }
 internal static class InstanceHolder425 { public static int oyu(int a, int b) => Math.Max(a, b); }
 internal static class InstanceHolder428 { public static PathPoint oza() => new(); }
@@ -262,3 +267,71 @@ internal static class LineMatcher { public static CDesign.LineMatch vbh(CDesign.
 internal static class LineResultKey { public static HashSet<CObject> vbl(DuplicateLineResult result) => result.FullDuplicates; }
 internal static class LineResultValue { public static CObject vbn(CDesign.Candidate candidate) => candidate.Owner; }
 internal static class LineResultFailure { public static HashSet<CObject> vbx(DuplicateLineResult result) => result.PartialOverlaps; }
+internal static class GradingData { public static bool GetLockMode(CLayer layer) => layer.IsLocked; }
+
+// The calls of the frames (CFrame, CBitmap): geometry, path building and the attributes a clone copies.
+internal static class ahg { public static void mik(CBitmap bitmap) => bitmap.InvalidateGeometry(); }
+internal static class yt { public static double lrm(Vector2d a, Vector2d b) => (b - a).Length; }
+internal static class InstanceHolder4722 { public static CLayer snb(CLayerGroup group, CLayerType type) => group[type]; }
+internal static class PathBuilderFactory { public static SkiaSharp.SKPathBuilder lto() => new(); }
+internal static class PathMoveToWriter { public static void ltq(SkiaSharp.SKPathBuilder builder, SkiaSharp.SKPoint point) => builder.MoveTo(point); }
+internal static class PathLineToWriter { public static void ltu(SkiaSharp.SKPathBuilder builder, SkiaSharp.SKPoint point) => builder.LineTo(point); }
+internal static class SkPointConverter { public static SkiaSharp.SKPoint lmw(Vector2d v) => v.ToSKPoint(); }
+internal static class ayz { public static void nru(SkiaSharp.SKPathBuilder builder) => builder.Close(); }
+internal static class PathBuilderFinisher { public static SkiaSharp.SKPath lue(SkiaSharp.SKPathBuilder builder) => builder.Detach(); }
+internal static class asy { public static BoundsD nfr(List<Vector2d> points) => points.GetBounds(); }
+internal static class ConsoleMessage { public static double ToRadians(double degrees) => degrees.ToRadian(); }
+internal static class amy { public static Vector2d mtu(Vector2d center, Vector2d v, double angle) => center.Rotate(v, angle); }
+internal static class StartWidthWriter { public static void mri(CEntity entity, bool isVisible) => entity.IsVisible = isVisible; }
+internal static class StartColorWriter { public static void mrk(CEntity entity, bool isLocked) => entity.IsLocked = isLocked; }
+internal static class LayerWriter { public static void mro(CEntity entity, CLayer layer) => entity.Layer = layer; }
+internal static class alu { public static CLayer mrm(CEntity entity) => entity.Layer; }
+internal static class EndWidthWriter { public static void mrs(CEntity entity, int layerID) => entity.LayerID = layerID; }
+internal static class ThicknessWriter { public static void mru(CEntity entity, double weight) => entity.LineWeight = weight; }
+internal static class tj { public static double lgs(CEntity entity) => entity.LineWeight; }
+internal static class LineTypeSetter { public static void mrw(CEntity entity, CLineType lineType) => entity.LineType = lineType; }
+internal static class to { public static CLineType lhc(CEntity entity) => entity.LineType; }
+internal static class ahj { public static void miq(CBitmap bitmap, Vector2d location) => bitmap.Location = location; }
+internal static class ahk { public static void mis(CBitmap bitmap, double rotation) => bitmap.Rotation = rotation; }
+internal static class ahl { public static void miu(CBitmap bitmap, bool isFlipped) => bitmap.IsFlipped = isFlipped; }
+internal static class CircleRadiusWriter { public static void msc(CEntity entity, SkiaSharp.SKColor? color) => entity.Color = color; }
+internal static class amb { public static SkiaSharp.SKColor? msa(CEntity entity) => entity.Color; }
+internal static class CircleStartWriter { public static void msg(CEntity entity, CCommonType type) => entity.CommonType = type; }
+internal static class amd { public static CCommonType mse(CEntity entity) => entity.CommonType; }
+internal static class CircleEndWriter { public static void msk(CEntity entity, string name) => entity.LineTypeName = name; }
+internal static class amf { public static string msi(CEntity entity) => entity.LineTypeName; }
+internal static class CircleSweepWriter { public static void mso(CEntity entity, string name) => entity.LayerName = name; }
+internal static class amh { public static string msm(CEntity entity) => entity.LayerName; }
+internal static class CircleFlagWriter { public static void mss(CEntity entity, int colorNumber) => entity.ColorNumber = colorNumber; }
+internal static class amj { public static int msq(CEntity entity) => entity.ColorNumber; }
+internal static class CircleTagWriter { public static void msw(CEntity entity, string ext) => entity.Ext = ext; }
+internal static class aml { public static string msu(CEntity entity) => entity.Ext; }
+internal static class amn { public static string msy(CEntity entity) => entity.Handle; }
+internal static class amp { public static long mtc(CEntity entity) => entity.LineNumber; }
+internal static class amq { public static void mte(CEntity entity, long lineNumber) => entity.LineNumber = lineNumber; }
+internal static class amw { public static Vector2d mtq(Vector2d v, Matrix3x2d m) => v.Transform(m); }
+internal static class RadianSelector { public static double lre(Vector2d v) => v.Angle(); }
+internal static class ane { public static void mue(CEntity entity, Vector2d v) => entity.Translate(v); }
+internal static class pr { public static Vector2d kzh() => Vector2d.Zero; }
+internal static class sj
+{
+    public static bool ler(Vector2d position, Vector2d start, Vector2d end, double maxDistance, out double t, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal, out double? curvature) =>
+        position.GetNearest(start, end, maxDistance, out t, out nearest, out tangent, out normal, out curvature);
+}
+internal static class AS
+{
+    public static bool GetNearest(Vector2d position, Vector2d start, Vector2d end, double maxDistance, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal, out double? curvature) =>
+        position.GetNearest(start, end, maxDistance, out _, out nearest, out tangent, out normal, out curvature);
+}
+internal static class aqn { public static BoundsD naw(CEntity entity) => entity.GetBounds(); }
+internal static class yq { public static Vector2d lrg(ref BoundsD bounds) => bounds.Center(); }
+internal static class cbu { public static void pxn(CEntity entity, Vector2d center, double angle) => entity.Rotate(center, angle); }
+
+// Proxies that cadpath's PathHolders also declares under other members; when both are in the
+// build, these members join its classes.
+internal static class SmoothFlagSetter { public static void mta(CEntity entity, string handle) => entity.Handle = handle; }
+internal static class alw { public static int mrq(CEntity entity) => entity.LayerID; }
+internal static class AngleConverter { public static double lye(double radians) => radians.ToDegree(); }
+internal static class VectorLength { public static double lbn(ref Vector2d v) => v.Length; }
+internal static class DefaultContext { public static CLayerGroup luo() => CLayerGroup.Instance; }
+internal static class CGRulesManager { public static List<CGRule> GetRules(CPosition position, CPosition prev, CPosition next, int sampleIndex) => position.GetRatioGRules(prev, next, sampleIndex); }

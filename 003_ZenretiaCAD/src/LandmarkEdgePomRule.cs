@@ -55,11 +55,11 @@ internal sealed class LandmarkEdgePomRule: PomApplyHandler
         if (direction == POMApplyDirection.Horizontal)
         {
             // 反対側のランドマーク取得
-            var starts = landmarks.GetValueOrDefault(LandmarkPoint.B);
+            var starts = landmarks.GetValueOrDefault(LandmarkPoint.B, []);
             // VX is the preferred stop, and C is used only when no VX vertex exists.
-            var stops = landmarks.GetValueOrDefault(LandmarkPoint.VX);
+            var stops = landmarks.GetValueOrDefault(LandmarkPoint.VX, []);
             if (stops.Count == 0)
-                stops = landmarks.GetValueOrDefault(LandmarkPoint.C);
+                stops = landmarks.GetValueOrDefault(LandmarkPoint.C, []);
 
             // Both a start and a stop are required before the second walk.
             if (starts.Count == 0 || stops.Count == 0)

@@ -210,7 +210,7 @@ namespace Zenretia.CAD.Models
             // one would let the path and the corners disagree.
             skPath = null;
             boundsPoints = null;
-            asc.ndy(this);
+            base.InvalidateGeometry();
         }
 
         public override BoundsD GetBounds()

@@ -205,6 +205,19 @@ public partial class CDesign : CObject {
         return new(matched, overlap);
     }
 
+    /// <summary>
+    /// A span whose first and last samples lie at the ends of the neighbours it runs along is the
+    /// whole of those neighbours, which report the overlap themselves.
+    /// </summary>
+    static bool IsSpanCovered(Candidate part, List<(Candidate, BoundsD)> neighbours, int start, int end, int startNeighbour, int endNeighbour, double tolerance) {
+        if (startNeighbour < 0 || endNeighbour < 0) {
+            return false;
+        }
+
+        return HitTestPart(neighbours[startNeighbour].Item1, part.Points[start].Item1, tolerance)
+            && HitTestPart(neighbours[endNeighbour].Item1, part.Points[end].Item1, tolerance);
+    }
+
     static bool HitTestPart(Candidate part, Vector2d point, double tolerance) {
         Vector2d offset = part.Points[0].Item1 - point;
 

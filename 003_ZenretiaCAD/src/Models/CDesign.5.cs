@@ -52,7 +52,7 @@ namespace Zenretia.CAD.Models {
         public static string GetNextPieceName(List<CPiece> pieces, string pieceName = null)
         {
             String rootName = pieceName;
-            if string.IsNullOrWhiteSpace((rootName)) rootName = "A";
+            if (string.IsNullOrWhiteSpace(rootName)) rootName = "A";
 
             int rootNumber = 1;
             if (!pieces.Any(p => p.Name == rootName)) return rootName;
@@ -91,7 +91,7 @@ namespace Zenretia.CAD.Models {
             if (addOrigin) known.AddRange(this.Pieces);
                 
             foreach (var p in pieces) {
-                if string.IsNullOrWhiteSpace((p.Pack().PieceName)) p.Pack().PieceName = "";
+                if (string.IsNullOrWhiteSpace(p.Pack().PieceName)) p.Pack().PieceName = "";
 
                 if (known.Any(pc => pc.Name == p.Pack().PieceName)) {
                     data = (p.Pack().PieceName, 1);
@@ -130,7 +130,7 @@ namespace Zenretia.CAD.Models {
             this.Grading.Reference = string.Empty;
             this.Grading.Sizes = Array.Empty<string>();
 
-            if string.IsNullOrWhiteSpace((gradingData)) {
+            if (string.IsNullOrWhiteSpace(gradingData)) {
                 this.Grading.ClearGraded();
 
                 InvalidateGradingEntities();
@@ -261,7 +261,7 @@ namespace Zenretia.CAD.Models {
 
             foreach (var piece in remove) {
                 foreach (var entity in piece.Entities) {
-                    invalidEntities.Add(entity);
+                    invalidEntityList.Add(entity);
                     layerType = entity.Layer.Type;
                     isSpecial = layerType is CLayerType.Reference or CLayerType.Grading;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenretia.Numerics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models
 {

@@ -204,7 +204,7 @@ public partial class CDesign : CObject
                                 }
                                 if (skip != true)
                                 {
-                                    foreach (CEdge edge in path.Edges)
+                                    foreach (CEdge edge in path.Edges())
                                     {
                                         // Edges use a fixed threshold from IndexConstants, not
                                         // maxLength. An edge is reported only when its segment is

@@ -201,6 +201,15 @@ public abstract class CEntity : CObject, IDrawable
     /// </summary>
     public virtual void ResetSegments() => InvalidateGeometry();
 
+    /// <summary>
+    /// Drops the grading rules of the entity's positions.
+    /// </summary>
+    public void ClearPositions()
+    {
+        foreach (var position in Positions())
+            position.ClearGRules();
+    }
+
     public virtual bool IsOverlapLine(CObject obj, double tolerance = 0.01) => false;
 
     #endregion

@@ -29,7 +29,7 @@ namespace Zenretia.CAD.Models
 			set => tr = value;
 		}
 
-		public bool HasGrading => !Delta.X.EqualsTo(0) || !Delta.Y.EqualsTo(0) || !Translate.X.EqualsTo(0) || !Translate.Y.EqualsTo(0);
+		public bool HasGrading => !Delta.EqualsTo(Vector2d.Zero) || !Translate.EqualsTo(Vector2d.Zero);
 
 		/// <summary>The size the rule belongs to.</summary>
 		public string Type { get => Size; set => Size = value; }

@@ -177,7 +177,7 @@ public class CGuideLine : CObject
     {
         if (bounds.IsEmpty) return GetSegment(1);
 
-        var center = bounds.Center;
+        var center = bounds.Center();
         var start = GetNearest(center);
         var direction = Direction;
         var halfLength = bounds.Size.ToLength() + 1;
@@ -212,4 +212,26 @@ public class CGuideLine : CObject
 
     /// <inheritdoc/>
     public override string ToString() => $"{Position}, {Type}, {Degree}";
+}
+
+/// <summary>
+/// The arithmetic of the guide lines: angles in degrees and radians, products and the tolerance of
+/// their comparisons.
+/// </summary>
+internal static class MathD
+{
+    public static double ToRadians(double degrees) => degrees.ToRadian();
+    public static double ToDegrees(double radians) => radians.ToDegree();
+    public static double Cos(double radians) => Math.Cos(radians);
+    public static double Sin(double radians) => Math.Sin(radians);
+    public static double Atan2(double y, double x) => Math.Atan2(y, x);
+    public static double Dot(Vector2d a, Vector2d b) => Vector2d.Dot(a, b);
+    public static double Abs(double value) => Math.Abs(value);
+}
+
+internal static class Arithmetic
+{
+    public const double Epsilon = 1e-9;
+
+    public static double Abs(this double value) => Math.Abs(value);
 }

@@ -1,7 +1,6 @@
 using SkiaSharp;
 
 
-using Zenretia.CAD.Drawing;
 using Zenretia.CAD.Painting;
 
 using ADisplayFormatAttribute = System.ComponentModel.DataAnnotations.DisplayFormatAttribute;

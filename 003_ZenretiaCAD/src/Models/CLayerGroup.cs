@@ -1,9 +1,7 @@
 using SkiaSharp;
 
 
-using Zenretia.CAD.Drawing;
 using Zenretia.CAD.Painting;
-using Zenretia.CAD.SkiaSharpExtension;
 
 namespace Zenretia.CAD.Models;
 

@@ -9,7 +9,7 @@ namespace Zenretia.CAD.Models
         public CLayerGroupAutoRestore(CLayerGroup group)
         {
             _group = group;
-            foreach (var layer in group.All().Except(_visibleLayerTypes.Select(_ => group[_])))
+            foreach (var layer in group.Layers.Except(_visibleLayerTypes.Select(_ => group[_])))
             {
                 _status.Add(layer.Type, layer);
             }
@@ -19,7 +19,7 @@ namespace Zenretia.CAD.Models
         {
             foreach (var item in _status)
             {
-                _group[item.Key].CopyFrom(item.Value);
+                item.Value.Copy(_group[item.Key]);
             }
         }
     }

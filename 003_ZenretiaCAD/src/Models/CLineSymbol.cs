@@ -1,11 +1,10 @@
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.Extensions;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
-using Zenretia.CAD.Models.Symbols;
 
 namespace Zenretia.CAD.Models
 {
@@ -383,7 +382,7 @@ namespace Zenretia.CAD.Models
                         for (int i = 1; i < path.Count - 1; i++)
                         {
                             var point = path[i];
-                            var value = m.Value * point.ToPoint();
+                            var value = m.Value.Apply(point.ToPoint());
                             // Interior points belong to exactly one run, so Add cannot collide.
                             // Only the run ends are shared between runs and need TryAdd or
                             // overwrite.
@@ -442,12 +441,12 @@ namespace Zenretia.CAD.Models
             var n = list[index + 1];
 
             if (p == null || n == null) return;
-            if (!p.HasNotch && !n.HasNotch) return;
+            if (!p.HasGrading && !n.HasGrading) return;
 
             var rules = CGRulesManager.GetRules(position, p, n, sampleIndex);
             if (rules.Count == 0) return;
 
-            position.SetRules(rules);
+            position.Rules = rules;
         }
 
         /// <summary>
@@ -490,12 +489,12 @@ namespace Zenretia.CAD.Models
             // A point with fewer rules than sizeID + 1 keeps its position for that size.
             if (start.Rules.Count > sizeID)
             {
-                q0 += start.Rules[sizeID].Offset;
+                q0 += start.Rules[sizeID].Translate;
             }
 
             if (end.Rules.Count > sizeID)
             {
-                q1 += end.Rules[sizeID].Offset;
+                q1 += end.Rules[sizeID].Translate;
             }
 
             var source = new Matrix3x3d(p0, p1, p0 + (p1 - p0).Normal(true));
@@ -516,7 +515,7 @@ namespace Zenretia.CAD.Models
 
             foreach (var point in list.Skip(1).SkipLast(1))
             {
-                dict[point] = m.Value * point.ToPoint();
+                dict[point] = m.Value.Apply(point.ToPoint());
             }
 
             dict[end] = q1;
@@ -637,7 +636,7 @@ namespace Zenretia.CAD.Models
             {
                 for (int i = 0; i < Count; i++)
                 {
-                    _handles[i].Translate(_handles[i].ToPoint().Scale(scale));
+                    _handles[i].Translate(_handles[i].ToPoint() * scale);
                 }
             }
             finally
@@ -657,7 +656,7 @@ namespace Zenretia.CAD.Models
             {
                 for (int i = 0; i < Count; i++)
                 {
-                    _handles[i].Translate(_handles[i].ToPoint().Scale(scale));
+                    _handles[i].Translate(new Vector2d(_handles[i].ToPoint().X * scale.X, _handles[i].ToPoint().Y * scale.Y));
                 }
             }
             finally
@@ -668,6 +667,18 @@ namespace Zenretia.CAD.Models
             InvalidateVisual();
         }
         #endregion
+
+        private bool _offsetting;
+
+        private ObservableCollection<CEntity> _entities => Entities;
+
+        protected virtual bool IsGradable => GradingIntersect;
+
+        private CHandle _NewHandle(Vector2d position) => new(this, position);
+
+        private void InvalidateVisual() => InvalidateGeometry();
+
+        private static void InvalidateSpatialIndexNode(CEntity entity) => entity.InvalidateGeometry();
 
         #region Base Event
         /// <summary>

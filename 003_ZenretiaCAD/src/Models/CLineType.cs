@@ -30,5 +30,4 @@ public enum CLineType
 
     [LocalizedDescription(nameof(Resources.Dash_double_dotted_line), typeof(Resources))]
     DashDoubleDotted,
-    Dash = Dashed,
 }

@@ -277,4 +277,14 @@ public abstract class CObject : NotifyBase {
     public override string ToString() => $"{ID}, {Name}";
 
     internal enum ChangeKind { Visibility, Lock, Selection, Activity, Refresh }
+
+    /// <summary>
+    /// Only a shown object holds a lock.
+    /// </summary>
+    bool IsShadow() => _isVisible;
+
+    /// <summary>
+    /// A locked layer locks what stands on it.
+    /// </summary>
+    bool IsInsisted => Layer?.IsLocked == true;
 }

@@ -48,7 +48,7 @@ public static class CPOMApplier
             return false;
         }
 
-        if (!iei.TryGetValue(item.DataType, out var handler))
+        if (!iei.TryGetValue(item.Type, out var handler))
         {
             return false;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Zenretia.Dxf.Common;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
@@ -184,7 +183,7 @@ public partial class CPOMData
 
 		foreach (CVertex vertex in boundary.EnumerateVertices())
 		{
-			CLandmark landmark = vertex.GetLandmark();
+			CLandmark landmark = vertex.Landmark;
 			if (landmark == null)
 				continue;
 
@@ -220,12 +219,56 @@ public partial class CPOMData
 		ApplyPomPreset();
 	}
 
+	/// <summary>
+	/// Each seam group of a trouser half becomes one item that measures its edges along the
+	/// outline.
+	/// </summary>
+	private void UpdatePOM_Seams()
+	{
+		if (_lastUpdated == null)
+			return;
+
+		Dictionary<POMGroupType, List<CEdge>> groups = BuildSeamGroups();
+		FillMissingGroups(groups);
+		bool front = !IsPresent(LandmarkPoint.CENTER_BACK_WAIST);
+		foreach (var (group, edges) in groups)
+		{
+			if (edges.Count == 0)
+				continue;
+
+			POMDataType type = group switch
+			{
+				POMGroupType.OutSeam => POMDataType.OutSeam,
+				POMGroupType.Waist => POMDataType.WaistGirth,
+				POMGroupType.LegOpening => POMDataType.LegOpening,
+				POMGroupType.Opening => POMDataType.SleeveOpening,
+				POMGroupType.InSeam => front ? POMDataType.FrontInSeam : POMDataType.BackInSeam,
+				POMGroupType.Rise => front ? POMDataType.FrontRise : POMDataType.BackRise,
+				_ => POMDataType.SWEEP,
+			};
+			CPOMItem item = new(type, edges.Sum(e => e.Length));
+			item.Edges.AddRange(edges);
+			if (edges[0].PrevVertex is CVertex first && edges[^1].NextVertex is CVertex last)
+				item.Points.AddRange([first.Position, last.Position]);
+			Items.Add(item);
+		}
+	}
+
+	/// <summary>
+	/// A measure is kept once, the first found; the hem measures may stand more than once.
+	/// </summary>
+	private void ApplyPomPreset()
+	{
+		HashSet<POMDataType> seen = [];
+		Items.RemoveAll(item => !IsExemptFromPresets(item.Type) && !seen.Add(item.Type));
+	}
+
 	private void AddItem(POMDataType type, Vector2d from, Vector2d to)
 	{
 		// The value is the straight-line distance. Both endpoints are kept as argument points,
 		// from first, then to.
 		CPOMItem item = new(type, (to - from).Length);
-		item.GetAllArgumentPoints().AddRange([from, to]);
+		item.Points.AddRange([from, to]);
 		Items.Add(item);
 	}
 
@@ -875,7 +918,7 @@ public partial class CPOMData
 					continue;
 
 				List<(CEdge, CVertex)> selected = forward.GetRange(0, index + 1);
-				double d = selected.Sum(v => v.Item1.SeamLength);
+				double d = selected.Sum(v => v.Item1.Length);
 
 				if (d < delta)
 				{
@@ -905,7 +948,7 @@ public partial class CPOMData
 			if (nextEdge == null)
 				return [];
 
-			CVertex nextVertex = clockwise ? nextEdge.To : nextEdge.From;
+			CVertex nextVertex = clockwise ? nextEdge.NextVertex : nextEdge.PrevVertex;
 
 			if (nextVertex == null)
 				return [];

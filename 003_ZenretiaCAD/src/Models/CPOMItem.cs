@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using SkiaSharp;
-using Zenretia.CAD.Types;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models
@@ -34,10 +33,10 @@ namespace Zenretia.CAD.Models
                 if (Points.Count == 2)
                 {
                     using SKPathBuilder path = new();
-                    path.MoveTo(Points[0].ToPoint());
+                    path.MoveTo(Points[0].ToSKPoint());
                     for (int i = 1; i < Points.Count; i++)
                     {
-                        path.LineTo(Points[i].ToPoint());
+                        path.LineTo(Points[i].ToSKPoint());
                     }
                     return path.Detach();
                 }

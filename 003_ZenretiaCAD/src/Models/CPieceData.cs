@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
-using Zenretia.CAD.Drawing;
 using Zenretia.Dxf;
 
 namespace Zenretia.CAD.Models

@@ -182,6 +182,10 @@ namespace Zenretia.CAD.Models
         string MaterialListF = string.Empty;
         #endregion StyleData
 
+        static readonly string UserName = Environment.UserName;
+        static readonly string website = string.Empty;
+        static readonly string product = string.Empty;
+
         public CStyleData()
         {    
             // Dxfへ

@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using Zenretia.CAD.Models.Extensions;
+using SkiaSharp;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
@@ -79,14 +79,14 @@ public abstract class CSymbol : CFrame
 	public CSymbol(CSymbolType type)
 	{
 		SymbolType = type;
-		Layer = new() { Layer = CAD.Layer, LayerType = CLayerType.TableHandleLayer };
+		Layer = new(SKColors.Black, SKColors.White) { Type = CLayerType.TableHandleLayer };
 		// Only added entities get Parent and LayerID set here; see OnEntityChanged.
 		Entities.CollectionChanged += OnEntityChanged;
 	}
 
 	#region Bounds
 
-	public override BoundsD GetBounds() => Entities.Select(m => m.Bounds).Accumulate();
+	public override BoundsD GetBounds() => Entities.Select(m => m.Bounds).GetBounds();
 
 	/// <summary>
 	/// Corners come in order Position, RightBottom, RightTop, LeftTop.
@@ -94,10 +94,10 @@ public abstract class CSymbol : CFrame
 	public IEnumerable<Vector2d> GetBoundPoints()
 	{
 		var bounds = Bounds;
-		yield return bounds.Position;
-		yield return bounds.RightBottom;
-		yield return bounds.RightTop;
-		yield return bounds.LeftTop;
+		yield return new(bounds.MinX, bounds.MinY);
+		yield return new(bounds.MaxX, bounds.MinY);
+		yield return new(bounds.MaxX, bounds.MaxY);
+		yield return new(bounds.MinX, bounds.MaxY);
 	}
 
 	#endregion
@@ -249,14 +249,15 @@ public abstract class CSymbol : CFrame
 
 		nearestPoint = null;
 		double minimum = maxDistance;
-		for(var i = 0; i < Points.Count; i++)
+		var points = BoundsPoints;
+		for(var i = 0; i < points.Count; i++)
 		{
 			// The index wraps so the edge from the last point back to the first is tested too.
-			var (x, y) = (Points[i], Points[(i + 1) % Points.Count]);
+			var (x, y) = (points[i], points[(i + 1) % points.Count]);
 			if(!AS.GetNearest(position, x, y, maxDistance, out var sel, out var _, out var _, out var _)) { continue; }
 			if(sel is null) { continue; }
-			var v = sel.Value.Sub(position);
-			var length = v.Length();
+			var v = sel.Value - position;
+			var length = v.Length;
 			if(length >= minimum) { continue; }
 
 			minimum = length;
@@ -267,13 +268,13 @@ public abstract class CSymbol : CFrame
 	}
 
 	public override bool IsOverlapLine(CObject obj, double tolerance = 0.01d) => false;
-	public override bool IsInside(Vector2d v) => Points.Contains(v);
+	public override bool IsInside(Vector2d v) => BoundsPoints.Contains(v);
 
 	#region Grading
 
 	public override CEntity InitializeGradingPositions()
 	{
-		if(Handle is not null) { Handle.Position = Location; }
+		if(GradingHandle is not null) { GradingHandle.Position = Location; }
 		return this;
 	}
 
@@ -283,13 +284,44 @@ public abstract class CSymbol : CFrame
 		if(GradingHandle is null) { return; }
 		// A size ID past the end of Gradings leaves the symbol in place. Each call adds the shift
 		// again, so repeated calls move it further.
-		if(GradingHandle.Gradings.Count <= sizeID) { return; }
-		Translate(GradingHandle.Gradings[sizeID].vector);
+		if(GradingHandle.GRules.Count <= sizeID) { return; }
+		Translate(GradingHandle.GRules[sizeID].Translate);
 	}
 
 	public override void UpdateGRules(CPosition position, int sampleIndex = -1) { }
 
 	#endregion
+
+	/// <summary>
+	/// A symbol follows its grading handle from size to size.
+	/// </summary>
+	public bool GradingIntersect { get; set; } = true;
+
+	/// <summary>
+	/// Attributes of the symbol as the file gives them; a clone carries them over.
+	/// </summary>
+	[Browsable(false)]
+	public CEntity? Target { get; set; }
+
+	[Browsable(false)]
+	public string? Parameter { get; set; }
+
+	[Browsable(false)]
+	public string? Instance { get; set; }
+
+	[Browsable(false)]
+	public string? EntityMark { get; set; }
+
+	[Browsable(false)]
+	public List<string>? RytCodeList { get; set; }
+
+	[Browsable(false)]
+	public List<string>? RytCommonCodeList { get; set; }
+
+	/// <summary>
+	/// The symbol moved: its measures are taken anew.
+	/// </summary>
+	protected virtual void OnMove() => InvalidateGeometry();
 
 	#region Events
 

@@ -102,7 +102,7 @@ public class LandmarkJsonConverter : JsonConverter<CLandmark>
                 reader.Read();
                 if (propName == "ID")
                 {
-                    landmark.DXFFileID = reader.GetString();
+                    landmark.Name = reader.GetString();
                 }
             }
         }
@@ -113,7 +113,7 @@ public class LandmarkJsonConverter : JsonConverter<CLandmark>
     public override void Write(Utf8JsonWriter writer, CLandmark landmark, JsonSerializerOptions options)
     {
         writer.WriteStartObject();
-        writer.WriteString("ID", landmark.ValueAsProperty);
+        writer.WriteString("ID", landmark.Name);
         writer.WriteEndObject();
     }
 }
