@@ -11,7 +11,7 @@ public partial class Arc
 
     public override void UpdateGrading(int sizeID)
     {
-        if (!IsGrading)
+        if (!Handle.IsGrading)
             return;
 
         // A size with no rule leaves the arc unchanged.
@@ -19,7 +19,7 @@ public partial class Arc
             return;
 
         // Grading only moves the centre. Radius and angles stay, so the whole arc shifts.
-        Center = Center + Handle.GRules[sizeID].Value;
+        Center = Center + Handle.GRules[sizeID].Y;
     }
 
     public override void UpdateGRules(CPosition position, int sampleIndex = -1)

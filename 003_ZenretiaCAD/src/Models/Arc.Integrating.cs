@@ -19,7 +19,7 @@ public partial class Arc
         {
             var angle = StartAngle + step * j;
 
-            yield return Vector2d.FromAngleRad(Center, Radius, Angle.ToRadians(angle));
+            yield return Vector2d.FromAngleRad(Center, Radius, angle.ToRadian());
         }
     }
 
@@ -30,7 +30,7 @@ public partial class Arc
         {
             var angle = StartAngle + step * j;
 
-            yield return Vector2d.FromAngleRad(Center, Radius, Angle.ToRadians(angle));
+            yield return Vector2d.FromAngleRad(Center, Radius, angle.ToRadian());
         }
     }
 
@@ -43,28 +43,28 @@ public partial class Arc
     /// <summary>
     /// For example, radius 10 and sweep 90° give 10 × π/2 ≈ 15.708.
     /// </summary>
-    protected override double GetLength() => Radius * Angle.ToRadians(Math.Abs(SweepAngle));
+    protected override double GetLength() => Radius * Math.Abs(SweepAngle).ToRadian();
 
     /// <returns>始点（isStart が false なら終点）からの弧の長さ。</returns>
     public double GetLength(Vector2d position,
         out Vector2d? lengthPoint, out Vector2d? tangent, out Vector2d? normal, out double? curvature, bool isStart = true)
     {
-        normal = (position - Center).Normalized;
+        normal = (position - Center).Normalized();
 
         // The point is projected radially onto the full circle and not limited to the arc span, so
         // the length may reach beyond the arc.
         lengthPoint = Center + normal * Radius;
 
-        var angle = Angle.ToDegrees((position - Center).Angle);
+        var angle = (position - Center).Angle().ToDegree();
 
         tangent = normal.GetValueOrDefault().Tangent(false);
         curvature = 1 / Radius;
 
         var arcLength = isStart
-            ? Angle.Difference(StartAngle, angle, IsCCW)
-            : Angle.Difference(angle, EndAngle, IsCCW);
+            ? StartAngle.SweepAngle(angle, IsCCW)
+            : angle.SweepAngle(EndAngle, IsCCW);
 
-        return Radius * Angle.ToRadians(Math.Abs(arcLength));
+        return Radius * Math.Abs(arcLength).ToRadian();
     }
 
     /// <summary>

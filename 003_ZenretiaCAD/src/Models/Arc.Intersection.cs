@@ -61,8 +61,8 @@ public partial class Arc
         var offset = position - Center;
         var distance = offset.Length;
         var gap = Math.Abs(distance - Radius);
-        var angle = Angle.ToDegrees((position - Center).Angle);
-        var sweep = Angle.Difference(StartAngle, angle, IsCCW);
+        var angle = (position - Center).Angle().ToDegree();
+        var sweep = StartAngle.SweepAngle(angle, IsCCW);
 
         // A point inside the circle is accepted at any distance; a point outside only within
         // maxDistance of the circle.
@@ -146,7 +146,7 @@ public partial class Arc
 
         // The line through the point and the centre meets the circle at two opposite points. The
         // one nearest referencePoint wins.
-        foreach (var item in (point, Center).GetCircleIntersections(Center, Radius))
+        foreach (var item in (point, Center).GetIntersection(Center, Radius))
         {
             var offset = item - referencePoint;
             var distance = offset.Length;
@@ -173,7 +173,7 @@ public partial class Arc
         tools = [];
 
         // When isInside is set, a failed bounds test returns nothing before any edge is examined.
-        if (isInside && !GetBounds(false).IsZone(obj.GetBounds(false), 1.0))
+        if (isInside && !Bounds.IsZone(obj.GetBounds(false), 1.0))
             return [];
 
         var points = new List<Vector2d>();
@@ -209,7 +209,7 @@ public partial class Arc
         }
         else if (obj is CPath path)
         {
-            foreach (var e in path.Edges)
+            foreach (var e in path.Edges())
             {
                 foreach (var p in e.GetIntersection(this, isInside))
                 {
@@ -261,7 +261,7 @@ public partial class Arc
         if (End.IsOnSegment(start, end))
             yield return End;
 
-        foreach (var item in (start, end).GetCircleIntersections(Center, Radius))
+        foreach (var item in (start, end).GetIntersection(Center, Radius))
         {
             if (isInside)
             {
@@ -289,7 +289,7 @@ public partial class Arc
         if (End.IsOnCircle(center, radius, 0.0001))
             yield return End;
 
-        foreach (var item in (Center, Radius).GetCircleIntersections(center, radius))
+        foreach (var item in (Center, Radius).GetIntersection(center, radius))
         {
             if (isInside && !this.IsInside(item, null))
                 continue;
@@ -319,7 +319,7 @@ public partial class Arc
         if (this.IsInside(arc.End, null))
             yield return arc.End;
 
-        foreach (var item in (Center, Radius).GetCircleIntersections(arc.Center, arc.Radius))
+        foreach (var item in (Center, Radius).GetIntersection(arc.Center, arc.Radius))
         {
             if (isInside)
             {
@@ -355,8 +355,8 @@ public partial class Arc
         {
             Center = center,
             Radius = (start - center).Length,
-            StartAngle = Angle.ToDegrees((start - center).Angle),
-            EndAngle = Angle.ToDegrees((end - center).Angle),
+            StartAngle = (start - center).Angle().ToDegree(),
+            EndAngle = (end - center).Angle().ToDegree(),
             IsCCW = isCCW
         };
     }
@@ -367,8 +367,8 @@ public partial class Arc
         {
             Center = center,
             Radius = (start - center).Length,
-            StartAngle = Angle.ToDegrees((start - center).Angle),
-            EndAngle = Angle.ToDegrees((end - center).Angle),
+            StartAngle = (start - center).Angle().ToDegree(),
+            EndAngle = (end - center).Angle().ToDegree(),
             IsCCW = isCCW
         };
     }

@@ -118,15 +118,15 @@ public partial class Arc
 
     [CategoryAttribute("Attribute")]
     [Display(Name = "Sweep Angle", Order = 17)]
-    public double SweepAngle => Angle.Difference(StartAngle, EndAngle, IsCCW);
+    public double SweepAngle => StartAngle.SweepAngle(EndAngle, IsCCW);
 
     [CategoryAttribute("Attribute")]
     [Display(Name = "Start Point", Order = 18)]
-    public Vector2d Start => Vector2d.FromAngleRad(Center, Radius, Angle.ToRadians(StartAngle));
+    public Vector2d Start => Vector2d.FromAngleRad(Center, Radius, StartAngle.ToRadian());
 
     [CategoryAttribute("Attribute")]
     [Display(Name = "End Point", Order = 19)]
-    public Vector2d End => Vector2d.FromAngleRad(Center, Radius, Angle.ToRadians(EndAngle));
+    public Vector2d End => Vector2d.FromAngleRad(Center, Radius, EndAngle.ToRadian());
 
     /// <summary>
     /// This is the main handle's position, which is not necessarily GradingHandle.
@@ -193,6 +193,48 @@ public partial class Arc
         // step with the shape.
         mIsGradingHandleValid = false;
     }
+
+    #endregion
+
+    #region Handles and attributes
+
+    CHandle? mHandle;
+
+    /// <summary>
+    /// The main handle of the arc; without one of its own it is the grading handle at the middle.
+    /// </summary>
+    [Browsable(false)]
+    public new CHandle Handle
+    {
+        get => mHandle ?? GradingHandle;
+        set => mHandle = value;
+    }
+
+    [Browsable(false)] public bool IsX0 { get; set; }
+    [Browsable(false)] public bool IsY0 { get; set; }
+    [Browsable(false)] public bool IsGY045 { get; set; }
+    [Browsable(false)] public bool IsGY405 { get; set; }
+    [Browsable(false)] public bool IsGY090 { get; set; }
+
+    /// <summary>
+    /// On a copy made for picking: the arc it was made from and that arc's grading rules.
+    /// </summary>
+    [Browsable(false)] public CEntity? OriginalEntity { get; set; }
+    [Browsable(false)] public List<CGRule>? OriginalGRules { get; set; }
+
+    [Browsable(false)] public Vector2d StartPosition => Start;
+    [Browsable(false)] public Vector2d EndPosition => End;
+    [Browsable(false)] public Vector2d StartPoint => Start;
+    [Browsable(false)] public Vector2d EndPoint => End;
+
+    /// <summary>
+    /// True when <paramref name="v"/> lies on the arc, within <paramref name="tolerance"/> of its
+    /// circle and inside its sweep.
+    /// </summary>
+    public bool IsInside(Vector2d v, double? tolerance)
+        => v.IsNearest(Center, Radius, Start, Math.Abs(SweepAngle), IsCCW, tolerance ?? IndexConstants.DoubleConstant(9));
+
+    public bool Contains(Vector2d v, double tolerance) => IsInside(v, tolerance);
 
     #endregion
 }

@@ -11,12 +11,12 @@ public partial class Arc
     public void EditStart(Vector2d start)
     {
         // Only the angle changes. The given point need not be on the circle, and the radius stays.
-        StartAngle = Angle.ToDegrees((start - Center).Angle);
+        StartAngle = (start - Center).Angle().ToDegree();
     }
 
     public void EditEnd(Vector2d end)
     {
-        EndAngle = Angle.ToDegrees((end - Center).Angle);
+        EndAngle = (end - Center).Angle().ToDegree();
     }
     #endregion
 
@@ -45,7 +45,7 @@ public partial class Arc
             isClosed = true;
         }
 
-        var path = new CPath(new CSegment(points.ToList(), isClosed));
+        var path = new CPath(CSegment.Create(points.ToList(), isClosed));
 
         path.IsVisible = IsVisible;
         path.IsLocked = IsLocked;
@@ -53,11 +53,6 @@ public partial class Arc
         path.LineType = LineType;
         path.LineWeight = LineWeight;
         path.Color = Color;
-        path.IsX0 = IsX0;
-        path.IsY0 = IsY0;
-        path.IsGY045 = IsGY045;
-        path.IsGY405 = IsGY405;
-        path.IsGY090 = IsGY090;
 
         if (path.IsClosed)
         {
@@ -67,12 +62,12 @@ public partial class Arc
 
                 if (vertex is not null)
                 {
-                    path = path.Trim(vertex.Position, false);
+                    path = path.Trim([vertex.Position]) ?? path;
                 }
             }
         }
 
-        path.InitializeGrading();
+        path.InitializeGradingPositions();
 
         return path;
     }
@@ -142,8 +137,8 @@ public partial class Arc
         {
             // Each cut is rebuilt by turning Start about the centre, so both ends lie exactly on
             // the circle at this radius.
-            var head = Vector2d.Rotate(Center, Start - Center, Angle.Between(Center, Start, vertices[i]));
-            var tail = Vector2d.Rotate(Center, Start - Center, Angle.Between(Center, Start, vertices[i + 1]));
+            var head = Vector2d.Rotate(Center, Start - Center, Center.Angle(Start, vertices[i]));
+            var tail = Vector2d.Rotate(Center, Start - Center, Center.Angle(Start, vertices[i + 1]));
 
             var arc = Create(Center, head, tail);
 

@@ -19,7 +19,7 @@ public partial class Arc : CConic
     {
         if (handle != null)
         {
-            Manager.Add(handle, this);
+            Handle = handle;
         }
 
         var g = handle;
@@ -29,7 +29,7 @@ public partial class Arc : CConic
             g.IsGrading = true;
         }
 
-        GradingManager.Add(this, g);
+        GradingHandle = g;
     }
 
     public override Arc Clone(bool isPicking = false)
@@ -69,7 +69,7 @@ public partial class Arc : CConic
         }
 
         // The handle is cloned last so that it can be attached to the finished copy.
-        c.Handle = CHandle.Clone(this.Handle, c, isPicking);
+        c.Handle = this.Handle.Clone(c, isPicking);
 
         return c;
     }
@@ -109,8 +109,8 @@ public partial class Arc : CConic
         var end = Vector2d.Transform(End, m);
 
         Center = Vector2d.Transform(Center, m);
-        StartAngle = Angle.ToDegrees((start - Center).Angle);
-        EndAngle = Angle.ToDegrees((end - Center).Angle);
+        StartAngle = (start - Center).Angle().ToDegree();
+        EndAngle = (end - Center).Angle().ToDegree();
 
         InvalidateGeometry();
     }
@@ -127,8 +127,8 @@ public partial class Arc : CConic
         // added.
         Center = Vector2d.Rotate(v, Center - v, r);
 
-        StartAngle = StartAngle + Angle.ToDegrees(r);
-        EndAngle = EndAngle + Angle.ToDegrees(r);
+        StartAngle = StartAngle + r.ToDegree();
+        EndAngle = EndAngle + r.ToDegree();
 
         InvalidateGeometry();
     }
@@ -144,7 +144,7 @@ public partial class Arc : CConic
         if (!Start.AreEqual(projectedStart, 0.0001))
         {
             var distance = Start.DistanceToLine(v0, v1);
-            start = projectedStart + (projectedStart - Start).Normalized * distance;
+            start = projectedStart + (projectedStart - Start).Normalized() * distance;
         }
 
         var end = End;
@@ -152,18 +152,18 @@ public partial class Arc : CConic
         if (!End.AreEqual(projectedEnd, 0.0001))
         {
             var distance = End.DistanceToLine(v0, v1);
-            end = projectedEnd + (projectedEnd - End).Normalized * distance;
+            end = projectedEnd + (projectedEnd - End).Normalized() * distance;
         }
 
         var projectedCenter = Center.Project(v0, v1);
         if (!Center.AreEqual(projectedCenter, 0.0001))
         {
             var distance = Center.DistanceToLine(v0, v1);
-            Center = projectedCenter + (projectedCenter - Center).Normalized * distance;
+            Center = projectedCenter + (projectedCenter - Center).Normalized() * distance;
         }
 
-        StartAngle = Angle.ToDegrees((start - Center).Angle);
-        EndAngle = Angle.ToDegrees((end - Center).Angle);
+        StartAngle = (start - Center).Angle().ToDegree();
+        EndAngle = (end - Center).Angle().ToDegree();
         // A reflection reverses orientation, so the direction flips to keep the arc on the same
         // points.
         IsCCW = !IsCCW;
@@ -220,7 +220,7 @@ public partial class Arc : CConic
         }
 
         // normal is the unit outward radial direction at the returned point.
-        normal = (position - Center).Normalized;
+        normal = (position - Center).Normalized();
 
         return position;
     }

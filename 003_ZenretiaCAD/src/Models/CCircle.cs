@@ -195,7 +195,7 @@ public class CCircle : CConic
     /// </summary>
     public override BoundsD GetBounds()
     {
-        return new BoundsD(Center, Radius);
+        return BoundsD.Circle(Center, Radius);
     }
 
     /// <summary>
@@ -219,7 +219,7 @@ public class CCircle : CConic
     /// </summary>
     public static double GetLength(Vector2d position, Vector2d center, double radius, out Vector2d? lengthPoint, out Vector2d? tangent, out Vector2d? normal, out double? curvature)
     {
-        normal = (position - center).Normalized;
+        normal = (position - center).Normalized();
         lengthPoint = center + normal * radius;
         tangent = normal.Value.RVector(false);
         // A zero radius, as Create makes, gives positive infinity here.
@@ -247,7 +247,6 @@ public class CCircle : CConic
         {
             IsVisible = _isVisible,
             IsLocked = _isLocked,
-            Name = Name,
             MaterialID = MaterialID,
             Tag = Tag,
             LineType = LineType,
@@ -325,7 +324,7 @@ public class CCircle : CConic
         if (!Center.EpsilonEquals(center, 1e-9))
         {
             double distance = Center.DistanceToLine(v0, v1);
-            Center = center + (center - Center).Normalized * distance;
+            Center = center + (center - Center).Normalized() * distance;
         }
         _grading_handle.Mirror(v0, v1);
     }
@@ -364,7 +363,7 @@ public class CCircle : CConic
         Vector2d? position = default;
 
         // Lengths of 0 or below, and at or past the perimeter, all map to Start.
-        if (length > 0.0 && length < PerimeterLength)
+        if (length > 0.0 && length < Length)
         {
             // The angle is length / Radius radians. Example: radius 10 and length 5π give π/2.
             position = Center + Vector2d.CreateCircle(Radius, length / Radius);
@@ -374,7 +373,7 @@ public class CCircle : CConic
             position = Start;
         }
 
-        normal = (position.Value - Center).Normalized;
+        normal = (position.Value - Center).Normalized();
         return position;
     }
 
@@ -586,7 +585,7 @@ public class CCircle : CConic
         if (isInside)
         {
             var b = Bounds;
-            if (b.HasIntersection(@object.GetBounds(false), v_nearest_tolerance) == false)
+            if (b.IntersectsWith(@object.GetBounds(false), v_nearest_tolerance) == false)
             {
                 return new List<Vector2d>();
             }
@@ -623,7 +622,7 @@ public class CCircle : CConic
         }
         else if (@object is CPath path)
         {
-            foreach (var edg in path.Edges)
+            foreach (var edg in path.Edges())
             {
                 foreach (var v in edg.GetIntersection(Center, Radius, isInside))
                 {
@@ -794,32 +793,25 @@ public class CCircle : CConic
         // The flattened points do not repeat the first one, so it is appended to close the ring.
         // With a zero radius all points coincide and nothing is appended.
         if (coords[0].EpsilonEquals(coords[coords.Count - 1], v_nearest_tolerance) == false) coords.Add(coords[0]);
-        CPath path = CPath.Create(CSegment.Create(coords, true));
+        CPath path = new CPath(CSegment.Create(coords, true));
 
         path.IsVisible = _isVisible;
         path.IsLocked = _isLocked;
-        path.Name = Name;
         path.MaterialID = MaterialID;
         path.Tag = Tag;
         path.LineType = LineType;
-        path.OverlapCount = OverlapCount;
-        path.OverlapType = OverlapType;
-        path.UScale = UScale;
-        path.VScale = VScale;
-        path.JointForward = JointForward;
-        path.JointInverse = JointInverse;
         if (path.IsClosed)
         {
-            if (path.HasEdges)
+            if (path.Segments.Count > 0)
             {
-                CVertex? vertex = path.Segments[0].Edges[0].V1;
+                CVertex? vertex = path.Segments[0].Edges[0].StartVertex;
                 if (vertex != null)
                 {
-                    path = path.ResetPosition(vertex.Position, false);
+                    path = path.Trim([vertex.Position]) ?? path;
                 }
             }
         }
-        path.Update();
+        path.UpdateGeometry();
 
         return path;
     }
@@ -930,7 +922,6 @@ public class CCircle : CConic
                         // Only name, material, tag and line type carry over to the pieces.
                         foreach (CEntity en in diveded)
                         {
-                            en.Name = Name;
                             en.MaterialID = MaterialID;
                             en.Tag = Tag;
                             en.LineType = LineType;
@@ -996,7 +987,7 @@ public class CCircle : CConic
         {
             return false;
         }
-        IEnumerable<Vector2d> pts = obj.Coordinates();
+        IEnumerable<Vector2d> pts = obj.GetFlattenPoints();
         if (pts == null)
         {
             return false;
@@ -1049,7 +1040,7 @@ public class CCircle : CConic
         }
         // The rule offset is added to the current center, so each call shifts it again. Size IDs
         // without a rule are ignored.
-        Center = Center + _grading_handle.Rules[sizeID].Value;
+        Center = Center + _grading_handle.Rules[sizeID].Y;
     }
 
     /// <summary>
@@ -1058,4 +1049,25 @@ public class CCircle : CConic
     public override void UpdateGRules(CPosition position, int sampleIndex = -1)
     {
     }
+
+    private const double v_max_distance = double.MaxValue;
+    private const double v_nearest_tolerance = 1.0;
+
+    /// <summary>
+    /// A circle drawn as part of a symbol is graded with the symbol, not by itself.
+    /// </summary>
+    private bool IsIndependent => Parent is not CSymbol;
+
+    private void UpdateCAMObjects() => InvalidateGeometry();
+
+    private void ControlPointTranslate(Vector2d v) => Translate(v);
+
+    [Browsable(false)] public int OverlapCount { get; set; }
+    [Browsable(false)] public int OverlapType { get; set; }
+    [Browsable(false)] public double UScale { get; set; } = 1.0;
+    [Browsable(false)] public double VScale { get; set; } = 1.0;
+    [Browsable(false)] public bool JointForward { get; set; }
+    [Browsable(false)] public bool JointInverse { get; set; }
+    [Browsable(false)] public object? Overlaps { get; set; }
+    [Browsable(false)] public List<CGRule> Rules { get => _grading_handle.Rules; set => _grading_handle.Rules = value; }
 }

@@ -10,22 +10,21 @@ namespace Zenretia.CAD.Models;
 public abstract class CConic : CCurve, ISegmentSelect {
     public CPath ClonePath() {
         CPath path;
-        var outs = ConvertPath().ToArray();
+        var outs = ConvertPath().GetFlattenPoints().ToArray();
         switch (this) {
             case CCircle:
                 // Repeat the first point at the end so the circle's path is closed by its points;
-                // IsClose is then set false so the closure is not applied a second time.
+                // the polyline is built open so the closure is not applied a second time.
                 var points = new Vector2d[outs.Length + 1];
                 outs.CopyTo(points, 0);
                 points[outs.Length] = outs.First();
-                path = CPath.Create(points);
-                path.IsClose = false;
+                path = CPath.CreatePolyline(points, false);
                 break;
             default:
-                path = CPath.Create(outs);
+                path = CPath.CreatePolyline(outs);
                 break;
         }
-        path.CopyTransform(this);
+        path.Layer = Layer;
         return path;
     }
     public abstract CPath ConvertPath(int? count = default);
@@ -39,16 +38,16 @@ public abstract class CConic : CCurve, ISegmentSelect {
                  return default;
              }
 
-             var c1 = VectorHelper.GetCircle(points[0], points[2], points[6]);
+             var c1 = points[0].Centroid(points[2], points[6], IndexConstants.DoubleConstant(37));
              var c4 = points.Count > 3
-                 ? VectorHelper.GetCircle(points[1], points[4], points[3])
-                 : VectorHelper.GetCircle(points[1], points[4], points[6]);
+                 ? points[1].Centroid(points[4], points[3], IndexConstants.DoubleConstant(37))
+                 : points[1].Centroid(points[4], points[6], IndexConstants.DoubleConstant(37));
 
              if (c1 is {} c2 && c4 is {} c5) {
                  var v = c2 - points[0];
-                 var p = v.Length();
+                 var p = v.Length;
                  v = c5 - points[0];
-                 var p3 = v.Length();
+                 var p3 = v.Length;
                  bool c3;
                  // The centres fitted from two point triples must give the same radius within
                  // 0.001.
@@ -58,7 +57,7 @@ public abstract class CConic : CCurve, ISegmentSelect {
                      c3 = true;
                      foreach (var v7 in points) {
                          v = v7 - c2;
-                         if (Math.Abs(v.Length() - p) > 0.001) {
+                         if (Math.Abs(v.Length - p) > 0.001) {
                              c3 = false;
                              break;
                          }
@@ -70,8 +69,8 @@ public abstract class CConic : CCurve, ISegmentSelect {
                      if ((!(isClose) && (points[0] - points[^1]).Length() >= 1e-009)) {
                          var a = Arc.Create(c2, points[0], points[^1]);
                          // Reverse the direction when the third sample falls outside the arc.
-                         if (!a.ContainsPoint(points[2])) {
-                             a.IsConterclockwise = !a.IsConterclockwise;
+                         if (!a.IsInside(points[2], null)) {
+                             a.IsCCW = !a.IsCCW;
                          }
 
                          if (bound is {} p2) {

@@ -1708,10 +1708,11 @@ public class CEdge : CObject, IDirectionObject
     public static CEdge Create(Vector2d p0, Vector2d p1) => new CEdge(p0, p1);
 
     /// <summary>
-    /// The beziers the edge is drawn with: the whole edge, or its pieces between the given positions.
+    /// The edge as straight pieces between its flattened points, or as its beziers cut at the given
+    /// positions.
     /// </summary>
     public IEnumerable<CBezier> GetBeziers(double appScale = 10d)
-        => this.GetBezier() is { } bezier ? [bezier] : [];
+        => this.GetFlattenPoints(appScale).Zip(this.GetFlattenPoints(appScale).Skip(1), (p0, p1) => new CBezier(p0, p1));
 
     public IEnumerable<CBezier> GetBeziers(IEnumerable<Vector2d> positions, double tolerance)
         => this.DivideBezier(positions, tolerance);

@@ -252,4 +252,14 @@ public abstract class CEntity : CObject, IDrawable
     }
 
     #endregion
+
+    #region Attributes carried by copies
+
+    [Browsable(false)]
+    public int MaterialID { get; set; }
+
+    [Browsable(false)]
+    public object? Tag { get; set; }
+
+    #endregion
 }

@@ -33,7 +33,7 @@ namespace Zenretia.CAD.Models
                 _isLocked = _isLocked,
                 _pickingColor = _pickingColor,
                 _lineTypeScale = _lineTypeScale,
-                GraphicRules = GraphicRules.Select(r => new CGRule() { Weight = r.Weight, LineType = r.LineType, CColor = r.CColor }).ToList(),
+                GRules = GRules.Select(r => new CGRule() { Type = r.Type, X = r.X, Y = r.Y }).ToList(),
                 LayerName = LayerName,
                 ClipMode = ClipMode,
                 ClipGeometry = ClipGeometry,
@@ -57,12 +57,47 @@ namespace Zenretia.CAD.Models
             var from = (v0 - v1).Normalize();
             var to = (v1 - v0).Normalize();
 
-            // Only line type and colour are reflected; Position is unchanged.
-            GraphicRules.ForEach(m =>
+            // Only the grading vectors are reflected; Position is unchanged.
+            GRules.ForEach(m =>
             {
-                m.LineType = m.LineType.Mirror(from, to);
-                m.CColor = m.CColor.Mirror(from, to);
+                m.X = m.X.Mirror(from, to);
+                m.Y = m.Y.Mirror(from, to);
             });
         }
+
+        private SkiaSharp.SKColor? _pickingColor;
+        private double _lineTypeScale;
+
+        public object? ClipMode { get; set; }
+        public object? ClipGeometry { get; set; }
+        public Vector2d MediaAnchor { get; set; }
+        public Vector2d MediaScale { get; set; }
+        public Vector2d MediaOffset { get; set; }
+        public List<Vector2d>? ImageMaskPolygon { get; set; }
+        public object? ImageMaskGeometry { get; set; }
+        public object? ImageMask { get; set; }
+
+        public CHandle()
+        {
+        }
+
+        /// <summary>
+        /// The entity the handle belongs to, under the other names its callers use.
+        /// </summary>
+        public CEntity Owner { get => Entity; set => Entity = value; }
+        public CEntity Target { get => Entity; set => Entity = value; }
+        public CEntity TakeEntity() => Entity;
+
+        /// <summary>
+        /// The grading handle that the other handles of its entity are graded against.
+        /// </summary>
+        public bool IsBase { get; set; }
+        public bool IsOpen { get; set; }
+        public bool IsMethodAnchor { get; set; }
+
+        /// <summary>
+        /// The position of a handle that is not placed yet.
+        /// </summary>
+        public static Vector2d Unique() => Vector2d.PositiveInfinity;
     }
 }

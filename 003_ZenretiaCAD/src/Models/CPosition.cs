@@ -783,5 +783,7 @@ namespace Zenretia.CAD.Models
 
         [Browsable(false)]
         public Vector2d Model => Position;
+
+        public Vector2d ToPoint() => Position;
     }
 }

@@ -34,11 +34,11 @@ public partial class CSection : CObject, IDirectionObject
         List<Vector2d> results;
         if (isEqual)
         {
-            results = [.. ConvertPointsEdges(count)];
+            results = [.. GetDividePoints(count)];
         }
         else
         {
-            results = ConvertPoints(tolerance);
+            results = GetDivideBezierPoints(tolerance);
         }
 
         // With more than one sample, the first and last are trimmed because they lie on the
@@ -60,8 +60,8 @@ public partial class CSection : CObject, IDirectionObject
             {
                 continue;
             }
-            var v = vertex.Position();
-            if (!results.Exists(x => x.Equals(v, eqDecimal)))
+            var v = vertex.Position;
+            if (!results.Exists(x => x.Equals(v, tolerance)))
             {
                 removePoints.Add(v);
             }
@@ -74,38 +74,19 @@ public partial class CSection : CObject, IDirectionObject
     /// </summary>
     public IEnumerable<CVertex> Vertices()
     {
+        // Each edge gives its start; the last edge adds its end unless the section closes on its
+        // first vertex.
         foreach (var v in Edges)
         {
-            if (isMainSection())
-            {
-                if (mainSectionAllMatch(v))
-                {
-                    continue;
-                }
-
-                if (vertexMatch(v))
-                {
-                    continue;
-                }
-
-                yield return v.Vertex;
-            }
-            else
+            if (v.Vertex is not null)
             {
                 yield return v.Vertex;
             }
+        }
 
-            // A notch's inner vertices follow it directly. On a main section, a skipped edge also
-            // skips its notch's inner vertices.
-            var notch = v.Vertex as CNotch;
-            if (notch != null && notch.Vertices != null)
-            {
-                using var notchVertex = notch.Vertices.Vertices();
-                while (notchVertex.MoveNext())
-                {
-                    yield return notchVertex.Current;
-                }
-            }
+        if (Edges.Count > 0 && Edges[^1].EndVertex is { } last && !ReferenceEquals(last, Edges[0].Vertex))
+        {
+            yield return last;
         }
     }
 
@@ -122,24 +103,24 @@ public partial class CSection : CObject, IDirectionObject
             return 0;
         }
 
-        var vector = rightmostV.Position() - leftmostV.Position();
+        var vector = rightmostV.Position - leftmostV.Position;
         // Atan2 gives (-180°, 180°]. For example, a vector of (0, 1) gives 90°.
-        var angle = Math.Atan2(vector.y, vector.x);
-        return angle.RadiansToDegrees();
+        var angle = Math.Atan2(vector.Y, vector.X);
+        return angle.ToDegree();
     }
 
     public CSection? Reverse()
     {
-        if (path == null)
+        if (Path == null)
         {
             return null;
         }
-        if (path.Segments.Count == 0)
+        if (Path.Sections.Count == 0)
         {
             return null;
         }
-        int maxIndex = path.Segments.Count - 1;
-        int index = path.Segments.IndexOf(this);
+        int maxIndex = Path.Sections.Count - 1;
+        int index = Path.Sections.IndexOf(this);
         if (index < 0)
         {
             return null;
@@ -150,21 +131,21 @@ public partial class CSection : CObject, IDirectionObject
         }
         // This reverses the whole owning path in place. The index was taken beforehand, so its
         // mirror is returned. For example, with 4 segments, index 1 becomes 4 - 1 - 1 = 2.
-        path.Reverse();
-        return path.Segments[maxIndex - index];
+        Path.Reverse();
+        return Path.Sections[maxIndex - index];
     }
 
     public CSection? Clone(bool isPicking = false)
     {
-        if (path == null)
+        if (Path == null)
         {
             return null;
         }
         // The whole path is cloned, and the section at the same index in the copy is returned.
-        var last = path.Clone(false);
+        var last = (CPath)Path.Clone(false);
         CSection? result;
-        int maxIndex = path.Segments.Count - 1;
-        int index = path.Segments.IndexOf(this);
+        int maxIndex = Path.Sections.Count - 1;
+        int index = Path.Sections.IndexOf(this);
         if (index < 0)
         {
             return null;
@@ -173,14 +154,14 @@ public partial class CSection : CObject, IDirectionObject
         {
             return null;
         }
-        result = last.Segments[index];
+        result = last.Sections[index];
 
         // When picking, the copy keeps its own Lineament and Color instead of taking this
         // section's.
         if (!isPicking)
         {
             result.Lineament = this.Lineament;
-            result.Color = this.color;
+            result.Color = this.Color;
         }
         return result;
     }
@@ -200,16 +181,16 @@ public partial class CSection : CObject, IDirectionObject
         {
             return false;
         }
-        if (Type != section.Type)
+        if (SectionType != section.SectionType)
         {
             return false;
         }
 
-        if (path != null && path.Vertices.Count == path.Segments.Count
-            && section.path != null && section.path.Vertices.Count == section.path.Segments.Count)
+        if (Path != null && Path.Vertices().Count() == Path.Segments.Count
+            && section.Path != null && section.Path.Vertices().Count() == section.Path.Segments.Count)
         {
-            CVertex? leftmost = path.Vertices[0];
-            CVertex? rightmost = section.path.Vertices[0];
+            CVertex? leftmost = Path.Vertices().First();
+            CVertex? rightmost = section.Path.Vertices().First();
             CVertex? leftmostV = Edges[0].Vertex;
             CVertex? rightmostV = section.Edges[0].Vertex;
             if (leftmost == null || leftmostV == null || rightmost == null || rightmostV == null)
@@ -247,29 +228,29 @@ public partial class CSection : CObject, IDirectionObject
     public void Transform(Matrix3x2d m)
     {
         // Vertices() includes notch inner vertices, so notches move with the section.
-        // ResetVertices then refreshes the path.
+        // The path is then marked for a refresh.
         Vertices().ForEach(v =>
         {
-            v.Position(v.Position() * m);
+            v.Position = v.Position * m;
         });
-        if (path == null)
+        if (Path == null)
         {
             return;
         }
-        path.ResetVertices();
+        Path.MarkGeometryPending();
     }
 
     public void Translate(Vector2d v)
     {
         Vertices().ForEach(v1 =>
         {
-            v1.Position(v1.Position() + v);
+            v1.Position = v1.Position + v;
         });
-        if (path == null)
+        if (Path == null)
         {
             return;
         }
-        path.ResetVertices();
+        Path.MarkGeometryPending();
     }
 
     public void Rotate(Vector2d v, double r)
@@ -277,26 +258,26 @@ public partial class CSection : CObject, IDirectionObject
         Vertices().ForEach(v1 =>
         {
             var m = Matrix3x2d.CreateRotation(r, v);
-            v1.Position(v1.Position() * m);
+            v1.Position = v1.Position * m;
         });
-        if (path == null)
+        if (Path == null)
         {
             return;
         }
-        path.ResetVertices();
+        Path.MarkGeometryPending();
     }
 
     public void Mirror(Vector2d v0, Vector2d v1)
     {
         Vertices().ForEach(v =>
         {
-            v.Position(v.Position().Mirror(v0, v1));
+            v.Position = v.Position.Mirror(v0, v1);
         });
-        if (path == null)
+        if (Path == null)
         {
             return;
         }
-        path.ResetVertices();
+        Path.MarkGeometryPending();
     }
 
     public void Scale(double scale)
@@ -305,66 +286,65 @@ public partial class CSection : CObject, IDirectionObject
         {
             // Coordinates are multiplied, so scaling is about the origin. For example, (2, 3)
             // scaled by 2 becomes (4, 6).
-            v.Position(v.Position() * scale);
+            v.Position = v.Position * scale;
         });
-        if (path == null)
+        if (Path == null)
         {
             return;
         }
-        path.ResetVertices();
+        Path.MarkGeometryPending();
     }
 
     public void Scale(Vector2d scale)
     {
         Vertices().ForEach(v =>
         {
-            v.Position(v.Position() * scale);
+            v.Position = v.Position * scale;
         });
-        if (path == null)
+        if (Path == null)
         {
             return;
         }
-        path.ResetVertices();
+        Path.MarkGeometryPending();
     }
 
     public void SelectedGlobalTranslate(Vector2d v)
     {
-        if (path == null)
+        if (Path == null)
         {
             return;
         }
-        path.CoordGlobalTranslate(v);
+        Path.SelectedGlobalTranslate(v);
     }
 
     public void SelectedLocalTranslate(Vector2d v)
     {
-        if (path == null)
+        if (Path == null)
         {
             return;
         }
-        // Only vertices drawn with viewBrush move. If none match, the path is not notified.
-        var list = Vertices().Where((v) => v.Outline == viewBrush).ToList();
+        // Only the selected vertices move. If none is selected, the path is not notified.
+        var list = Vertices().Where((v) => v.IsSelected).ToList();
         if (list.Count == 0)
         {
             return;
         }
         list.ForEach(v1 =>
         {
-            v1.Position(v1.Position() + v);
+            v1.Position = v1.Position + v;
         });
-        path.OnLocalTransform();
+        Path.MarkGeometryPending();
     }
 
     public List<CPath> EqualDivideLine(CSection section, List<bool> isStarts, int count)
     {
-        if (this.Match(section, ProperByte.Nine))
+        if (this.IsDuplicate(section, IndexConstants.DoubleConstant(9)))
         {
             return [];
         }
-        // Exactly two entries must be true. Only the first two decide orientation: false swaps
-        // that section's ends. A list with fewer than two entries fails here, so the indexing
-        // below stays in range.
-        if (isStarts.NumberOfTrue() != 2)
+        // Exactly two entries, one a section: false swaps that section's ends. Any other count
+        // fails here, so the indexing below stays in range.
+        if (isStarts.Count != 2)
         {
             return [];
         }
@@ -385,10 +365,10 @@ public partial class CSection : CObject, IDirectionObject
         bool q = isStarts[0];
         bool r = isStarts[1];
 
-        var s0 = s.Position();
-        var e0 = e.Position();
-        var s1 = s_.Position();
-        var e1 = e_.Position();
+        var s0 = s.Position;
+        var e0 = e.Position;
+        var s1 = s_.Position;
+        var e1 = e_.Position;
         if (!q)
         {
             (s0, e0) = (e0, s0);
@@ -400,21 +380,21 @@ public partial class CSection : CObject, IDirectionObject
 
         // A section of zero length, or two sections that coincide in the same or the opposite
         // direction, cannot bound a fill.
-        if (s0.IsEqual(e0, ProperByte.Nine) || s1.IsEqual(e1, ProperByte.Nine))
+        if (s0.IsEqual(e0, IndexConstants.DoubleConstant(9)) || s1.IsEqual(e1, IndexConstants.DoubleConstant(9)))
         {
             return [];
         }
-        if (s0.IsEqual(s1, ProperByte.Nine) && e0.IsEqual(e1, ProperByte.Nine))
+        if (s0.IsEqual(s1, IndexConstants.DoubleConstant(9)) && e0.IsEqual(e1, IndexConstants.DoubleConstant(9)))
         {
             return [];
         }
-        if (s0.IsEqual(e1, ProperByte.Nine) && e0.IsEqual(s1, ProperByte.Nine))
+        if (s0.IsEqual(e1, IndexConstants.DoubleConstant(9)) && e0.IsEqual(s1, IndexConstants.DoubleConstant(9)))
         {
             return [];
         }
 
         List<(Vector2d, Vector2d)> lines = [];
-        var s00 = Util.Segments.Get2LinesIntersection((s0, e0), s1, e1);
+        var s00 = (s0, e0).GetIntersection(s1, e1);
         if (s00.HasValue)
         {
             var s00v = s00.Value;
@@ -422,7 +402,7 @@ public partial class CSection : CObject, IDirectionObject
             // that direction would have zero length, so the end points are used instead.
             var a0 = s0;
             var a1 = s1;
-            if (s00v.IsEqual(s0, ProperByte.Nine) || s00v.IsEqual(s1, ProperByte.Nine) || a0.IsEqual(a1, ProperByte.Nine))
+            if (s00v.IsEqual(s0, IndexConstants.DoubleConstant(9)) || s00v.IsEqual(s1, IndexConstants.DoubleConstant(9)) || a0.IsEqual(a1, IndexConstants.DoubleConstant(9)))
             {
                 (a0, a1) = (e0, e1);
             }
@@ -436,32 +416,32 @@ public partial class CSection : CObject, IDirectionObject
             {
                 dirValue = false;
             }
-            var leftAngle = (a0 - s00v).Angle().RadiansToDegrees();
-            var rightAngle = (a1 - s00v).Angle().RadiansToDegrees();
+            var leftAngle = (a0 - s00v).Angle().ToDegree();
+            var rightAngle = (a1 - s00v).Angle().ToDegree();
             var angle = Math.Min(leftAngle, rightAngle) / count;
 
             for (int i = 1; i < count; i++)
             {
-                var v = s00v + (a0 - s00v).Rotate((angle * i).DegreesToRadians());
+                var v = s00v + (a0 - s00v).Rotate((angle * i).ToRadian());
                 Vector2d? a00;
                 // When the start points coincide, the line through them is undefined, so the
                 // shared point is used directly.
-                if (s0.IsEqual(s1, ProperByte.Nine))
+                if (s0.IsEqual(s1, IndexConstants.DoubleConstant(9)))
                 {
                     a00 = s0;
                 }
                 else
                 {
-                    a00 = Util.Segments.Get2LinesIntersection((s00v, v), s0, s1);
+                    a00 = (s00v, v).GetIntersection(s0, s1);
                 }
                 Vector2d? a11;
-                if (e0.IsEqual(e1, ProperByte.Nine))
+                if (e0.IsEqual(e1, IndexConstants.DoubleConstant(9)))
                 {
                     a11 = e0;
                 }
                 else
                 {
-                    a11 = Util.Segments.Get2LinesIntersection((s00v, v), e0, e1);
+                    a11 = (s00v, v).GetIntersection(e0, e1);
                 }
                 // When a rotated ray is parallel to a side, that line is dropped, so fewer than
                 // count - 1 lines can come back.
@@ -481,20 +461,20 @@ public partial class CSection : CObject, IDirectionObject
             }
             // Both sides are divided into count parts, and only the inner division points (indexes
             // 1 to count-1) become lines.
-            var pt0 = Util.Segments.Segmentation((s0, s1), count).ToList();
-            var pt1 = Util.Segments.Segmentation((e0, e1), count).ToList();
+            var pt0 = s0.DividedLine(s1, count).ToList();
+            var pt1 = e0.DividedLine(e1, count).ToList();
             for (int i = 1; i < count; i++)
             {
                 lines.Add((pt0[i], pt1[i]));
             }
         }
 
-        var results = AboutCPath.Empty();
+        var results = new List<CPath>();
 
         // Each line becomes its own CPath.
         foreach (var item in lines)
         {
-            var l = item.ToV2LL().CreateSegmentPath().ConvertToCPath();
+            var l = new CPath(CSegment.CreateLine(item.Item1, item.Item2));
             results.Add(l);
         }
 

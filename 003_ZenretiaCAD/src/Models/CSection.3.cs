@@ -49,16 +49,16 @@ public partial class CSection
             return [];
         }
 
-        var positions1 = clonedSection1.GetPositions(0.00001);
-        var positions2 = clonedSection2.GetPositions(0.00001);
+        var positions1 = clonedSection1.GetDivideBezierPoints(0.00001);
+        var positions2 = clonedSection2.GetDivideBezierPoints(0.00001);
 
         // Positions are paired by index, so the section with fewer positions is sampled again
         // against the other section and its positions. If the counts still differ, the method
         // stops.
         if (positions1.Count > positions2.Count) {
-            positions2 = clonedSection2.GetPositions(clonedSection1, positions1);
+            positions2 = clonedSection2.GetRatioPoints(clonedSection1, positions1);
         } else if (positions1.Count < positions2.Count) {
-            positions1 = clonedSection1.GetPositions(clonedSection2, positions2);
+            positions1 = clonedSection1.GetRatioPoints(clonedSection2, positions2);
         }
 
         if (positions1.Count != positions2.Count) {
@@ -69,7 +69,7 @@ public partial class CSection
         // Precondition: EqualDivide must yield at least count points, or posList[j] throws. A
         // count of 1 or less adds nothing to matrix.
         for (var i = 0; i < positions1.Count; i++) {
-            var posList = (positions1[i], positions2[i]).EqualDivide(count).ToList();
+            var posList = positions1[i].DividedLine(positions2[i], count).ToList();
 
             // Index 0 is dropped and indices 1 to count-1 are kept. Row j-1 gathers the j-th
             // division point of every pair, so with count 3 there are two rows.
@@ -95,7 +95,7 @@ public partial class CSection
             return false;
         }
 
-        var positions = obj.Positions;
+        var positions = obj.GetFlattenPoints();
 
         if (positions == null) {
             return false;
@@ -120,13 +120,13 @@ public partial class CSection
         }
 
         foreach (var position in positions) {
-            if (GetPositionFlag.OnPathPosition(this, position, tolerance)) {
+            if (this.GetNearest(position, tolerance)) {
                 continue;
             }
-            if (RelationalVertexCalculator.Equals(myStart.Vector2d, position, tolerance)) {
+            if (myStart.Position.IsNear(position, tolerance)) {
                 continue;
             }
-            if (RelationalVertexCalculator.Equals(myEnd.Vector2d, position, tolerance)) {
+            if (myEnd.Position.IsNear(position, tolerance)) {
                 continue;
             }
             return false;
@@ -156,7 +156,7 @@ public partial class CSection
         foreach (var v1 in targetIntersections) {
             foreach (var v2 in positions) {
                 var d = v1 - v2;
-                var len = d.Length();
+                var len = d.Length;
 
                 // Equal distances are skipped, so the first pair found wins a tie.
                 if (len >= min) {
@@ -207,7 +207,7 @@ public partial class CSection
 
         foreach (var vector in vectors) {
             var distanceVector = vector - position;
-            var length = distanceVector.Length();
+            var length = distanceVector.Length;
 
             if (!(length < distance)) {
                 continue;
@@ -238,7 +238,7 @@ public partial class CSection
         var result = new List<Vector2d>();
 
         foreach (var edge in this.Edges) {
-            var positions = LineGradingIntegrator.GetPositions(edge, start, end, isInside);
+            var positions = edge.GetIntersection(start, end, isInside);
 
             foreach (var position in positions) {
                 if (position.Cmp(result) == 0) {
@@ -255,7 +255,7 @@ public partial class CSection
         var result = new List<Vector2d>();
 
         foreach (var edge in this.Edges) {
-            var positions = ArcGradingIntegrator.GetPosition(edge, center, radius, isInside);
+            var positions = edge.GetIntersection(center, radius, isInside);
 
             foreach (var position in positions) {
                 if (position.Cmp(result) == 0) {
@@ -280,23 +280,23 @@ public partial class CSection
             || endVertex == null) {
             return null;
         }
-        var startPosition = startVertex.Vector2d;
-        var endPosition = endVertex.Vector2d;
+        var startPosition = startVertex.Position;
+        var endPosition = endVertex.Position;
 
         // The swap already faces the chosen end, so the call below always passes isStart true.
         if (isStart == false) {
             (startPosition, endPosition) = (endPosition, startPosition);
         }
-        var result = CSection.GetPosition(this, section, [startPosition], isStart: true);
+        var result = this.GetIntersection(section, [startPosition], true);
 
         // A hit within 0.00001 of the far end is discarded and the extended-curve fallback runs
         // instead.
         if (result.HasValue
-            && RelationalVertexCalculator.Equals(result.Value, endPosition, 0.00001)) {
+            && result.Value.IsNear(endPosition, 0.00001)) {
             result = null;
         }
 
-        switch (result.IsNull()) {
+        switch (result is null) {
         case false: {
             return result;
         }
@@ -307,7 +307,7 @@ public partial class CSection
             var bez = edge.GetBezier();
 
             // Edges that yield no Bezier are skipped. If none yield one, the result is null.
-            switch (bez.IsNotNull()) {
+            switch (bez is not null) {
             case false: {
                 continue;
             }
@@ -324,18 +324,18 @@ public partial class CSection
 
         switch (isStart) {
         case true: {
-            bezier = beziers[0].ToCBezier(0.25, isStart: true);
+            bezier = beziers[0].Extend(beziers[0].Length() * 1.25, true);
             break;
         }
         default: {
-            bezier = beziers[^1].ToCBezier(0.25, isStart: false);
+            bezier = beziers[^1].Extend(beziers[^1].Length() * 1.25, false);
             break;
         }
         }
 
-        switch (bezier.IsNull()) {
+        switch (bezier is null) {
         case false:
-            return GradingIntegrator.PointIntegrator(this, bezier.p0, bezier.p3, startPosition, isExtend: true);
+            return this.GetIntersection(bezier.p0, bezier.p3, startPosition, false);
         }
         return default;
     }
@@ -424,7 +424,7 @@ public partial class CSection
             }
         }
 
-        switch (positionEdge.IsNull()) {
+        switch (positionEdge is null) {
         case false:
             result = positionEdge.FromPath(length, out tangent, out normal, out curvature, isStart);
             break;
@@ -440,7 +440,7 @@ public partial class CSection
     public bool GetNearest(Vector2d position, out Vector2d? tangent, out Vector2d? normal, double? tolerance = default) {
         var tol = tolerance ?? 0;
 
-        if (tolerance.IsNull()) {
+        if (tolerance is null) {
             // A null tolerance means 0.00001.
             tol = 0.00001d;
             tolerance = tol;
@@ -457,9 +457,9 @@ public partial class CSection
 
         switch (result) {
         case true:
-            switch (lengthPoint.IsNotNull()) {
+            switch (lengthPoint is not null) {
             // Only a found point closer than the tolerance counts as a hit.
-            case true when (lengthPoint!.Value - position).Length() < tolerance.GetValueOrDefault() && tolerance.HasValue:
+            case true when (lengthPoint!.Value - position).Length < tolerance.GetValueOrDefault() && tolerance.HasValue:
                 result = true;
                 break;
             case true:
@@ -470,5 +470,35 @@ public partial class CSection
         }
 
         return result;
+    }
+
+    /// <summary>
+    /// The point of the section nearest <paramref name="position"/>, searched within
+    /// <paramref name="maxDistance"/> of each edge, with its length from the start of the section;
+    /// <paramref name="isPathAfter"/> tells whether it lies in the second half.
+    /// </summary>
+    private static bool GetLength(CSection section, Vector2d position, double maxDistance,
+        out Vector2d? point, out Vector2d? tangent, out Vector2d? normal, out double? curvature,
+        out bool isPathAfter, out double length, out CEdge? edge) {
+        point = tangent = normal = null;
+        curvature = null;
+        length = 0;
+        edge = null;
+        double before = 0, best = double.MaxValue;
+        foreach (var e in section.Edges) {
+            if (e.GetNearest(position, maxDistance, out var p, out var t, out var n, out var c, out _, out var startLength)
+                && p.HasValue && (p.Value - position).Length < best) {
+                best = (p.Value - position).Length;
+                (point, tangent, normal, curvature, edge, length) = (p, t, n, c, e, before + startLength);
+            }
+            before += e.Length;
+        }
+        isPathAfter = length > before / 2;
+        return edge is not null;
+    }
+
+    public CSection? CloneReversed() {
+        var clone = this.Clone(false);
+        return clone?.Reverse();
     }
 }

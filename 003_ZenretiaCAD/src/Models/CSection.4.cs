@@ -1,8 +1,5 @@
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using static Zenretia.Geometrics.Analysis.EdgeSpatialAnalysis;
-using static Zenretia.Geometrics.Analysis.VertexNeighborhoodAnalysis;
-using static Zenretia.Geometrics.Generators.PathGeneration;
 
 namespace Zenretia.CAD.Models;
 
@@ -116,7 +113,7 @@ public partial class CSection : CObject, IDirectionObject
         if (nearestPoint != null && normal != null)
         {
             // Check the angle between the two
-            if ((normal.Value.Angle(point - nearestPoint.Value)).Abs() < Values.Epsilon13)
+            if (Math.Abs(Vector2d.Cross(normal.Value, point - nearestPoint.Value)) < IndexConstants.DoubleConstant(1))
             {
                 return nearestPoint;
             }
@@ -139,7 +136,7 @@ public partial class CSection : CObject, IDirectionObject
         if (IsClosed)
             return null;
 
-        if (Parent == null)
+        if (Path == null)
             return null;
 
         // Assumes the section has at least one edge.
@@ -150,9 +147,9 @@ public partial class CSection : CObject, IDirectionObject
 
         // When every section has a matching segment, the segment through the first edge answers
         // the query instead.
-        if (Parent.Sections.Count == Parent.Segments.Count)
+        if (Path.Sections.Count == Path.Segments.Count)
         {
-            CSegment? segment = Parent.GetSegment(Edges[0]);
+            CSegment? segment = Edges[0].Segment;
             if (segment == null)
                 return null;
 
@@ -174,7 +171,7 @@ public partial class CSection : CObject, IDirectionObject
         // tangent.
         if (points.Count == 0)
         {
-            GetStartEndTangents(start.P, out Vector2d? tangent, out _, null);
+            Edges[0].GetPosition(0, out Vector2d? tangent, out _, out _, true);
             if (tangent != null)
             {
                 Vector2d nStart1 = -tangent.Value.Normalize();
@@ -185,7 +182,7 @@ public partial class CSection : CObject, IDirectionObject
                 }
             }
 
-            GetStartEndTangents(end.P, out tangent, out _, null);
+            Edges[^1].GetPosition(0, out tangent, out _, out _, false);
             if (tangent != null)
             {
                 Vector2d nStart2 = tangent.Value.Normalize();
@@ -211,7 +208,7 @@ public partial class CSection : CObject, IDirectionObject
                 continue;
             }
 
-            if (isInside && !IsInSectionPerpendicular(p, null))
+            if (isInside && !GetNearest(p))
             {
                 continue;
             }
@@ -234,9 +231,7 @@ public partial class CSection : CObject, IDirectionObject
     /// <returns>The positions.</returns>
     public override IEnumerable<CPosition> Positions()
     {
-        // Every edge receives the same last vertex of the section.
-        CPosition? last = GetVertices().LastOrDefault();
-        foreach (CPosition position in GetEdges().SelectMany(e => e.GetPositions(Vertices, last)))
+        foreach (CPosition position in Vertices())
         {
             yield return position;
         }
@@ -248,8 +243,7 @@ public partial class CSection : CObject, IDirectionObject
     /// <returns>The grading positions.</returns>
     public override IEnumerable<CPosition> GradingPositions()
     {
-        CPosition? last = GetGradingVertices().LastOrDefault();
-        foreach (CPosition position in GetEdges().SelectMany(e => e.GetPositions(GradingChildren, last)))
+        foreach (CPosition position in Vertices().Where(v => v.IsGrading))
         {
             yield return position;
         }
@@ -288,7 +282,7 @@ public partial class CSection : CObject, IDirectionObject
     {
         List<CVertex>? vertices = null;
         // Vertices keep their order, so the first one within tolerance is returned.
-        foreach (CVertex vertex in Vertices.Where(v => v.P.AreSame(position, tolerance)))
+        foreach (CVertex vertex in Vertices().Where(v => v.P.IsNear(position, tolerance)))
         {
             vertices ??= [];
             vertices.Add(vertex);
@@ -361,14 +355,14 @@ public partial class CSection : CObject, IDirectionObject
             return null;
 
         // Notches are copied to a list before the new segment takes them.
-        List<CNotch> notches = path2.Notches.ToList();
+        List<CNotch> notches = path2.Notches().ToList();
 
         // Points closer than Epsilon2 are treated as one; at least two are needed to form an edge.
-        List<Vector2d> points = path2.GetPoints(Values.Epsilon2);
+        List<Vector2d> points = path2.GetFlattenPoints().ToList();
         if (points.Count < 2)
             return null;
 
-        CSegment segment = new(points, false);
+        CSegment segment = CSegment.Create(points, false);
         segment.SetNotches(notches, true);
 
         CVertex? segmentStart = segment.Edges[0].StartVertex;
@@ -378,7 +372,7 @@ public partial class CSection : CObject, IDirectionObject
 
         // Ends within Epsilon2 are treated as a closed loop: the last edge is rewired to share the
         // first vertex, and Update runs after the change.
-        if (segmentStart.P.AreSame(segmentEnd.P, Values.Epsilon2))
+        if (segmentStart.P.IsNear(segmentEnd.P, IndexConstants.DoubleConstant(9)))
         {
             // The segment is closed, so the last edge ends at the first vertex
             segment.Edges[segment.Edges.Count - 1].EndVertex = segment.Edges[0].StartVertex;
@@ -394,7 +388,7 @@ public partial class CSection : CObject, IDirectionObject
     /// <returns>The path.</returns>
     public CPath? GetPath()
     {
-        if (Parent == null)
+        if (Path == null)
         {
             return null;
         }
@@ -408,38 +402,40 @@ public partial class CSection : CObject, IDirectionObject
         CPath? path;
 
         // A section that is its parent's only section converts the whole parent.
-        if (Parent.Sections.Count == 1 && Parent.Sections[0] == this)
+        if (Path.Sections.Count == 1 && Path.Sections[0] == this)
         {
-            path = Parent.ConvertToPath(false);
+            path = (CPath)Path.Clone(false);
         }
         else
         {
             CSegment? segment = GetSegment();
             if (segment == null)
             {
-                // Without a single matching segment, the path is cut from the Inner(false)
-                // section's path.
-                CSection? otherSection = Inner(false);
-                if (otherSection == null || otherSection.Path == null)
-                    return null;
-
-                path = otherSection.Path.GetSubPath(otherSection);
+                // Without a single matching segment, the path is built from copies of the edges.
+                CSegment copy = new();
+                CVertex? joint = null;
+                foreach (CEdge edge in Edges)
+                {
+                    copy.Edges.Add(edge.Clone(false, joint));
+                    joint = copy.Edges[^1].EndVertex;
+                }
+                path = new CPath(copy);
             }
             else
             {
-                path = new CPath(segment.GetPath(false, null));
+                path = new CPath(segment.Clone(false));
             }
         }
 
         if (path != null)
         {
-            path.SetParent(Parent);
+            path.Parent = Path;
 
             // The path's first and last vertices are linked to the section's end vertices.
             // Interior vertices are marked unconnected but point at a section vertex within
             // Epsilon2, or null when none is that close. A path with one vertex only links the
             // start.
-            List<CVertex> vertices = path.Vertices.ToList();
+            List<CVertex> vertices = path.Vertices().ToList();
             int j = 0;
             for (; j < vertices.Count; j++)
             {
@@ -457,11 +453,11 @@ public partial class CSection : CObject, IDirectionObject
                 else
                 {
                     item.IsConnected = false;
-                    item.ConnectedVertex = GetVertex(item.P, Values.Epsilon2);
+                    item.ConnectedVertex = GetVertex(item.P, IndexConstants.DoubleConstant(9));
                 }
             }
             // Sanitize runs after the links are set, so it sees the connected vertices.
-            path.Sanitize();
+            path.UpdateGeometry();
         }
 
         return path;

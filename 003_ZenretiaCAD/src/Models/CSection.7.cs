@@ -30,7 +30,7 @@ namespace Zenretia.CAD.Models
 
             // A closed outline yields only one point: the first edge's start, or the last edge's
             // end when that start is null.
-            if (Closed)
+            if (IsClosed)
             {
                 var start = Edges[0].Start;
 
@@ -56,7 +56,7 @@ namespace Zenretia.CAD.Models
                 if (start == null || end == null)
                     yield break;
 
-                foreach (var point in (start.Value, end.Value).Divide(divides))
+                foreach (var point in start.Value.DividedLine(end.Value, divides))
                 {
                     yield return point;
                 }
@@ -70,7 +70,7 @@ namespace Zenretia.CAD.Models
 
             for (int i = 0; i < divides + 1; i++)
             {
-                var point = GetPoint(step * i, true);
+                var point = GetPosition(step * i, true);
 
                 if (point.HasValue)
                     yield return point.Value;
@@ -83,7 +83,7 @@ namespace Zenretia.CAD.Models
         /// </summary>
         public IEnumerable<Vector2d> GetPoints(int divides, int offset)
         {
-            if (Closed)
+            if (IsClosed)
             {
                 var start = Edges[0].Start;
 
@@ -129,14 +129,14 @@ namespace Zenretia.CAD.Models
         {
             var layer = Layer;
 
-            var type = layer?.LayerType;
+            var type = layer?.Type;
 
             // Outlines with no layer, or on seam, seam allowance or internal layers, never list
             // positions.
             if(type == null || new CLayerType?[] { CLayerType.Seam, CLayerType.SeamAllowance, CLayerType.Internal }.Contains(type))
                 yield break;
 
-            var vertices = Vertices.Where(i => i.Type == CPositionShowType.Show || i.Type == CPositionShowType.AnglePosition);
+            var vertices = Vertices().Where(i => i.IsVisible);
 
             foreach (var vertex in vertices)
             {

@@ -27,7 +27,7 @@ public partial class CSection : CObject, IDirectionObject
 
     public override string ToString()
     {
-        return $@"{ObjType}
+        return $@"{Name}
 {SectionType}
 {FirstVertex}
 {LastVertex}";
@@ -155,7 +155,7 @@ public partial class CSection : CObject, IDirectionObject
     [Display(Order = 20)]
     public Vector2d? Mid
     {
-        get => FindMid(Length * 0.5, true);
+        get => GetPosition(Length * 0.5, true);
     }
 
     [Category("Attribute")]
@@ -195,7 +195,7 @@ public partial class CSection : CObject, IDirectionObject
         BoundsD bounds = BoundsD.Empty;
         Edges.ForEach(arg =>
         {
-            bounds += arg;
+            bounds = BoundsD.Union(bounds, arg.Bounds);
         });
 
         return bounds;
@@ -278,7 +278,7 @@ public partial class CSection : CObject, IDirectionObject
         }
 
         using SKPathBuilder builder = new();
-        if (Path is not null && Path.Layer.LayerType == CLayerType.GrainLine)
+        if (Path is not null && Path.Layer.Type == CLayerType.Grain)
         {
             if (Edges[^1].Vertex1 is not { } endVertex)
             {
@@ -289,8 +289,8 @@ public partial class CSection : CObject, IDirectionObject
             builder.LineTo(endVertex.Point.ToSKPoint());
 
             double arrowLength = Length * 0.1;
-            double arrowAngle = Direction + 150;
-            Vector2d arrowPoint = endVertex.Point.Polar(arrowLength, double.DegreesToRadians(arrowAngle));
+            double arrowAngle = GetAngle() + 150;
+            Vector2d arrowPoint = endVertex.Point.Rotate(arrowLength, double.DegreesToRadians(arrowAngle));
             builder.LineTo(arrowPoint.ToSKPoint());
             return builder.Detach();
         }
@@ -318,8 +318,8 @@ public partial class CSection : CObject, IDirectionObject
             }
             else
             {
-                Vector2d c0 = edge.C0.ToVector2D();
-                Vector2d c1 = edge.C1.ToVector2D();
+                Vector2d c0 = edge.PrevKnob!.Position;
+                Vector2d c1 = edge.NextKnob!.Position;
                 builder.CubicTo(c0.ToSKPoint(), c1.ToSKPoint(), end.ToSKPoint());
             }
 
@@ -364,7 +364,7 @@ public partial class CSection : CObject, IDirectionObject
             }
         }
 
-        return points.ToArray().Cleanup().ToList();
+        return points.Where((p, i) => i == 0 || !p.IsNear(points[i - 1])).ToList();
     }
 
     public IEnumerable<Vector2d> GetEdgeDividePoints(int n = 32)
@@ -448,7 +448,7 @@ public partial class CSection : CObject, IDirectionObject
             }
         }
 
-        return points.ToArray().Cleanup(false, tolerance).ToList();
+        return points.Where((p, i) => i == 0 || !p.IsNear(points[i - 1], tolerance)).ToList();
     }
 
     public List<Vector2d> GetRatioPoints(CSection section, List<Vector2d> sectionPoints)
@@ -470,7 +470,7 @@ public partial class CSection : CObject, IDirectionObject
             double ratio = GetRatioF(sectionPoints[m]) / secLength;
             double p = Length * ratio;
 
-            Vector2d? result = FindMid(p, out Vector2d? _, out Vector2d? _, out double? _, out CEdge? _, true);
+            Vector2d? result = GetPosition(p, out Vector2d? _, out Vector2d? _, out double? _, out CEdge? _, true);
             if (result is not null)
             {
                 ratioPoints.Add(result.Value);
@@ -481,8 +481,20 @@ public partial class CSection : CObject, IDirectionObject
 
         double GetRatioF(Vector2d p)
         {
-            double d = section.FindRatioF(p, true);
+            double d = section.GetLength(p, true);
             return d;
         }
     }
+
+    [Browsable(false)]
+    public bool IsClosed => FirstVertex is not null && ReferenceEquals(FirstVertex, LastVertex);
+
+    /// <summary>
+    /// The drawing attributes a section carries over to its copies.
+    /// </summary>
+    [Browsable(false)]
+    public object? Lineament { get; set; }
+
+    [Browsable(false)]
+    public SKColor? Color { get; set; }
 }

@@ -580,4 +580,16 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             }
         }
     }
+
+    /// <summary>
+    /// Turns the vertices lying on the given notches into copies of them.
+    /// </summary>
+    public void SetNotches(List<CNotch> notches, bool isNear)
+    {
+        double tolerance = isNear ? this.LengthTolerance : IndexConstants.DoubleConstant(25);
+        foreach (CNotch notch in notches)
+        {
+            this.Vertices.FirstOrDefault(v => v is not CNotch && v.Position.IsNear(notch.Position, tolerance))?.ToNotch(notch);
+        }
+    }
 }

@@ -401,4 +401,17 @@ public class CVertex
     [Browsable(false)] public CVertex? Origin { get; set; }
     [Browsable(false)] public CVertex? Result { get; set; }
     [Browsable(false)] public bool IsDivided { get; set; }
+
+    /// <summary>
+    /// Marks a vertex that stands at the centre of an arc rather than on the outline.
+    /// </summary>
+    [Browsable(false)] public bool IsCenter { get; set; }
+
+    public bool IsEqual2d(CVertex vertex, double tolerance = 0.0001) => this.Position.IsNear(vertex.Position, tolerance);
+
+    /// <summary>
+    /// On a path cut out of a section: whether the vertex is joined to a vertex of the section, and which.
+    /// </summary>
+    [Browsable(false)] public bool IsConnected { get; set; }
+    [Browsable(false)] public CVertex? ConnectedVertex { get; set; }
 }
