@@ -66,7 +66,7 @@ public abstract class CConic : CCurve, ISegmentSelect {
                  if (c3) {
                      // Open input with distinct end points becomes an arc. Closed input, or ends
                      // that meet, becomes a full circle.
-                     if ((!(isClose) && (points[0] - points[^1]).Length() >= 1e-009)) {
+                     if ((!(isClose) && (points[0] - points[^1]).Length >= 1e-009)) {
                          var a = Arc.Create(c2, points[0], points[^1]);
                          // Reverse the direction when the third sample falls outside the arc.
                          if (!a.IsInside(points[2], null)) {

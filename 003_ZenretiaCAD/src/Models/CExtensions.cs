@@ -131,11 +131,11 @@ namespace Zenretia.CAD.Models
             switch (obj)
             {
                 case CPath path:
-                    foreach (var segment in path)
+                    foreach (var segment in path.Segments)
                         yield return segment;
                     break;
                 case CSection section:
-                    foreach (var segment in section)
+                    foreach (var segment in section.GetSegments())
                         yield return segment;
                     break;
                 case CEdge edge:
@@ -167,32 +167,33 @@ namespace Zenretia.CAD.Models
 
         public static IEnumerable<CObject> TakeToSymbolSegment(this CSymbol symbol)
         {
-            foreach (var entity in symbol)
+            foreach (var entity in symbol.Entities)
                 foreach (var segment in entity.TakeToSegment())
                     yield return segment;
         }
 
         /// <summary>
-        /// Deferred iterator. A path gives its edges directly, while a section gives one edge per
-        /// segment.
+        /// Deferred iterator. A path, section or segment gives its edges, a vertex the edges that
+        /// meet at it.
         /// </summary>
         public static IEnumerable<CObject> TakeToEdge(this CObject obj)
         {
             switch (obj)
             {
                 case CPath path:
-                    foreach (var edge in path.TakeEdges())
+                    foreach (var edge in path.Edges())
                         yield return edge;
                     break;
                 case CSection section:
-                    foreach (var segment in section.TakeToSegment())
-                        yield return segment.TakeEdge();
+                    foreach (var edge in section.Edges)
+                        yield return edge;
                     break;
                 case CSegment segment:
-                    yield return segment.TakeEdge();
+                    foreach (var edge in segment.Edges)
+                        yield return edge;
                     break;
                 case CVertex vertex:
-                    foreach (var edge in vertex)
+                    foreach (var edge in vertex.TakeEdges())
                         yield return edge;
                     break;
                 // WrapObjects recurses through TakeToEdge for each member, so nested collections
@@ -219,17 +220,17 @@ namespace Zenretia.CAD.Models
         {
             return obj switch
             {
-                CPiece entity => entity.EntityBounds,
-                CPath path => path.TakeBounds(),
+                CPiece entity => entity.Bounds,
+                CPath path => path.Bounds,
                 CSection section => section.SectionBounds,
                 CSegment segment => segment.SegmentBounds,
                 CEdge edge => edge.EdgeBounds,
                 CPosition position => position.Position.BoundsD,
-                CCircle circle => circle.TakeBounds(),
-                Arc arc => BoundsD.GetBounds(arc.Point1, arc.PointC, arc.Point2, arc.IsClockwise, isCenter),
+                CCircle circle => circle.Bounds,
+                Arc arc => BoundsD.GetBounds(arc.Start, arc.Center, arc.End, !arc.IsCCW, isCenter),
                 CText text => text.TakeBounds(),
-                CBitmap bitmap => bitmap.TakeBounds(),
-                CSymbol symbol => symbol.TakeBounds(),
+                CBitmap bitmap => bitmap.Bounds,
+                CSymbol symbol => symbol.Bounds,
                 _ => BoundsD.Empty,
             };
         }
@@ -249,8 +250,8 @@ namespace Zenretia.CAD.Models
                 CSection section => section.SectionLength,
                 CSegment segment => segment.SegmentLength,
                 CEdge edge => edge.EdgeLength,
-                CCircle circle => circle.GetLength(),
-                Arc arc => arc.GetLength(),
+                CCircle circle => circle.Length,
+                Arc arc => arc.Length,
                 _ => 0d,
             };
         }
@@ -308,7 +309,7 @@ namespace Zenretia.CAD.Models
         {
             return obj switch
             {
-                CPiece entity => entity.Clone(isPicking, values: true, segments: true, positioning: true),
+                CPiece entity => entity.Clone(isPicking),
                 CPath path => path.Clone(isPicking),
                 CSection section => section.Clone(isPicking),
                 CSegment segment => segment.Clone(isPicking),
@@ -328,7 +329,7 @@ namespace Zenretia.CAD.Models
         /// </summary>
         public static bool IsDuplicate(this CObject obj, CObject obj1, double tolerance = 0.0001)
         {
-            if (obj.TakeCommonType() != obj1.TakeCommonType())
+            if (obj.TakeToCommonType() != obj1.TakeToCommonType())
                 return false;
             return obj switch
             {
@@ -388,7 +389,7 @@ namespace Zenretia.CAD.Models
             // Vertices must move before bounds are refreshed. Each affected path is refreshed once
             // after all of its vertices have moved.
             vertices.ForEach(x => x.Translate(v));
-            paths.ForEach(x => x.UpdateBounds());
+            paths.ForEach(x => x.UpdateGeometry());
         }
 
         #endregion

@@ -497,4 +497,14 @@ public partial class CSection : CObject, IDirectionObject
 
     [Browsable(false)]
     public SKColor? Color { get; set; }
+
+    public CPath? TakePath() => Path;
+
+    public IEnumerable<CVertex> TakeVertex() => Vertices();
+
+    [Browsable(false)]
+    public BoundsD SectionBounds => Bounds;
+
+    [Browsable(false)]
+    public double SectionLength => Length;
 }

@@ -18,7 +18,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     /// </summary>
     public void CopyNotch(List<CNotch> notches, bool isExtend = true)
     {
-        if (IsEmpty())
+        if (IsEmpty)
             return;
 
         if (!notches.Any())
@@ -33,35 +33,34 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             // up at the nearest point on the segment. Otherwise it must lie within 0.1 and its own
             // position is used.
             if (isExtend)
-                isMatch = TryIntersect(notch.ToVector2d(), 1, out intersectPoint, out var _, out var _, out var _, out var _, out var _, out var _);
+                isMatch = GetNearest(notch.ToVector2d(), 1, out intersectPoint, out var _, out var _, out var _, out var _, out var _, out var _);
             else
             {
-                isMatch = CheckPoint(notch.ToVector2d(), 0.1);
+                isMatch = GetNearest(notch.ToVector2d(), 0.1);
                 intersectPoint = notch.ToVector2d();
             }
 
             if (isMatch && intersectPoint.HasValue)
             {
-                var vertex = FindVertex(intersectPoint.Value);
+                var vertex = GetVertex(intersectPoint.Value);
 
                 if (vertex is null)
                 {
                     // No vertex sits exactly at the point, so the parent vertex is used instead.
-                    vertex = FindParentVertex(intersectPoint.Value);
+                    vertex = GetEdge(intersectPoint.Value)?.StartVertex;
                 }
 
                 // Notch vertices are skipped, so a notch never takes control or grading data from
                 // another notch.
                 if (vertex is not null && vertex is not CNotch)
                 {
-                    vertex.Control = notch;
-                    vertex.Grading = notch;
+                    vertex.CopyPattern(notch);
                 }
             }
         }
 
         // Vertex data changed, so the cache is rebuilt.
-        cache.Init(this);
+        InvalidateGeometry();
     }
 
     /// <summary>
@@ -71,12 +70,12 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     {
         // The notches are collected into a list first because Remove changes the vertex collection
         // being walked.
-        var copyNotches = Vertices().OfType<CNotch>().ToList();
+        var copyNotches = Vertices.OfType<CNotch>().ToList();
 
         for (int i = 0; i < copyNotches.Count; i++)
-            copyNotches[i].Remove();
+            copyNotches[i].ToVertex();
 
-        cache.Init(this);
+        InvalidateGeometry();
     }
 
     /// <summary>
@@ -87,17 +86,17 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     {
         foreach (var to in origin.Points.OfType<CVertex>())
         {
-            if (NDirectionPoint.Contains(to))
+            if (to is CNotch)
                 continue;
 
             // Only source vertices within a distance of 1 of this segment pass on their grading.
-            if (TryIntersect(to.ToVector2d(), 1, out var intersectPoint, out var _, out var _, out var _, out var _, out var _, out var _) && intersectPoint.HasValue)
+            if (GetNearest(to.ToVector2d(), 1, out var intersectPoint, out var _, out var _, out var _, out var _, out var _, out var _) && intersectPoint.HasValue)
             {
-                var vertex = FindVertex(intersectPoint.Value);
+                var vertex = GetVertex(intersectPoint.Value);
 
                 if(vertex is null)
                 {
-                    vertex = FindParentVertex(intersectPoint.Value);
+                    vertex = GetEdge(intersectPoint.Value)?.StartVertex;
                 }
 
                 if (vertex is not null)
@@ -107,7 +106,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             }
         }
 
-        cache.Init(this);
+        InvalidateGeometry();
     }
 
     /// <summary>
@@ -117,11 +116,11 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     /// <returns>点がこのセグメントの始点または終点に含まれる場合は true、それ以外の場合は false。</returns>
     public bool CheckEndPoint(Vector2d point)
     {
-        if (IsEmpty())
+        if (IsEmpty)
             return false;
 
-        var start = Edges().First().vertexStart.ToVector2d();
-        var end = Edges().Last().vertexEnd.ToVector2d();
+        var start = Edges.First().StartVertex.ToVector2d();
+        var end = Edges.Last().EndVertex.ToVector2d();
 
         // A closed segment has no distinct end points, so it never matches.
         if (start.IsNearlyEquals(end))
@@ -142,7 +141,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     /// <returns>点がこのセグメントの始点または終点に含まれる場合は true、それ以外の場合は false。</returns>
     public bool CheckEndPoints(List<Vector2d> points)
     {
-        if (IsEmpty())
+        if (IsEmpty)
             return false;
 
         // Exactly two points are required. Their order is free: with start A and end B, both [A,
@@ -150,8 +149,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         if (points.Count != 2)
             return false;
 
-        var start = Edges().First().vertexStart.ToVector2d();
-        var end = Edges().Last().vertexEnd.ToVector2d();
+        var start = Edges.First().StartVertex.ToVector2d();
+        var end = Edges.Last().EndVertex.ToVector2d();
 
         if (start.IsNearlyEquals(end))
             return false;
@@ -177,21 +176,21 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     {
         CSegment? result = null;
 
-        if (IsEmpty())
+        if (IsEmpty)
             return null;
 
         // When the position lies on the segment, its distance from the chosen end becomes the new
         // length.
-        if (TryIntersect(position, 1, out var _, out var _, out var _, out var _, out var _, out var _, out var _))
+        if (GetNearest(position, 1, out var _, out var _, out var _, out var _, out var _, out var _, out var _))
         {
-            var length = GetLengthFromStart(position, isStart is false, 1);
+            var length = GetLength(position, isStart is false, 1);
 
-            result = Overhang(length, isStart);
+            result = Extend(length, isStart);
         }
         else
         {
-            var start = Edges().First().vertexStart;
-            var end = Edges().Last().vertexEnd;
+            var start = Edges.First().StartVertex;
+            var end = Edges.Last().EndVertex;
 
             if (start is null || end is null)
             {
@@ -200,7 +199,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
             // Off the segment, the straight distance from the chosen end to the position is added
             // to the current length. For example, a length of 100 and a gap of 7 give 107.
-            var total = Total;
+            var total = Length;
 
             Vector2d difference;
 
@@ -209,15 +208,15 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             if (isStart)
             {
                 difference = position - start.ToVector2d();
-                intersect_FromStart = difference.Length();
+                intersect_FromStart = difference.Length;
             }
             else
             {
                 difference = position - end.ToVector2d();
-                intersect_FromStart = difference.Length();
+                intersect_FromStart = difference.Length;
             }
 
-            result = Overhang(total + intersect_FromStart, isStart);
+            result = Extend(total + intersect_FromStart, isStart);
         }
 
         if (result is null)
@@ -225,8 +224,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             return null;
         }
 
-        var start2 = result.Edges().First().vertexStart;
-        var end2 = result.Edges().Last().vertexEnd;
+        var start2 = result.Edges.First().StartVertex;
+        var end2 = result.Edges.Last().EndVertex;
 
         if (start2 is null || end2 is null)
         {
@@ -238,8 +237,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         {
             if (!start2.ToVector2d().IsNearlyEquals(position, 0.001))
             {
-                start2.FitTo(position);
-                cache.Init(this);
+                start2.Position = position;
+                InvalidateGeometry();
             }
         }
 
@@ -247,8 +246,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         {
             if (!end2.ToVector2d().IsNearlyEquals(position, 0.001))
             {
-                end2.FitTo(position);
-                cache.Init(this);
+                end2.Position = position;
+                InvalidateGeometry();
             }
         }
 
@@ -263,23 +262,23 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     /// <param name="isStart">始点側に伸ばす場合は true、終点側に伸ばす場合は false。</param>
     public CSegment Extend(double targetLength, bool isStart = true)
     {
-        if (IsEmpty())
+        if (IsEmpty)
             return null!;
 
         if (targetLength < Double.Epsilon)
             return null!;
 
         // A length already equal to the target returns this segment unchanged.
-        if ((Total - targetLength).Abs() < Double.Epsilon)
+        if (Math.Abs(Length - targetLength) < Double.Epsilon)
         {
             return this;
         }
 
-        if (IsLinear())
+        if (IsLine)
         {
             // 直線
-            var start = Edges().First().vertexStart;
-            var end = Edges().Last().vertexEnd;
+            var start = Edges.First().StartVertex;
+            var end = Edges.Last().EndVertex;
 
             if (start is null || end is null)
             {
@@ -287,15 +286,15 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             }
 
             // 終点から始点への方向ベクトルを取得
-            var direction = (start.ToVector2d() - end.ToVector2d()).ToNormalize();
+            var direction = (start.ToVector2d() - end.ToVector2d()).Normalize();
 
             if (isStart)
             {
-                start.FitTo(end.ToVector2d() + (direction * targetLength));
+                start.Position = end.ToVector2d() + (direction * targetLength);
             }
             else
             {
-                end.FitTo(start.ToVector2d() + ((-direction) * targetLength));
+                end.Position = start.ToVector2d() + ((-direction) * targetLength);
             }
 
             return this;
@@ -303,47 +302,47 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         else
         {
             // 折線
-            var copy = Copy(false, null);
+            var copy = Clone(false, null);
             CVertex? start;
             CVertex? end;
 
             double totalLength;
 
-            start = copy.Edges().First().vertexStart;
-            end = copy.Edges().Last().vertexEnd;
+            start = copy.Edges.First().StartVertex;
+            end = copy.Edges.Last().EndVertex;
 
             if (start is null || end is null)
             {
                 return null!;
             }
 
-            totalLength = copy.Total;
+            totalLength = copy.Length;
 
             if (totalLength > targetLength)
             {
                 // Only the IsStraity case is split at its start point first, and the split must
                 // give exactly one piece.
-                if (IsStraity)
+                if (copy.IsClosed)
                 {
-                    var sp = copy.SplitDivision(start.ToVector2d());
+                    var sp = copy.Divide(start.ToVector2d());
 
                     if (sp.Count != 1)
                         return null!;
 
                     copy = sp.First();
 
-                    start = copy.Edges().First().vertexStart;
-                    end = copy.Edges().Last().vertexEnd;
+                    start = copy.Edges.First().StartVertex;
+                    end = copy.Edges.Last().EndVertex;
 
                     if (start is null || end is null)
                     {
                         return null!;
                     }
 
-                    totalLength = copy.Total;
+                    totalLength = copy.Length;
                 }
 
-                var targetPoint = copy.PointAtDistance(targetLength, isStart is false);
+                var targetPoint = copy.GetPosition(targetLength, isStart is false);
 
                 // The offset is always shorter than the target. A target of 0.1 gives an offset of
                 // 0.02, so the second point lies between the measuring end and the target point.
@@ -352,7 +351,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                 if (targetLength < offset)
                     offset = targetLength * 0.2;
 
-                var offsetPoint = copy.PointAtDistance(offset, isStart is false);
+                var offsetPoint = copy.GetPosition(offset, isStart is false);
 
                 if (targetPoint is not null && offsetPoint is not null)
                 {
@@ -363,7 +362,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                         return null!;
                     }
 
-                    ext.InheritFrom(this);
+                    ext.CopyPattern(this);
 
                     return ext;
                 }
@@ -373,15 +372,15 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                 double total = 0.0;
                 var beziers = new List<CBezier>();
 
-                foreach (var edge in copy.Edges())
+                foreach (var edge in copy.Edges)
                 {
                     // Each edge is flattened into Bezier pieces with a tolerance of 0.1, and their
                     // lengths are summed.
-                    var items = edge.ToBeziers(Array.Empty<Vector2d>(), 0.1).ToList();
+                    var items = edge.DivideBezier(Array.Empty<Vector2d>(), 0.1).ToList();
 
                     beziers.AddRange(items);
 
-                    items.ForEach(x => total += x.Length);
+                    items.ForEach(x => total += x.Length());
                 }
 
                 if (beziers.Count == 0)
@@ -416,11 +415,11 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                     beziers.Add(last);
                 }
 
-                var newSegment = new CSegment(beziers, false);
+                var newSegment = CSegment.Create(beziers, false);
 
-                newSegment.BelongTo(this, true);
+                newSegment.SetNeighbor(this, true);
 
-                newSegment.InheritFrom(this);
+                newSegment.CopyPattern(this);
 
                 return newSegment;
             }
@@ -436,11 +435,11 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     /// <param name="addLength">それぞれの側に追加する長さ。</param>
     public CSegment? ExtendBothSide(double addLength)
     {
-        var target = Total + addLength;
+        var target = Length + addLength;
 
         // Extend moves the segment's own end vertex when it is straight, so the work is done on a
         // copy.
-        var extendStart = Copy(false, null);
+        var extendStart = Clone(false, null);
 
         extendStart = extendStart.Extend(target);
 
@@ -451,7 +450,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
         // The new length is read from the extended copy, so the end side also grows by addLength.
         // For example, a length of 100 and an addLength of 5 give 105 and then 110.
-        target = extendStart.Total + addLength;
+        target = extendStart.Length + addLength;
 
         extendStart = extendStart.Extend(target, false);
 

@@ -19,7 +19,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
         if (IsEmpty)
         {
-            CVertex start = EdgeCollection[0].StartPoint;
+            CVertex start = EdgeCollection[0].StartVertex;
             if (start != null)
             {
                 yield return start.GetLocation();
@@ -27,7 +27,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             }
 
             // Reached only when the first edge has no start vertex.
-            CVertex end = EdgeCollection[EdgeCollection.Count - 1].EndPoint;
+            CVertex end = EdgeCollection[EdgeCollection.Count - 1].EndVertex;
             if (end != null)
                 yield return end.GetLocation();
 
@@ -36,13 +36,13 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
         if (IsClosed)
         {
-            var first = EdgeCollection[0].StartPoint;
-            var last = EdgeCollection[EdgeCollection.Count - 1].EndPoint;
+            var first = EdgeCollection[0].StartVertex;
+            var last = EdgeCollection[EdgeCollection.Count - 1].EndVertex;
 
             if (first == null || last == null)
                 yield break;
 
-            foreach (Vector2d v in (first.GetLocation(), last.GetLocation()).Divide(steps))
+            foreach (Vector2d v in first.GetLocation().DividedLine(last.GetLocation(), steps))
             {
                 yield return v;
             }
@@ -57,7 +57,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
         for (int i = 0; i < steps + 1; i++)
         {
-            var maybePoint = GetLocation(t * i, true);
+            var maybePoint = GetPosition(t * i, true);
 
             if (maybePoint.HasValue)
             {
@@ -70,14 +70,14 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     {
         if (IsEmpty)
         {
-            CVertex start = EdgeCollection[0].StartPoint;
+            CVertex start = EdgeCollection[0].StartVertex;
             if (start != null)
             {
                 yield return start.GetLocation();
                 yield break;
             }
 
-            yield return EdgeCollection[EdgeCollection.Count - 1].EndPoint.GetLocation();
+            yield return EdgeCollection[EdgeCollection.Count - 1].EndVertex.GetLocation();
             yield break;
         }
 
@@ -106,7 +106,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         for (int i = 0; i < edges.Count; i++)
         {
             CEdge edge = edges[i];
-            var poly = edge.Points(tolerance);
+            var poly = edge.GetFlattenPoints(tolerance);
 
             for (int j = 0; j < poly.Length - 1; j++)
             {

@@ -11,7 +11,7 @@ public partial class CSegment:CObject,IDirectionObject,ISegmentSelect,ITransform
     {
         get
         {
-            foreach (var item in Vertexs)
+            foreach (var item in Vertices)
             {
                 yield return item;
             }
@@ -24,7 +24,7 @@ public partial class CSegment:CObject,IDirectionObject,ISegmentSelect,ITransform
         get
         {
             // Only locked vertexs count as grading points.
-            foreach (var item in Vertexs.Where(v => v.IsLocked))
+            foreach (var item in Vertices.Where(v => v.IsLocked))
             {
                 yield return item;
             }
@@ -36,7 +36,7 @@ public partial class CSegment:CObject,IDirectionObject,ISegmentSelect,ITransform
     {
         get
         {
-            foreach (var item in Vertexs.OfType<CNotch>())
+            foreach (var item in Vertices.OfType<CNotch>())
             {
                 yield return item;
             }
@@ -58,10 +58,10 @@ public partial class CSegment:CObject,IDirectionObject,ISegmentSelect,ITransform
             var item = beziers[i];
             // Compares the previous piece's end tangent with this piece's start tangent at their
             // shared joint.
-            var ori1 = (bezier.p3 - bezier.p2).Normalize();
-            var ori2 = (item.p1 - item.p0).Normalize();
+            var ori1 = (bezier.p3 - bezier.ControlPoint2).Normalize();
+            var ori2 = (item.ControlPoint1 - item.p0).Normalize();
             bezier = item;
-            if (Corthogonality.OrthogonalPicks(ori1, ori2, tolerance) && (!ori1.IsValid() || ori1.Length() != 0))
+            if ((ori1 - ori2).Length <= tolerance && (!ori1.IsValid() || ori1.Length != 0))
             {
                 bzs.Add(item);
                 continue;

@@ -68,7 +68,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             end.ToVector2d()
         ];
 
-        if (ps.Count < 4)
+        if (ps.Count < 3)
         {
             return [];
         }

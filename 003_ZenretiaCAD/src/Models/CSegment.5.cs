@@ -31,8 +31,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             var preLength = (cnr - pre).Length;
             var nextLength = (pre - next).Length;
 
-            var preArc = pre.TtoTArc(cnr, next, true);
-            var nextArc = pre.TtoTArc(next, cnr, true);
+            var preArc = Math.Abs(Vector2d.Cross(cnr - pre, next - pre));
+            var nextArc = preArc;
 
             // When either TtoTArc value is at or below 1e-12, both spans of this triple are
             // rebuilt from a three-part division through ToBezierPoints. This overwrites whatever
@@ -41,13 +41,13 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             {
                 segments[i].Clear();
                 var preCurve = new List<Vector2d>();
-                preCurve.AddRange((cnr, pre).Divide(3));
-                segments[i].AddRange(preCurve.ToBezierPoints());
+                preCurve.AddRange(cnr.DividedLine(pre, 3));
+                segments[i].AddRange(preCurve);
 
                 segments[i + 1].Clear();
                 var nextCurve = new List<Vector2d>();
-                nextCurve.AddRange((pre, next).Divide(3));
-                segments[i + 1].AddRange(nextCurve.ToBezierPoints());
+                nextCurve.AddRange(pre.DividedLine(next, 3));
+                segments[i + 1].AddRange(nextCurve);
                 continue;
             }
 
@@ -91,7 +91,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                 // leave one vertex per joint.
                 if (vs.Count > 0)
                 {
-                    if (IsSamePoint(vs[vs.Count - 1], point))
+                    if (vs[vs.Count - 1].IsNear(point))
                         continue;
                     else
                         vs.Add(point);
@@ -108,13 +108,13 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     #region Methods
     public CSegment SimplifyCurve(bool isClosed = true)
     {
-        if (!IsArc) return this;
+        if (!IsCurve) return this;
 
         var pst = Edges.First().Position0;
         var pet = Edges.Last().Position1;
         if (pst == null || pet == null) return this;
 
-        var cnrs = this.SamplePointsEvenlySpacedLength(24);
+        var cnrs = this.GetDividePoints(24).ToList();
 
         if (cnrs.Count < 2) return this;
 
@@ -124,12 +124,12 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         if (sct == null || lct == null) return this;
 
         iPoly.IsVisible = _isVisible;
-        sct.VtU(pst);
-        lct.VtU(pet);
+        sct.CopyPattern(pst);
+        lct.CopyPattern(pet);
 
         // Closure follows this segment's IsClosed, not the isClosed argument given to FromPoints.
         if ((IsClosed))
-            iPoly.Edges.Last().Vtx(iPoly.Edges.First().Position0);
+            iPoly.Edges.Last()!.EndVertex = iPoly.Edges.First()!.StartVertex;
 
         iPoly.Update();
         return iPoly;
@@ -137,7 +137,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
     public CVertex? Insert(Vector2d position)
     {
-        var edge = GetEdgeAtPosition(position);
+        var edge = GetEdge(position);
         if (edge != null)
         {
             // A position matching an existing end vertex, by IsEqual with 8, returns that vertex
@@ -155,17 +155,17 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
             // For an arc edge or the last edge, the new edge is appended at the end of Edges;
             // otherwise it goes right after the split edge.
-            if ((edge.IsArc) || (edge == Edges.Last()))
+            if ((edge.IsCurve) || (edge == Edges.Last()))
             {
                 var end = edge.Position1;
-                edge.Vtx(vtx);
+                edge.EndVertex = vtx;
                 iedge = new(vtx, end);
                 Edges.Add(iedge);
             }
             else
             {
                 int ei = Edges.IndexOf(edge);
-                edge.Vtx(vtx);
+                edge.EndVertex = vtx;
                 iedge = new(vtx, Edges[ei + 1].Position0);
                 Edges.Insert(ei + 1, iedge);
             }
@@ -179,11 +179,12 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     public void Remove(CVertex? vertex)
     {
         if (vertex == null) return;
-        if (!IsPoly && !IsArc) return;
-        if (vertex.FixEdge == null) return;
+        if (Edges.Count < 2) return;
+        if (vertex.PrevEdge == null || vertex.NextEdge == null) return;
 
-        vertex.Position1.Vtx(vertex.FixEdge.Position0);
-        Edges.Remove(vertex.FixEdge, false);
+        var fixEdge = vertex.NextEdge;
+        vertex.PrevEdge.EndVertex = fixEdge.EndVertex;
+        Edges.Remove(fixEdge, false);
     }
 
     public static CSegment? Combine(List<CSegment> segments, List<bool> isStarts, int count, bool isEqualDivision, bool isFirstReverse = true)
@@ -197,7 +198,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         {
             var item = segments[i];
             bool isStart = isStarts[i];
-            var iPoints = item.GetSequencePointsSplitByCount(count).ToList();
+            var iPoints = item.GetDividePoints(count).ToList();
 
             // With isFirstReverse, the first segment is reversed when its flag is true. Every
             // other segment, and the first one without isFirstReverse, is reversed when its flag
@@ -211,13 +212,13 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                 iPoints.Reverse();
 
             foreach (var p in iPoints)
-                if (points.Count <= 0 || !IsSamePoint(points[points.Count - 1], p))
+                if (points.Count <= 0 || !points[points.Count - 1].IsNear(p))
                     points.Add(p);
         }
 
         // The joined points are resampled with the same count, through a closed FromPoints.
         if (isEqualDivision)
-            points = FromPoints(points, true).GetSequencePointsSplitByCount(count).ToList();
+            points = FromPoints(points, true).GetDividePoints(count).ToList();
 
         return points.Count > 1 ? FromPoints(points, false) : null;
     }
@@ -237,9 +238,9 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         if (ps0 == null || ps1 == null || ns0 == null || ns1 == null)
             return [];
 
-        if (IsSamePoint(ps1.Position, ns0.Position))
+        if (ps1.Position.IsNear(ns0.Position))
         {
-            pl = prevSegment.GetMirrorReverse();
+            pl = prevSegment.Clone(false);
             var pl1 = pl.Edges.Last().Position1;
             if ((pl1 != null))
             {
@@ -249,7 +250,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
                 pl.Update();
             }
 
-            nl = nextSegment.GetMirrorReverse();
+            nl = nextSegment.Clone(false);
         }
         else
         {
@@ -258,8 +259,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
             if (cp.HasValue)
             {
-                var prevLength = prevSegment.GetLengthAtPosition(cp.Value, true);
-                var nextLength = nextSegment.GetLengthAtPosition(cp.Value, false);
+                var prevLength = prevSegment.GetLength(cp.Value, true);
+                var nextLength = nextSegment.GetLength(cp.Value, false);
                 if (prevLength < tl || nextLength < tl)
                     return [];
             }
@@ -268,8 +269,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             {
                 // When there is no intersection as given, both copies are lengthened by their own
                 // length plus extendLength and intersected again.
-                var pe = prevSegment.GetMirrorReverse().GetExtended(prevSegment.Length + extendLength);
-                var ne = nextSegment.GetMirrorReverse().GetExtended(nextSegment.Length + extendLength, true);
+                var pe = prevSegment.Clone(false).Extend(prevSegment.Length + extendLength, false);
+                var ne = nextSegment.Clone(false).Extend(nextSegment.Length + extendLength, true);
 
                 if ((pe is not null) && (ne is not null))
                     cp = pe.GetIntersection(ne, positions, true);
@@ -278,11 +279,11 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             if (cp.HasValue)
             {
                 // An intersection at the far end of either segment gives no usable extension.
-                if (IsSamePoint(cp.Value, ps0.Position) || IsSamePoint(cp.Value, ns1.Position))
+                if (cp.Value.IsNear(ps0.Position) || cp.Value.IsNear(ns1.Position))
                     return [];
 
-                pl = prevSegment.GetMirrorReverse().GetRemovedPosition(cp.Value, false);
-                nl = nextSegment.GetMirrorReverse().GetRemovedPosition(cp.Value, true);
+                pl = prevSegment.Clone(false).GetRemovedPosition(cp.Value, false);
+                nl = nextSegment.Clone(false).GetRemovedPosition(cp.Value, true);
             }
         }
 
@@ -295,7 +296,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
         if (obj == null) return false;
         if (obj == this) return false;
 
-        var points = obj.GetPoints();
+        var points = obj.GetFlattenPoints();
         if (points == null) return false;
 
         // This is true only when every point of obj lies on this segment or within tolerance of
@@ -312,7 +313,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
         foreach (var p in points)
         {
-            if (!IsPointOnSegment(p, tolerance))
+            if (!GetNearest(p, tolerance))
                 if (!cnr0.Position.IsEqual(p, tolerance))
                     if (!cnr1.Position.IsEqual(p, tolerance))
                         return false;
@@ -325,7 +326,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     {
         // Open segments are never inside; closed ones are tested against a polygon of 256 points
         // taken from GetPoints.
-        return IsClosed ? CPolyLine.FromPolygon(CNURBS.ToPointFromCountLine(GetPoints(), 256)).Contains(v) : false;
+        return IsClosed ? GetFlattenPoints().IsInside(v) : false;
     }
 
     public Vector2d? GetIntersection(CObject obj,Vector2d position, bool isInside = true)
@@ -354,7 +355,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     public Vector2d? GetIntersection(List<CObject> objects, List<Vector2d> positions, bool isInside = true)
     {
         List<CObject> firstObjects = null!, secondObjects = null!;
-        var points = GetIntersections(objects, ref firstObjects, ref secondObjects, isInside);
+        var points = GetIntersection(objects, out firstObjects, out secondObjects, isInside);
         if (points is not { Count: > 0 })
             return null;
 

@@ -34,7 +34,7 @@ namespace Zenretia.CAD.Models
                 {
                     // A point near one already kept is dropped along with its objects, so the
                     // earliest object in the list that reports a shared point owns it.
-                    if (!resultPoints[i].NearBy(result, Scala.GradingInteger(0.1)))
+                    if (!resultPoints[i].NearBy(result, 0.1))
                     {
                         result.Add(resultPoints[i]);
                         // Kept points and their two source objects are appended together, so index
@@ -76,7 +76,7 @@ namespace Zenretia.CAD.Models
                 {
                     // Same dedupe across edges: where two edges report one hit, only the earlier
                     // edge's entries are kept.
-                    if (!resPoints[i].NearBy(result, Scala.GradingInteger(0.1)))
+                    if (!resPoints[i].NearBy(result, 0.1))
                     {
                         result.Add(resPoints[i]);
                         targetObjects.Add(tarObjs[i]);
@@ -116,7 +116,7 @@ namespace Zenretia.CAD.Models
             Vector2d? result = null;
 
             // 交点候補から最も近い座標を返す
-            double minLength = Scala.Infinity;
+            double minLength = double.MaxValue;
             foreach (var point in removeNear)
             {
                 var length = position.Distance(point);
@@ -148,7 +148,7 @@ namespace Zenretia.CAD.Models
                 {
                     // A point within tolerance of one already kept, even from another edge, is
                     // dropped.
-                    if (!point.NearBy(result, Scala.GradingInteger(0.1))) result.Add(point);
+                    if (!point.NearBy(result, 0.1)) result.Add(point);
                 }
             }
             return result;
@@ -169,7 +169,7 @@ namespace Zenretia.CAD.Models
                 foreach (var point in edge.GetIntersection(center,radius, isInside))
                 {
                     // Same cross-edge dedupe as for line intersections.
-                    if (!point.NearBy(result, Scala.GradingInteger(0.1))) result.Add(point);
+                    if (!point.NearBy(result, 0.1)) result.Add(point);
                 }
             }
             return result;
@@ -239,10 +239,10 @@ namespace Zenretia.CAD.Models
         {
             // ElementAt(0) and Last() throw on an empty edge list, so both segments must hold at
             // least one edge.
-            CVertex? thisStartVertex = this.Edges.ElementAt(0).Start;
-            CVertex? thisEndVertex = this.Edges.Last().End;
-            CVertex? nextStartVertex = nextSegment.Edges.ElementAt(0).Start;
-            CVertex? nextEndVertex = nextSegment.Edges.Last().End;
+            CVertex? thisStartVertex = this.Edges.ElementAt(0).StartVertex;
+            CVertex? thisEndVertex = this.Edges.Last().EndVertex;
+            CVertex? nextStartVertex = nextSegment.Edges.ElementAt(0).StartVertex;
+            CVertex? nextEndVertex = nextSegment.Edges.Last().EndVertex;
 
             // 頂点未検出条件
             if (!(thisStartVertex != null && thisEndVertex != null
@@ -250,7 +250,7 @@ namespace Zenretia.CAD.Models
                 return null;
 
             // 既に接続している場合
-            if (thisEndVertex.Position.NearBy(nextStartVertex.Position, Scala.MinimumValue))
+            if (thisEndVertex.Position.NearBy(nextStartVertex.Position, IndexConstants.DoubleConstant(25)))
                 return thisStartVertex.Position;
 
             // Both attempts use the same two reference points: this segment's end and the next
@@ -258,25 +258,25 @@ namespace Zenretia.CAD.Models
             List<Vector2d> checkPoints = [thisEndVertex.Position, nextStartVertex.Position];
 
             // １回目は延長なしで交点を検査する
-            Vector2d? result = GetIntersection(this, nextSegment, checkPoints, true);
+            Vector2d? result = this.GetIntersection(nextSegment, checkPoints, true);
             // The unextended pair is tried first, so a crossing within the real lengths is
             // returned before any extension is made.
             if (result.HasValue) return result;
 
             // ２回目は両線分を両端で延長して交点を検査する
-            var thisExtend = Extend(this.Clone(false, null), this.GetLength() + extendLength, true);
+            var thisExtend = this.Clone(false, null).Extend(this.Length + extendLength, true);
             // Any failed extension ends the search with null, since the unextended attempt has
             // already found nothing.
             if (thisExtend == null) return null;
-            thisExtend = Extend(thisExtend, thisExtend.GetLength() + extendLength, false);
+            thisExtend = thisExtend.Extend(thisExtend.Length + extendLength, false);
             if (thisExtend == null) return null;
 
-            var nextExtend = Extend(nextSegment.Clone(false, null), nextSegment.GetLength() + extendLength, true);
+            var nextExtend = nextSegment.Clone(false, null).Extend(nextSegment.Length + extendLength, true);
             if (nextExtend == null) return null;
-            nextExtend = Extend(nextExtend, nextExtend.GetLength() + extendLength, false);
+            nextExtend = nextExtend.Extend(nextExtend.Length + extendLength, false);
             if (nextExtend == null) return null;
 
-            result = GetIntersection(thisExtend, nextExtend, checkPoints, true);
+            result = thisExtend.GetIntersection(nextExtend, checkPoints, true);
 
             return result;
         }
@@ -312,7 +312,7 @@ namespace Zenretia.CAD.Models
             Vector2d position, double maxDistance, out Vector2d? lengthPoint, out Vector2d? tangent, out Vector2d? normal, out double? curvature,out CEdge? lengthEdge,bool isStart = true)
         {
 
-            double projectLen = Scala.Zero;
+            double projectLen = 0.0;
             double edgeProjectLen;
             bool isProjected = false;
             double fullLength = this.GetLength();
@@ -333,10 +333,10 @@ namespace Zenretia.CAD.Models
                 if (this.IsVirtualClosed)
                 {
                     // 先頭のエッジの始点座標
-                    Vector2d startPosition = this.Edges.ElementAt(0).Start.Position;
+                    Vector2d startPosition = this.Edges.ElementAt(0).Start!.Value;
 
                     // 投影点が始点座標に近いか
-                    if (position.NearBy(startPosition, Scala.GradingInteger(0.1)))
+                    if (position.NearBy(startPosition, 0.1))
                     {
                         // On a virtually closed segment, a position at the first edge's start
                         // counts as either end. The length is forced to 0 in both directions, and
@@ -418,7 +418,7 @@ namespace Zenretia.CAD.Models
             Vector2d? result;
             // A closed segment is handled by its first edge alone, with isStart passed straight
             // through.
-            if (this.IsClosed|| this.Edges.Count==Scala.GradingInteger(1))
+            if (this.IsClosed|| this.Edges.Count==1)
             {
                 // 線分の座標検査の場合は、始点から検査もへったくれもない
                 result = this.Edges.ElementAt(0).GetPosition(length, out tangent, out normal, out curvature, isStart);
@@ -515,13 +515,13 @@ namespace Zenretia.CAD.Models
             // non-nullable return type.
             CSegment result = null!;
 
-            var minLen = Scala.Infinity;
+            var minLen = double.MaxValue;
             foreach (CSegment seg in segments)
             {
-                // Each segment is searched with Scala.LargeValue as reach and ranked by the
+                // Each segment is searched with double.MaxValue as reach and ranked by the
                 // distance to its nearest point. Ties keep the earlier segment. This instance's
                 // own edges are never read.
-                if (seg.GetNearest(position, Scala.LargeValue, out logPoint, out tan,out normVec,out curvature,out isPro,out pLen,out edge))
+                if (seg.GetNearest(position, double.MaxValue, out logPoint, out tan,out normVec,out curvature,out isPro,out pLen,out edge))
                 {
                     if (logPoint != null)
                     {
@@ -543,7 +543,7 @@ namespace Zenretia.CAD.Models
         /// 最寄り座標のみ検出
         /// </summary>
         /// <param name="position">カーソル座標</param>
-        /// <param name="tolerance">最寄りと判断する座標からの距離(デフォルトはScala.MinimumValue)</param>
+        /// <param name="tolerance">最寄りと判断する座標からの距離(デフォルトはIndexConstants.DoubleConstant(25))</param>
         /// <returns>最寄りの場合は、true,反対はfalseを返す</returns>
         public bool GetNearest(Vector2d position, double? tolerance = null)
         {
@@ -557,7 +557,7 @@ namespace Zenretia.CAD.Models
         /// <param name="position">カーソル座標</param>
         /// <param name="tangent">接線ベクトル</param>
         /// <param name="normal">法線ベクトル</param>
-        /// <param name="tolerance">最寄りと判断する座標からの距離(デフォルトはScala.MinimumValue)</param>
+        /// <param name="tolerance">最寄りと判断する座標からの距離(デフォルトはIndexConstants.DoubleConstant(25))</param>
         /// <returns>最寄りの場合は、true,反対はfalseを返す</returns>
         public bool GetNearest(Vector2d position, out Vector2d? tangent, out Vector2d? normal, double? tolerance = null)
         {
@@ -570,12 +570,12 @@ namespace Zenretia.CAD.Models
             CEdge? lengthEdge;
 
             // 投影位置検査
-            result = this.GetNearest(position, Scala.LargeValue, out projectedPoint, out tangent, out normal, out curvature,
+            result = this.GetNearest(position, double.MaxValue, out projectedPoint, out tangent, out normal, out curvature,
                 out isProjected, out projectLen, out lengthEdge);
 
             var toler = tolerance.GetValueOrDefault();
             if (tolerance == null) {
-                toler = Scala.MinimumValue;
+                toler = IndexConstants.DoubleConstant(25);
                 tolerance = toler;
             }
             

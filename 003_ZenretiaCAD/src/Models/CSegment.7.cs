@@ -204,11 +204,11 @@ public partial class CSegment
         {
             return null;
         }
-        if (IsStraight)
+        if (IsStraight())
         {
             // A straight segment is projected onto the infinite line through its end vertices, and
             // referencePoint and isInside are not used.
-            return CGeometries.ProjectPointOnLine(point, firstBoundary.Position, lastBoundary.Position);
+            return point.Perpendicular(firstBoundary.Position, lastBoundary.Position);
         }
 
         var intersections = new List<Vector2d>();
@@ -225,24 +225,24 @@ public partial class CSegment
         // perpendicular foot.
         if (!IsClosed && intersections.Count == 0)
         {
-            GetTangent(firstBoundary.Position, out var nearBoundary1, out _, null);
+            Edges[0].GetPosition(0, out var nearBoundary1, out _, out _, true);
             if (nearBoundary1 != null)
             {
                 // The start tangent is negated so the extension runs outward from the first
                 // vertex. A foot is kept only within maxLength of that vertex.
                 var refExt1 = -Vector2d.Normalize(nearBoundary1.Value);
-                var intPnt1 = CGeometries.ProjectPointOnLine(point, firstBoundary.Position, firstBoundary.Position + refExt1);
-                if (CGeometries.IsOnLineSegment(intPnt1, firstBoundary.Position, firstBoundary.Position + refExt1 * maxLength))
+                var intPnt1 = point.Perpendicular(firstBoundary.Position, firstBoundary.Position + refExt1);
+                if (intPnt1.IsOnSegment(firstBoundary.Position, firstBoundary.Position + refExt1 * maxLength))
                 {
                     intersections.Add(intPnt1);
                 }
             }
-            GetTangent(lastBoundary.Position, out var nearBoundary2, out _, null);
+            Edges[^1].GetPosition(0, out var nearBoundary2, out _, out _, false);
             if (nearBoundary2 != null)
             {
                 var refExt2 = Vector2d.Normalize(nearBoundary2.Value);
-                var intPnt2 = CGeometries.ProjectPointOnLine(point, lastBoundary.Position, lastBoundary.Position + refExt2);
-                if (CGeometries.IsOnLineSegment(intPnt2, lastBoundary.Position, lastBoundary.Position + refExt2 * maxLength))
+                var intPnt2 = point.Perpendicular(lastBoundary.Position, lastBoundary.Position + refExt2);
+                if (intPnt2.IsOnSegment(lastBoundary.Position, lastBoundary.Position + refExt2 * maxLength))
                 {
                     intersections.Add(intPnt2);
                 }
@@ -264,7 +264,7 @@ public partial class CSegment
             }
             if (isInside)
             {
-                if (CGeometries.PointInPolygon(this, elem))
+                if (this.IsInside(elem))
                 {
                     miu = length;
                     result = elem;
@@ -394,12 +394,12 @@ public partial class CSegment
     /// <returns>`CSection`のコレクション</returns>
     public List<CSection> GetSections()
     {
-        // A segment without a Parent yields an empty list. Otherwise a list copy of Edges is
+        // A segment without a Path yields an empty list. Otherwise a list copy of Edges is
         // passed on.
-        if (Parent == null)
+        if (Path == null)
         {
             return new List<CSection>();
         }
-        return Parent.CreateSections(Edges.ToList());
+        return Path.GetSections(Edges.ToList());
     }
 }

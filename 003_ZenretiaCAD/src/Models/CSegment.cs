@@ -592,4 +592,34 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
             this.Vertices.FirstOrDefault(v => v is not CNotch && v.Position.IsNear(notch.Position, tolerance))?.ToNotch(notch);
         }
     }
+
+    /// <summary>
+    /// True when the ends of the segment meet, whether or not they share one vertex.
+    /// </summary>
+    [System.ComponentModel.Browsable(false)]
+    public bool IsVirtualClosed => this.Start is { } s && this.End is { } e && s.IsNear(e, this.LengthTolerance);
+
+    /// <summary>
+    /// The part of the segment before (<paramref name="isStart"/> false) or after the position;
+    /// the whole segment when the position does not divide it.
+    /// </summary>
+    public CSegment GetRemovedPosition(Zenretia.Numerics.Vector2d position, bool isStart)
+    {
+        List<CSegment> pieces = this.Divide(position);
+        return pieces.Count < 2 ? this : isStart ? pieces[^1] : pieces[0];
+    }
+
+    /// <summary>
+    /// Cuts the segment at <paramref name="position"/> and keeps the piece that passes through
+    /// <paramref name="keep"/>.
+    /// </summary>
+    public CSegment? Trim(Zenretia.Numerics.Vector2d position, Zenretia.Numerics.Vector2d keep)
+        => this.Divide(position).FirstOrDefault(s => s.GetNearest(keep, this.LengthTolerance));
+
+    IEnumerable<CVertex> IDirectionObject.Vertices() => this.Vertices;
+
+    /// <summary>
+    /// The section of the path that holds the segment.
+    /// </summary>
+    public CSection? TakeSection() => this.Path?.Sections.FirstOrDefault(s => s.GetSegments().Contains(this));
 }

@@ -414,4 +414,15 @@ public class CVertex
     /// </summary>
     [Browsable(false)] public bool IsConnected { get; set; }
     [Browsable(false)] public CVertex? ConnectedVertex { get; set; }
+
+    public CPath? TakePath() => this.Path;
+
+    public List<CSection> TakeSection() => this.Sections;
+
+    /// <summary>
+    /// The edge leaving the vertex, or with <paramref name="isPrev"/> the edge arriving at it.
+    /// </summary>
+    public CEdge? TakeEdge(bool isPrev = false) => isPrev ? this.PrevEdge : this.NextEdge;
+
+    public IEnumerable<CEdge> TakeEdges() => new[] { this.PrevEdge, this.NextEdge }.OfType<CEdge>();
 }
