@@ -31,7 +31,7 @@ public class CDrill : CSymbol
     public CDrill(Vector2d position, double diameter, double angle = default, bool bCreate = true, CHandle? handle = default) : base(CSymbolType.Drill, position, angle, handle)
     {
         Diameter_ = diameter;
-        Layer = App.Design.GetIntermediateSymbolLayer(CLayerType.Cut);
+        Layer = new CLayer(Layer) { Type = CLayerType.Cut };
 
         this.SetSymbolCreating(!bCreate);
         try
@@ -45,7 +45,7 @@ public class CDrill : CSymbol
     }
     protected override void Create()
     {
-        if (CurrentSymbolSheet.IsNotSymbol(this) || Diameter == default)
+        if (IsCreating || Diameter == default)
         {
             return;
         }
@@ -57,8 +57,8 @@ public class CDrill : CSymbol
             Entities.Clear();
 
             var innerCurcle = new CCircle { Radius = Diameter * IntConstants.DoubleConstant(6) };
-            var line1 = ZenretiaGeometryModelUtilities.JoinLines(new Vector2d(-Diameter, default), new Vector2d(Diameter, default));
-            var line2 = ZenretiaGeometryModelUtilities.JoinLines(new Vector2d(default, -Diameter), new Vector2d(default, Diameter));
+            var line1 = new CLine(new Vector2d(-Diameter, default), new Vector2d(Diameter, default));
+            var line2 = new CLine(new Vector2d(default, -Diameter), new Vector2d(default, Diameter));
             var outerCrcle = new CCircle { Radius = Diameter * IntConstants.DoubleConstant(67) };
 
             Entities.Add(innerCurcle);

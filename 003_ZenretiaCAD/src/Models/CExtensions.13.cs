@@ -34,9 +34,9 @@ namespace Zenretia.CAD.Models
         {
             public IEnumerable<CPosition> OfTypePosition()
             {
-                // Yields zero or one item, so single entities compose with the sequence overloads
-                // above.
-                if (entity is CPosition position)
+                // Yields the entity's positions, so single entities compose with the sequence
+                // overloads above.
+                foreach (var position in entity.Positions())
                     yield return position;
             }
         }
@@ -47,12 +47,12 @@ namespace Zenretia.CAD.Models
             // are skipped.
             public IEnumerable<CNotch> OfTypeNotch()
             {
-                foreach (var obj in path.Objects)
+                foreach (var obj in path.Sections)
                 {
                     if (obj is not CSection cSection)
                         continue;
                         
-                    foreach (var notch in cSection.Notches)
+                    foreach (var notch in cSection.Notches())
                         yield return notch;
                 }
             }
@@ -62,7 +62,7 @@ namespace Zenretia.CAD.Models
         {
             public IEnumerable<CNotch> OfTypeNotch()
             {
-                foreach (var obj in section.Objects)
+                foreach (var obj in section.GetSegments())
                 {
                     if (obj is not CSegment cSegment)
                         continue;

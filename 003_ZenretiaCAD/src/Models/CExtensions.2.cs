@@ -56,7 +56,7 @@ namespace Zenretia.CAD.Models
                     case CSection s:
                         // A vertex shared by several selected sections or segments is stored once,
                         // so it turns once and never by a multiple of r.
-                        s.Vertices.ForEach(i =>
+                        s.Vertices().ForEach(i =>
                         {
                             if (!vertices.Contains(i))
                                 vertices.Add(i);
@@ -92,7 +92,7 @@ namespace Zenretia.CAD.Models
             vertices.ForEach(i => i.Rotate(v, r));
 
             // パスの更新を行う
-            paths.ForEach(i => i.UpdateBounds());
+            paths.ForEach(i => i.UpdateGeometry());
         }
 
         // オブジェクトの回転
@@ -136,7 +136,7 @@ namespace Zenretia.CAD.Models
                     case CSection s:
                         // A vertex shared by two selected objects is collected once, so it is not
                         // mirrored back to where it started.
-                        s.Vertices.ForEach(i =>
+                        s.Vertices().ForEach(i =>
                         {
                             if (!vertices.Contains(i))
                                 vertices.Add(i);
@@ -173,10 +173,10 @@ namespace Zenretia.CAD.Models
             foreach (var p in paths)
             {
                 // 全バウンディングボックスの更新
-                p.UpdateBounds();
+                p.UpdateGeometry();
 
                 // 閉じたパスは鏡像操作で向きが反転するため、向きを戻す
-                if (p.IsClosed() && p.IsInnerBoundary)
+                if (p.IsClosed && p.Layer.Type == CLayerType.Inner)
                     p.Reverse();
             }
         }
@@ -239,7 +239,7 @@ namespace Zenretia.CAD.Models
                         e.Scale(scale.Y);
                     else
                     {
-                        var linear = e.Linearize();
+                        var linear = e.ConvertPath();
                         linear.Scale(scale);
                         // The caller must use the returned object, because a conic is replaced
                         // here by its linearized form.
@@ -439,7 +439,7 @@ namespace Zenretia.CAD.Models
         {
             // The search uses the shared MaxDistance. The position is overwritten only when a
             // point is found and is not null. On failure the caller's value is left untouched.
-            if (obj.GetNearest(position, CGeometryExtensions.MaxDistance, out Vector2d? nearestPoint, out Vector2d? _) && nearestPoint != null)
+            if (obj.GetNearest(position, double.MaxValue, out Vector2d? nearestPoint, out Vector2d? _) && nearestPoint != null)
             {
                 position = nearestPoint.Value;
                 return true;
@@ -483,7 +483,7 @@ namespace Zenretia.CAD.Models
         {
             // The search uses the shared MaxDistance. Only the point, the normal and isStart reach
             // the caller.
-            return obj.GetNearest(position, CGeometryExtensions.MaxDistance, out nearestPoint, out Vector2d? _, out nearestNormal, out double? _, out isStart, out double _, out CEdge? _, out CSegment? _, isCenter);
+            return obj.GetNearest(position, double.MaxValue, out nearestPoint, out Vector2d? _, out nearestNormal, out double? _, out isStart, out double _, out CEdge? _, out CSegment? _, isCenter);
         }
     }
 }

@@ -177,18 +177,17 @@ namespace Zenretia.CAD.Models
             // パス
             if (obj is CPath path)
             {
-                // Fully curved paths and paths holding non-mathematical parts are handled by the
-                // first segment alone.
-                if (path.IsFullCurved() || path.HasNonMathics())
+                // A path that is a single curve is handled by its segment alone.
+                if (path.IsCurve)
                 {
                     return path.Segments[0].GetVerticalPoint(point, out isNormal);
                 }
 
                 // 始点、終点
-                var startVertex = path.Segments[0].Edges[0].Start;
+                var startVertex = path.Segments[0].Edges[0].StartVertex;
                 var segments = path.Segments;
                 var lastEdges = segments[segments.Count - 1].Edges;
-                var endVertex = lastEdges[lastEdges.Count - 1].End;
+                var endVertex = lastEdges[lastEdges.Count - 1].EndVertex;
                 if (startVertex == null || endVertex == null)
                 {
                     return null;
@@ -217,7 +216,7 @@ namespace Zenretia.CAD.Models
                     verticalPoint = endSegment.GetVerticalPoint(point, out isNormal);
                     if (path.IsClosed)
                     {
-                        isNormal = path.ToPolygon(IndexConstants.DoubleConstant(8)).Contains(point) == false;
+                        isNormal = path.GetFlattenPoints(IndexConstants.DoubleConstant(8)).IsInside(point) == false;
                     }
                     return verticalPoint;
                 }
@@ -244,7 +243,7 @@ namespace Zenretia.CAD.Models
                     verticalPoint = endSegment.GetVerticalPoint(point, out isNormal);
                     if (path.IsClosed)
                     {
-                        isNormal = path.ToPolygon(IndexConstants.DoubleConstant(8)).Contains(point) == false;
+                        isNormal = path.GetFlattenPoints(IndexConstants.DoubleConstant(8)).IsInside(point) == false;
                     }
                     return verticalPoint;
                 }
@@ -267,7 +266,7 @@ namespace Zenretia.CAD.Models
                 // was set above: outside the polygon gives true and inside gives false.
                 if (path.IsClosed)
                 {
-                    isNormal = path.ToPolygon(IndexConstants.DoubleConstant(8)).Contains(point) == false;
+                    isNormal = path.GetFlattenPoints(IndexConstants.DoubleConstant(8)).IsInside(point) == false;
                 }
             }
             // 区
@@ -276,9 +275,9 @@ namespace Zenretia.CAD.Models
                 if (segment.IsStraight())
                 {
                     // 始点、終点
-                    var startVertex = segment.Edges[0].Start;
+                    var startVertex = segment.Edges[0].StartVertex;
                     var edges = segment.Edges;
-                    var endVertex = edges[edges.Count - 1].End;
+                    var endVertex = edges[edges.Count - 1].EndVertex;
                     if (startVertex == null || endVertex == null)
                     {
                         return null;
@@ -286,7 +285,7 @@ namespace Zenretia.CAD.Models
 
                     // The normal is the clockwise perpendicular of start-to-end. A point on that
                     // side, or on the line itself, gives true.
-                    var normal = (endVertex.Position - startVertex.Position).GetNormal(isClockwise: true).Normalize();
+                    var normal = (endVertex.Position - startVertex.Position).GetNormal(false).Normalize();
                     isNormal = normal.Dot(point - startVertex.Position) >= 0D;
                     return point.GetProjection(startVertex.Position, endVertex.Position);
                 }
@@ -309,8 +308,8 @@ namespace Zenretia.CAD.Models
                     }
                     else if (nearestEdge != null)
                     {
-                        var edgeStart = nearestEdge.Start;
-                        var edgeEnd = nearestEdge.End;
+                        var edgeStart = nearestEdge.StartVertex;
+                        var edgeEnd = nearestEdge.EndVertex;
                         if (edgeStart == null || edgeEnd == null)
                         {
                             return null;
@@ -351,7 +350,7 @@ namespace Zenretia.CAD.Models
                     // giving true.
                     if (segment.IsClosed)
                     {
-                        isNormal = segment.ToPolygon(IndexConstants.DoubleConstant(8)).Contains(point) == false;
+                        isNormal = segment.GetFlattenPoints(IndexConstants.DoubleConstant(8)).IsInside(point) == false;
                     }
                 }
             }
@@ -366,7 +365,7 @@ namespace Zenretia.CAD.Models
                 // Crossings farther than the search distance constant are ignored. If none is
                 // closer, the foot and the side both stay null.
                 double minDistance = IndexConstants.DoubleConstant(18);
-                foreach (Vector2d intersection in CCircleService.GetIntersections((point, circle.Center), circle.Center, circle.Radius))
+                foreach (Vector2d intersection in (point, circle.Center).GetIntersection(circle.Center, circle.Radius))
                 {
                     var distance = (intersection - point).Length;
                     if (distance < minDistance)
@@ -386,17 +385,10 @@ namespace Zenretia.CAD.Models
             else if (obj is Arc arc)
             {
                 double minDistance = IndexConstants.DoubleConstant(18);
-                foreach (Vector2d intersection in CCircleService.GetIntersections((point, arc.Center), arc.Center, arc.Radius))
+                foreach (Vector2d intersection in (point, arc.Center).GetIntersection(arc.Center, arc.Radius))
                 {
-                    // A crossing that CCircleService.GetNearest rejects is skipped. Otherwise its
-                    // nearest point replaces the raw crossing when one is given. Only the center
-                    // and radius are passed to it.
-                    if (!CCircleService.GetNearest(intersection, arc.Center, arc.Radius, IndexConstants.DoubleConstant(18), out var nearest, out _, out _, out _, out _, out _, isCenter: true))
-                    {
-                        continue;
-                    }
-
-                    var candidate = nearest.GetValueOrDefault(intersection);
+                    // The crossings lie on the circle, so each is a candidate as it is.
+                    var candidate = intersection;
                     var distance = (candidate - point).Length;
                     if (distance < minDistance)
                     {
@@ -496,10 +488,10 @@ namespace Zenretia.CAD.Models
             // The corners are listed in order around the rectangle, and the wrap of j back to 0
             // closes it, so four sides are tested.
             List<Vector2d> boundPoints = [
-                bound.TopLeft.Vector2d,
-                bound.BottomLeft.Vector2d,
-                bound.BottomRight.Vector2d,
-                bound.TopRight.Vector2d
+                bound.TopLeft,
+                bound.BottomLeft,
+                bound.BottomRight,
+                bound.TopRight
                 ];
 
             for (int i = 0; i < boundPoints.Count; i++)
@@ -509,7 +501,7 @@ namespace Zenretia.CAD.Models
                 var point2 = boundPoints[j];
                 // Any crossing on any side returns at once, and the remaining sides are not
                 // tested.
-                if (obj.IsIntersection(point1, point2).Count > 0)
+                if (obj.GetIntersection(point1, point2).Count > 0)
                 {
                     return true;
                 }

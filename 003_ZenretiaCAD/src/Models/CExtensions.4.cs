@@ -21,9 +21,9 @@ public static partial class CExtensions
 
 			foreach(var point in intersection1)
 			{
-				// A point already found from an earlier tool, within Constant.g, is skipped, so
+				// A point already found from an earlier tool, within IntConstants.DoubleConstant(25), is skipped, so
 				// the first tool that reaches a crossing keeps its target and tool pair.
-				if(intersection.Contains(point, Constant.g) == true)
+				if(intersection.Contains(point, IntConstants.DoubleConstant(25)) == true)
 					continue;
 
 				// targetObjects and toolObjects stay index-aligned with the returned points, so
@@ -59,7 +59,7 @@ public static partial class CExtensions
 			var bounds1 = object1.GetBounds(true);
 			var bounds2 = object2.GetBounds(true);
 
-			if(BoundsD.IntersectsWith(bounds1, bounds2, Constant.gab) == false)
+			if(BoundsD.IntersectsWith(bounds1, bounds2, IntConstants.DoubleConstant(9)) == false)
 				return intersection;
 		}
 
@@ -104,7 +104,7 @@ public static partial class CExtensions
 		foreach(var point in intersection)
 		{
 			var vector = point - reference;
-			var length = vector.Magnitude;
+			var length = vector.Length;
 
 			if(length > lengthMin)
 				continue;
@@ -126,7 +126,7 @@ public static partial class CExtensions
 			var boundsTarget = obj.GetBounds(true);
 			var boundsTool = new BoundsD(start, end);
 
-			if(BoundsD.IntersectsWith(boundsTarget, boundsTool, Constant.gab) == false)
+			if(BoundsD.IntersectsWith(boundsTarget, boundsTool, IntConstants.DoubleConstant(9)) == false)
 				return intersection;
 		}
 
@@ -171,7 +171,7 @@ public static partial class CExtensions
 		foreach(var point in intersection)
 		{
 			var vector = point - reference;
-			var length = vector.Magnitude;
+			var length = vector.Length;
 
 			if(length > lengthMin)
 				continue;
@@ -193,7 +193,7 @@ public static partial class CExtensions
 			var boundsTarget = obj.GetBounds(true);
 			var boundsTool = BoundsD.Circumscribe(center, radius);
 
-			if(BoundsD.IntersectsWith(boundsTarget, boundsTool, Constant.gab) == false)
+			if(BoundsD.IntersectsWith(boundsTarget, boundsTool, IntConstants.DoubleConstant(9)) == false)
 				return intersection;
 		}
 
@@ -242,10 +242,10 @@ public static partial class CExtensions
 		// Types not listed here, such as CSection and CEdge, give an empty list.
 		var results = obj switch
 		{
-			CPath path => path.DividePath(positions).Cast<CObject>().ToList(),
+			CPath path => path.Divide(positions).Cast<CObject>().ToList(),
 			CSegment segment => segment.DivideSegment(positions).Cast<CObject>().ToList(),
-			CCircle circle => circle.DivideCircle(positions).Cast<CObject>().ToList(),
-			Arc arc =>arc.DivideArc(positions).Cast<CObject>().ToList(),
+			CCircle circle => circle.Divide(positions).Cast<CObject>().ToList(),
+			Arc arc =>arc.Divide(positions).Cast<CObject>().ToList(),
 			_ => [],
 		};
 
@@ -266,26 +266,26 @@ public static partial class CExtensions
 
 		CPath? dividePath = null;
 			
-		foreach(var _path in path.ToContourPaths().DividePath(line.Item1).Cast<CPath>())
+		foreach(var _path in path.Divide(line.Item1).OfType<CPath>())
 		{
 			CVertex? vertexStart = null;
 			CVertex? vertexEnd = null;
-			foreach(var segment in _path.ToOpenSegments().ToSegmentCollection())
+			foreach(var segment in _path.Segments)
 			{
 				if(vertexStart == null)
 				{
 					// The start is the first vertex of the first segment, and the end is the last
 					// vertex of the last segment.
-					vertexStart = segment.Geometry.Edges.First().Geometry.Vertices.First();
+					vertexStart = segment.Edges.First()!.StartVertex;
 				}
 
-				vertexEnd = segment.Geometry.Edges.Last().Geometry.Vertices.Last();
+				vertexEnd = segment.Edges.Last()!.EndVertex;
 			}
 
 			if(vertexStart == null || vertexEnd == null)
 				continue;
 
-			if((vertexStart.Position, vertexEnd.Position).PointIsOnLine(line, Constant.gab) == true)
+			if(vertexStart.Position.IsOnLine(line.Item1, line.Item2, IntConstants.DoubleConstant(9)) && vertexEnd.Position.IsOnLine(line.Item1, line.Item2, IntConstants.DoubleConstant(9)))
 			{
 				dividePath = _path;
 
@@ -301,7 +301,7 @@ public static partial class CExtensions
 	public static List<List<Vector2d>> GetParallelClosedPolyPoints(this List<Vector2d> points, double distance, bool isInside, JoinStyle joinStyle = JoinStyle.Mitre)
 	{
 		// Distance must be positive here. Direction comes only from isInside.
-		if(distance < Constant.gaaa)
+		if(distance < IntConstants.DoubleConstant(22))
 			return [];
 
 		var ps = points.Count;
@@ -309,13 +309,11 @@ public static partial class CExtensions
 		if(ps < 4)
 			return [];
 
-		Geometry shell = points
+		Geometry shell = GeometryFactory.Default.CreatePolygon(points
 					.Select(x => new Coordinate(x.X, x.Y))
-					.ToList()
-					.ToLinearRing()
-					.ToPolygon();
+					.ToArray());
 
-		shell = shell.Buffer(Constant.gaaD);
+		shell = shell.Buffer(IntConstants.DoubleConstant(0));
 
 		var coordinates = shell.Coordinates.ToList();
 		// The ring is closed again before it is turned into a polygon.
@@ -324,7 +322,7 @@ public static partial class CExtensions
 			coordinates.Add(coordinates[0]);
 		}
 
-		var shell2 = GeometryFactory.Default.CreatePolygon(coordinates.ToLinearRing());
+		var shell2 = GeometryFactory.Default.CreatePolygon(coordinates.ToArray());
 
 		if(isInside == true)
 		{
@@ -350,7 +348,7 @@ public static partial class CExtensions
 			if(polygon.Boundary is LinearRing linearRing)
 			{
 				Geometry linearRing2 = linearRing;
-				linearRing2 = linearRing2.Buffer(Constant.gaaD);
+				linearRing2 = linearRing2.Buffer(IntConstants.DoubleConstant(0));
 
 				dividePaths.Add(linearRing2.Coordinates.Select(x => new Vector2d(x.X, x.Y)).ToList());
 			}
@@ -358,8 +356,8 @@ public static partial class CExtensions
 			{
 				foreach(var _multiLineString in multiLineString.Geometries)
 				{
-					var _multiLineString2 = _multiLineString.Buffer(Constant.gaaD);
-					_multiLineString2 = shell.Intersection(_multiLineString2, distance);
+					var _multiLineString2 = _multiLineString.Buffer(IntConstants.DoubleConstant(0));
+					_multiLineString2 = shell.Intersection(_multiLineString2);
 					dividePaths.Add(_multiLineString2.Coordinates.Select(x => new Vector2d(x.X, x.Y)).ToList());
 				}
 			}

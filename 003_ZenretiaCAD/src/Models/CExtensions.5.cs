@@ -80,7 +80,7 @@ public static partial class CExtensions
             {
                 // 开放线：缓冲区只有一个边界
                 Geometry parallelLine = DouglasPeuckerSimplifier.Simplify(ring, IntConstants.DoubleConstant(30));
-                parallelLine = rawLine.AlignParallel(parallelLine, distance);
+                parallelLine = AlignBufferRing(rawLine, parallelLine, distance);
                 if (originToParallel.Count == 0)
                 {
                     lineResult.Add([.. parallelLine.Coordinates.Select(c => new Vector2d(c.X, c.Y))]);
@@ -113,7 +113,7 @@ public static partial class CExtensions
                 {
                     var part = parts[i];
                     part = DouglasPeuckerSimplifier.Simplify(part, IntConstants.DoubleConstant(30));
-                    part = rawLine.AlignParallel(part, distance);
+                    part = AlignBufferRing(rawLine, part, distance);
                     if (originToParallel.Count == 0)
                     {
                         // With no reference pairs, every boundary part is returned, whichever side
@@ -218,8 +218,8 @@ public static partial class CExtensions
             current.Add(start);
 
             // 计算当前平行层线段与起止引出线的交点
-            var parTermStart = (refFrom, startFar).Intersection(start, otherPoints[end], true);
-            var parTermEnd = (refTo, endFar).Intersection(start, otherPoints[end], true);
+            var parTermStart = (refFrom, startFar).GetIntersection(start, otherPoints[end], true);
+            var parTermEnd = (refTo, endFar).GetIntersection(start, otherPoints[end], true);
 
             // An edge crossing either lead line closes the current piece; its start point stays in
             // that piece.
@@ -245,8 +245,8 @@ public static partial class CExtensions
         {
             var firstPoint = lineResult[0][0];
             var lastPoint = lineResult[^1][^1];
-            var hitStart = (refFrom, startFar).Intersection(firstPoint, lastPoint, true);
-            var hitEnd = (refTo, endFar).Intersection(firstPoint, lastPoint, true);
+            var hitStart = (refFrom, startFar).GetIntersection(firstPoint, lastPoint, true);
+            var hitEnd = (refTo, endFar).GetIntersection(firstPoint, lastPoint, true);
             var firstIndex = otherPoints.IndexOf(firstPoint);
             var lastIndex = otherPoints.IndexOf(lastPoint);
             // A piece starting at index 0 and another ending at the last index, joined by an edge
@@ -295,7 +295,7 @@ public static partial class CExtensions
                 Vector2d? hit = null;
                 for (var s = 0; s < segment.Count - 1; s++)
                 {
-                    hit = (segment[s], segment[s + 1]).Intersection(refFrom, startProbe, true);
+                    hit = (segment[s], segment[s + 1]).GetIntersection(refFrom, startProbe, true);
                     if (hit.HasValue)
                     {
                         hitIndex = s;
@@ -336,7 +336,7 @@ public static partial class CExtensions
                 hit = null;
                 for (var s = segment.Count - 1; s > 0; s--)
                 {
-                    hit = (segment[s], segment[s - 1]).Intersection(refTo, endProbe, true);
+                    hit = (segment[s], segment[s - 1]).GetIntersection(refTo, endProbe, true);
                     if (hit.HasValue)
                     {
                         hitIndex = s;

@@ -7,90 +7,6 @@ namespace Zenretia.CAD.Models
 {
     public static partial class CExtensions
     {
-        /// <summary>
-        /// Counts the text as inside when any one of its vertices lies inside the outline. The text
-        /// goes into exactly one of the two lists, so the returned list holds either the text alone
-        /// or nothing.
-        /// </summary>
-        public static List<CEntity> GetInside(this CPath boundPath, CText text, out List<CEntity> outsideEntities)
-        {
-            var entities = new List<CEntity>();
-            outsideEntities = new List<CEntity>();
-
-            var pathBounds = boundPath.GetBounds();
-            var textBounds = text.GetBounds();
-            // Cheap bounds test with a tolerance of 2. It runs first so that outlines far away are
-            // never flattened.
-            if (!pathBounds.IntersectsWith(textBounds, IntConstants.DoubleConstant(2)))
-            {
-                outsideEntities.Add(text);
-                return entities;
-            }
-
-            var pathPoints = boundPath.GetFlattenPoints(IntConstants.DoubleConstant(8)).ToList();
-            var vertices = text.GetVertices();
-
-            foreach (var vertex in vertices)
-            {
-                if (pathPoints.IsPointInPolygon(vertex))
-                {
-                    entities.Add(text);
-                    return entities;
-                }
-
-                // This is a second test, using the path's own containment check. A vertex passes
-                // if either this test or the test on the flattened polygon says inside.
-                if (boundPath.ContainsPoint(vertex))
-                {
-                    entities.Add(text);
-                    return entities;
-                }
-            }
-
-            // This is also reached when the text has no vertices at all.
-            outsideEntities.Add(text);
-            return entities;
-        }
-
-        /// <summary>
-        /// Same rule as the text overload: one vertex inside is enough, and the symbol lands in
-        /// exactly one list.
-        /// </summary>
-        public static List<CEntity> GetInside(this CPath boundPath, CSymbol symbol, out List<CEntity> outsideEntities)
-        {
-            var entities = new List<CEntity>();
-            outsideEntities = new List<CEntity>();
-
-            var pathBounds = boundPath.GetBounds();
-            var symbolBounds = symbol.GetBounds();
-            if (!pathBounds.IntersectsWith(symbolBounds, IntConstants.DoubleConstant(2)))
-            {
-                outsideEntities.Add(symbol);
-                return entities;
-            }
-
-            var pathPoints = boundPath.GetFlattenPoints(IntConstants.DoubleConstant(8)).ToList();
-            var vertices = symbol.GetVertices().ToList();
-
-            foreach (var vertex in vertices)
-            {
-                if (pathPoints.IsPointInPolygon(vertex))
-                {
-                    entities.Add(symbol);
-                    return entities;
-                }
-
-                if (boundPath.ContainsPoint(vertex))
-                {
-                    entities.Add(symbol);
-                    return entities;
-                }
-            }
-
-            outsideEntities.Add(symbol);
-            return entities;
-        }
-
         public static CVertex GetVertex(this CObject obj, bool isStart)
         {
             switch (obj)
@@ -137,29 +53,29 @@ namespace Zenretia.CAD.Models
             switch (obj)
             {
                 case CPath path:
-                    return isStart ? path.GetStartNode() : path.GetEndNode();
+                    return isStart ? path.Start : path.End;
                 case CSection section:
-                    return isStart ? section.GetStartNode() : section.GetEndNode();
+                    return isStart ? section.Start : section.End;
                 case CSegment segment:
                     return isStart ? segment.GetStartNode() : segment.GetEndNode();
                 case CEdge edge:
                     return isStart ? edge.GetStartNode() : edge.GetEndNode();
                 case CCircle circle:
-                    return circle.GetCenterNode();
+                    return circle.Center;
                 case Arc arc:
-                    return isStart ? arc.GetStartNode() : arc.GetEndNode();
+                    return isStart ? arc.Start : arc.End;
                 case CText text:
                     return text.GetInsertionNode();
                 case CBitmap bitmap:
-                    return bitmap.GetOriginNode();
+                    return bitmap.Location;
                 case CLineSymbol symbol:
                     // The line symbol must have at least one node. Its ends are its first and last
                     // nodes.
                     return isStart
-                        ? symbol.GetNode(IntConstants.IntConstant(0)).Position
-                        : symbol.GetNode(symbol.NodesCount - IntConstants.IntConstant(1)).Position;
+                        ? symbol[IntConstants.IntConstant(0)].Position
+                        : symbol[symbol.Count - IntConstants.IntConstant(1)].Position;
                 case CSymbol symbol:
-                    return symbol.GetInsertionNode();
+                    return symbol.Location;
             }
 
             // Types not listed here give null.
@@ -188,9 +104,9 @@ namespace Zenretia.CAD.Models
                 case CText text:
                     return text.GetVertices();
                 case CBitmap bitmap:
-                    return bitmap.GetVertices();
+                    return bitmap.Bounds.Corners();
                 case CSymbol symbol:
-                    return symbol.GetVertices();
+                    return symbol.GetBoundPoints();
             }
 
             // Types not listed here give an empty sequence, never null, so callers can enumerate
@@ -219,7 +135,7 @@ namespace Zenretia.CAD.Models
         /// </summary>
         public static IEnumerable<CNotch> Notches(this CObject obj)
         {
-            var notches = obj.GetVertices().OfType<CNotch>();
+            var notches = obj.Positions().OfType<CNotch>();
             foreach (var notch in notches)
             {
                 yield return notch;
@@ -239,7 +155,7 @@ namespace Zenretia.CAD.Models
                 }
                 case CSection section:
                 {
-                    var nestedNotches = section.Segments.SelectMany(s => s.GetVertices()).OfType<CNotch>();
+                    var nestedNotches = section.GetSegments().SelectMany(s => s.GetVertices()).OfType<CNotch>();
                     foreach (var notch in nestedNotches)
                     {
                         yield return notch;
@@ -287,7 +203,7 @@ namespace Zenretia.CAD.Models
             }
 
             // The path is checked for null before its layer is read on the next checks.
-            var path = vertex.GetPath();
+            var path = vertex.Path;
             if (path == null)
             {
                 return null;
@@ -299,24 +215,18 @@ namespace Zenretia.CAD.Models
                 return null;
             }
 
-            if (path.GetLayer().Type != LayerType.Cut)
+            if (path.Layer.Type != CLayerType.Cut)
             {
                 return null;
             }
 
-            // Seam matching is only attempted on repaired pieces.
-            if (!piece.IsRepaired)
-            {
-                return null;
-            }
-
-            var seamPath = piece.GetSeamPath();
+            var seamPath = piece.SewLine;
             if (seamPath == null)
             {
                 return null;
             }
 
-            var seamNotch = seamPath.GetNotch(notch);
+            var seamNotch = seamPath.Notches().FirstOrDefault(n => n.Position.IsNear(notch.Position, IntConstants.DoubleConstant(9)));
             if (seamNotch == null)
             {
                 return null;

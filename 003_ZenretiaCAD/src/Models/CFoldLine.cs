@@ -78,7 +78,7 @@ namespace Zenretia.CAD.Models
             {
                 this.Segments.Clear();
 
-                var foldLineArc = new Arc(this.Position, this.StartPoint, this.EndPoint, true);
+                var foldLineArc = Arc.Create(this.Position, this.StartPoint, this.EndPoint, true);
                 var mirrorArc = (Arc)foldLineArc.Clone(false);
                 mirrorArc.Radius = -foldLineArc.Radius / IntConstants.DoubleConstant(17);
 
@@ -151,8 +151,8 @@ namespace Zenretia.CAD.Models
                 base.Rotate(v, r);
 
 
-                this.StartPoint = this.StartPoint.Rotate(v, r);
-                this.EndPoint = this.EndPoint.Rotate(v, r);
+                this.StartPoint = (this.StartPoint - v).Rotate(r) + v;
+                this.EndPoint = (this.EndPoint - v).Rotate(r) + v;
             }
             finally
             {
@@ -200,8 +200,8 @@ namespace Zenretia.CAD.Models
             try
             {
                 base.Mirror(v0, v1);
-                endPoint = Models.Mirror.MirrorPoint(this.EndPoint, v0, v1);
-                startPoint = Models.Mirror.MirrorPoint(this.StartPoint, v0, v1);
+                endPoint = this.EndPoint.Mirror(v0, v1);
+                startPoint = this.StartPoint.Mirror(v0, v1);
 
                 this.EndPoint = startPoint;
                 this.StartPoint = endPoint;

@@ -67,7 +67,7 @@ public class CPerpendicular : CSymbol
                         new Vector2d(0, -this.Length),
                         default
                     };
-            var path = CPath.CreateFromPoints(v, false);
+            var path = CPath.CreatePolyline(v, false);
 
             path.Rotate(default, this.Angle);
             path.Translate(this.Position);

@@ -37,7 +37,7 @@ public class CPunchHole : CSymbol
             base(CSymbolType.PunchHole, position, angle, handle)
         {
             this.radius = radius;
-            this.MaterialLayer = CLayer.Find(CApplication.CurrentProject, CLayerType.Penetration)!;
+            this.Layer = new CLayer(this.Layer) { Type = CLayerType.Penetration };
 
             this.IsCreating = !bCreate;
             try

@@ -507,4 +507,13 @@ public partial class CSection : CObject, IDirectionObject
 
     [Browsable(false)]
     public double SectionLength => Length;
+
+    [Browsable(false)]
+    public List<CSegment> Segments => GetSegments();
+
+    public CVertex? GetStartVertex() => FirstVertex;
+
+    public CVertex? GetEndVertex() => LastVertex;
+
+    public IEnumerable<CVertex> GetVertices() => Vertices();
 }

@@ -306,4 +306,36 @@ public abstract class CSymbol : CFrame
 	}
 
 	#endregion
+
+	#region Creation, under the names the symbols use
+
+	/// <summary>
+	/// Set while a symbol is built or copied, so that Create does not run on a half-made symbol.
+	/// </summary>
+	[Browsable(false)]
+	public bool IsCreating { get => BeginCreate; set => BeginCreate = value; }
+
+	public void SetSymbolCreating(bool value) => BeginCreate = value;
+
+	public void SetParent(bool value) => BeginCreate = value;
+
+	public void RecalculateGeometry() => Create();
+
+	public void MarkAsUpdated() => Create();
+
+	public void OnCreated() => InvalidateGeometry();
+
+	public void Update() => InvalidateGeometry();
+
+	public void CopyTo(CSymbol symbol, bool isPicking = false) => BaseClone(symbol, isPicking);
+
+	public void CopyCommonProperties(CSymbol symbol, bool isPicking = false) => BaseClone(symbol, isPicking);
+
+	[Browsable(false)]
+	public ObservableCollection<CEntity> Segments => Entities;
+
+	[Browsable(false)]
+	public Vector2d Position => Location;
+
+	#endregion
 }
