@@ -744,4 +744,8 @@ public class CNotch : CVertex
 	[Browsable(false)] public object? CutTransition { get; set; }
 	[Browsable(false)] public CVertex? PreviousPatternVertex { get; set; }
 	[Browsable(false)] public CVertex? PatternVertex { get; set; }
+
+	[Browsable(false)] public Vector2d[] Points => FlattenPoints;
+
+	internal void ProcessGeometry() => ComputeFlattenPoints();
 }

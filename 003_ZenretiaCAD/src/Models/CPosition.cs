@@ -785,5 +785,11 @@ namespace Zenretia.CAD.Models
         public Vector2d Model => Position;
 
         public Vector2d ToPoint() => Position;
+
+        [Browsable(false)]
+        public Vector2d Vector => Position;
+
+        [Browsable(false)]
+        public Vector2d Location { get => Position; set => Position = value; }
     }
 }

@@ -516,4 +516,12 @@ public partial class CSection : CObject, IDirectionObject
     public CVertex? GetEndVertex() => LastVertex;
 
     public IEnumerable<CVertex> GetVertices() => Vertices();
+
+    public List<CEdge> OldEdges() => Edges;
+
+    public bool IsSpline() => Edges.Any(static e => e.IsCurve);
+
+    public bool IsEllipse() => IsClosed && IsSpline();
+
+    public bool IsDummy() => IsPoint;
 }

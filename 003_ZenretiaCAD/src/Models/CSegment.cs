@@ -622,4 +622,8 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     /// The section of the path that holds the segment.
     /// </summary>
     public CSection? TakeSection() => this.Path?.Sections.FirstOrDefault(s => s.GetSegments().Contains(this));
+
+    [System.ComponentModel.Browsable(false)] public EdgeCollection EdgeGroups => this.edges;
+
+    public bool IsDummy() => this.IsPoint;
 }

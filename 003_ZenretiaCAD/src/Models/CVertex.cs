@@ -425,4 +425,38 @@ public class CVertex
     public CEdge? TakeEdge(bool isPrev = false) => isPrev ? this.PrevEdge : this.NextEdge;
 
     public IEnumerable<CEdge> TakeEdges() => new[] { this.PrevEdge, this.NextEdge }.OfType<CEdge>();
+
+    //==================================================================
+    // 他の呼び名
+    //==================================================================
+
+    [Browsable(false)] public CEdge? StartSegment => this.NextEdge;
+    [Browsable(false)] public CEdge? EndSegment => this.PrevEdge;
+    [Browsable(false)] public CEdge? Edge => this.PrevEdge;
+    [Browsable(false)] public CEdge? Edge2 => this.NextEdge;
+    [Browsable(false)] public CEdge? FrontEdge => this.NextEdge;
+    [Browsable(false)] public CEdge? BackEdge => this.PrevEdge;
+    [Browsable(false)] public CEdge? InEdge => this.PrevEdge;
+    [Browsable(false)] public CEdge? OutEdge => this.NextEdge;
+    [Browsable(false)] public CEdge? StartEdge { get => this.NextEdge; set => this.NextEdge = value; }
+    [Browsable(false)] public CEdge? EndEdge { get => this.PrevEdge; set => this.PrevEdge = value; }
+    [Browsable(false)] public CSegment? Segment => this.NextSegment ?? this.PrevSegment;
+    [Browsable(false)] public CSegment? PreviousSegment => this.PrevSegment;
+    [Browsable(false)] public Vector2d CurrentPosition => this.Position;
+    [Browsable(false)] public bool IsCorner => this.IsTurn;
+
+    public Vector2d ToV2d() => this.Position;
+    public Vector2d ToP() => this.Position;
+    public Vector2d AsSegment2d() => this.Position;
+    public Vector2d ZenretiaVector2d() => this.Position;
+    public Vector2d Format() => this.Position;
+    public CVertex GetCloneDX(bool isPicking) => this.Clone(isPicking);
+    public static CEdge ToVertexEdge(CVertex v0, CVertex? v1) => new CEdge(v0, v1!);
+
+    /// <summary>
+    /// A vertex kept only to hold the shape of a path, not shown or edited.
+    /// </summary>
+    private bool isDummy;
+    public bool IsDummy() => this.isDummy;
+    public void SetIsDummy(bool value) => this.isDummy = value;
 }
