@@ -54,7 +54,7 @@ public static class DockSideLocalizer
             {
                 if (!string.IsNullOrWhiteSpace(unpinButtonText))
                 {
-                    DockSideButtonHelper.SetToolTip(buttonBase, unpinButtonText);
+                    System.Windows.Controls.ToolTipService.SetToolTip(buttonBase, unpinButtonText);
                     continue;
                 }
             }
@@ -63,7 +63,7 @@ public static class DockSideLocalizer
             {
                 if (!string.IsNullOrWhiteSpace(pinButtonText))
                 {
-                    DockSideButtonHelper.SetToolTip(buttonBase, pinButtonText);
+                    System.Windows.Controls.ToolTipService.SetToolTip(buttonBase, pinButtonText);
                 }
             }
         }
@@ -85,7 +85,7 @@ public static class DockSideLocalizer
             }
         }
 
-        var toolTip = DockSideButtonHelper.GetToolTip(buttonBase);
+        var toolTip = System.Windows.Controls.ToolTipService.GetToolTip(buttonBase) as string;
         if (!string.IsNullOrWhiteSpace(toolTip))
         {
             if (StringContainsAny(toolTip, compares))
@@ -137,7 +137,7 @@ public static class DockSideLocalizer
     {
         RetranslateDockSites();
 
-        var uiCulture = UICultureManager.UICulture;
+        var uiCulture = System.Globalization.CultureInfo.CurrentUICulture;
 
         var resourceAssembly = typeof(ResourceMapLoader).Assembly;
         var resourceName = $"{RESOURCE_KEY_PREFIX}-{ietfLanguageTag}.json";
@@ -160,7 +160,7 @@ public static class DockSideLocalizer
             }
         }
 
-        SubclassedCommands.Refresh();
+        System.Windows.Input.CommandManager.InvalidateRequerySuggested();
     }
 
     #endregion

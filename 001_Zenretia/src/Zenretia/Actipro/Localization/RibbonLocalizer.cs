@@ -16,7 +16,7 @@ public static class RibbonLocalizer
 
     public static void Translate(string ietfLanguageTag)
     {
-        var uiCulture = UICultureManager.UICulture;
+        var uiCulture = System.Globalization.CultureInfo.CurrentUICulture;
 
         var resourceAssembly = typeof(ResourceMapLoader).Assembly;
         var resourceName = $"{RESOURCE_KEY_PREFIX}-{ietfLanguageTag}.json";

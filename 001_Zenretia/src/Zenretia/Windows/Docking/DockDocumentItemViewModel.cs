@@ -1,7 +1,5 @@
 using ActiproSoftware.Windows.Controls.Docking;
 using ReactiveUI.SourceGenerators;
-using Zenretia.Framework.Mvvm;
-using Zenretia.Framework.Windows.Docking;
 
 namespace Zenretia.Windows.Docking
 {
