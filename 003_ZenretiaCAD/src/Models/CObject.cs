@@ -282,4 +282,14 @@ public abstract class CObject : NotifyBase {
     public bool IsHighlighted { get; set; }
 
     public bool IsHovered { get; set; }
+
+    /// <summary>
+    /// Only a shown object holds a lock.
+    /// </summary>
+    bool IsShadow() => _isVisible;
+
+    /// <summary>
+    /// A locked layer locks what stands on it.
+    /// </summary>
+    bool IsInsisted => Layer?.IsLocked == true;
 }
