@@ -1070,4 +1070,6 @@ public class CCircle : CConic
     [Browsable(false)] public bool JointInverse { get; set; }
     [Browsable(false)] public object? Overlaps { get; set; }
     [Browsable(false)] public List<CGRule> Rules { get => _grading_handle.Rules; set => _grading_handle.Rules = value; }
+
+    public CPath ToPath(int? count = null) => ConvertPath(count);
 }

@@ -118,4 +118,9 @@ public class CDrill : CSymbol
         base.Scale(scale);
     }
     #endregion
+
+    /// <summary>
+    /// The hole itself: the inner circle of the drill mark.
+    /// </summary>
+    public CCircle? GetCircle() => Entities.OfType<CCircle>().FirstOrDefault();
 }

@@ -748,4 +748,21 @@ public class CNotch : CVertex
 	[Browsable(false)] public Vector2d[] Points => FlattenPoints;
 
 	internal void ProcessGeometry() => ComputeFlattenPoints();
+
+	[Browsable(false)] public CNotchType NotchType { get => Type; set => Type = value; }
+
+	/// <summary>
+	/// The outline of the notch mark, from where it leaves the outline to where it comes back.
+	/// </summary>
+	[Browsable(false)] public Vector2d[] Corners => FlattenPoints;
+
+	[Browsable(false)] public double Height { get => Depth; set => Depth = value; }
+
+	public IEnumerable<Vector2d> GetPoints() => FlattenPoints;
+
+	public double GetX() => Position.X;
+
+	public double GetY() => Position.Y;
+
+	public double GetLength() => Depth;
 }

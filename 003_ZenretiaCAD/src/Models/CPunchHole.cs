@@ -123,4 +123,8 @@ public class CPunchHole : CSymbol
 
             base.Scale(scale);
         }
+
+        public IList<CEntity> Shapes => this.Entities;
+
+        public IEnumerable<CEntity> GetShape() => this.Entities;
     }

@@ -443,7 +443,11 @@ public class CVertex
     [Browsable(false)] public CSegment? Segment => this.NextSegment ?? this.PrevSegment;
     [Browsable(false)] public CSegment? PreviousSegment => this.PrevSegment;
     [Browsable(false)] public Vector2d CurrentPosition => this.Position;
-    [Browsable(false)] public bool IsCorner => this.IsTurn;
+    /// <summary>
+    /// Whether the vertex stands at a corner of the outline; it follows the turn there unless it is set.
+    /// </summary>
+    private bool? isCorner;
+    [Browsable(false)] public bool IsCorner { get => this.isCorner ?? this.IsTurn; set => this.isCorner = value; }
 
     public Vector2d ToV2d() => this.Position;
     public Vector2d ToP() => this.Position;
