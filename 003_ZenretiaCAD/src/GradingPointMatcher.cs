@@ -43,7 +43,7 @@ internal sealed class GradingPointMatcher : IGradingPointMatcher
     )
     {
         deviation = 0d;
-        var points = plan.GetPoints().ToList();
+        var points = plan.Positions().ToList();
         if (points.Count == 0)
         {
             return Array.Empty<PointMatch>();
@@ -74,7 +74,7 @@ internal sealed class GradingPointMatcher : IGradingPointMatcher
             }
 
             average /= planProfile.VertexCount;
-            bool byIndex = average <= Math.Max(options.VertexToleranceRatio * scale, options.VertexTolerance);
+            bool byIndex = average <= Math.Max(options.IndexMapMeanDistanceRatio * scale, options.DistanceFloor);
             if (!byIndex)
             {
                 alignment = FindAlignment(planProfile, observedProfile, options, out double alignmentDeviation);
@@ -131,7 +131,7 @@ internal sealed class GradingPointMatcher : IGradingPointMatcher
                 observedProfile
             );
             var point = observedProfile.GetPointAtLocation(parameter, location);
-            double snapDistance = Math.Max(options.SnapDistance, options.SnapDistanceRatio * span);
+            double snapDistance = Math.Max(options.SnapTolMin, options.SnapTolRatio * span);
             int nearest = FindNearestVertex(observedProfile, point, snapDistance, usedIndices);
             if (nearest < 0)
             {
@@ -153,7 +153,7 @@ internal sealed class GradingPointMatcher : IGradingPointMatcher
 
     private static PathLocation FindAlignment(PathProfile plan, PathProfile observed, MatchOptions options, out double deviation)
     {
-        int sampleCount = Math.Max(MinimumSampleCount, options.SampleCount);
+        int sampleCount = Math.Max(MinimumSampleCount, options.ResampleCount);
         var samples = new Vector2d[sampleCount];
         for (int i = 0; i < sampleCount; i++)
         {
@@ -227,10 +227,10 @@ internal sealed class GradingPointMatcher : IGradingPointMatcher
             return result;
         }
 
-        double window = Math.Max(options.AngleWindow, options.AngleWindowRatio * path.Length);
+        double window = Math.Max(options.AnchorWindowMin, options.AnchorWindowRatio * path.Length);
         var samples = new List<SamplePoint>();
-        double mergeDistance = options.CornerMergeRatio * path.Length;
-        double minimumAngle = options.CornerAngle * Math.PI / 180d;
+        double mergeDistance = options.AnchorClusterRatio * path.Length;
+        double minimumAngle = options.AnchorTurnDegrees * Math.PI / 180d;
         for (int i = 0; i < path.VertexCount; i++)
         {
             bool isEnd = !path.IsClosed && (i == 0 || i == path.VertexCount - 1);
@@ -336,7 +336,7 @@ internal sealed class GradingPointMatcher : IGradingPointMatcher
             return pairs.OrderBy(pair => pair.First.Distance).ToList();
         }
 
-        double gap = options.GapPenalty;
+        double gap = options.SkipPenalty;
         var costs = new double[rows + 1, columns + 1];
         var moves = new byte[rows + 1, columns + 1];
         for (int i = 1; i <= rows; i++)
@@ -571,9 +571,9 @@ internal sealed class GradingPointMatcher : IGradingPointMatcher
             IsClosed = path.IsClosed;
             double length = 0d;
             CVertex last = null;
-            foreach (CEdge edge in path.Edges)
+            foreach (CEdge edge in path.Edges())
             {
-                var start = edge.Start;
+                var start = edge.PrevVertex;
                 if (start != null)
                 {
                     Vertices.Add(start);
@@ -581,7 +581,7 @@ internal sealed class GradingPointMatcher : IGradingPointMatcher
                 }
 
                 length += edge.Length;
-                last = edge.End;
+                last = edge.NextVertex;
             }
 
             if (!IsClosed && last != null && (Vertices.Count == 0 || !ReferenceEquals(Vertices[^1], last)))

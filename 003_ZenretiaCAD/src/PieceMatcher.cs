@@ -42,8 +42,8 @@ internal static class PieceMatcher {
             }
             foreach(var candidate in candidates)
                 signatures[candidate] = ShapeSignature.FromEntity(candidate);
-            var sourcePositions = ComputeNormalizedArcLengths(pattern.Entities);
-            var candidatePositions = ComputeNormalizedArcLengths(partner.Entities);
+            var sourcePositions = ComputeNormalizedArcLengths(pattern.Entities.ToList());
+            var candidatePositions = ComputeNormalizedArcLengths(partner.Entities.ToList());
             var costs = new double[sources.Count, candidates.Count];
             for(var row = 0; row < sources.Count; row++)
             for(var column = 0; column < candidates.Count; column++)
@@ -57,7 +57,7 @@ internal static class PieceMatcher {
                     var shown = column < 0 ? IntConstants.DoubleConstant(35) : costs[row, column];
                     var rowCosts = string.Join(ResourceStrings.Get("", 60106),
                         Enumerable.Range(0, candidates.Count).Select(c => costs[row, c].ToString(ResourceStrings.Get("", 60061))));
-                    log($"{pattern.Info.Name}{ResourceStrings.Get("", 59203)}{partner.Info.Id}{ResourceStrings.Get("", 60903)}{group.Key}{ResourceStrings.Get("", 60680)}{row}{ResourceStrings.Get("", 63676)}{column}{ResourceStrings.Get("", 61429)}{shown.ToString(ResourceStrings.Get("", 60702))}{ResourceStrings.Get("", 60160)}{rowCosts}{ResourceStrings.Get("", 58771)}");
+                    log($"{pattern.Info.PieceName}{ResourceStrings.Get("", 59203)}{partner.Info.Size}{ResourceStrings.Get("", 60903)}{group.Key}{ResourceStrings.Get("", 60680)}{row}{ResourceStrings.Get("", 63676)}{column}{ResourceStrings.Get("", 61429)}{shown.ToString(ResourceStrings.Get("", 60702))}{ResourceStrings.Get("", 60160)}{rowCosts}{ResourceStrings.Get("", 58771)}");
                 }
                 if(column < 0) {
                     assigned[sources[row]] = (null, IntConstants.DoubleConstant(18), false);
@@ -68,12 +68,12 @@ internal static class PieceMatcher {
                 for(var other = 0; other < candidates.Count; other++)
                     if(other != column)
                         nextBest = Math.Min(nextBest, costs[row, other]);
-                var close = nextBest < IntConstants.DoubleConstant(18) && cost <= options.RelativeThreshold * nextBest;
-                if(cost > options.MaxCost && !close) {
+                var close = nextBest < IntConstants.DoubleConstant(18) && cost <= options.ClearlyBestRatio * nextBest;
+                if(cost > options.EntityRejectCost && !close) {
                     assigned[sources[row]] = (null, cost, false);
                     continue;
                 }
-                assigned[sources[row]] = (candidates[column], cost, nextBest - cost < options.AmbiguityMargin);
+                assigned[sources[row]] = (candidates[column], cost, nextBest - cost < options.AmbiguousGap);
             }
         }
         foreach(var entity in entities) {
@@ -100,7 +100,7 @@ internal static class PieceMatcher {
             || (layerType >= IntConstants.IntConstant(68) && layerType - IntConstants.IntConstant(68) <= IntConstants.IntConstant(1));
         if(excludedLayer) return false;
         return entity is CText
-            ? options.TextTypeEquivalence
+            ? options.MatchTexts
             : true;
     }
     private static CPath? FindSpecificLayerPath(CPiece piece) => piece.Entities.OfType<CPath>().FirstOrDefault(v => (int)CLayerEx.GuessType(v.Layer) == IntConstants.IntConstant(4));
@@ -266,12 +266,12 @@ internal static class PieceMatcher {
                     signature.Text = TextEx.Plain(text);
                     break;
                 case CSymbol symbol:
-                    signature.Center = symbol.Anchor;
+                    signature.Center = symbol.Location;
                     signature.Angle = symbol.Angle;
                     break;
                 default: {
-                    var points = entity.Positions.Select(position => position.Pt).ToArray();
-                    signature.Center = points.Length == 0 ? entity.Bounds.Center : Average(points);
+                    var points = entity.Positions().Select(position => position.Position).ToArray();
+                    signature.Center = points.Length == 0 ? entity.Bounds.Center() : Average(points);
                     break;
                 }
             }
@@ -280,9 +280,9 @@ internal static class PieceMatcher {
 
         private static Vector2d[] SamplePath(CPath path, int count) {
             var length = CPathEx.Length(path);
-            var vertices = path.Vertices.Select(vertex => vertex.Pt).ToArray();
+            var vertices = path.Vertices().Select(vertex => vertex.Position).ToArray();
             if(vertices.Length == 0)
-                return new[] { path.Bounds.Center };
+                return new[] { path.Bounds.Center() };
             if(length <= IntConstants.DoubleConstant(2) || vertices.Length == 1)
                 return new[] { vertices[0] };
             var samples = new Vector2d[count];
@@ -305,3 +305,51 @@ internal static class PieceMatcher {
         }
     }
 }
+
+/// <summary>
+/// What the matcher reads of a layer, a path and a text.
+/// </summary>
+internal static class CLayerEx
+{
+    /// <summary>
+    /// The ASTM layer a layer stands for: the number its name gives, else the kind of its type.
+    /// </summary>
+    public static AstmLayer GuessType(CLayer layer)
+    {
+        if (layer is null)
+            return AstmLayer.None;
+        if (int.TryParse(layer.LayerName, out int number) && Enum.IsDefined(typeof(AstmLayer), number))
+            return (AstmLayer)number;
+        return layer.Type switch
+        {
+            CLayerType.Boundary => AstmLayer.Boundary,
+            CLayerType.LockedSeam => AstmLayer.LockedSeam,
+            CLayerType.UnlockedSeam => AstmLayer.UnlockedSeam,
+            CLayerType.Grain => AstmLayer.GrainLine,
+            CLayerType.InternalLine => AstmLayer.Internal,
+            CLayerType.InternalCut => AstmLayer.InternalCut,
+            CLayerType.DrillHole => AstmLayer.DrillHole,
+            CLayerType.Grade => AstmLayer.GradeLine,
+            CLayerType.Stripe => AstmLayer.StripeLine,
+            CLayerType.Plaid => AstmLayer.PlaidLine,
+            CLayerType.Sew => AstmLayer.SewLine,
+            CLayerType.Text => AstmLayer.AnnotationText,
+            CLayerType.Mirror => AstmLayer.MirrorLine,
+            CLayerType.Original => AstmLayer.Original,
+            CLayerType.OriginalGrain => AstmLayer.OriginalGrain,
+            CLayerType.Datums => AstmLayer.Datums,
+            _ => AstmLayer.None,
+        };
+    }
+}
+
+internal static class CPathEx
+{
+    public static bool Closed(CPath path) => path.IsClosed;
+    public static double Length(CPath path) => path.GetLength();
+    public static Vector2d? StartPoint(CPath path) => path.Start;
+    public static Vector2d? EndPoint(CPath path) => path.End;
+    public static Vector2d? PointAt(CPath path, double length, bool isStart) => path.GetPointAtLength(length, isStart);
+}
+
+internal static class TextEx { public static string Plain(CText text) => text.Value; }

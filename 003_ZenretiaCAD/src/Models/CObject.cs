@@ -29,6 +29,12 @@ public abstract class CObject : NotifyBase {
     public int Id => jjg;
 
     /// <summary>
+    /// The key the object is named by in messages.
+    /// </summary>
+    [Browsable(false)]
+    public int CursorKey => jjg;
+
+    /// <summary>
     /// Entities carry a layer of their own; the parts of an entity show the layer of theirs.
     /// </summary>
     [Browsable(false)]

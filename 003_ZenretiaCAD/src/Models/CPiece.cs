@@ -110,12 +110,6 @@ public class CPiece : CEntity
     public new string Name => pieceData.PieceName;
 
     /// <summary>
-    /// The key the piece is named by in messages.
-    /// </summary>
-    [Browsable(false)]
-    public int CursorKey => ID;
-
-    /// <summary>
     /// The design size the piece was graded from before its grading was set anew.
     /// </summary>
     [Browsable(false)]

@@ -47,14 +47,14 @@ namespace Zenretia.CAD.Models
         public static IReadOnlyList<InvariantViolation> Check(CDesign design, InvariantOptions options)
         {
             List<InvariantViolation> list = new List<InvariantViolation>();
-            HashSet<CEntity> hashSet = new HashSet<CEntity>(design.Diagram.Entities, ReferenceEqualityComparer.Instance);
+            HashSet<CEntity> hashSet = new HashSet<CEntity>(design.Entities, ReferenceEqualityComparer.Instance);
             foreach (CPiece pieces in design.Pieces)
             {
                 CheckPiece(pieces, options, design, hashSet, list);
             }
             if (options.CheckDiagram)
             {
-                foreach (CEntity entity in design.Diagram.Entities)
+                foreach (CEntity entity in design.Entities)
                 {
                     if (entity.OwnerPiece == null)
                     {
@@ -95,7 +95,7 @@ namespace Zenretia.CAD.Models
                 CPath cPath = entity as CPath;
                 if (cPath != null)
                 {
-                    switch (cPath.Layer)
+                    switch (cPath.Layer.Type)
                     {
                         case CLayerType.PatternBoundary:
                             list3.Add(cPath);
@@ -241,7 +241,7 @@ namespace Zenretia.CAD.Models
 
         private static double MeasureArea(CPath path)
         {
-            IEnumerable<CVertex> chain = path.Vertices;
+            IEnumerable<CVertex> chain = path.Vertices();
             List<Vector2d> list = chain.Select((CVertex v) => v.Position).ToList();
             if (list.Count < 4)
             {
@@ -256,7 +256,7 @@ namespace Zenretia.CAD.Models
 
         private static bool IsRectangle(CPath path)
         {
-            IEnumerable<CVertex> chain = path.Vertices;
+            IEnumerable<CVertex> chain = path.Vertices();
             List<Vector2d> list = chain.Select((CVertex v) => v.Position).ToList();
             if (list.Count < 4)
             {
@@ -277,7 +277,7 @@ namespace Zenretia.CAD.Models
             }
             else
             {
-                if (!entity.Positions.Any())
+                if (!entity.Positions().Any())
                 {
                     violations.Add(new InvariantViolation(
                         InvariantRule.DiagramOrphanPathNoPositions,
@@ -300,9 +300,9 @@ namespace Zenretia.CAD.Models
                 return;
             }
             int num = 0;
-            foreach (CVertex item in path.Vertices)
+            foreach (CVertex item in path.Vertices())
             {
-                if (item.Absolute)
+                if (item.IsTurn)
                 {
                     num++;
                 }
@@ -317,10 +317,10 @@ namespace Zenretia.CAD.Models
             }
             if (!path.IsClosed)
             {
-                CVertex cVertex = path.Segments[0].Edges[0].Start;
+                CVertex cVertex = path.Segments[0].Edges[0].PrevVertex;
                 EdgeCollection lastEdges = path.Segments[path.Segments.Count - 1].Edges;
-                CVertex cVertex2 = lastEdges[lastEdges.Count - 1].End;
-                if (cVertex == null || !cVertex.Absolute || cVertex2 == null || !cVertex2.Absolute)
+                CVertex cVertex2 = lastEdges[lastEdges.Count - 1].NextVertex;
+                if (cVertex == null || !cVertex.IsTurn || cVertex2 == null || !cVertex2.IsTurn)
                 {
                     violations.Add(new InvariantViolation(
                         InvariantRule.PathOpenEndpointNotAbsolute,
@@ -333,25 +333,25 @@ namespace Zenretia.CAD.Models
             {
                 foreach (CEdge edge in segment.Edges)
                 {
-                    CVertex start = edge.Start;
+                    CVertex start = edge.PrevVertex;
                     if (start == null)
                     {
                         continue;
                     }
-                    CVertex end = edge.End;
+                    CVertex end = edge.NextVertex;
                     if (end == null || !Tolerance.IsAlmostEqual(start.Position, end.Position))
                     {
                         continue;
                     }
                     bool curved;
-                    Knob startKnob = edge.StartKnob;
+                    Knob startKnob = edge.PrevKnob;
                     if (startKnob != null && !Tolerance.IsAlmostEqual(startKnob.Position, start.Position))
                     {
                         curved = true;
                     }
                     else
                     {
-                        Knob endKnob = edge.EndKnob;
+                        Knob endKnob = edge.NextKnob;
                         curved = endKnob != null && !Tolerance.IsAlmostEqual(endKnob.Position, end.Position);
                     }
                     if (!curved)
@@ -396,6 +396,36 @@ namespace Zenretia.CAD.Models
             string text = $"{obj.GetType().Name}#{obj.CursorKey}";
             CEntity cEntity = obj as CEntity;
             return text + ((cEntity == null) ? string.Empty : $" on {cEntity.Layer}");
+        }
+    }
+
+    /// <summary>
+    /// Plane measures of a closed ring of points, the last point repeating the first.
+    /// </summary>
+    internal static class CADGeometry
+    {
+        /// <summary>The shoelace area, positive for a counter-clockwise ring.</summary>
+        public static double SignedArea(IReadOnlyList<Vector2d> ring)
+        {
+            double sum = 0.0;
+            for (int i = 0; i + 1 < ring.Count; i++)
+                sum += ring[i].X * ring[i + 1].Y - ring[i + 1].X * ring[i].Y;
+            return sum / 2.0;
+        }
+
+        /// <summary>Four corners, each a right angle.</summary>
+        public static bool IsRectangle(IReadOnlyList<Vector2d> ring)
+        {
+            var corners = ring.Take(ring.Count - 1).ToList();
+            if (corners.Count != 4)
+                return false;
+            for (int i = 0; i < 4; i++)
+            {
+                Vector2d a = corners[(i + 3) % 4] - corners[i], b = corners[(i + 1) % 4] - corners[i];
+                if (a.Length <= 0 || b.Length <= 0 || Math.Abs(Vector2d.Dot(a, b)) > 1e-6 * a.Length * b.Length)
+                    return false;
+            }
+            return true;
         }
     }
 }

@@ -45,25 +45,25 @@ public static class SizePieceMerger
                 if (otherPattern == null)
                 {
                     maximumArcDistance.Add((PieceNames.Parse(other.Name).Size, double.MaxValue, false));
-                    matchByOther[other] = PieceMatcher.MatchEntities(entities, sample, other, options, pieceSize, null);
+                    matchByOther[other] = PieceMatcher.MatchPieces(entities, sample, other, options, pieceSize, null);
                     continue;
                 }
 
-                var patternMatches = new GradingPointMatcher().Match(samplePattern, otherPattern, options, ref arcDistance, pieceSize);
-                var hasMatchingPointCount = options.TrustEqualPointCount && samplePattern.Positions.Count() == otherPattern.Positions.Count();
+                var patternMatches = new GradingPointMatcher().MatchWithTolerance(samplePattern, otherPattern, options, out arcDistance, pieceSize);
+                var hasMatchingPointCount = options.ForceMergeOnEqualGradingCount && samplePattern.Positions().Count() == otherPattern.Positions().Count();
                 maximumArcDistance.Add((PieceNames.Parse(other.Name).Size, arcDistance, hasMatchingPointCount));
                 List<(Vector2d, Vector2d)> shifts = patternMatches
                     .Where(match => match.Target.HasValue)
-                    .Select(match => (match.Position.Vector, match.Target.Value - match.Position.Vector))
+                    .Select(match => (match.Sample.Vector, match.Target.Value - match.Sample.Vector))
                     .ToList();
                 if (shifts.Count > 0)
                     sampleShift = point => ResolveBoundaryDistributionShift(shifts, point);
             }
 
-            matchByOther[other] = PieceMatcher.MatchEntities(entities, sample, other, options, pieceSize, sampleShift);
+            matchByOther[other] = PieceMatcher.MatchPieces(entities, sample, other, options, pieceSize, sampleShift);
         }
 
-        var threshold = Math.Max(options.RelativeTolerance * pieceSize, options.MinimumTolerance);
+        var threshold = Math.Max(options.BoundaryRejectRatio * pieceSize, options.BoundaryRejectMin);
         var failingSizes = maximumArcDistance.Where(item => !item.HasMatchingPointCount && item.Distance > threshold).Select(item => item.Size).ToList();
         if (failingSizes.Count > 0)
             return new SizeMergeGroup(name, SizeMergeStatus.Skipped, SizeMergeSkipReason.TranslationLimit, string.Join(", ", failingSizes), numberOfPoints, 0, 0);
@@ -74,9 +74,9 @@ public static class SizePieceMerger
         {
             List<CPosition> positions;
             if (entity is CText text)
-                positions = [text.Position];
+                positions = text.Positions().ToList();
             else
-                positions = entity.Positions.ToList();
+                positions = entity.Positions().ToList();
 
             if (positions.Count == 0)
                 continue;
@@ -91,7 +91,7 @@ public static class SizePieceMerger
                 if (sizeIndex < 0 || sizeIndex == sampleSizeIndex)
                     continue;
 
-                var target = matchByOther[other].First(match => match.SampleEntity == entity).TargetEntity;
+                var target = matchByOther[other].First(match => match.First == entity).Second;
                 if (target == null)
                 {
                     unmatched++;
@@ -108,13 +108,13 @@ public static class SizePieceMerger
 
                     if (match.Source == PointMatchSource.Approximated)
                         approximated++;
-                    else if (match.Source == PointMatchSource.Unmatched)
+                    else if (match.Source == PointMatchSource.Empty)
                         unmatched++;
                 }
             }
 
             for (var i = 0; i < positions.Count; i++)
-                positions[i].SetSizeDeltas(sizeOrder, sampleSize, deltas[i]);
+                positions[i].SetGRules(sizeOrder, sampleSize, deltas[i]);
         }
 
         var status = approximated == 0 && unmatched == 0 ? SizeMergeStatus.Merged : SizeMergeStatus.MergedWithWarnings;
@@ -150,7 +150,7 @@ public static class SizePieceMerger
             if (PointMatcher is not GradingPointMatcher gradingMatcher)
                 return PointMatcher.Match(sample, o, options);
 
-            return gradingMatcher.Match(sample, o, options, ref num, tolerance);
+            return gradingMatcher.MatchWithTolerance(sample, o, options, out num, tolerance);
         }
 
         if (entity is CText textA && other is CText textB)
@@ -159,22 +159,22 @@ public static class SizePieceMerger
             return sampleSideValues.Select(point => new PointMatch(point, point.Vector + translation, PointMatchSource.Exact)).ToList();
         }
 
-        var otherPositions = other.Positions.ToList();
+        var otherPositions = other.Positions().ToList();
         if (otherPositions.Count == sampleSideValues.Count)
             return sampleSideValues.Select((point, index) => new PointMatch(point, otherPositions[index].Vector, PointMatchSource.Exact)).ToList();
 
-        var shiftField = other.GetBounds().Center - entity.GetBounds().Center;
+        var shiftField = other.GetBounds().Center() - entity.GetBounds().Center();
         return sampleSideValues.Select(point => new PointMatch(point, point.Vector + shiftField, PointMatchSource.Approximated)).ToList();
     }
 
     private static void ApplySampleGradingPolicy(List<CEntity> pieceEntities, MatchOptions options)
     {
-        var mode = options.SampleGradingPolicy;
+        var mode = options.SampleGrading;
         if (mode == SampleGradingPolicy.ClearEmptyPaths)
         {
             foreach (var entity in pieceEntities)
             {
-                if (entity is CPath && !entity.Positions.Any())
+                if (entity is CPath && !entity.Positions().Any())
                     entity.ClearGrading();
             }
         }
@@ -201,7 +201,7 @@ public static class SizePieceMerger
 
         foreach (var entity in piece.Entities)
         {
-            entity.Transform(translation);
+            entity.Translate(translation);
         }
     }
 
@@ -239,9 +239,9 @@ public static class SizePieceMerger
                 }
         }
         var path = p.Pattern;
-        if (path != null) return path.GetBounds().Center;
+        if (path != null) return path.GetBounds().Center();
         if (p.Entities.Count <= 0) return null;
-        return p.GetBounds().Center;
+        return p.GetBounds().Center();
     }
 
     private static double GetMaximumPieceSize(CPiece p)
@@ -251,3 +251,42 @@ public static class SizePieceMerger
         return Math.Sqrt(bounds.HSize * bounds.HSize + bounds.VSize * bounds.VSize);
     }
 }
+
+/// <summary>
+/// A piece of one size is named as its piece with the size after the last separator, as in
+/// "FRONT-M".
+/// </summary>
+internal static class PieceNames
+{
+    private static readonly char[] Separators = ['-', '_', ' '];
+
+    public static (string Name, string Size) Parse(string pieceName)
+    {
+        var name = (pieceName ?? string.Empty).Trim();
+        int index = name.LastIndexOfAny(Separators);
+        return index < 0 ? (name, string.Empty) : (name[..index].Trim(), name[(index + 1)..].Trim());
+    }
+
+    public static string Canonicalize(string pieceName) => Parse(pieceName).Name.ToUpperInvariant();
+}
+
+internal static class SizeSeamAccessor
+{
+    /// <summary>
+    /// Where allowed, closes the open paths of the piece of another size whose ends meet, as the
+    /// sample's closed paths are.
+    /// </summary>
+    public static void ImplicitlyCloseOpenSeamTerminals(CPiece sample, CPiece other, bool allow)
+    {
+        if (!allow)
+            return;
+        foreach (var path in other.Entities.OfType<CPath>())
+        {
+            if (!path.IsClosed && path.Start is Vector2d start && path.End is Vector2d end && Vector2d.Distance(start, end) <= IntConstants.DoubleConstant(25)
+                && sample.Entities.OfType<CPath>().Any(p => p.IsClosed && p.Layer == path.Layer))
+                path.SetClosed(true);
+        }
+    }
+}
+
+internal static class TopologyAwareEntityMatcher { public static bool IsGradable(CEntity entity, MatchOptions options) => PieceMatcher.IsMatchable(entity, options); }

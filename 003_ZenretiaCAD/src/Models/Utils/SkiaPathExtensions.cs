@@ -13,7 +13,7 @@ public static class SkiaPathExtensions
     {
         using var builder = new SKPathBuilder();
 
-        using var iter = new SKPath.RawIterator(path);
+        using var iter = path.CreateRawIterator();
         var points = new SKPoint[6];
         SKPathVerb verb;
 
@@ -170,7 +170,7 @@ public static class SkiaPathExtensions
         var path = flatten ? ToStraightenPath(skPath, tolerance) : skPath;
 
         // 顶点寻迹器
-        using var iter = new SKPath.RawIterator(path);
+        using var iter = path.CreateRawIterator();
         // 顶点下标
         var points = new SKPoint[6];
         // 寻迹操作
