@@ -225,7 +225,7 @@ public class Ruler : Control
                 var point = viewTransform.Transform(new Point(tick, 0));
                 var x = point.X;
                 dc.DrawLine(tickPen, new Point(x, yy), new Point(x, tyy));
-                this.DrawHorizontalLabel(dc, typeface, x, UnitConverter.Convert(tick, LengthUnit.Px, this.ScaleUnit));
+                this.DrawHorizontalLabel(dc, typeface, x, LengthUnits.Convert(tick, LengthUnit.Px, this.ScaleUnit));
                 var insertDivisionLineCount = 4;
                 if (data.second == 5)
                 {
@@ -258,7 +258,7 @@ public class Ruler : Control
                 var point = viewTransform.Transform(new Point(0, tick));
                 var y = point.Y;
                 dc.DrawLine(tickPen, new Point(xx, y), new Point(txx, y));
-                this.DrawVerticalLabel(dc, typeface, y, UnitConverter.Convert(tick, LengthUnit.Px, this.ScaleUnit));
+                this.DrawVerticalLabel(dc, typeface, y, LengthUnits.Convert(tick, LengthUnit.Px, this.ScaleUnit));
                 var insertDivisionLineCount = 4;
                 if (data.second == 5)
                 {

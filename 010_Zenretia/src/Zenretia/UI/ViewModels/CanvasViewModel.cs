@@ -108,7 +108,7 @@ public class CanvasViewModel : ReactiveObject, IDisposable, ISKCanvas{
 	public BoundsD GetVisibleBounds(){
 		ThrowIfDisposed();
 		var size	= ActualSize.ToVector2d();
-		return new BoundsD(0, 0, size.X, size.Y).Transform(Zoom.ViewTransform);
+		return new BoundsD(0, 0, size.X, size.Y).Transform(Zoom.MatrixToWorld);
 	}
 	#endregion
 	#region Canvas - event functions
@@ -118,7 +118,7 @@ public class CanvasViewModel : ReactiveObject, IDisposable, ISKCanvas{
 			var prev_origin		= e.PreviousSize.ToVector2d() * ViewTransformOrign;
 			var world_origin	= PointToWorld(prev_origin);
 			var new_origin		= e.NewSize.ToVector2d() * ViewTransformOrign;
-			Zoom.SetTransform(world_origin, new_origin);
+			Zoom.Pan(world_origin, new_origin);
 			Invalidate();
 		}
 		ActualSize = e.NewSize;
@@ -182,7 +182,7 @@ public class CanvasViewModel : ReactiveObject, IDisposable, ISKCanvas{
 		if (ActualSize.IsEmpty || world_bounds.IsNaN())
 			return;
 
-		Zoom.ZoomExtends(world_bounds, ActualSize.ToVector2d(), view_padding);
+		Zoom.Extends(world_bounds, ActualSize.ToVector2d(), view_padding);
 		Invalidate();
 	}
 	public void ZoomIn(){
@@ -190,7 +190,7 @@ public class CanvasViewModel : ReactiveObject, IDisposable, ISKCanvas{
 		if (ActualSize.IsEmpty)
 			return;
 
-		Zoom.ZoomIn(ActualSize.ToBoundsD().Center());
+		Zoom.Increase(ActualSize.ToBoundsD().Center());
 	}
 
 	public void ZoomOut(){
@@ -198,12 +198,12 @@ public class CanvasViewModel : ReactiveObject, IDisposable, ISKCanvas{
 		if (ActualSize.IsEmpty)
 			return;
 
-		Zoom.ZoomOut(ActualSize.ToBoundsD().Center());
+		Zoom.Decrease(ActualSize.ToBoundsD().Center());
 	}
 	#endregion
 	#region Event
 	private void ZoomTransformChanged(object obj, EventArgs e){
-		MatrixToView = Zoom.ViewMatrix.ToMatrix();
+		MatrixToView = Zoom.MatrixToView.ToMatrix();
 		Invalidate();
 	}
 	#endregion

@@ -13,13 +13,13 @@ public partial class MouseStatus : ReactiveObject
     private Vector2d? pressedInWorld;
     private int delta;
 
-    [Reactive(SetModifier = AccessModifier.Internal)] private bool isEntered;
-    [Reactive(SetModifier = AccessModifier.Internal)] private MouseButton? activeButton;
+    [Reactive(SetModifier = AccessModifier.Internal)] private bool isMouseInControl;
+    [Reactive(SetModifier = AccessModifier.Internal)] private MouseButton? pushedMouseButton;
 
-    [Reactive(SetModifier = AccessModifier.Internal)] private Vector2d? current;
-    [Reactive(SetModifier = AccessModifier.Internal)] private Vector2d? currentInWorld;
+    [Reactive(SetModifier = AccessModifier.Internal)] private Vector2d? mousePositionInView;
+    [Reactive(SetModifier = AccessModifier.Internal)] private Vector2d? mousePositionInWorld;
     
-    public Vector2d? Pressed { get => pressed; internal set => pressed = value; }
-    public Vector2d? PressedInWorld { get => pressedInWorld; internal set => pressedInWorld = value; }
-    public int Delta { get => delta; internal set => delta = value; }
+    public Vector2d? DownPositionInView { get => pressed; internal set => pressed = value; }
+    public Vector2d? DownPositionInWorld { get => pressedInWorld; internal set => pressedInWorld = value; }
+    public int WheelScrollDelta { get => delta; internal set => delta = value; }
 }

@@ -26,11 +26,11 @@ public partial class Toolbox : ReactiveObject
     {
         var oldItem = SelectedItem;
         if (oldItem is not null)
-            oldItem.IsSelected = false;
+            oldItem.IsChecked = false;
 
         SelectedItem = item;
 
         if (SelectedItem is not null)
-            SelectedItem.IsSelected = true;
+            SelectedItem.IsChecked = true;
     }
 }

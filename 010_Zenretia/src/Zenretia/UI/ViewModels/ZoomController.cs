@@ -75,7 +75,7 @@ public class ZoomController : ReactiveObject
 
     public void Extends(BoundsD worldBox, Vector2d viewSize)
     {
-        Vector2d worldCenter = worldBox.Center;
+        Vector2d worldCenter = worldBox.Center();
 
         var viewCenter = viewSize * 0.5;
 
@@ -90,7 +90,7 @@ public class ZoomController : ReactiveObject
     {
         padding = Math.Max(0.0, padding);
 
-        Vector2d worldCenter = worldBox.Center;
+        Vector2d worldCenter = worldBox.Center();
 
         var viewCenter = viewSize * 0.5;
 

@@ -1,0 +1,5 @@
+internal struct DeflateSymbol
+{
+    internal int Code;
+    internal int Length;
+}

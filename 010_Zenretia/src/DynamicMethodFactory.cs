@@ -1,0 +1,7 @@
+using System;
+
+internal sealed class DynamicMethodFactory
+{
+    internal Type beq;
+    internal Type[] ber;
+}

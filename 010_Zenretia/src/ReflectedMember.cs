@@ -1,0 +1,4 @@
+internal sealed class ReflectedMember
+{
+    internal string signature;
+}
