@@ -19,8 +19,8 @@ public static class WindowsNumericsExtensions
     public static Matrix ToMatrix(this Matrix3x2d m)
     {
         return new Matrix(
-            m.M11, m.M21,
-            m.M12, m.M22,
+            m.M11, m.M12,
+            m.M21, m.M22,
             m.M31, m.M32);
     }
 
