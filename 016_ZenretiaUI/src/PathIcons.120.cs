@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
-using Zenretia.Common.Extensions;
 using Zenretia.UI.Properties;
 
 namespace Zenretia.UI {

@@ -19,7 +19,7 @@ namespace Zenretia.UI
                 double size16;
                 if (double.TryParse(m.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out size16)) 
                 {
-                    return size16.ToString(@"Height=""{0}"" Width=""{0}""", CultureInfo.InvariantCulture);
+                    return size16.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {

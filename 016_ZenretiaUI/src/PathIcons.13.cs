@@ -2,17 +2,8 @@ using System.Windows.Media;
 
 namespace Zenretia.UI;
 
-public static class PathIcons
+public static partial class PathIcons
 {
-	private static ImageSource CadImageCache048;
-	private static ImageSource CadImageCache049;
-	private static ImageSource CadImageCache050;
-	private static ImageSource CadImageCache051;
-	private static ImageSource CadImageCache052;
-	private static ImageSource CadImageCache053;
-	private static ImageSource CadImageCache054;
-	private static ImageSource CadImageCache055;
-	private static ImageSource spareImage;
 
 	public static ImageSource PieceImage
 	{

@@ -5,7 +5,7 @@ using System.Windows.Media;
 namespace Zenretia.UI;
 
 
-public static class PathIcons
+public static partial class PathIcons
 {
     public static ImageSource ZenretiaNestImage =>
         field ??= PathIcon.CreateImageSource(

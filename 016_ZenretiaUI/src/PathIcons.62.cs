@@ -5,10 +5,8 @@ namespace Zenretia.UI;
 /// <summary>
 /// 	Provides access to commonly used path icons.
 /// </summary>
-public static class PathIcons
+public static partial class PathIcons
 {
-	static ImageSource? spareImage;
-	static ImageSource? CadImageCache203;
 
 	/// <summary>
 	/// Gets an image representing a clockwise 90-degree rotation of an abstract

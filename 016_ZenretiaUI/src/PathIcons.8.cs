@@ -26,11 +26,9 @@ global using System.Windows.Media;
 global using System.Windows.Media.Imaging;
 global using System.Windows.Resources;
 global using ActiproSoftware.Windows;
-global using ActiproSoftware.Windows.Media.Animation;
 global using ActiproSoftware.Windows.Themes;
 global using ActiproSoftware.Products;
 global using ActiproSoftware.Windows.Controls;
-global using ActiproSoftware.Windows.Controls.Primitives;
 global using ReactiveUI;
 
 using System.Windows;

@@ -1,5 +1,4 @@
 using System.Windows.Media;
-using static Zenretia.SystemEx.Units;
 
 namespace Zenretia.UI
 {

@@ -56,7 +56,7 @@ public static class UIThemeManager
                 try
                 {
                     ThemeManager.BeginUpdate();
-                    if (_CurrentTheme is UITheme.None)
+                    if (_CurrentTheme is UITheme.System)
                         ThemeManager.RegisterAutomaticThemes("Actipro.Wpf.Themes.ExpressionDark.xaml", "/Actipro.Wpf.Themes.ExpressionDark;component/Theme.ExpressionDark.xaml", "Actipro.Wpf.Themes.ExpressionDark.xaml");
                     else
                     {

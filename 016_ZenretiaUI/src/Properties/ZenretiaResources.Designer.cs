@@ -17,7 +17,7 @@ namespace Zenretia.UI.Properties {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if ((resourceManager == null)) {
-                    resourceManager = new global::System.Resources.ResourceManager("UI.Resources.ZenretiaResources", typeof(ZenretiaResources).Assembly);
+                    resourceManager = new global::System.Resources.ResourceManager("Zenretia.UI.Properties.ZenretiaResources", typeof(ZenretiaResources).Assembly);
                 }
                 return resourceManager;
             }

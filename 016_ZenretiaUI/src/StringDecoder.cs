@@ -1,0 +1,9 @@
+/// <summary>
+/// Hidden strings stay hidden (issue 7): the decoder hands back what it was given.
+/// </summary>
+internal static class StringDecoder
+{
+    public static string Decrypt(string text, int key) => text;
+
+    public static string GetString(string text, int key) => text;
+}
