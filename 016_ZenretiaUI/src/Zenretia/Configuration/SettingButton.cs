@@ -3,10 +3,8 @@ using System.Configuration;
 using ReactiveUI;
 using Zenretia.Common;
 using Zenretia.UI.Properties;
-using Zenretia.HiveClient;
 using Zenretia.Windows;
 using System.Windows.Threading;
-using Zenretia.Common.Compare;
 
 namespace Zenretia.Configuration
 {

@@ -4,10 +4,8 @@ using System.Threading.Tasks;
 using ReactiveUI;
 using Zenretia.Common;
 using Zenretia.UI.Properties;
-using Zenretia.HiveClient;
 using Zenretia.Windows;
 using System.Windows.Threading;
-using Zenretia.Common.Compare;
 
 namespace Zenretia.Configuration
 {

@@ -4,18 +4,13 @@ using ReactiveUI;
 using System.Windows;
 using System.Windows.Threading;
 using Zenretia.Common;
-using Zenretia.Data;
 using Zenretia.Windows;
-using Zenretia.Windows.DataGuard;
-using Zenretia.Common.Unit;
 using System.Reactive.Linq;
-using Zenretia.HiveClient;
 using Zenretia.Numerics;
 using Zenretia.UI.Properties;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using TextBox = System.Windows.Controls.TextBox;
-using Zenretia.UI.Core;
 
 namespace Zenretia.Configuration
 {
@@ -57,7 +52,7 @@ namespace Zenretia.Configuration
             var port = (int?)settings.GetOrDefault(ZenretiaResources.SettingName_Port);
             var filterText = (string)settings.GetOrDefault(ZenretiaResources.SettingName_MemberReductionThreshold)!;
 
-            Zenretia.SystemEx.Threading.SyntheticDispatcher.Send(async () =>
+            _ = Task.Run(async () =>
             {
                 await _connection.LoadFiltersAsync();
 

@@ -4,10 +4,8 @@ using ReactiveUI;
 using Zenretia.Common;
 using Zenretia.UI.Properties;
 using Zenretia.Common.Converter;
-using Zenretia.HiveClient;
 using Zenretia.Windows;
 using System.Windows.Threading;
-using Zenretia.UI.Core;
 
 namespace Zenretia.Configuration
 {

@@ -9,7 +9,7 @@ using System.Windows.Documents;
 using ReactiveUI;
 using ReactiveUI.SourceGenerators;
 using Zenretia.Windows;
-using Zenretia.Properties;
+using Zenretia.UI.Properties;
 
 namespace Zenretia.Configuration
 {
@@ -28,7 +28,7 @@ namespace Zenretia.Configuration
 
         public bool ShowDialog(string Title = null, int width = 480, int height = 400, Window window = null, int minWidth = 420, int minHeight = 300)
         {
-            Title ??= Translations.T_Settings;
+            Title ??= ZenretiaResources.Settings;
 
             this.InitializeValue();
 
@@ -54,14 +54,14 @@ namespace Zenretia.Configuration
         {
             this.DialogResult = null;
             
-            this.Pages.Do(e => e.InitializeValue());
+            this.Pages.ForEach(e => e.Initialize());
         }
 
         public void Default()
         {
             this.DialogResult = null;
 
-            this.Pages.Do(e => e.Default());
+            this.Pages.ForEach(e => e.Default());
         }
 
         [Reactive]
@@ -74,7 +74,7 @@ namespace Zenretia.Configuration
         private void Apply()
         {
             this.DialogResult = null;
-            this.Pages.Do(e => e.Apply());
+            this.Pages.ForEach(e => e.Apply());
             this.DialogResult = true;
         }
 
