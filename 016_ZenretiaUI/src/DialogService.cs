@@ -100,13 +100,13 @@ public class DialogService : IDialogService
             window.RestoreWindowPlacement();
         
         if (content is ILoadedDialog loadedDialog)
-            window.Loaded += (_, _) => loadedDialog.OnLoaded();
+            window.Loaded += (_, _) => loadedDialog.Loaded();
         if (content is IClosingDialog closingDialog)
-            window.Closing += (_, e) => e.Cancel = !closingDialog.CanClose();
+            window.Closing += (_, e) => e.Cancel = !closingDialog.Closing();
         if (content is IClosedDialog closedDialog)
-            window.Closed += (_, _) => closedDialog.OnClosed();
+            window.Closed += (_, _) => closedDialog.Closed();
         if (content is IFirstActivated firstActivated)
-            window.Activated += (_, _) => firstActivated.OnFirstActivated();
+            window.Activated += (s, e) => firstActivated.FirstActivated(s, e);
 
         window.Closing += OnClosing;
         window.Closed += OnClosed;
@@ -189,13 +189,13 @@ public class DialogService : IDialogService
             window.RestoreWindowPlacement();
         
         if (content is ILoadedDialog loadedDialog)
-            window.Loaded += (_, _) => loadedDialog.OnLoaded();
+            window.Loaded += (_, _) => loadedDialog.Loaded();
         if (content is IClosingDialog closingDialog)
-            window.Closing += (_, e) => e.Cancel = !closingDialog.CanClose();
+            window.Closing += (_, e) => e.Cancel = !closingDialog.Closing();
         if (content is IClosedDialog closedDialog)
-            window.Closed += (_, _) => closedDialog.OnClosed();
+            window.Closed += (_, _) => closedDialog.Closed();
         if (content is IFirstActivated firstActivated)
-            window.Activated += (_, _) => firstActivated.OnFirstActivated();
+            window.Activated += (s, e) => firstActivated.FirstActivated(s, e);
 
         window.Closed += OnClosed;
 
@@ -285,7 +285,7 @@ public class DialogService : IDialogService
         if (!_viewMap.TryGetValue(content, out var window))
             return;
 
-        var button = window.GetDefaultButton();
+        var button = window.FindDefaultButton();
         if (button is null)
             return;
 

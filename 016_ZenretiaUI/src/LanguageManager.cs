@@ -40,14 +40,14 @@ public static class LanguageManager
         }
     }
 
-    static LanguageType _CurrentLanguage = LanguageType.None;
+    static LanguageType _CurrentLanguage = LanguageType.System;
     static CultureInfo _CurrentCulture = CultureInfo.CurrentCulture;
     static Encoding[]? _SupportedEncodings;
 
     public static CultureInfo CurrentCulture { get => _CurrentCulture; private set => _CurrentCulture = value; }
     public static LanguageType CurrentLanguage
     {
-        get => _CurrentLanguage is not LanguageType.None ? _CurrentLanguage : (LanguageType)Thread.CurrentThread.CurrentUICulture.LCID;
+        get => _CurrentLanguage is not LanguageType.System ? _CurrentLanguage : (LanguageType)Thread.CurrentThread.CurrentUICulture.LCID;
         set
         {
             _CurrentLanguage = value;
@@ -69,10 +69,6 @@ public static class LanguageManager
             CultureInfo.DefaultThreadCurrentUICulture = culture;
             CultureInfo.CurrentCulture = prev;
             CultureInfo.CurrentUICulture = culture;
-            CommonResources.SetCulture(culture.Name);
-            WindowsResources.SetCulture(culture.Name);
-            SystemExResources.SetCulture(culture.Name);
-            NumericsResources.SetCulture(culture.Name);
 
             langaugeChanged?.Invoke();
         }
@@ -89,11 +85,10 @@ public static class LanguageManager
     public static System.Text.Encoding GetDefaultEncoding()
         => CurrentLanguage switch
         {
-            LanguageType.en_EU => SupportedEncodings[0],
-            LanguageType.ja_JP => SupportedEncodings[1],
-            LanguageType.ko_KR => SupportedEncodings[2],
-            LanguageType.zh_CN => SupportedEncodings[3],
-            LanguageType.zh_TW => SupportedEncodings[4],
+            LanguageType.English => SupportedEncodings[0],
+            LanguageType.Japanese => SupportedEncodings[1],
+            LanguageType.Korean => SupportedEncodings[2],
+            LanguageType.Chinese => SupportedEncodings[3],
             _ => SupportedEncodings[5]
         };
 }

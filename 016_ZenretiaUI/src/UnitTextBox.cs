@@ -191,11 +191,11 @@ public class UnitTextBox : TextBox, ICommandSource
         Binding newBinding = BindingDeepCopy(valueBinding);
 
         minMax = new MinMaxValidationRule();
-        minMax.MinValue = MinValue;
-        minMax.MaxValue = MaxValue;
-        minMax.AllowEmpty = AllowEmpty;
+        minMax.Min = MinValue;
+        minMax.Max = MaxValue;
+        minMax.AllowNull = AllowEmpty;
         minMax.IsNonZero = IsNonZero;
-        minMax.ValidationFailed += OnMinMaxValidationFailed;
+        minMax.Error += OnMinMaxValidationFailed;
         newBinding.ValidationRules.Add(minMax);
 
         newBinding.NotifyOnValidationError = true;
@@ -284,14 +284,14 @@ public class UnitTextBox : TextBox, ICommandSource
 
         // Update the minmax as properties in here
         if (e.Property.Name == "MaxValue")
-            _this.minMax.MaxValue = e.NewValue as double?;
+            _this.minMax.Max = e.NewValue as double?;
 
         if (e.Property.Name == "MinValue")
-            _this.minMax.MinValue = e.NewValue as double?;
+            _this.minMax.Min = e.NewValue as double?;
 
         if (e.Property.Name == "AllowEmpty")
             if (e.NewValue is bool nv)
-                _this.minMax.AllowEmpty = nv;
+                _this.minMax.AllowNull = nv;
 
         if (e.Property.Name == "IsNonZero")
             if (e.NewValue is bool nv)

@@ -163,10 +163,10 @@ namespace Zenretia.UI.CustomControl
             switch (this.NumberOfRing)
             {
                 case NumberOfRings.Five:
-                    this.GoToState("Five", true);
+                    VisualStateManager.GoToState(this, "Five", true);
                     break;
                 default:
-                    this.GoToState("Six", true);
+                    VisualStateManager.GoToState(this, "Six", true);
                     break;
             }
         }
@@ -177,10 +177,10 @@ namespace Zenretia.UI.CustomControl
         {
             if (this.IsProgressActive)
             {
-                this.GoToState("Active", true);
+                VisualStateManager.GoToState(this, "Active", true);
                 return;
             }
-            this.GoToState("Inactive", true);
+            VisualStateManager.GoToState(this, "Inactive", true);
         }
         /// <summary>
         /// IsProgressActive 값에 따라 ProgressRing 동작 상태를 업데이트합니다.

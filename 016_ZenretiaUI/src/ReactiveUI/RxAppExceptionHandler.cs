@@ -13,7 +13,7 @@ public class RxAppExceptionHandler : IObserver<Exception>
             Debugger.Break();
         }
 
-        RxSchedulers.MainThreadScheduler.Schedule(() => throw value!);
+        RxApp.MainThreadScheduler.Schedule(() => throw value!);
     }
 
     public void OnError(Exception? error)
@@ -23,7 +23,7 @@ public class RxAppExceptionHandler : IObserver<Exception>
             Debugger.Break();
         }
 
-        RxSchedulers.MainThreadScheduler.Schedule(() => throw error!);
+        RxApp.MainThreadScheduler.Schedule(() => throw error!);
     }
 
     public void OnCompleted()
@@ -33,6 +33,6 @@ public class RxAppExceptionHandler : IObserver<Exception>
             Debugger.Break();
         }
 
-        RxSchedulers.MainThreadScheduler.Schedule(() => throw new InvalidOperationException("Programming error, OnComplete should never be called on this handler"));
+        RxApp.MainThreadScheduler.Schedule(() => throw new InvalidOperationException("Programming error, OnComplete should never be called on this handler"));
     }
 }
