@@ -401,4 +401,62 @@ public class CVertex
     [Browsable(false)] public CVertex? Origin { get; set; }
     [Browsable(false)] public CVertex? Result { get; set; }
     [Browsable(false)] public bool IsDivided { get; set; }
+
+    /// <summary>
+    /// Marks a vertex that stands at the centre of an arc rather than on the outline.
+    /// </summary>
+    [Browsable(false)] public bool IsCenter { get; set; }
+
+    public bool IsEqual2d(CVertex vertex, double tolerance = 0.0001) => this.Position.IsNear(vertex.Position, tolerance);
+
+    /// <summary>
+    /// On a path cut out of a section: whether the vertex is joined to a vertex of the section, and which.
+    /// </summary>
+    [Browsable(false)] public bool IsConnected { get; set; }
+    [Browsable(false)] public CVertex? ConnectedVertex { get; set; }
+
+    public CPath? TakePath() => this.Path;
+
+    public List<CSection> TakeSection() => this.Sections;
+
+    /// <summary>
+    /// The edge leaving the vertex, or with <paramref name="isPrev"/> the edge arriving at it.
+    /// </summary>
+    public CEdge? TakeEdge(bool isPrev = false) => isPrev ? this.PrevEdge : this.NextEdge;
+
+    public IEnumerable<CEdge> TakeEdges() => new[] { this.PrevEdge, this.NextEdge }.OfType<CEdge>();
+
+    //==================================================================
+    // 他の呼び名
+    //==================================================================
+
+    [Browsable(false)] public CEdge? StartSegment => this.NextEdge;
+    [Browsable(false)] public CEdge? EndSegment => this.PrevEdge;
+    [Browsable(false)] public CEdge? Edge => this.PrevEdge;
+    [Browsable(false)] public CEdge? Edge2 => this.NextEdge;
+    [Browsable(false)] public CEdge? FrontEdge => this.NextEdge;
+    [Browsable(false)] public CEdge? BackEdge => this.PrevEdge;
+    [Browsable(false)] public CEdge? InEdge => this.PrevEdge;
+    [Browsable(false)] public CEdge? OutEdge => this.NextEdge;
+    [Browsable(false)] public CEdge? StartEdge { get => this.NextEdge; set => this.NextEdge = value; }
+    [Browsable(false)] public CEdge? EndEdge { get => this.PrevEdge; set => this.PrevEdge = value; }
+    [Browsable(false)] public CSegment? Segment => this.NextSegment ?? this.PrevSegment;
+    [Browsable(false)] public CSegment? PreviousSegment => this.PrevSegment;
+    [Browsable(false)] public Vector2d CurrentPosition => this.Position;
+    [Browsable(false)] public bool IsCorner => this.IsTurn;
+
+    public Vector2d ToV2d() => this.Position;
+    public Vector2d ToP() => this.Position;
+    public Vector2d AsSegment2d() => this.Position;
+    public Vector2d ZenretiaVector2d() => this.Position;
+    public Vector2d Format() => this.Position;
+    public CVertex GetCloneDX(bool isPicking) => this.Clone(isPicking);
+    public static CEdge ToVertexEdge(CVertex v0, CVertex? v1) => new CEdge(v0, v1!);
+
+    /// <summary>
+    /// A vertex kept only to hold the shape of a path, not shown or edited.
+    /// </summary>
+    private bool isDummy;
+    public bool IsDummy() => this.isDummy;
+    public void SetIsDummy(bool value) => this.isDummy = value;
 }
