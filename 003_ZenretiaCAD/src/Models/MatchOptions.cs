@@ -66,31 +66,4 @@ public sealed class MatchOptions
         options.SampleGrading = SampleGradingPolicy.None;
         return options;
     }
-
-    // ───── the names the matchers read the knobs under ──────────────
-
-    public SizeAlignMode SizeAlignMode { get => AlignMode; set => AlignMode = value; }
-    public SampleGradingPolicy SampleGradingPolicy { get => SampleGrading; set => SampleGrading = value; }
-    public bool TextTypeEquivalence { get => MatchTexts; set => MatchTexts = value; }
-    public double VertexToleranceRatio { get => IndexMapMeanDistanceRatio; set => IndexMapMeanDistanceRatio = value; }
-    public double VertexTolerance { get => DistanceFloor; set => DistanceFloor = value; }
-    public double MaxCost { get => EntityRejectCost; set => EntityRejectCost = value; }
-    public double RelativeThreshold { get => ClearlyBestRatio; set => ClearlyBestRatio = value; }
-    public double AmbiguityMargin { get => AmbiguousGap; set => AmbiguousGap = value; }
-    public double AngleWindowRatio { get => AnchorWindowRatio; set => AnchorWindowRatio = value; }
-    public double AngleWindow { get => AnchorWindowMin; set => AnchorWindowMin = value; }
-    public double CornerAngle { get => AnchorTurnDegrees; set => AnchorTurnDegrees = value; }
-    public double CornerMergeRatio { get => AnchorClusterRatio; set => AnchorClusterRatio = value; }
-    public double GapPenalty { get => SkipPenalty; set => SkipPenalty = value; }
-    public double SnapDistanceRatio { get => SnapTolRatio; set => SnapTolRatio = value; }
-    public double SnapDistance { get => SnapTolMin; set => SnapTolMin = value; }
-    public double RelativeTolerance { get => BoundaryRejectRatio; set => BoundaryRejectRatio = value; }
-    public double MinimumTolerance { get => BoundaryRejectMin; set => BoundaryRejectMin = value; }
-    public bool TrustEqualPointCount { get => ForceMergeOnEqualGradingCount; set => ForceMergeOnEqualGradingCount = value; }
-    public int SampleCount { get => ResampleCount; set => ResampleCount = value; }
-
-    /// <summary>
-    /// Lets an open seam whose ends meet in one size be merged with the closed seam of another.
-    /// </summary>
-    public bool AllowImplicitClosureMerge { get; set; }
 }
