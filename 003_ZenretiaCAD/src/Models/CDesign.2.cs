@@ -58,7 +58,7 @@ namespace Zenretia.CAD.Models
 
                 // If either edge fails lts, the fixed fallback value is stored instead of a
                 // measured angle.
-                if (!EdgeTests.lts(current) || !EdgeTests.lts(next))
+                if (!EdgeTests.Test(current) || !EdgeTests.Test(next))
                 {
                     angles[index] = IntConstants.DoubleConstant(35);
                     continue;
@@ -120,7 +120,7 @@ namespace Zenretia.CAD.Models
 
             for (int index = 0; index < count; index++)
             {
-                if (!EdgeTests.lts(edges[index]))
+                if (!EdgeTests.Test(edges[index]))
                 {
                     continue;
                 }

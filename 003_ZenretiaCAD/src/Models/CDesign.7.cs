@@ -79,7 +79,7 @@ public partial class CDesign : CObject
                 // already closed outline gets no zero-length segment.
                 if (cPath.End.Value.DistanceTo(cPath.Start.Value) > 1E-09)
                 {
-                    cPath.Add(new CSegment(cPath.End.Value, cPath.Start.Value));
+                    cPath.Add(new CSegment([new CVertex(cPath.End.Value), new CVertex(cPath.Start.Value)]));
                 }
 
                 CPath cPath2 = CPath.GetNotchConversionPath(cPath, cPiece);

@@ -355,8 +355,8 @@ namespace Zenretia.CAD.Models
 
         internal static bool IsFreeVertex(CVertex vertex)
         {
-            if(!(vertex is CNotch) && !vertex.HasNotch)
-                return vertex.IsFixed;
+            if(!(vertex is CNotch))
+                return vertex.Landmark is not null || vertex.HasGrading;
             return true;
         }
 

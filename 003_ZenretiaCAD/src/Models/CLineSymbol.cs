@@ -63,12 +63,12 @@ namespace Zenretia.CAD.Models
                 CPath outline;
                 if (this.Count == 2)
                 {
-                    outline = new(_handles.First().ToPoint(), _handles.Last().ToPoint());
+                    outline = ToPath(_handles.First().ToPoint(), _handles.Last().ToPoint());
                     outline.Close();
                 }
                 else
                 {
-                    outline = new(this.Select(item => item.ToPoint()).ToArray());
+                    outline = ToPath(this.Select(item => item.ToPoint()).ToArray());
                     outline.Close();
                 }
 
@@ -108,7 +108,7 @@ namespace Zenretia.CAD.Models
                     CPath path;
                     if (this.Count == 2)
                     {
-                        path = new CPath(sp.Value, ep.Value);
+                        path = ToPath(sp.Value, ep.Value);
                     }
                     else
                     {
@@ -116,13 +116,13 @@ namespace Zenretia.CAD.Models
                         // Interior handles are kept so the sampled path follows the line's bends.
                         points.AddRange(this.Skip(1).SkipLast(1).Select(item => item.ToPoint()));
                         points.Add(ep.Value);
-                        path = new CPath(points.ToArray());
+                        path = ToPath(points.ToArray());
                     }
 
                     // The sample count is the length rounded to whole units, then divided by the
                     // tolerance and truncated. For example, length 10.4 with tolerance 3 gives 10
                     // / 3 = 3.33, so Divide receives 3.
-                    var samples = path.Divide((int)(Math.Round(path.Distance, 0) / tolerance));
+                    var samples = path.GetDivisions((int)(Math.Round(path.Distance, 0) / tolerance));
 
                     // The outline starts and ends on the real end handles, not on sp and ep.
                     pts = new(1) { _handles[0].ToPoint() };
@@ -669,6 +669,8 @@ namespace Zenretia.CAD.Models
         #endregion
 
         private bool _offsetting;
+
+        private static CPath ToPath(params Vector2d[] points) => new([new CSegment(points.Select(p => new CVertex(p)))]);
 
         private ObservableCollection<CEntity> _entities => Entities;
 

@@ -17,7 +17,7 @@ public partial class CPOMData
 	private CPath _lastUpdated = null;
 	private CPath _lastBoundary = null;
 	private int lastSeamCount = 0;
-	private int lastSeamLength = 0;
+	private double lastSeamLength = 0;
 	private bool _isUpdated = false;
 
 	private static readonly POMDataType[] SnapPresets = [

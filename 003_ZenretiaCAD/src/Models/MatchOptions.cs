@@ -40,9 +40,6 @@ public sealed class MatchOptions
 
     public int ResampleCount { get; set; } = IntConstants.IntConstant(69);
 
-    // Open paths of another size whose ends meet may be closed to match the sample's closed ones.
-    public bool AllowImplicitClosureMerge { get; set; }
-
     public static MatchOptions ForImportLine()
     {
         var options = new MatchOptions();

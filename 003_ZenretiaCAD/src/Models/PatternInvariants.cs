@@ -339,20 +339,20 @@ namespace Zenretia.CAD.Models
                         continue;
                     }
                     CVertex end = edge.NextVertex;
-                    if (end == null || !Tolerance.IsAlmostEqual(start.Position, end.Position))
+                    if (end == null || !start.Position.IsEqual(end.Position, Tolerance.SmallTolerance))
                     {
                         continue;
                     }
                     bool curved;
                     Knob startKnob = edge.PrevKnob;
-                    if (startKnob != null && !Tolerance.IsAlmostEqual(startKnob.Position, start.Position))
+                    if (startKnob != null && !startKnob.Position.IsEqual(start.Position, Tolerance.SmallTolerance))
                     {
                         curved = true;
                     }
                     else
                     {
                         Knob endKnob = edge.NextKnob;
-                        curved = endKnob != null && !Tolerance.IsAlmostEqual(endKnob.Position, end.Position);
+                        curved = endKnob != null && !endKnob.Position.IsEqual(end.Position, Tolerance.SmallTolerance);
                     }
                     if (!curved)
                     {

@@ -187,7 +187,7 @@ public static class SkiaPathExtensions
                     if (vertices.Count > 0)
                     {
                         // 创建一个新的 CPath，保存顶点和顺时针属性
-                        var currentPath = new CPath(vertices, clockwise);
+                        var currentPath = new CPath([new CSegment(vertices)], clockwise);
 
                         // 如果 CPath 创建成功，加入 pathes
                         if (currentPath != null)
@@ -243,7 +243,7 @@ public static class SkiaPathExtensions
         // 如果在路径遍历结束后，顶点集合仍然有顶点，则手动创建最后一个 CPath
         if (vertices.Count > 0)
         {
-            var finalPath = new CPath(vertices, clockwise);
+            var finalPath = new CPath([new CSegment(vertices)], clockwise);
             if (finalPath != null)
             {
                 pathes.Add(finalPath);
