@@ -329,9 +329,9 @@ internal static class cbu { public static void pxn(CEntity entity, Vector2d cent
 
 // Proxies that cadpath's PathHolders also declares under other members; when both are in the
 // build, these members join its classes.
-internal static class SmoothFlagSetter { public static void mta(CEntity entity, string handle) => entity.Handle = handle; }
-internal static class alw { public static int mrq(CEntity entity) => entity.LayerID; }
-internal static class AngleConverter { public static double lye(double radians) => radians.ToDegree(); }
-internal static class VectorLength { public static double lbn(ref Vector2d v) => v.Length; }
-internal static class DefaultContext { public static CLayerGroup luo() => CLayerGroup.Instance; }
+internal static partial class SmoothFlagSetter { public static void mta(CEntity entity, string handle) => entity.Handle = handle; }
+internal static partial class alw { public static int mrq(CEntity entity) => entity.LayerID; }
+internal static partial class AngleConverter { public static double lye(double radians) => radians.ToDegree(); }
+internal static partial class VectorLength { public static double lbn(ref Vector2d v) => v.Length; }
+internal static partial class DefaultContext { public static CLayerGroup luo() => CLayerGroup.Instance; }
 internal static class CGRulesManager { public static List<CGRule> GetRules(CPosition position, CPosition prev, CPosition next, int sampleIndex) => position.GetRatioGRules(prev, next, sampleIndex); }

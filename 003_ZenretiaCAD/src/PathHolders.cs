@@ -11,9 +11,8 @@ using static Zenretia.CAD.Models.CPath;
 // for one call on its arguments, worked out from the arguments, the use of the result and the code
 // around the call; where one class is called under two names, both forward to the same call.
 
-internal static class VectorLength
+internal static partial class VectorLength
 {
-    public static double lbn(ref Vector2d v) => v.Length;
     public static double Of(ref Vector2d v) => v.Length;
     public static double Length(ref Vector2d v) => v.Length;
 }
@@ -85,7 +84,7 @@ internal static class Trigonometry
     public static double calculateHighAccuracyCurveLength(Vector2d p0, Vector2d p1, Vector2d p2, Vector2d p3) => new CBezier(p0, p1, p2, p3).Length();
     public static Vector2d projectPointOnLine(Vector2d point, Vector2d lineStart, Vector2d lineEnd) => point.Perpendicular(lineStart, lineEnd);
 }
-internal static class AngleConverter { public static double ToDegrees(double radians) => radians.ToDegree(); }
+internal static partial class AngleConverter { public static double ToDegrees(double radians) => radians.ToDegree(); }
 internal static class AngleDouble
 {
     public static double ToDegree(double radians) => radians.ToDegree();
@@ -116,7 +115,7 @@ internal static class VertexFactory { public static CVertex Create(Vector2d posi
 internal static class VertexCloner { public static CVertex Clone(CVertex vertex, bool isPicking) => vertex.Clone(isPicking); }
 internal static class NullCheck { public static bool lsu(CVertex? vertex) => vertex is not null; }
 internal static class IsNotch { public static bool ldn(CVertex? vertex) => vertex is CNotch; }
-internal static class SmoothFlagSetter { public static void mta(CVertex vertex, bool value) => vertex.IsSmooth = value; }
+internal static partial class SmoothFlagSetter { public static void mta(CVertex vertex, bool value) => vertex.IsSmooth = value; }
 internal static class VertexLinkSetter
 {
     public static void mqe(CVertex vertex, bool value) => vertex.IsLinked = value;
@@ -300,12 +299,19 @@ internal static class PathListExtensions
 internal static class NumericHelper { public const double GeometricEpsilon = 1e-6; }
 
 /// <summary>Cutting a path by a circle or a closed outline (CPath.RemoveVertex).</summary>
-internal static class Polygon
+namespace Zenretia.CAD.Models
 {
-    public static List<Vector2d> ClipVertex(CPath path, Vector2d center, double radius, bool isInside) => path.GetIntersection(center, radius, isInside);
-    public static List<Vector2d> ClipVertex(CPath path, CPath polygon, bool isInside) => path.GetIntersection(polygon, isInside) ?? [];
-    public static List<CEntity> Clip(CPath path, List<Vector2d> points, bool isSelectedOnly) => path.SplitAt(points, isSelectedOnly);
-    public static bool InCircle(Vector2d point, Vector2d center, double radius) => (point - center).Length <= radius;
+    public partial class CPath
+    {
+        // Nested, so that NetTopologySuite's Polygon stays the one the other files see.
+        internal static class Polygon
+        {
+            public static List<Vector2d> ClipVertex(CPath path, Vector2d center, double radius, bool isInside) => path.GetIntersection(center, radius, isInside);
+            public static List<Vector2d> ClipVertex(CPath path, CPath polygon, bool isInside) => path.GetIntersection(polygon, isInside) ?? [];
+            public static List<CEntity> Clip(CPath path, List<Vector2d> points, bool isSelectedOnly) => path.SplitAt(points, isSelectedOnly);
+            public static bool InCircle(Vector2d point, Vector2d center, double radius) => (point - center).Length <= radius;
+        }
+    }
 }
 
 internal static class BezierFitter
@@ -368,7 +374,7 @@ internal static class Segment
 
 internal static class HitTesterFallback { public static bool Test(HitTester hitTester, Vector2d point, double tolerance) => hitTester.HitTest(point, tolerance); }
 
-internal static class alw { public static CLayer mrq(CPath path) => path.Layer; }
+internal static partial class alw { public static CLayer mrq(CPath path) => path.Layer; }
 internal static class aod { public static bool mwc(CPath path) => path.IsCounterClockwise; }
 internal static class InstanceHolder553 { public static CPath? piq(CPath path, CPiece? piece) => CPath.ToPath(path, piece); }
 internal static class InstanceHolder554 { public static double pis(CPath reference, CPath path, Vector2d center, double radius) => GetClosestDistance(reference, path, center, radius); }
@@ -376,10 +382,9 @@ internal static class InstanceHolder554 { public static double pis(CPath referen
 internal static class VectorCoincidenceExtensions { public static bool IsAlmostCoincidentWith(this Vector2d v, Vector2d other, double tolerance) => v.IsNear(other, tolerance); }
 
 /// <summary>The defaults a path is reset to when edited (CPath.ProcessEditSteps).</summary>
-internal sealed class DefaultContext
+internal static partial class DefaultContext
 {
-    public static DefaultContext Current { get; } = new();
-    public double EndWidth { get; init; }
+    internal static class Current { public static double EndWidth => 0.0; }
 }
 
 /// <summary>Keeps a path's segments joined and finds its segments (CPath.SplitByPredicate, GetSegment).</summary>
@@ -425,6 +430,7 @@ internal static class MathEx
 {
     public static List<Vector2d> GetBezierIntersectionsD(CPath path, CPath other, bool isInside) => path.GetIntersection(other, isInside) ?? [];
     public static bool IsSamePosition(Vector2d a, Vector2d b, double tolerance) => a.IsNear(b, tolerance);
+    public static bool EqualRef(Vector2d a, Vector2d b, double tolerance) => a.IsNear(b, tolerance);
     public static bool IsSamePosition(CVertex first, CVertex last, List<Vector2d> points, double tolerance)
         => first.Position.IsNear(points, tolerance) && last.Position.IsNear(points, tolerance);
     public static bool IsSamePosition((Vector2d, Vector2d) ends, List<Vector2d> points, double tolerance)

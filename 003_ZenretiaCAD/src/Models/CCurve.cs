@@ -32,4 +32,15 @@ public abstract class CCurve : CEntity {
     public abstract bool IsClosed {
         get;
     }
+
+    /// <summary>The flattening step the edges of this curve are drawn with; null takes the caller's scale.</summary>
+    public double? MaxFlatness { get; set; }
+
+    /// <summary>Reverses segment when it runs the other way along the same route as reference.</summary>
+    public static void RefreshDirection(CSegment segment, CSegment reference)
+    {
+        if (segment.Start is { } s && reference.End is { } e && reference.Start is { } rs
+            && (s - e).Length <= IntConstants.DoubleConstant(9) && (s - rs).Length > IntConstants.DoubleConstant(9))
+            segment.Reverse();
+    }
 }

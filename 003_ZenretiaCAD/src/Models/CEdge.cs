@@ -1734,4 +1734,7 @@ public class CEdge : CObject, IDirectionObject
         if (this.NextKnob is not null && edge.NextKnob is not null) this.NextKnob.Position = edge.NextKnob.Position;
         this.CopyCacheFrom(edge);
     }
+
+    [Browsable(false)] public bool IsDirty { get; private set; }
+    public void SetIsDirty(bool value) => this.IsDirty = value;
 }

@@ -43,5 +43,7 @@ namespace Zenretia.CAD.Models
 		public void SetX(Vector2d x) => Delta = x;
 
 		public void SetY(Vector2d y) => Translate = y;
+
+		public object Clone() => new CGRule { Size = Size, Delta = Delta, Translate = Translate };
 	}
 }

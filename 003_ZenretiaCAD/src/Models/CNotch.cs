@@ -765,4 +765,6 @@ public class CNotch : CVertex
 	public double GetY() => Position.Y;
 
 	public double GetLength() => Depth;
+
+	public EMarginLine MarginLine { get; set; }
 }

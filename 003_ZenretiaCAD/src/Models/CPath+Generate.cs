@@ -14,7 +14,7 @@ namespace Zenretia.CAD.Models {
 		/// </summary>
 		private static void AddRoundJoin(CPath cpath, CVertex startPoint, double gapSize) {
 			var rejoinEdges = new List<(Vector2d, Vector2d)>();
-			CEdge[] edges = [startPoint.GetEdge(), startPoint.GetReverseEdge()];
+			CEdge[] edges = [startPoint.NextEdge, startPoint.PrevEdge];
 			for (int index = 0x0; index < edges.Length; index += 0x1) {
 				CEdge edge = edges[index];
 				if (edge != null) {
@@ -193,12 +193,12 @@ namespace Zenretia.CAD.Models {
 						EdgeCollection edges4 = segments4[segments4.Count - 0x1].Edges;
 						CVertex newEnd = edges4[edges4.Count - 0x1].NextVertex;
 						if (newEnd != null) {
-							newEnd.SetPosition(result.Value);
+							newEnd.Position = result.Value;
 						}
 						cpath2 = nextParallel.Clone();
 						CVertex newStart = cpath2.Segments[0x0].Edges[0x0].PrevVertex;
 						if (newStart != null) {
-							newStart.SetPosition(result.Value);
+							newStart.Position = result.Value;
 						}
 					} else {
 						(CPath offsetPrev, CPath offsetNext) = OffsetPair(prevParallel, nextParallel, distance);
@@ -262,7 +262,7 @@ namespace Zenretia.CAD.Models {
 			if (delta.GetLength() >= IndexConstants.DoubleConstant(4)) {
 				return null;
 			}
-			k.SetPosition(cy);
+			k.Position = cy;
 			// The vertex moved, so parallel is refreshed to match its new position.
 			parallel.Refresh();
 			return parallel;

@@ -138,12 +138,13 @@ public partial class CPath : CCurve, IDirectionObject {
     /// <returns></returns>
     public bool IsInsideDivideSegment(CSegment segment) {
         if (segment.IsClosed) {
-            var freezePoints = segment.FreezePoints(VntMode.Render);
+            var freezePoints = segment.GetFlattenPoints().ToList();
             return IsInsideDividePolygon(FreezePoints(VntMode.Render), freezePoints, false);
         }
 
-        var area = segment.GetArea();
-        var point = segment.GetPointInside(area * 0.000005, true);
+        var segmentPath = new CPath(segment.Clone());
+        var area = segmentPath.GetArea();
+        var point = segmentPath.GetPointInside(area * 0.000005, true);
         if (point is null) return false;
         return IsInsidePolygon(FreezePoints(VntMode.Render), point.Value);
     }
@@ -164,9 +165,9 @@ public partial class CPath : CCurve, IDirectionObject {
     /// <param name="arc"> 指定円弧 </param>
     /// <returns></returns>
     public bool IsInsideDivideArc(Arc arc) {
-        // Only the arc's midpoint is tested: start angle θθ plus half the sweep Θ, in degrees. For
-        // example, θθ = 30 and Θ = 60 give 60°, converted to radians for the point.
-        var d = arc.θθ + arc.Θ * 0.5;
+        // Only the arc's midpoint is tested: start angle plus half the sweep, in degrees. For
+        // example, 30 and a sweep of 60 give 60°, converted to radians for the point.
+        var d = arc.StartAngle + arc.SweepAngle * 0.5;
         var p = arc.Center.Rotate(arc.Radius, d.ToRadian());
         return IsInsidePolygon(FreezePoints(VntMode.Render), p);
     }

@@ -221,10 +221,10 @@ namespace Zenretia.CAD.Models
 
             if (isStart)
             {
-                addVertex.Replace(firstVertex);
+                addVertex.CopyFrom(firstVertex);
                 if (firstVertex.HasPrev())
                 {
-                    firstVertex.ReplaceLastEdgeStartVertex(firstVertex.LastEdge());
+                    firstVertex.PrevEdge?.InvalidateGeometry();
                 }
                 else
                 {
@@ -233,10 +233,10 @@ namespace Zenretia.CAD.Models
             }
             else
             {
-                addVertex.Replace(endVertex);
+                addVertex.CopyFrom(endVertex);
                 if (endVertex.HasPrev())
                 {
-                    endVertex.ReplaceFirstEdgeEndVertex(endVertex.FirstEdge());
+                    endVertex.NextEdge?.InvalidateGeometry();
                 }
                 else
                 {
@@ -276,13 +276,13 @@ namespace Zenretia.CAD.Models
 
             if (isControl)
             {
-                if (edge1.IsFirst() || ReferenceEquals(edge1, localSegment.Edges[^1]))
+                if (ReferenceEquals(edge1, localSegment.Edges[0]) || ReferenceEquals(edge1, localSegment.Edges[^1]))
                 {
                     // The old end is read before ChangeEndVertex replaces it, so the new edge can
                     // run on from the new vertex to it.
                     var endPoint = edge1.NextVertex;
 
-                    edge1.ChangeEndVertex(vertex);
+                    edge1.SetEndVertex(vertex);
 
                     var edge = vertex.ConnectTo(endPoint);
                     localSegment.Edges.Add(edge);
@@ -293,7 +293,7 @@ namespace Zenretia.CAD.Models
                     // right after it and reaches the start of the following edge.
                     var nIndex = localSegment.Edges.IndexOf(edge1);
 
-                    edge1.ChangeEndVertex(vertex);
+                    edge1.SetEndVertex(vertex);
 
                     var edge2 = vertex.ConnectTo(localSegment.Edges[nIndex + 1].PrevVertex);
 
@@ -302,7 +302,7 @@ namespace Zenretia.CAD.Models
             }
             else
             {
-                if (edge1.IsFirst() || ReferenceEquals(edge1, localSegment.Edges[^1]))
+                if (ReferenceEquals(edge1, localSegment.Edges[0]) || ReferenceEquals(edge1, localSegment.Edges[^1]))
                 {
                     // A non-control insert splits the segment. The part after the new vertex
                     // becomes a new segment placed right after the original.
@@ -310,7 +310,7 @@ namespace Zenretia.CAD.Models
 
                     var endPoint = edge1.NextVertex;
 
-                    edge1.ChangeEndVertex(vertex);
+                    edge1.SetEndVertex(vertex);
 
                     var pSegment = vertex.ConnectTo(endPoint);
 
@@ -318,7 +318,7 @@ namespace Zenretia.CAD.Models
                 }
                 else
                 {
-                    edge1.ChangeEndVertex(vertex);
+                    edge1.SetEndVertex(vertex);
 
                     var edgeIndex = localSegment.Edges.IndexOf(edge1);
 
@@ -341,13 +341,13 @@ namespace Zenretia.CAD.Models
                     var prevEdge = vertex.PrevEdge;
                     if (prevEdge != null)
                     {
-                        prevEdge.Refresh(false);
+                        prevEdge.InvalidateGeometry();
                     }
 
                     var nextEdge = vertex.NextEdge;
                     if (nextEdge != null)
                     {
-                        nextEdge.Refresh(false);
+                        nextEdge.InvalidateGeometry();
                     }
 
                     this.Refresh();
@@ -384,11 +384,11 @@ namespace Zenretia.CAD.Models
                 return null;
             }
 
-            // When the segment has lattice points, its reserved locations are inserted as control
-            // vertices first, then the requested point.
-            if (localSegment.HasPatternLatticePoints())
+            // When the segment has notches, their locations are inserted as control vertices
+            // first, then the requested point.
+            if (localSegment.Notches.Any())
             {
-                var reserveLocatons = localSegment.ReserveLocatons(2.0);
+                var reserveLocatons = localSegment.Notches.Select(n => n.Position).ToList();
                 foreach (var v2 in reserveLocatons)
                 {
                     this.InsertGrading(v2, true);

@@ -259,10 +259,10 @@ namespace Zenretia.CAD.Models
             }
             // Edge indexes are taken before any removal, while start and end are still the
             // original end vertices.
-            int? i = start.GetEdgeIndex();
-            int? j = end.GetEdgeIndex();
+            int? i = start.EdgeIndex;
+            int? j = end.EdgeIndex;
 
-            List<CVertex> vertexes = this.GetVertices().Where(v => v.Selected).ToList();
+            List<CVertex> vertexes = this.GetVertices().Where(v => v.IsSelected).ToList();
             if (vertexes.Count() == 0)
             {
                 return (true);
@@ -297,10 +297,10 @@ namespace Zenretia.CAD.Models
             edges = segs.GetSegment(0).Edges;
             // The new end vertices take the edge indexes the old ends had before removal, even
             // when an old end was one of the removed vertices.
-            edges.GetEdge(0).Point0.SetEdgeIndex(i);
+            edges.GetEdge(0).Point0.EdgeIndex = i;
             segs = this.Segments;
             edges = segs.GetSegment(segs.Count - 1).Edges;
-            edges.GetEdge(edges.Count - 1).Point1.SetEdgeIndex(j);
+            edges.GetEdge(edges.Count - 1).Point1.EdgeIndex = j;
             return (true);
         }
         public int MergeSelectedStuckVertices(double maxGap)
@@ -327,7 +327,7 @@ namespace Zenretia.CAD.Models
                     if (vertex1 == vertex2)
                         continue;
 
-                    if (!vertex1.Selected || !vertex2.Selected)
+                    if (!vertex1.IsSelected || !vertex2.IsSelected)
                         continue;
 
                     Vector2d d = vertex1.Position - vertex2.Position;
@@ -351,10 +351,10 @@ namespace Zenretia.CAD.Models
                     CVertex dest = flag ? vertex1 : vertex2;
 
                     // Attributes from src are carried into dest. Column and Row are copied only
-                    // when dest's Column is still default, and LandMark only when dest has none.
+                    // when dest's Column is still default, and Landmark only when dest has none.
                     if (!flag)
                     {
-                        dest.AppendVertex(src.GetParent());
+                        dest.CopyGrading(src);
                         if (dest.Column == default)
                         {
                             dest.Column = src.Column;
@@ -364,7 +364,7 @@ namespace Zenretia.CAD.Models
                     }
                     else
                     {
-                        dest.PrependVertex(src.GetParent());
+                        dest.CopyGrading(src);
                         if (dest.Column == default)
                         {
                             dest.Column = src.Column;
@@ -373,8 +373,8 @@ namespace Zenretia.CAD.Models
 
                     }
 
-                    if (dest.LandMark == null)
-                        dest.LandMark = src.LandMark;
+                    if (dest.Landmark == null)
+                        dest.Landmark = src.Landmark;
 
                     CNotch cNotch1 = src as CNotch;
                     if ((cNotch1 != null))
@@ -382,7 +382,7 @@ namespace Zenretia.CAD.Models
                         // If src is a notch, dest becomes one too. The rewiring below uses the new
                         // dest object.
                         if (!(dest is CNotch))
-                            dest = CNotch.FromVertex(dest, cNotch1);
+                            dest = dest.ToNotch(cNotch1);
                     }
 
                     // Both neighbouring edges of src are read before the merged edge is removed,
@@ -443,7 +443,7 @@ namespace Zenretia.CAD.Models
         private static int ComputeVertexWeight(CVertex vertex)
         {
             int num = 0;
-            if (vertex.IsClosed || (vertex.GetParent().GetNumberOfVertices() > 0))
+            if (vertex.IsClosed || vertex.IsConnected)
             {
                 num += 2;
             }

@@ -79,7 +79,7 @@ public partial class CPath
         {
             var point = path.GetInnerPoint();
 
-            if ( point.HasValue && !polygon.Contains(point.Value) )
+            if ( point.HasValue && !polygon.IsInside(point.Value) )
                 result.Add(path);
         }
 
@@ -99,12 +99,12 @@ public partial class CPath
         {
             foreach ( CSegment segment in Segments )
             {
-                if ( segment.IsCurved )
+                if ( segment.IsCurve )
                 {
                     var edgeStart = segment.Edges[0].StartVertex;
                     var edgeEnd = segment.Edges[segment.Edges.Count - 1].EndVertex;
 
-                    var runPoints = segment.Vertexs
+                    var runPoints = segment.Vertices
                         .Select ( v => v.Position )
                         .ToList ();
 
@@ -198,7 +198,7 @@ public partial class CPath
                     edgeStart.Position, edgeEnd.Position, IntConstants.DoubleConstant(9)) )
                 isClosed = true;
 
-            var runPoints = segment.Vertexs
+            var runPoints = segment.Vertices
                 .Select ( v => v.Position )
                 .ToList ();
 
@@ -266,7 +266,7 @@ public partial class CPath
 
         // The segments change below, and the vertex is then found again by its position. Its
         // settings are restored from these saved copies.
-        var tSaved = vertex.Tangent;
+        var tSaved = vertex.IsSmooth;
         var rSaved = vertex.Radius;
         var position = vertex.Position;
         var thickSaved = vertex.Thickness;
@@ -320,18 +320,18 @@ public partial class CPath
 
         if ( vertex is not null )
         {
-            vertex.Tangent = tSaved;
+            vertex.IsSmooth = tSaved;
 
-            if ( vertex.Tangent )
+            if ( vertex.IsSmooth )
             {
-                CSegment? seg1 = vertex.BackSegment;
+                CSegment? seg1 = vertex.PrevSegment;
                 CSegment? seg2 = vertex.Segment;
 
                 if ( seg1 is not null )
-                    seg1.CalcBounds(false);
+                    seg1.InvalidateGeometry();
 
                 if ( seg2 is not null )
-                    seg2.CalcBounds(false);
+                    seg2.InvalidateGeometry();
 
                 Update();
 
@@ -436,7 +436,7 @@ public partial class CPath
             };
 
             foreach ( var corner in corners )
-                corner.Tangent = true;
+                corner.IsSmooth = true;
 
             vertsToConvert = loopVertices.Where(v => !corners.Contains(v)).ToList();
         }
@@ -476,8 +476,8 @@ public partial class CPath
                 Segments.Remove(segment2, false);
             }
 
-            cvertex.Tangent = false;
-            cvertex.ResetCorner();
+            cvertex.IsSmooth = false;
+            cvertex.CornerType = CCornerType.None;
             CEditor.UpdateVertex(cvertex);
             success++;
         }
@@ -498,7 +498,7 @@ public partial class CPath
             }
 
             foreach ( var segment in touchedSegments )
-                smoothed += segment.PreserveBeziers(smoothing);
+                { segment.FitCurves(); smoothed++; }
         }
 
         if ( success + smoothed > 0 )

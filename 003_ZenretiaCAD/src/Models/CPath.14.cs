@@ -58,7 +58,7 @@ public partial class CPath : CCurve, IDirectionObject
     int kept = 2;
     for (int i = 1; i < count; i++)
     {
-      if (!(vertices[i] is CNotch) && !vertices[i].IsCorner())
+      if (!(vertices[i] is CNotch) && !vertices[i].IsCorner)
       {
         continue;
       }
@@ -113,7 +113,7 @@ public partial class CPath : CCurve, IDirectionObject
         // The curve is cleared so that the following FitCurves fits a new one across the longer
         // span.
         edge.Bezier = null;
-        edge.Next = null;
+        edge.NextKnob = null;
         edge.NextVertex = null;
         edge.NextVertex = vertices[i];
         segment.Edges.Add(edge);

@@ -48,7 +48,7 @@ namespace Zenretia.CAD.Models
 
             switch (lengthDirection)
             {
-                case CLengthDirection.left:
+                case CLengthDirection.Y:
                     if (unitVector.X.isSmallNumber())
                     {
                         unitVector = Vector2d.YAxisVector2d;
@@ -58,7 +58,7 @@ namespace Zenretia.CAD.Models
                         unitVector = unitVector.difference(Vector2d.YAxisVector2d);
                     }
                     return unitVector.unitVector;
-                case CLengthDirection.right:
+                case CLengthDirection.X:
                     if (unitVector.Y.isSmallNumber())
                     {
                         unitVector = Vector2d.XAxisVector2d;
@@ -68,16 +68,16 @@ namespace Zenretia.CAD.Models
                         unitVector = unitVector.difference(Vector2d.XAxisVector2d);
                     }
                     return unitVector.unitVector;
-                case CLengthDirection.line:
+                case CLengthDirection.Line:
                     return unitVector;
-                case CLengthDirection.normal:
+                case CLengthDirection.Tangent:
 
                     Vector2d? tangent;
                     Vector2d? normal;
 
                     if (isStart)
                     {
-                        edges.ElementAt(0).tangentDirectionByPoint(finalVertex.Position,out tangent,out normal );
+                        edges.ElementAt(0).GetNearest(finalVertex.Position,out tangent,out normal );
                         if (tangent.HasValue)
                         {
                             // The start tangent is negated and the end tangent is not, so the
@@ -87,7 +87,7 @@ namespace Zenretia.CAD.Models
                     }
                     else
                     {
-                        edges.ElementAt(edges.Count() - 1).tangentDirectionByPoint(lastVertex.Position, out tangent, out normal);
+                        edges.ElementAt(edges.Count() - 1).GetNearest(lastVertex.Position, out tangent, out normal);
                         if (tangent.HasValue) 
                         {
                             return tangent.Value.unitVector;
@@ -170,7 +170,7 @@ namespace Zenretia.CAD.Models
 
 
                 //填充Pair元素的排序
-                var (sortedIndices, points) = GetSortedExtremePoints(vertexPositions, segment.AdjacentAngleDetail);
+                var (sortedIndices, points) = GetSortedExtremePoints(vertexPositions, segment.IsClosed);
 
 
                 var indexArray = new int[pairedEdges.Count];
@@ -207,13 +207,13 @@ namespace Zenretia.CAD.Models
                             sum += Trigonometry.calculateHighAccuracyCurveLength(startPoint, points[indexArray[i] + 1], points[indexArray[i] + 2], endPoint);
                         }
                         else if (
-                            currentEdge.InstanceAdjacentProperty?.NormalLeft != null &&
-                            currentEdge.InstanceAdjacentProperty?.NormalRight != null
+                            currentEdge.ControlPoint1 != null &&
+                            currentEdge.ControlPoint2 != null
                             )
                         {
                             sum += Trigonometry.calculateHighAccuracyCurveLength(startPoint,
-                                currentEdge.InstanceAdjacentProperty.NormalLeft,
-                                currentEdge.InstanceAdjacentProperty.NormalRight,
+                                currentEdge.ControlPoint1.Value,
+                                currentEdge.ControlPoint2.Value,
                                 endPoint);
                         }
                         else

@@ -155,7 +155,7 @@ namespace Zenretia.CAD.Models
 			{
 				l += segment.Length;
 				segmentLengths.Add(l);
-				var bounds = segment.GetScaledBounds();
+				var bounds = segment.Bounds;
 				var boundsDistance = bounds.Distance(position);
 				// A segment is skipped when its bounds are no closer than the best hit so far or
 				// lie beyond the search radius, so only candidates that could improve the result
@@ -221,7 +221,7 @@ namespace Zenretia.CAD.Models
 		{
 			foreach (var item in this.ShapeEdges)
 			{
-				if (exceptEdges.Contains(item) == false && item.OnLine(position) == true)
+				if (exceptEdges.Contains(item) == false && item.IsOnPosition(position) == true)
 				{
 					return true;
 				}

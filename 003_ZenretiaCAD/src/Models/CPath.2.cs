@@ -126,9 +126,9 @@ public partial class CPath : CCurve, IDirectionObject
 			return;
 		}
 
-		// Old sections are disposed before being dropped. New ones are built one per edge list, in
+		// Old sections are invalidated before being dropped. New ones are built one per edge list, in
 		// the same order.
-		Sections. ForEach ( s => s. Dispose ( ) );
+		Sections. ForEach ( s => s. InvalidateGeometry ( ) );
 		Sections. Clear ( );
 			
 		for ( int j = 0 ; j < edgeLists. Count ; j++ )
@@ -173,10 +173,10 @@ public partial class CPath : CCurve, IDirectionObject
 		{
 			double? flatness = null;
 			// This expression is discarded and kept only for its assignments. Flatness is read
-			// from edge.Value first, then edge.Path, and only when edge.Path is a CPath.
+			// from edge.Path, and only when edge.Path is a CPath.
 			_ = edge. Path is CPath path
 				&& (
-					( flatness = ( edge. Value as CCurve )?. MaxFlatness ) != null
+					( flatness = ( edge. Path as CCurve )?. MaxFlatness ) != null
 					|| ( flatness = ( edge. Path as CCurve )?. MaxFlatness ) != null
 				);
 			// The value passed is the whole path length times the flatness or appScale. Example:
@@ -198,11 +198,11 @@ public partial class CPath : CCurve, IDirectionObject
 			double? flatness = null;
 			_ = edge. Path is CPath path
 				&& (
-					( flatness = ( edge. Value as CCurve )?. MaxFlatness ) != null
+					( flatness = ( edge. Path as CCurve )?. MaxFlatness ) != null
 					|| ( flatness = ( edge. Path as CCurve )?. MaxFlatness ) != null
 				);
 			foreach ( var p in ( flatness != null
-				? edge. Value. GetByLength( flatness. Value )
+				? edge. GetFlattenPoints( flatness. Value )
 				: getEdgeIterator( edge, n<128?n:128 ) ) )
 			{
 				yield return p;
@@ -412,7 +412,7 @@ public partial class CPath : CCurve, IDirectionObject
 		}
 		Refresh( );
 		// Notches without an Alpha outline are ignored. With none left, nestPath stays null.
-		var notches = GetNotches( ).Where( n => n.Alpha != null ).ToList( );
+		var notches = GetNotches( ).Where( n => n.Points != null ).ToList( );
 		if ( notches. Count == 0 )
 		{
 			return [ ];
@@ -426,7 +426,7 @@ public partial class CPath : CCurve, IDirectionObject
 		
 		foreach ( var notch in notches )
 		{
-			var np = notch. Alpha;
+			var np = notch. Points;
 			points.Add( np[ 0 ] );
 			points.Add( np[ ^1 ] );
 			var notchPath = CPath. FromPoints( np, false );

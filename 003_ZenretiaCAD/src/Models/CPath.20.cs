@@ -64,8 +64,8 @@ public partial class CPath : CCurve, IDirectionObject
 		{
 			// Exact floating-point equality: only vertices whose ratio matches pos bit for bit are
 			// moved.
-			if (v.ToUBoundaryRatio() == pos) v.SetPosition(th);
-			if (v.ToVBoundaryRatio() == pos) v.SetPrimalPosition(th);
+			if (v.SeamOut == pos) v.SeamOut = th;
+			if (v.SeamIn == pos) v.SeamIn = th;
 		}
 	}
 	
@@ -73,8 +73,8 @@ public partial class CPath : CCurve, IDirectionObject
 	{
 		foreach (var v in path.AllVertices.Where(DelegateCache.Instance.IsVertexFlaggedAlt))
 		{
-			if (v.ToUBoundaryRatio() > 0) v.SetPosition(pos);
-			if (v.ToVBoundaryRatio() > 0) v.SetPrimalPosition(pos);
+			if (v.SeamOut > 0) v.SeamOut = pos;
+			if (v.SeamIn > 0) v.SeamIn = pos;
 		}
 	}
 	
@@ -153,14 +153,14 @@ public partial class CPath : CCurve, IDirectionObject
 	)
 	{
 		var filter = new LineFilter();
-		filter.SlopeA = section.ProfileVertices.Count();
+		filter.SlopeA = section.Length;
 		if (filter.SlopeA < IntConstants.DoubleConstant(28)) return null;
 
 		var proValidPoints = new List<(double Where, Vector2d Vertex, Vector2d Left, Vector2d Right)>();
 		for (var k = 1; k < IntConstants.IntConstant(62); k++)
 		{
 			var r = k / IntConstants.DoubleConstant(11);
-			var loc = section.SampleSectionVertex(filter.SlopeA * r, out var leftLimit, out var rightLimit, out _, out _, lim: true);
+			var loc = section.GetPosition(filter.SlopeA * r, out var leftLimit, out var rightLimit, out _, out _, true);
 			if (loc == null || leftLimit == null || rightLimit == null) continue;
 			proValidPoints.Add((r, loc.Value, leftLimit.Value.Normalize(), rightLimit.Value.Normalize()));
 		}

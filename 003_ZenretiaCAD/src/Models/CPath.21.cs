@@ -89,9 +89,9 @@ public partial class CPath : CCurve, IDirectionObject
             var a = section.Edges[0].StartVertex;
             var b = section.Edges[section.Edges.Count - 1].EndVertex;
             if (a == null || b == null) continue;
-            var path = section.ToPath();
+            var path = section.GetPath();
             if (path == null) continue;
-            var tuple = path.CreateGradingOffsets(a.GradingOut, b.GradingIn, !IsClosed, ref cache);
+            var tuple = path.CreateGradingOffsets(a.SeamOut, b.SeamIn, !IsClosed, ref cache);
             if (tuple.Count == 1) {
                 array[i] = path;
                 array2[i] = tuple[0];
@@ -115,7 +115,7 @@ public partial class CPath : CCurve, IDirectionObject
             if (d3 == null || d4 == null) continue;
             // Custom with clamp is the default. Every later skip before a choice is made leaves
             // the vertex with this setting.
-            d.UVSize = CCornerType.Custom;
+            d.SeamCornerType = CCornerType.Custom;
             d.Clamp = true;
             var list = CreateCornerPaths(path2, path3, path4, path5);
             if (list.Count == 0) continue;
@@ -136,14 +136,14 @@ public partial class CPath : CCurve, IDirectionObject
             // Only a wide gap is probed. If m has an open segment through both sample points, the
             // corner becomes Straight.
             if (d11.Length > IntConstants.DoubleConstant(13)) {
-                var list2 = (d3.Position, d4.Position).Draw4Way(3).ToList();
+                var list2 = Enumerable.Range(0, 4).Select(k => d3.Position + (d4.Position - d3.Position) * (k / 3.0)).ToList();
                 if (m.HitTest(list2[1], IntConstants.DoubleConstant(1), out hit, out hit2, out hit3, out parameter,
                         out inside, out distance, out edge, out segment) &&
-                    segment != null && segment.IsOpen &&
-                    segment.HitTest(list2[2], IntConstants.DoubleConstant(1), out hit4, out hit3, out hit2,
+                    segment != null && !segment.IsClosed &&
+                    segment.GetNearest(list2[2], IntConstants.DoubleConstant(1), out hit4, out hit3, out hit2,
                         out parameter, out inside, out distance, out edge) &&
                     hit4.HasValue && hit4.Value.IsNear(list2[2], IntConstants.DoubleConstant(2))) {
-                    d.UVSize = CCornerType.Straight;
+                    d.SeamCornerType = CCornerType.Straight;
                     continue;
                 }
             }
@@ -181,7 +181,7 @@ public partial class CPath : CCurve, IDirectionObject
             }
 
             if (!point.HasValue) continue;
-            d.UVSize = point.Value.Item1;
+            d.SeamCornerType = point.Value.Item1;
             d.Clamp = point.Value.Item2;
         }
     }
@@ -256,7 +256,7 @@ public partial class CPath : CCurve, IDirectionObject
     public void UpdateInsertGradingSeam(CVertex? vertex)
     {
         if (vertex == null || !vertex.SeamInsert) return;
-        var path = vertex.PreviousEdge;
+        var path = vertex.PrevEdge;
         var path2 = vertex.NextEdge;
         if (path == null || path2 == null) return;
         var d = GetSection(path);
@@ -266,8 +266,8 @@ public partial class CPath : CCurve, IDirectionObject
         var list = d2.Edges;
         var d4 = list[list.Count - 1].EndVertex;
         if (d3 == null || d4 == null) return;
-        var num = d3.GradingOut;
-        var num2 = d4.GradingIn;
+        var num = d3.SeamOut;
+        var num2 = d4.SeamIn;
         var num5 = num;
         if (num != num2) {
             // Interpolates by length share. Example: gradings 2 and 6 with lengths 30 and 10 give
@@ -282,7 +282,7 @@ public partial class CPath : CCurve, IDirectionObject
             }
         }
 
-        vertex.Grading = num5;
+        vertex.SeamWidth = num5;
     }
 
     public CPath DeleteSeam()
@@ -290,7 +290,7 @@ public partial class CPath : CCurve, IDirectionObject
         Vertices().ForEach(m => {
             m.SeamInsert = false;
             m.IsGradingChangeVertex = false;
-            m.UVSize = CCornerType.Linear;
+            m.SeamCornerType = CCornerType.Linear;
         });
         // Invalidate runs after the flags are cleared, so derived geometry reflects the reset. The
         // method returns this for chaining.

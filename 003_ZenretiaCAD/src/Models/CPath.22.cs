@@ -9,12 +9,12 @@ public partial class CPath : CCurve, IDirectionObject
 {
   private static List<CPath>? BuildCornerPaths(CPath prevOrigin, CPath nextOrigin, CPath prevParallel, CPath nextParallel, bool isStart)
   {
-    var position = prevOrigin.Segments.First().Edges.First().Points[0];
-    var prevOriginEnd = prevOrigin.Segments.Last().Edges.Last().Points[^1];
-    var nextOriginStart = nextOrigin.Segments.First().Edges.First().Points[0];
-    var nextOriginEnd = nextOrigin.Segments.Last().Edges.Last().Points[^1];
-    var prevOffsetStart = prevParallel.Segments.Last().Edges.Last().Points[^1];
-    var nextOffsetEnd = nextParallel.Segments.First().Edges.First().Points[0];
+    var position = prevOrigin.Segments.First().Edges.First().StartVertex;
+    var prevOriginEnd = prevOrigin.Segments.Last().Edges.Last().EndVertex;
+    var nextOriginStart = nextOrigin.Segments.First().Edges.First().StartVertex;
+    var nextOriginEnd = nextOrigin.Segments.Last().Edges.Last().EndVertex;
+    var prevOffsetStart = prevParallel.Segments.Last().Edges.Last().EndVertex;
+    var nextOffsetEnd = nextParallel.Segments.First().Edges.First().StartVertex;
     // A missing endpoint yields an empty list. Every later failure yields null, and callers can
     // tell the two apart.
     if ((position == null) || (prevOriginEnd == null) || (nextOriginStart == null) ||
@@ -47,7 +47,7 @@ public partial class CPath : CCurve, IDirectionObject
         return null;
       }
 
-      var position1 = prevOrigCopyIntersect[0].Segments.Last().Edges.Last().Points[^1];
+      var position1 = prevOrigCopyIntersect[0].Segments.Last().Edges.Last().EndVertex;
       if (position1 == null)
       {
         return null;
@@ -61,15 +61,15 @@ public partial class CPath : CCurve, IDirectionObject
 
       // This branch shifts by the full coincidence vector, while the other branch shifts by the
       // normalized vector, which is unit length.
-      var x = position1.Position.AddSafe(distanceVector2.Value);
+      var x = position1.Position + distanceVector2.Value;
       second = prevOrigCopyIntersect[1];
       var lPO = second.DuplicateNamedCPath();
 
       lPO.SetStartPositionOffset(prevOriginEnd.Position, x);
       lPO.Reverse();
 
-      var nextOrigCopyStartLine = lPO.Segments.First().Edges.First().Points[0];
-      var prevOrigCopyEndLine = lPO.Segments.Last().Edges.Last().Points[^1];
+      var nextOrigCopyStartLine = lPO.Segments.First().Edges.First().StartVertex;
+      var prevOrigCopyEndLine = lPO.Segments.Last().Edges.Last().EndVertex;
 
       if ((nextOrigCopyStartLine == null) || (prevOrigCopyEndLine == null))
       {
@@ -78,8 +78,8 @@ public partial class CPath : CCurve, IDirectionObject
 
       // The reversed copy's ends are pinned to the next origin before prevParallel is split
       // against it. Splitting first would cut at the unpinned ends.
-      nextOrigCopyStartLine.UpdatePosition(nextOriginStart);
-      prevOrigCopyEndLine.UpdatePosition(nextOriginEnd);
+      nextOrigCopyStartLine.Position = nextOriginStart.Position;
+      prevOrigCopyEndLine.Position = nextOriginEnd.Position;
 
       prevOrigCopyIntersect = prevParallel.SplitOnIntersections(lPO, IntConstants.DoubleConstant(27));
       if (prevOrigCopyIntersect.Count != 2)
@@ -90,9 +90,9 @@ public partial class CPath : CCurve, IDirectionObject
       first = prevOrigCopyIntersect[0];
       connection = prevOrigCopyIntersect[1];
 
-      var firstEnd = first.Segments.Last().Edges.Last().Points[^1];
-      var secondStart = second.Segments.First().Edges.First().Points[0];
-      var connectionEnd = connection.Segments.Last().Edges.Last().Points[^1];
+      var firstEnd = first.Segments.Last().Edges.Last().EndVertex;
+      var secondStart = second.Segments.First().Edges.First().StartVertex;
+      var connectionEnd = connection.Segments.Last().Edges.Last().EndVertex;
 
       if ((firstEnd == null) || (secondStart == null) || (connectionEnd == null))
       {
@@ -111,7 +111,7 @@ public partial class CPath : CCurve, IDirectionObject
         return null;
       }
 
-      var position2 = nextOrigCopyIntersect[1].Segments.First().Edges.First().Points[0];
+      var position2 = nextOrigCopyIntersect[1].Segments.First().Edges.First().StartVertex;
       if (position2 == null)
       {
         return null;
@@ -123,7 +123,7 @@ public partial class CPath : CCurve, IDirectionObject
         return null;
       }
 
-      var x2 = position2.Position.AddSafe(Vector2d.Normalize(distanceVector1.Value));
+      var x2 = position2.Position + Vector2d.Normalize(distanceVector1.Value);
 
       first = nextOrigCopyIntersect[0];
       var fO = first.DuplicateNamedCPath();
@@ -131,16 +131,16 @@ public partial class CPath : CCurve, IDirectionObject
       fO.SetStartPositionOffset(nextOriginStart.Position, x2);
       fO.Reverse();
 
-      var prevOrigCopyEndLine = fO.Segments.First().Edges.First().Points[0];
-      var nextOrigCopyStartLine = fO.Segments.Last().Edges.Last().Points[^1];
+      var prevOrigCopyEndLine = fO.Segments.First().Edges.First().StartVertex;
+      var nextOrigCopyStartLine = fO.Segments.Last().Edges.Last().EndVertex;
 
       if ((prevOrigCopyEndLine == null) || (nextOrigCopyStartLine == null))
       {
         return null;
       }
 
-      prevOrigCopyEndLine.UpdatePosition(position);
-      nextOrigCopyStartLine.UpdatePosition(prevOriginEnd);
+      prevOrigCopyEndLine.Position = position.Position;
+      nextOrigCopyStartLine.Position = prevOriginEnd.Position;
 
       nextOrigCopyIntersect = fO.SplitOnIntersections(nextParallel, IntConstants.DoubleConstant(27));
       if (nextOrigCopyIntersect.Count != 2)
@@ -151,9 +151,9 @@ public partial class CPath : CCurve, IDirectionObject
       connection = nextOrigCopyIntersect[0];
       second = nextOrigCopyIntersect[1];
 
-      var firstEnd = first.Segments.Last().Edges.Last().Points[^1];
-      var secondStart = second.Segments.First().Edges.First().Points[0];
-      var connectionStart = connection.Segments.First().Edges.First().Points[0];
+      var firstEnd = first.Segments.Last().Edges.Last().EndVertex;
+      var secondStart = second.Segments.First().Edges.First().StartVertex;
+      var connectionStart = connection.Segments.First().Edges.First().StartVertex;
 
       if ((firstEnd == null) || (secondStart == null) || (connectionStart == null))
       {
@@ -191,15 +191,15 @@ public partial class CPath : CCurve, IDirectionObject
   {
     double prevOffset = prevOrigin.GetCenterOffsetDistance(nextOrigin);
 
-    var position = prevOrigin.Segments.Last().Edges.Last().Points[^1];
-    var nextOriginStart = nextOrigin.Segments.First().Edges.First().Points[0];
+    var position = prevOrigin.Segments.Last().Edges.Last().EndVertex;
+    var nextOriginStart = nextOrigin.Segments.First().Edges.First().StartVertex;
     if ((position == null) || (nextOriginStart == null))
     {
       return [];
     }
 
-    var prevOffsetStart = prevParallel.Segments.Last().Edges.Last().Points[^1];
-    var nextOffsetEnd = nextParallel.Segments.First().Edges.First().Points[0];
+    var prevOffsetStart = prevParallel.Segments.Last().Edges.Last().EndVertex;
+    var nextOffsetEnd = nextParallel.Segments.First().Edges.First().StartVertex;
     if ((prevOffsetStart == null) || (nextOffsetEnd == null))
     {
       return [];
@@ -225,7 +225,7 @@ public partial class CPath : CCurve, IDirectionObject
       }
 
       nextOriginCopyParallel = prevOrigCopyIntersect[1];
-      var nextOrigCopyStartPos = nextOriginCopyParallel.Segments.First().Edges.First().Points[0];
+      var nextOrigCopyStartPos = nextOriginCopyParallel.Segments.First().Edges.First().StartVertex;
       if (nextOrigCopyStartPos == null)
       {
         return null;
@@ -256,7 +256,7 @@ public partial class CPath : CCurve, IDirectionObject
       }
 
       prevOriginCopyParallel = nextOrigCopyIntersect[0];
-      var prevOrigCopyEndPos = prevOriginCopyParallel.Segments.Last().Edges.Last().Points[^1];
+      var prevOrigCopyEndPos = prevOriginCopyParallel.Segments.Last().Edges.Last().EndVertex;
       if (prevOrigCopyEndPos == null)
       {
         return null;
@@ -282,10 +282,10 @@ public partial class CPath : CCurve, IDirectionObject
       return null;
     }
 
-    var prevOriginStartPos = prevOriginCopyParallel.Segments.First().Edges.First().Points[0];
-    var prevOriginEndPos = prevOriginCopyParallel.Segments.Last().Edges.Last().Points[^1];
-    var nextOriginStartPos = nextOriginCopyParallel.Segments.First().Edges.First().Points[0];
-    var nextOriginEndPos = nextOriginCopyParallel.Segments.Last().Edges.Last().Points[^1];
+    var prevOriginStartPos = prevOriginCopyParallel.Segments.First().Edges.First().StartVertex;
+    var prevOriginEndPos = prevOriginCopyParallel.Segments.Last().Edges.Last().EndVertex;
+    var nextOriginStartPos = nextOriginCopyParallel.Segments.First().Edges.First().StartVertex;
+    var nextOriginEndPos = nextOriginCopyParallel.Segments.Last().Edges.Last().EndVertex;
 
     if ((prevOriginStartPos == null) || (prevOriginEndPos == null) ||
             (nextOriginStartPos == null) || (nextOriginEndPos == null))
@@ -330,8 +330,8 @@ public partial class CPath : CCurve, IDirectionObject
       return this;
     }
 
-    var list = piece.GetGradedSeamPointsParams();
-    string primarySize = piece.Entity.PrimarySizeLabel;
+    var list = piece.OwnerDesign?.StyleData.Sizes.ToList() ?? [];
+    string primarySize = piece.OwnerDesign?.StyleData.SampleSize;
     if (list.Count < 2)
     {
       return this;
@@ -450,11 +450,11 @@ public partial class CPath : CCurve, IDirectionObject
         CPosition? nearest = array[m];
         // In the fallback, use the nearest boundary point's rule for the same size index. Use zero
         // when there is no rule or its vector is invalid.
-        CGRule? rule = (nearest != null && n < nearest.Graded.Count) ? nearest.Graded[n] : null;
-        array2[n] = (rule != null && rule.GradingPointVector.IsValid) ? rule.GradingPointVector : Vector2d.Zero;
+        CGRule? rule = (nearest != null && n < nearest.GRules.Count) ? nearest.GRules[n] : null;
+        array2[n] = (rule != null && rule.Y.IsValid()) ? rule.Y : Vector2d.Zero;
       }
 
-      cPosition2.UpdateSeamGradingSegment(list, primarySize, array2);
+      cPosition2.SetGRules(list, primarySize, array2);
     }
 
     return this;

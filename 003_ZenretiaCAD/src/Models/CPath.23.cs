@@ -130,7 +130,7 @@ public partial class CPath : CCurve, IDirectionObject
     {
         var set = sections.ToHashSet();
         // The sections' boundary edges are what get cut out of the path.
-        var edges = set.SelectMany(m => m.Boundaries).ToHashSet();
+        var edges = set.SelectMany(m => m.Edges).ToHashSet();
         return SplitPaths(set.Contains, edges.Contains);
     }
 
@@ -163,13 +163,13 @@ public partial class CPath : CCurve, IDirectionObject
         }
         // The first open segment is kept for merging into the pieces later. It is dropped if a
         // selected matching section starts at its first edge.
-        var firstSegment = this.Segments.FirstOrDefault(m => m.IsOpen);
+        var firstSegment = this.Segments.FirstOrDefault(m => !m.IsClosed);
         var list = this.GetSections().Where(sectionPredicate).ToList();
         if (firstSegment != null)
         {
             foreach (var section in list)
             {
-                if (section.IsSelected && ReferenceEquals(section.Boundaries[0], firstSegment.Edges[0]))
+                if (section.IsSelected && ReferenceEquals(section.Edges[0], firstSegment.Edges[0]))
                 {
                     firstSegment = null;
                     break;
@@ -285,7 +285,7 @@ public partial class CPath : CCurve, IDirectionObject
                 // Matching end points alone is not enough. Dividing a closed path at two points
                 // gives two pieces with the same end points, and only the one holding the inside
                 // point is dropped.
-                if ((target.Item1, target.Item2).IsNear((start.Location, end.Location), tolerance)
+                if (target.Item1.IsNear(start.Location, tolerance) && target.Item2.IsNear(end.Location, tolerance)
                     && item.ExistStrict(target.Item3, null))
                 {
                     excluded = true;
@@ -309,7 +309,7 @@ public partial class CPath : CCurve, IDirectionObject
                     vertex.CopyFrom(original);
                 }
             }
-            if (item.Layer.CommonType == CCommonType.All && firstSegment != null)
+            if (item.CommonType == CCommonType.All && firstSegment != null)
             {
                 item.MergeLines(firstSegment);
             }

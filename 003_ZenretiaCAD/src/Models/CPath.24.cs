@@ -13,13 +13,13 @@ public partial class CPath : CCurve, IDirectionObject
         // Captured before any segment is reset, so boundary pieces can later start from the same
         // segment. It is cleared below if that segment is one of those being removed.
         var option=
-            Segments.FirstOrDefault(x => x.StartVertex.Connections.Any());
+            Segments.FirstOrDefault(x => x.StartVertex?.IsConnected == true);
         var temp = new List<CSegment>();
         foreach (var segment in Segments)
         {
             if (splitBy(segment))
             {
-                segment.Reset();
+                segment.InvalidateGeometry();
                 temp.Add(segment);
             }
         }
@@ -45,7 +45,7 @@ public partial class CPath : CCurve, IDirectionObject
                 // On a closed path this is the segment after the removed one. Restarting there
                 // turns the opened loop into one piece that begins just past the gap.
                 var next =
-                    tmp.Edges[tmp.Edges.Count - 1].EndVertex.OtherSegment;
+                    tmp.Edges[tmp.Edges.Count - 1].EndVertex.NextSegment;
                 CIntegrityController.RemoveSegment(Segments,tmp,true);
                 Segments.StartFrom(next);
                 results.Add(this);
@@ -91,7 +91,7 @@ public partial class CPath : CCurve, IDirectionObject
                 allGroups[idx].Add(current);
                 if (!ReferenceEquals(current, Segments.Last()))
                 {
-                    if (current.EndVertex.OtherSegment is null)
+                    if (current.EndVertex.NextSegment is null)
                     {
                         idx++;
                         allGroups.Add([]);
@@ -103,7 +103,7 @@ public partial class CPath : CCurve, IDirectionObject
             if (isClosed)
             {
                 var last=allGroups[allGroups.Count - 1];
-                var lastVEL=last.Last().EndVertex.OtherSegment;
+                var lastVEL=last.Last().EndVertex.NextSegment;
                 if (lastVEL is not null)
                 {
                     if (ReferenceEquals(lastVEL, allGroups[0].First()))
@@ -204,19 +204,19 @@ public partial class CPath : CCurve, IDirectionObject
     {
         if (boundaryNotch is null)
             return null;
-        var otherPath = boundaryNotch.OwnerPath;
+        var otherPath = boundaryNotch.Path;
         if(otherPath is null)
             return null;
         // Only a seam path can hold the matching notch.
         if (Layer.Type != CLayerType.Sew)
             return null;
-        var myNotch = boundaryNotch.SegmentParent;
-        var otherNotch = boundaryNotch.OtherSegment;
+        var myNotch = boundaryNotch.PrevSegment;
+        var otherNotch = boundaryNotch.NextSegment;
         if (myNotch is null ||
             otherNotch == null)
             return null;
-        if (myNotch.IsMirrored ||
-            otherNotch.IsMirrored)
+        if (myNotch.IsMirror ||
+            otherNotch.IsMirror)
         {
             var myOtherSeg = otherPath.FirstSegment;
             var otOtherSeg = LastSegment;
@@ -388,7 +388,7 @@ public partial class CPath : CCurve, IDirectionObject
             // tolerance, not the closest one. Null if none does.
             foreach (var segment in Segments)
             {
-                if (segment.IsNearestApexSegmentTolerance(position, false,
+                if (segment.GetNearest(position, double.MaxValue,
                         out var nearestApexPointA, out _,
                         out _, out _, out _, out _, out _))
                 {
@@ -396,7 +396,7 @@ public partial class CPath : CCurve, IDirectionObject
                     {
                         var distance =
                             (nearestApexPointA.Value - position).
-                                Magnitude;
+                                Magnitude();
                         if (distance <= tolerance.GetValueOrDefault())
                         {
                             return segment;
@@ -429,11 +429,11 @@ public partial class CPath : CCurve, IDirectionObject
             var distance = (position - obj.Position).Magnitude();
             if (distance < minDistance)
             {
-                result = obj.SegmentParent;
+                result = obj.PrevSegment;
                 if (result is null)
                 {
                     // A vertex with no parent segment falls back to the segment it connects to.
-                    result = obj.OtherSegment;
+                    result = obj.NextSegment;
                 }
 
                 nearestPoint = obj.Position;

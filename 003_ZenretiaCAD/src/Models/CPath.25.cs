@@ -30,8 +30,8 @@ namespace Zenretia.CAD.Models
                 // agree, and the first such section wins.
                 if (firstVertex != null
                     && lastVertex != null
-                    && firstVertex.Index == indices.StartIndex
-                    && lastVertex.Index == indices.EndIndex)
+                    && firstVertex.OriginIndex == indices.StartIndex
+                    && lastVertex.OriginIndex == indices.EndIndex)
                 {
                     return section;
                 }
@@ -72,7 +72,7 @@ namespace Zenretia.CAD.Models
             {
                 foreach (var visibleSection in this.Sections)
                 {
-                    if (shapeSection.IsCrossing(visibleSection))
+                    if (shapeSection.GetIntersection(visibleSection, out _, out _).Count > 0)
                     {
                         sections.Add(visibleSection);
                         // Only the first crossing section is taken per shape section. A section
@@ -120,9 +120,9 @@ namespace Zenretia.CAD.Models
 
                             if (vertex != null)
                             {
-                                if (vertex.Visible)
+                                if (vertex.IsVisible)
                                 {
-                                    if (vertex.IsMirror)
+                                    if (vertex.PrevEdge?.IsMirror == true || vertex.NextEdge?.IsMirror == true)
                                     {
                                         newPath = newPath.Shift(vertex.Position, false);
                                     }
@@ -150,9 +150,9 @@ namespace Zenretia.CAD.Models
 
                                 if (newPath.GetBasePosition(center, null) is CSegment segment)
                                 {
-                                    if (!segment.IsFirst)
+                                    if (!segment.IsFirstLine)
                                     {
-                                        segment.IsFirst = true;
+                                        segment.IsFirstLine = true;
                                     }
                                 }
                             }

@@ -260,7 +260,7 @@ namespace Zenretia.CAD.Models
                 {
                     if (!(c is CNotch))
                     {
-                        c.Join(n);
+                        c.ToNotch(n);
                     }
                 }
             }
@@ -269,12 +269,12 @@ namespace Zenretia.CAD.Models
             sv = FirstVertexOf(path);
             if (!(sv.IsFixed))
             {
-                sv.SetFixed(true);
+                sv.IsFixed = true;
             }
             ev = LastVertexOf(path);
             if (!(ev.IsFixed))
             {
-                ev.SetFixed(true);
+                ev.IsFixed = true;
             }
 
             // A closing line is added only when asked for and the ends meet; in every other case

@@ -15,7 +15,7 @@ namespace Zenretia.CAD.Models
         {
             if (!othPaths.Any()) return;
             if (!IsValid()) return;
-            var line = Layer.LayerType;
+            var line = Layer.Type;
             if (line == CLayerType.Contour) return;
 
             var notches = GetVertices().OfType<CNotch>().ToList();
@@ -29,11 +29,11 @@ namespace Zenretia.CAD.Models
                     // An existing vertex within 0.01 is reused. A new vertex is created only when
                     // none is found.
                     var vertex = othPath.AppendVertex(notch.Position, 0.01);
-                    vertex ??= othPath.CreateVertex(notch.Position, notch.IsGradingPoint);
+                    vertex ??= othPath.CreateVertex(notch.Position, notch.IsGrading);
                     if (vertex != null)
                     {
                         vertex.CopyFrom(notch);
-                        vertex.AddGradingRules(notch);
+                        vertex.CopyGrading(notch);
                     }
                 }
 
@@ -50,7 +50,7 @@ namespace Zenretia.CAD.Models
             var notches = GetVertices().OfType<CNotch>().ToList();
             // The notch list is built before deleting, so removals don't alter the sequence being
             // iterated.
-            for (var i = 0; i < notches.Count; i++) notches[i].Delete();
+            for (var i = 0; i < notches.Count; i++) notches[i].ToVertex();
             UpdatePath();
         }
 
@@ -65,7 +65,7 @@ namespace Zenretia.CAD.Models
             // just removes the mirror line.
             DeleteMirrorLine();
             if (mirrorSegment == null) return;
-            if (!mirrorSegment.IsValid) return;
+            if (!mirrorSegment.IsValid()) return;
             var stVertex = mirrorSegment.Edges[0].StartVertex;
             var arc = mirrorSegment.Edges;
             var enVertex = arc[arc.Count - 1].EndVertex;
@@ -84,7 +84,7 @@ namespace Zenretia.CAD.Models
             CVertex? prevVertex = null, lastVertex = null;
             foreach (var segment in Segments)
             {
-                if (!segment.IsValid) continue;
+                if (!segment.IsValid()) continue;
                 prevVertex = segment.Edges[0].StartVertex;
                 var arc = segment.Edges;
                 lastVertex = arc[arc.Count - 1].EndVertex;
@@ -140,7 +140,7 @@ namespace Zenretia.CAD.Models
         {
             var mSt = Segments[0].Edges[0].StartVertex;
             if (mSt == null) return this;
-            if (!mirrorSegment.IsValid) return this;
+            if (!mirrorSegment.IsValid()) return this;
             var stVertex = mirrorSegment.Edges[0].StartVertex;
             var arc = mirrorSegment.Edges;
             var enVertex = arc[arc.Count - 1].EndVertex;
@@ -151,7 +151,7 @@ namespace Zenretia.CAD.Models
             // The segment is looked up by the midpoint of the mirror segment's endpoints rather
             // than by its endpoints.
             var segment = FindSegment(mEnd, 0.01);
-            if (segment != null && segment.IsValid)
+            if (segment != null && segment.IsValid())
             {
                 segment.IsMirror = true;
                 UpdatePath();
@@ -170,10 +170,10 @@ namespace Zenretia.CAD.Models
             var offsetTargetPath = dividedPaths[0];
             // Rotates the new path to begin at this path's original start point, keeping
             // start-relative data aligned.
-            offsetTargetPath = offsetTargetPath.ChangeStartPoint(mSt.Position, false);
-            offsetTargetPath.CopyPropertiesFrom(this);
+            offsetTargetPath = offsetTargetPath.Shift(mSt.Position, false);
+            offsetTargetPath.EquipTo(this);
             segment = offsetTargetPath.FindSegment(mEnd, 0.01);
-            if (segment == null || !segment.IsValid) return this;
+            if (segment == null || !segment.IsValid()) return this;
             segment.IsMirror = true;
             var stVrt = segment.Edges[0].StartVertex;
             arc = segment.Edges;
@@ -182,9 +182,9 @@ namespace Zenretia.CAD.Models
             // Grading rules of notches at the mirror ends move to the new mirror segment's end
             // vertices.
             if (stVertex is CNotch v)
-                stVrt.AddGradingRules(v);
+                stVrt.CopyGrading(v);
             if (enVertex is CNotch v1)
-                enVrt.AddGradingRules(v1);
+                enVrt.CopyGrading(v1);
             offsetTargetPath.Update();
             return offsetTargetPath;
         }
@@ -194,17 +194,17 @@ namespace Zenretia.CAD.Models
         /// </summary>
         public override CEntity InitializeGradingPositions()
         {
-            if (!IsValid) return this;
-            foreach (var vertex in GetVertices()) vertex.InitializeGradingPosition(vertex.IsGradingPoint);
+            if (!IsValid()) return this;
+            foreach (var vertex in GetVertices()) vertex.IsGrading = vertex.IsGrading;
             if (IsClosed)
                 if (!IsLocked)
                 {
                     var vertices = GetVertices().ToList();
-                    vertices.First().InitializeGradingPosition(true);
+                    vertices.First().IsGrading = true;
                     // On a closed, unlocked path, the first vertex and the middle one become
                     // grading points. Example: 7 vertices give index 3.
                     var index = (int)(vertices.Count * 0.5);
-                    vertices.ElementAt(index).InitializeGradingPosition(true);
+                    vertices.ElementAt(index).IsGrading = true;
                 }
 
             UpdatePath();
@@ -216,7 +216,7 @@ namespace Zenretia.CAD.Models
         /// </summary>
         public override void ClearGRules()
         {
-            LinqExtensions.ForEach(this.GetPositions(), v => v.RemoveAllGRules());
+            LinqExtensions.ForEach(this.GetPositions(), v => v.ClearGRules());
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace Zenretia.CAD.Models
         public override void UpdateGrading(int sizeID)
         {
             if (IsLocked) return;
-            var type = Layer.LayerType;
+            var type = Layer.Type;
             switch (type)
             {
                 case CLayerType.Contour:
@@ -250,10 +250,10 @@ namespace Zenretia.CAD.Models
                 var stOffset = Vector2d.Zero;
                 var enOffset = Vector2d.Zero;
                 // When a vertex has rules, sizeID must be a valid index into them.
-                if (gstVertex.GradingRules.Count > 0)
-                    stOffset = gstVertex.GradingRules[sizeID].Offset;
-                if (genVertex.GradingRules.Count > 0)
-                    enOffset = genVertex.GradingRules[sizeID].Offset;
+                if (gstVertex.GRules.Count > 0)
+                    stOffset = gstVertex.GRules[sizeID].Y;
+                if (genVertex.GRules.Count > 0)
+                    enOffset = genVertex.GRules[sizeID].Y;
 
                 var enOffsets = GetGradingRulesWithGradedOffsetFixed(section, stOffset, enOffset);
                 foreach (var pair in enOffsets)
@@ -267,7 +267,7 @@ namespace Zenretia.CAD.Models
 
             foreach (var vertex in this.GetVertices())
                 if (dicGradingOffsets.TryGetValue(vertex, out var pair))
-                    vertex.SetGradingOffset(pair);
+                    vertex.Position = vertex.Position + pair;
             UpdatePath();
         }
 
@@ -276,7 +276,7 @@ namespace Zenretia.CAD.Models
         /// </summary>
         public override void UpdateGRules(CPosition position, int sampleIndex = -1)
         {
-            if (!position.IsDefine) return;
+            if (!position.IsGrading) return;
             var points = GetPositions().ToList();
             var rst = points.IndexOf(position);
             if (rst < 0) return;
@@ -307,7 +307,7 @@ namespace Zenretia.CAD.Models
             if (!pos0.HasGRules && !pos1.HasGRules) return;
             var grules = CPosition.ExtractGradingRule(position, pos0, pos1, sampleIndex);
             if (grules.Count == 0) return;
-            position.SetGradingRules(grules);
+            position.GRules = grules;
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace Zenretia.CAD.Models
             var cPositions = new List<CPosition>();
             foreach (var cPos in GetPositions())
             {
-                if (!cPos.IsDefine) continue;
+                if (!cPos.IsGrading) continue;
                 if (cPos.HasGRules) continue;
                 // Positions that coincide with any position of the origin path are skipped.
                 if (GMath.IsEqual(cPos.Position, orgPositions)) continue;
@@ -354,10 +354,10 @@ namespace Zenretia.CAD.Models
                     {
                         foreach (var pair in dic)
                         {
-                            if (!stVertex.Position.Eql(pair.Key, 0.01)) continue;
+                            if (!stVertex.Position.IsNear(pair.Key, 0.01)) continue;
                             // Rules are cloned so that divided paths don't share rule instances.
                             // The first key within 0.01 wins.
-                            stVertex.SetGradingRules(pair.Value.Select(v => (CGRule)v.Clone()).ToList());
+                            stVertex.GRules = pair.Value.Select(v => (CGRule)v.Clone()).ToList();
                             break;
                         }
                     }
@@ -370,8 +370,8 @@ namespace Zenretia.CAD.Models
                     {
                         foreach (var pair in dic)
                         {
-                            if (!enVertex.Position.Eql(pair.Key, 0.01)) continue;
-                            enVertex.SetGradingRules(pair.Value.Select(v => (CGRule)v.Clone()).ToList());
+                            if (!enVertex.Position.IsNear(pair.Key, 0.01)) continue;
+                            enVertex.GRules = pair.Value.Select(v => (CGRule)v.Clone()).ToList();
                             break;
                         }
                     }

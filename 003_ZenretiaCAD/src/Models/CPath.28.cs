@@ -23,7 +23,7 @@ namespace Zenretia.CAD.Models
                 if (!position.IsBiasVertex())
                     continue;
                 // Each vertex gets its own list, though the rule objects in it are shared.
-                position.SetGRules(gRules.Select(v => v).ToList());
+                position.GRules = gRules.Select(v => v).ToList();
             }
         }
         public void UpdateGRules(
@@ -194,7 +194,7 @@ namespace Zenretia.CAD.Models
             }
             for (int i = 0; i < firstPositions.Count; i++)
             {
-                firstPositions[i].PackM(sizes, size, positionM[i]);
+                firstPositions[i].SetGRules(sizes, size, positionM[i]);
             }
 
             this.UpdateGRules();
@@ -219,7 +219,7 @@ namespace Zenretia.CAD.Models
                 var rules = ComputeGRules(vTop, topGradingStartVertex, topGradingEndVertex, sampleIndex);
                 // An empty result leaves the vertex's existing rules in place.
                 if (rules.Count > 0)
-                    vTop.SetGRules(rules.Select(v => v).ToList());
+                    vTop.GRules = rules.Select(v => v).ToList();
             }
 
             bottomPath.GetTargetInfo(vBottom.Position, CGConstants.EPSILON, out _, out _, out _, out _, out _, out _, out var bottomTargetEdge, out var _);
@@ -230,7 +230,7 @@ namespace Zenretia.CAD.Models
                 var bottomGradingEndVertex = bottomGrading.OldEdges().Last().EndVertex;
                 var rules = ComputeGRules(vBottom, bottomGradingStartVertex, bottomGradingEndVertex, sampleIndex);
                 if (rules.Count > 0)
-                    vBottom.SetGRules(rules.Select(v => v).ToList());
+                    vBottom.GRules = rules.Select(v => v).ToList();
             }
         }
 
@@ -247,9 +247,9 @@ namespace Zenretia.CAD.Models
                 // section of the edge it lies on.
                 if (gradingPosition != null && gradingPosition.IsBiasVertex())
                 {
-                    var topSection = this.GetBiasSection(gradingPosition.Bias1Section);
+                    var topSection = this.GetBiasSection((gradingPosition as CVertex)?.PrevEdge);
                     if (topSection == null) continue;
-                    var bottomSection = this.GetBiasSection(gradingPosition.Bias2Section);
+                    var bottomSection = this.GetBiasSection((gradingPosition as CVertex)?.NextEdge);
                     if (bottomSection == null) continue;
                     startVertex = topSection.OldEdges().First().StartVertex;
                     endVertex = bottomSection.OldEdges().Last().EndVertex;
@@ -291,8 +291,8 @@ namespace Zenretia.CAD.Models
         {
             // Rules are cleared on every vertex as well as in the list. Returns this so calls can
             // be chained.
-            this.CollectVertices().ForEach(v => v.SetGRules(new List<CGRule>()));
-            this.GradingPositions().ToList().ForEach(p => p.RemoveAllGRules());
+            this.CollectVertices().ForEach(v => v.GRules = new List<CGRule>());
+            this.GradingPositions().ToList().ForEach(p => p.ClearGRules());
             return this;
         }
 
@@ -303,7 +303,7 @@ namespace Zenretia.CAD.Models
             foreach (var position in this.CollectPositions())
             {
                 var gradingPosition = origin.TryFindGradingPosition(position.Position, CGConstants.EPSILON_2X);
-                position.SetFGrading(gradingPosition);
+                position.CopyGrading(gradingPosition);
             }
             // Runs after every position has taken origin's grading.
             this.UpdateGRules();
@@ -311,7 +311,7 @@ namespace Zenretia.CAD.Models
 
         public void DeleteLandmark()
         {
-            this.CollectVertices().ForEach(v => v.SetLandmark((CLandmark)null));
+            this.CollectVertices().ForEach(v => v.DeleteLandmark());
         }
         public void Check()
         {
@@ -325,7 +325,7 @@ namespace Zenretia.CAD.Models
                 if (position.IsBiasVertex())
                 {
                     nonCornerPositions.Add(position);
-                    gRules[position] = position.GetGRulesClone();
+                    gRules[position] = position.GRules.Select(r => (CGRule)r.Clone()).ToList();
                 }
             }
             var notaches = this.GetNotches().ToList();

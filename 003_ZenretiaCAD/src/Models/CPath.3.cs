@@ -36,14 +36,14 @@ namespace Zenretia.CAD.Models
             }
             // If the ends already meet, no edge is added. The last edge is given the first start
             // vertex, so both ends share one vertex object. A notch on the end is first carried
-            // over as the start's StartNotch, unless the start is itself a notch.
+            // over by turning the start into a notch, unless the start is itself a notch.
             if (m.Position.Equals(n.Position, Tolerance.SmallTolerance))
             {
                 if (m is not CNotch)
                 {
                     if (n is CNotch nc)
                     {
-                        m.StartNotch = nc;
+                        m.ToNotch(nc);
                     }
                 }
                 SegmentCollection se = s.Segments;
@@ -177,7 +177,7 @@ namespace Zenretia.CAD.Models
             Vector2d? lp = null;
             if (l is not null)
             {
-                lp = l.GetMiddlePosition();
+                lp = l.Mid;
             }
             if (Segments[0].EdgeGroups[0].StartVertex is not CVertex sv)
             {
@@ -339,7 +339,7 @@ namespace Zenretia.CAD.Models
             if (!this.IsNotchKnobSectionCollectionEmpty)
             {
                 // Notch/knob sections are copied only when every segment is linked.
-                if (this.Segments.All(p => p.IsLinked))
+                if (this.Segments.All(p => p.Vertices.All(v => v.IsLinked)))
                 {
                     sr.CopyNotchKnobSectionCollection(this);
                 }
@@ -382,8 +382,8 @@ namespace Zenretia.CAD.Models
             {
                 return;
             }
-            op.Reorder(origin);
-            vs.Reorder(ov);
+            op.CopyPattern(origin);
+            vs.CopyPattern(ov);
             this.UpdatePositions();
         }
 

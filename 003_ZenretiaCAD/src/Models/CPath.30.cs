@@ -104,10 +104,10 @@ public partial class CPath : CCurve, IDirectionObject
         // A linear piece only needs its end vertex moved onto the hit.
         if (piece.IsLinear)
         {
-            if (atStart) { startVertex.MoveTo(intersection.Value); }
+            if (atStart) { startVertex.Position = intersection.Value; }
             else
             {
-                endVertex.MoveTo(intersection.Value);
+                endVertex.Position = intersection.Value;
             }
 
             piece.Update();
@@ -121,20 +121,20 @@ public partial class CPath : CCurve, IDirectionObject
             if (!atStart) { offset = endVertex.Position - intersection.Value; addLength = offset.Length; }
 
             var newLength = piece.Length + addLength;
-            var segment = piece.Segments[0].SplitOrCurve(newLength, atStart);
+            var segment = piece.Segments[0].Extend(newLength, atStart);
             if (segment == null) { return null; }
             var first = segment.Edges[0].P0;
             var segmentEdges = segment.Edges;
             var last = segmentEdges[segmentEdges.Count - 1].P1;
             if (first is null || last is null) { return null; }
 
-            if (atStart) { first.MoveTo(intersection.Value); }
+            if (atStart) { first.Position = intersection.Value; }
             else
             {
-                last.MoveTo(intersection.Value);
+                last.Position = intersection.Value;
             }
 
-            piece = segment.ToPath();
+            piece = new CPath(segment);
         }
 
         if (!combine) { return piece; }

@@ -185,11 +185,11 @@ public partial class CPath : CCurve, IDirectionObject
         }
 
         var segment = new CSegment(state.edges);
-        if (state.segment.IsMirrored)
+        if (state.segment.IsMirror)
         {
             if (state.edges.All(DelegateCache.Instance.IsEdgeConnected))
             {
-                segment.SetFlag(true);
+                segment.IsMirror = true;
             }
         }
 
@@ -283,7 +283,8 @@ public partial class CPath : CCurve, IDirectionObject
 
     internal static (Vector2d?, Vector2d?, Vector2d?, double?) SplitAtDistance(double distance, ref ArcState state)
     {
-        return state.bound.SplitAt(distance);
+        var point = state.bound.GetPosition(distance, out Vector2d? normal);
+        return (point, null, normal, null);
     }
 
     internal static bool IsOutsideRange(int index, ref ChainLinkState state)

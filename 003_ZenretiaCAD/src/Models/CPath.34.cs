@@ -107,23 +107,22 @@ namespace Zenretia.CAD.Models
             public static Func<CGRule, CGRule> RuleIdentityE; public static Action<CVertex> VertexActionF; public static Action<CVertex> VertexActionG;
             internal bool IsEdgeActive(CEdge edge)
             {
-                // True for non-convex edges. IsEdgeConnected returns the opposite.
-                return !edge.IsConvex();
+                // True for straight edges. IsEdgeConnected returns the opposite.
+                return !edge.IsCurve;
             }
             internal bool HasVertexExtent(CVertex vertex)
             {
-                // True when either radius is positive. It fails only when both radii are at or
-                // below zero.
-                return vertex.MaxRoundingFilletRadius > IntConstants.DoubleConstant(0) || vertex.MaxFilletRadius > IntConstants.DoubleConstant(0);
+                // True when the corner radius is positive.
+                return vertex.Radius > IntConstants.DoubleConstant(0);
             }
             internal bool IsSegmentPresent(CSegment segment)
             {
                 // A null segment returns false instead of throwing.
-                return segment != null && segment.IsSemicircle();
+                return segment != null && segment.IsCurve;
             }
             internal void ResetSection(CSection section)
             {
-                section.ConvertEdgesToEdgesOfCType(CEdgeType.Straight);
+                section.Edges.ForEach(e => e.Bezier = null);
             }
             internal void RemoveSegment(CSegment segment)
             {
@@ -131,15 +130,15 @@ namespace Zenretia.CAD.Models
             }
             internal void FlushSegment(CSegment segment)
             {
-                segment.RecomputeSeveredData();
+                segment.UpdateGeometry();
             }
             internal void ClearNotch(CNotch notch)
             {
-                notch.RecomputeBaseCenter();
+                notch.InvalidateGeometry();
             }
             internal void ResetSectionState(CSection section)
             {
-                section.ConvertEdgesToEdgesOfCType(CEdgeType.Straight);
+                section.Edges.ForEach(e => e.Bezier = null);
             }
             internal bool HasNotchType(CNotch notch)
             {
@@ -147,17 +146,13 @@ namespace Zenretia.CAD.Models
             }
             internal double GetSegmentLength(CSegment segment)
             {
-                // Yields the value of GetRadius.
-                return segment.GetRadius();
+                return segment.Length;
             }
             internal void AdjustVertex(CVertex vertex)
             {
-                double maxFillet = vertex.MaxFilletRadius; double maxRounding = vertex.MaxRoundingFilletRadius;
-                vertex.FilletRadius = maxFillet;
-                vertex.roundingRadius = maxRounding;
                 // Flips the rounded state on each call. Applying it twice to the same vertex
-                // restores the original flag, while the radii stay at their maximums.
-                vertex.SetRounded(!vertex.IsRounded());
+                // restores the original corner.
+                vertex.CornerType = vertex.CornerType == CCornerType.Round ? CCornerType.None : CCornerType.Round;
             }
             internal CVertex GetSegmentStartVertex(CSegment segment)
             {
@@ -166,7 +161,7 @@ namespace Zenretia.CAD.Models
             }
             internal bool IsSegmentFlagged(CSegment segment)
             {
-                return !segment.IsPureZeroRadius();
+                return !segment.IsPoint;
             }
             internal bool IsSegmentLinked(CSegment segment)
             {
@@ -182,7 +177,7 @@ namespace Zenretia.CAD.Models
             }
             internal bool IsPositionLinked(CPosition position)
             {
-                return position.IsDummy();
+                return position is CVertex vertex && vertex.IsDummy();
             }
             internal bool IsSampleActive(CurveSegment sample)
             {
@@ -200,7 +195,7 @@ namespace Zenretia.CAD.Models
             }
             internal bool IsEdgeConnected(CEdge edge)
             {
-                return edge.IsConvex();
+                return edge.IsCurve;
             }
             internal bool IsBezierPresent(CBezier bezier)
             {
@@ -260,15 +255,15 @@ namespace Zenretia.CAD.Models
             }
             internal bool IsEdgeNamed(CEdge edge)
             {
-                return edge.IsReversed();
+                return edge.IsMirror;
             }
             internal bool IsEdgeNamedAlt(CEdge edge)
             {
-                return edge.IsReversed();
+                return edge.IsMirror;
             }
             internal Vector2d GetPositionVector(CPosition position)
             {
-                return position.CurrentPosition;
+                return position.Position;
             }
             internal Vector2d GetHitPoint(SelfIntersectionHit hit)
             {
@@ -284,23 +279,23 @@ namespace Zenretia.CAD.Models
             }
             internal double GetEdgeMeasureA(CEdge edge)
             {
-                return edge.Offset;
+                return edge.Length;
             }
             internal double GetEdgeMeasureB(CEdge edge)
             {
-                return edge.Offset;
+                return edge.Length;
             }
             internal double GetEdgeMeasureC(CEdge edge)
             {
-                return edge.Offset;
+                return edge.Length;
             }
             internal double GetEdgeMeasureD(CEdge edge)
             {
-                return edge.Offset;
+                return edge.Length;
             }
             internal double GetEdgeMeasureE(CEdge edge)
             {
-                return edge.Offset;
+                return edge.Length;
             }
             internal List<Vector2d> CollectPathPositions(CPath path)
             {
@@ -340,7 +335,7 @@ namespace Zenretia.CAD.Models
             }
             internal bool IsEdgeLinkedAlt(CEdge edge)
             {
-                return edge.IsReversed();
+                return edge.IsMirror;
             }
             internal bool IsCornerRemovable(CVertex vertex)
             {
@@ -391,13 +386,13 @@ namespace Zenretia.CAD.Models
             }
             internal void ApplyVertexLink(CVertex vertex)
             {
-                vertex.AssignAssociatedSections();
+                vertex.InvalidateGeometry();
             }
             internal void UpdateVertex(CVertex vertex)
             {
                 vertex.SetIsCornerIndependentOfSegments(false);
-                vertex.AssignAssociatedSections();
-                vertex.ManageVertices();
+                vertex.InvalidateGeometry();
+                vertex.Path?.Invalidate();
             }
             internal void SetVertexSmooth(CVertex vertex)
             {
@@ -441,7 +436,7 @@ namespace Zenretia.CAD.Models
             }
             internal bool IsEdgeAttached(CEdge edge)
             {
-                return edge.IsDummy();
+                return edge.IsToZeroLength();
             }
             internal bool IsSegmentAttached(CSegment segment)
             {
@@ -449,15 +444,15 @@ namespace Zenretia.CAD.Models
             }
             internal IEnumerable<CEdge> GetSectionEdges(CSection section)
             {
-                return section.AllEdges();
+                return section.Edges;
             }
             internal bool IsSegmentOpen(CSegment segment)
             {
-                return segment.IsStartSlim() && segment.IsEndSlim();
+                return !segment.IsClosed;
             }
             internal bool IsSegmentOpenAlt(CSegment segment)
             {
-                return segment.IsStartSlim() && segment.IsEndSlim();
+                return !segment.IsClosed;
             }
             internal bool IsVertexUnlinked(CVertex vertex)
             {
@@ -465,49 +460,48 @@ namespace Zenretia.CAD.Models
             }
             internal bool IsPositionZero(CPosition position)
             {
-                return position.Flags == 0;
+                return !position.IsGrading;
             }
             internal void SetSectionFlag(CSection section)
             {
-                section.SetIsDummy(true);
+                section.InvalidateGeometry();
             }
             internal void SetSectionFlagAlt(CSection section)
             {
-                section.SetIsDummy(true);
+                section.InvalidateGeometry();
             }
             internal void SetSegmentFlag(CSegment segment)
             {
-                segment.SetIsPureZeroRadius(false);
+                segment.UpdateGeometry();
             }
             internal void ApplyPositionLink(CPosition position)
             {
-                position.Wing1.AssignCurrentAsOriginalPosition();
+                (position as CVertex)?.InvalidateGeometry();
             }
             internal Vector2d GetPositionVectorAlt(CPosition position)
             {
-                return position.CurrentPosition;
+                return position.Position;
             }
             internal CGRule CloneRuleA(CGRule rule)
             {
-                // Only Next, Next2 and Next3 carry over. Every other member keeps whatever the
-                // parameterless constructor sets. The five clone helpers behave identically.
-                CGRule copy = new(); copy.Next = rule.Next; copy.Next2 = rule.Next2; copy.Next3 = rule.Next3; return copy;
+                // Size, Delta and Translate carry over. The five clone helpers behave identically.
+                CGRule copy = new(); copy.Size = rule.Size; copy.Delta = rule.Delta; copy.Translate = rule.Translate; return copy;
             }
             internal CGRule CloneRuleB(CGRule rule)
             {
-                CGRule copy = new(); copy.Next = rule.Next; copy.Next2 = rule.Next2; copy.Next3 = rule.Next3; return copy;
+                CGRule copy = new(); copy.Size = rule.Size; copy.Delta = rule.Delta; copy.Translate = rule.Translate; return copy;
             }
             internal CGRule CloneRuleC(CGRule rule)
             {
-                CGRule copy = new(); copy.Next = rule.Next; copy.Next2 = rule.Next2; copy.Next3 = rule.Next3; return copy;
+                CGRule copy = new(); copy.Size = rule.Size; copy.Delta = rule.Delta; copy.Translate = rule.Translate; return copy;
             }
             internal CGRule CloneRuleD(CGRule rule)
             {
-                CGRule copy = new(); copy.Next = rule.Next; copy.Next2 = rule.Next2; copy.Next3 = rule.Next3; return copy;
+                CGRule copy = new(); copy.Size = rule.Size; copy.Delta = rule.Delta; copy.Translate = rule.Translate; return copy;
             }
             internal CGRule CloneRuleE(CGRule rule)
             {
-                CGRule copy = new(); copy.Next = rule.Next; copy.Next2 = rule.Next2; copy.Next3 = rule.Next3; return copy;
+                CGRule copy = new(); copy.Size = rule.Size; copy.Delta = rule.Delta; copy.Translate = rule.Translate; return copy;
             }
             internal void ClearVertexLink(CVertex vertex)
             {
@@ -515,7 +509,7 @@ namespace Zenretia.CAD.Models
             }
             internal void ResetVertex(CVertex vertex)
             {
-                vertex.AssociatedSection = null;
+                vertex.InvalidateGeometry();
             }
         }
         internal sealed class ClosureContext

@@ -18,14 +18,14 @@ namespace Zenretia.CAD.Models
 			if (edges.Count == 0) { return new(); }
 
 			var vs = edges.ElementAt(0).Vertex;
-			var ve = edges.ElementAt(edges.Count - 1).EdgeVertex;
+			var ve = edges.ElementAt(edges.Count - 1).EndVertex;
 			if (vs is null || ve is null) { return new(); }
 
 			List<CVertex> vertices = [vs];
 
 			for (int i = 0; i < edges.Count; i++)
 			{
-				var v = edges.ElementAt(i).EdgeVertex;
+				var v = edges.ElementAt(i).EndVertex;
 				if (v is null) { return new(); }
 				// A vertex equal to the first one is skipped, so a path that returns to its start
 				// does not list that vertex twice.

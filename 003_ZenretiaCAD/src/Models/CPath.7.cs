@@ -53,7 +53,7 @@ public partial class CPath : CCurve, IDirectionObject
                 }
                 else
                 {
-                    if (!segment.TryGetClosestPoint(position, 1, out var closestPosition, out var _, out var _, out var _, out var onSegment, out var closestDistance, out var _)
+                    if (!segment.GetNearest(position, 1, out var closestPosition, out var _, out var _, out var _, out var onSegment, out var closestDistance, out var _)
                         || closestPosition == null)
                     {
                         continue;

@@ -68,7 +68,7 @@ public partial class CPath
                                 continue;
                             }
 
-                            if (segment.PtOnSegment(position))
+                            if (segment.IsOnPosition(position))
                             {
                                 isValidDividePosition = true;
                                 break;
@@ -109,7 +109,7 @@ public partial class CPath
                 return [];
             }
 
-            List<CSegment> splits = this.Segments.First().DividePaths(places);
+            List<CSegment> splits = this.Segments.First().Divide(places);
             if (splits.Count == 0)
             {
                 return [];
@@ -132,7 +132,7 @@ public partial class CPath
                     continue;
                 }
 
-                CPath path = seg.ToPath();
+                CPath path = new(seg);
                 foreach (CVertex vertex in path.Vertices())
                 {
                     // A new vertex within tolerance of an original vertex takes that vertex
@@ -140,20 +140,20 @@ public partial class CPath
                     var cVertex = closePath.FindVertex(vertex.Position, IntConstants.DoubleConstant(2));
                     if (cVertex != null)
                     {
-                        vertex.SetSegment(cVertex);
+                        vertex.CopyPattern(cVertex);
                     }
                 }
 
                 var startVertex = path.Segments.First().Edges[0].StartVertex;
                 if (startVertex != null)
                 {
-                    startVertex.SetLocked(true);
+                    startVertex.IsLocked = true;
                 }
 
                 var endVertex = path.Segments.Last().Edges[^1].EndVertex;
                 if (endVertex != null)
                 {
-                    endVertex.SetLocked(true);
+                    endVertex.IsLocked = true;
                 }
 
                 path.Update();
@@ -195,7 +195,7 @@ public partial class CPath
                             {
                                 CVertex lastVertex = segment.Edges[^1].EndVertex;
                                 CVertex dividedVertex = new CVertex(Ds[0]);
-                                dividedVertex.SetSegment(lastVertex);
+                                dividedVertex.CopyPattern(lastVertex);
                                 segment.Edges[^1].SetEndVertex(dividedVertex);
                                 splits[index].Add(segment);
                                 if (ReferenceEquals(segment, this.Segments.Last()))
@@ -208,7 +208,7 @@ public partial class CPath
                                 continue;
                             }
 
-                            var tmps = segment.DividePaths(Ds);
+                            var tmps = segment.Divide(Ds);
                             // Only a two-piece result is used. Any other count adds nothing from
                             // this segment.
                             if (tmps.Count == 2)
@@ -223,7 +223,7 @@ public partial class CPath
                         }
                         else if (Ds.Any(d => Vector2d.Distance(segment.EndVertex.Position, d) < IntConstants.DoubleConstant(9)))
                         {
-                            List<CSegment> tmps = segment.DividePaths(Ds);
+                            List<CSegment> tmps = segment.Divide(Ds);
                             if (tmps.Count > 0)
                             {
                                 switch (tmps.Count)
@@ -259,7 +259,7 @@ public partial class CPath
                         {
                             // Breaks go only between pieces. The last piece continues into the
                             // next group.
-                            List<CSegment> tmps = segment.DividePaths(Ds);
+                            List<CSegment> tmps = segment.Divide(Ds);
                             if (tmps.Count > 0)
                             {
                                 for (int i = 0; i < tmps.Count; i++)
@@ -340,26 +340,26 @@ public partial class CPath
                     }
                 }
 
-                CPath path = split.ToPath();
+                CPath path = new(split);
                 foreach (CVertex vertex in path.Vertices())
                 {
                     var cVertex = closePath.FindVertex(vertex.Position, IntConstants.DoubleConstant(2));
                     if (cVertex != null)
                     {
-                        vertex.SetSegment(cVertex);
+                        vertex.CopyPattern(cVertex);
                     }
                 }
 
                 var startVertex = path.Segments.First().Edges[0].StartVertex;
                 if (startVertex != null)
                 {
-                    startVertex.SetLinked(true);
+                    startVertex.IsLinked = true;
                 }
 
                 var endVertex = path.Segments.Last().Edges[^1].EndVertex;
                 if (endVertex != null)
                 {
-                    endVertex.SetLinked(true);
+                    endVertex.IsLinked = true;
                 }
 
                 path.Update();

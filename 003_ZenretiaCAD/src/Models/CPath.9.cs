@@ -15,7 +15,7 @@ namespace Zenretia.CAD.Models
     public CPath Divide(CSection section)
     {
       // Step 0. Check if the section belongs to this drawing
-      if (this != section.Parent)
+      if (this != section.Path)
       {
         // A section owned by another path is rejected.
         return null;
@@ -36,7 +36,8 @@ namespace Zenretia.CAD.Models
       }
 
       // Step 3. Find a point offsetted from the section
-      Vector2d? perp = section.PerpendicularOffset(StrokeWidth * IndexConstants.DoubleConstant(6), true);
+      Vector2d? perp = section.GetPosition(section.Length * IndexConstants.DoubleConstant(6), out _, out var sectionNormal, out _, out _) is { } sectionMiddle && sectionNormal is { } normalAtMiddle
+        ? sectionMiddle + normalAtMiddle * (StrokeWidth * IndexConstants.DoubleConstant(6)) : null;
       if (perp == null)
       {
         return null;
@@ -292,8 +293,8 @@ namespace Zenretia.CAD.Models
       }
 
       // Step 6. Link the end vertices of the tool path to the split positions
-      vsTool.LinkVertex(coT);
-      veTool.LinkVertex(coP);
+      vsTool.LinkTo(coT);
+      veTool.LinkTo(coP);
 
       // Step 7. Copy the direction of the split positions to the split paths
       foreach (CPath p in dlPath)

@@ -20,14 +20,14 @@ namespace Zenretia.CAD.Models
 
 			foreach (CSection section in sections)
 			{
-				if (section.GetCurve() == this)
+				if (section.Path == this)
 				{
-					List<CEdge> edges = section.GetEdges();
+					List<CEdge> edges = section.Edges;
 					CVertex? sVertex = edges[0].StartVertex;
 					CVertex? eVertex = edges[edges.Count - 1].EndVertex;
 					if (sVertex != null && eVertex != null)
 					{
-						var inside = section.GetSemiVector(isEqual, count, tolerance, out var dir);
+						var inside = section.GetConvertPoints(isEqual, count, tolerance, out var dir);
 						// Only sections that produced an inside vector contribute a vertex to the
 						// later changed-section check, and the first inside vector is the one
 						// recorded.
@@ -38,7 +38,7 @@ namespace Zenretia.CAD.Models
 							dirOutside.Add(dir);
 						}
 
-						if (sVertex.HasLine())
+						if (sVertex.IsInner)
 						{
 							CEdge sEdge = sVertex.GetLine();
 
@@ -46,10 +46,10 @@ namespace Zenretia.CAD.Models
 							List<CEdge> edgesSection = [];
 							if (nextSection != null)
 							{
-								edgesSection = nextSection.GetEdges().Where(x => !x.IsDisposed()).ToList();
+								edgesSection = nextSection.Edges.ToList();
 							}
 
-							// A neighbouring section is included only if it has one to three live
+							// A neighbouring section is included only if it has one to three
 							// edges. Sections already in the input list are skipped because the
 							// outer loop handles them, and cs keeps each neighbour from being
 							// added twice.
@@ -61,7 +61,7 @@ namespace Zenretia.CAD.Models
 									{
 										// Neighbours always use the non-equal form with count 0,
 										// whatever isEqual and count the caller passed.
-										var inside2 = nextSection.GetSemiVector(false, 0, tolerance, out var dir2);
+										var inside2 = nextSection.GetConvertPoints(false, 0, tolerance, out var dir2);
 										if (inside2.Count() > 0)
 										{
 											dirInside.Add(inside2);
@@ -73,7 +73,7 @@ namespace Zenretia.CAD.Models
 							}
 						}
 
-						if (eVertex.HasLine())
+						if (eVertex.IsInner)
 						{
 							CEdge eEdge = eVertex.GetReverseLine();
 
@@ -81,7 +81,7 @@ namespace Zenretia.CAD.Models
 							List<CEdge> edgesSection = [];
 							if (nextSection != null)
 							{
-								edgesSection = nextSection.GetEdges().Where(x => !x.IsDisposed()).ToList();
+								edgesSection = nextSection.Edges.ToList();
 							}
 
 							if (nextSection != null && edgesSection.Count > 0 && edgesSection.Count < 4)
@@ -90,7 +90,7 @@ namespace Zenretia.CAD.Models
 								{
 									if (!cs.Contains(nextSection))
 									{
-										var inside2 = nextSection.GetSemiVector(false, 0, tolerance, out var dir2);
+										var inside2 = nextSection.GetConvertPoints(false, 0, tolerance, out var dir2);
 										if (inside2.Count() > 0)
 										{
 											dirInside.Add(inside2);
@@ -220,13 +220,13 @@ namespace Zenretia.CAD.Models
 				var sSection = this.GetCurveSection(sEdge);
 				if (sSection != null)
 				{
-					sEdges = [.. sSection.GetEdges()];
+					sEdges = [.. sSection.Edges];
 				}
 
 				var eSection = this.GetCurveSection(eEdge);
 				if (eSection != null)
 				{
-					eEdges = [.. eSection.GetEdges()];
+					eEdges = [.. eSection.Edges];
 				}
 			}
 			else
@@ -428,7 +428,7 @@ namespace Zenretia.CAD.Models
 				return false;
 			}
 
-			var points = obj.Points();
+			var points = obj.Positions().Select(p => p.Position);
 			if (points == null)
 			{
 				return false;
@@ -453,9 +453,9 @@ namespace Zenretia.CAD.Models
 			{
 				if ((!IsOnPath(v, tolerance)))
 				{
-					if (!sVertex.AsSegment2d().NearPos(v, tolerance))
+					if (!sVertex.AsSegment2d().IsNear(v, tolerance))
 					{
-						if (!eVertex.AsSegment2d().NearPos(v, tolerance))
+						if (!eVertex.AsSegment2d().IsNear(v, tolerance))
 						{
 							return false;
 						}

@@ -224,7 +224,7 @@ namespace Zenretia.CAD.Models
             var line = entity as CLineSymbol;
             if (line != null)
             {
-                verticesB = line.GetVertices().Select(n => n.Position);
+                verticesB = line.Positions().Select(n => n.Position);
             }
             else
             {
@@ -367,7 +367,7 @@ namespace Zenretia.CAD.Models
                     {
                         if (isStart)
                         {
-                            Segments[0].GetEdgePosition(position, maxDistance,
+                            Segments[0].GetNearest(position, maxDistance,
                                 out lengthPoint, out tangent, out normal, out curvature, out _, out _, out lengthEdge);
                             length = 0;
                             lengthSegment = Segments[0];
@@ -375,7 +375,7 @@ namespace Zenretia.CAD.Models
                         else
                         {
                             var lastSegment = Segments[Segments.Count - 1];
-                            lastSegment.GetEdgePosition(position, maxDistance,
+                            lastSegment.GetNearest(position, maxDistance,
                                 out lengthPoint, out tangent, out normal, out curvature, out _, out _, out lengthEdge);
                             length = 0;
                             lengthSegment = lastSegment;

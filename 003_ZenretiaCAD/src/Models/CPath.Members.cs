@@ -616,7 +616,7 @@ public partial class CPath
 
     public bool IsPointOnBoundary(Vector2d point, double? tolerance) => IsOnPath(point, tolerance ?? IntConstants.DoubleConstant(9));
 
-    public bool PointOnBoundary(Vector2d point, IEnumerable<CEntity> entities) => IsOnPath(point);
+    public bool PointOnBoundary(Vector2d point, IEnumerable<CEdge> edges) => IsOnPath(point);
 
     public bool PtOnCurve(Vector2d point) => IsOnPath(point);
 
@@ -638,6 +638,8 @@ public partial class CPath
     public CVertex? CloseVertex(Vector2d position, bool isControl) => InsertVertex(position, isControl);
 
     public void AddPoint(Vector2d point, bool isStart, bool isControl, bool allowTheSamePoint) => Add(point, isStart, isControl, allowTheSamePoint);
+
+    public void Add(CSegment segment) => Segments.Add(segment);
 
     /// <summary>Extends the path with a straight line from its start or end to the point.</summary>
     public CPath ExtendToUsingLine(Vector2d point, bool isStart)
@@ -661,7 +663,7 @@ public partial class CPath
 
     public static CPath CreateBySegment(CSegment segment) => new(segment);
 
-    public static CPath CreateByBezier(CBezier bezier) => new(new CSegment(CEdge.CreateByBezier(bezier)));
+    public static CSegment CreateByBezier(CBezier bezier) => new(CEdge.CreateByBezier(bezier));
 
     public void CopyTransform(CEntity origin)
     {
@@ -873,6 +875,14 @@ public partial class CPath
         path.Source = this;
         path.ParallelGroup = result;
         return [path];
+    }
+
+    /// <summary>The seam line of a piece of an outline, its width running from distFirst to distLast; cache collects the offset points.</summary>
+    internal List<CPath> CreateGradingOffsets(double distFirst, double distLast, bool isOpen, ref List<List<Vector2d>>? cache)
+    {
+        var result = Parallel(distFirst, distLast, false);
+        (cache ??= []).AddRange(result.Select(p => p.ParallelGroup));
+        return result;
     }
 
     private static Vector2d? IntersectLinesUnbounded(Vector2d origin, Vector2d direction, Vector2d otherOrigin, Vector2d otherDirection)
@@ -1505,6 +1515,12 @@ public partial class CPath
         var groups = GetGroup(all);
         return groups.Count == 1 ? Join(groups[0].Item1, groups[0].Item2, isClosed || groups[0].Item3) : null;
     }
+
+    /// <summary>A straight line from start to end.</summary>
+    public CPath(Vector2d start, Vector2d end) : this(CSegment.CreateLine(start, end)) { }
+
+    /// <summary>A copy of source, as Clone makes it, with source's settings.</summary>
+    public CPath(CPath source, bool isPicking) : this(source.Clone(isPicking).Segments.ToList(), source.IsClosed) => EquipTo(source);
 
     /// <summary>A path chained from the pieces, each forward where isStarts says so.</summary>
     public CPath(List<CPath> paths, List<bool> isStarts, bool isClosed) : this()

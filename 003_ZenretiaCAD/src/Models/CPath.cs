@@ -277,14 +277,14 @@ public partial class CPath : CCurve, IDirectionObject
                 || this.GetLayerType() == CLayerType.CMirrorFold
                 || this.GetLayerType() == CLayerType.CMirrorEmbed)
             {
-                var segment = Segments.FirstOrDefault(s => s.IsTaggedMirror());
+                var segment = Segments.FirstOrDefault(s => s.IsMirror);
                 if (segment != null)
                 {
-                    if (!segment.IsOpen)
+                    if (segment.IsClosed)
                     {
                         // A tagged segment that is not open loses its tag here, so this getter
                         // changes state and then returns null.
-                        segment.SetTaggedMirror(false);
+                        segment.IsMirror = false;
                         segment = null;
                     }
                 }

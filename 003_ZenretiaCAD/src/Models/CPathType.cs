@@ -9,5 +9,6 @@ public enum CPathType
     Line,
     Curve,
     Polyline,
-    Path
+    Path,
+    Section
 }

@@ -791,5 +791,38 @@ namespace Zenretia.CAD.Models
 
         [Browsable(false)]
         public Vector2d Location { get => Position; set => Position = value; }
+
+        /// <summary>Marks an end position of an open path after vertices are removed.</summary>
+        [Browsable(false)]
+        public bool IsClosed { get; set; }
+
+        public bool HasGRules => GRules.Count > 0;
+
+        /// <summary>A vertex that is no corner: it is graded between the sections around it.</summary>
+        public bool IsBiasVertex() => this is CVertex { IsCorner: false };
+
+        public static List<CGRule> ExtractGradingRule(CPosition position, CPosition prev, CPosition next, int sampleIndex)
+            => position.GetRatioGRules(prev, next, sampleIndex);
+
+        /// <summary>
+        /// The rules of each point on the path, in proportion to the graded positions before and
+        /// after it along the path; on a closed path the ends wrap round. Points that get no rule are left out.
+        /// </summary>
+        public static Dictionary<Vector2d, List<CGRule>> ExtractGradingRule(CPath path, List<Vector2d> positions, int sampleIndex)
+        {
+            var result = new Dictionary<Vector2d, List<CGRule>>();
+            var graded = path.GetPositions().Where(p => p.GRules.Count > 0)
+                .Select(p => (Position: p, Length: path.GetLength(p.Position))).OrderBy(p => p.Length).ToList();
+            if (graded.Count == 0) return result;
+            foreach (var position in positions.Distinct())
+            {
+                var length = path.GetLength(position);
+                var prev = graded.LastOrDefault(p => p.Length <= length).Position ?? (path.IsClosed ? graded[^1].Position : null);
+                var next = graded.FirstOrDefault(p => p.Length > length).Position ?? (path.IsClosed ? graded[0].Position : null);
+                var rules = new CVertex(position).GetRatioGRules(prev, next, sampleIndex);
+                if (rules.Count > 0) result[position] = rules;
+            }
+            return result;
+        }
     }
 }

@@ -626,4 +626,9 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     [System.ComponentModel.Browsable(false)] public EdgeCollection EdgeGroups => this.edges;
 
     public bool IsDummy() => this.IsPoint;
+
+    [System.ComponentModel.Browsable(false)] public bool IsSmooth { get; set; }
+    [System.ComponentModel.Browsable(false)] public bool IsExcluded { get; set; }
+    [System.ComponentModel.Browsable(false)] public bool IsFirstLine { get; set; }
+    public void FitCurves() => this.RebuildEdges();
 }

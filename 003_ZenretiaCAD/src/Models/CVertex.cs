@@ -463,4 +463,48 @@ public class CVertex
     private bool isDummy;
     public bool IsDummy() => this.isDummy;
     public void SetIsDummy(bool value) => this.isDummy = value;
+
+    //==================================================================
+    // パスの処理が使う印と値 (the marks and values the path code keeps on a vertex)
+    //==================================================================
+
+    [Browsable(false)] public bool IsDirty { get; set; }
+    [Browsable(false)] public bool IsFixed { get; set; }
+    [Browsable(false)] public bool IsFirst { get; set; }
+    [Browsable(false)] public bool IsLinked { get; set; }
+    [Browsable(false)] public bool IsSmooth { get; set; }
+    [Browsable(false)] public bool IsOutWidth { get; set; }
+    [Browsable(false)] public bool IsCross { get; set; }
+    [Browsable(false)] public bool Clamp { get; set; }
+    [Browsable(false)] public bool SeamInsert { get; set; }
+    [Browsable(false)] public bool IsGradingChangeVertex { get; set; }
+    [Browsable(false)] public double Radius { get; set; }
+    [Browsable(false)] public double Thickness { get; set; }
+    /// <summary>The seam width on the side of the previous edge, of the next edge, and at the vertex.</summary>
+    [Browsable(false)] public double SeamIn { get; set; }
+    [Browsable(false)] public double SeamOut { get; set; }
+    [Browsable(false)] public double SeamWidth { get; set; }
+    [Browsable(false)] public int SelectionOrder { get; set; }
+    [Browsable(false)] public int Column { get; set; }
+    [Browsable(false)] public int Row { get; set; }
+    [Browsable(false)] public int? EdgeIndex { get; set; }
+    [Browsable(false)] public double StartDirAngle { get; set; }
+    [Browsable(false)] public double EndDirAngle { get; set; }
+    [Browsable(false)] public bool IsCornerIndependentOfSegments { get; private set; } = true;
+    [Browsable(false)] public bool IsInner => this.PrevEdge is not null && this.NextEdge is not null;
+
+    public void SetIsCornerIndependentOfSegments(bool value) => this.IsCornerIndependentOfSegments = value;
+    public void SetStartDirAngle(double angle) => this.StartDirAngle = angle;
+    public void SetEndDirAngle(double angle) => this.EndDirAngle = angle;
+    public void ResetDirAngle() => this.StartDirAngle = this.EndDirAngle = 0;
+    public void CopyDirAngle(CVertex origin) { this.StartDirAngle = origin.StartDirAngle; this.EndDirAngle = origin.EndDirAngle; }
+    public bool HasPrev() => this.PrevEdge is not null;
+    public CEdge? GetLine() => this.PrevEdge;
+    public CEdge? GetReverseLine() => this.NextEdge;
+    public CEdge ConnectTo(CVertex? other) => CEdge.Create(this, other);
+    /// <summary>IsControl follows from the segments; the edges around the vertex are redrawn.</summary>
+    public void ChangeControl(bool isControl) => this.InvalidateGeometry();
+    public void BackupOperators() => this.InvalidateGeometry();
+    public void CopyFrom(CVertex origin) => this.CopyPattern(origin);
+    public void LinkTo(CVertex? vertex) { this.ConnectedVertex = vertex; this.IsConnected = vertex is not null; }
 }

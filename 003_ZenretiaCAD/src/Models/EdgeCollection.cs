@@ -222,6 +222,11 @@ public class EdgeCollection: IReadOnlyList<CEdge>
 
     public CEdge[] BlindEntries(int index, bool isArrange = true) => RemoveRange(index, isArrange);
 
+    /// <summary>The start vertex of the first edge and the end vertex of the last.</summary>
+    public CVertex? StartState => First?.StartVertex;
+
+    public CVertex? EndState => Last?.EndVertex;
+
     /// <summary>
     /// エッジの削除
     /// </summary>

@@ -202,5 +202,8 @@ public enum LandmarkPoint
     B,
     C,
     D,
-    VX
+    VX,
+    ArcStart,
+    ArcEnd,
+    ArcMidpoint
 }

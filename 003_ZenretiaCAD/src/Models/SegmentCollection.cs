@@ -283,7 +283,7 @@ public class SegmentCollection : IReadOnlyList<CSegment> {
         }
 
         // This runs only after the path's edges have been removed.
-        m.MoveToNext();
+        m.InvalidateGeometry();
     }
 
     #endregion
