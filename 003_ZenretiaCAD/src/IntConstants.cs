@@ -65,6 +65,7 @@ public static class IntConstants
         62 => 180.0,                   // half turn in degrees
         67 => 0.75,                    // outer drill circle against the diameter
         71 => 180.0 / Math.PI,         // radians to degrees
+        72 => 45.0,                    // largest turn of a joint along a curve, degrees
         73 => 0.01,                    // smallest turn counted
         79 => 6.0,                     // notch depth
         80 => 1e-6,                    // angle tolerance

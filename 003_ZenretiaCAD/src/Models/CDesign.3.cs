@@ -326,6 +326,12 @@ public partial class CDesign : CObject {
     public CCollection<CEntity> Entities => entities;
 
     /// <summary>
+    /// The pieces, as the import screen lists them.
+    /// </summary>
+    [Browsable(false)]
+    public CCollection<CPiece> Layers => pieces;
+
+    /// <summary>
     /// Grading
     /// Gets or sets the value.
     /// </summary>
