@@ -284,6 +284,11 @@ public abstract class CObject : NotifyBase {
 
     internal enum ChangeKind { Visibility, Lock, Selection, Activity, Refresh }
 
+    /// <summary>Drawn highlighted (picked) or hovered; the view sets these.</summary>
+    public bool IsHighlighted { get; set; }
+
+    public bool IsHovered { get; set; }
+
     /// <summary>
     /// Only a shown object holds a lock.
     /// </summary>
