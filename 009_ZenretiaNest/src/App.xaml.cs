@@ -37,7 +37,7 @@ namespace Zenretia.Nest
             IHostBuilder builder = Host.CreateDefaultBuilder(args)
                 .ConfigureAppConfiguration((context, config) =>
                 {
-                    _ = config.AddPrivateConfiguration(context);
+                    _ = config.AddZenretiaNestConfiguration(context);
                 })
                 .ConfigureServices(ConfigureServices);
             return builder.Build();
@@ -48,7 +48,7 @@ namespace Zenretia.Nest
             var settings = new AppSettings();
             context.Configuration.Bind(settings);
             _ = services.AddSingleton(settings);
-            _ = services.AddSingleton(provider => provider.GetRequiredService<AppSettings>().Versions ?? new VersionSettings());
+            _ = services.AddSingleton(provider => provider.GetRequiredService<AppSettings>().Version ?? new VersionSettings());
             _ = services.AddSingleton(provider => provider.GetRequiredService<AppSettings>().Theme ?? new ThemeSettings());
             _ = services.AddSingleton(provider => provider.GetRequiredService<AppSettings>().Language ?? new LanguageSettings());
             _ = services.AddSingleton(provider => provider.GetRequiredService<AppSettings>().Window ?? new WindowSettings());
@@ -61,7 +61,7 @@ namespace Zenretia.Nest
             _ = services.AddSingleton<WorkspaceViewModel>();
             _ = services.AddTransient<AboutDialog>();
             _ = services.AddSingleton<NestingViewModel>();
-            ZenretiaLoginService loginService = new("C:\\Zenretia\\Zenretia.Login.dll");
+            ZenretiaLoginService loginService = new(nameof(LauncherType.Placement));
             _ = services.AddSingleton<ILoginService>(loginService);
             _ = services.AddSingleton<ZenretiaUpdateService>(loginService.UpdateService);
             _ = services.AddTransient<SizeEditViewModel>();
@@ -144,7 +144,7 @@ namespace Zenretia.Nest
                 var appsettings = Services.GetRequiredService<AppSettings>();
                 if (appsettings is not null)
                 {
-                    _ = appsettings.SaveAsync();
+                    appsettings.Save();
                 }
                 LogUtils.Log("OnExit Ended", "App");
                 Settings.Default.Save();
@@ -168,28 +168,28 @@ namespace Zenretia.Nest
             bool isInstalled = File.Exists(localExePath);
             Version? assemblyVersion = Assembly.GetAssembly(typeof(App))!.GetName().Version;
             string? assemblyVersionName = assemblyVersion?.ToString(2);
-            bool isUpdated = settings.Versions?.Application != assemblyVersionName;
+            bool isUpdated = settings.Version?.CurrentVersion != assemblyVersionName;
             if (isUpdated)
             {
-                LogUtils.Log($"Version mismatch {settings.Versions?.Application ?? "null"} != {assemblyVersionName ?? "null"}", "LoadConfig");
-                settings.Versions ??= new();
-                settings.Versions.Application = assemblyVersionName;
-                settings.Versions.UpdatedDate = DateTime.Now;
+                LogUtils.Log($"Version mismatch {settings.Version?.CurrentVersion ?? "null"} != {assemblyVersionName ?? "null"}", "LoadConfig");
+                settings.Version ??= new();
+                settings.Version.CurrentVersion = assemblyVersionName;
+                settings.Version.UpdatedDate = DateTime.Now;
             }
 
             // language
-            if (settings.Language is not null && string.IsNullOrEmpty(settings.Language.Current))
+            if (settings.Language is not null && string.IsNullOrEmpty(settings.Language.Culture))
             {
-                settings.Language.Current = null;
+                settings.Language.Culture = null;
             }
 
             // theme
-            if (settings.Theme is not null && string.IsNullOrEmpty(settings.Theme.Current))
+            if (settings.Theme is not null && string.IsNullOrEmpty(settings.Theme.ThemeName))
             {
-                settings.Theme.Current = null;
+                settings.Theme.ThemeName = null;
             }
 
-            if (!isInstalled || settings.Versions?.Application == assemblyVersionName)
+            if (!isInstalled || settings.Version?.CurrentVersion == assemblyVersionName)
             {
                 if (!isInstalled)
                 {
@@ -220,7 +220,7 @@ namespace Zenretia.Nest
 
                 // 테마
                 Settings userSettings = Settings.Default;
-                var theme = settings.Theme?.Current switch
+                var theme = settings.Theme?.ThemeName switch
                 {
                     "Light" => 1,
                     "Dark" => 2,
@@ -229,9 +229,9 @@ namespace Zenretia.Nest
                 userSettings.Theme = theme;
 
                 // 언어
-                if (settings.Language?.Current is not null)
+                if (settings.Language?.Culture is not null)
                 {
-                    Settings.Default.Language = (int)LanguageHelper.FromCulture(CultureInfo.GetCultureInfo(settings.Language.CultureName));
+                    Settings.Default.Language = (int)LanguageHelper.FromCulture(CultureInfo.GetCultureInfo(settings.Language.Culture));
                 }
                 else
                 {
@@ -239,10 +239,10 @@ namespace Zenretia.Nest
                 }
 
                 settings.Theme ??= new ThemeSettings();
-                settings.Theme.Current = string.Empty;
+                settings.Theme.ThemeName = string.Empty;
 
                 settings.Language ??= new LanguageSettings();
-                settings.Language.Current = string.Empty;
+                settings.Language.Culture = string.Empty;
 
                 // 설정 초기화
                 LayoutSettings.Default.PartListWidth = new GridLength(250d);
@@ -386,7 +386,7 @@ namespace Zenretia.Nest
 
         private void Error(ZenretiaException ex)
         {
-            _ = MessageBox.Show(MainWindow, ex.HasDetail ? ex.Detail : ex.GetLocalizedString(), ex.HasTitle ? ex.Title : Reflection.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Error);
+            _ = MessageBox.Show(MainWindow, ex.HasFriendlyMessage ? ex.FriendlyMessage : ex.GetLocalizedString(), ex.HasCaption ? ex.Caption : Reflection.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         #endregion Utils

@@ -1,4 +1,4 @@
-// Stand-in for Microsoft.Xaml.Behaviors.Wpf's Interaction: the attached list that attaches behaviors to an element.
+// Stand-in for Microsoft.Xaml.Behaviors.Wpf's Interaction: the attached lists that attach behaviors and triggers to an element.
 using System.Collections.Specialized;
 using System.Windows;
 
@@ -17,6 +17,19 @@ public static class Interaction
             obj.SetValue(BehaviorsProperty, behaviors);
         }
         return behaviors;
+    }
+
+    private static readonly DependencyProperty TriggersProperty = DependencyProperty.RegisterAttached(
+        "ShadowTriggers", typeof(BehaviorCollection), typeof(Interaction), new PropertyMetadata(null));
+
+    public static BehaviorCollection GetTriggers(DependencyObject obj)
+    {
+        if (obj.GetValue(TriggersProperty) is not BehaviorCollection triggers)
+        {
+            triggers = new BehaviorCollection(obj);
+            obj.SetValue(TriggersProperty, triggers);
+        }
+        return triggers;
     }
 }
 

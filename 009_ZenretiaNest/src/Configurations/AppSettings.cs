@@ -101,6 +101,7 @@ public class VersionSettings
     public string? CurrentVersion { get; set; }
     public string? LastCheckVersion { get; set; }
     public DateTime? LastCheckDate { get; set; }
+    public DateTime? UpdatedDate { get; set; }
 }
 
 /// <summary>
@@ -135,7 +136,7 @@ public class MarkerSettings
 public class NestingSettings
 {
     [JsonConverter(typeof(JsonStringEnumConverter))]
-    public NestingEngineTypes EngineTypes { get; set; } = NestingEngineTypes.SvgNest;
+    public NestingEngineTypes EngineTypes { get; set; } = NestingEngineTypes.NFP;
 }
 
 public class WorkspaceSettings

@@ -1,7 +1,6 @@
 using System;
 using System.Reactive.Linq;
 using ReactiveUI;
-using Zenretia.Nest.Canvas.ViewModels;
 
 namespace Zenretia.Nest.ViewModels;
 

@@ -4,7 +4,6 @@ using ReactiveUI;
 using ReactiveUI.SourceGenerators;
 using Zenretia.Common;
 using Zenretia.Interface;
-using Zenretia.Nest.Canvas;
 using Zenretia.Nest.Configurations;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Operations;

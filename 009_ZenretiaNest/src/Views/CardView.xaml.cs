@@ -2,7 +2,6 @@ using System.Text.Json;
 using System.Windows;
 using System.Windows.Ink;
 using System.Windows.Input;
-using Zenretia.Nest.Canvas;
 using Zenretia.Nest.Configurations;
 using Zenretia.Nest.Tools;
 using Zenretia.Nest.ViewModels;

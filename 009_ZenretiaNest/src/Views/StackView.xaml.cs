@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Input;
-using Zenretia.Nest.Canvas;
 
 namespace Zenretia.Nest.Views
 {

@@ -30,7 +30,7 @@ namespace Zenretia.UI.Configurations
         /// <summary>
         /// Stateを取得・設定します。
         /// </summary>
-        public string State { get; set; } = "";
+        public string WindowState { get; set; } = "";
 
         #endregion
     }
