@@ -1665,7 +1665,7 @@ public class CEdge : CObject, IDirectionObject
         }
     }
 
-    [Browsable(false)] public CBezier? Curve => this.Bezier;
+    [Browsable(false)] public CBezier? Curve => this.GetBezier();
     [Browsable(false)] public CBezier? BaseCurve => this.GetBezier();
 
     public CSegment? TakeSegment() => this.Segment;

@@ -9,7 +9,7 @@ public enum CNotchDirection
     Default,
     Grain, //3个方向需要一样
     User, //3个方向不一样
-    In,
     Auto = Default,
+    In = Default,
     Custom = User
 }
