@@ -399,6 +399,9 @@ internal static class CIntegrityController
 
 internal static class PathGroupExtensions { public static CPath GetPath(this List<CPath> paths, List<bool> isStarts, bool isClosed) => CPath.Join(paths, isStarts, isClosed); }
 
+/// <summary>The paths the segments chain into (CSegment.GetPath).</summary>
+public static class SegmentMergeExtensions { public static List<CPath> Merge(this List<CSegment> segments, bool setClose, bool useClone) => CSegment.GetPath(segments, setClose, useClone); }
+
 internal static class GMath
 {
     /// <summary>True when the polyline through the points crosses the line between the first two of line.</summary>

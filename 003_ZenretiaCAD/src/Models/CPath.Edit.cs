@@ -148,7 +148,7 @@ namespace Zenretia.CAD.Models
 
 			if (this.IsClosed)
 			{
-				if (Empty(this))
+				if (this.IsEmpty)
 				{
 					SetEmptyEdge(this);
 				}

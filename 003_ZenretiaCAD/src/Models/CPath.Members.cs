@@ -598,6 +598,9 @@ public partial class CPath
 
     public IEnumerable<Vector2d> GetCornerPoints() => Vertices().Select(v => v.Position);
 
+    /// <summary>The points of the path flattened at appScale.</summary>
+    public IEnumerable<Vector2d> Vertices(double appScale) => AsPositions(appScale);
+
     public Vector2d? GetCenterPoint() => IsEmpty ? null : Bounds.Center();
 
     public Vector2d? GetExtremeStart() => Start;
@@ -1310,8 +1313,6 @@ public partial class CPath
 
     private void SetOutsideLines(Vector2d point) => InsertVertex(point, false);
 
-    private static bool Empty(CPath path) => path.IsEmpty;
-
     private static void SetEmptyEdge(CPath path) => path.Invalidate();
 
     private static void SetLine(CVertex vertex, Vector2d position) => vertex.Position = position;
@@ -1515,6 +1516,29 @@ public partial class CPath
         var groups = GetGroup(all);
         return groups.Count == 1 ? Join(groups[0].Item1, groups[0].Item2, isClosed || groups[0].Item3) : null;
     }
+
+    /// <summary>The path as a NetTopologySuite geometry: a polygon when closed, a line string when open, empty without two points.</summary>
+    public NetTopologySuite.Geometries.Geometry ToGeometry()
+    {
+        var factory = NetTopologySuite.NtsGeometryServices.Instance.CreateGeometryFactory();
+        var coordinates = AsPositions().Select(p => p.ToCoordinate()).ToList();
+        if (coordinates.Count < 2)
+            return factory.CreateLineString();
+        if (IsClosed && coordinates.Count >= 3)
+        {
+            if (!coordinates[0].Equals2D(coordinates[^1]))
+                coordinates.Add(coordinates[0].Copy());
+            return factory.CreatePolygon(coordinates.ToArray());
+        }
+        return factory.CreateLineString(coordinates.ToArray());
+    }
+
+    public NetTopologySuite.Geometries.Geometry Shape => ToGeometry();
+
+    public CSegment? MirrorLine => MirrorSegment;
+
+    /// <summary>A new path without segments.</summary>
+    public static CPath Empty => new();
 
     /// <summary>A straight line from start to end.</summary>
     public CPath(Vector2d start, Vector2d end) : this(CSegment.CreateLine(start, end)) { }

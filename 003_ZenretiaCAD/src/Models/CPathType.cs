@@ -10,5 +10,7 @@ public enum CPathType
     Curve,
     Polyline,
     Path,
-    Section
+    Section,
+    Cut,
+    InnerCut
 }
