@@ -1,5 +1,4 @@
 using DynamicData;
-using ReactiveUI.Primitives;
 using Splat;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -8,7 +7,6 @@ using System.Text;
 using System.Windows;
 using Zenretia.Common.User;
 using Zenretia.Login;
-using Zenretia.Login.Logic;
 using Zenretia.Login.Models;
 using Zenretia.Login.Services;
 using Zenretia.Nest.Configurations;
@@ -28,7 +26,7 @@ public class AboutViewModel : ReactiveObject
   private readonly ObservableCollection<LicenseInfo> _licenseList;
   public ObservableCollection<LicenseInfo> LicenseList => _licenseList;
   public bool isLicense;
-  [Reactive] public LincenseData SelectedLincense { get; set; }
+  [Reactive] public LicenseInfo SelectedLincense { get; set; }
   [Reactive] public bool IsEnableChange { get; set; } = false;
 
   readonly ZenretiaLoginService _loginService;
@@ -51,7 +49,7 @@ public class AboutViewModel : ReactiveObject
     GetLincenses();
 
     var version = Assembly.GetEntryAssembly()?.GetName().Version;
-    Version = $"{LanguageSettings.Resources.master_aboutNest} Nester v{version}";
+    Version = $"{Resources.Strings.About} Nester v{version}";
 
     this.WhenAnyValue(x => x.SelectedLincense)
       .WhereNotNull()
@@ -93,7 +91,7 @@ public class AboutViewModel : ReactiveObject
   {
     if (CurrentLicense.IsUsing) return;
 
-    ResultCode? result = _loginService?.IsCheckedNecessaryValue(LincenseData.Convert(CurrentLicense), false);
+    ResultCode? result = _loginService?.IsCheckedNecessaryValue(CurrentLicense, false);
 
     if (result == ResultCode.Success)
     {
@@ -102,16 +100,16 @@ public class AboutViewModel : ReactiveObject
     }
 
 
-    if (result == ResultCode.CurrentLincenseAlreadyRegisted)
+    if (result == ResultCode.Use)
     {
       var sb = new StringBuilder();
-      sb.Append(LanguageSettings.Resources.login_errorCode15);
-      sb.Append(LanguageSettings.Resources.login_warning_anotherLicense);
-      var res = MessageBox.Show(sb.ToString(), LanguageSettings.Resources.uttunest_notification,
+      sb.Append(Login.Properties.Resources.It_is_using_on_another_PC);
+      sb.Append(Login.Properties.Resources.Do_you_want_to_force_logout_and_use_your_current_PC);
+      var res = MessageBox.Show(sb.ToString(), Login.Properties.Resources.Notice,
                                 MessageBoxButton.OKCancel, MessageBoxImage.Information);
       if (res == MessageBoxResult.OK)
       {
-        result = _loginService?.IsCheckedNecessaryValue(LincenseData.Convert(CurrentLicense), true);
+        result = _loginService?.IsCheckedNecessaryValue(CurrentLicense, true);
       }
 
       if (result == ResultCode.Success)
@@ -127,7 +125,6 @@ public class AboutViewModel : ReactiveObject
     if (_loginService is null) return;
 
     var lincenses = _loginService.GetLicense(out var isLogin)
-                                 .Where(x => x.OName == "")
                                  .ToList();
 
     if (isLogin)
@@ -138,7 +135,7 @@ public class AboutViewModel : ReactiveObject
         if (current is not null)
         {
           onInit = true;
-          if (_loginService.IsCheckedNecessaryValue(LincenseData.Convert(current), false) == ResultCode.Success)
+          if (_loginService.IsCheckedNecessaryValue(current, false) == ResultCode.Success)
           {
             GetLincenses();
             return;
@@ -150,7 +147,7 @@ public class AboutViewModel : ReactiveObject
     _licenseList.Clear();
     _licenseList.Add(lincenses.Select(x => new LicenseInfo(x)));
 
-    SelectedLincense = CurrentLicense = _licenseList.FirstOrDefault(x => x.IsUsing, _licenseList.ElementAt(0));
+    SelectedLincense = CurrentLicense = _licenseList.FirstOrDefault(x => x.IsUsing) ?? _licenseList.FirstOrDefault();
     ShowLicenseList = _licenseList.Any();
   }
 }

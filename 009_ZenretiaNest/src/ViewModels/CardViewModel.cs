@@ -1,5 +1,4 @@
 using ReactiveUI;
-using ReactiveUI.Primitives;
 using ReactiveValidation;
 using SkiaSharp;
 using SkiaSharp.RichTextKit;

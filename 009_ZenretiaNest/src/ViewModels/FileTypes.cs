@@ -61,6 +61,10 @@ public class FileTypes
         ContentTypes = [StandardMediaType.Tiff]
     };
 
+    public const string Text = ".txt";
+
+    public const string TextExtension = "Text file";
+
     public static FileType ZenretiaNest => _zenretiaNest;
 
     public static FileType ZenretiaCAD => _zenretiaCAD;

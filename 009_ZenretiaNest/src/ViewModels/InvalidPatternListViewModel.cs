@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using Zenretia.Common.Constants;
+using Zenretia.Nest.Resources;
 using Zenretia.Interface;
 
 namespace Zenretia.Nest.ViewModels;
@@ -31,8 +31,8 @@ public partial class InvalidPatternListViewModel : ReactiveObject, IContext
 	public void SaveText()
 	{
 		string s = string.IsNullOrEmpty(_filePath)
-			? DialogTitles.InvalidPattern
-			: $"{Path.GetFileNameWithoutExtension(_filePath)}_invalid_pattern{DialogTitles.InvalidPattern}";
+			? Strings.Invalid_patterns
+			: $"{Path.GetFileNameWithoutExtension(_filePath)}_invalid_pattern{Strings.Invalid_patterns}";
 
 		bool? result = default;
 		SaveFileDialog? fileDialog = default;
@@ -58,7 +58,7 @@ public partial class InvalidPatternListViewModel : ReactiveObject, IContext
 	}
 
 	[ReactiveCommand]
-	public void Close() => this.DialogService.Close(this, false);
+	public void Close() => this.DialogService.Close(this);
 
 	public void ShowDialog(List<string> patternNames, string filePath)
 	{
@@ -66,10 +66,10 @@ public partial class InvalidPatternListViewModel : ReactiveObject, IContext
 		_filePath = filePath;
 
 		this.DialogService.Show(
-			viewModel: this,
-			windowTitle: DialogTitles.InvalidPattern,
-			resizeMode: System.Windows.ResizeMode.CanResize,
-			minSize: new(ItemWidths.SP5x4, ItemWidths.SP5x5),
-			maxSize: new(ItemWidths.BA4x5, ItemWidths.BA4x6));
+			this,
+			Strings.Invalid_patterns,
+			System.Windows.ResizeMode.CanResize,
+			new(640, 800),
+			new(320, 400));
 	}
 }

@@ -1,52 +1,60 @@
 using Zenretia.Common.User;
 using Zenretia.Login;
 using Zenretia.Login.Models;
-using Zenretia.Nest.Configurations;
+using Zenretia.Nest.Resources;
 
 namespace Zenretia.Nest.ViewModels;
 
 public class LicenseInfo : LincenseData
 {
-  public LicenseInfo(LincenseData data) : base(LincenseData.Convert(data))
+  public LicenseInfo(LincenseData data)
   {
-    OName = data.OName;
+    LicenseID = data.LicenseID;
+    Current = data.Current;
+    Use = data.Use;
+    PCInfo = data.PCInfo;
+    CurrentVersion = data.CurrentVersion;
+    DeviceID = data.DeviceID;
+    ProgramType = data.ProgramType;
     LicenseType = data.LicenseType;
-    LastDate = data.LastDate;
-    LocalTime = data.LocalTime;
-    RemainDays = data.RemainDays;
-    Status = data.Status;
-    UserID = data.UserID;
-    License = data.License;
-    IsUsing = data.IsUsing;
-    IsExpired = data.IsExpired;
+    PaymentType = data.PaymentType;
+    ExpirationDate = data.ExpirationDate;
+    SupportedVersion = data.SupportedVersion;
+    AccessList = data.AccessList;
   }
+
+  public DateTime LastDate => ExpirationDate;
+  public bool IsUsing => Use;
+  public bool IsExpired => ExpirationDate < DateTime.Now;
+  public bool IsTrial => LicenseType == LicenseType.Trial;
+
   public override string ToString()
   {
     string licType = LicenseType switch
     {
-      LicenseType.Ok => LanguageSettings.Resources.userLicState_onAccount,
-      LicenseType.OnPremise => LanguageSettings.Resources.userLicState_onLocal,
-      LicenseType.FreeTrial => LanguageSettings.Resources.userLicState_trial,
-      LicenseType.License => LanguageSettings.Resources.userLicState_onAccount,
-      _ => LanguageSettings.Resources.userLicState_notFound,
+      LicenseType.Personal => Strings.Personal_license,
+      LicenseType.Pro => Strings.Pro_license,
+      LicenseType.Enterprise => Strings.Enterprise_license,
+      LicenseType.Permanent => Strings.Permanent_license,
+      _ => Strings.License,
     };
 
-    if (!IsDisabled)
+    if (!IsExpired)
     {
-      if (IsActive)
+      if (IsUsing)
       {
-        if (License == OwnershipLicense.FreeTrial)
+        if (IsTrial)
         {
-          return $"{licType}-{LanguageSettings.Resources.Login_isFreelicWhenInstalled} ({LanguageSettings.Resources.Login_isOkWhenInstalled})";
+          return $"{licType} ({Strings.In_use})";
         }
 
-        return $"{licType} ({LastDate.ToShortDateString()} ~ {LanguageSettings.Resources.Login_isOkWhenInstalled})";
+        return $"{licType} ({LastDate.ToShortDateString()} ~ {Strings.In_use})";
       }
     }
 
-    if (License == OwnershipLicense.FreeTrial)
+    if (IsTrial)
     {
-      return $"{licType}-{LanguageSettings.Resources.Login_isFreelicWhenInstalled}";
+      return licType;
     }
 
     return $"{licType} ({LastDate.ToShortDateString()})";

@@ -7,7 +7,6 @@ using System.Reactive.Linq;
 using ActiproSoftware.Windows.DocumentManagement;
 using DynamicData;
 using ReactiveUI;
-using ReactiveUI.Primitives;
 using ReactiveUI.SourceGenerators;
 using Zenretia.Nest.Models;
 using Zenretia.UI.ViewModels;

@@ -17,7 +17,7 @@ public partial class NestingOptionsViewModel : ReactiveObject
         get => UseNfpEngine switch
         {
             true => NestingEngineTypes.NFP,
-            _ => NestingEngineTypes.GA
+            _ => NestingEngineTypes.Swarm
         };
         set => UseNfpEngine = (value == NestingEngineTypes.NFP);
     }
@@ -31,12 +31,12 @@ public partial class NestingOptionsViewModel : ReactiveObject
     [Reactive]
     public partial bool UseMaxTime { get; set; }
 
-    public Selection<int> MaxTime { get; } = new(Enumerable.Range(1, 60)) { Value = 10 };
+    public Selection<int> MaxTime { get; } = new(Enumerable.Range(1, 60)) { SelectedItem = 10 };
 
     [Reactive]
     public partial bool UseMaxIteration { get; set; }
 
-    public Selection<int> Iteration { get; } = new(Enumerable.Range(1, 200)) { Value = 100 };
+    public Selection<int> Iteration { get; } = new(Enumerable.Range(1, 200)) { SelectedItem = 100 };
 
     [Reactive]
     public partial bool UseTargetEfficiency { get; set; }
@@ -44,12 +44,12 @@ public partial class NestingOptionsViewModel : ReactiveObject
     [Reactive]
     public partial int TargetEfficiency { get; set; } = 95;
 
-    public NestingStopCriteria StopCriteria => new NestingStopCriteria(UseMaxTime, MaxTime.Value,
+    public NestingStopCriteria StopCriteria => NestingStopCriteria.Create(UseMaxTime, MaxTime.SelectedItem,
         UseTargetEfficiency, TargetEfficiency);
 
     public Selection<double> MutationRate { get; } = new(Enumerable.Range(0, 30).Select(a => a / 100.0))
     {
-        Value = 0.1
+        SelectedItem = 0.1
     };
 
     [Reactive]

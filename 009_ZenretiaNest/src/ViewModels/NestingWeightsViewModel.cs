@@ -30,10 +30,10 @@ namespace Zenretia.Nest.ViewModels
         {
             return new NestWeights
             {
-                EfficiencyWeight = Efficiency,
-                XWeight = MinX,
-                CenterWeight = Centroid,
-                BorderlandWeight = Borderland
+                Efficiency = Efficiency,
+                MinX = MinX,
+                Centroid = Centroid,
+                Borderland = Borderland
             };
         }
     }

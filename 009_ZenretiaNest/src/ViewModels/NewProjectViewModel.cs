@@ -1,7 +1,6 @@
 using ActiproSoftware.Windows.Controls.Wizard;
 
 using ReactiveUI;
-using ReactiveUI.Primitives;
 using ReactiveUI.SourceGenerators;
 
 using System.Linq;

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using ReactiveUI;
-using ReactiveUI.Primitives;
 using ReactiveUI.SourceGenerators;
 using Zenretia.CAD.Models;
 using Zenretia.Nest.Configurations;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Zenretia.Nest.Configurations;
+using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.ViewModels
 {
@@ -51,23 +52,23 @@ namespace Zenretia.Nest.ViewModels
 
         private void LoadSettings()
         {
-            TextPen = SettingsRepository.GetCurrent().TextPen;
-            NotchPen = SettingsRepository.GetCurrent().NotchPen;
-            InternalPen = SettingsRepository.GetCurrent().InternalPen;
-            BoundaryPen = SettingsRepository.GetCurrent().BoundaryPen;
-            PunchHolePen = SettingsRepository.GetCurrent().PunchHolePen;
-            LabelPen = SettingsRepository.GetCurrent().LabelPen;
+            TextPen = MkSettings.Default.TextPen;
+            NotchPen = MkSettings.Default.NotchPen;
+            InternalPen = MkSettings.Default.InternalPen;
+            BoundaryPen = MkSettings.Default.BoundaryPen;
+            PunchHolePen = MkSettings.Default.PunchHolePen;
+            LabelPen = MkSettings.Default.LabelPen;
         }
 
         private void SaveSettings()
         {
-            SettingsRepository.GetCurrent().TextPen = TextPen;
-            SettingsRepository.GetCurrent().LabelPen = LabelPen;
-            SettingsRepository.GetCurrent().PunchHolePen = PunchHolePen;
-            SettingsRepository.GetCurrent().BoundaryPen = BoundaryPen;
-            SettingsRepository.GetCurrent().InternalPen = InternalPen;
-            SettingsRepository.GetCurrent().NotchPen = NotchPen;
-            SettingsRepository.GetCurrent().Save();
+            MkSettings.Default.TextPen = TextPen;
+            MkSettings.Default.LabelPen = LabelPen;
+            MkSettings.Default.PunchHolePen = PunchHolePen;
+            MkSettings.Default.BoundaryPen = BoundaryPen;
+            MkSettings.Default.InternalPen = InternalPen;
+            MkSettings.Default.NotchPen = NotchPen;
+            MkSettings.Default.Save();
         }
 
         public List<int> AvailablePens => _availablePens;
@@ -79,12 +80,12 @@ namespace Zenretia.Nest.ViewModels
         private void Submit()
         {
             SaveSettings();
-            Dialog.DialogResult = true;
+            Dialog.Result = true;
         }
 
         private void Cancel()
         {
-            Dialog.DialogResult = false;
+            Dialog.Result = false;
         }
     }
 }

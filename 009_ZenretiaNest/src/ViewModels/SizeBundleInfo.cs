@@ -12,7 +12,6 @@ using Zenretia.Interface;
 using Zenretia.Nest.Messages;
 using Zenretia.Login;
 using ReactiveUI;
-using ReactiveUI.Primitives;
 using ReactiveUI.SourceGenerators;
 using System.Diagnostics.CodeAnalysis;
 
@@ -50,11 +49,11 @@ namespace Zenretia.Nest.ViewModels
 		public static CCollection<SizeBundleInfo> Create(MkSizeBundle sizeBundle)
 		{
 			CCollection<SizeBundleInfo> sizeInfos = new CCollection<SizeBundleInfo>();
-			var customSizes = sizeBundle.ToDictionary();
+			var customSizes = sizeBundle.Items;
 
 			foreach (SizeBundleInfo size in customSizes.Select(kvp =>
 			{
-				SizeBundleInfo item = new SizeBundleInfo(kvp.Key.Value, kvp.Value.Amount, kvp.Key.IsDefault);
+				SizeBundleInfo item = new SizeBundleInfo(kvp.Key.Name, kvp.Value.Total, kvp.Key.IsSample);
 
 				item.updating = true;
 
@@ -72,7 +71,7 @@ namespace Zenretia.Nest.ViewModels
 
 		public static MkSizeBundle Create(CCollection<SizeBundleInfo> sizeinfos)
 		{
-			var customSizes = sizeinfos.ToDictionary(item => item.Size.ToMkSize(item.IsDefault), item => {
+			var customSizes = sizeinfos.ToDictionary(item => new MkSize(item.Size, item.IsDefault), item => {
 				return new SizeBundleItem((int)item.Total!, (int)item.Normal!, (int)item.Reverse!);
 			});
 

@@ -1,6 +1,4 @@
-using FSO.WpfEx;
 using ReactiveUI;
-using ReactiveUI.Primitives;
 using ReactiveUI.SourceGenerators;
 using System;
 using System.Collections.ObjectModel;
@@ -9,15 +7,9 @@ using System.Reactive.Linq;
 using System.Windows;
 using Zenretia.Interface;
 using Zenretia.Nest.Configurations;
-using Zenretia.Font;
 using Microsoft.Extensions.DependencyInjection;
-using Zenretia.CommonEx;
-using Zenretia.Log.Common;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Views;
-using Zenretia.Models;
-using Zenretia.Twins;
-using Zenretia.UI.Models;
 
 namespace Zenretia.Nest.ViewModels;
 
@@ -29,11 +21,11 @@ public partial class SizeEditControlViewModel : ReactiveObject, IContext
     /// <summary>
     /// 型体组合
     /// </summary>
-    [Reactive] public partial ObservableCollection<SizeBundleInfo> SizeBundles { get; private set; }
+    [Reactive] public partial CCollection<SizeBundleInfo> SizeBundles { get; private set; }
     /// <summary>
     /// 型体覆盖范围
     /// </summary>
-    [Reactive] public partial ObservableCollection<SizeGroupInfo> SizeGroups { get; private set; }
+    [Reactive] public partial CCollection<SizeGroupInfo> SizeGroups { get; private set; }
     /// <summary>
     /// 选定的型体覆盖范围
     /// </summary>
@@ -64,8 +56,8 @@ public partial class SizeEditControlViewModel : ReactiveObject, IContext
 
     public SizeEditControlViewModel()
     {
-        SizeBundles = new ObservableCollection<SizeBundleInfo>();
-        SizeGroups = new ObservableCollection<SizeGroupInfo>();
+        SizeBundles = new CCollection<SizeBundleInfo>();
+        SizeGroups = new CCollection<SizeGroupInfo>();
         SelectedSizeGroups = new ObservableCollection<SizeGroupInfo>();
         CanEditTotal = true;
     }
@@ -74,9 +66,9 @@ public partial class SizeEditControlViewModel : ReactiveObject, IContext
     {
         if (SizeGroups.Count > 0)
         {
-            FSO.LogEx.Error.FSOMessageBox.Show(
-                this.Str("使用宽型体模式重排时,无法编辑以下字段.\n使用网格视图,用户控制型体数量,配比即可设置型体数量.\n或是在【型体编辑】面板中删除型体组合以还原宽楦重排."),
-                this.Str("型体编辑"),
+            MessageBox.Show(
+                "使用宽型体模式重排时,无法编辑以下字段.\n使用网格视图,用户控制型体数量,配比即可设置型体数量.\n或是在【型体编辑】面板中删除型体组合以还原宽楦重排.",
+                "型体编辑",
                 MessageBoxButton.OK, MessageBoxImage.Information);
             return false;
         }
@@ -122,7 +114,7 @@ public partial class SizeEditControlViewModel : ReactiveObject, IContext
     [ReactiveCommand]
     public void AddSizeGroup()
     {
-        App.Current.Services.GetRequiredService<SizeGroupAddViewModel>().Open(SizeBundles, SizeGroups, _sampleSize);
+        App.Current.Services.GetRequiredService<SizeGroupAddViewModel>().ShowDialog(SizeBundles, SizeGroups, _sampleSize);
     }
 
 
@@ -143,7 +135,7 @@ public partial class SizeEditControlViewModel : ReactiveObject, IContext
     /// </summary>
     /// <param name="bundle"></param>
     /// <param name="group"></param>
-    public void Update(ObservableCollection<SizeBundleInfo> bundle, ObservableCollection<SizeGroupInfo> group, string sampleSize)
+    public void Update(CCollection<SizeBundleInfo> bundle, CCollection<SizeGroupInfo> group, string sampleSize)
     {
         this.SizeBundles = bundle;
         this.SizeGroups = group;

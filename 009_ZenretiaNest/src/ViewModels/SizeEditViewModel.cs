@@ -1,5 +1,4 @@
 using ReactiveUI;
-using ReactiveUI.Primitives;
 using ReactiveUI.SourceGenerators;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -26,22 +25,22 @@ namespace Zenretia.Nest.ViewModels
 
 		public bool ShowDialog()
 		{
-			return DialogService.ShowDialog(this, LanguageSettings.SizeGroupsStr(29), ResizeMode.NoResize, winSize: new Size(350, 350), minWinSize: new Size(350, 350)) == true;
+			return DialogService.ShowDialog(this, Resources.Strings.SizeBundle, ResizeMode.NoResize, new Size(350, 350), new Size(350, 350)) == true;
 		}
 
 		[ReactiveCommand]
 		public void Apply()
 		{
-			CCollection<SizeBundleInfo> info = SizeEdit.GetBundleInfo();
+			CCollection<SizeBundleInfo> info = SizeEdit.SizeBundles;
 			if (info.Any(a => a.Total == null || a.Normal == null || a.Reverse == null)) return;
 
-			DialogService.CloseDialog(this, true);
+			DialogService.SetResult(this, true);
 		}
 
 		[ReactiveCommand]
 		public void Cancel()
 		{
-			DialogService.CloseDialog(this, false);
+			DialogService.Close(this);
 		}
 	}
 }

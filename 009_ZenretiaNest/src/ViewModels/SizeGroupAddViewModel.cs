@@ -3,7 +3,6 @@ using ReactiveUI.SourceGenerators;
 using System.Reactive;
 using Zenretia.Interface;
 using Zenretia.Nest.Models;
-using Zenretia.SkiaSharp;
 
 namespace Zenretia.Nest.ViewModels
 {
@@ -32,14 +31,14 @@ namespace Zenretia.Nest.ViewModels
     [ReactiveCommand]
     public void Add()
     {
-      if (SizeGroupAdds.All(f => f.NormalCount + f.ReverseCount == 0)) return;
+      if (SizeGroupAdds.All(f => f.Normal + f.Reverse == 0)) return;
 
       var sizeGroups = SizeGroups;
 
       var sizeGroup = new SizeGroupInfo();
 
       foreach (var mkSizeGroup in SizeGroupAdds
-        .Where(f => f.NormalCount > 0 || f.ReverseCount > 0)
+        .Where(f => f.Normal > 0 || f.Reverse > 0)
         .SelectMany(_toSizeGroups)
         )
       {
@@ -50,22 +49,22 @@ namespace Zenretia.Nest.ViewModels
 
       _getLoss();
 
-      if (SizeGroupAdds.All(f => f.ReverseOddNumber + f.ReverseEvenNumber == 0)) PrivateDialogService.CloseContext(this, true);
+      if (SizeGroupAdds.All(f => f.ReverseMax + f.NormalMax == 0)) PrivateDialogService.SetResult(this, true);
     }
 
     [ReactiveCommand]
-    public void Close() => PrivateDialogService.CloseContext(this, false);
+    public void Close() => PrivateDialogService.Close(this);
 
     [ReactiveCommand]
     public void NormalChanged(SizeGroupAddInfo s)
     {
-      SizeGroupAdds.Where(f => f != s).ForEach(f => f.NormalCount = s.NormalCount);
+      SizeGroupAdds.Where(f => f != s).ForEach(f => f.Normal = s.Normal);
     }
 
     [ReactiveCommand]
     public void ReverseChanged(SizeGroupAddInfo s)
     {
-      SizeGroupAdds.Where(f => f != s).ForEach(f => f.ReverseCount = s.ReverseCount);
+      SizeGroupAdds.Where(f => f != s).ForEach(f => f.Reverse = s.Reverse);
     }
 
     public bool ShowDialog(CCollection<SizeBundleInfo> bundles, CCollection<SizeGroupInfo> groups, string sampleSize)
@@ -76,9 +75,9 @@ namespace Zenretia.Nest.ViewModels
 
       _getLoss();
 
-      if (SizeGroupAdds.All(f => f.ReverseOddNumber + f.ReverseEvenNumber == 0)) return false;
+      if (SizeGroupAdds.All(f => f.ReverseMax + f.NormalMax == 0)) return false;
 
-      var result = PrivateDialogService.CreateAndShowDialog<SizeGroupAddView>(this);
+      var result = PrivateDialogService.ShowDialog(this);
 
       return result == true;
     }
@@ -86,7 +85,7 @@ namespace Zenretia.Nest.ViewModels
     private void _getLoss()
     {
       _sizes = [.. SizeBundles.Select(f => new MkSize(f.Size, f.Size == _sampleSize))];
-      _sizes.SetColors();
+      MkProject.UpdateSizeColors(_sizes);
 
       var groups = SizeGroups.SelectMany(f => f).GroupBy(f => f.Size);
 
@@ -95,10 +94,10 @@ namespace Zenretia.Nest.ViewModels
       foreach (var bundle in SizeBundles.Select(f =>
       {
         var group = groups.FirstOrDefault(g => g.Key == f.Size);
-        var reverseCount = (int)f.NesOddCount - (group == null ? 0 : group.Where(s => s.Reverse).Sum(s => s.Count));
-        var normalCount = (int)f.NesEvenCount - (group == null ? 0 : group.Where(s => s.Reverse == false).Sum(s => s.Count));
+        var reverseCount = (int)f.Reverse - (group == null ? 0 : group.Where(s => !s.IsNormal).Sum(s => s.Count));
+        var normalCount = (int)f.Normal - (group == null ? 0 : group.Where(s => s.IsNormal).Sum(s => s.Count));
 
-        return new SizeGroupAddInfo(f.Size, reverseCount, normalCount);
+        return new SizeGroupAddInfo(f.Size, normalCount, reverseCount);
       }))
       {
         sizeGroupAdds.Add(bundle);
@@ -110,11 +109,11 @@ namespace Zenretia.Nest.ViewModels
     private IEnumerable<MkSizeGroup> _toSizeGroups(SizeGroupAddInfo info)
     {
       var sizeGroups = new List<MkSizeGroup>();
-      var color = _sizes.First(f => f.Size == info.Size).Color;
+      var color = _sizes.First(f => f.Name == info.Size).Color;
 
-      if (info.NormalCount > 0) sizeGroups.Add(new MkSizeGroup(info.Size, true, (int)info.NormalCount.Value, color));
+      if (info.Normal > 0) sizeGroups.Add(new MkSizeGroup(info.Size, true, (int)info.Normal.Value, color));
 
-      if (info.ReverseCount > 0) sizeGroups.Add(new MkSizeGroup(info.Size, false, (int)info.ReverseCount.Value, color.WithAlpha(128)));
+      if (info.Reverse > 0) sizeGroups.Add(new MkSizeGroup(info.Size, false, (int)info.Reverse.Value, color.WithAlpha(128)));
 
       return sizeGroups;
     }

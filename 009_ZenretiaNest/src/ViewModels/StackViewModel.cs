@@ -16,7 +16,6 @@ using Zenretia.SkiaSharp;
 using Zenretia.UI.ViewModels;
 using Zenretia.Windows;
 using ReactiveUI;
-using ReactiveUI.Primitives;
 using ReactiveUI.SourceGenerators;
 using Zenretia.Common;
 using Zenretia.Geometrics.Extensions;
