@@ -1665,7 +1665,7 @@ public class CEdge : CObject, IDirectionObject
         }
     }
 
-    [Browsable(false)] public CBezier? Curve => this.Bezier;
+    [Browsable(false)] public CBezier? Curve => this.GetBezier();
     [Browsable(false)] public CBezier? BaseCurve => this.GetBezier();
 
     public CSegment? TakeSegment() => this.Segment;
@@ -1734,4 +1734,7 @@ public class CEdge : CObject, IDirectionObject
         if (this.NextKnob is not null && edge.NextKnob is not null) this.NextKnob.Position = edge.NextKnob.Position;
         this.CopyCacheFrom(edge);
     }
+
+    [Browsable(false)] public bool IsDirty { get; private set; }
+    public void SetIsDirty(bool value) => this.IsDirty = value;
 }
