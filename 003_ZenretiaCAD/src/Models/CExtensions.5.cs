@@ -105,7 +105,7 @@ public static partial class CExtensions
                     closedCoords.Add(closedCoords[0]);
                 }
 
-                var polygon = new Polygon(new LinearRing(closedCoords.ToArray()));
+                var polygon = new NetTopologySuite.Geometries.Polygon(new LinearRing(closedCoords.ToArray()));
                 var probeInside = polygon.Contains(sideProbe);
                 var sameSide = new List<Geometry>();
                 var parts = rings.Geometries;

@@ -149,7 +149,7 @@ namespace Zenretia.CAD.Models
                 var buffer = GeometryFactory.Default.CreatePolygon(ring).Buffer(offsetDistance, new BufferParameters { JoinStyle = JoinStyle.Mitre });
                 // Only the outer ring of the buffer is used. If buffering yields nothing, the
                 // unbuffered polygon is tested.
-                if (buffer is Polygon { IsEmpty: false } polygon) {
+                if (buffer is NetTopologySuite.Geometries.Polygon { IsEmpty: false } polygon) {
                     polygonPoints = polygon.Shell.Coordinates.Select(c => c.ToVector2d()).ToList();
                 }
             }
