@@ -6,6 +6,8 @@ using Topten.RichTextKit;
 using Zenretia.CAD.Models;
 using Zenretia.Geometrics;
 using Zenretia.Nest.Models;
+using Zenretia.Nest.Painting;
+using PlotterSettings = Zenretia.Nest.Models.MkSettings;
 using Zenretia.Numerics;
 using Zenretia.Plotting.Hpgl;
 using Zenretia.Plotting.Hpgl.IO;
@@ -103,14 +105,14 @@ public partial class HpglExporter
 
         if (EachPieceOneByOne)
         {
-            foreach (MkPart part in marker.Parts)
+            foreach (MkPart part in marker.Places)
             {
                 ExportPartToCutter(part);
             }
         }
         else
         {
-            foreach (MkPart part in marker.Parts)
+            foreach (MkPart part in marker.Places)
             {
                 ExportPartToCutter(part);
             }
@@ -119,9 +121,9 @@ public partial class HpglExporter
         _builder.ResetTransform();
         double maxRight = 0.0;
 
-        foreach (MkPart part in marker.Parts)
+        foreach (MkPart part in marker.Places)
         {
-            BoundsD bounds = part.Bounds;
+            BoundsD bounds = part.PlaceBounds;
             double right = bounds.MaxX;
 
             if (right > maxRight)
@@ -600,7 +602,7 @@ public partial class HpglExporter
 
         for (int i = 0; i < points.Length - 1; i++)
         {
-            length += (points[i + 1] - points[i]).Length();
+            length += (points[i + 1] - points[i]).Length;
         }
 
         double[] dashLengths = pattern.Where(it => it > Tolerance).ToArray();
@@ -649,7 +651,7 @@ public partial class HpglExporter
             Vector2d start = points[index];
             Vector2d end = points[index + 1];
             Vector2d segment = end - start;
-            double segmentLength = segment.Length();
+            double segmentLength = segment.Length;
 
             if (segmentLength < Tolerance)
             {
@@ -702,7 +704,7 @@ public partial class HpglExporter
 
             for (int i = 0; i < it.Points.Count - 1; i++)
             {
-                total += (it.Points[i + 1] - it.Points[i]).Length();
+                total += (it.Points[i + 1] - it.Points[i]).Length;
             }
 
             return total < 0.1;
@@ -751,7 +753,7 @@ public partial class HpglExporter
         {
             Vector2d delta = points[i + 1] - points[i];
 
-            if (!(delta.Length() < Tolerance))
+            if (!(delta.Length < Tolerance))
             {
                 lines.Add(new CLine(points[i], points[i + 1]));
             }

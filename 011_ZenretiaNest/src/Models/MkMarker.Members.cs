@@ -19,6 +19,7 @@ public partial class MkMarker
     public NestCache NestCache => _cache;
     public MkProject.PartCollection Values => _parts;
     public MkMeasure Solution => Measure;
+    public MkMeasure Layout => Measure;
     public MkMeasure GetMeasure() => Measure;
 
     /// <summary>The measure of the places, or null once a change has made it stale.</summary>

@@ -38,7 +38,7 @@ public partial class MkPart : MkObject
     private int reversePlaceCount;
     private bool isSelected;
     private bool flip;
-    private Zenretia.CAD.Models.PieceRotation rotation = Zenretia.CAD.Models.PieceRotation.Oneway;
+    private Zenretia.CAD.Models.PieceRotation rotation = Zenretia.CAD.Models.PieceRotation.Default;
     private double angle;
     private double buffer;
     private Vector2d offset;
@@ -887,16 +887,16 @@ public partial class MkPart : MkObject
 
     public IEnumerable<double> AllowedAngles()
     {
-        if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Oneway)
+        if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Default)
         {
             yield return this.Angle;
         }
-        else if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Twoway)
+        else if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Flip)
         {
             yield return this.Angle;
             yield return Tools.ModulusDouble(this.Angle + 180);
         }
-        else if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Fourway)
+        else if (this.Rotation == Zenretia.CAD.Models.PieceRotation.Double)
         {
             yield return this.Angle;
             yield return Tools.ModulusDouble(this.Angle + 90);

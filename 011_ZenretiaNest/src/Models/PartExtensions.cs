@@ -63,5 +63,5 @@ public static class MkMarkerExtensions
     public static Dictionary<MkSize, SizeBundleItem> CreateBundle(this MkMarker marker) => marker.SizeBundle.Items;
 
     /// <summary>Millimetres in one of the unit.</summary>
-    public static double ToMillimeterFactor(this Zenretia.Common.LengthUnit unit) => unit.Factor();
+    public static double ToMillimeterFactor(this Zenretia.Common.LengthUnit unit) => Zenretia.Common.LengthUnitExtensions.Factor(unit);
 }

@@ -5,6 +5,7 @@ public class SizeBundleItem(int total, int normal, int reverse)
     public int Normal { get; set; } = normal;
     public int Reverse { get; set; } = reverse;
     public int Count => Total;
+    public int Quantity => Total;
     public int Division => Total;
     public int BundleSize => Normal;
     public int PartialBundleSize => Reverse;

@@ -286,7 +286,9 @@ public partial class UndoContext
         Array.Sort(parts, static (a, b) => a.Rotation.CompareTo(b.Rotation));
         foreach (var part in parts)
         {
-            var q = part.PlaceAngle;
+            var q = part.PlaceAngle + (
+                        part.Rotation == PieceRotation.NoFlipRotationClockwise90 ? +ClipperMath.Epsilon :
+                        part.Rotation == PieceRotation.NoFlipRotationCounterClockwise90 ? -ClipperMath.Epsilon : 0);
             var v = SetPlaceFlipOffset(part, !part.IsPlaceFlipped, part.Shift64);
             if (v is not VoidMemento) yield return v;
             v = SetPlaceAngleOffset(part, q, part.Shift64);
