@@ -14,16 +14,16 @@ namespace Zenretia.Nest.IO
     {
       MkPart sample;
 
-      var firstSizeName = sizes.First(s => s.IsUnitSize()).Name;
+      var firstSizeName = sizes.First(s => s.IsBase).Name;
 
       var parts = new List<MkPart>();
 
       foreach (var piecesInGroup in piecesList)
       {
-        var firstPiece = piecesInGroup.FirstOrDefault(p => p.Name() == firstSizeName)
+        var firstPiece = piecesInGroup.FirstOrDefault(p => p.Info.Size == firstSizeName)
           ?? piecesInGroup.First();
 
-        MkPart firstPart = MakePart(firstPiece, sizes.Single(s => s.Name == firstPiece.Name()), 
+        MkPart firstPart = MakePart(firstPiece, sizes.Single(s => s.Name == firstPiece.Info.Size), 
           sizeBundle);
 
         parts.Add(firstPart);
@@ -32,7 +32,7 @@ namespace Zenretia.Nest.IO
         {
           sample = (piece == firstPiece ? null : firstPart);
 
-          var part = MakePart(piece, sizes.Single(s => s.Name == piece.Name()),
+          var part = MakePart(piece, sizes.Single(s => s.Name == piece.Info.Size),
             sizeBundle, sample);
 
           parts.Add(part);
@@ -45,13 +45,13 @@ namespace Zenretia.Nest.IO
     protected static MkPart MakePart(CPiece piece, MkSize size, 
       MkSizeBundle sizeBundle, MkPart sample = null)
     {
-      var shape = piece.GetPieceShape();
+      var shape = MkPieceShape.From(piece);
 
       var weight = (shape == null
         ? 0
         : shape.GetWeight(sample == null ? null : sample.unitWeight));
 
-      var demand = piece.Quantity() * Convert.ToInt32(sizeBundle[size]);
+      var demand = piece.Info.Quantity * Convert.ToInt32(sizeBundle.GetRatio(size));
 
       return new MkPart(size, shape, piece, weight, demand);
     }

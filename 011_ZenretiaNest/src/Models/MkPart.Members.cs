@@ -30,7 +30,7 @@ public partial class MkPart
     public double GetDocumentPartIndex() => Buffer;
 
     /// <summary>Pieces of this part a garment takes.</summary>
-    public int Multiplicity { get; set; } = 1;
+    public int Multiplicity => Master.ZenretiaPiece.Info.Quantity;
 
     public int FrontQuantity => NormalQuantity;
     public int OrderQuantity => TotalQuantity;
@@ -68,6 +68,7 @@ public partial class MkPart
     public int RemainingCount => Remaining;
     public bool IsOutOfMaker => IsOutOfMarker;
     public MkSize SourceEntity => Size;
+    public double unitWeight => DefaultAngle;
     public bool Highlighted => IsPlaceSelected;
     public bool IsChecked { get => IsPlaceSelected; set => IsPlaceSelected = value; }
     public bool AngleManual { get => IsPlaceAngleManual; set => IsPlaceAngleManual = value; }

@@ -801,7 +801,6 @@ public partial class MkPart : MkObject
         this.shape = shape;
         this.zenretiaPiece = zenretiaPiece;
         this.defaultAngle = defaultAngle;
-        this.Multiplicity = quantity;
     }
 
     public MkPart(MkPart part, bool flip, double angle = 0, MkPart master = null) :

@@ -231,5 +231,8 @@ public class MkPieceShape
     /// <summary>The outline of the piece.</summary>
     public SkiaSharp.SKPath GetSKPath() => Zenretia.Nest.Painting.PaintingExtensions.GetSKPath([Surface.Polygon]);
 
+    /// <summary>The initial angle of a graded piece, from the sample's when its shape has no grain line.</summary>
+    public double GetWeight(double? sampleAngle) => GetInitialAngle(sampleAngle);
+
     public static MkPieceShape From(Zenretia.CAD.Models.CPiece piece) => Zenretia.Nest.IO.MkPieceShapeBuilder.MakePieceShape(piece);
 }

@@ -9,25 +9,9 @@ public partial class MkProject
     /// <summary>The markers of a project file (see <see cref="ProjectReader"/>).</summary>
     public static List<MkMarker> MarkersFrom(ZipArchive archive) => ProjectReader.Load(archive);
 
-    /// <summary>
-    /// One master part for each size and each piece: of the graded forms of a piece, the one of the size,
-    /// else the first.
-    /// </summary>
-    static List<MkPart> MakePartListForSizes(List<MkSize> sizes, List<List<CPiece>> piecesList, MkSizeBundle sizeBundle)
-    {
-        var parts = new List<MkPart>();
-        foreach (var size in sizes)
-        {
-            foreach (var pieces in piecesList.Where(p => p.Count > 0))
-            {
-                var piece = pieces.FirstOrDefault(p => string.Equals(p.Info.Size, size.Name)) ?? pieces[0];
-                var shape = MkPieceShape.From(piece);
-                parts.Add(new MkPart(size, shape, piece, shape.GetInitialAngle(null), Math.Max(1, piece.Info.Quantity)));
-            }
-        }
-
-        return parts;
-    }
+    /// <summary>One master part for each size and each piece (see <see cref="MkPartBuilder"/>).</summary>
+    internal static List<MkPart> MakePartListForSizes(List<MkSize> sizes, List<List<CPiece>> piecesList, MkSizeBundle sizeBundle) =>
+        MkPartBuilder.MakeParts(sizes, piecesList, sizeBundle);
 
     static void DisposeDiagnostics(IEnumerable<MkPart> parts)
     {
@@ -41,4 +25,11 @@ public partial class MkProject
 
         static void RemoveDiagnose(List<string> details) => details.Clear();
     }
+}
+
+public static class MkSizeListExtensions
+{
+    /// <summary>The parts of the pieces in the sizes (see <see cref="MkPartBuilder"/>).</summary>
+    public static List<MkPart> PrepareGeometry(this List<MkSize> sizes, List<List<CPiece>> piecesList, MkSizeBundle sizeBundle) =>
+        MkPartBuilder.MakeParts(sizes, piecesList, sizeBundle);
 }
