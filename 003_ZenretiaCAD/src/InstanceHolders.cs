@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Zenretia;
 using Zenretia.CAD.Models;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
@@ -28,7 +29,7 @@ internal static class InstanceHolder136
     public static double GetLength(CEdge edge) => edge.Length;
     public static double ocn(CEdge edge) => edge.Length;
 }
-internal static class InstanceHolder1503 { public static void tgm<T>(List<T> list, T item) => list.Add(item); }
+internal static class InstanceHolder1503 { public static void tgm<T>(ICollection<T> list, T item) => list.Add(item); }
 internal static class InstanceHolder154 { public static Vector2d? StartPoint(CEdge edge) => edge.Start; }
 internal static class InstanceHolder155 { public static Vector2d? EndPoint(CEdge edge) => edge.End; }
 internal static class InstanceHolder156 { public static double LengthSquared(ref Vector2d v) => v.LengthSquared(); }
@@ -75,7 +76,7 @@ internal static class InstanceHolder201
     public static void Check(CSegment segment) => segment.EnsureGeometry();
 }
 internal static class InstanceHolder2012 { public static IEnumerable<Vector2d> rse(CPath path, int count) => path.SamplePoints(count); }
-internal static class InstanceHolder2022 { public static Vector2d[] rsg(CSection section, int count) => section.SamplePoints(count).ToArray(); }
+internal static class InstanceHolder2022 { public static Vector2d[] rsg(CSection section, int count) => section.GetDividePoints(count).ToArray(); }
 internal static class InstanceHolder203
 {
     public static double Min(double a, double b) => Math.Min(a, b);
@@ -115,7 +116,11 @@ internal static class InstanceHolder362 { public static bool otx(ref bool? value
 internal static class InstanceHolder38 { public static CPath nuy(CPath path, bool isPicking) => path.Clone(isPicking); }
 internal static class InstanceHolder3802 { public static IEnumerable<CObject> sfz(CEntity entity) => entity.Objects; }
 internal static class InstanceHolder39 { public static List<CPath> EmptyPath() => new(); }
-internal static class InstanceHolder390 { public static Vector2d owc(Vector2d v, double scale) => v * scale; }
+internal static class InstanceHolder390
+{
+    public static Vector2d owc(Vector2d v, double scale) => v * scale;
+    public static Vector2d owc(Vector2d v, Vector2d scale) => new(v.X * scale.X, v.Y * scale.Y);
+}
 internal static class InstanceHolder400 { public static double oww(ref double? value) => value!.Value; }
 internal static class InstanceHolder425 { public static int oyu(int a, int b) => Math.Max(a, b); }
 internal static class InstanceHolder428 { public static PathPoint oza() => new(); }
@@ -157,3 +162,176 @@ internal static class InstanceHolder59 { public static void SetEndVertex(CEdge e
 internal static class InstanceHolder62 { public static bool nwu(CPath path) => path.IsCounterClockwise; }
 internal static class InstanceHolder89 { public static List<CSegment> Create() => new(); }
 internal static class InstanceHolder99 { public static void nzq(CVertex vertex, CVertex origin) => vertex.CopyPattern(origin); }
+
+// The calls of the design's own operations (CDesign): candidate runs, piece keys, duplicate lines.
+internal static partial class AbsoluteMath { public static double mqw(double value) => Math.Abs(value); }
+internal static class InstanceHolder478 { public static int pcw(double value) => Math.Sign(value); }
+internal static class Marker084 { public static CurveCandidateRun vmn(CPath path, List<CEdge> edges, Dictionary<CEdge, CSection> sections, int start, int count, double turn) => CDesign.CreateCandidateRun(path, edges, sections, start, count, turn); }
+internal static class Marker085 { public static void vmp(List<CurveCandidateRun> runs, CurveCandidateRun run) => runs.Add(run); }
+internal static class SegmentIsClosed { public static bool otv(CSegment segment) => segment.IsClosed; }
+internal static class BoolChecks { public static bool nrm(ref bool? value) => value.GetValueOrDefault(); }
+internal static partial class EdgeEndVertex { public static CVertex? lqw(CEdge edge) => edge.NextVertex; }
+internal static class Marker086 { public static bool vmr(CVertex vertex) => CDesign.IsFreeVertex(vertex); }
+internal static class MirrorTest { public static bool lji(CSegment? segment) => segment?.IsMirror == true; }
+internal static class EdgeRunSlicer { public static List<CObject> uzu(List<CEdge> edges, Dictionary<CEdge, CSection> sections, int start, int count) => CDesign.CollectSectionObjects(edges, sections, start, count); }
+internal static class Marker092 { public static void vnd(List<StraightCandidateRun> runs, StraightCandidateRun run) => runs.Add(run); }
+internal static class Marker094 { public static void vnh(CEntity entity, CDesign? design) => entity.SetDesign(design); }
+internal static class DesignPieces { public static CCollection<CPiece> uvs(CDesign design) => design.Pieces; }
+internal static class Marker095 { public static bool vnj(CCollection<CPiece> pieces, CPiece piece) => pieces.Contains(piece); }
+internal static class PieceEntityAccess { public static CPieceData lky(CPiece piece) => piece.PieceData; }
+internal static class PieceIdReader { public static string lrw(CPieceData data) => data.Size; }
+internal static class PieceNameReader { public static string lrs(CPieceData data) => data.PieceName; }
+internal static class Marker005 { public static CStyleData vgl(CDesign design) => design.StyleData; }
+internal static class Marker020 { public static string vhp(CStyleData style) => style.SampleSize; }
+internal static class Marker042 { public static string vjh(string a, string b, string c, string d) => string.Concat(a, b, c, d); }
+internal static class InstanceHolder5142 { public static void sqh(CPieceData data, string name) => data.PieceName = name; }
+internal static class InstanceHolder5342 { public static void srv(CPieceData data, string size) => data.Size = size; }
+internal static partial class BuilderSource { public static System.Text.StringBuilder mcm() => new(); }
+internal static partial class StringAppender { public static System.Text.StringBuilder mco(System.Text.StringBuilder builder, string text) => builder.Append(text); }
+internal static partial class CharAppender { public static System.Text.StringBuilder mcs(System.Text.StringBuilder builder, char c) => builder.Append(c); }
+internal static partial class BuilderText { public static string mcu(System.Text.StringBuilder builder) => builder.ToString(); }
+internal static class BoolReader { public static bool vbj(in CDesign.LineMatch match) => match.Reversed; }
+internal static class FloatReader { public static double vbv(in CDesign.LineMatch match) => match.Weight; }
+internal static class Marker097 { public static bool vnn(CDesign.LineMatch left, CDesign.LineMatch right) => left.Equals(right); }
+internal static class Marker098 { public static bool vnp(in CDesign.LineMatch left, CDesign.LineMatch right) => left.Equals(right); }
+internal static partial class HashSeedProvider { public static EqualityComparer<bool> qdf() => EqualityComparer<bool>.Default; }
+internal static class DoubleHashSeed { public static EqualityComparer<double> qcl() => EqualityComparer<double>.Default; }
+internal static partial class HashMixer { public static int qdh(EqualityComparer<bool> comparer, bool value) => comparer.GetHashCode(value); }
+internal static class DoubleHasher { public static int qcn(EqualityComparer<double> comparer, double value) => comparer.GetHashCode(value); }
+internal static partial class BoolEquality { public static bool qdj(EqualityComparer<bool> comparer, bool a, bool b) => comparer.Equals(a, b); }
+internal static class DoubleEquality { public static bool qcv(EqualityComparer<double> comparer, double a, double b) => comparer.Equals(a, b); }
+internal static class Marker099 { public static CDesign.DelegateCache vnr() => new(); }
+internal static class Marker100 { public static bool vnt(CDesign.Candidate candidate) => candidate.IsClosed; }
+internal static class Marker101 { public static double vnv(CDesign.Candidate candidate) => candidate.Offset; }
+internal static class Marker102 { public static double vnx(CDesign.Candidate candidate) => candidate.Tolerance; }
+internal static class Marker103 { public static int vnz(CDesign.Candidate candidate) => candidate.Count; }
+internal static class ComponentCheck { public static bool lke(CEntity entity) => entity.IsStencil; }
+internal static class BoundsCalculator2 { public static BoundsD lpw(CEntity entity) => entity.Bounds; }
+internal static class EntityCast { public static CPiece? mms(CEntity entity) => entity.Piece; }
+internal static class Marker104 { public static void vob(CPiece piece) => piece.SetDesign(null); }
+internal static class PieceContents { public static CCollection<CEntity> lis(CPiece piece) => piece.Entities; }
+internal static class EntityListCounter { public static int mxc(CCollection<CEntity> entities) => entities.Count; }
+internal static class PieceSourceKey { public static string? plq(CPiece piece) => piece.GradedSource; }
+internal static class Marker030 { public static bool vij(string? a, string? b) => string.Equals(a, b); }
+internal static class Marker016 { public static bool vhh(char c) => char.IsDigit(c); }
+internal static partial class PathPositionReader { public static IEnumerable<CPosition> nin(CEntity entity) => entity.Positions(); }
+internal static class EndWidthReader { public static CLayer lki(CEntity entity) => entity.Layer; }
+internal static class LayerTypeResolver { public static CLayerType lkk(CLayer layer) => layer.Type; }
+internal static class EdgeKeyOf { public static int mmy(CPath path) => path.Index; }
+internal static class InterpolatedBuild { public static string ngv(ref DefaultInterpolatedStringHandler handler) => handler.ToStringAndClear(); }
+internal static class InterpolatedAppendLiteral { public static void ngr(ref DefaultInterpolatedStringHandler handler, string text) => handler.AppendLiteral(text); }
+internal static class StringComparer { public static bool kwj(string? a, string? b) => string.Equals(a, b); }
+internal static class Marker049 { public static bool vjv(CPath other, CPath path) => CDesign.ArePathsCoincident(other, path); }
+internal static class SkiaHelper
+{
+    public static Zenretia.CAD.Painting.CPainter CreateContext() => new();
+    public static SkiaSharp.SKAutoCanvasRestore RestoreSave(SkiaSharp.SKCanvas canvas, SkiaSharp.SKMatrix matrix)
+    {
+        var restore = new SkiaSharp.SKAutoCanvasRestore(canvas, true);
+        canvas.Concat(in matrix);
+        return restore;
+    }
+}
+internal static class RenderUtil { public static void RenderEntities(Zenretia.CAD.Painting.CPainter painter, SkiaSharp.SKCanvas canvas, CEntity[] entities) => painter.DrawStrokeEntities(canvas, entities, null); }
+internal static class ParameterSource
+{
+    /// <summary>
+    /// The turn at the neighbouring joint <paramref name="direction"/> steps away: none (-1) past the
+    /// end of an open path, nothing (0) where that joint is of the excluded rank.
+    /// </summary>
+    public static double uzm(int direction, ref CDesign.SampleState state)
+    {
+        int count = state.Values.Length, index = state.Start + direction * state.Limit;
+        if (index < 0 || index >= count)
+        {
+            if (!state.Closed || count == 0)
+                return -1;
+            index = (index % count + count) % count;
+        }
+        return state.Ranks[index] == state.Rank ? 0 : Math.Abs(state.Values[index]);
+    }
+}
+internal static partial class IntClamp { public static int poy(int value, int min, int max) => Math.Clamp(value, min, max); }
+internal static class RingIndexBuilder { public static RingRegionIndex vae(List<Vector2d> ring, double tolerance) => new(ring, tolerance); }
+internal static class RingRegionLookup { public static RingRegion uwu(RingRegionIndex region, Vector2d point) => region.Locate(point); }
+internal static class OutsideLeftKeys { public static HashSet<CObject> vag(OutsideElementResult result) => result.PartiallyOutside; }
+internal static class OutsideRightKeys { public static HashSet<CObject> vai(OutsideElementResult result) => result.FullyOutside; }
+internal static class SymbolEntityList { public static IEnumerable<CEntity> low(CSymbol symbol) => symbol.Entities; }
+internal static class ListAppender2 { public static void laz(List<Vector2d> points, IEnumerable<Vector2d> items) => points.AddRange(items); }
+internal static class ObjectPointReader { public static IEnumerable<Vector2d> uwg(CObject drawing) => CDesign.SampleObjectPoints(drawing); }
+internal static class TextPointSampler { public static IReadOnlyList<Vector2d> vak(CText text) => text.GetBounds().Corners(); }
+internal static class SymbolPointSampler { public static IReadOnlyList<Vector2d> vam(CSymbol symbol) => symbol.GetBounds().Corners(); }
+internal static class PointIteratorFactory { public static CDesign.PointIterator vav(int state) => new(state); }
+internal static class CandidateFactory { public static List<CDesign.Candidate> vax(List<CEntity> entities, double tolerance) => CDesign.BuildContourParts(entities, tolerance); }
+internal static class LineMatcher { public static CDesign.LineMatch vbh(CDesign.Candidate candidate, IEnumerable<CDesign.Candidate> others, double tolerance, bool requireAll) => CDesign.FindOverlap(candidate, others, tolerance, requireAll); }
+internal static class LineResultKey { public static HashSet<CObject> vbl(DuplicateLineResult result) => result.FullDuplicates; }
+internal static class LineResultValue { public static CObject vbn(CDesign.Candidate candidate) => candidate.Owner; }
+internal static class LineResultFailure { public static HashSet<CObject> vbx(DuplicateLineResult result) => result.PartialOverlaps; }
+internal static class GradingData { public static bool GetLockMode(CLayer layer) => layer.IsLocked; }
+
+// The calls of the frames (CFrame, CBitmap): geometry, path building and the attributes a clone copies.
+internal static class ahg { public static void mik(CBitmap bitmap) => bitmap.InvalidateGeometry(); }
+internal static class yt { public static double lrm(Vector2d a, Vector2d b) => (b - a).Length; }
+internal static class InstanceHolder4722 { public static CLayer snb(CLayerGroup group, CLayerType type) => group[type]; }
+internal static class PathBuilderFactory { public static SkiaSharp.SKPathBuilder lto() => new(); }
+internal static class PathMoveToWriter { public static void ltq(SkiaSharp.SKPathBuilder builder, SkiaSharp.SKPoint point) => builder.MoveTo(point); }
+internal static class PathLineToWriter { public static void ltu(SkiaSharp.SKPathBuilder builder, SkiaSharp.SKPoint point) => builder.LineTo(point); }
+internal static class SkPointConverter { public static SkiaSharp.SKPoint lmw(Vector2d v) => v.ToSKPoint(); }
+internal static class ayz { public static void nru(SkiaSharp.SKPathBuilder builder) => builder.Close(); }
+internal static class PathBuilderFinisher { public static SkiaSharp.SKPath lue(SkiaSharp.SKPathBuilder builder) => builder.Detach(); }
+internal static class asy { public static BoundsD nfr(List<Vector2d> points) => points.GetBounds(); }
+internal static class ConsoleMessage { public static double ToRadians(double degrees) => degrees.ToRadian(); }
+internal static class amy { public static Vector2d mtu(Vector2d center, Vector2d v, double angle) => center.Rotate(v, angle); }
+internal static class StartWidthWriter { public static void mri(CEntity entity, bool isVisible) => entity.IsVisible = isVisible; }
+internal static class StartColorWriter { public static void mrk(CEntity entity, bool isLocked) => entity.IsLocked = isLocked; }
+internal static class LayerWriter { public static void mro(CEntity entity, CLayer layer) => entity.Layer = layer; }
+internal static class alu { public static CLayer mrm(CEntity entity) => entity.Layer; }
+internal static class EndWidthWriter { public static void mrs(CEntity entity, int layerID) => entity.LayerID = layerID; }
+internal static class ThicknessWriter { public static void mru(CEntity entity, double weight) => entity.LineWeight = weight; }
+internal static class tj { public static double lgs(CEntity entity) => entity.LineWeight; }
+internal static class LineTypeSetter { public static void mrw(CEntity entity, CLineType lineType) => entity.LineType = lineType; }
+internal static class to { public static CLineType lhc(CEntity entity) => entity.LineType; }
+internal static class ahj { public static void miq(CBitmap bitmap, Vector2d location) => bitmap.Location = location; }
+internal static class ahk { public static void mis(CBitmap bitmap, double rotation) => bitmap.Rotation = rotation; }
+internal static class ahl { public static void miu(CBitmap bitmap, bool isFlipped) => bitmap.IsFlipped = isFlipped; }
+internal static class CircleRadiusWriter { public static void msc(CEntity entity, SkiaSharp.SKColor? color) => entity.Color = color; }
+internal static class amb { public static SkiaSharp.SKColor? msa(CEntity entity) => entity.Color; }
+internal static class CircleStartWriter { public static void msg(CEntity entity, CCommonType type) => entity.CommonType = type; }
+internal static class amd { public static CCommonType mse(CEntity entity) => entity.CommonType; }
+internal static class CircleEndWriter { public static void msk(CEntity entity, string name) => entity.LineTypeName = name; }
+internal static class amf { public static string msi(CEntity entity) => entity.LineTypeName; }
+internal static class CircleSweepWriter { public static void mso(CEntity entity, string name) => entity.LayerName = name; }
+internal static class amh { public static string msm(CEntity entity) => entity.LayerName; }
+internal static class CircleFlagWriter { public static void mss(CEntity entity, int colorNumber) => entity.ColorNumber = colorNumber; }
+internal static class amj { public static int msq(CEntity entity) => entity.ColorNumber; }
+internal static class CircleTagWriter { public static void msw(CEntity entity, string ext) => entity.Ext = ext; }
+internal static class aml { public static string msu(CEntity entity) => entity.Ext; }
+internal static class amn { public static string msy(CEntity entity) => entity.Handle; }
+internal static class amp { public static long mtc(CEntity entity) => entity.LineNumber; }
+internal static class amq { public static void mte(CEntity entity, long lineNumber) => entity.LineNumber = lineNumber; }
+internal static class amw { public static Vector2d mtq(Vector2d v, Matrix3x2d m) => v.Transform(m); }
+internal static class RadianSelector { public static double lre(Vector2d v) => v.Angle(); }
+internal static class ane { public static void mue(CEntity entity, Vector2d v) => entity.Translate(v); }
+internal static class pr { public static Vector2d kzh() => Vector2d.Zero; }
+internal static class sj
+{
+    public static bool ler(Vector2d position, Vector2d start, Vector2d end, double maxDistance, out double t, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal, out double? curvature) =>
+        position.GetNearest(start, end, maxDistance, out t, out nearest, out tangent, out normal, out curvature);
+}
+internal static class AS
+{
+    public static bool GetNearest(Vector2d position, Vector2d start, Vector2d end, double maxDistance, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal, out double? curvature) =>
+        position.GetNearest(start, end, maxDistance, out _, out nearest, out tangent, out normal, out curvature);
+}
+internal static class aqn { public static BoundsD naw(CEntity entity) => entity.GetBounds(); }
+internal static class yq { public static Vector2d lrg(ref BoundsD bounds) => bounds.Center(); }
+internal static class cbu { public static void pxn(CEntity entity, Vector2d center, double angle) => entity.Rotate(center, angle); }
+
+// Proxies that cadpath's PathHolders also declares under other members; when both are in the
+// build, these members join its classes.
+internal static partial class SmoothFlagSetter { public static void mta(CEntity entity, string handle) => entity.Handle = handle; }
+internal static partial class alw { public static int mrq(CEntity entity) => entity.LayerID; }
+internal static partial class AngleConverter { public static double lye(double radians) => radians.ToDegree(); }
+internal static partial class VectorLength { public static double lbn(ref Vector2d v) => v.Length; }
+internal static partial class DefaultContext { public static CLayerGroup luo() => CLayerGroup.Instance; }
+internal static class CGRulesManager { public static List<CGRule> GetRules(CPosition position, CPosition prev, CPosition next, int sampleIndex) => position.GetRatioGRules(prev, next, sampleIndex); }

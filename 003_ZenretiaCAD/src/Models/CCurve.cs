@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using Zenretia.Common;
-using Zenretia.Expr;
 using Zenretia.Geometrics;
-using Zenretia.CAD.Models.Expr;
 
 namespace Zenretia.CAD.Models;
 
@@ -33,5 +31,16 @@ public abstract class CCurve : CEntity {
     protected abstract double GetLength();
     public abstract bool IsClosed {
         get;
+    }
+
+    /// <summary>The flattening step the edges of this curve are drawn with; null takes the caller's scale.</summary>
+    public double? MaxFlatness { get; set; }
+
+    /// <summary>Reverses segment when it runs the other way along the same route as reference.</summary>
+    public static void RefreshDirection(CSegment segment, CSegment reference)
+    {
+        if (segment.Start is { } s && reference.End is { } e && reference.Start is { } rs
+            && (s - e).Length <= IntConstants.DoubleConstant(9) && (s - rs).Length > IntConstants.DoubleConstant(9))
+            segment.Reverse();
     }
 }

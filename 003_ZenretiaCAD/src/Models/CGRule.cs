@@ -29,6 +29,21 @@ namespace Zenretia.CAD.Models
 			set => tr = value;
 		}
 
-		public bool HasGrading => !Delta.X.EqualsTo(0) || !Delta.Y.EqualsTo(0) || !Translate.X.EqualsTo(0) || !Translate.Y.EqualsTo(0);
+		public bool HasGrading => !Delta.EqualsTo(Vector2d.Zero) || !Translate.EqualsTo(Vector2d.Zero);
+
+		/// <summary>The size the rule belongs to.</summary>
+		public string Type { get => Size; set => Size = value; }
+
+		/// <summary>The step from the neighbouring size nearer the sample.</summary>
+		public Vector2d X { get => Delta; set => Delta = value; }
+
+		/// <summary>The total offset of the size from the sample.</summary>
+		public Vector2d Y { get => Translate; set => Translate = value; }
+
+		public void SetX(Vector2d x) => Delta = x;
+
+		public void SetY(Vector2d y) => Translate = y;
+
+		public object Clone() => new CGRule { Size = Size, Delta = Delta, Translate = Translate };
 	}
 }

@@ -29,6 +29,12 @@ public abstract class CObject : NotifyBase {
     public int Id => jjg;
 
     /// <summary>
+    /// The key the object is named by in messages.
+    /// </summary>
+    [Browsable(false)]
+    public int CursorKey => jjg;
+
+    /// <summary>
     /// Entities carry a layer of their own; the parts of an entity show the layer of theirs.
     /// </summary>
     [Browsable(false)]
@@ -277,4 +283,19 @@ public abstract class CObject : NotifyBase {
     public override string ToString() => $"{ID}, {Name}";
 
     internal enum ChangeKind { Visibility, Lock, Selection, Activity, Refresh }
+
+    /// <summary>Drawn highlighted (picked) or hovered; the view sets these.</summary>
+    public bool IsHighlighted { get; set; }
+
+    public bool IsHovered { get; set; }
+
+    /// <summary>
+    /// Only a shown object holds a lock.
+    /// </summary>
+    bool IsShadow() => _isVisible;
+
+    /// <summary>
+    /// A locked layer locks what stands on it.
+    /// </summary>
+    bool IsInsisted => Layer?.IsLocked == true;
 }

@@ -31,7 +31,7 @@ namespace Zenretia.CAD.Models
             Vector2d? secondPoint = null;
 
             var bounds = this.Bounds;
-            var center = bounds.Center;
+            var center = bounds.Center();
             bounds = this.Bounds;
             var width = bounds.Width;
             bounds = this.Bounds;
@@ -152,10 +152,10 @@ namespace Zenretia.CAD.Models
                 return;
             }
 
-            var firstVertex = this.Segments[0].Edges[0].StartVertex();
+            var firstVertex = this.Segments[0].Edges[0].PrevVertex;
             var segments = this.Segments;
             var lastEdges = segments[segments.Count - 1].Edges;
-            var endVertex = lastEdges[lastEdges.Count - 1].EndVertex();
+            var endVertex = lastEdges[lastEdges.Count - 1].NextVertex;
 
             if (firstVertex == null ||
                 endVertex == null)
@@ -163,7 +163,7 @@ namespace Zenretia.CAD.Models
                 return;
             }
 
-            var addVertex = point.ToPoint();
+            var addVertex = new CVertex(point);
 
             CEdge edge;
 
@@ -221,10 +221,10 @@ namespace Zenretia.CAD.Models
 
             if (isStart)
             {
-                addVertex.Replace(firstVertex);
+                addVertex.CopyFrom(firstVertex);
                 if (firstVertex.HasPrev())
                 {
-                    firstVertex.ReplaceLastEdgeStartVertex(firstVertex.LastEdge());
+                    firstVertex.PrevEdge?.InvalidateGeometry();
                 }
                 else
                 {
@@ -233,10 +233,10 @@ namespace Zenretia.CAD.Models
             }
             else
             {
-                addVertex.Replace(endVertex);
+                addVertex.CopyFrom(endVertex);
                 if (endVertex.HasPrev())
                 {
-                    endVertex.ReplaceFirstEdgeEndVertex(endVertex.FirstEdge());
+                    endVertex.NextEdge?.InvalidateGeometry();
                 }
                 else
                 {
@@ -272,17 +272,17 @@ namespace Zenretia.CAD.Models
                 return null;
             }
 
-            vertex = point.ToPoint();
+            vertex = new CVertex(point);
 
             if (isControl)
             {
-                if (edge1.IsFirst() || ReferenceEquals(edge1, localSegment.Edges[^1]))
+                if (ReferenceEquals(edge1, localSegment.Edges[0]) || ReferenceEquals(edge1, localSegment.Edges[^1]))
                 {
                     // The old end is read before ChangeEndVertex replaces it, so the new edge can
                     // run on from the new vertex to it.
-                    var endPoint = edge1.EndVertex();
+                    var endPoint = edge1.NextVertex;
 
-                    edge1.ChangeEndVertex(vertex);
+                    edge1.SetEndVertex(vertex);
 
                     var edge = vertex.ConnectTo(endPoint);
                     localSegment.Edges.Add(edge);
@@ -293,24 +293,24 @@ namespace Zenretia.CAD.Models
                     // right after it and reaches the start of the following edge.
                     var nIndex = localSegment.Edges.IndexOf(edge1);
 
-                    edge1.ChangeEndVertex(vertex);
+                    edge1.SetEndVertex(vertex);
 
-                    var edge2 = vertex.ConnectTo(localSegment.Edges[nIndex + 1].StartVertex());
+                    var edge2 = vertex.ConnectTo(localSegment.Edges[nIndex + 1].PrevVertex);
 
                     localSegment.Edges.Insert(nIndex + 1, edge2);
                 }
             }
             else
             {
-                if (edge1.IsFirst() || ReferenceEquals(edge1, localSegment.Edges[^1]))
+                if (ReferenceEquals(edge1, localSegment.Edges[0]) || ReferenceEquals(edge1, localSegment.Edges[^1]))
                 {
                     // A non-control insert splits the segment. The part after the new vertex
                     // becomes a new segment placed right after the original.
                     var nIndex = this.Segments.IndexOf(localSegment);
 
-                    var endPoint = edge1.EndVertex();
+                    var endPoint = edge1.NextVertex;
 
-                    edge1.ChangeEndVertex(vertex);
+                    edge1.SetEndVertex(vertex);
 
                     var pSegment = vertex.ConnectTo(endPoint);
 
@@ -318,14 +318,14 @@ namespace Zenretia.CAD.Models
                 }
                 else
                 {
-                    edge1.ChangeEndVertex(vertex);
+                    edge1.SetEndVertex(vertex);
 
                     var edgeIndex = localSegment.Edges.IndexOf(edge1);
 
                     // The edges after edge1 go to the new segment, which is led by an edge from
                     // the new vertex.
                     var edges = localSegment.Edges.Split(edgeIndex + 1, false).ToList();
-                    edges.Insert(0, vertex.ConnectTo(edges[0].StartVertex()));
+                    edges.Insert(0, vertex.ConnectTo(edges[0].PrevVertex));
 
                     var nIndex = this.Segments.IndexOf(localSegment);
 
@@ -335,19 +335,19 @@ namespace Zenretia.CAD.Models
 
             if (vertex != null)
             {
-                vertex.ChangeControl(vertex.IsControl());
+                vertex.ChangeControl(vertex.IsControl);
                 if (vertex.HasPrev())
                 {
-                    var prevEdge = vertex.PrevEdge();
+                    var prevEdge = vertex.PrevEdge;
                     if (prevEdge != null)
                     {
-                        prevEdge.Refresh(false);
+                        prevEdge.InvalidateGeometry();
                     }
 
-                    var nextEdge = vertex.NextEdge();
+                    var nextEdge = vertex.NextEdge;
                     if (nextEdge != null)
                     {
-                        nextEdge.Refresh(false);
+                        nextEdge.InvalidateGeometry();
                     }
 
                     this.Refresh();
@@ -384,11 +384,11 @@ namespace Zenretia.CAD.Models
                 return null;
             }
 
-            // When the segment has lattice points, its reserved locations are inserted as control
-            // vertices first, then the requested point.
-            if (localSegment.HasPatternLatticePoints())
+            // When the segment has notches, their locations are inserted as control vertices
+            // first, then the requested point.
+            if (localSegment.Notches.Any())
             {
-                var reserveLocatons = localSegment.ReserveLocatons(2.0);
+                var reserveLocatons = localSegment.Notches.Select(n => n.Position).ToList();
                 foreach (var v2 in reserveLocatons)
                 {
                     this.InsertGrading(v2, true);

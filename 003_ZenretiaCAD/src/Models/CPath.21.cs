@@ -12,7 +12,7 @@ public partial class CPath : CCurve, IDirectionObject
     /// decimal. Returns the most frequent value, with ties going to the smaller value. Example:
     /// 1.24, 1.21, 3.0 round to 1.2, 1.2, 3.0 and give 1.2.
     /// </summary>
-    private static double? FindMostCommonGradient((double FromX, double ToX, bool HasConnector)?[] m)
+    internal static double? FindMostCommonGradient((double FromX, double ToX, bool HasConnector)?[] m)
     {
         var list = new List<double>();
         for (var i = 0; i < m.Length; i += 1) {
@@ -27,7 +27,7 @@ public partial class CPath : CCurve, IDirectionObject
         return arg.Count <= 0 ? null : arg[0].Key;
     }
 
-    private static double ClampGradingValue(double m, double? n)
+    internal static double ClampGradingValue(double m, double? n)
     {
         // Snapping to n happens before the floor check, so a snapped value below the floor still
         // becomes zero.
@@ -71,7 +71,7 @@ public partial class CPath : CCurve, IDirectionObject
     /// Only sections whose grading offsets come back as exactly one path take part. Each section is
     /// then paired with the next to choose the corner style at their shared vertex.
     /// </summary>
-    private void ApplyCornerSeams(CPath m)
+    internal void ApplyCornerSeams(CPath m)
     {
         List<List<Vector2d>>? cache = null;
         CVertex? end = null;
@@ -89,9 +89,9 @@ public partial class CPath : CCurve, IDirectionObject
             var a = section.Edges[0].StartVertex;
             var b = section.Edges[section.Edges.Count - 1].EndVertex;
             if (a == null || b == null) continue;
-            var path = section.ToPath();
+            var path = section.GetPath();
             if (path == null) continue;
-            var tuple = path.CreateGradingOffsets(a.GradingOut, b.GradingIn, !IsClosed, ref cache);
+            var tuple = path.CreateGradingOffsets(a.SeamOut, b.SeamIn, !IsClosed, ref cache);
             if (tuple.Count == 1) {
                 array[i] = path;
                 array2[i] = tuple[0];
@@ -115,7 +115,7 @@ public partial class CPath : CCurve, IDirectionObject
             if (d3 == null || d4 == null) continue;
             // Custom with clamp is the default. Every later skip before a choice is made leaves
             // the vertex with this setting.
-            d.UVSize = CCornerType.Custom;
+            d.SeamCornerType = CCornerType.Custom;
             d.Clamp = true;
             var list = CreateCornerPaths(path2, path3, path4, path5);
             if (list.Count == 0) continue;
@@ -136,14 +136,14 @@ public partial class CPath : CCurve, IDirectionObject
             // Only a wide gap is probed. If m has an open segment through both sample points, the
             // corner becomes Straight.
             if (d11.Length > IntConstants.DoubleConstant(13)) {
-                var list2 = (d3.Position, d4.Position).Draw4Way(3).ToList();
+                var list2 = Enumerable.Range(0, 4).Select(k => d3.Position + (d4.Position - d3.Position) * (k / 3.0)).ToList();
                 if (m.HitTest(list2[1], IntConstants.DoubleConstant(1), out hit, out hit2, out hit3, out parameter,
                         out inside, out distance, out edge, out segment) &&
-                    segment != null && segment.IsOpen &&
-                    segment.HitTest(list2[2], IntConstants.DoubleConstant(1), out hit4, out hit3, out hit2,
+                    segment != null && !segment.IsClosed &&
+                    segment.GetNearest(list2[2], IntConstants.DoubleConstant(1), out hit4, out hit3, out hit2,
                         out parameter, out inside, out distance, out edge) &&
                     hit4.HasValue && hit4.Value.IsNear(list2[2], IntConstants.DoubleConstant(2))) {
-                    d.UVSize = CCornerType.Straight;
+                    d.SeamCornerType = CCornerType.Straight;
                     continue;
                 }
             }
@@ -181,7 +181,7 @@ public partial class CPath : CCurve, IDirectionObject
             }
 
             if (!point.HasValue) continue;
-            d.UVSize = point.Value.Item1;
+            d.SeamCornerType = point.Value.Item1;
             d.Clamp = point.Value.Item2;
         }
     }
@@ -194,7 +194,7 @@ public partial class CPath : CCurve, IDirectionObject
         Vector2d b = default;
         var num = IntConstants.DoubleConstant(18);
         n = null;
-        IEnumerator<CVertex> enumerator = Vertices.GetEnumerator();
+        IEnumerator<CVertex> enumerator = Vertices().GetEnumerator();
         try {
             while (enumerator.MoveNext()) {
                 CVertex current = enumerator.Current;
@@ -221,7 +221,7 @@ public partial class CPath : CCurve, IDirectionObject
         var d = m - n;
         var num = d.Length;
         var num2 = IntConstants.DoubleConstant(18);
-        foreach (var cVertex in Vertices) {
+        foreach (var cVertex in Vertices()) {
             var segment = cVertex.Segment;
             CVertex? cVertex2;
             if (segment == null) {
@@ -256,7 +256,7 @@ public partial class CPath : CCurve, IDirectionObject
     public void UpdateInsertGradingSeam(CVertex? vertex)
     {
         if (vertex == null || !vertex.SeamInsert) return;
-        var path = vertex.PreviousEdge;
+        var path = vertex.PrevEdge;
         var path2 = vertex.NextEdge;
         if (path == null || path2 == null) return;
         var d = GetSection(path);
@@ -266,8 +266,8 @@ public partial class CPath : CCurve, IDirectionObject
         var list = d2.Edges;
         var d4 = list[list.Count - 1].EndVertex;
         if (d3 == null || d4 == null) return;
-        var num = d3.GradingOut;
-        var num2 = d4.GradingIn;
+        var num = d3.SeamOut;
+        var num2 = d4.SeamIn;
         var num5 = num;
         if (num != num2) {
             // Interpolates by length share. Example: gradings 2 and 6 with lengths 30 and 10 give
@@ -282,15 +282,15 @@ public partial class CPath : CCurve, IDirectionObject
             }
         }
 
-        vertex.Grading = num5;
+        vertex.SeamWidth = num5;
     }
 
     public CPath DeleteSeam()
     {
-        Vertices.ForEach(m => {
+        Vertices().ForEach(m => {
             m.SeamInsert = false;
             m.IsGradingChangeVertex = false;
-            m.UVSize = CCornerType.Linear;
+            m.SeamCornerType = CCornerType.Linear;
         });
         // Invalidate runs after the flags are cleared, so derived geometry reflects the reset. The
         // method returns this for chaining.

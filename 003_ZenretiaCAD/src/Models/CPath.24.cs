@@ -1,3 +1,6 @@
+using Zenretia.Geometrics;
+using Zenretia.Numerics;
+
 namespace Zenretia.CAD.Models;
 
 /// <summary>
@@ -10,13 +13,13 @@ public partial class CPath : CCurve, IDirectionObject
         // Captured before any segment is reset, so boundary pieces can later start from the same
         // segment. It is cleared below if that segment is one of those being removed.
         var option=
-            Segments.FirstOrDefault(x => x.StartVertex.Connections.Any());
+            Segments.FirstOrDefault(x => x.StartVertex?.IsConnected == true);
         var temp = new List<CSegment>();
         foreach (var segment in Segments)
         {
             if (splitBy(segment))
             {
-                segment.Reset();
+                segment.InvalidateGeometry();
                 temp.Add(segment);
             }
         }
@@ -42,7 +45,7 @@ public partial class CPath : CCurve, IDirectionObject
                 // On a closed path this is the segment after the removed one. Restarting there
                 // turns the opened loop into one piece that begins just past the gap.
                 var next =
-                    tmp.Edges[tmp.Edges.Count - 1].EndVertex.OtherSegment;
+                    tmp.Edges[tmp.Edges.Count - 1].EndVertex.NextSegment;
                 CIntegrityController.RemoveSegment(Segments,tmp,true);
                 Segments.StartFrom(next);
                 results.Add(this);
@@ -88,7 +91,7 @@ public partial class CPath : CCurve, IDirectionObject
                 allGroups[idx].Add(current);
                 if (!ReferenceEquals(current, Segments.Last()))
                 {
-                    if (current.EndVertex.OtherSegment is null)
+                    if (current.EndVertex.NextSegment is null)
                     {
                         idx++;
                         allGroups.Add([]);
@@ -100,7 +103,7 @@ public partial class CPath : CCurve, IDirectionObject
             if (isClosed)
             {
                 var last=allGroups[allGroups.Count - 1];
-                var lastVEL=last.Last().EndVertex.OtherSegment;
+                var lastVEL=last.Last().EndVertex.NextSegment;
                 if (lastVEL is not null)
                 {
                     if (ReferenceEquals(lastVEL, allGroups[0].First()))
@@ -134,7 +137,7 @@ public partial class CPath : CCurve, IDirectionObject
 
             // Links each piece's vertices to the vertex at the same position on this path, within
             // the default 0.01 tolerance.
-            foreach (var vertex in item.Vertices)
+            foreach (var vertex in item.Vertices())
             {
                 var found = GetVertex(vertex.Position);
                 if (found is not null)
@@ -148,7 +151,7 @@ public partial class CPath : CCurve, IDirectionObject
                 endVertex.IsLinked = true;
 
             // Only boundary pieces get their start segment restored.
-            if (item.SourceLayer.Type == ELayerType.BOUNDARY)
+            if (item.Layer.Type == CLayerType.Boundary)
             {
                 if (option is not null)
                     item.SetStartSegment(option);
@@ -201,19 +204,19 @@ public partial class CPath : CCurve, IDirectionObject
     {
         if (boundaryNotch is null)
             return null;
-        var otherPath = boundaryNotch.OwnerPath;
+        var otherPath = boundaryNotch.Path;
         if(otherPath is null)
             return null;
         // Only a seam path can hold the matching notch.
-        if (Layer.Type != ELayerType.SEAM)
+        if (Layer.Type != CLayerType.Sew)
             return null;
-        var myNotch = boundaryNotch.SegmentParent;
-        var otherNotch = boundaryNotch.OtherSegment;
+        var myNotch = boundaryNotch.PrevSegment;
+        var otherNotch = boundaryNotch.NextSegment;
         if (myNotch is null ||
             otherNotch == null)
             return null;
-        if (myNotch.IsMirrored ||
-            otherNotch.IsMirrored)
+        if (myNotch.IsMirror ||
+            otherNotch.IsMirror)
         {
             var myOtherSeg = otherPath.FirstSegment;
             var otOtherSeg = LastSegment;
@@ -241,7 +244,7 @@ public partial class CPath : CCurve, IDirectionObject
         else
         {
             // The notch angle is in degrees, measured from the +X axis.
-            var aheadVect = Vector2d.UnitX.Rotate(GeneralHelper.ToRadians(boundaryNotch.Angle));
+            var aheadVect = Vector2d.UnitX.Rotate(boundaryNotch.Angle.ToRadian());
 
             var aheadFindVect = aheadVect.Normalize();
             var target = boundaryNotch.Position + aheadFindVect;
@@ -282,7 +285,7 @@ public partial class CPath : CCurve, IDirectionObject
         // Returns the first vertex within tolerance in enumeration order, not the closest one.
         foreach (var vertex in EnumerateSegmentVertices())
         {
-            if (vertex.Position.EqualsTo(position,tolerance))
+            if (vertex.Position.IsNear(position,tolerance))
                 return vertex;
         }
 
@@ -301,7 +304,7 @@ public partial class CPath : CCurve, IDirectionObject
         // groups.
         if (IsEmpty)
             return [];
-        var edges = Edges.ToList();
+        var edges = Edges().ToList();
         if (edges.Count == 0)
             return [];
 
@@ -385,7 +388,7 @@ public partial class CPath : CCurve, IDirectionObject
             // tolerance, not the closest one. Null if none does.
             foreach (var segment in Segments)
             {
-                if (segment.IsNearestApexSegmentTolerance(position, false,
+                if (segment.GetNearest(position, double.MaxValue,
                         out var nearestApexPointA, out _,
                         out _, out _, out _, out _, out _))
                 {
@@ -393,7 +396,7 @@ public partial class CPath : CCurve, IDirectionObject
                     {
                         var distance =
                             (nearestApexPointA.Value - position).
-                                Magnitude;
+                                Magnitude();
                         if (distance <= tolerance.GetValueOrDefault())
                         {
                             return segment;
@@ -423,14 +426,14 @@ public partial class CPath : CCurve, IDirectionObject
         // vertex found wins.
         foreach (var obj in EnumerateSegmentVertices().ToList())
         {
-            var distance = (position - obj.Position).Magnitude;
+            var distance = (position - obj.Position).Magnitude();
             if (distance < minDistance)
             {
-                result = obj.SegmentParent;
+                result = obj.PrevSegment;
                 if (result is null)
                 {
                     // A vertex with no parent segment falls back to the segment it connects to.
-                    result = obj.OtherSegment;
+                    result = obj.NextSegment;
                 }
 
                 nearestPoint = obj.Position;

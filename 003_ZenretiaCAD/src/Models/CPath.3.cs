@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using Zenretia.CAD;
-using Zenretia.Dxf.Entities;
+
 using Zenretia.Numerics;
 using Zenretia.Geometrics;
 using Zenretia.Dxf;
@@ -22,7 +22,7 @@ namespace Zenretia.CAD.Models
             {
                 return false;
             }
-            if (s.Edges.ToList().Count < 2)
+            if (s.Edges().ToList().Count < 2)
             {
                 return false;
             }
@@ -36,14 +36,14 @@ namespace Zenretia.CAD.Models
             }
             // If the ends already meet, no edge is added. The last edge is given the first start
             // vertex, so both ends share one vertex object. A notch on the end is first carried
-            // over as the start's StartNotch, unless the start is itself a notch.
+            // over by turning the start into a notch, unless the start is itself a notch.
             if (m.Position.Equals(n.Position, Tolerance.SmallTolerance))
             {
                 if (m is not CNotch)
                 {
                     if (n is CNotch nc)
                     {
-                        m.StartNotch = nc;
+                        m.ToNotch(nc);
                     }
                 }
                 SegmentCollection se = s.Segments;
@@ -65,7 +65,7 @@ namespace Zenretia.CAD.Models
                     s.Segments.Add(new CSegment(p));
                 }
             }
-            List<CPosition> l = s.Positions.ToList();
+            List<CPosition> l = s.Positions().ToList();
             if (l.Count < 2 || (s.IsCCW && l.Count == 2))
             {
                 CPath.ProcessOrEdges(s);
@@ -177,7 +177,7 @@ namespace Zenretia.CAD.Models
             Vector2d? lp = null;
             if (l is not null)
             {
-                lp = l.GetMiddlePosition();
+                lp = l.Mid;
             }
             if (Segments[0].EdgeGroups[0].StartVertex is not CVertex sv)
             {
@@ -204,7 +204,7 @@ namespace Zenretia.CAD.Models
                 }
                 return this;
             }
-            List<CEdge> le = this.Edges.ToList();
+            List<CEdge> le = this.Edges().ToList();
             int index = le.FindIndex(e => e.StartVertex == rv);
             // Covers both an index of 0 and an index of -1, where no edge starts at the matched
             // vertex. The path is then rebuilt through Split instead of being rotated in place.
@@ -339,7 +339,7 @@ namespace Zenretia.CAD.Models
             if (!this.IsNotchKnobSectionCollectionEmpty)
             {
                 // Notch/knob sections are copied only when every segment is linked.
-                if (this.Segments.All(p => p.IsLinked))
+                if (this.Segments.All(p => p.Vertices.All(v => v.IsLinked)))
                 {
                     sr.CopyNotchKnobSectionCollection(this);
                 }
@@ -352,8 +352,8 @@ namespace Zenretia.CAD.Models
                 {
                     for (int i = 0; i < sr.Notches.Count; i++)
                     {
-                        CSection n = this.Notches[i];
-                        CSection k = sr.Notches[i];
+                        CNotch n = this.Notches[i];
+                        CNotch k = sr.Notches[i];
                         if (n.IsHighlighted)
                             k.IsHighlighted = n.IsHighlighted;
                         if (n.IsHovered)
@@ -382,8 +382,8 @@ namespace Zenretia.CAD.Models
             {
                 return;
             }
-            op.Reorder(origin);
-            vs.Reorder(ov);
+            op.CopyPattern(origin);
+            vs.CopyPattern(ov);
             this.UpdatePositions();
         }
 

@@ -185,11 +185,11 @@ public partial class CPath : CCurve, IDirectionObject
         }
 
         var segment = new CSegment(state.edges);
-        if (state.segment.IsMirrored)
+        if (state.segment.IsMirror)
         {
             if (state.edges.All(DelegateCache.Instance.IsEdgeConnected))
             {
-                segment.SetFlag(true);
+                segment.IsMirror = true;
             }
         }
 
@@ -283,7 +283,8 @@ public partial class CPath : CCurve, IDirectionObject
 
     internal static (Vector2d?, Vector2d?, Vector2d?, double?) SplitAtDistance(double distance, ref ArcState state)
     {
-        return state.bound.SplitAt(distance);
+        var point = state.bound.GetPosition(distance, out Vector2d? normal);
+        return (point, null, normal, null);
     }
 
     internal static bool IsOutsideRange(int index, ref ChainLinkState state)
@@ -393,5 +394,19 @@ public partial class CPath : CCurve, IDirectionObject
         return result;
     }
 
-    internal readonly partial record struct CrossingPoint(int Index, double Distance, Vector2d Point, double Parameter, Vector2d Direction);
+    internal readonly partial struct CrossingPoint(int edgeIndex, double t, Vector2d position, double lengthToAnchor, Vector2d tangent)
+    {
+        private readonly int index = edgeIndex;
+        private readonly double distance = t;
+        private readonly Vector2d point = position;
+        private readonly double angle = lengthToAnchor;
+        private readonly Vector2d direction = tangent;
+        public int EdgeIndex => index;
+        public double T => distance;
+        public Vector2d Position => point;
+        public double LengthToAnchor => angle;
+        public double ScaledStartAngle => angle;
+        public double ScaledFinishAngle => distance;
+        public Vector2d Direction => direction;
+    }
 }

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Zenretia.Commons;
 using Zenretia.Numerics;
 using Zenretia.Geometrics;
-using Zenretia.SystemEx;
 
 namespace Zenretia.CAD.Models;
 
@@ -70,7 +68,7 @@ public partial class CPath
                                 continue;
                             }
 
-                            if (segment.PtOnSegment(position))
+                            if (segment.IsOnPosition(position))
                             {
                                 isValidDividePosition = true;
                                 break;
@@ -111,7 +109,7 @@ public partial class CPath
                 return [];
             }
 
-            List<CSegment> splits = this.Segments.First().DividePaths(places);
+            List<CSegment> splits = this.Segments.First().Divide(places);
             if (splits.Count == 0)
             {
                 return [];
@@ -134,28 +132,28 @@ public partial class CPath
                     continue;
                 }
 
-                CPath path = seg.ToPath();
-                foreach (CVertex vertex in path.Vertices)
+                CPath path = new(seg);
+                foreach (CVertex vertex in path.Vertices())
                 {
                     // A new vertex within tolerance of an original vertex takes that vertex
                     // through SetSegment. Unmatched vertices keep their own state.
                     var cVertex = closePath.FindVertex(vertex.Position, IntConstants.DoubleConstant(2));
                     if (cVertex != null)
                     {
-                        vertex.SetSegment(cVertex);
+                        vertex.CopyPattern(cVertex);
                     }
                 }
 
                 var startVertex = path.Segments.First().Edges[0].StartVertex;
                 if (startVertex != null)
                 {
-                    startVertex.SetLocked(true);
+                    startVertex.IsLocked = true;
                 }
 
                 var endVertex = path.Segments.Last().Edges[^1].EndVertex;
                 if (endVertex != null)
                 {
-                    endVertex.SetLocked(true);
+                    endVertex.IsLocked = true;
                 }
 
                 path.Update();
@@ -166,7 +164,7 @@ public partial class CPath
         {
             // Maps each segment to the division points that lie on it. Segments that are not in
             // the map stay whole.
-            var DsDict = this.MakePs(places);
+            var DsDict = this.GetSegmentToDividePositions(places);
             if (isSelectedOnly)
             {
                 DsDict = DsDict.Where(kv => kv.Key.IsSelected).ToDictionary(kv => kv.Key, kv => kv.Value);
@@ -197,7 +195,7 @@ public partial class CPath
                             {
                                 CVertex lastVertex = segment.Edges[^1].EndVertex;
                                 CVertex dividedVertex = new CVertex(Ds[0]);
-                                dividedVertex.SetSegment(lastVertex);
+                                dividedVertex.CopyPattern(lastVertex);
                                 segment.Edges[^1].SetEndVertex(dividedVertex);
                                 splits[index].Add(segment);
                                 if (ReferenceEquals(segment, this.Segments.Last()))
@@ -210,7 +208,7 @@ public partial class CPath
                                 continue;
                             }
 
-                            var tmps = segment.DividePaths(Ds);
+                            var tmps = segment.Divide(Ds);
                             // Only a two-piece result is used. Any other count adds nothing from
                             // this segment.
                             if (tmps.Count == 2)
@@ -225,7 +223,7 @@ public partial class CPath
                         }
                         else if (Ds.Any(d => Vector2d.Distance(segment.EndVertex.Position, d) < IntConstants.DoubleConstant(9)))
                         {
-                            List<CSegment> tmps = segment.DividePaths(Ds);
+                            List<CSegment> tmps = segment.Divide(Ds);
                             if (tmps.Count > 0)
                             {
                                 switch (tmps.Count)
@@ -261,7 +259,7 @@ public partial class CPath
                         {
                             // Breaks go only between pieces. The last piece continues into the
                             // next group.
-                            List<CSegment> tmps = segment.DividePaths(Ds);
+                            List<CSegment> tmps = segment.Divide(Ds);
                             if (tmps.Count > 0)
                             {
                                 for (int i = 0; i < tmps.Count; i++)
@@ -342,26 +340,26 @@ public partial class CPath
                     }
                 }
 
-                CPath path = split.ToPath();
-                foreach (CVertex vertex in path.Vertices)
+                CPath path = new(split);
+                foreach (CVertex vertex in path.Vertices())
                 {
                     var cVertex = closePath.FindVertex(vertex.Position, IntConstants.DoubleConstant(2));
                     if (cVertex != null)
                     {
-                        vertex.SetSegment(cVertex);
+                        vertex.CopyPattern(cVertex);
                     }
                 }
 
                 var startVertex = path.Segments.First().Edges[0].StartVertex;
                 if (startVertex != null)
                 {
-                    startVertex.SetLinked(true);
+                    startVertex.IsLinked = true;
                 }
 
                 var endVertex = path.Segments.Last().Edges[^1].EndVertex;
                 if (endVertex != null)
                 {
-                    endVertex.SetLinked(true);
+                    endVertex.IsLinked = true;
                 }
 
                 path.Update();
@@ -393,7 +391,7 @@ public partial class CPath
     /// </summary>
     public CPath Divide(Vector2d position, Vector2d referencePoint)
     {
-        var a = this.GetPerpendicular(position, false).Cast<CPath>();
+        var a = this.Divide([position], false).Cast<CPath>();
         CPath divided = null;
         double distance = IntConstants.DoubleConstant(18);
         Vector2d? perpendicular = null, intersect = null, other = null;

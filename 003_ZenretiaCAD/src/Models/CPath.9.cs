@@ -15,7 +15,7 @@ namespace Zenretia.CAD.Models
     public CPath Divide(CSection section)
     {
       // Step 0. Check if the section belongs to this drawing
-      if (this != section.Parent)
+      if (this != section.Path)
       {
         // A section owned by another path is rejected.
         return null;
@@ -36,7 +36,8 @@ namespace Zenretia.CAD.Models
       }
 
       // Step 3. Find a point offsetted from the section
-      Vector2d? perp = section.PerpendicularOffset(StrokeWidth * IndexConstants.DoubleConstant(6), true);
+      Vector2d? perp = section.GetPosition(section.Length * IndexConstants.DoubleConstant(6), out _, out var sectionNormal, out _, out _) is { } sectionMiddle && sectionNormal is { } normalAtMiddle
+        ? sectionMiddle + normalAtMiddle * (StrokeWidth * IndexConstants.DoubleConstant(6)) : null;
       if (perp == null)
       {
         return null;
@@ -139,7 +140,7 @@ namespace Zenretia.CAD.Models
         return [];
       }
       // Only a closed outline can be split, and only by an open tool.
-      if (!IsClosed() || toolPath.IsClosed())
+      if (!IsClosed || toolPath.IsClosed)
       {
         return [];
       }
@@ -175,7 +176,7 @@ namespace Zenretia.CAD.Models
       }
       else
       {
-        extendToolPath = Intersectn(toolPath, this, sampleIndex);
+        extendToolPath = toolPath.ExtendBothSideInternalLine(this, sampleIndex);
         if (extendToolPath == null)
         {
           return [];
@@ -255,7 +256,7 @@ namespace Zenretia.CAD.Models
           CPath joined = bp.DivideByInternalPaths(UGeo.Tolerance, beClosed: true);
 
           // Step 3-4. Add the joined path when it is closed
-          if (joined.IsClosed())
+          if (joined.IsClosed)
           {
             // Each closed result is rotated to begin at the original outline's first vertex.
             joined = joined.TrimAt(GLocation(vsOrg), false);
@@ -292,8 +293,8 @@ namespace Zenretia.CAD.Models
       }
 
       // Step 6. Link the end vertices of the tool path to the split positions
-      vsTool.LinkVertex(coT);
-      veTool.LinkVertex(coP);
+      vsTool.LinkTo(coT);
+      veTool.LinkTo(coP);
 
       // Step 7. Copy the direction of the split positions to the split paths
       foreach (CPath p in dlPath)
@@ -316,7 +317,7 @@ namespace Zenretia.CAD.Models
       List<CPath> pDivided;
 
       // Step 0. Check the validity operation
-      if (!IsClosed())
+      if (!IsClosed)
       {
         return [];
       }
@@ -334,7 +335,7 @@ namespace Zenretia.CAD.Models
         CPath toolP = linePaths[i];
 
         // Step 3-2. Check validity of the path object
-        if (toolP.Count == 0 || toolP.IsClosed())
+        if (toolP.Count == 0 || toolP.IsClosed)
         {
           // One invalid tool aborts the whole operation and discards the pieces already completed.
           return [];
@@ -349,7 +350,7 @@ namespace Zenretia.CAD.Models
         }
 
         // Step 3-4. Generate a point beside the line path toward the outside direction
-        Vector2d dev = (GLocation(sPos) + GLocation(ePos)) * IndexConstants.DoubleConstant(6) + Vector2d.Normalize((GLocation(ePos) - GLocation(sPos)).GTranspose(isNormal));
+        Vector2d dev = (GLocation(sPos) + GLocation(ePos)) * IndexConstants.DoubleConstant(6) + Vector2d.Normalize((GLocation(ePos) - GLocation(sPos)).Normal(isNormal));
 
         // Step 3-5. Find the divided paths
         pDivided = pDived.SplitByInternalLine(toolP, isClosed, out _);

@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SystemEx;
 
 using Zenretia.Numerics;
 
-using static Zenretia.CAD.Models.Check;
-using static Zenretia.CAD.Models.Create;
-using static Zenretia.CAD.Models.Extension;
-using static Zenretia.CAD.Models.Get;
-using static Zenretia.CAD.Models.Modify;
 
 namespace Zenretia.CAD.Models
 {
@@ -26,14 +20,14 @@ namespace Zenretia.CAD.Models
 
 			foreach (CSection section in sections)
 			{
-				if (section.GetCurve() == this)
+				if (section.Path == this)
 				{
-					List<CEdge> edges = section.GetEdges();
+					List<CEdge> edges = section.Edges;
 					CVertex? sVertex = edges[0].StartVertex;
 					CVertex? eVertex = edges[edges.Count - 1].EndVertex;
 					if (sVertex != null && eVertex != null)
 					{
-						var inside = section.GetSemiVector(isEqual, count, tolerance, out var dir);
+						var inside = section.GetConvertPoints(isEqual, count, tolerance, out var dir);
 						// Only sections that produced an inside vector contribute a vertex to the
 						// later changed-section check, and the first inside vector is the one
 						// recorded.
@@ -44,7 +38,7 @@ namespace Zenretia.CAD.Models
 							dirOutside.Add(dir);
 						}
 
-						if (sVertex.HasLine())
+						if (sVertex.IsInner)
 						{
 							CEdge sEdge = sVertex.GetLine();
 
@@ -52,10 +46,10 @@ namespace Zenretia.CAD.Models
 							List<CEdge> edgesSection = [];
 							if (nextSection != null)
 							{
-								edgesSection = nextSection.GetEdges().Where(x => !x.IsDisposed()).ToList();
+								edgesSection = nextSection.Edges.ToList();
 							}
 
-							// A neighbouring section is included only if it has one to three live
+							// A neighbouring section is included only if it has one to three
 							// edges. Sections already in the input list are skipped because the
 							// outer loop handles them, and cs keeps each neighbour from being
 							// added twice.
@@ -67,7 +61,7 @@ namespace Zenretia.CAD.Models
 									{
 										// Neighbours always use the non-equal form with count 0,
 										// whatever isEqual and count the caller passed.
-										var inside2 = nextSection.GetSemiVector(false, 0, tolerance, out var dir2);
+										var inside2 = nextSection.GetConvertPoints(false, 0, tolerance, out var dir2);
 										if (inside2.Count() > 0)
 										{
 											dirInside.Add(inside2);
@@ -79,7 +73,7 @@ namespace Zenretia.CAD.Models
 							}
 						}
 
-						if (eVertex.HasLine())
+						if (eVertex.IsInner)
 						{
 							CEdge eEdge = eVertex.GetReverseLine();
 
@@ -87,7 +81,7 @@ namespace Zenretia.CAD.Models
 							List<CEdge> edgesSection = [];
 							if (nextSection != null)
 							{
-								edgesSection = nextSection.GetEdges().Where(x => !x.IsDisposed()).ToList();
+								edgesSection = nextSection.Edges.ToList();
 							}
 
 							if (nextSection != null && edgesSection.Count > 0 && edgesSection.Count < 4)
@@ -96,7 +90,7 @@ namespace Zenretia.CAD.Models
 								{
 									if (!cs.Contains(nextSection))
 									{
-										var inside2 = nextSection.GetSemiVector(false, 0, tolerance, out var dir2);
+										var inside2 = nextSection.GetConvertPoints(false, 0, tolerance, out var dir2);
 										if (inside2.Count() > 0)
 										{
 											dirInside.Add(inside2);
@@ -152,7 +146,7 @@ namespace Zenretia.CAD.Models
 				}
 			}
 
-			if (this.IsClosed())
+			if (this.IsClosed)
 			{
 				if (Empty(this))
 				{
@@ -226,13 +220,13 @@ namespace Zenretia.CAD.Models
 				var sSection = this.GetCurveSection(sEdge);
 				if (sSection != null)
 				{
-					sEdges = [.. sSection.GetEdges()];
+					sEdges = [.. sSection.Edges];
 				}
 
 				var eSection = this.GetCurveSection(eEdge);
 				if (eSection != null)
 				{
-					eEdges = [.. eSection.GetEdges()];
+					eEdges = [.. eSection.Edges];
 				}
 			}
 			else
@@ -240,13 +234,13 @@ namespace Zenretia.CAD.Models
 				var sPath = this.GetGrainPath(sEdge);
 				if (sPath != null)
 				{
-					sEdges = sPath.Edges.ToList();
+					sEdges = sPath.Edges().ToList();
 				}
 
 				var ePath = this.GetGrainPath(eEdge);
 				if (ePath != null)
 				{
-					eEdges = ePath.Edges.ToList();
+					eEdges = ePath.Edges().ToList();
 				}
 			}
 
@@ -315,7 +309,7 @@ namespace Zenretia.CAD.Models
 			// The third point sits at 0.28 of the chord length, 120 degrees from the start-to-end
 			// direction. For example, a chord of 100 at 0 degrees puts it 28 away at 120 degrees
 			// from the end vertex.
-			double dist = v.Length() * 0.28d;
+			double dist = v.Length * 0.28d;
 			double actualAngle = AngleDouble.ToDegree(My.Radian(My.Sub(eVertex.AsSegment2d(), sVertex.AsSegment2d()))) + 120d;
 			Vector2d v2 = My.Polar(eVertex.AsSegment2d(), dist, AngleDouble.ToRadian(actualAngle));
 
@@ -434,7 +428,7 @@ namespace Zenretia.CAD.Models
 				return false;
 			}
 
-			var points = obj.Points();
+			var points = obj.Positions().Select(p => p.Position);
 			if (points == null)
 			{
 				return false;
@@ -457,11 +451,11 @@ namespace Zenretia.CAD.Models
 			// This fails as soon as any point is neither on this path nor near either endpoint.
 			foreach (var v in vectors)
 			{
-				if ((!IsOverlapLine(v, tolerance)))
+				if ((!IsOnPath(v, tolerance)))
 				{
-					if (!sVertex.AsSegment2d().NearPos(v, tolerance))
+					if (!sVertex.AsSegment2d().IsNear(v, tolerance))
 					{
-						if (!eVertex.AsSegment2d().NearPos(v, tolerance))
+						if (!eVertex.AsSegment2d().IsNear(v, tolerance))
 						{
 							return false;
 						}
@@ -475,16 +469,16 @@ namespace Zenretia.CAD.Models
 		public override bool IsInside(Vector2d v)
 		{
 			// An open path never contains a point.
-			if (!this.IsClosed())
+			if (!this.IsClosed)
 			{
 				return false;
 			}
-			return Create.CreatePolygon(this, 8d).IsInside(v);
+			return AsPositions(8d).IsInside(v);
 		}
 
 		public Vector2d? GetIntersection(CObject obj, Vector2d position, bool isInside = true)
 		{
-			return GetIntersection(this, obj, [position], isInside);
+			return GetIntersection(obj, [position], isInside);
 		}
 	}
 }

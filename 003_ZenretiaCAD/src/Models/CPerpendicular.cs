@@ -1,7 +1,5 @@
 using System.Text.Json;
-using Zenretia.Drawing;
 using Zenretia.Geometrics;
-using Zenretia.Models;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;
@@ -69,7 +67,7 @@ public class CPerpendicular : CSymbol
                         new Vector2d(0, -this.Length),
                         default
                     };
-            var path = CPath.CreateFromPoints(v, false);
+            var path = CPath.CreatePolyline(v, false);
 
             path.Rotate(default, this.Angle);
             path.Translate(this.Position);

@@ -110,12 +110,6 @@ public class CPiece : CEntity
     public new string Name => pieceData.PieceName;
 
     /// <summary>
-    /// The key the piece is named by in messages.
-    /// </summary>
-    [Browsable(false)]
-    public int CursorKey => ID;
-
-    /// <summary>
     /// The design size the piece was graded from before its grading was set anew.
     /// </summary>
     [Browsable(false)]
@@ -205,6 +199,28 @@ public class CPiece : CEntity
     }
 
     public CPOMData GetOrInferLandmarks() => GetLandmark();
+
+    /// <summary>
+    /// The path a piece cannot be without: its outline.
+    /// </summary>
+    [Browsable(false)]
+    public CPath? Entry => OutlinePath;
+
+    /// <summary>
+    /// The path that lays the piece on the fabric: its grain line.
+    /// </summary>
+    [Browsable(false)]
+    public CPath? Exit => Grainline;
+
+    /// <summary>
+    /// Puts the entities back into their drawing order after some of them changed their layer.
+    /// </summary>
+    public void ReverseChildrenSequentials()
+    {
+        var ordered = entities.OrderBy(e => e.Index).ToList();
+        for (int i = 0; i < ordered.Count; i++)
+            entities.Move(entities.IndexOf(ordered[i]), i);
+    }
 
     #endregion
 

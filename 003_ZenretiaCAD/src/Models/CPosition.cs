@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Zenretia.Geometrics;
 using Zenretia.Numerics;
-using Zenretia.Numerics.Analysis;
 
 namespace Zenretia.CAD.Models
 {
@@ -429,8 +428,8 @@ namespace Zenretia.CAD.Models
             {
                 for (num = 0; num < source.Length; num += 2)
                 {
-                    var x = source[num].ConvertToDouble() * unitFactor;
-                    y = source[num + 1].ConvertToDouble() * unitFactor;
+                    var x = double.Parse(source[num], System.Globalization.CultureInfo.InvariantCulture) * unitFactor;
+                    y = double.Parse(source[num + 1], System.Globalization.CultureInfo.InvariantCulture) * unitFactor;
                     array[num / 2] = new Vector2d(x, y);
                 }
             }
@@ -600,7 +599,7 @@ namespace Zenretia.CAD.Models
 
             // Candidates sit at ratio·length2 from the graded previous point and ratio·length3
             // from the graded next point, so the triangle keeps its shape at the new scale.
-            var list = (value4, ratio * length2).Intersect(value5, ratio * length3).ToList();
+            var list = (value4, ratio * length2).GetIntersection(value5, ratio * length3).ToList();
             if (list.Count == 0)
             {
                 return null;
@@ -697,20 +696,20 @@ namespace Zenretia.CAD.Models
                 return new List<CSection>();
             }
 
-            var path = vertex.GetParentPath();
+            var path = vertex.Path;
             if (path == null)
             {
                 return new List<CSection>();
             }
 
             var cEdges = new List<CEdge>();
-            var value = vertex.Source();
+            var value = vertex.PrevEdge;
             if (value != null)
             {
                 cEdges.Add(value);
             }
 
-            var value2 = vertex.Target();
+            var value2 = vertex.NextEdge;
             if (value2 != null)
             {
                 cEdges.Add(value2);
@@ -745,14 +744,14 @@ namespace Zenretia.CAD.Models
 
             // Snaps both ends to the given points when they match in either order within
             // tolerance; a reversed match assigns them swapped.
-            if (CMath.IsApproxEpsilon((Position, last.Position), (points[0], points[1]), tolerance))
+            if ((Position, last.Position).IsMatchEqual((points[0], points[1]), tolerance))
             {
                 Position = points[0];
                 last.Position = points[1];
                 return true;
             }
 
-            if (CMath.IsApproxEpsilon((Position, last.Position), (points[1], points[0]), tolerance))
+            if ((Position, last.Position).IsMatchEqual((points[1], points[0]), tolerance))
             {
                 Position = points[1];
                 last.Position = points[0];
@@ -760,6 +759,70 @@ namespace Zenretia.CAD.Models
             }
 
             return false;
+        }
+
+        [Browsable(false)]
+        public List<CGRule> Rules { get => GRules; set => GRules = value; }
+
+        [Browsable(false)]
+        public bool IsNotch => this is CNotch;
+
+        public Vector2d AsVector() => Position;
+
+        [Browsable(false)]
+        public List<CSection> Sections => GetSections();
+
+        public Vector2d GetPosition() => Position;
+
+        public Vector2d GetLocation() => Position;
+
+        public Vector2d ToVector2d() => Position;
+
+        [Browsable(false)]
+        public Vector2d P => Position;
+
+        [Browsable(false)]
+        public Vector2d Model => Position;
+
+        public Vector2d ToPoint() => Position;
+
+        [Browsable(false)]
+        public Vector2d Vector => Position;
+
+        [Browsable(false)]
+        public Vector2d Location { get => Position; set => Position = value; }
+
+        /// <summary>Marks an end position of an open path after vertices are removed.</summary>
+        [Browsable(false)]
+        public bool IsClosed { get; set; }
+
+        public bool HasGRules => GRules.Count > 0;
+
+        /// <summary>A vertex that is no corner: it is graded between the sections around it.</summary>
+        public bool IsBiasVertex() => this is CVertex { IsCorner: false };
+
+        public static List<CGRule> ExtractGradingRule(CPosition position, CPosition prev, CPosition next, int sampleIndex)
+            => position.GetRatioGRules(prev, next, sampleIndex);
+
+        /// <summary>
+        /// The rules of each point on the path, in proportion to the graded positions before and
+        /// after it along the path; on a closed path the ends wrap round. Points that get no rule are left out.
+        /// </summary>
+        public static Dictionary<Vector2d, List<CGRule>> ExtractGradingRule(CPath path, List<Vector2d> positions, int sampleIndex)
+        {
+            var result = new Dictionary<Vector2d, List<CGRule>>();
+            var graded = path.GetPositions().Where(p => p.GRules.Count > 0)
+                .Select(p => (Position: p, Length: path.GetLength(p.Position))).OrderBy(p => p.Length).ToList();
+            if (graded.Count == 0) return result;
+            foreach (var position in positions.Distinct())
+            {
+                var length = path.GetLength(position);
+                var prev = graded.LastOrDefault(p => p.Length <= length).Position ?? (path.IsClosed ? graded[^1].Position : null);
+                var next = graded.FirstOrDefault(p => p.Length > length).Position ?? (path.IsClosed ? graded[0].Position : null);
+                var rules = new CVertex(position).GetRatioGRules(prev, next, sampleIndex);
+                if (rules.Count > 0) result[position] = rules;
+            }
+            return result;
         }
     }
 }

@@ -1,7 +1,5 @@
 using System.Text.Json;
-using Zenretia.Drawing;
 using Zenretia.Geometrics;
-using Zenretia.Models;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;
@@ -39,7 +37,7 @@ public class CPunchHole : CSymbol
             base(CSymbolType.PunchHole, position, angle, handle)
         {
             this.radius = radius;
-            this.MaterialLayer = CLayer.Find(CApplication.CurrentProject, CLayerType.Penetration)!;
+            this.Layer = new CLayer(this.Layer) { Type = CLayerType.Penetration };
 
             this.IsCreating = !bCreate;
             try
@@ -125,4 +123,8 @@ public class CPunchHole : CSymbol
 
             base.Scale(scale);
         }
+
+        public IList<CEntity> Shapes => this.Entities;
+
+        public IEnumerable<CEntity> GetShape() => this.Entities;
     }

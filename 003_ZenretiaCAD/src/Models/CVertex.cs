@@ -82,7 +82,7 @@ public class CVertex
     public CLandmark? Landmark
     {
         get => this.landmark;
-        set { if (this.SetProperty(ref this.landmark, value)) this.Path?.InvalidateChildVerticesLayout(); }
+        set { if (this.SetProperty(ref this.landmark, value)) this.Path?.MarkGeometryPending(); }
     }
 
 
@@ -143,7 +143,7 @@ public class CVertex
         this.CornerType = v.CornerType;
         this.SeamDistance = v.SeamDistance;
         this.SeamCornerType = v.SeamCornerType;
-        this.Rules = v.Rules.Select(r => new CGRule { Type = r.Type, LeftDistance = r.LeftDistance, RightDistance = r.RightDistance }).ToList();
+        this.GRules = v.GRules.Select(r => new CGRule { Type = r.Type, X = r.X, Y = r.Y }).ToList();
         this.DataDistancePattern = v.DataDistancePattern;
         this.VertexMenu = v.VertexMenu;
         this.NotchMenu = v.NotchMenu;
@@ -181,7 +181,7 @@ public class CVertex
             SeamCornerType = this.SeamCornerType,
             DataDistancePattern = this.DataDistancePattern,
             cornerReference = this.cornerReference,
-            Rules = this.Rules.Select(r => new CGRule { Type = r.Type, LeftDistance = r.LeftDistance, RightDistance = r.RightDistance }).ToList(),
+            GRules = this.GRules.Select(r => new CGRule { Type = r.Type, X = r.X, Y = r.Y }).ToList(),
             VertexMenu = this.VertexMenu,
             NotchMenu = this.NotchMenu,
             VertexMenuAdders = this.VertexMenuAdders,
@@ -200,10 +200,10 @@ public class CVertex
 
     public CNotch ToNotch(CNotchType type)
     {
-        var notch = CNotch.Create(this);
+        var notch = new CNotch(this);
         this.prevEdge?.ReplaceEnd(notch);
         this.nextEdge?.ReplaceStart(notch);
-        notch.NotchType = type;
+        notch.Type = type;
         notch.Direction = CNotchDirection.In;
         return notch;
     }
@@ -213,15 +213,15 @@ public class CVertex
 
     public CNotch ToNotch(CNotch origin)
     {
-        var notch = CNotch.Create(this);
+        var notch = new CNotch(this);
         this.prevEdge?.ReplaceEnd(notch);
         this.nextEdge?.ReplaceStart(notch);
-        notch.NotchType = origin.NotchType;
+        notch.Type = origin.Type;
         notch.Direction = origin.Direction;
-        notch.NotchCopyType = origin.NotchCopyType;
-        notch.Bottom = origin.Bottom;
+        notch.IsCut = origin.IsCut;
+        notch.Angle = origin.Angle;
         notch.Depth = origin.Depth;
-        notch.Length = origin.Length;
+        notch.Width = origin.Width;
         return notch;
     }
 
@@ -239,15 +239,9 @@ public class CVertex
         nextUnit = default;
         Vector2d? prevLeft = default, nextLeft = default,
             prevRight = default, nextRight = default, t;
-        double? d;
-        bool c;
-        double s;
-
         if (this.PrevEdge is not null)
         {
-            CCorner.GetCorner(this.PrevEdge, this.position, CMath.tiny,
-                out _, out prevLeft, out nextLeft,
-                out d, out c, out s);
+            prevLeft = TangentAt(this.PrevEdge, true, out nextLeft);
             if (prevLeft is null || !nextLeft.HasValue) return null;
             prevUnit = -prevLeft.Value;
             if (this.NextEdge is null)
@@ -258,9 +252,7 @@ public class CVertex
 
         if (this.NextEdge is not null)
         {
-            CCorner.GetCorner(this.NextEdge, this.position, CMath.tiny,
-                out _, out nextRight, out prevRight,
-                out d, out c, out s);
+            nextRight = TangentAt(this.NextEdge, false, out prevRight);
             if (nextRight is null || !prevRight.HasValue) return null;
 
             nextUnit = nextRight.Value;
@@ -278,7 +270,7 @@ public class CVertex
                 if (prevUnit is not null && nextUnit is not null)
                 {
                     t = nextUnit - prevUnit;
-                    normal = Uvec.Normalize(Uvec.Perpendicular(t.Value), true);
+                    normal = t.Value.Normal().Normalize();
                 }
             }
             else if (prevRight is null)
@@ -305,7 +297,7 @@ public class CVertex
     public virtual void Rotate(Vector2d v, double r)
     {
         double toR = r;
-        this.Rules.ForEach(r => { r.LeftDistance = r.LeftDistance.Rotate(toR); r.RightDistance = r.RightDistance.Rotate(toR); });
+        this.GRules.ForEach(r => { r.X = r.X.Rotate(toR); r.Y = r.Y.Rotate(toR); });
         this.Position = ((this.Position - v).Rotate(r) + v);
     }
 
@@ -315,8 +307,8 @@ public class CVertex
         CVertex v = this;
         v0r = v0;
         v1r = v1;
-        this.Rules.ForEach(r => { r.LeftDistance = Uma.Reflect(r.LeftDistance + p, v0r, v1r) - v.Position; r.RightDistance = Uma.Reflect(r.RightDistance + p, v0r, v1r) - v.Position; });
-        this.Position = Uma.Reflect(this.Position, v0r, v1r);
+        this.GRules.ForEach(r => { r.X = (r.X + p).Mirror(v0r, v1r) - v.Position; r.Y = (r.Y + p).Mirror(v0r, v1r) - v.Position; });
+        this.Position = this.Position.Mirror(v0r, v1r);
     }
 
     public virtual void Scale(double scale)
@@ -360,4 +352,159 @@ public class CVertex
     {
         this.Landmark = null;
     }
+
+    private Vector2d position;
+
+    private static Vector2d? TangentAt(CEdge edge, bool atEnd, out Vector2d? normal)
+    {
+        edge.GetPosition(0, out Vector2d? tangent, out normal, out _, !atEnd);
+        return tangent;
+    }
+
+    /// <summary>
+    /// True where the outline changes direction at this vertex; <paramref name="angle"/> is the turn in degrees.
+    /// </summary>
+    public bool IsCornerTurn(out double angle)
+    {
+        angle = 0;
+        if (this.PrevEdge is null || this.NextEdge is null) return false;
+        Vector2d? incoming = TangentAt(this.PrevEdge, true, out _);
+        Vector2d? outgoing = TangentAt(this.NextEdge, false, out _);
+        if (incoming is null || outgoing is null) return false;
+        angle = incoming.Value.Angle(outgoing.Value).ToDegree();
+        return System.Math.Abs(angle) > IndexConstants.DoubleConstant(73);
+    }
+
+    [Browsable(false)] public int VertexType { get; set; }
+    [Browsable(false)] public double SeamDistance { get; set; }
+    [Browsable(false)] public CCornerType SeamCornerType { get; set; }
+    [Browsable(false)] public string? DataDistancePattern { get; set; }
+    [Browsable(false)] public object? VertexMenu { get; set; }
+    [Browsable(false)] public object? NotchMenu { get; set; }
+    [Browsable(false)] public object? VertexMenuAdders { get; set; }
+    [Browsable(false)] public object? NotchMenuAdders { get; set; }
+    [Browsable(false)] public object? VertexDeleters { get; set; }
+    [Browsable(false)] public object? NotchDeleters { get; set; }
+    [Browsable(false)] public int OriginIndex { get; set; }
+    [Browsable(false)] public CCornerType OriginCornerType { get; set; }
+    [Browsable(false)] public double ArcOffset { get; set; }
+    [Browsable(false)] public bool IsDefined { get; set; }
+
+    [Browsable(false)] public Vector2d Point { get => this.Position; set => this.Position = value; }
+
+    public static CVertex Create(Vector2d p) => new CVertex(p);
+
+    /// <summary>
+    /// Set on the pieces of a divided segment: the end of the original that a piece ends on
+    /// (<see cref="Origin"/>, <see cref="Result"/>) and the joints made by the division.
+    /// </summary>
+    [Browsable(false)] public CVertex? Origin { get; set; }
+    [Browsable(false)] public CVertex? Result { get; set; }
+    [Browsable(false)] public bool IsDivided { get; set; }
+
+    /// <summary>
+    /// Marks a vertex that stands at the centre of an arc rather than on the outline.
+    /// </summary>
+    [Browsable(false)] public bool IsCenter { get; set; }
+
+    public bool IsEqual2d(CVertex vertex, double tolerance = 0.0001) => this.Position.IsNear(vertex.Position, tolerance);
+
+    /// <summary>
+    /// On a path cut out of a section: whether the vertex is joined to a vertex of the section, and which.
+    /// </summary>
+    [Browsable(false)] public bool IsConnected { get; set; }
+    [Browsable(false)] public CVertex? ConnectedVertex { get; set; }
+
+    public CPath? TakePath() => this.Path;
+
+    public List<CSection> TakeSection() => this.Sections;
+
+    /// <summary>
+    /// The edge leaving the vertex, or with <paramref name="isPrev"/> the edge arriving at it.
+    /// </summary>
+    public CEdge? TakeEdge(bool isPrev = false) => isPrev ? this.PrevEdge : this.NextEdge;
+
+    public IEnumerable<CEdge> TakeEdges() => new[] { this.PrevEdge, this.NextEdge }.OfType<CEdge>();
+
+    //==================================================================
+    // 他の呼び名
+    //==================================================================
+
+    [Browsable(false)] public CEdge? StartSegment => this.NextEdge;
+    [Browsable(false)] public CEdge? EndSegment => this.PrevEdge;
+    [Browsable(false)] public CEdge? Edge => this.PrevEdge;
+    [Browsable(false)] public CEdge? Edge2 => this.NextEdge;
+    [Browsable(false)] public CEdge? FrontEdge => this.NextEdge;
+    [Browsable(false)] public CEdge? BackEdge => this.PrevEdge;
+    [Browsable(false)] public CEdge? InEdge => this.PrevEdge;
+    [Browsable(false)] public CEdge? OutEdge => this.NextEdge;
+    [Browsable(false)] public CEdge? StartEdge { get => this.NextEdge; set => this.NextEdge = value; }
+    [Browsable(false)] public CEdge? EndEdge { get => this.PrevEdge; set => this.PrevEdge = value; }
+    [Browsable(false)] public CSegment? Segment => this.NextSegment ?? this.PrevSegment;
+    [Browsable(false)] public CSegment? PreviousSegment => this.PrevSegment;
+    [Browsable(false)] public Vector2d CurrentPosition => this.Position;
+    /// <summary>
+    /// Whether the vertex stands at a corner of the outline; it follows the turn there unless it is set.
+    /// </summary>
+    private bool? isCorner;
+    [Browsable(false)] public bool IsCorner { get => this.isCorner ?? this.IsTurn; set => this.isCorner = value; }
+
+    public Vector2d ToV2d() => this.Position;
+    public Vector2d ToP() => this.Position;
+    public Vector2d AsSegment2d() => this.Position;
+    public Vector2d ZenretiaVector2d() => this.Position;
+    public Vector2d Format() => this.Position;
+    public CVertex GetCloneDX(bool isPicking) => this.Clone(isPicking);
+    public static CEdge ToVertexEdge(CVertex v0, CVertex? v1) => new CEdge(v0, v1!);
+
+    /// <summary>
+    /// A vertex kept only to hold the shape of a path, not shown or edited.
+    /// </summary>
+    private bool isDummy;
+    public bool IsDummy() => this.isDummy;
+    public void SetIsDummy(bool value) => this.isDummy = value;
+
+    //==================================================================
+    // パスの処理が使う印と値 (the marks and values the path code keeps on a vertex)
+    //==================================================================
+
+    [Browsable(false)] public bool IsDirty { get; set; }
+    [Browsable(false)] public bool IsFixed { get; set; }
+    [Browsable(false)] public bool IsFirst { get; set; }
+    [Browsable(false)] public bool IsLinked { get; set; }
+    [Browsable(false)] public bool IsSmooth { get; set; }
+    [Browsable(false)] public bool IsOutWidth { get; set; }
+    [Browsable(false)] public bool IsCross { get; set; }
+    [Browsable(false)] public bool Clamp { get; set; }
+    [Browsable(false)] public bool SeamInsert { get; set; }
+    [Browsable(false)] public bool IsGradingChangeVertex { get; set; }
+    [Browsable(false)] public double Radius { get; set; }
+    [Browsable(false)] public double Thickness { get; set; }
+    /// <summary>The seam width on the side of the previous edge, of the next edge, and at the vertex.</summary>
+    [Browsable(false)] public double SeamIn { get; set; }
+    [Browsable(false)] public double SeamOut { get; set; }
+    [Browsable(false)] public double SeamWidth { get; set; }
+    [Browsable(false)] public int SelectionOrder { get; set; }
+    [Browsable(false)] public int Column { get; set; }
+    [Browsable(false)] public int Row { get; set; }
+    [Browsable(false)] public int? EdgeIndex { get; set; }
+    [Browsable(false)] public double StartDirAngle { get; set; }
+    [Browsable(false)] public double EndDirAngle { get; set; }
+    [Browsable(false)] public bool IsCornerIndependentOfSegments { get; private set; } = true;
+    [Browsable(false)] public bool IsInner => this.PrevEdge is not null && this.NextEdge is not null;
+
+    public void SetIsCornerIndependentOfSegments(bool value) => this.IsCornerIndependentOfSegments = value;
+    public void SetStartDirAngle(double angle) => this.StartDirAngle = angle;
+    public void SetEndDirAngle(double angle) => this.EndDirAngle = angle;
+    public void ResetDirAngle() => this.StartDirAngle = this.EndDirAngle = 0;
+    public void CopyDirAngle(CVertex origin) { this.StartDirAngle = origin.StartDirAngle; this.EndDirAngle = origin.EndDirAngle; }
+    public bool HasPrev() => this.PrevEdge is not null;
+    public CEdge? GetLine() => this.PrevEdge;
+    public CEdge? GetReverseLine() => this.NextEdge;
+    public CEdge ConnectTo(CVertex? other) => CEdge.Create(this, other);
+    /// <summary>IsControl follows from the segments; the edges around the vertex are redrawn.</summary>
+    public void ChangeControl(bool isControl) => this.InvalidateGeometry();
+    public void BackupOperators() => this.InvalidateGeometry();
+    public void CopyFrom(CVertex origin) => this.CopyPattern(origin);
+    public void LinkTo(CVertex? vertex) { this.ConnectedVertex = vertex; this.IsConnected = vertex is not null; }
 }

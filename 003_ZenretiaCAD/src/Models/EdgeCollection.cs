@@ -213,6 +213,20 @@ public class EdgeCollection: IReadOnlyList<CEdge>
         return edges;
     }
 
+    /// <summary>Other names the path code reads, removes and splits off edges under.</summary>
+    public CEdge GetEdge(int index) => this[index];
+
+    public void RemoveEdge(CEdge edge, bool isArrange = true) => Remove(edge, isArrange);
+
+    public CEdge[] Split(int index, bool isArrange = true) => RemoveRange(index, isArrange);
+
+    public CEdge[] BlindEntries(int index, bool isArrange = true) => RemoveRange(index, isArrange);
+
+    /// <summary>The start vertex of the first edge and the end vertex of the last.</summary>
+    public CVertex? StartState => First?.StartVertex;
+
+    public CVertex? EndState => Last?.EndVertex;
+
     /// <summary>
     /// エッジの削除
     /// </summary>
