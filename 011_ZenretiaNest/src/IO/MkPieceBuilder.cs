@@ -36,7 +36,7 @@ public class MkPieceBuilder
     {
         MkPieceShape? shape = MakePieceShape(piece);
 
-        MkPiece pieceForm = new(size, shape);
+        MkPiece pieceForm = new(size, shape) { ZenretiaPiece = piece };
 
         pieceForm.Name = piece.Info.Name;
 

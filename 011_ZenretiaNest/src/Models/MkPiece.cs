@@ -87,6 +87,15 @@ public class MkPiece : MkObject
 
     public required CPiece ZenretiaPiece { get; set; }
 
+    public CPiece CPiece { get => ZenretiaPiece; set => ZenretiaPiece = value; }
+
+    /// <summary>How much larger than the sample size's piece this one is (area ratio).</summary>
+    public double GradeFactor { get; set; }
+
+    public int AllowedRotations { get; set; }
+
+    public bool MirrorPermitted { get; set; }
+
     public override string ToString()
     {
         return $"{_size} {_name}";

@@ -231,6 +231,11 @@ public class MkPieceShape
     /// <summary>The outline of the piece.</summary>
     public SkiaSharp.SKPath GetSKPath() => Zenretia.Nest.Painting.PaintingExtensions.GetSKPath([Surface.Polygon]);
 
+    /// <summary>The area of this shape over the area of the sample size's shape.</summary>
+    public double GetGradeFactor(MkPiece? sample) => sample?.Shape is { } s && s.Surface.Area > 0 ? Surface.Area / s.Surface.Area : 1.0;
+
+    public void Transform(Matrix3x2d m) => ApplyTransform(m);
+
     /// <summary>The initial angle of a graded piece, from the sample's when its shape has no grain line.</summary>
     public double GetWeight(double? sampleAngle) => GetInitialAngle(sampleAngle);
 

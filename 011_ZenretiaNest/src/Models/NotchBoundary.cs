@@ -19,5 +19,19 @@ public enum MkNotchType:int {
   Check,
   /// <summary>U button or box.</summary>
   U,
+  Wedge,
+  ThroatRectangle,
+  ThroatCircle,
+  Tab,
+  Pocket,
+  Custom,
+  Left,
+  Right,
+  Top,
+  Bottom,
+  TopCenter,
+  BottomCenter,
+  CenterEdge,
+  Unknown,
 }
 #endregion
