@@ -399,6 +399,21 @@ internal static class CIntegrityController
 
 internal static class PathGroupExtensions { public static CPath GetPath(this List<CPath> paths, List<bool> isStarts, bool isClosed) => CPath.Join(paths, isStarts, isClosed); }
 
+/// <summary>A path through the points, closed when the last point comes back to the first.</summary>
+public static class PointPathExtensions
+{
+    public static CPath ToCPath(this List<Vector2d> points)
+    {
+        var isClosed = points.Count > 3 && points[0].IsNear(points[^1], IntConstants.DoubleConstant(9));
+        return CPath.FromPoints(isClosed ? points.Take(points.Count - 1) : points, isClosed);
+    }
+
+    public static IEnumerable<CPosition> GetPositions(this IEnumerable<CPath> paths) => paths.SelectMany(p => p.GetPositions());
+
+    /// <summary>The chains the paths join into, each with the direction of its pieces and whether it closes (CPath.GetGroup).</summary>
+    public static List<Tuple<List<CPath>, List<bool>, bool>> Connect(this List<CPath> paths) => CPath.GetGroup(paths);
+}
+
 /// <summary>The paths the segments chain into (CSegment.GetPath).</summary>
 public static class SegmentMergeExtensions { public static List<CPath> Merge(this List<CSegment> segments, bool setClose, bool useClone) => CSegment.GetPath(segments, setClose, useClone); }
 

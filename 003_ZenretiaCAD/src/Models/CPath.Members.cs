@@ -662,6 +662,9 @@ public partial class CPath
 
     public static CPath CreateFromPoints(IEnumerable<Vector2d> points, bool isClosed) => FromPoints(points, isClosed);
 
+    /// <summary>The segments chained into one path, each forward where isStarts says so (CSegment.GetPath).</summary>
+    public static CPath? Create(List<CSegment> segments, List<bool> isStarts, bool isClosed, bool useClone) => CSegment.GetPath(segments, isStarts, isClosed, useClone);
+
     public static CPath FromSegment(CSegment segment) => new(segment);
 
     public static CPath CreateBySegment(CSegment segment) => new(segment);
@@ -1475,19 +1478,38 @@ public partial class CPath
 
     public void Flip() => Reverse();
 
-    /// <summary>True when the text stands inside the closed path; otherwise it is given back as outside.</summary>
-    public bool GetInsideText(CText text, out List<CEntity> outsideEntities)
+    public void Invert() => Reverse();
+
+    /// <summary>The text when it stands inside the closed path; otherwise it is given back as outside.</summary>
+    public List<CEntity> GetInsideText(CText text, out List<CEntity> outsideEntities)
     {
         var inside = ContainsPoint(text.Position);
         outsideEntities = inside ? [] : [text];
-        return inside;
+        return inside ? [text] : [];
     }
 
-    public bool GetInsideCell(CSymbol cell, out List<CEntity> outsideEntities)
+    public List<CEntity> GetInsideCell(CSymbol cell, out List<CEntity> outsideEntities)
     {
         var inside = ContainsPoint(cell.Bounds.Center());
         outsideEntities = inside ? [] : [cell];
-        return inside;
+        return inside ? [cell] : [];
+    }
+
+    /// <summary>Whether a piece of an entity lies inside the closed path: a path by its middle point, anything else by all its positions.</summary>
+    public bool IsInsidePoints(CEntity entity)
+        => entity is CPath path ? path.GetInnerPoint() is { } middle && ContainsPoint(middle) : entity.Positions().All(p => ContainsPoint(p.Position));
+
+    /// <summary>Where the path crosses the other paths (itself left out); targets and tools collect what was met.</summary>
+    public List<Vector2d> difference(List<CPath> paths, ref List<CObject>? targets, ref List<CObject>? tools, bool isInside)
+    {
+        var result = new List<Vector2d>();
+        foreach (var other in paths.Where(p => !ReferenceEquals(p, this)))
+        {
+            result.AddRange(GetIntersection(other, out var t, out var o, isInside) ?? []);
+            (targets ??= []).AddRange(t ?? []);
+            (tools ??= []).AddRange(o ?? []);
+        }
+        return result;
     }
 
     public bool Closest(Vector2d position, double maxDistance, out Vector2d? nearest, out Vector2d? tangent, out Vector2d? normal,
