@@ -78,7 +78,7 @@ public class CDiagonalStitch : CLineSymbol
 
     protected override void Create()
     {
-        if (CurrentSymbolSheet.IsNotSymbol(this) 
+        if (IsCreating 
             || Interval == default || Length == default)
         {
             return;
@@ -92,13 +92,13 @@ public class CDiagonalStitch : CLineSymbol
             {
                 if (Count == 1)
                 {
-                    Position = this[0];
+                    Location = this[0];
                 }
                 return;
             }
 
-            var patternPath = ZenretiaGeometryModelUtilities.JoinLines([.. this]);
-            var guidePath = patternPath.Copy(false);
+            var patternPath = CPath.Create(this.Select(handle => handle.ToPoint()));
+            var guidePath = patternPath.Clone(false);
             var pathUnits = (int)(patternPath.Length * IntConstants.DoubleConstant(60));
             var intervalUnits = (int)(Interval * IntConstants.DoubleConstant(60));
             if (intervalUnits == 0)
@@ -115,7 +115,7 @@ public class CDiagonalStitch : CLineSymbol
                 isTrimmed = true;
             }
 
-            var points = guidePath.Divide((int)(guidePath.Length / Interval)).ToList();
+            var points = guidePath.GetDivisions((int)(guidePath.Length / Interval)).ToList();
             if (WithMiddle)
             {
                 Entities.Add(patternPath);
@@ -128,7 +128,7 @@ public class CDiagonalStitch : CLineSymbol
                 {
                     var start = point + direction.Value * Length * IntConstants.DoubleConstant(17);
                     var end   = point - direction.Value * Length * IntConstants.DoubleConstant(17);
-                    var line = ZenretiaGeometryModelUtilities.JoinLines(start, end);
+                    var line = CPath.CreateLine(start, end);
                     line.Rotate(point, StitchAngle);
                     Entities.Add(line);
                 }
@@ -142,7 +142,7 @@ public class CDiagonalStitch : CLineSymbol
             {
                 AddStitch(patternPath, this[^1]);
             }
-            Position = this[0];
+            Location = this[0];
         }
         finally
         {

@@ -161,6 +161,15 @@ namespace Zenretia.CAD.Models
             return;
         }
 
+        /// <summary>
+        /// Rebuilds the outline from the handles, unless the symbol is locked while it is built or
+        /// copied.
+        /// </summary>
+        private protected void CreateCurveLine(double height, double width, Func<Vector2d[], CPath> func)
+        {
+            if (!IsCreating) OffsetPath(height, width, func);
+        }
+
         public CLineSymbol(CSymbolType type, IEnumerable<Vector2d> points) : base(type)
         {
             Add(points);

@@ -1403,7 +1403,7 @@ public partial class CPath
 
     public bool IsClose { get => IsClosed; set => ChangeClosed(value); }
 
-    public static CPath Create(IEnumerable<Vector2d> points) => CreatePolyline(points.ToArray());
+    public static CPath Create(IEnumerable<Vector2d> points, bool isClosed = false) => CreatePolyline(points.ToArray(), isClosed);
 
     /// <summary>Gives the start its own vertex, so the path no longer closes on it.</summary>
     public void DetachStart()

@@ -349,6 +349,13 @@ public abstract class CSymbol : CFrame
 
 	public void SetSymbolCreating(bool value) => BeginCreate = value;
 
+	public void Lock() => BeginCreate = true;
+
+	public void Unlock() => BeginCreate = false;
+
+	/// <summary>Drops the entities the symbol was built from.</summary>
+	public void DeleteAll() => Entities.Clear();
+
 	public void SetParent(bool value) => BeginCreate = value;
 
 	public void RecalculateGeometry() => Create();

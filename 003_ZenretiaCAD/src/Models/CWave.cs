@@ -65,7 +65,7 @@ namespace Zenretia.CAD.Models
             newEntity.Lock();
             try
             {
-                CloneExtensions.CloneTo(this, newEntity, isPicking);
+                this.CopyTo(newEntity, isPicking);
             }
             finally
             {

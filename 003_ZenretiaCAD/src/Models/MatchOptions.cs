@@ -40,6 +40,11 @@ public sealed class MatchOptions
 
     public int ResampleCount { get; set; } = IntConstants.IntConstant(69);
 
+    /// <summary>
+    /// Lets an open seam whose ends meet in one size be merged with the closed seam of another.
+    /// </summary>
+    public bool AllowImplicitClosureMerge { get; set; }
+
     public static MatchOptions ForImportLine()
     {
         var options = new MatchOptions();
