@@ -292,6 +292,8 @@ namespace Zenretia.CAD.Models
         {
             CPath sr = new()
             {
+                Layer = Layer,
+                LineType = LineType,
                 IsVisible = _isVisible,
                 IsLocked = _isLocked,
                 IsCCW = IsCCW,

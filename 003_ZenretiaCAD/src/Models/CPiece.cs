@@ -70,10 +70,10 @@ public class CPiece : CEntity
     {
         if (e.OldItems is not null)
         {
+            // An entity taken out keeps its piece, so the design can tell which piece it left and
+            // put it back there when the removal is undone.
             foreach (CEntity entity in e.OldItems)
             {
-                if (entity.Piece == this)
-                    entity.Piece = null;
                 if (entity.Parent == this)
                     entity.Parent = null;
             }
