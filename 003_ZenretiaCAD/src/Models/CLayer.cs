@@ -31,6 +31,16 @@ public class CLayer : NotifyBase
 	public CLayerType Type { get => m_type; set => m_type = value; }
 
 	/// <summary>
+	/// The kind of path the layer holds: internal lines are cut into the piece, internal cut-outs cut out of it.
+	/// </summary>
+	public CPathType PathType => m_type switch
+	{
+		CLayerType.InternalLine => CPathType.Cut,
+		CLayerType.InternalCut => CPathType.InnerCut,
+		_ => CPathType.Path,
+	};
+
+	/// <summary>
 	/// Gets or sets the color of the layer
 	/// </summary>
 	public SKColor Color { get => m_color; set => SetProperty(ref m_color, value); }

@@ -766,5 +766,10 @@ public class CNotch : CVertex
 
 	public double GetLength() => Depth;
 
+	/// <summary>
+	/// The angle the notch is fixed at, in degrees.
+	/// </summary>
+	public double GetFix() => Angle;
+
 	public EMarginLine MarginLine { get; set; }
 }

@@ -43,6 +43,9 @@ public class CPiece : CEntity
     [Browsable(false)]
     public CCollection<CEntity> Children => entities;
 
+    [Browsable(false)]
+    public CCollection<CEntity> Paths => entities;
+
     /// <summary>
     /// Adds the entities the piece does not hold yet.
     /// </summary>
@@ -103,6 +106,9 @@ public class CPiece : CEntity
     [Browsable(false)]
     public CPieceData Info => pieceData;
 
+    [Browsable(false)]
+    public CPieceData Order => pieceData;
+
     public CPieceData Pack() => pieceData;
 
     [Category("Attribute")]
@@ -159,6 +165,14 @@ public class CPiece : CEntity
 
     public CPath? GetOuterPath() => OutlinePath;
 
+    public CPath? OuterPath() => OutlinePath;
+
+    /// <summary>
+    /// The outline as the shape of the piece.
+    /// </summary>
+    [Browsable(false)]
+    public CPath? Geometry => OutlinePath;
+
     /// <summary>
     /// The seam line inside the seam allowance.
     /// </summary>
@@ -182,6 +196,12 @@ public class CPiece : CEntity
 
     [Browsable(false)]
     public CPath? GrainLine => Grainline;
+
+    [Browsable(false)]
+    public CPath? Grain => Grainline;
+
+    [Browsable(false)]
+    public bool HasSewLine => SewLine is not null;
 
     [Browsable(false)]
     public bool Closed => OutlinePath?.IsClosed == true;

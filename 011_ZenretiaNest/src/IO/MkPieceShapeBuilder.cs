@@ -41,7 +41,7 @@ public class MkPieceShapeBuilder
             shape, grains, mirrors, notches, drills, cuts, cutting, sewlines, annotations);
 
         BoundsD bounds = shape.Polygon.GetBounds();
-        Vector2d center = bounds.Center;
+        Vector2d center = bounds.Center();
         Matrix3x2d mtx = Matrix3x2d.Identity;
         mtx = (mtx.Then(Matrix3x2d.CreateTranslation(-center.X, -center.Y)));
         mtx = (mtx.Then(Matrix3x2d.CreateScale(10, 10)));
@@ -69,10 +69,10 @@ public class MkPieceShapeBuilder
 
     protected static IEnumerable<LineSegment> GetMirrorLines(CPiece piece)
     {
-        if (piece.OuterPath()?.MirrorSegment() is CSegment)
+        if (piece.OuterPath()?.MirrorSegment is CSegment)
         {
-            Vector2d a = piece.OuterPath()!.MirrorLine().Start!.Value;
-            Vector2d b = piece.OuterPath()!.MirrorLine().End!.Value;
+            Vector2d a = piece.OuterPath()!.MirrorLine!.Start!.Value;
+            Vector2d b = piece.OuterPath()!.MirrorLine!.End!.Value;
             yield return new LineSegment(GetCoordinate(a), GetCoordinate(b));
         }
     }
@@ -115,6 +115,10 @@ public class MkPieceShapeBuilder
             yield return MakeCircle(hole.GetCircle());
         }
     }
+
+    /// <summary>The drill hole at the centre of a drill's circle, of its diameter.</summary>
+    protected static MkDrillHole MakeCircle(CCircle? circle) =>
+        new(circle?.Center ?? default) { Diameter = 2 * (circle?.Radius ?? 0) };
 
     protected static IEnumerable<Geometry> MakeInternalCuts(CPiece piece)
     {

@@ -64,6 +64,8 @@ public class MkNotch
 
     public double? Length { get => Depth; set => Depth = value; }
 
+    public double? Fix { get => Angle; set => Angle = value; }
+
     public double? Height { get => Depth; set => Depth = value; }
 
     public Geometry Shape => GetGeometry();
