@@ -62,8 +62,6 @@ public abstract class CEntity : CObject, IDrawable
 
     public CLayer TakeLayer() => Layer;
 
-    public CLayerType GetLayerType() => Layer?.Type ?? default;
-
     [Browsable(false)]
     public int LayerIndex => LayerID;
 
@@ -103,8 +101,6 @@ public abstract class CEntity : CObject, IDrawable
     public CDesign? OwnerDesign => design;
 
     public void SetDesign(CDesign? owner) => design = owner;
-
-    public CEntity ToEntity() => this;
 
     /// <summary>
     /// An entity of an excluded piece is left out with it.

@@ -38,6 +38,11 @@ namespace Zenretia.CAD.Models
             }
         }
 
+        // オブジェクト群の移動と、中心の周りの回転
+        public static void Move(this List<CObject> objects, Vector2d v) => objects.ForEach(o => o.Translate(v));
+
+        public static void Transform(this List<CObject> objects, Vector2d center, double angle) => objects.Rotate(center, angle);
+
         // オブジェクト群の回転
         public static void Rotate(this List<CObject> objects, Vector2d v, double r)
         {

@@ -40,6 +40,11 @@ namespace Zenretia.CAD.Models
 		/// <summary>The total offset of the size from the sample.</summary>
 		public Vector2d Y { get => Translate; set => Translate = value; }
 
+		/// <summary>The step from the neighbouring size (X) and the total offset from the sample (Y).</summary>
+		public Vector2d Relative { get => Delta; set => Delta = value; }
+
+		public Vector2d Absolute { get => Translate; set => Translate = value; }
+
 		public void SetX(Vector2d x) => Delta = x;
 
 		public void SetY(Vector2d y) => Translate = y;

@@ -40,6 +40,11 @@ public abstract class CObject : NotifyBase {
     [Browsable(false)]
     public virtual CLayer Layer { get => this.TakeToLayer(); set { } }
 
+    public CLayerType GetLayerType() => Layer?.Type ?? default;
+
+    /// <summary>The entity the object is or belongs to: a section, segment, edge or vertex gives its path.</summary>
+    public CEntity? ToEntity() => this switch { CEntity entity => entity, CSection section => section.Path, CSegment segment => segment.Path, CEdge edge => edge.Path, CVertex vertex => vertex.Path, _ => null };
+
     [Category("Common")]
     [Display(Name = "Visible", Order = 41)]
     [Editable(false)]

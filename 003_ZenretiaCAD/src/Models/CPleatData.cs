@@ -499,14 +499,14 @@ public class CPleatData(PleatType type)
     /// </summary>
     private static CVertex? GetStartVertex(CPath path)
     {
-        return path.Segments[0].Edges[0].Start;
+        return path.Segments[0].Edges[0].StartVertex;
     }
 
     private static CVertex? GetEndVertex(CPath path)
     {
         var segments = path.Segments;
         var edges = segments[segments.Count - 1].Edges;
-        return edges[edges.Count - 1].End;
+        return edges[edges.Count - 1].EndVertex;
     }
 
     /// <summary>

@@ -45,7 +45,7 @@ namespace Zenretia.CAD.Models
         #region Public functions
         protected override void Create()
         {
-            if (this.IsLocked || this.Length == 0) return;
+            if (this.IsCreating || this.Length == 0) return;
 
             this.Lock();
             try
@@ -60,10 +60,10 @@ namespace Zenretia.CAD.Models
                 var bounds = new BoundsD(xmin, ymin, xmax, ymax);
 
                 // Blades
-                CSegment diagonal1 = CPolyline.Create([bounds.TopLeft, bounds.BottomRight], true);
-                CSegment blade1 = CPolyline.Create([bounds.TopLeft + new Vector2d(this.Length * 0.6, 0), bounds.BottomRight + new Vector2d(0, this.Length * 0.120)], true);
-                CSegment diagonal2 = CPolyline.Create([bounds.BottomLeft, bounds.TopRight], true);
-                CSegment blade2 = CPolyline.Create([bounds.BottomLeft + new Vector2d(this.Length * 0.6, 0), bounds.TopRight - new Vector2d(0, this.Length * 0.120)], true);
+                CSegment diagonal1 = CSegment.Create([bounds.TopLeft, bounds.BottomRight], true);
+                CSegment blade1 = CSegment.Create([bounds.TopLeft + new Vector2d(this.Length * 0.6, 0), bounds.BottomRight + new Vector2d(0, this.Length * 0.120)], true);
+                CSegment diagonal2 = CSegment.Create([bounds.BottomLeft, bounds.TopRight], true);
+                CSegment blade2 = CSegment.Create([bounds.BottomLeft + new Vector2d(this.Length * 0.6, 0), bounds.TopRight - new Vector2d(0, this.Length * 0.120)], true);
 
                 var trimmed = TrimSegmentAt(diagonal2, diagonal1, diagonal2.EndPoint.Value);
                 CSegment handle1 = TrimSegmentAt(diagonal2, blade1, diagonal2.StartPoint.Value);
@@ -73,14 +73,14 @@ namespace Zenretia.CAD.Models
                 CSegment handle2 = TrimSegmentAt(blade2, blade1, blade2.StartPoint.Value);
                 blade2 = trimmed;
 
-                CSegment edge1 = CPolyline.Create([bounds.TopLeft, bounds.TopLeft + new Vector2d(this.Length * 0.6, 0)], true);
-                CSegment edge2 = CPolyline.Create([bounds.BottomLeft, bounds.BottomLeft + new Vector2d(this.Length * 0.6, 0)], true);
+                CSegment edge1 = CSegment.Create([bounds.TopLeft, bounds.TopLeft + new Vector2d(this.Length * 0.6, 0)], true);
+                CSegment edge2 = CSegment.Create([bounds.BottomLeft, bounds.BottomLeft + new Vector2d(this.Length * 0.6, 0)], true);
 
                 // Handles
-                var ringTop = new CCircle(bounds.TopRight) { Radius = this.Length * 0.28 };
-                var ringTopOuter = new CCircle(bounds.TopRight) { Radius = this.Length * 0.69 };
-                var ringBottom = new CCircle(bounds.BottomRight) { Radius = this.Length * 0.28 };
-                var ringBottomOuter = new CCircle(bounds.BottomRight) { Radius = this.Length * 0.69 };
+                var ringTop = new CCircle { Center = bounds.TopRight, Radius = this.Length * 0.28 };
+                var ringTopOuter = new CCircle { Center = bounds.TopRight, Radius = this.Length * 0.69 };
+                var ringBottom = new CCircle { Center = bounds.BottomRight, Radius = this.Length * 0.28 };
+                var ringBottomOuter = new CCircle { Center = bounds.BottomRight, Radius = this.Length * 0.69 };
 
                 diagonal1 = TrimSegmentAt(diagonal1, ringBottom, diagonal1.EndPoint.Value);
                 blade1 = TrimSegmentAt(blade1, ringBottom, blade1.EndPoint.Value);
@@ -115,23 +115,23 @@ namespace Zenretia.CAD.Models
                 this.Entities.Add(ringBottomOuter);
 
                 this.Entities.ForEach((entity) => entity.Rotate(default, this.Angle));
-                this.Entities.ForEach((entity) => entity.Offset(ptBase));
+                this.Entities.ForEach((entity) => entity.Offset(this.Position));
             }
             finally
             {
                 this.Unlock();
             }
 
-            Rebuild();
+            this.OnCreated();
         }
 
         public override CEntity Clone(bool isPicking = false)
         {
-            var newEntity = new CScissors(this.ptBase, this.Length, this.Angle, false);
+            var newEntity = new CScissors(this.Position, this.Length, this.Angle, false);
             newEntity.Lock();
             try
             {
-                CloneExtensions.CloneTo(this, newEntity, isPicking);
+                this.CopyTo(newEntity, isPicking);
             }
             finally
             {
@@ -151,7 +151,7 @@ namespace Zenretia.CAD.Models
             {
                 this.Unlock();
             }
-            this.ScaleSymbolSize(scale);
+            base.Scale(scale);
         }
 
         public override void Scale(Vector2d scale)
@@ -165,18 +165,18 @@ namespace Zenretia.CAD.Models
             {
                 this.Unlock();
             }
-            this.ScaleSymbolSize(scale);
+            base.Scale(scale);
         }
         #endregion
 
         #region Privates
         internal static CSegment TrimSegmentAt(CSegment segment, CObject obj, Vector2d ptNear)
         {
-            List<Vector2d> autoPicks = segment.PickPoints(obj, frearHit: true);
+            List<Vector2d> autoPicks = segment.GetIntersection(obj, out _, out _);
             if (autoPicks.Count == 0)
                 return segment;
 
-            return CCornerFinishing.Break(segment, autoPicks[0], ptNear);
+            return segment.Trim(autoPicks[0], ptNear);
         }
         #endregion
     }

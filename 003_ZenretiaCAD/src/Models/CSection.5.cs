@@ -25,8 +25,8 @@ public partial class CSection : CObject, IDirectionObject
             bool isClosed = false;
 
             var section = allSections[0];
-            Vector2d startPoint = section.Edges!.First().Start!;
-            Vector2d endPoint = section.Edges!.Last().End!;
+            Vector2d startPoint = section.Edges!.First().StartVertex!;
+            Vector2d endPoint = section.Edges!.Last().EndVertex!;
 
             List<CSection> connectedSections = [section];
             List<bool> isStarts = [true];
@@ -45,8 +45,8 @@ public partial class CSection : CObject, IDirectionObject
 
                 foreach (var allSection in allSections)
                 {
-                    Vector2d oStartPoint = allSection.Edges!.First().Start!;
-                    Vector2d oEndPoint = allSection.Edges!.Last().End!;
+                    Vector2d oStartPoint = allSection.Edges!.First().StartVertex!;
+                    Vector2d oEndPoint = allSection.Edges!.Last().EndVertex!;
 
                     if (startSection == null)
                     {
@@ -130,8 +130,8 @@ public partial class CSection : CObject, IDirectionObject
                 }
             }
 
-            startPoint = connectedSections[0].Edges!.First().Start!;
-            endPoint = connectedSections[connectedSections.Count - 1].Edges![connectedSections[connectedSections.Count - 1].Edges!.Count - 1].End!;
+            startPoint = connectedSections[0].Edges!.First().StartVertex!;
+            endPoint = connectedSections[connectedSections.Count - 1].Edges![connectedSections[connectedSections.Count - 1].Edges!.Count - 1].EndVertex!;
 
             // Also marks a lone section whose own first start meets its last end as closed.
             if (Vector2d.Range(startPoint, endPoint) < EPS)
@@ -171,15 +171,15 @@ public partial class CSection : CObject, IDirectionObject
         {
             var section = connectedSections[i];
 
-            var vertexes = section.GetVertexes().ToList();
+            var vertexes = section.Vertices().ToList();
 
-            var section2 = section.ParseIfOneShot(false);
+            var section2 = section.Clone(false);
             if (section2 == null)
             {
                 continue;
             }
 
-            var path = section2.ToCPath();
+            var path = section2.GetPath();
 
             if (path is not { } p)
             {
@@ -219,7 +219,7 @@ public partial class CSection : CObject, IDirectionObject
 
         }
 
-        var groups = CInspector.DirectionCheckSetting(secs);
+        var groups = CPath.GetGroup(secs);
 
         // Only pieces that form a single directed group are joined. Anything else gives null.
         if (groups.Count == 1)
@@ -228,11 +228,11 @@ public partial class CSection : CObject, IDirectionObject
 
             var path = CPath.Join(group.Item1, group.Item2, group.Item3);
 
-            CVertex? startVertex = path.Segments.Segments[0].Edges!.Edges[0].Start;
+            CVertex? startVertex = path.Segments[0].Edges[0].StartVertex;
 
             SegmentCollection sc = path.Segments;
-            EdgeCollection ec = sc.Segments[sc.Segments.Count - 1].Edges!;
-            CVertex? endVertex = ec.Edges[ec.Edges.Count - 1].End;
+            EdgeCollection ec = sc[sc.Count - 1].Edges;
+            CVertex? endVertex = ec[ec.Count - 1].EndVertex;
 
             if (startVertex == null || endVertex == null)
             {
@@ -255,7 +255,7 @@ public partial class CSection : CObject, IDirectionObject
 
                     if (vert2.IsStart != vert1.IsStart)
                     {
-                        path.ChangeIsStart(vert2, vert1.IsStart, true);
+                        vert2.IsStart = vert1.IsStart;
                     }
                 }
             }
@@ -280,8 +280,8 @@ public partial class CSection : CObject, IDirectionObject
 
         foreach (var selectedSection in selectedSections!)
         {
-            CVertex? start = selectedSection.Edges!.First().Start;
-            CVertex? end = selectedSection.Edges!.Last().End;
+            CVertex? start = selectedSection.Edges!.First().StartVertex;
+            CVertex? end = selectedSection.Edges!.Last().EndVertex;
 
             // Pieces with a missing end vertex add neither vertices nor geometry.
             if (start != null && end != null)
@@ -301,10 +301,10 @@ public partial class CSection : CObject, IDirectionObject
                     }
                 }
 
-                CSection? oneShot = selectedSection.ParseIfOneShot(false);
+                CSection? oneShot = selectedSection.Clone(false);
                 if (oneShot != null)
                 {
-                    CPath? path = oneShot.ToCPath();
+                    CPath? path = oneShot.GetPath();
                     if (path != null)
                     {
                         paths.Add(path);
@@ -313,18 +313,18 @@ public partial class CSection : CObject, IDirectionObject
             }
         }
 
-        var groups = CInspector.DirectionCheckSetting(paths);
+        var groups = CPath.GetGroup(paths);
         if (groups.Count == 1)
         {
             var group = groups[0];
 
             var path = CPath.Join(group.Item1, group.Item2, true);
 
-            CVertex? startVertex = path.Segments.Segments[0].Edges!.Edges[0].Start;
+            CVertex? startVertex = path.Segments[0].Edges[0].StartVertex;
 
             SegmentCollection sc = path.Segments;
-            EdgeCollection ec = sc.Segments[sc.Segments.Count - 1].Edges!;
-            CVertex? endVertex = ec.Edges[ec.Edges.Count - 1].End;
+            EdgeCollection ec = sc[sc.Count - 1].Edges;
+            CVertex? endVertex = ec[ec.Count - 1].EndVertex;
 
             if (startVertex == null || endVertex == null)
             {
@@ -343,7 +343,7 @@ public partial class CSection : CObject, IDirectionObject
                         CNotch? notch = V as CNotch;
                         if (notch != null)
                         {
-                            pathVertex.SetNotch(notch);
+                            pathVertex.ToNotch(notch);
                         }
                     }
                 }
@@ -365,8 +365,8 @@ public partial class CSection : CObject, IDirectionObject
 
         foreach (var section in unsortedSections)
         {
-            CVertex? P0 = section.Edges!.First().Start;
-            CVertex? P1 = section.Edges!.Last().End;
+            CVertex? P0 = section.Edges!.First().StartVertex;
+            CVertex? P1 = section.Edges!.Last().EndVertex;
 
             if (P0 == null || P1 == null)
             {
@@ -381,8 +381,8 @@ public partial class CSection : CObject, IDirectionObject
 
         bool isStart = firstItem.Item1;
         CSection firstSec = firstItem.Item2;
-        CVertex? firstStart = firstSec.Edges!.First().Start;
-        CVertex? firstEnd = firstSec.Edges!.Last().End;
+        CVertex? firstStart = firstSec.Edges!.First().StartVertex;
+        CVertex? firstEnd = firstSec.Edges!.Last().EndVertex;
 
         if (firstStart == null || firstEnd == null)
         {
@@ -406,8 +406,8 @@ public partial class CSection : CObject, IDirectionObject
 
             foreach (var section in unsortedSections)
             {
-                CVertex? P0 = section.Edges!.First().Start;
-                CVertex? P1 = section.Edges!.Last().End;
+                CVertex? P0 = section.Edges!.First().StartVertex;
+                CVertex? P1 = section.Edges!.Last().EndVertex;
 
                 if (P0 == null || P1 == null)
                 {
@@ -440,8 +440,8 @@ public partial class CSection : CObject, IDirectionObject
             }
 
             CSection minSec = min.Value.Item2;
-            CVertex? minStart = minSec.Edges!.First().Start;
-            CVertex? minEnd = minSec.Edges!.Last().End;
+            CVertex? minStart = minSec.Edges!.First().StartVertex;
+            CVertex? minEnd = minSec.Edges!.Last().EndVertex;
 
             if (minStart == null || minEnd == null)
             {

@@ -45,7 +45,7 @@ namespace Zenretia.CAD.Models
                 }
 
                 // Skip if no path
-                var sPath = sSection.ToPath();
+                var sPath = sSection.GetPath();
                 if (sPath == null)
                     continue;
 
@@ -56,7 +56,7 @@ namespace Zenretia.CAD.Models
                 var newVertices = sPath.AllVertices;
                 valueVertices.AddRange(newVertices);
 
-                var newNotches = sPath.Notches;
+                var newNotches = sPath.Notches();
                 valueNotches.AddRange(newNotches);
             }
 
@@ -85,7 +85,7 @@ namespace Zenretia.CAD.Models
                     segB.Position, nextA.Position
                 };
 
-                var inter = CSegment.GetIntersection(path1, path2, points, true);
+                var inter = path1.GetIntersection(path2, points, true);
 
                 var splitSegments = new List<CSegment>();
                 // Two paths are joined where their ends are closer than 2 or where the two end
@@ -93,7 +93,7 @@ namespace Zenretia.CAD.Models
                 // is used.
                 if (segB.Position.DistanceTo(nextA.Position) < 2 || inter.HasValue)
                 {
-                    splitSegments = CSegment.SplitAtIntersection(path1, path2, 27);
+                    splitSegments = CSegment.Extend(path1, path2, 27);
                     if (splitSegments.Count == 2)
                     {
                         // Replace the touching segments with the ones joined at the intersection
@@ -162,7 +162,7 @@ namespace Zenretia.CAD.Models
                         if (mergedCurves.Contains(curve) || curve.Length < 4)
                             curvePoints = curve.GetPoints(1).ToList();
                         else
-                            curvePoints = DivideLine((curveStart.Position, curveEnd.Position), 3).ToList();
+                            curvePoints = (curveStart.Position, curveEnd.Position).DividePoints(3).ToList();
                     }
                     else
                     {
@@ -181,22 +181,22 @@ namespace Zenretia.CAD.Models
                 if (boundaryPoints.Count < 2) return null;
 
                 var boundarySegment = CSegment.FromPoints(boundaryPoints, false);
-                boundarySegment.AddNotches(valueNotches, true);
+                boundarySegment.SetNotches(valueNotches, true);
                 merged = CPath.FromSegment(boundarySegment);
                 // Seam flags are cleared on every outline vertex. Grading is then set only at the
                 // two outer ends.
-                merged.AllVertices.ForEach(vertex => vertex.IsSeam = false);
+                merged.AllVertices.ForEach(vertex => vertex.DeleteSeam());
                 merged.Update();
 
                 var valueStart = merged.Segments.First().Edges.First().StartVertex;
                 if (valueStart != null)
                 {
-                    valueStart.AddGrading(valueVertices[0]);
+                    valueStart.CopyGrading(valueVertices[0]);
                 }
                 var valueEnd = merged.Segments.Last().Edges.Last().EndVertex;
                 if (valueEnd != null)
                 {
-                    valueEnd.AddGrading(valueVertices[valueVertices.Count - 1]);
+                    valueEnd.CopyGrading(valueVertices[valueVertices.Count - 1]);
                 }
             }
 
@@ -216,12 +216,12 @@ namespace Zenretia.CAD.Models
             // Remove the seam on the section's side of both ends
             start.SeamOut = 0;
             end.SeamIn = 0;
-            var path = this.ParentObject;
+            var path = this.Path;
             // On a closed path every end is shared with a neighbour, so the outer side is kept.
             if (path == null || path.IsClosed) return;
 
             // At the open ends of the path the outer side goes too
-            var sections = path.SubCurves;
+            var sections = path.Sections;
             if (ReferenceEquals(sections[0], this))
             {
                 start.SeamIn = 0;
@@ -247,25 +247,25 @@ namespace Zenretia.CAD.Models
             // A negative sample index means no sample size is given, so no rules are written.
             if (sampleIndex < 0) return;
 
-            var position = referenceSection.Positions
-                .FirstOrDefault(p => p.Rules.Count > 0);
+            var position = referenceSection.Positions()
+                .FirstOrDefault(p => p.GRules.Count > 0);
 
             if (position == null) return;
 
-            var hostPath = referenceSection.NestingPath;
+            var hostPath = referenceSection.Path;
             if (hostPath == null) return;
 
-            var hostSections = hostPath.SubCurves;
+            var hostSections = hostPath.Sections;
             int hostIndex = hostSections.IndexOf(referenceSection);
             if (hostIndex < 0) return;
 
-            var nestPath = this.ParentObject;
-            int targetIndex = nestPath != null ? nestPath.SubCurves.IndexOf(this) : -1;
+            var nestPath = this.Path;
+            int targetIndex = nestPath != null ? nestPath.Sections.IndexOf(this) : -1;
             // This length is measured on the ungraded sections, so it is the sample size value.
             Vector2d? targetLen = referenceSection.VerticalLengthOf(this, isStart);
             if (!targetLen.HasValue) return;
             // Copy the rule sizes with zeroed values
-            var rules = position.Rules;
+            var rules = position.GRules;
             // There is one rule per size with the same type. The sample's rule stays zero.
             var startRule = rules.Select(r => new CGRule { Type = r.Type, Relative = Vector2d.Zero, Absolute = Vector2d.Zero }).ToList();
 
@@ -277,20 +277,20 @@ namespace Zenretia.CAD.Models
 
                 // Grade a copy of the host path to this size
                 var sectionToApply = hostPath.Clone(false);
-                sectionToApply.ApplyGrading(i);
+                sectionToApply.UpdateGrading(i);
                 // A return here stops the whole update, and the vertex keeps its old rules.
-                if (hostIndex >= sectionToApply.SubCurves.Count) return;
+                if (hostIndex >= sectionToApply.Sections.Count) return;
 
-                var section = sectionToApply.SubCurves[hostIndex];
+                var section = sectionToApply.Sections[hostIndex];
 
                 // Grade a copy of the nest path as well when this section belongs to one
                 var targetSection = this;
                 if (nestPath != null && targetIndex >= 0)
                 {
                     var nestClone = nestPath.Clone(false);
-                    nestClone.ApplyGrading(i);
-                    if (targetIndex >= nestClone.SubCurves.Count) return;
-                    targetSection = nestClone.SubCurves[targetIndex];
+                    nestClone.UpdateGrading(i);
+                    if (targetIndex >= nestClone.Sections.Count) return;
+                    targetSection = nestClone.Sections[targetIndex];
                 }
 
                 Vector2d? hostLen = section.VerticalLengthOf(targetSection, isStart);
@@ -308,7 +308,7 @@ namespace Zenretia.CAD.Models
             for (int k = sampleIndex + 1; k < startRule.Count; k++)
                 startRule[k].Relative = startRule[k].Absolute - startRule[k - 1].Absolute;
 
-            anchorCrv.UpdateRule(startRule);
+            anchorCrv.GRules = startRule;
         }
 
         public void UpdateRatioGrading(CSection targetSection, bool isStart, int sampleIndex = -1)
@@ -321,18 +321,48 @@ namespace Zenretia.CAD.Models
             if (sampleIndex < 0) return;
 
             // Nothing is done unless the target section has a position with rules.
-            var position = targetSection.Positions.FirstOrDefault(p => p.Rules.Count > 0);
+            var position = targetSection.Positions().FirstOrDefault(p => p.GRules.Count > 0);
             if (position == null) return;
 
             var targetStart = targetSection.Edges.FirstOrDefault()?.StartVertex;
             var targetEnd = targetSection.Edges.LastOrDefault()?.EndVertex;
             if (targetStart == null || targetEnd == null) return;
 
-            var rules = KnotIoc.GetGradingsOfPolylineMates(anchorCrv, targetStart, targetEnd, sampleIndex);
+            var rules = GetRatioRules(anchorCrv, targetStart, targetEnd);
             if (rules.Count == 0) return;
 
             // Each rule is copied into a new CGRule before it is stored on the vertex.
-            anchorCrv.UpdateRule(rules.Select(r => new CGRule { Type = r.Type, Relative = r.Relative, Absolute = r.Absolute }).ToList());
+            anchorCrv.GRules = rules.Select(r => new CGRule { Type = r.Type, Relative = r.Relative, Absolute = r.Absolute }).ToList();
+        }
+
+        /// <summary>
+        /// The step from the end of <paramref name="section"/> (its start with
+        /// <paramref name="isStart"/>) square onto this section; null where there is no square foot.
+        /// </summary>
+        public Vector2d? VerticalLengthOf(CSection section, bool isStart)
+        {
+            var end = isStart ? section.FirstVertex : section.LastVertex;
+            if (end == null) return null;
+            return GetPerpendicular(end.Position, out _, out _, out _, out _) - end.Position;
+        }
+
+        /// <summary>
+        /// The rules that keep <paramref name="anchor"/> at its place between the two ends: each size
+        /// takes the ends' rules weighted by where the anchor stands along the line between them.
+        /// </summary>
+        private static List<CGRule> GetRatioRules(CVertex anchor, CVertex start, CVertex end)
+        {
+            var line = end.Position - start.Position;
+            var lengthSquared = Vector2d.Dot(line, line);
+            if (lengthSquared == 0) return [];
+            var t = Vector2d.Dot(anchor.Position - start.Position, line) / lengthSquared;
+            var count = Math.Min(start.GRules.Count, end.GRules.Count);
+            return Enumerable.Range(0, count).Select(i => new CGRule
+            {
+                Type = start.GRules[i].Type,
+                Relative = start.GRules[i].Relative * (1 - t) + end.GRules[i].Relative * t,
+                Absolute = start.GRules[i].Absolute * (1 - t) + end.GRules[i].Absolute * t,
+            }).ToList();
         }
     }
 }

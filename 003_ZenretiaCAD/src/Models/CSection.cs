@@ -523,5 +523,9 @@ public partial class CSection : CObject, IDirectionObject
 
     public bool IsEllipse() => IsClosed && IsSpline();
 
+    /// <summary>A section of an excluded piece is left out with it.</summary>
+    [Browsable(false)]
+    public bool IsExcluded => Path?.IsExcluded == true;
+
     public bool IsDummy() => IsPoint;
 }

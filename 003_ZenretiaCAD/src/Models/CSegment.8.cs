@@ -26,11 +26,11 @@ namespace Zenretia.CAD.Models
             List<CSegment> assets = [];
             foreach (CSegment asset in segments)
             {
-                // A segment with CPose.Empty at either end, or any CBoundary, is dropped and
-                // appears in no group.
-                if (!asset.PointModule.StartState.Contains(CPose.Empty) && !asset.PointModule.EndState.Contains(CPose.Empty))
+                // A segment missing a vertex at either end, or a point, is dropped and appears in
+                // no group.
+                if (asset.EdgeCollection.StartState != null && asset.EdgeCollection.EndState != null)
                 {
-                    if (asset is not CBoundary)
+                    if (!asset.IsPoint)
                     {
                         Vector2d startVertex = asset.EdgeCollection.StartState.Model;
                         Vector2d endVertex = asset.EdgeCollection.EndState.Model;
@@ -193,9 +193,9 @@ namespace Zenretia.CAD.Models
             List<CSegment> assets = [];
             foreach (CSegment asset in segments)
             {
-                if (!asset.PointModule.StartState.Contains(CPose.Empty) && !asset.PointModule.EndState.Contains(CPose.Empty))
+                if (asset.EdgeCollection.StartState != null && asset.EdgeCollection.EndState != null)
                 {
-                    if (asset is not CBoundary)
+                    if (!asset.IsPoint)
                     {
                         Vector2d startVertex = asset.EdgeCollection.StartState.Model;
                         Vector2d endVertex = asset.EdgeCollection.EndState.Model;
@@ -345,14 +345,13 @@ namespace Zenretia.CAD.Models
             {
                 // With useClone false, the caller's own segment is reversed in place and added to
                 // the path.
-                CSegment asset = useClone ? CSegment.Clone(connectedSegs[i], false) : connectedSegs[i];
+                CSegment asset = useClone ? connectedSegs[i].Clone(false) : connectedSegs[i];
                 if (!isStarts[i])
                 {
-                    CSegment.Reverse(asset);
+                    asset.Reverse();
                 }
-                // Only the first pose of the start state is checked, so a notch at any other index
-                // is not carried over.
-                if (asset.PointModule.StartState[0] is CNotch notch)
+                // Only a notch at the start vertex is carried over.
+                if (asset.EdgeCollection.StartState is CNotch notch)
                 {
                     notchs.Add(notch);
                 }
@@ -364,7 +363,7 @@ namespace Zenretia.CAD.Models
                 }
                 // end is null for the first segment and otherwise the last vertex already in the
                 // path. With useClone false it is not used.
-                CSegment seg = useClone ? CSegment.Clone(asset, false, end) : asset;
+                CSegment seg = useClone ? asset.Clone(false, end) : asset;
                 result.Add(seg);
             }
             // Notches are placed only after every segment is added, so the nearest-pose lookup
@@ -372,12 +371,12 @@ namespace Zenretia.CAD.Models
             // own segment.
             foreach (CNotch notch in notchs)
             {
-                CPose? pose = result.Spatials.GetNearest(notch.Edge.Model, 2);
+                CVertex? pose = result.GetVertex(notch.Position, 2);
                 // A pose that is already a notch is left alone, so one notch never replaces
                 // another.
                 if (pose != null && pose is not CNotch)
                 {
-                    pose.SwapInner(notch);
+                    pose.ToNotch(notch);
                 }
             }
             // The first and last edge collections are read without a check, so at least one
@@ -386,24 +385,24 @@ namespace Zenretia.CAD.Models
             Vector2d startp = statedge.Model;
             if (startp.IsZero())
             {
-                statedge.SetZero(true);
+                statedge.IsFixed = true;
             }
             EdgeCollection endsc = result.EdgeCollection[^1];
             CVertex endedge = endsc[^1].EndState;
             Vector2d endp = endedge.Model;
             if (endp.IsZero())
             {
-                endedge.SetZero(true);
+                endedge.IsFixed = true;
             }
             //统一自动收口
             if (isClosed && startp.EqualsDedge(endp, 2))
             {
-                result.SetClosed(false);
+                result.InsertClosingLine(false);
             }
             else
             {
                 // When isClosed is false, this branch always runs, whatever the end points.
-                result.LineClosed();
+                result.RemoveClosingLineIf();
             }
             return result;
         }
@@ -434,32 +433,32 @@ namespace Zenretia.CAD.Models
                         {
                             EdgeCollection end = path.EdgeCollection[^1];
                             CVertex endEdge = end[^1].EndState;
-                            // This runs only when setClose is false. The first edge gets the model
-                            // of the path's last end vertex.
-                            start.SetZero(endEdge.Model, true);
+                            // This runs only when setClose is false: a path the inner call closed
+                            // is opened again at its start.
+                            path.Open(false);
                         }
                     }
                     CVertex statedge = path.EdgeCollection[0].StartState;
                     Vector2d startp = statedge.Model;
                     if (startp.IsZero())
                     {
-                        statedge.SetZero(true);
+                        statedge.IsFixed = true;
                     }
                     EdgeCollection endsc = path.EdgeCollection[^1];
                     CVertex endedge = endsc[^1].EndState;
                     Vector2d endp = endedge.Model;
                     if (endp.IsZero())
                     {
-                        endedge.SetZero(true);
+                        endedge.IsFixed = true;
                     }
                     // With setClose false, LineClosed runs here even when the ends coincide.
                     if (setClose && startp.EqualsDedge(endp, 2))
                     {
-                        path.SetClosed(false);
+                        path.InsertClosingLine(false);
                     }
                     else
                     {
-                        path.LineClosed();
+                        path.RemoveClosingLineIf();
                     }
                     pathList.Add(path);
                 }

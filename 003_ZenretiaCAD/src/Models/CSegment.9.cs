@@ -18,7 +18,7 @@ namespace Zenretia.CAD.Models;
 /// </summary>
 public partial class CSegment : CObject, IDirectionObject
                          , ISegmentSelect
-                        , Geometrics.ITransform
+                        , ITransform
 {
     /// <summary>
     /// 選択されたセグメントから一つのパスを取得
@@ -37,7 +37,7 @@ public partial class CSegment : CObject, IDirectionObject
             initialselectedSegments.Add(iSegment);
         }
 
-        var groups = GroupConnectedSegments(initialselectedSegments);
+        var groups = GetGroup(initialselectedSegments);
 
         // 連結されたまとまりが一つでなければパスにしない
         if (groups.Count != 1) { return null; }
@@ -57,9 +57,9 @@ public partial class CSegment : CObject, IDirectionObject
         if (unsortedSegments.Any(s => s != null) == false ) { return new List<(bool, CSegment)>(); }
         var firstSegment = firstItem.Item2;
 
-        var firstEdges     = firstSegment.Edges();
-        var firstEdgeMin   = firstEdges[0].MinimumVertex;
-        var firstEdgeMax   = firstEdges[firstEdges.Count - 1].MaximumVertex;
+        var firstEdges     = firstSegment.Edges;
+        var firstEdgeMin   = firstEdges[0].StartVertex;
+        var firstEdgeMax   = firstEdges[firstEdges.Count - 1].EndVertex;
 
         if ((firstEdgeMin == null) || (firstEdgeMax == null)) { return new List<(bool, CSegment)>(); }
 
@@ -76,9 +76,9 @@ public partial class CSegment : CObject, IDirectionObject
             foreach (var segment in unsortedSegments)
             {
                 // 始点と終点を取得
-                var edges   = segment.Edges();
-                var edgeMin = edges[0].MinimumVertex;
-                var edgeMax = edges[edges.Count - 1].MaximumVertex;
+                var edges   = segment.Edges;
+                var edgeMin = edges[0].StartVertex;
+                var edgeMax = edges[edges.Count - 1].EndVertex;
                 if((edgeMin == null) || (edgeMax == null)) { return new List<(bool, CSegment)>(); }
 
                 var distanceMin = (edgeMin.Position - currentPosition).Magnitude();
@@ -101,9 +101,9 @@ public partial class CSegment : CObject, IDirectionObject
             var nextItemval = nextItem.Value.seg;
 
             // 次のセグメントの始点と終点を取得
-            var nextEdges = nextItemval.Edges();
-            var edgeMin2 = nextEdges[0].MinimumVertex;
-            var edgeMax2 = nextEdges[nextEdges.Count - 1].MaximumVertex;
+            var nextEdges = nextItemval.Edges;
+            var edgeMin2 = nextEdges[0].StartVertex;
+            var edgeMax2 = nextEdges[nextEdges.Count - 1].EndVertex;
 
             if ((edgeMin2 == null) || (edgeMax2 == null)) { return new List<(bool, CSegment)>(); }
 
@@ -156,21 +156,21 @@ public partial class CSegment : CObject, IDirectionObject
             CSegment currentZone = processedSegments[siz];
             var nextZone = processedSegments[siz + 1];
 
-            var currentEdges = currentZone.Edges();
-            var lastEdgeMax = currentEdges[currentEdges.Count - 1].MaximumVertex;
-            var firstEdgeMin = nextZone.Edges()[0].MinimumVertex;
+            var currentEdges = currentZone.Edges;
+            var lastEdgeMax = currentEdges[currentEdges.Count - 1].EndVertex;
+            var firstEdgeMin = nextZone.Edges[0].StartVertex;
 
             if (lastEdgeMax == null) { return null; }
             if (firstEdgeMin == null) { return null; }
 
             var position = new List<Vector2d>(2) { lastEdgeMax.Position, firstEdgeMin.Position };
-            var crossPoint = GetIntersection(currentZone, nextZone, position, true);
+            var crossPoint = currentZone.GetIntersection(nextZone, position, true);
             var between = new List<CSegment>();
 
             // 端点が近いか交点があればセグメント同士を直接結合
             if (lastEdgeMax.Position.IsNear(firstEdgeMin.Position, 2.0) || crossPoint.HasValue)
             {
-                between = GetTrimmedSegments(currentZone, nextZone, 1.0);
+                between = Extend(currentZone, nextZone, 1.0);
                 if (between.Count == 2)
                 {
                     processedSegments[siz] = between[0];
@@ -208,48 +208,48 @@ public partial class CSegment : CObject, IDirectionObject
             for (int in1 = 0; in1 < processedSegments.Count; in1 += 1)
             {
                 var currentSegment = processedSegments[in1];
-                var currentEdges = currentSegment.Edges();
-                var firstCurrentData = currentEdges[0].MinimumVertex;
-                var lastCurrentData = currentEdges[currentEdges.Count - 1].MaximumVertex;
+                var currentEdges = currentSegment.Edges;
+                var firstCurrentData = currentEdges[0].StartVertex;
+                var lastCurrentData = currentEdges[currentEdges.Count - 1].EndVertex;
                 if ((firstCurrentData == null) || (lastCurrentData == null)) { return null; }
 
                 allNotches.AddRange(currentSegment.Notches());
 
                 List<Vector2d> pts;
 
-                if (currentSegment.IsOpen)
+                if (currentSegment.IsOpen())
                 {
                     // Bridges and segments shorter than 4 are sampled from the curve itself.
                     if (reConnectSegments.Contains(currentSegment)
-                        || (currentSegment.Magnitude < 4))
+                        || (currentSegment.Length < 4))
                     {
-                        pts = CBezier.ApproximationPoints(currentSegment, 1).ToList();
+                        pts = currentSegment.GetPoints(1).ToList();
                     }
                     else
                     {
-                        pts = DividePoints((firstCurrentData.Position, lastCurrentData.Position), 5).ToList();
+                        pts = (firstCurrentData.Position, lastCurrentData.Position).DividePoints(5).ToList();
                     }
                 }
                 else
                 {
-                    pts = currentSegment.GetDividePoints(2.0);
+                    pts = currentSegment.GetDivideBezierPoints(2.0);
                 }
 
                 for (int siz = 0; siz < pts.Count(); siz += 1)
                 {
                     // Points within 2.0 of one already kept are dropped, so shared end points
                     // appear once.
-                    if (IsNearAny(pts[siz], allAreas, 2.0) == false) { allAreas.Add(pts[siz]); }
+                    if (pts[siz].IsNearAny(allAreas, 2.0) == false) { allAreas.Add(pts[siz]); }
                 }
             }
 
             // Fewer than two distinct points cannot make a segment.
             if (allAreas.Count < 2) { return null; }
 
-            var newSegment = CSegment.CreateByPoints(allAreas, false);
+            var newSegment = CSegment.FromPoints(allAreas, false);
             
             // Notches from every joined part are put back on the single rebuilt segment.
-            newSegment.AddNotches(allNotches, true);
+            newSegment.SetNotches(allNotches, true);
 
             return CPath.CreateBySegment(newSegment);
         }
@@ -283,31 +283,31 @@ public partial class CSegment : CObject, IDirectionObject
     {
         // Only the vertex sides facing into this segment are cleared here: NextSeamWidth at the
         // start and PreviousSeamWidth at the end.
-        if (closed() == false) { return; }
+        if (IsOpen() == false) { return; }
 
-        var beforVertex0 = this.Edges()[0].MinimumVertex;
+        var beforVertex0 = this.Edges[0].StartVertex;
         if (beforVertex0 != null) { beforVertex0.NextSeamWidth = 0.0; }
 
-        var edge = this.Edges();
-        var beforVertex = edge[edge.Count - 1].MaximumVertex;
+        var edge = this.Edges;
+        var beforVertex = edge[edge.Count - 1].EndVertex;
         if (beforVertex != null) { beforVertex.PreviousSeamWidth = 0.0; }
 
         // 開いたパスの端にあるセグメントならパスの外側も解除
-        if (OwnerPath != null)
+        if (Path != null)
         {
-            if (OwnerPath.IsClosed == false)
+            if (Path.IsClosed == false)
             {
-                if (beforVertex0 != null && this == OwnerPath.Segments[0]) { beforVertex0.PreviousSeamWidth = 0.0; }
+                if (beforVertex0 != null && this == Path.Segments[0]) { beforVertex0.PreviousSeamWidth = 0.0; }
                 if (beforVertex != null)
                 {
-                    var segments = OwnerPath.Segments;
+                    var segments = Path.Segments;
                     if (this == segments[segments.Count - 1]) { beforVertex.NextSeamWidth = 0.0; }
                 }
             }
         }
 
         // End corners above Edge are lowered to Edge. This happens only when the segment is valid.
-        if (IsValid)
+        if (IsValid())
         {
             var isBeforVertex0 = (beforVertex0 != null) ? true : false;
             if (isBeforVertex0)
@@ -334,9 +334,9 @@ public partial class CSegment : CObject, IDirectionObject
     {
         if (!parses.Any()) { return; }
 
-        var beforVertex0 = this.Edges()[0].MinimumVertex;
-        var edge = this.Edges();
-        var beforVertex = edge[edge.Count - 1].MaximumVertex;
+        var beforVertex0 = this.Edges[0].StartVertex;
+        var edge = this.Edges;
+        var beforVertex = edge[edge.Count - 1].EndVertex;
 
         if (beforVertex0 == null | beforVertex == null) { return; }
 
@@ -355,14 +355,14 @@ public partial class CSegment : CObject, IDirectionObject
 
         for (int index = 0; index < parses.Count; ++index)
         {
-            var parseEdges = parses[index].Edges();
-            var startVertex = parseEdges[0].MinimumVertex;
-            var endVertex = parseEdges[parseEdges.Count - 1].MaximumVertex;
+            var parseEdges = parses[index].Edges;
+            var startVertex = parseEdges[0].StartVertex;
+            var endVertex = parseEdges[parseEdges.Count - 1].EndVertex;
 
             // A piece without end vertices is skipped before its length is added to dX.
             if (startVertex == null || endVertex == null) { continue; }
 
-            dX += parses[index].Magnitude;
+            dX += parses[index].Length;
 
             // 長さの比で縫い代幅を補間
             double width = startWidth;
@@ -398,9 +398,9 @@ public partial class CSegment : CObject, IDirectionObject
 
     public void UpdateSegmentSeam()
     {
-        var beforeVertex0 = this.Edges()[0].MinimumVertex;
-        var edge = this.Edges();
-        var beforVertex = edge[edge.Count - 1].MaximumVertex;
+        var beforeVertex0 = this.Edges[0].StartVertex;
+        var edge = this.Edges;
+        var beforVertex = edge[edge.Count - 1].EndVertex;
 
         if ((beforeVertex0 == null) || (beforVertex == null)) { return; }
 
@@ -425,7 +425,7 @@ public partial class CSegment : CObject, IDirectionObject
         var positions = new List<CVertex>();
         // Only interior seam points already linked to the seam are changed. The two end vertices
         // keep their own widths.
-        foreach (var pos in this.AllVertices())
+        foreach (var pos in this.Vertices)
         {
             if (!(pos is CVertex @group)) { continue; }
 
@@ -460,7 +460,7 @@ public partial class CSegment : CObject, IDirectionObject
         {
             // Ratio of the arc length from the start to this vertex. Start 10, end 4, and a vertex
             // 30 along a length of 120 gives 0.25, so 10 + 0.25 * (4 - 10) = 8.5.
-            var dv = this.GetLengthAt(vertex.Position, true, 0.1) / TS;
+            var dv = this.GetLength(vertex.Position, true, 0.1) / TS;
 
             vertex.SeamWidth = ts + dv * (te - ts);
         }
@@ -473,12 +473,39 @@ public partial class CSegment : CObject, IDirectionObject
     /// <param name="isExtend">複製元のノッチ領域を超えて複製するか否か　trueは拡張falseは複写</param>
     public void CopyNotch(CSegment origin, bool isExtend = true)
     {
-        if (closed() == false) { return; }
+        if (IsOpen() == false) { return; }
 
-        var oslis = CObject.FilterOfType<CNotch>(origin).OfType<CNotch>().ToList();
+        var oslis = origin.Notches().ToList();
         // An origin with no notches leaves this segment unchanged.
         if (oslis.Count == 0) { return; }
 
-        CSegment.CreateNotches(this, oslis, isExtend);
+        this.SetNotches(oslis, isExtend);
+    }
+
+    /// <summary>
+    /// Splits the beziers into runs in which each starts where the one before ends.
+    /// </summary>
+    private static List<List<CBezier>> GroupBeziers(IList<CBezier> beziers, double tolerance)
+    {
+        var groups = new List<List<CBezier>>();
+        foreach (var bezier in beziers)
+        {
+            if (groups.Count > 0 && groups[^1][^1].p3.IsNear(bezier.p0, tolerance)) { groups[^1].Add(bezier); }
+            else { groups.Add([bezier]); }
+        }
+        return groups;
+    }
+
+    /// <summary>
+    /// Appends the beziers' edges, the first joined to the segment's last vertex.
+    /// </summary>
+    public void AddRange(IEnumerable<CBezier> beziers)
+    {
+        foreach (var bezier in beziers)
+        {
+            var edges = CEdge.CreateByBezier(bezier);
+            if (this.LastVertex is { } last) { edges[0].PrevVertex = last; }
+            this.EdgeCollection.AddRange(edges);
+        }
     }
 }

@@ -627,6 +627,10 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
 
     public bool IsDummy() => this.IsPoint;
 
+    public bool IsSpline() => this.Edges.Any(e => e.IsCurve);
+
+    public bool IsEllipse() => this.IsClosed && this.IsSpline();
+
     [System.ComponentModel.Browsable(false)] public bool IsSmooth { get; set; }
     [System.ComponentModel.Browsable(false)] public bool IsExcluded { get; set; }
     [System.ComponentModel.Browsable(false)] public bool IsFirstLine { get; set; }

@@ -560,7 +560,7 @@ namespace Zenretia.CAD.Models
             // control, handle and position lists stay empty.
             if ( withDetail )
             {
-                // True is passed here and false from the CObject overload; GetPairs receives the
+                // True is passed here and false from the CObject overload; GetPositionGroup receives the
                 // flag.
                 GetObjects( objects, isStartPoints: true );
             }
@@ -637,7 +637,7 @@ namespace Zenretia.CAD.Models
                 if ( @object is null ) continue;
                 // Only the piece or object as a whole is tested against the bounds. Entities of a
                 // contained piece are not tested one by one.
-                if ( Bounds.Contains( @object.Bounds( true ) ) )
+                if ( Bounds.Contains( @object.GetBounds( true ) ) )
                 {
                     if ( @object is CPiece piece )
                     {
@@ -694,7 +694,7 @@ namespace Zenretia.CAD.Models
                     {
                         if ( !withDetail )
                         {
-                            var layer = @object.GetLayer( );
+                            var layer = @object.Layer;
                             // An object without a layer is kept even when detail is off.
                             if ( layer is not null && IsDetailLayer( layer.Type ) )
                             {
@@ -750,7 +750,7 @@ namespace Zenretia.CAD.Models
         private void From( CObject m )
         {
             bool isStartPoint;
-            var layer = m.GetLayer( );
+            var layer = m.Layer;
             var layerType = layer?.Type;
             switch ( layerType )
             {
@@ -788,7 +788,7 @@ namespace Zenretia.CAD.Models
             }
             else if ( m is CSection section )
             {
-                var path1 = section.ToPath( );
+                var path1 = section.Path;
                 // A section without a path skips the grain and seam tests and is still added as a
                 // length line.
                 if ( path1 is not null )
@@ -809,7 +809,7 @@ namespace Zenretia.CAD.Models
             }
             else if ( m is CSegment segment )
             {
-                var path1 = segment.ToPath( );
+                var path1 = segment.Path;
                 // A segment without a path skips the grain and seam tests and is still added as a
                 // length line.
                 if ( path1 is not null )
@@ -845,10 +845,10 @@ namespace Zenretia.CAD.Models
         private void GetObjects( List<CObject> m, bool isStartPoints = false )
         {
             // With grain, only Annotation is dropped. Without grain, Dot_Dash and Long_Dash layers
-            // are dropped as well. The query is lazy and is enumerated inside GetPairs.
+            // are dropped as well. The query is lazy and is enumerated inside GetPositionGroup.
             var objects = WithGrain ? m.Where( n => n.GetLayerType( ) != CLayerType.Annotation ) : m.Where( n => n.GetLayerType( ) != CLayerType.Dot_Dash ).Where( n => n.GetLayerType( ) != CLayerType.Long_Dash ).Where( n => n.GetLayerType( ) != CLayerType.Annotation );
-            var pairs = objects.GetPairs( isStartPoints );
-            // The index order is fixed by GetPairs: 0 grade controls, 1 grade turns, 2 turns, 3
+            var pairs = objects.GetPositionGroup( isStartPoints );
+            // The index order is fixed by GetPositionGroup: 0 grade controls, 1 grade turns, 2 turns, 3
             // handles, 4 grade handles, 5 original turns, 6 controls. Changing either side alone
             // puts positions in the wrong list.
             this.gradeControls.AddRange( pairs[ 0 ] );
@@ -863,13 +863,13 @@ namespace Zenretia.CAD.Models
             // positions when grain is off.
             foreach ( var @object in m )
             {
-                var layer = @object.GetLayer( );
+                var layer = @object.Layer;
                 var layerType = layer?.Type;
 
                 var isSkipped = layerType is CLayerType.Annotation or CLayerType.Start_Point or CLayerType.Grainline_Start_Point;
                 if ( isSkipped ) continue;
 
-                var positions = @object.GetPositions( );
+                var positions = @object.Positions( );
                 // Only seam-line positions count as boundary. Every other layer, and objects
                 // without a layer, go to the internal list.
                 if ( layerType is CLayerType.Seam_Line )
@@ -912,7 +912,7 @@ namespace Zenretia.CAD.Models
                 // Paths on layer index 0 are skipped when that layer is locked.
                 if ( m.LayerIndex == 0 && m.IsLayerLocked ) return;
 
-                var points = path.GetPoints( );
+                var points = path.Start is { } start && path.End is { } end ? ( start, end ) : default( (Vector2d, Vector2d)? );
                 // Paths without start and end points are skipped.
                 if ( !points.HasValue ) return;
                 var ( startPoint, endPoint ) = points.Value;

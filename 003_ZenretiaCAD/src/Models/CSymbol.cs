@@ -349,6 +349,10 @@ public abstract class CSymbol : CFrame
 
 	public void SetSymbolCreating(bool value) => BeginCreate = value;
 
+	public void Lock() => BeginCreate = true;
+
+	public void Unlock() => BeginCreate = false;
+
 	public void SetParent(bool value) => BeginCreate = value;
 
 	public void RecalculateGeometry() => Create();

@@ -471,6 +471,7 @@ public class CVertex
     [Browsable(false)] public bool IsDirty { get; set; }
     [Browsable(false)] public bool IsFixed { get; set; }
     [Browsable(false)] public bool IsFirst { get; set; }
+    [Browsable(false)] public bool IsStart { get => this.IsFirst; set => this.IsFirst = value; }
     [Browsable(false)] public bool IsLinked { get; set; }
     [Browsable(false)] public bool IsSmooth { get; set; }
     [Browsable(false)] public bool IsOutWidth { get; set; }
@@ -484,6 +485,13 @@ public class CVertex
     [Browsable(false)] public double SeamIn { get; set; }
     [Browsable(false)] public double SeamOut { get; set; }
     [Browsable(false)] public double SeamWidth { get; set; }
+    [Browsable(false)] public double PreviousSeamWidth { get => this.SeamIn; set => this.SeamIn = value; }
+    [Browsable(false)] public double NextSeamWidth { get => this.SeamOut; set => this.SeamOut = value; }
+    [Browsable(false)] public bool HasSeamWidth => this.SeamIn > 0 || this.SeamOut > 0;
+    public void CopySeamWidth(CVertex origin) { this.SeamIn = origin.SeamIn; this.SeamOut = origin.SeamOut; this.SeamWidth = origin.SeamWidth; }
+    /// <summary>Whether the vertex takes its seam width from the ends of its segment.</summary>
+    [Browsable(false)] public bool IsSeamLinked { get; set; }
+    [Browsable(false)] public bool IsSeamPoint => this.IsSeam;
     [Browsable(false)] public int SelectionOrder { get; set; }
     [Browsable(false)] public int Column { get; set; }
     [Browsable(false)] public int Row { get; set; }
