@@ -54,6 +54,16 @@ public abstract class CEntity : CObject, IDrawable
     [Display(Name = "Common Type", Order = 47)]
     public CCommonType CommonType { get => commonType; set => SetProperty(ref commonType, value); }
 
+    /// <summary>How the entity is drawn; a path's path type follows the path.</summary>
+    [Browsable(false)]
+    public virtual CStyle Style { get; set; } = new();
+
+    /// <summary>
+    /// Whether the entity is a copy made reversed from its source.
+    /// </summary>
+    [Browsable(false)]
+    public bool ReverseCloned { get; set; }
+
     [Browsable(false)]
     public bool Visible => IsVisible;
 

@@ -65,7 +65,7 @@ namespace Zenretia.CAD.Models
                 }
 
                 // A null or empty result from ApplyBoundaryPath adds nothing.
-                if (ApplyBoundaryPath(boundaryPath, entity, out outEntities) is not { Count: > 0 } candidate) {
+                if (boundaryPath.GetInside(entity, out outEntities) is not { Count: > 0 } candidate) {
                     continue;
                 }
 
@@ -129,7 +129,7 @@ namespace Zenretia.CAD.Models
                     }
                 }
 
-                if (ApplyBoundaryPath(boundaryPath, entity, out outEntities, sampleIndex) is not { Count: > 0 } candidate) {
+                if (boundaryPath.GetInside(entity, out outEntities, sampleIndex) is not { Count: > 0 } candidate) {
                     continue;
                 }
 
@@ -180,9 +180,9 @@ namespace Zenretia.CAD.Models
 
                 if (points.Count() > 0) {
                     if (points.Count() == 1 && entityPath.IsCircle() is false) {
-                        Vector2d start = entityPath.Segments.First().Edges[0].S.ToArray();
+                        Vector2d start = entityPath.Segments.First().Edges[0].Start.Value;
                         var sEdge = entityPath.Segments[entityPath.Segments.Count - 1].Edges;
-                        Vector2d end = sEdge[sEdge.Count - 1].E.ToArray();
+                        Vector2d end = sEdge[sEdge.Count - 1].End.Value;
                         // A single crossing within 0.1 of either end of an open path only touches
                         // it, so the path is kept whole instead of being cut.
                         if (points.First().Equals(start, 0.1)
@@ -208,9 +208,9 @@ namespace Zenretia.CAD.Models
                                 continue;
                             }
 
-                            var start = endp.Segments.First().Edges[0].S.ToArray();
+                            var start = endp.Segments.First().Edges[0].Start.Value;
                             var sEdge = endp.Segments[endp.Segments.Count - 1].Edges;
-                            var end = sEdge[sEdge.Count - 1].E.ToArray();
+                            var end = sEdge[sEdge.Count - 1].End.Value;
                             // The chord midpoint of a cut piece is tested. A piece whose midpoint
                             // lies within 2.0 of a location found on the boundary is taken to run
                             // along the boundary and is removed from both lists. For example,
@@ -237,10 +237,10 @@ namespace Zenretia.CAD.Models
             }
             else if (entity is CText cText) {
                 // Text and symbols use their own routines, which also replace outsideEntities.
-                return boundPath.GetInsideText(cText, out outsideEntities);
+                return boundPath.GetInside(cText, out outsideEntities);
             }
             else if (entity is CSymbol cell) {
-                return boundPath.GetInsideCell(cell, out outsideEntities);
+                return boundPath.GetInside(cell, out outsideEntities);
             }
             else {
                 var points = boundPath.IsOverlap(entity, true);
@@ -250,7 +250,7 @@ namespace Zenretia.CAD.Models
                         temps.Add(entity);
                     }
                     else {
-                        temps = CGeoUtil.Split(entity, points).Cast<CEntity>().ToList();
+                        temps = entity.Divide(points).Cast<CEntity>().ToList();
                     }
                 }
                 else {
@@ -285,9 +285,9 @@ namespace Zenretia.CAD.Models
                 var ents = entity.ToPoints().ToList();
                 if (entity is CPath path) {
                     if (path.IsValid()) {
-                        Vector2d start = path.Segments.First().Edges[0].S.ToArray();
+                        Vector2d start = path.Segments.First().Edges[0].Start.Value;
                         var sEdge = path.Segments[path.Segments.Count - 1].Edges;
-                        Vector2d end = sEdge[sEdge.Count - 1].E.ToArray();
+                        Vector2d end = sEdge[sEdge.Count - 1].End.Value;
                         // For a valid path, the midpoint of its start and end is also checked,
                         // which adds a point between the two ends.
                         ents.Add(new Vector2d((start.X + end.X) / 2, (start.Y + end.Y) / 2));
@@ -352,7 +352,7 @@ namespace Zenretia.CAD.Models
 
             foreach (var vertex in vertices)
             {
-                if (pathPoints.IsPointInPolygon(vertex))
+                if (pathPoints.ContainsPoint(vertex))
                 {
                     entities.Add(text);
                     return entities;
@@ -390,11 +390,11 @@ namespace Zenretia.CAD.Models
             }
 
             var pathPoints = boundPath.GetFlattenPoints(IntConstants.DoubleConstant(8)).ToList();
-            var vertices = symbol.GetVertices().ToList();
+            var vertices = symbol.GetBoundPoints().ToList();
 
             foreach (var vertex in vertices)
             {
-                if (pathPoints.IsPointInPolygon(vertex))
+                if (pathPoints.ContainsPoint(vertex))
                 {
                     entities.Add(symbol);
                     return entities;
@@ -409,6 +409,29 @@ namespace Zenretia.CAD.Models
 
             outsideEntities.Add(symbol);
             return entities;
+        }
+    }
+
+    /// <summary>Geometry steps of the clipping above.</summary>
+    public static class CGeoUtil
+    {
+        /// <summary>
+        /// The pieces cut from source at points take, at each cut point, the grading rules source
+        /// has there for the sample size sampleIndex; without a sample size nothing changes.
+        /// </summary>
+        public static void Split(CPath source, List<Vector2d> points, List<CPath> pieces, int sampleIndex = -1)
+        {
+            var gRules = source.GetPositionToGRules(points, sampleIndex);
+            foreach (var vertex in pieces.SelectMany(p => p.Vertices()))
+            {
+                foreach (var (point, rules) in gRules)
+                {
+                    if (vertex.Position.Equals(point, CGConstants.EPSILON_2X))
+                    {
+                        vertex.GRules = rules.Select(r => (CGRule)r.Clone()).ToList();
+                    }
+                }
+            }
         }
     }
 }

@@ -1581,7 +1581,7 @@ public partial class CPath
     private CStyle? style;
 
     /// <summary>The path's drawing style; its path type follows the path.</summary>
-    public CStyle Style
+    public override CStyle Style
     {
         get
         {
@@ -1601,6 +1601,11 @@ public sealed class CStyle
     public double LineWidth { get; set; } = 1.0;
 
     public static CStyle FromSettings(CSettings settings) => new() { LineWidth = settings.LineWidth };
+
+    /// <summary>The style of an entity that has none of its own; callers take a clone.</summary>
+    public static CStyle Default { get; } = new();
+
+    public CStyle Clone() => (CStyle)MemberwiseClone();
 }
 
 /// <summary>The kinds of a grain line's arrangement.</summary>
