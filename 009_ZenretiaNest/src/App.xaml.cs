@@ -111,7 +111,7 @@ namespace Zenretia.Nest
                     MainViewModel mainViewModel = Services.GetRequiredService<MainViewModel>();
                     try
                     {
-                        mainViewModel.OpenFiles(new[] { filePath });
+                        mainViewModel.OpenMarker(new[] { filePath });
                     }
                     catch
                     {
@@ -231,7 +231,7 @@ namespace Zenretia.Nest
                 // 언어
                 if (settings.Language?.Culture is not null)
                 {
-                    Settings.Default.Language = (int)LanguageHelper.FromCulture(CultureInfo.GetCultureInfo(settings.Language.Culture));
+                    Settings.Default.Language = (int)LanguageManager.FromCulture(CultureInfo.GetCultureInfo(settings.Language.Culture));
                 }
                 else
                 {
@@ -257,7 +257,7 @@ namespace Zenretia.Nest
         private void InitializeLanguage()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            LanguageHelper.SetLanguage((LanguageType)Settings.Default.Language);
+            LanguageManager.CurrentLanguage = (LanguageType)Settings.Default.Language;
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentUICulture;
             CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentUICulture;
             CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture;
@@ -265,7 +265,7 @@ namespace Zenretia.Nest
 
         private void InitializeTheme()
         {
-            UIThemeHelper.SetTheme((UITheme)Settings.Default.Theme);
+            UIThemeManager.CurrentTheme = (UITheme)Settings.Default.Theme;
             ResourceDictionary resources = new()
             {
                 Source = new Uri("Resources/Styles.xaml", UriKind.RelativeOrAbsolute)

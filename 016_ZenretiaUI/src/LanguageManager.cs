@@ -73,6 +73,11 @@ public static class LanguageManager
             langaugeChanged?.Invoke();
         }
     }
+    /// <summary>The language of <paramref name="culture"/> among <see cref="LanguageType"/>, else <see cref="LanguageType.System"/>.</summary>
+    public static LanguageType FromCulture(CultureInfo culture)
+        => Enum.GetValues<LanguageType>().FirstOrDefault(l => l is not LanguageType.System
+            && CultureInfo.GetCultureInfo((int)l).TwoLetterISOLanguageName == culture.TwoLetterISOLanguageName);
+
     public static Encoding[] SupportedEncodings => _SupportedEncodings ??= [
         Encoding.ASCII, // USASCII
         Encoding.UTF8, // UTF-8

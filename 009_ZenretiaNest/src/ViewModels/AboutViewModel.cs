@@ -14,11 +14,11 @@ using Zenretia.Nest.Views;
 
 namespace Zenretia.Nest.ViewModels;
 
-public class AboutViewModel : ReactiveObject
+public partial class AboutViewModel : ReactiveObject
 {
-  [Reactive] public LicenseInfo CurrentLicense { set; get; }
-  [Reactive] public string Version { set; get; }
-  [Reactive] public bool ShowLicenseList { set; get; } = false;
+  [Reactive] public partial LicenseInfo CurrentLicense { set; get; }
+  [Reactive] public partial string Version { set; get; }
+  [Reactive] public partial bool ShowLicenseList { set; get; }
   public ReactiveCommand<Window, RxVoid> CloseCommand { get; }
   public ReactiveCommand<Window, RxVoid> ShowOpenSourceNotiCommand { get; }
   public ReactiveCommand<RxVoid, RxVoid> ChangeLicenseCommand { get; }
@@ -26,8 +26,8 @@ public class AboutViewModel : ReactiveObject
   private readonly ObservableCollection<LicenseInfo> _licenseList;
   public ObservableCollection<LicenseInfo> LicenseList => _licenseList;
   public bool isLicense;
-  [Reactive] public LicenseInfo SelectedLincense { get; set; }
-  [Reactive] public bool IsEnableChange { get; set; } = false;
+  [Reactive] public partial LicenseInfo SelectedLincense { get; set; }
+  [Reactive] public partial bool IsEnableChange { get; set; }
 
   readonly ZenretiaLoginService _loginService;
   public ZenretiaLoginService LoginService => _loginService;

@@ -1,10 +1,10 @@
 namespace Zenretia.Nest.ViewModels;
 
-public class AccountViewModel : ReactiveObject
+public partial class AccountViewModel : ReactiveObject
 {
-  [Reactive] public string User { set; get; }
-  [Reactive] public string Email { set; get; }
-  [Reactive] public string Subscription { set; get; }
+  [Reactive] public partial string User { set; get; }
+  [Reactive] public partial string Email { set; get; }
+  [Reactive] public partial string Subscription { set; get; }
 
   public AccountViewModel()
   {

@@ -14,7 +14,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 {
     private void UpdateString()
     {
-        WorkspaceViewModel? workspace = CurrentWorkspace;
+        WorkspaceViewModel? workspace = CurrentWork;
         MkMarker? marker = workspace is null ? null : workspace.Marker;
 
         Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.LengthUnit : MkSettings.Default.LengthUnit);
@@ -24,7 +24,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     internal void RefreshStatusBar()
     {
-        if (CurrentWorkspace is null)
+        if (CurrentWork is null)
         {
             PartCount = 0;
             StatusBarViewModel.SizesText = string.Empty;
@@ -38,7 +38,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             StatusBarViewModel.パターン数 = null;
             return;
         }
-        MkMarker? marker = CurrentWorkspace.Marker;
+        MkMarker? marker = CurrentWork.Marker;
 
         StatusBarViewModel.Marker = marker;
 
@@ -74,20 +74,20 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         StatusBarViewModel.パターン数 = marker is null ? null : marker.PlacedParts.Count();
 
-        CurrentWorkspace.Project.NestingResult.SheetLength = marker is not null ? marker.Sheet.Length : 0;
+        CurrentWork.Project.NestingResult.SheetLength = marker is not null ? marker.Sheet.Length : 0;
 
-        CurrentWorkspace.Project.NestingResult.SheetWidth = marker is not null ? marker.Sheet.Width : 0;
+        CurrentWork.Project.NestingResult.SheetWidth = marker is not null ? marker.Sheet.Width : 0;
 
-        CurrentWorkspace.Project.NestingResult.PlacedPartCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartSelectable);
+        CurrentWork.Project.NestingResult.PlacedPartCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartSelectable);
 
-        CurrentWorkspace.Project.NestingResult.UnplacedPartCount = marker is null ? 0 : marker.Parts.Where(IsPartVisible).Sum(GetPartCount);
+        CurrentWork.Project.NestingResult.UnplacedPartCount = marker is null ? 0 : marker.Parts.Where(IsPartVisible).Sum(GetPartCount);
 
-        CurrentWorkspace.Project.NestingResult.ResultPartCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartRemovable);
+        CurrentWork.Project.NestingResult.ResultPartCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartRemovable);
 
         if (marker is null || marker.PlacedParts.Count() == 0)
         {
-            CurrentWorkspace.Project.NestingResult.WorkingTime = TimeSpan.Zero;
-            CurrentWorkspace.Project.NestingResult.重複した組数 = 0;
+            CurrentWork.Project.NestingResult.WorkingTime = TimeSpan.Zero;
+            CurrentWork.Project.NestingResult.重複した組数 = 0;
         }
     }
 
@@ -129,53 +129,53 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         window.ShowDialog();
     }
 
-    [ReactiveCommand(CommandName = nameof(CanRelocation))]
+    [ReactiveCommand(CanExecute = nameof(CanRelocation))]
     private void Start()
     {
-        WorkspaceViewModel? work = CurrentWorkspace;
+        WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
         work.Project.StartAutomaticNesting();
     }
 
-    [ReactiveCommand(CommandName = nameof(CanStart))]
+    [ReactiveCommand(CanExecute = nameof(CanStart))]
     private void StartAll()
     {
-        WorkspaceViewModel? work = CurrentWorkspace;
+        WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
         work.Project.StartAllAutomaticNesting();
     }
 
-    [ReactiveCommand(CommandName = nameof(CanStop))]
+    [ReactiveCommand(CanExecute = nameof(CanStop))]
     private void Stop()
     {
-        WorkspaceViewModel? work = CurrentWorkspace;
+        WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
         work.Project.CancelAutomaticNesting();
     }
 
-    [ReactiveCommand(CommandName = nameof(HasMarker))]
+    [ReactiveCommand(CanExecute = nameof(HasMarker))]
     private void Fit()
     {
-        WorkspaceViewModel? work = CurrentWorkspace;
+        WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
         work.Fit();
     }
 
-    [ReactiveCommand(CommandName = nameof(HasMarker))]
+    [ReactiveCommand(CanExecute = nameof(HasMarker))]
     private void RedrawCanvas()
     {
-        WorkspaceViewModel? work = CurrentWorkspace;
+        WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
         work.RedrawCanvas();
     }
 
-    [ReactiveCommand(CommandName = nameof(HasProject))]
+    [ReactiveCommand(CanExecute = nameof(HasProject))]
     private void ShowItem(DockItemViewModel item) => item.IsOpen = true;
 
-    [ReactiveCommand(CommandName = nameof(HasProject))]
+    [ReactiveCommand(CanExecute = nameof(HasProject))]
     private void ShowPrimaryPane() => PrimaryPane.DockItem.IsOpen = true;
 
-    [ReactiveCommand(CommandName = nameof(HasProject))]
+    [ReactiveCommand(CanExecute = nameof(HasProject))]
     private void ShowSecondaryPane() => SecondaryPane.DockItem.IsOpen = true;
 
     public void Dispose()
@@ -199,28 +199,28 @@ public partial class MainViewModel : ReactiveObject, IDisposable
                 gr = null;
             }
 
-            var controller = CurrentWorkspace;
+            var controller = CurrentWork;
             if (controller is not null)
             {
                 var canvas = controller.ManualNestingCanvas.Canvas;
                 if (canvas is not null) canvas.Dispose();
             }
 
-            var controller1 = CurrentWorkspace;
+            var controller1 = CurrentWork;
             if (controller1 is not null)
             {
                 var canvas1 = controller1.AutomaticNestingCanvas.Canvas;
                 if (canvas1 is not null) canvas1.Dispose();
             }
 
-            var controller2 = CurrentWorkspace;
+            var controller2 = CurrentWork;
             if (controller2 is not null)
             {
                 var canvas2 = controller2.PreviewCanvas.Canvas;
                 if (canvas2 is not null) canvas2.Dispose();
             }
 
-            var controller3 = CurrentWorkspace;
+            var controller3 = CurrentWork;
             if (controller3 is not null)
             {
                 var undo = controller3.UndoHistory;

@@ -210,7 +210,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <summary>
     /// 选择现有的文件并添加到现有的项目之中
     /// </summary>
-    [ReactiveCommand(CommandName = nameof(NotBusy))]
+    [ReactiveCommand(CanExecute = nameof(NotBusy))]
     public void OpenMarker()
     {
         var OpenFile = GlobalConfiguration.Instance.System.DrillDown?.OpenFiles();
@@ -324,7 +324,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         Layout.Documents.Clear();
         dockDocuments.Clear();
         documentWorkspaces.Clear();
-        ActiveWorkspace = null;
+        CurrentWork = null;
 
         return true;
     }

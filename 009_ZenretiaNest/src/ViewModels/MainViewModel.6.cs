@@ -16,7 +16,7 @@ namespace Zenretia.Nest.ViewModels;
 public partial class MainViewModel : ReactiveObject, IDisposable
 {
     #region SaveAllMarker
-    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    [ReactiveCommand(CanExecute = "ProjectAvailable")]
     // ReSharper disable once UnusedMethodReturnValue.Local
     private bool SaveAllMarker()
     {
@@ -50,10 +50,10 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region SaveMarker
-    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    [ReactiveCommand(CanExecute = "ProjectAvailable")]
     public bool SaveMarker(WorkspaceViewModel? work = null)
     {
-        work ??= ActiveWorkspace;
+        work ??= CurrentWork;
         var marker = work?.Marker();
         if (marker is null) return false;
         if (!marker.Place.IsEditor) return false;
@@ -81,12 +81,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region SaveAsMarker
-    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    [ReactiveCommand(CanExecute = "ProjectAvailable")]
     public void SaveAsMarker()
     {
-        var marker = ActiveWorkspace?.Marker();
+        var marker = CurrentWork?.Marker();
         if (marker is null) return;
-        var fileName = FileNameUtility.Export(ActiveWorkspace!.Marker()!.FileName + "", ActiveWorkspace.Marker()!.Directory);
+        var fileName = FileNameUtility.Export(CurrentWork!.Marker()!.FileName + "", CurrentWork.Marker()!.Directory);
         if(fileName is null) return;
         if (!marker.Place.CanSave) return;
         var cursor = WaitCursor.Show();
@@ -106,15 +106,15 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         marker.Directory = Path.GetDirectoryName(fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
         AddRecentFile(fileName);
-        ActiveWorkspace.Document.Title = marker.FileName;
-        ActiveWorkspace.IsModified = false;
+        CurrentWork.Document.Title = marker.FileName;
+        CurrentWork.IsModified = false;
         UpdateTitle();
         WaitCursor.Hide(cursor);
     }
     #endregion
 
     #region RemoveDocument2
-    [ReactiveCommand(CommandName = "NotBusy")]
+    [ReactiveCommand(CanExecute = "NotBusy")]
     private void RemoveDocument2(IDocumentReference content)
     {
         var path = content.Location.LocalPath;
@@ -130,7 +130,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region ResetDocumentView
-    [ReactiveCommand(CommandName = "NotBusy")]
+    [ReactiveCommand(CanExecute = "NotBusy")]
     private void ResetDocumentView()
     {
         Backstage.RecentDocumentManager.Documents.Clear();
@@ -138,11 +138,11 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region ExportFile
-    [ReactiveCommand(CommandName = "HasPlace")]
+    [ReactiveCommand(CanExecute = "HasPlace")]
     private bool ExportFile(FileType? type)
     {
-        if (ActiveWorkspace?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (ActiveWorkspace!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
+        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
 
         var index = type == null ? ExportFilterIndex.GetValueOrDefault() : Array.IndexOf(FileName.NestingStocks, type) + 1;
         var title = ReferenceEquals(type, FileType.Cut) ? Local.SaveFileDialog.Production : Local.SaveFileDialog.Source;
@@ -151,7 +151,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             Title = title,
             Filter = FileName.Filter(FileName.NestingStocks),
             FilterIndex = index,
-            FileName = ActiveWorkspace!.Marker()!.FileName
+            FileName = CurrentWork!.Marker()!.FileName
         };
 
         var result = dialog.ShowDialog();
@@ -183,13 +183,13 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region ExportHpgl
-    [ReactiveCommand(CommandName = "HasPlace")]
+    [ReactiveCommand(CanExecute = "HasPlace")]
     private void SetHpglFormat() => ExportFile(FileType.Hpgl);
 
     private bool ExportHpgl(string path)
     {
-        if (ActiveWorkspace?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (ActiveWorkspace!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
 
         var exporter = new HpglExporter(Plugin.Type);
         exporter.Translate = ExportSettings.Default.Translate;
@@ -200,7 +200,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         exporter.Clustering = ExportSettings.Default.Clustering;
         exporter.FlattenCurve = ExportSettings.Default.FlattenCurve;
 
-        var marker = ActiveWorkspace!.Marker()!;
+        var marker = CurrentWork!.Marker()!;
         exporter.Export(path, marker);
         ShowNotification(Local.Message.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
         return true;
@@ -208,15 +208,15 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region ExportCut
-    [ReactiveCommand(CommandName = "HasPlace")]
+    [ReactiveCommand(CanExecute = "HasPlace")]
     private void SetCutFormat() => ExportFile(FileType.Cut);
 
     private bool ExportCut(string path)
     {
-        if (ActiveWorkspace?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (ActiveWorkspace!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
 
-        var marker = ActiveWorkspace!.Marker()!;
+        var marker = CurrentWork!.Marker()!;
         var saveRip = marker.Parts.Any(p => p.Rip is not null);
         if (saveRip)
             saveRip = MessageBox.Show(Local.Message.SaveRip, Local.Message.QuestionCut, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
@@ -231,15 +231,15 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region ShowReport
-    [ReactiveCommand(CommandName = "HasPlace")]
+    [ReactiveCommand(CanExecute = "HasPlace")]
     public bool ShowReport()
     {
-        if (ActiveWorkspace?.Marker()?.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
+        if (CurrentWork?.Marker()?.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
         var dialog = new SaveFileDialog
         {
             Title = ReportUtility.Title(),
             Filter = FileType.Report.Filter,
-            FileName = ActiveWorkspace!.Marker()!.FileName
+            FileName = CurrentWork!.Marker()!.FileName
         };
 
         var result = dialog.ShowDialog();
@@ -252,7 +252,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         if (Project is null) throw new InvalidOperationException(nameof(Project));
 
-        ReportVisitor.Default.Visit(path, content, ActiveWorkspace!.Marker()!, Plugin.Type);
+        ReportVisitor.Default.Visit(path, content, CurrentWork!.Marker()!, Plugin.Type);
         var text = Path.GetFullPath(path);
         Notification.Show(Local.Message.SaveCompleted, text, NotificationType.Information, "", null, () => Match(path));
         return true;
@@ -274,7 +274,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region Close
-    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    [ReactiveCommand(CanExecute = "ProjectAvailable")]
     private void Close()
     {
         Save(null);
@@ -283,7 +283,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region OpenHelp
-    [ReactiveCommand(CommandName = "NotBusy")]
+    [ReactiveCommand(CanExecute = "NotBusy")]
     private void OpenHelp()
     {
         Application.Current.MainWindow.Close();
@@ -297,23 +297,23 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region UndoEdit
-    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    [ReactiveCommand(CanExecute = "ProjectAvailable")]
     private void UndoEdit()
     {
-        throw new NotSupportedException();
+        if (CurrentWork?.History is { CanUndo: true } history) _ = history.Undo();
     }
     #endregion
 
     #region RedoEdit
-    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    [ReactiveCommand(CanExecute = "ProjectAvailable")]
     private void RedoEdit()
     {
-        throw new NotSupportedException();
+        if (CurrentWork?.History is { CanRedo: true } history) _ = history.Redo();
     }
     #endregion
 
     #region CopySelection
-    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    [ReactiveCommand(CanExecute = "ProjectAvailable")]
     private void CopySelection()
     {
         throw new NotSupportedException();
@@ -321,24 +321,24 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     #endregion
 
     #region SelectAll
-    [ReactiveCommand(CommandName = "ProjectAvailable")]
+    [ReactiveCommand(CanExecute = "ProjectAvailable")]
     // ReSharper disable once UnusedMember.Local
     private void SelectAll()
     {
         if (Project is null) return;
         if (Layout is null) return;
         
-        if (ReferenceEquals(Layout, ActiveWorkspace?.MarkerBox.Canvas))
+        if (ReferenceEquals(Layout, CurrentWork?.MarkerBox.Canvas))
         {
-            if (ActiveWorkspace?.Marker() is not null)
-                ActiveWorkspace.MarkerBox.SelectAll();
+            if (CurrentWork?.Marker() is not null)
+                CurrentWork.MarkerBox.SelectAll();
         }
-        else if (ReferenceEquals(Layout, ActiveWorkspace?.MinimapBox.Canvas))
+        else if (ReferenceEquals(Layout, CurrentWork?.MinimapBox.Canvas))
         {
-            if (ActiveWorkspace?.Marker() is not null)
+            if (CurrentWork?.Marker() is not null)
             {
-                ActiveWorkspace.Marker()!.Items.SelectAll();
-                ActiveWorkspace.MinimapBox.Canvas?.Refresh();
+                CurrentWork.Marker()!.Items.SelectAll();
+                CurrentWork.MinimapBox.Canvas?.Refresh();
             }
         }
     }

@@ -52,14 +52,14 @@ namespace Zenretia.Nest.ViewModels
             // first Create document
             if (workspace.MergeInfo.Source.GUID == Guid.Empty)
             {
-                if (ActiveWorkspace != null)
+                if (CurrentWork != null)
                 {
-                    workspace.MergeInfo.Source.GUID = ActiveWorkspace.MergeInfo.Source.GUID;
+                    workspace.MergeInfo.Source.GUID = CurrentWork.MergeInfo.Source.GUID;
                     Workspace.ApplyToWorkspace(workspace.MergeInfo);
                 }
             }
 
-            ActiveWorkspace = workspace;
+            CurrentWork = workspace;
         }
     }
 }

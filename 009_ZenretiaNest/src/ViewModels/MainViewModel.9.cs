@@ -14,6 +14,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 {
     #region Commands
 
+    [ReactiveCommand]
     private async Task<bool> NewProject(bool force)
     {
         if (!force && !ConfirmCloseProject())

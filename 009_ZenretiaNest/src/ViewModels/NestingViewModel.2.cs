@@ -135,13 +135,13 @@ public partial class NestingViewModel : ReactiveObject
                 [SwarmConfigNames.MACRO_STAGES] = IntConstants.har(1),
                 [SwarmConfigNames.USE_EXAPTATION] = coveringSeq ? 1 : 0,
                 [SwarmConfigNames.TRANSPOSITION_STEPS_MIN] = IntConstants.har(12),
-                [StringLookup.hbg("", 59099)] = IntConstants.har(1),
+                [StringLookup.Get("", 59099)] = IntConstants.har(1),
                 [SwarmConfigNames.MACRO_TENURE_BASE] = scale * IntConstants.hat(15),
                 [SwarmConfigNames.MACRO_TENURE_MAX] = scale * IntConstants.hat(15),
                 [SwarmConfigNames.MACRO_NEIGHBOR_SAMPLES] = scale * IntConstants.hat(15),
                 [SwarmConfigNames.MACRO_THERMODYNAMIC_CHAIN_LENGTH] = IntConstants.har(4),
                 [SwarmConfigNames.MACRO_PERTURB_STRENGTH] = scale * IntConstants.hat(16),
-                [StringLookup.hbg("", 58416)] = StaticHolder359.jkz(IntConstants.har(38), stages),
+                [StringLookup.Get("", 58416)] = StaticHolder359.jkz(IntConstants.har(38), stages),
             },
             [SwarmConstant.SWARM_POLISH_CONFIG_CATEGORY_NAME] = new()
             {

@@ -48,7 +48,7 @@ public partial class NestingViewModel : ReactiveObject
 					else
 					{
 						(int, string) status = dig.odi(scope.Parent.Owner.swarmProvider, plateId);
-						adf.htg($"{status.Item1}{StringLookup.hbg("", 62602)}{status.Item2}", StringLookup.hbg("", 60981));
+						adf.htg($"{status.Item1}{StringLookup.Get("", 62602)}{status.Item2}", StringLookup.Get("", 60981));
 					}
 				}
 				catch (Exception exception)
@@ -138,7 +138,7 @@ public partial class NestingViewModel : ReactiveObject
 			dij.odo(provider, SolverIndex, (SwarmSolverRunAsMethods)IntConstants.har(22), SolutionCallback ??= new SolutionCallback(OnSolutionReported));
 
 			(int, string) status = dig.odi(Scope.Parent.Owner.swarmProvider, SolverIndex);
-			ddd.ntb($"{StringLookup.hbg("", 60487)}{status.Item1}{StringLookup.hbg("", 63231)}{status.Item2}");
+			ddd.ntb($"{StringLookup.Get("", 60487)}{status.Item1}{StringLookup.Get("", 63231)}{status.Item2}");
 		}
 
 		internal void OnSolutionReported(int kind, float utility, float weight, nint first, nint second)

@@ -30,7 +30,7 @@ public partial class NestingViewModel : ReactiveObject
             }
             catch (Exception ex)
             {
-                Trace.WriteLine($"{StringLookup.hbg("", 58876)}{ex}", StringLookup.hbg("", 61213));
+                Trace.WriteLine($"{StringLookup.Get("", 58876)}{ex}", StringLookup.Get("", 61213));
                 return string.Empty;
             }
         }

@@ -130,8 +130,8 @@ public partial class NestingViewModel : ReactiveObject
                     }
                     
                     Debug.WriteLine(
-                        $"{StringLookup.hbg("", 62963)}{fitness.ToString(StringLookup.hbg("", 57910))}{StringLookup.hbg("", 60832)}{runner.SolverIndices.Length}{StringLookup.hbg("", 61868)}",
-                        StringLookup.hbg("", 61615));
+                        $"{StringLookup.Get("", 62963)}{fitness.ToString(StringLookup.Get("", 57910))}{StringLookup.Get("", 60832)}{runner.SolverIndices.Length}{StringLookup.Get("", 61868)}",
+                        StringLookup.Get("", 61615));
                     _ = Task.Run<ParallelLoopResult>(runner.RunParallelForEach);
                 }
             }

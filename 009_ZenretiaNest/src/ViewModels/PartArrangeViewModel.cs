@@ -25,7 +25,7 @@ public class PartArrangeViewModel : ClientViewModel
         this.workspace = workspace;
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     internal virtual void SelectAll()
     {
         var marker = Marker;
@@ -33,7 +33,7 @@ public class PartArrangeViewModel : ClientViewModel
         marker.Selected.AddRange(marker.Locator().Select(d => d.Model));
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     internal virtual void UnselectAll()
     {
         var marker = Marker;

@@ -226,7 +226,7 @@ public partial class StackViewModel : PartArrangeViewModel
         Canvas.Invalidate();
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     public void ZoomExtends()
     {
         if (Project is null)
@@ -249,7 +249,7 @@ public partial class StackViewModel : PartArrangeViewModel
         return true;
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     private void SelectBySizeBundle(SizeQuantityViewModel bundle)
     {
         SelectBySize(bundle.Size);
@@ -286,7 +286,7 @@ public partial class StackViewModel : PartArrangeViewModel
         }
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     public void Arrange()
     {
         Arrange(ArrangeMode);
@@ -341,13 +341,13 @@ public partial class StackViewModel : PartArrangeViewModel
         return outers;
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     private void SetArrange(string mode)
     {
         ArrangeMode = mode;
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     private void SetLabelMode(string mode)
     {
         LabelMode = mode;
