@@ -85,4 +85,11 @@ public class JFile
 			_ => throw new ArgumentOutOfRangeException(extension), 
 		};
 	}
+
+	/// <summary>The file's name, as the project reader names it (<see cref="FilePath"/>).</summary>
+	public string FileName
+	{
+		get => filePath;
+		set => filePath = value;
+	}
 }

@@ -195,4 +195,47 @@ public class JMarker
 			fabricMarginUnit = value;
 		}
 	}
+
+	/// <summary>The marker's length before v0.13, as the project reader names it (<see cref="FabricMaxLength"/>).</summary>
+	[System.Obsolete]
+	public double? Length
+	{
+		get => fabricMaxLength;
+		set => fabricMaxLength = value;
+	}
+
+	[System.Obsolete]
+	public string LengthUnit
+	{
+		get => fabricMaxLengthUnit;
+		set => fabricMaxLengthUnit = value;
+	}
+
+	[System.Obsolete]
+	public double? Width
+	{
+		get => fabricWidth;
+		set => fabricWidth = value;
+	}
+
+	[System.Obsolete]
+	public string WidthUnit
+	{
+		get => fabricWidthUnit;
+		set => fabricWidthUnit = value;
+	}
+
+	[System.Obsolete]
+	public double? Height
+	{
+		get => fabricMargin;
+		set => fabricMargin = value;
+	}
+
+	[System.Obsolete]
+	public string HeightUnit
+	{
+		get => fabricMarginUnit;
+		set => fabricMarginUnit = value;
+	}
 }

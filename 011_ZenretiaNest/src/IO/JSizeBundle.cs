@@ -43,4 +43,18 @@ public class JSizeBundle
 			bundle = value;
 		}
 	}
+
+	/// <summary>The size, as the project reader names it (<see cref="Size"/>).</summary>
+	public string SizeName
+	{
+		get => size;
+		set => size = value;
+	}
+
+	/// <summary>The bundles of the size, as the project reader names them (<see cref="Bundle"/>).</summary>
+	public int Quantity
+	{
+		get => bundle;
+		set => bundle = value;
+	}
 }

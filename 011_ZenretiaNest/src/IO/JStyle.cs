@@ -44,4 +44,19 @@ public class JStyle
 			files = value;
 		}
 	}
+
+	/// <summary>The design file of the style, as the project reader names it (<see cref="File"/>).</summary>
+	[System.Obsolete("v0.5: use Payloads")]
+	public JFile Payload
+	{
+		get => file;
+		set => file = value;
+	}
+
+	/// <summary>The design files of the style, as the project reader names them (<see cref="Files"/>).</summary>
+	public JFile[] Payloads
+	{
+		get => files;
+		set => files = value;
+	}
 }
