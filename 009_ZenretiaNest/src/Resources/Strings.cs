@@ -2269,5 +2269,23 @@ namespace Zenretia.Nest.Resources {
                 return ResourceManager.GetString("ZoomWidth", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The marker name already exists.
+        /// </summary>
+        public static string TheMarkerNameAlreadyExists {
+            get {
+                return ResourceManager.GetString("TheMarkerNameAlreadyExists", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The marker name cannot be blank.
+        /// </summary>
+        public static string TheMarkerNameCannotBeBlank {
+            get {
+                return ResourceManager.GetString("TheMarkerNameCannotBeBlank", resourceCulture);
+            }
+        }
     }
 }

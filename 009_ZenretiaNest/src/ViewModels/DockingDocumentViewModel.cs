@@ -9,7 +9,7 @@ public abstract class DockingDocumentViewModel : ClientViewModel
 
     public DockingDocumentViewModel(MainViewModel main, string title, string name) : base(main)
     {
-        var doc = new DockDocumentItemViewModel()
+        var doc = new DockDocumentItemViewModel(this)
         {
             Title = title,
             Name = name,

@@ -1,3 +1,4 @@
+using System.Windows;
 using ActiproSoftware.Windows.Controls.Docking;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Operations;
@@ -14,32 +15,32 @@ public abstract class DockingToolViewModel : ClientViewModel
     public override CardViewModel? Card =>
         Workspace is not { } work ?
         null :
-        CardViewModel.Get(work);
+        work.Card;
 
     public override StackViewModel? Stack =>
         Workspace is not { } work ?
         null :
-        StackViewModel.Get(work);
+        work.Stack;
 
     public override LayoutViewModel? Layout =>
         Workspace is not { } work ?
         null :
-        LayoutViewModel.Get(work);
+        work.Layout;
 
     public override NestingViewModel? Nester =>
         Workspace is not { } work ?
         null :
-        NestingViewModel.Get(work);
+        work.Nester;
 
     public override MkMarker? Marker =>
         Workspace is not { } work ?
         null :
-        MarkerViewModel.Get(work);
+        work.Marker;
 
     public override UndoHistory? History =>
         Workspace is not { } work ?
         null :
-        HistoryViewModel.Get(work);
+        work.History;
 
 
     public DockingToolViewModel(MainViewModel main, string name) : base(main)

@@ -6,11 +6,9 @@ namespace Zenretia.Nest.ViewModels;
 
 public partial class MainViewModel : ReactiveObject, IDisposable
 {
-    bool busy;
-
     public IObservable<bool> CanRelocation => this.WhenAnyValue(
         x => x.CurrentWork,
-        x => x.IsBusy,
+        x => x.CurrentWork.Nester.IsBusy,
         x => x.PlaceCount,
         (w, b, c) => w is { CanDoNesting: true } && !b && c > 0
     ).StartWith(false);

@@ -37,7 +37,7 @@ namespace Zenretia.Nest.ViewModels
             {
                 windowViewModel = new WindowViewModel
                 {
-                    Title = "",
+                    ApplicationName = Reflection.ApplicationName,
                 };
                 ribbonViewModel = new();
                 accountViewModel = new();
@@ -52,13 +52,13 @@ namespace Zenretia.Nest.ViewModels
             {
                 statusBarViewModel = new StatusBarViewModel
                 {
-                    Model = loginService.Model,
+                    UserID = loginService.UserID,
                     License = loginService.LicenseType.ToString(),
-                    Version = Formatter.Format("", GetType().Assembly.GetName().Version.ToString(3)),
+                    Version = GetType().Assembly.GetName().Version.ToString(3),
                 };
             }
             {
-                loginService.LicenseChanged += RefreshOnDispatcher;
+                loginService.Changed += RefreshOnDispatcher;
             }
             {
                 Painter.Options.LineColor = SessionContext.Current.LineColor;

@@ -26,63 +26,60 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         if (CurrentWork is null)
         {
-            PartCount = 0;
-            StatusBarViewModel.SizesText = string.Empty;
-            StatusBarViewModel.上線 = null;
-            StatusBarViewModel.HasSizes = false;
-            StatusBarViewModel.横 = null;
-            StatusBarViewModel.Marker = null;
+            PlaceCount = 0;
+            StatusBar.SizeBundleInfo = string.Empty;
+            StatusBar.MarkerLength = null;
+            StatusBar.HasSizeBundle = false;
+            StatusBar.MarkerWidth = null;
+            StatusBar.Marker = null;
             NestingParameters.Parameters = null;
-            StatusBarViewModel.パーツ数 = null;
-            StatusBarViewModel.流れ方向 = null;
-            StatusBarViewModel.パターン数 = null;
+            StatusBar.MarkerPlaceQuantity = null;
+            StatusBar.PlaceCount = null;
             return;
         }
         MkMarker? marker = CurrentWork.Marker;
 
-        StatusBarViewModel.Marker = marker;
+        StatusBar.Marker = marker;
 
         NestingParameters.Parameters = marker.Parameters;
 
-        PartCount = marker.SelectedParts.Count();
+        PlaceCount = marker.SelectedParts.Count();
 
-        StatusBarViewModel.HasSizes = marker?.SizeBundle?.Items?.Count > 0;
+        StatusBar.HasSizeBundle = marker?.SizeBundle?.Items?.Count > 0;
 
-        if (StatusBarViewModel.HasSizes)
+        if (StatusBar.HasSizeBundle)
         {
-            StatusBarViewModel.SizesText = string.Join("", marker?.SizeBundle.Items.Select(FormatSizeEntry) ?? Array.Empty<string>());
+            StatusBar.SizeBundleInfo = string.Join("", marker?.SizeBundle.Items.Select(FormatSizeEntry) ?? Array.Empty<string>());
         }
         else
         {
-            StatusBarViewModel.SizesText = string.Empty;
+            StatusBar.SizeBundleInfo = string.Empty;
         }
 
-        StatusBarViewModel.パーツ数 = marker is null ? 0 : marker.Parts.Where(IsPartValid).Sum(GetPartIndex);
+        StatusBar.MarkerPlaceQuantity = marker is null ? 0 : marker.Parts.Where(IsPartValid).Sum(GetPartIndex);
 
-        StatusBarViewModel.上線 = marker is not null ? MkMarker.UnitToLengthString(marker.Length, (DisplayUnit)marker.LengthDisplayUnit) : null;
+        StatusBar.MarkerLength = marker is not null ? MkMarker.UnitToLengthString(marker.Length, (DisplayUnit)marker.LengthDisplayUnit) : null;
 
         if (marker is not null && marker.Sheet.Width != 0)
         {
-            StatusBarViewModel.横 = MkMarker.UnitToLengthString(marker.Sheet.Width, (DisplayUnit)marker.WidthDisplayUnit);
+            StatusBar.MarkerWidth = MkMarker.UnitToLengthString(marker.Sheet.Width, (DisplayUnit)marker.WidthDisplayUnit);
         }
         else
         {
-            StatusBarViewModel.横 = null;
+            StatusBar.MarkerWidth = null;
         }
 
-        StatusBarViewModel.流れ方向 = marker is null ? null : marker.Sheet.Length;
-
-        StatusBarViewModel.パターン数 = marker is null ? null : marker.PlacedParts.Count();
+        StatusBar.PlaceCount = marker is null ? null : marker.PlacedParts.Count();
 
         CurrentWork.Project.NestingResult.SheetLength = marker is not null ? marker.Sheet.Length : 0;
 
         CurrentWork.Project.NestingResult.SheetWidth = marker is not null ? marker.Sheet.Width : 0;
 
-        CurrentWork.Project.NestingResult.PlacedPartCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartSelectable);
+        CurrentWork.Project.NestingResult.PlacedPlaceCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartSelectable);
 
-        CurrentWork.Project.NestingResult.UnplacedPartCount = marker is null ? 0 : marker.Parts.Where(IsPartVisible).Sum(GetPartCount);
+        CurrentWork.Project.NestingResult.UnplacedPlaceCount = marker is null ? 0 : marker.Parts.Where(IsPartVisible).Sum(GetPartCount);
 
-        CurrentWork.Project.NestingResult.ResultPartCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartRemovable);
+        CurrentWork.Project.NestingResult.ResultPlaceCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartRemovable);
 
         if (marker is null || marker.PlacedParts.Count() == 0)
         {

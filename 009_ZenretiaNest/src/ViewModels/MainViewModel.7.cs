@@ -6,12 +6,9 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows;
-using Zenretia.Nest.ViewModels.Events;
 using Zenretia.Nest.Views;
 using Zenretia.Nesting;
-using Zenretia.Nesting.IO;
-using Zenretia.StandardGeometry;
-using Zenretia.SystemEx.Grammars;
+using System.Collections.ObjectModel;
 using Zenretia.Windows.Docking;
 
 namespace Zenretia.Nest.ViewModels
@@ -37,13 +34,13 @@ namespace Zenretia.Nest.ViewModels
 
         private void UpdateStatus()
         {
-            StatusBar.UserName = loginService.UserName;
-            StatusBar.LoginState = loginService.State.ToString();
+            StatusBar.UserID = loginService.UserID;
+            StatusBar.License = loginService.LicenseType.ToString();
         }
 
         void OnChildPropertyChanged(object? _, NotifyChildPropertyChangedEventArgs e)
         {
-            if (e.Sender is not DockDocumentItemViewModel documentItem) return;
+            if (e.Obj is not DockDocumentItemViewModel documentItem) return;
             if (!string.Equals(e.PropertyName, nameof(DockDocumentItemViewModel.IsActive))) return;
             if (!documentWorkspaces.TryGetValue(documentItem, out var workspace))
             {

@@ -7,7 +7,7 @@ using System.Windows;
 using Zenretia.Common;
 using Zenretia.Interface;
 using Zenretia.Nest.Configurations;
-using Zenretia.Nest.Constants;
+using Zenretia.Nest.Resources;
 using Zenretia.Nest.Models;
 using Zenretia.UI;
 
@@ -54,8 +54,8 @@ public partial class MarkerEditViewModel : ReactiveObject, IContext
 		bool? result = default;
 
 		result = this._dialogService.ShowDialog(
-			viewModel: this,
-			title: AppDialogTitles.EditMarkerTitle);
+			content: this,
+			title: Strings.EditMarker);
 
 		return result == true;
 	}
@@ -67,13 +67,13 @@ public partial class MarkerEditViewModel : ReactiveObject, IContext
 
 		if (String.IsNullOrEmpty(this.MarkerName))
 		{
-			MessageBox.Show(LanguageSettings.TheMarkerNameCannotBeBlank);
+			MessageBox.Show(Strings.TheMarkerNameCannotBeBlank);
 			return;
 		}
 
 		if (this.MarkerNames.Contains(this.MarkerName))
 		{
-			MessageBox.Show(LanguageSettings.TheMarkerNameAlreadyExists);
+			MessageBox.Show(Strings.TheMarkerNameAlreadyExists);
 			return;
 		}
 
@@ -87,25 +87,25 @@ public partial class MarkerEditViewModel : ReactiveObject, IContext
 			return;
 		}
 
-		this._dialogService.Close(this, true);
+		this._dialogService.SetResult(this, true);
 	}
 
 	[ReactiveCommand]
-	public void Cancel() => this._dialogService.Close(this, false);
+	public void Cancel() => this._dialogService.SetResult(this, false);
 
 	private void OnWidthSettingUnitChanged(SettingUnit value)
 	{
-		this.WidthUnit = value == SettingUnit.inch ? DisplayUnit.in2 : DisplayUnit.mm;
+		this.WidthUnit = value is SettingUnit.inch_fraction or SettingUnit.inch_decimal ? DisplayUnit.inch_decimal : DisplayUnit.mm;
 	}
 
 	private void OnMaxLengthSettingUnitChanged(SettingUnit value)
 	{
-		this.MaxLengthUnit = value == SettingUnit.inch ? DisplayUnit.in2 : DisplayUnit.mm;
+		this.MaxLengthUnit = value is SettingUnit.inch_fraction or SettingUnit.inch_decimal ? DisplayUnit.inch_decimal : DisplayUnit.mm;
 	}
 
 	private void OnMarginSettingUnitChanged(SettingUnit value)
 	{
-		this.MarginUnit = value == SettingUnit.inch ? DisplayUnit.in2 : DisplayUnit.mm;
+		this.MarginUnit = value is SettingUnit.inch_fraction or SettingUnit.inch_decimal ? DisplayUnit.inch_decimal : DisplayUnit.mm;
 	}
 
 	private void OnIsMarginVaildChanged(bool value)

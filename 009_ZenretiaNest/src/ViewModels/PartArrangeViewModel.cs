@@ -6,7 +6,7 @@ using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.ViewModels;
 
-public class PartArrangeViewModel : ClientViewModel
+public partial class PartArrangeViewModel : ClientViewModel
 {
     private readonly IObservable<bool> hasProject;
     private readonly WorkspaceViewModel workspace;

@@ -8,7 +8,7 @@ using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.ViewModels
 {
-    public class PatternEditViewModel(IDialogService dialogService) : ReactiveObject, IContext, IWindowPlacement, IFirstActivated
+    public partial class PatternEditViewModel(IDialogService dialogService) : ReactiveObject, IContext, IWindowPlacement, IFirstActivated
     {
         private PatternEditControlViewModel? _PatternEdit;
 
@@ -28,7 +28,7 @@ namespace Zenretia.Nest.ViewModels
             PatternEdit = new PatternEditControlViewModel(pieceList, sizebundle, material);
             return _DialogService.ShowDialog(
                 this,
-                AppStore.AppContext,
+                Resources.Strings.Pattern,
                 ResizeMode.NoResize,
                 new(640, 480),
                 new(640, 480)
@@ -40,7 +40,7 @@ namespace Zenretia.Nest.ViewModels
         {
             if (PatternEdit is null) return;
             PatternEdit.PieceList.ToList().ForEach(data => PieceSplitter.MkLibrary.Remove(data.Sample));
-            _DialogService.CloseDialog(this, false);
+            _DialogService.SetResult(this, false);
         }
 
         public void FirstActivated(object? sender, EventArgs e)

@@ -1,6 +1,6 @@
 namespace Zenretia.Nest.ViewModels;
 
-public partial class PropertyEditViewModel(MainViewModel main) : DockingToolViewModel(main, Resources.ToolWindow_Title)
+public partial class PropertyEditViewModel(MainViewModel main) : DockingToolViewModel(main, Resources.Strings.Property)
 {
     [Reactive] public partial object? DataObject { get; set; }
 

@@ -1,14 +1,20 @@
 namespace Zenretia.Nest.ViewModels;
 
-public class ShowOptionsViewModel : DockingToolViewModel
+public partial class ShowOptionsViewModel : DockingToolViewModel
 {
+    [Reactive] public partial bool ShowGrid { get; set; }
+
+    [Reactive] public partial double GridStep { get; set; }
+
+    [Reactive] public partial bool ShowRulers { get; set; }
+
+    /// <summary>The drawing options sent on the message bus when one of them changes.</summary>
+    public ShowOptionsViewModel ViewOptions => this;
+
     public ShowOptionsViewModel(MainViewModel main) : base(main
         , Localization.图形选项)
     {
-        Observable.Merge(
-            ObservableProperty.From(this).Monitor(v => v.GridStep)
-                , ObservableProperty.From(this).Monitor(v => v.ShowGrid)
-                , ObservableProperty.From(this).Monitor(v => v.ShowRulers))
-            .SubscribeForever(_ => EventMessageBus.Current.SendMessage(ViewOptions));
+        this.WhenAnyValue(v => v.GridStep, v => v.ShowGrid, v => v.ShowRulers)
+            .Subscribe(_ => MessageBus.Current.SendMessage(ViewOptions));
     }
 }
