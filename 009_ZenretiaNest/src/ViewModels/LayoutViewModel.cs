@@ -29,7 +29,7 @@ using Zenretia.Windows;
 
 namespace Zenretia.Nest.ViewModels;
 
-public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewModel
+public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work, double scrollbarWidth) : PartArrangeViewModel(main, work)
 {
     #region フィールド
     readonly double _scrollbarWidth = scrollbarWidth;
@@ -273,7 +273,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     /// <param name="canvas"></param>
     void OnCanvasPaintSurface(SKCanvas canvas)
     {
-        if (TopMarker is null)
+        if (Marker is null)
         {
             canvas.Clear(SKColors.Gray);
             return;
@@ -282,46 +282,46 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         using var save = new SKAutoCanvasRestore(canvas);
         canvas.SetMatrix(Canvas.Camera.Matrix.ToSKMatrix());
         MkPainter.Paint_Background(canvas);
-        MkPainter.Paint_Fabric(canvas, TopMarker.Width, TopMarker.Offset);
-        MkPainter.Paint_BeforeMarker(canvas, TopMarker);
+        MkPainter.Paint_Fabric(canvas, Marker.Width, Marker.Offset);
+        MkPainter.Paint_BeforeMarker(canvas, Marker);
         if (SessionContext.Current.ShowGrid)
         {
-            MkPainter.Paint_Grid(canvas, TopMarker);
+            MkPainter.Paint_Grid(canvas, Marker);
         }
         if (Canvas.Camera.Magnification > SessionContext.Current.DetailMagnification)
         {
             if (SessionContext.Current.ShowSide1)
             {
-                MkPainter.Paint_Side1(canvas, TopMarker);
+                MkPainter.Paint_Side1(canvas, Marker);
             }
             if (SessionContext.Current.ShowSide2)
             {
-                MkPainter.Paint_Side2(canvas, TopMarker);
+                MkPainter.Paint_Side2(canvas, Marker);
             }
             if (SessionContext.Current.ShowLength)
             {
-                MkPainter.Paint_Length(canvas, TopMarker);
+                MkPainter.Paint_Length(canvas, Marker);
             }
             if (SessionContext.Current.ShowWeightOfPattern)
             {
-                MkPainter.Paint_WeightOfPattern(canvas, TopMarker);
+                MkPainter.Paint_WeightOfPattern(canvas, Marker);
             }
             if (SessionContext.Current.ShowWeightOfRoll)
             {
-                MkPainter.Paint_WeightOfRoll(canvas, TopMarker);
+                MkPainter.Paint_WeightOfRoll(canvas, Marker);
             }
             if (SessionContext.Current.ShowSpan)
             {
-                MkPainter.Paint_Span(canvas, TopMarker);
+                MkPainter.Paint_Span(canvas, Marker);
             }
             if (SessionContext.Current.ShowYield)
             {
-                MkPainter.Paint_Yield(canvas, TopMarker);
+                MkPainter.Paint_Yield(canvas, Marker);
             }
-            MkPainter.Paint_MarkerText(canvas, TopMarker);
+            MkPainter.Paint_MarkerText(canvas, Marker);
         }
-        MkPainter.Paint_Parts(canvas, TopMarker);
-        MkPainter.Paint_AfterMarker(canvas, TopMarker);
+        MkPainter.Paint_Parts(canvas, Marker);
+        MkPainter.Paint_AfterMarker(canvas, Marker);
         MoveTool?.Paint(canvas);
         DragDrop.Paint(canvas);
     }
@@ -336,11 +336,11 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
-        BoundsD bound = TopMarker.Bounds;
+        BoundsD bound = Marker.Bounds;
         double margin = 20.0;
         Vector2d screenPos = new(margin, 0);
         Vector2d worldPos = Canvas.ScreenToWorld(screenPos);
@@ -366,13 +366,13 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
         Vector2d canvasSize = ((System.Windows.Point)Canvas.Size).ToVector2d();
-        double length = Math.Min(TopMarker.Length, TopMarker.Fabric.Start + _scrollbarWidth);
-        BoundsD bounds = new(0, 0, length, TopMarker.Fabric.Width);
+        double length = Math.Min(Marker.Length, Marker.Fabric.Start + _scrollbarWidth);
+        BoundsD bounds = new(0, 0, length, Marker.Fabric.Width);
         Vector2d center = bounds.Center;
         System.Windows.Size size = Canvas.Size;
         double height = Math.Max(1.0, size.Height - 40.0);
@@ -409,7 +409,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     /// </summary>
     internal bool NudgeValue(double delta)
     {
-        if (TopMarker is null || Canvas.Size.IsEmpty)
+        if (Marker is null || Canvas.Size.IsEmpty)
         {
             return false;
         }
@@ -425,7 +425,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     /// </summary>
     void ScrollToValue(double value)
     {
-        if (_isDragging || TopMarker is null || Canvas.Size.IsEmpty)
+        if (_isDragging || Marker is null || Canvas.Size.IsEmpty)
         {
             return;
         }
@@ -444,7 +444,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        if (TopMarker is null || Canvas.Size.IsEmpty)
+        if (Marker is null || Canvas.Size.IsEmpty)
         {
             _prevMouseX = 0;
             UpdateScrollBar(0, 0, 0, 0, 0);
@@ -452,8 +452,8 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         }
         double magnification = Math.Max(Canvas.Camera.Magnification, _magnifyMax);
         double viewWidth = Math.Max(1.0, Canvas.Size.Width) / magnification;
-        BoundsD bounds = TopMarker.Bounds;
-        foreach (var part in TopMarker.Parts)
+        BoundsD bounds = Marker.Bounds;
+        foreach (var part in Marker.Parts)
         {
             bounds.Union(part.Bounds);
         }
@@ -497,7 +497,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
     internal override void SelectAll()
     {
-        TopMarker.Selection.SelectAll();
+        Marker.Selection.SelectAll();
         Canvas.Invalidate();
     }
 
@@ -507,7 +507,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
     internal override void UnselectAll()
     {
-        TopMarker.Selection.Clear();
+        Marker.Selection.Clear();
         Canvas.Invalidate();
     }
 
@@ -522,7 +522,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        var parts = GetSelectedOrAllParts(TopMarker.Stock.Selection, 1);
+        var parts = GetSelectedOrAllParts(Marker.Stock.Selection, 1);
         if (parts.Count == 0)
         {
             return;
@@ -544,7 +544,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        var parts = GetSelectedOrAllParts(TopMarker.Stock.Selection);
+        var parts = GetSelectedOrAllParts(Marker.Stock.Selection);
         if (parts.Count == 0)
         {
             return;
@@ -566,17 +566,17 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
-        var selectedParts = TopMarker.Stock.Selection.Select(c => c.Original).Distinct().ToHashSet();
+        var selectedParts = Marker.Stock.Selection.Select(c => c.Original).Distinct().ToHashSet();
         if (selectedParts.Count == 0)
         {
             return;
         }
-        var elements = TopMarker.Stock.Where(c => selectedParts.Contains(c.Original));
-        var parts = MkShape.GetSelectedOrAllParts(TopMarker, elements, null, null, true);
+        var elements = Marker.Stock.Where(c => selectedParts.Contains(c.Original));
+        var parts = MkShape.GetSelectedOrAllParts(Marker, elements, null, null, true);
         if (parts.Count == 0)
         {
             return;
@@ -593,11 +593,11 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
 
     private List<MkPart> GetSelectedOrAllParts(IEnumerable<MkPart> elements, int? group = null)
     {
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return [];
         }
-        return MkShape.GetSelectedOrAllParts(TopMarker, elements, null, group, true);
+        return MkShape.GetSelectedOrAllParts(Marker, elements, null, group, true);
     }
 
     async System.Threading.Tasks.Task PlaceCore(List<MkPart> parts)
@@ -616,8 +616,8 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         };
 
         var items = new List<MkPart>();
-        items.AddRange(TopMarker.Parts);
-        var solver = new NestSolver(TopMarker.NestCache, TopMarker, items.AsReadOnly(), parts, options, false);
+        items.AddRange(Marker.Parts);
+        var solver = new NestSolver(Marker.NestCache, Marker, items.AsReadOnly(), parts, options, false);
 
         using var busy = new BusyIndicator(Workspace.Nesting, false);
         await Task.Run(() => RunNesting(solver));
@@ -637,8 +637,8 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     /// </summary>
     void ApplyNestProfile(NestProfile profile)
     {
-        TopMarker.Selection.Clear();
-        if (UndoHistory.RequestAction(c => LayoutLogic.Nest_Memento(c, TopMarker, profile.Places, true), false))
+        Marker.Selection.Clear();
+        if (UndoHistory.RequestAction(c => LayoutLogic.Nest_Memento(c, Marker, profile.Places, true), false))
         {
             profile.Places.ForEach(c => c.Part.IsSelected = true);
         }
@@ -651,12 +651,12 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
 
-        var parts = TopMarker.Selection.Where(c => !c.IsLocked).ToList();
+        var parts = Marker.Selection.Where(c => !c.IsLocked).ToList();
         if (parts.Count == 0)
         {
             return;
@@ -671,7 +671,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
             Canvas.Invalidate();
             Stack.Canvas.Invalidate();
             PropertyEdit.Refresh();
-            TopMarker.Update();
+            Marker.Update();
             Shell.NotifyLayoutChanged();
         }
     }
@@ -683,12 +683,12 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
 
-        var parts = TopMarker.Parts.Where(c => !c.IsLocked).ToList();
+        var parts = Marker.Parts.Where(c => !c.IsLocked).ToList();
 
         if (parts.Count == 0)
         {
@@ -704,14 +704,14 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
             PropertyEdit.Refresh();
             Canvas.Invalidate();
             Stack.Canvas.Invalidate();
-            TopMarker.Update();
+            Marker.Update();
             Shell.NotifyLayoutChanged();
         }
     }
 
     internal void AddPlaces(IReadOnlyList<(MkPart Part, Point64 Point)> states, bool forceInside)
     {
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
@@ -720,14 +720,14 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
             return;
         }
 
-        TopMarker.Selection.Clear();
+        Marker.Selection.Clear();
 
-        var items = TopMarker.Parts.ToList();
+        var items = Marker.Parts.ToList();
         var placements = new List<(MkPart Part, Point64 Point)>();
 
         foreach (var (part, point) in states)
         {
-            var parts = MkShape.GetSelectedOrAllParts(TopMarker, MkShape.CreateParts(part), items, 1, false);
+            var parts = MkShape.GetSelectedOrAllParts(Marker, MkShape.CreateParts(part), items, 1, false);
             var t = parts.FirstOrDefault();
             if (t is not null)
             {
@@ -750,7 +750,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
 
         bool fillPlaces = forceInside ? placements.Count == 1 : false;
 
-        if (UndoHistory.RequestAction(c => placements.Select(item => LayoutLogic.Place_Memento(c, TopMarker, item.Part, fillPlaces)), false))
+        if (UndoHistory.RequestAction(c => placements.Select(item => LayoutLogic.Place_Memento(c, Marker, item.Part, fillPlaces)), false))
         {
             foreach (var (part, _) in placements)
             {
@@ -762,7 +762,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
 
     internal void MovePlace(IList<MkPart> parts, Vector2d diff)
     {
-        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, TopMarker, parts, diff, Magnetic), false))
+        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, Marker, parts, diff, Magnetic), false))
         {
             foreach (var item in parts)
             {
@@ -774,8 +774,8 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
 
     internal void MovePart(MkPart part, Vector2d point)
     {
-        TopMarker.Selection.Clear();
-        var movedPart = MkShape.GetSelectedOrAllParts(TopMarker, MkShape.CreateParts(part), null, 1, false).FirstOrDefault();
+        Marker.Selection.Clear();
+        var movedPart = MkShape.GetSelectedOrAllParts(Marker, MkShape.CreateParts(part), null, 1, false).FirstOrDefault();
         if (movedPart is null)
         {
             return;
@@ -783,7 +783,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         movedPart.Position = part.Position;
         movedPart.Rotation = part.Rotation;
         movedPart.IsFlipped = part.IsFlipped;
-        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, TopMarker, movedPart, point, Magnetic), false))
+        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, Marker, movedPart, point, Magnetic), false))
         {
             movedPart.IsSelected = true;
             movedPart.Update();
@@ -793,19 +793,19 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     void RotatePlace()
     {
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
-        if (!TopMarker.Selection.Any())
+        if (!Marker.Selection.Any())
         {
             return;
         }
 
-        var parts = TopMarker.Selection.Where(c => !c.IsLocked);
+        var parts = Marker.Selection.Where(c => !c.IsLocked);
         if (UndoHistory.RequestAction(c => LayoutLogic.Rotate_Memento(c, parts, Magnetic), false))
         {
-            foreach (var item in TopMarker.Selection)
+            foreach (var item in Marker.Selection)
             {
                 item.IsSelected = true;
             }
@@ -815,12 +815,12 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal void Slide(MoveDirection direction)
     {
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
 
-        var selected = TopMarker.Selection.Where(c => c.IsMovable).ToList();
+        var selected = Marker.Selection.Where(c => c.IsMovable).ToList();
         if (selected.Count == 0)
         {
             return;
@@ -830,12 +830,12 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
             return;
         }
 
-        var nonselected = TopMarker.Parts.Except(selected).ToList();
+        var nonselected = Marker.Parts.Except(selected).ToList();
         var unbound = BoundsD.Union(nonselected.Select(c => c.Box));
-        double slideLength = Math.Max(TopMarker.Length, unbound.IsEmpty ? 0 : unbound.Right) + 10.0;
+        double slideLength = Math.Max(Marker.Length, unbound.IsEmpty ? 0 : unbound.Right) + 10.0;
 
         var (deltaX, deltaY) = direction.ToOffset();
-        UndoHistory.RequestAction(c => LayoutLogic.Slide_Memento(c, TopMarker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
+        UndoHistory.RequestAction(c => LayoutLogic.Slide_Memento(c, Marker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
     }
 
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
@@ -849,7 +849,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
 
     public bool MoveSlight(double dx, double dy)
     {
-        var part = TopMarker.Selection.FirstOrDefault();
+        var part = Marker.Selection.FirstOrDefault();
         if (part is null)
         {
             return false;
@@ -883,7 +883,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal void Lock()
     {
-        if (TopMarker is null || UndoHistory is null)
+        if (Marker is null || UndoHistory is null)
         {
             throw new NullReferenceException();
         }
@@ -905,7 +905,7 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal void Unlock()
     {
-        if (TopMarker is null || UndoHistory is null)
+        if (Marker is null || UndoHistory is null)
         {
             throw new NullReferenceException();
         }
@@ -931,12 +931,12 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
 
-        var parts = TopMarker.Selection.ToList();
+        var parts = Marker.Selection.ToList();
 
         if (parts.Count < 2)
         {
@@ -953,12 +953,12 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
         {
             return;
         }
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
 
-        var parts = TopMarker.Selection.ToList();
+        var parts = Marker.Selection.ToList();
 
         if (parts.Count == 0)
         {
@@ -971,12 +971,12 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
     [ReactiveCommand(CanExecute = nameof(_allPlaceAvailable))]
     public void RotateAllPlace()
     {
-        if (TopMarker is null)
+        if (Marker is null)
         {
             return;
         }
 
-        var parts = TopMarker.Parts.ToList();
+        var parts = Marker.Parts.ToList();
 
         if (parts.Count == 0)
         {
@@ -988,15 +988,15 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
             return;
         }
 
-        double centerX = TopMarker.Fabric.Start + TopMarker.Offset;
-        double centerY = TopMarker.Width;
+        double centerX = Marker.Fabric.Start + Marker.Offset;
+        double centerY = Marker.Width;
 
         if (UndoHistory.RequestAction(c => parts.Select(part => BuildRotateAllMemento(c, part, centerX, centerY)), false))
         {
             Canvas.Invalidate();
             Stack?.Canvas.Invalidate();
             PropertyEdit.Refresh();
-            TopMarker.Update();
+            Marker.Update();
             Shell.NotifyLayoutChanged();
         }
     }
@@ -1017,12 +1017,12 @@ public partial class LayoutViewModel(double scrollbarWidth) : PartArrangeViewMod
 
     IEnumerable<IMemento> LockMementos(UndoContext context)
     {
-        return LayoutLogic.Lock_Memento(context, TopMarker.Selection, true);
+        return LayoutLogic.Lock_Memento(context, Marker.Selection, true);
     }
 
     IEnumerable<IMemento> UnlockMementos(UndoContext context)
     {
-        return LayoutLogic.Lock_Memento(context, TopMarker.Selection, false);
+        return LayoutLogic.Lock_Memento(context, Marker.Selection, false);
     }
     #endregion
 }

@@ -19,6 +19,9 @@ public partial class PartArrangeViewModel : ClientViewModel
     public override MkMarker? Marker => Workspace?.Marker;
     public override Nest.Operations.UndoHistory? History => Workspace?.History;
 
+    /// <summary>Whether this view of the parts is the one the workspace shows.</summary>
+    [Reactive] public partial bool IsActive { get; set; }
+
     public PartArrangeViewModel(MainViewModel main, WorkspaceViewModel workspace) : base(main)
     {
         hasProject = this.WhenAnyValue(vm => vm.HasProject);

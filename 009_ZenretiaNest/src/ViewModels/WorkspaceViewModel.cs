@@ -61,10 +61,10 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
         _marker = marker;
         _card = new CardViewModel(main, this);
         _stack = new StackViewModel(main, this);
-        _layout = new LayoutViewModel(main, this);
+        _layout = new LayoutViewModel(main, this, SystemParameters.VerticalScrollBarWidth);
         _nester = new NestingViewModel(main, this);
 
-        _hasProject = _main.HasProjectObservable;
+        _hasProject = Main.HasProjectObservable;
 
         _history = new UndoHistory(GetCurrentUndoContext, OnOperationExecuted);
 
@@ -75,7 +75,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
                 {
                     _card.IsActive = false;
                     _stack.IsActive = true;
-                    _stack.InvalidateArrange();
+                    _stack.InvalidateMeasure();
                     return;
                 }
 
@@ -83,7 +83,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
                 {
                     _stack.IsActive = false;
                     _card.IsActive = true;
-                    _card.InvalidateArrange();
+                    _card.InvalidateMeasure();
                 }
             });
 
@@ -172,12 +172,12 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
     {
         if (_card.IsActive)
         {
-            _card.InvalidateArrange();
+            _card.InvalidateMeasure();
         }
 
         if (_stack.IsActive)
         {
-            _stack.InvalidateArrange();
+            _stack.InvalidateMeasure();
         }
     }
 
@@ -204,7 +204,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
             _card.Canvas.Invalidate();
         }
 
-        _main.SyncAmdCommandStates();
+        Main.SyncAmdCommandStates();
 
         IsModify = true;
     }
@@ -219,12 +219,12 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
     {
         return unit switch
         {
-            DisplayUnit.Millimeter => LengthUnit.Millimeter,
-            DisplayUnit.Centimeter => LengthUnit.Centimeter,
-            DisplayUnit.Inch => LengthUnit.Inch,
-            DisplayUnit.FractionalInch => LengthUnit.Inch,
-            DisplayUnit.Foot => LengthUnit.Foot,
-            DisplayUnit.Meter => LengthUnit.Meter,
+            DisplayUnit.mm => LengthUnit.Millimeter,
+            DisplayUnit.cm => LengthUnit.Centimeter,
+            DisplayUnit.inch_decimal => LengthUnit.Inch,
+            DisplayUnit.inch_fraction => LengthUnit.Inch,
+            DisplayUnit.yd => LengthUnit.Yard,
+            DisplayUnit.m => LengthUnit.Meter,
             _ => throw new ArgumentOutOfRangeException(),
         };
     }
@@ -258,7 +258,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
             return false;
         }
 
-        if (!_main.SaveDocument(this))
+        if (!Main.SaveDocument(this))
         {
             return true;
         }
@@ -273,7 +273,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
 
     public void DocumentClosed()
     {
-        TagHelper.ClearLinesHighlight(_main, this);
+        TagHelper.ClearLinesHighlight(Main, this);
     }
 
     #endregion
