@@ -12,26 +12,12 @@ public static partial class CExtensions
 		{
 			get
 			{
-				// The reader lock stays held across yields until enumeration ends or the
-				// enumerator is disposed.
-				using (cObject.LockReader())
-				{
-					// Non-symbols yield nothing.
-					if (cObject is not CSymbol cSymbol)
-						yield break;
+				// Non-symbols yield nothing; a symbol yields its entities in order.
+				if (cObject is not CSymbol cSymbol)
+					yield break;
 
-					foreach (var section in cSymbol.Sections)
-					{
-						CObject? result = section.FirstRecord;
-
-						while (!result.IsNull())
-						{
-							yield return result!;
-
-							result = result!.Next;
-						}
-					}
-				}
+				foreach (var entity in cSymbol.Entities)
+					yield return entity;
 			}
 		}
 
