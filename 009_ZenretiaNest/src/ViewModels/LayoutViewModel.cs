@@ -638,7 +638,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     void ApplyNestProfile(NestProfile profile)
     {
         Marker.Selection.Clear();
-        if (UndoHistory.RequestAction(c => LayoutLogic.Nest_Memento(c, Marker, profile.Places, true), false))
+        if (History.Execute(c => c.AddPlace(Marker, profile.Places(), true), false))
         {
             profile.Places.ForEach(c => c.Part.IsSelected = true);
         }
@@ -662,7 +662,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        if (UndoHistory.RequestAction(c => LayoutLogic.Unplace_Memento(c, parts, true), false))
+        if (History.Execute(c => c.RemovePlace(parts, true), false))
         {
             foreach (var part in parts)
             {
@@ -695,7 +695,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        if (UndoHistory.RequestAction(c => LayoutLogic.Unplace_Memento(c, parts, true), false))
+        if (History.Execute(c => c.RemovePlace(parts, true), false))
         {
             foreach (var part in parts)
             {
@@ -750,7 +750,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         bool fillPlaces = forceInside ? placements.Count == 1 : false;
 
-        if (UndoHistory.RequestAction(c => placements.Select(item => LayoutLogic.Place_Memento(c, Marker, item.Part, fillPlaces)), false))
+        if (History.Execute(c => placements.Select(item => c.AddPlace(Marker, item.Part, fillPlaces)), false))
         {
             foreach (var (part, _) in placements)
             {
@@ -762,7 +762,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
     internal void MovePlace(IList<MkPart> parts, Vector2d diff)
     {
-        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, Marker, parts, diff, Magnetic), false))
+        if (History.Execute(c => c.MovePlace(Marker, parts, diff, Magnetic), false))
         {
             foreach (var item in parts)
             {
@@ -783,7 +783,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         movedPart.Position = part.Position;
         movedPart.Rotation = part.Rotation;
         movedPart.IsFlipped = part.IsFlipped;
-        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, Marker, movedPart, point, Magnetic), false))
+        if (History.Execute(c => c.AddPlaceMove(Marker, movedPart, point, Magnetic), false))
         {
             movedPart.IsSelected = true;
             movedPart.Update();
@@ -803,7 +803,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         }
 
         var parts = Marker.Selection.Where(c => !c.IsLocked);
-        if (UndoHistory.RequestAction(c => LayoutLogic.Rotate_Memento(c, parts, Magnetic), false))
+        if (History.Execute(c => c.RotatePlace(parts, Magnetic), false))
         {
             foreach (var item in Marker.Selection)
             {
@@ -835,7 +835,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         double slideLength = Math.Max(Marker.Length, unbound.IsEmpty ? 0 : unbound.Right) + 10.0;
 
         var (deltaX, deltaY) = direction.ToOffset();
-        UndoHistory.RequestAction(c => LayoutLogic.Slide_Memento(c, Marker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
+        History.Execute(c => c.SlidePlaces(Marker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
     }
 
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
@@ -861,7 +861,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         double rotation = part.Rotation;
         Point64 position = part.Position + new Point64((long)Math.Round(dx), (long)Math.Round(dy));
-        if (UndoHistory.RequestAction(c => LayoutLogic.Transform_Memento(c, part, rotation, position, null, false), true))
+        if (History.Execute(c => c.SetPlaceAngleOffset(part, rotation, position, null, false), true))
         {
             return true;
         }
@@ -888,7 +888,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             throw new NullReferenceException();
         }
 
-        if (UndoHistory.RequestAction(LockMementos, false))
+        if (History.Execute(LockMementos, false))
         {
             PropertyEdit.Refresh();
             if (Workspace is WorkspaceViewModel workspaceViewModel)
@@ -910,7 +910,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             throw new NullReferenceException();
         }
 
-        if (UndoHistory.RequestAction(UnlockMementos, false))
+        if (History.Execute(UnlockMementos, false))
         {
             PropertyEdit.Refresh();
             if (Workspace is WorkspaceViewModel workspaceViewModel)
@@ -942,7 +942,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        UndoHistory.RequestAction(c => LayoutLogic.Grouping_Memento(c, parts), false);
+        History.Execute(c => c.MakePlaceGroup(parts), false);
         Canvas.Invalidate();
     }
 
@@ -964,7 +964,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        UndoHistory.RequestAction(c => LayoutLogic.Ungrouping_Memento(c, parts, 0), false);
+        History.Execute(c => c.SetPlaceGroup(parts, 0), false);
         Canvas.Invalidate();
     }
 
@@ -991,7 +991,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         double centerX = Marker.Fabric.Start + Marker.Offset;
         double centerY = Marker.Width;
 
-        if (UndoHistory.RequestAction(c => parts.Select(part => BuildRotateAllMemento(c, part, centerX, centerY)), false))
+        if (History.Execute(c => parts.Select(part => BuildRotateAllMemento(c, part, centerX, centerY)), false))
         {
             Canvas.Invalidate();
             Stack?.Canvas.Invalidate();
@@ -1012,17 +1012,17 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         Point64 position = new(
             (long)Math.Round(centerX - part.Origin.X - current.M31 - rotated.M31),
             (long)Math.Round(centerY - part.Origin.Y - current.M32 - rotated.M32));
-        return LayoutLogic.Transform_Memento(context, part, rotation, position, true, true);
+        return context.SetPlaceAngleOffset(part, rotation, position, true, true);
     }
 
     IEnumerable<IMemento> LockMementos(UndoContext context)
     {
-        return LayoutLogic.Lock_Memento(context, Marker.Selection, true);
+        return context.SetPlaceLock(Marker.Selection, true);
     }
 
     IEnumerable<IMemento> UnlockMementos(UndoContext context)
     {
-        return LayoutLogic.Lock_Memento(context, Marker.Selection, false);
+        return context.SetPlaceLock(Marker.Selection, false);
     }
     #endregion
 }

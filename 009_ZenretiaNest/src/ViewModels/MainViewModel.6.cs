@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System;
 using System.IO;
 using System.Linq;
@@ -24,12 +25,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (!Project.Markers.IsEditor) return false;
         if (!Project.Markers.CanSave) return false;
 
-        var cursor = WaitCursor.Show();
+        var cursor = new WaitCursor();
         var tempFiles = Project.Markers.ToDictionary(m => m, _ => Path.GetTempFileName());
         foreach (var marker in Project.Markers)
         {
             if (marker.Save(tempFiles[marker])) continue;
-            WaitCursor.Hide(cursor);
+            cursor.Dispose();
             MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return false;
         }
@@ -44,7 +45,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         }
 
         documentWorkspaces.Values.ForEach(w => w.IsModified = false);
-        WaitCursor.Hide(cursor);
+        cursor.Dispose();
         return true;
     }
     #endregion
@@ -59,11 +60,11 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (!marker.Place.IsEditor) return false;
         if (!marker.Place.CanSave) return false;
 
-        var cursor = WaitCursor.Show();
+        var cursor = new WaitCursor();
         var tempFile = Path.GetTempFileName();
         if (!marker.Save(tempFile))
         {
-            WaitCursor.Hide(cursor);
+            cursor.Dispose();
             MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return false;
         }
@@ -74,7 +75,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
         AddRecentFile(fileName);
         work!.IsModified = false;
-        WaitCursor.Hide(cursor);
+        cursor.Dispose();
         return true;
 
     }
@@ -89,14 +90,14 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         var fileName = FileNameUtility.Export(CurrentWork!.Marker()!.FileName + "", CurrentWork.Marker()!.Directory);
         if(fileName is null) return;
         if (!marker.Place.CanSave) return;
-        var cursor = WaitCursor.Show();
+        var cursor = new WaitCursor();
         var previousName = marker.FileName;
         var tempFile = Path.GetTempFileName();
         marker.FileName = Path.GetFileNameWithoutExtension(fileName);
         if (!marker.Save(tempFile))
         {
             marker.FileName = previousName;
-            WaitCursor.Hide(cursor);
+            cursor.Dispose();
             MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return;
         }
@@ -109,7 +110,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         CurrentWork.Document.Title = marker.FileName;
         CurrentWork.IsModified = false;
         UpdateTitle();
-        WaitCursor.Hide(cursor);
+        cursor.Dispose();
     }
     #endregion
 

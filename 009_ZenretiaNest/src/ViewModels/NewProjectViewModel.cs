@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Wizard;
 
 using ReactiveUI;

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -133,7 +134,7 @@ public partial class PartDockViewModel : DockingToolViewModel
         if (Marker is null)
             return;
 
-        if (CurrentProject is null)
+        if (Project is null)
             return;
 
         var patternEditViewModel = Services.GetRequiredService<PatternEditViewModel>();
@@ -159,7 +160,7 @@ public partial class PartDockViewModel : DockingToolViewModel
             marker.ReplacePieces(pieceGroups.SelectMany(x => x).ToList());
         });
 
-        UndoHistory? history = UndoHistory;
+        UndoHistory? history = History;
         if (history is not null)
         {
             history.Clear();
@@ -175,14 +176,14 @@ public partial class PartDockViewModel : DockingToolViewModel
     private void AddAngle(double angle)
     {
         {
-            if (CurrentProject is null)
+            if (Project is null)
             {
                 throw new InvalidOperationException("Ui invoked before operation.");
             }
 
-            var undoHistory = UndoHistory;
+            var undoHistory = History;
             undoHistory!.Execute(context =>
-                ClientViewModel.AddPartRotation(context, GetPartsNoPackets(), angle), false);
+                context.AddPartAngle(GetPartsNoPackets(), angle), false);
         }
     }
 
@@ -190,9 +191,9 @@ public partial class PartDockViewModel : DockingToolViewModel
     private void SetRotation(double rotation)
     {
         {
-            var undoHistory = UndoHistory;
+            var undoHistory = History;
             undoHistory!.Execute(context =>
-                ClientViewModel.SetPartRotation(context, GetPartsNoPackets(), (PieceRotation)(int)rotation), false);
+                context.SetPartRotation(GetPartsNoPackets(), (PieceRotation)(int)rotation), false);
         }
     }
 
@@ -207,12 +208,12 @@ public partial class PartDockViewModel : DockingToolViewModel
         {
             var buffer = Math.Max(0.0, Buffer.Value);
             var parts = GetCurrSetList().ToList();
-            var undoHistory = UndoHistory;
-            if (!undoHistory!.Execute(context => ClientViewModel.SetPartBuffer(context, parts, buffer), false))
+            var undoHistory = History;
+            if (!undoHistory!.Execute(context => context.SetPartBuffer(parts, buffer), false))
                 return;
         }
 
-        WorkspaceViewModel? project = GetWorkspaceViewModel();
+        WorkspaceViewModel? project = Workspace;
         if (project is null)
             return;
 
@@ -242,10 +243,10 @@ public partial class PartDockViewModel : DockingToolViewModel
         Marker.ComputePieceCount();
 
         // Marker变更时重参与算
-        GetWorkspaceViewModel()?.SetPartsUsedQuantity();
+        Workspace?.SetPartsUsedQuantity();
 
         // 整图列表变更
-        GetWorkspaceViewModel()?.ResultItems.View.Reseted();
+        Workspace?.ResultItems.View.Reseted();
 
         // 刷新CAD
         Main.RequestRefresh();

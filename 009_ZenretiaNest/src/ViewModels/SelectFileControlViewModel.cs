@@ -1,9 +1,9 @@
+using System.Windows.Input;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Windows;
-using ActiproSoftware.Windows.Controls.Grids.Controls;
 using Microsoft.Win32;
 using NetTopologySuite.Operation.Valid;
 using Zenretia.CAD;
@@ -16,23 +16,23 @@ using static Zenretia.Nest.Models.NestBundle;
 
 namespace Zenretia.Nest.ViewModels
 {
-    public class SelectFileControlViewModel : ReactiveObject, IDisposable
+    public partial class SelectFileControlViewModel : ReactiveObject, IDisposable
     {
         private IDialogService _DialogService;
         [Reactive]
-        public string MarkerName { get; set; }
+        public partial string MarkerName { get; set; }
 
         [Reactive]
-        public string FilePath { get; set; }
+        public partial string FilePath { get; set; }
 
         [Reactive]
-        public string MarkerDir { get; set; }
+        public partial string MarkerDir { get; set; }
 
         [Reactive]
-        public CDesign? Design { get; set; }
+        public partial CDesign? Design { get; set; }
 
         [Reactive]
-        public PatternEditControlViewModel? PatternEdit { get; set; }
+        public partial PatternEditControlViewModel? PatternEdit { get; set; }
 
         private bool disposedValue;
 
@@ -51,7 +51,7 @@ namespace Zenretia.Nest.ViewModels
             if (parameter is not NewProjectViewModel project || OpenDxfDialog() is not string filepath) return;
 
 
-            using var cursor = WaitCursor.StartWaitCursor();
+            using var cursor = new WaitCursor();
 
             CDesign design;
             try
