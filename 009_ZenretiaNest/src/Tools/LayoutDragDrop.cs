@@ -47,7 +47,7 @@ public class LayoutDragDrop : IDragDropHandler
                     if (list.Count < 1) return;
                     PartDrag = new MkPartDrag(list);
                 }
-                PartDrag.Move(Canvas.ToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
+                PartDrag.Move(Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
 
                 e.Effects = DragDropEffects.Move;
                 e.Handled = true;
@@ -56,9 +56,9 @@ public class LayoutDragDrop : IDragDropHandler
             else if (data.TypeName == typeof(MkPlace).Name)
             {
                 if (PlaceDrag == null)
-                    PlaceDrag = new MkPlaceDrag(Canvas.Mouse.Position.Value);
+                    PlaceDrag = new MkPlaceDrag(Canvas.MouseStatus.MousePositionInWorld.Value);
 
-                PlaceDrag.Move(Canvas.ToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
+                PlaceDrag.Move(Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
 
                 PlaceDrag.SetRotate(Keyboard.Modifiers == ModifierKeys.Control);
                 e.Effects = DragDropEffects.Move;
@@ -112,7 +112,7 @@ public class LayoutDragDrop : IDragDropHandler
                 {
                     var move = PartDrag;
                     PartDrag = null;
-                    move.Move(Canvas.ToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
+                    move.Move(Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
                     var data2 = move.GetPart();
                     var points = data2.Where(x => x.IsDraggable).Select(x =>
                       {
@@ -131,7 +131,7 @@ public class LayoutDragDrop : IDragDropHandler
             if (PlaceDrag != null)
             {
                 var position = e.GetPosition((IInputElement)sender).ToVector2d();
-                var point = Canvas.ToWorld(position);
+                var point = Canvas.PointToWorld(position);
                 Marker.SetPosition(point);
                 if (modifier == ModifierKeys.None)
                 {
@@ -175,7 +175,7 @@ public class LayoutDragDrop : IDragDropHandler
                     SKPaint paint = MkPainter.Line(SKColors.Black, 0f);
                     try
                     {
-                        canvas.DrawLine(PlaceDrag.Start().Value.SkPOINT(), Canvas.Mouse.Position.Value.SkPOINT(), paint);
+                        canvas.DrawLine(PlaceDrag.Start().Value.SkPOINT(), Canvas.MouseStatus.MousePositionInWorld.Value.SkPOINT(), paint);
                     }
                     finally
                     {

@@ -80,7 +80,7 @@ public class MkCardTool : MkTool
 							// it returns false, the canvas is not redrawn.
 							if (Work.ViewModel!.ApplyItemSelect(HitItem, Array.IndexOf(HitItem.Parts, HitPart), isDescendOrContain, isMultiSelect) is false)
 								return;
-							Canvas.InvalidateCanvas();
+							Canvas.Invalidate();
 							return;
 						}
 			if (HitItem is not null)
@@ -91,7 +91,7 @@ public class MkCardTool : MkTool
 							bool isDescendOrContain = keys.HasFlag(ModifierKeys.Control);
 							bool isMultiSelect = keys.HasFlag(ModifierKeys.Shift);
 							Work.ViewModel!.ApplyPartSelect(HitItem, isDescendOrContain, isMultiSelect);
-							Canvas.InvalidateCanvas();
+							Canvas.Invalidate();
 							return;
 						}
 			if (HitItem is null)
@@ -104,7 +104,7 @@ public class MkCardTool : MkTool
 							if (keys == ModifierKeys.None)
 							{
 								Work.ViewModel!.ClearSelectionCommand();
-								Canvas.InvalidateCanvas();
+								Canvas.Invalidate();
 								return;
 							}
 						}

@@ -184,7 +184,7 @@ public class MkLayoutTool : MkTool
                     {
                         this.LayoutBox().Sheets.UnSelectAll();
                         this.MainBars.Properties.Show(this.LayoutBox());
-                        this.Canvas.RedrawSurface();
+                        this.Canvas.Invalidate();
                         return;
                     }
                 }
@@ -211,7 +211,7 @@ public class MkLayoutTool : MkTool
                             this.LayoutBox().Sheets.SelectParent(this.HitPlace.ListParent);
                         }
                         this.MainBars.Properties.Show(this.HitPlace);
-                        this.Canvas.RedrawSurface();
+                        this.Canvas.Invalidate();
                         return;
                     }
                 }
@@ -261,7 +261,7 @@ public class MkLayoutTool : MkTool
                         }
                     }
 
-                    this.Canvas.RedrawSurface();
+                    this.Canvas.Invalidate();
                     return;
                 }
             }
@@ -287,7 +287,7 @@ public class MkLayoutTool : MkTool
             // point.
             this.Canvas.Zoom.Translate(this.Canvas.Mouse.Actual.Value, this.Canvas.Mouse.Start.Value);
 
-            this.Canvas.RedrawSurface();
+            this.Canvas.Invalidate();
             return;
         }
 
@@ -319,7 +319,7 @@ public class MkLayoutTool : MkTool
                     this.LayoutOffset().Value,
                     this.CanvasCurrentPosition().Value);
 
-                this.Canvas.RedrawSurface();
+                this.Canvas.Invalidate();
             }
         }
     }
@@ -354,7 +354,7 @@ public class MkLayoutTool : MkTool
         // This state is reset after every release, panning included.
         this.HitPlace = null;
         this.Box = null;
-        this.Canvas.RedrawSurface();
+        this.Canvas.Invalidate();
     }
 
     public override void MouseWheel(object sender, MouseWheelEventArgs e)

@@ -34,7 +34,7 @@ public class StackDragDrop(StackViewModel stack) : IDragDropHandler
 
         // Only initialise drop once.
         PlaceDrop ??= new MkPlaceDrag(Layout.HoveredStack!.Data.FirstPlaceOffset.Value);
-        PlaceDrop.Position = Canvas.ScreenToWorld(e.GetPosition((IInputElement)sender).ToVector2d());
+        PlaceDrop.Position = Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d());
 
         e.Effects = DragDropEffects.Move;
         PlaceDrop.ShiftPressed = Keyboard.Modifiers == ModifierKeys.Shift;

@@ -195,50 +195,50 @@ public class CardViewModel : PartArrangeViewModel {
 
     private CanvasViewModel MakeCanvasViewModel() {
         var canvas = new CanvasViewModel(false);
-        canvas.Element.PreviewMouseMove += (o, e) => { MkMouse.SetCanvas(Main, Canvas); };
-        canvas.Element.PreviewQueryCursor += (o, e) => {
+        canvas.CanvasElement.PreviewMouseMove += (o, e) => { MkMouse.SetCanvas(Main, Canvas); };
+        canvas.CanvasElement.PreviewQueryCursor += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewQueryCursor(o, e);
         };
-        canvas.Element.PreviewMouseWheel += (o, e) => {
+        canvas.CanvasElement.PreviewMouseWheel += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewMouseWheel(o, e);
         };
-        canvas.Element.MouseLeave += (o, e) => {
+        canvas.CanvasElement.MouseLeave += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnMouseLeave(o, e);
         };
-        canvas.Element.PreviewMouseDown += (o, e) => {
+        canvas.CanvasElement.PreviewMouseDown += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewMouseDown(o, e);
         };
-        canvas.Element.PreviewMouseMove += (o, e) => {
+        canvas.CanvasElement.PreviewMouseMove += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewMouseMove(o, e);
         };
-        canvas.Element.PreviewMouseUp += (o, e) => {
+        canvas.CanvasElement.PreviewMouseUp += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewMouseUp(o, e);
         };
-        canvas.HorizontalView.PreviewKeyDown += (o, e) => {
+        canvas.KeyInput.PreviewKeyDown += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewKeyDown(o, e);
         };
-        canvas.HorizontalView.PreviewKeyUp += (o, e) => {
+        canvas.KeyInput.PreviewKeyUp += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewKeyUp(o, e);
         };
         canvas.PaintSurface += (o, e) => PaintSurface(e);
-        canvas.ManiplationHandler.ManipulationStarting += (o, e) => e.Mode = ManipulationModes.Scale | ManipulationModes.Translate;
-        canvas.ManiplationHandler.ManipulationDelta += ProcessManipulate;
+        canvas.Maniplation.ManiplationStarting += (o, e) => e.Mode = ManipulationModes.Scale | ManipulationModes.Translate;
+        canvas.Maniplation.ManiplationDelta += ProcessManipulate;
         return canvas;
     }
 

@@ -127,19 +127,19 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     CanvasViewModel CreateCanvas()
     {
         var canvas = new CanvasViewModel(true);
-        canvas.PointerCanvas.MouseLeave += (sender, e) => Shell.ClearHover(canvas);
-        canvas.PointerCanvas.MouseLeave += OnMouseLeave;
-        canvas.PointerCanvas.QueryCursor += OnQueryCursor;
-        canvas.PointerCanvas.MouseWheel += OnMouseWheel;
+        canvas.MouseInput.MouseLeave += (sender, e) => Shell.ClearHover(canvas);
+        canvas.MouseInput.MouseLeave += OnMouseLeave;
+        canvas.MouseInput.QueryCursor += OnQueryCursor;
+        canvas.MouseInput.MouseWheel += OnMouseWheel;
         canvas.PointerCanvas.MouseHover += OnMouseHover;
-        canvas.PointerCanvas.MouseMove += OnMouseMove;
-        canvas.PointerCanvas.MouseDown += OnMouseButtonDown;
-        canvas.PointerCanvas.MouseRightDown += OnMouseRightDown;
-        canvas.PointerCanvas.MouseUp += OnMouseButtonUp;
-        canvas.KeyboardTarget.KeyUp += OnKeyUp;
-        canvas.KeyboardTarget.KeyDown += OnKeyDown;
-        canvas.ManipulationTarget.ManipulationStarting += PointerCanvas_ManipulateStarting;
-        canvas.ManipulationTarget.ManipulationDelta += PointerCanvas_ManipulateDelta;
+        canvas.MouseInput.MouseMove += OnMouseMove;
+        canvas.MouseInput.MouseDown += OnMouseButtonDown;
+        canvas.MouseInput.MouseRightDown += OnMouseRightDown;
+        canvas.MouseInput.MouseUp += OnMouseButtonUp;
+        canvas.KeyInput.KeyUp += OnKeyUp;
+        canvas.KeyInput.KeyDown += OnKeyDown;
+        canvas.Maniplation.ManiplationStarting += PointerCanvas_ManipulateStarting;
+        canvas.Maniplation.ManiplationDelta += PointerCanvas_ManipulateDelta;
         canvas.PaintSurface += OnPaintSurface;
         return canvas;
     }
@@ -343,10 +343,10 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         BoundsD bound = Marker.Bounds;
         double margin = 20.0;
         Vector2d screenPos = new(margin, 0);
-        Vector2d worldPos = Canvas.ScreenToWorld(screenPos);
-        System.Windows.Size size = Canvas.Size;
+        Vector2d worldPos = Canvas.PointToWorld(screenPos);
+        System.Windows.Size size = Canvas.ActualSize;
         double rate = (size.Height - margin - margin) / bound.Height;
-        size = Canvas.Size;
+        size = Canvas.ActualSize;
         screenPos = new Vector2d(screenPos.X, size.Height / 2);
         worldPos = new Vector2d(Math.Max(0, worldPos.X), bound.Center.Y);
 
@@ -370,13 +370,13 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        Vector2d canvasSize = ((System.Windows.Point)Canvas.Size).ToVector2d();
+        Vector2d canvasSize = ((System.Windows.Point)Canvas.ActualSize).ToVector2d();
         double length = Math.Min(Marker.Length, Marker.Fabric.Start + _scrollbarWidth);
         BoundsD bounds = new(0, 0, length, Marker.Fabric.Width);
         Vector2d center = bounds.Center;
-        System.Windows.Size size = Canvas.Size;
+        System.Windows.Size size = Canvas.ActualSize;
         double height = Math.Max(1.0, size.Height - 40.0);
-        size = Canvas.Size;
+        size = Canvas.ActualSize;
         double scale = Math.Min(size.Width / bounds.Width, height / bounds.Height);
         Vector2d screenPos = new(20.0, canvasSize.Y);
         Vector2d worldPos = new(0, center.Y);
@@ -389,7 +389,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     internal void CenterView()
     {
-        System.Windows.Size size = Canvas.Size;
+        System.Windows.Size size = Canvas.ActualSize;
         Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
         Canvas.Camera.CenterOn(center);
     }
@@ -399,7 +399,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     internal void RecenterView()
     {
-        System.Windows.Size size = Canvas.Size;
+        System.Windows.Size size = Canvas.ActualSize;
         Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
         Canvas.Camera.CenterOn(center);
     }
@@ -409,7 +409,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     internal bool NudgeValue(double delta)
     {
-        if (Marker is null || Canvas.Size.IsEmpty)
+        if (Marker is null || Canvas.ActualSize.IsEmpty)
         {
             return false;
         }
@@ -425,12 +425,12 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     void ScrollToValue(double value)
     {
-        if (_isDragging || Marker is null || Canvas.Size.IsEmpty)
+        if (_isDragging || Marker is null || Canvas.ActualSize.IsEmpty)
         {
             return;
         }
-        Vector2d screenPos = new(0, Canvas.Size.Height / 2);
-        Vector2d worldPos = Canvas.ScreenToWorld(screenPos);
+        Vector2d screenPos = new(0, Canvas.ActualSize.Height / 2);
+        Vector2d worldPos = Canvas.PointToWorld(screenPos);
         worldPos = new Vector2d(_prevMouseX + Math.Clamp(value, ScrollBar.Minimum, ScrollBar.Maximum), worldPos.Y);
         Canvas.Camera.MoveTo(worldPos, screenPos);
     }
@@ -444,14 +444,14 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        if (Marker is null || Canvas.Size.IsEmpty)
+        if (Marker is null || Canvas.ActualSize.IsEmpty)
         {
             _prevMouseX = 0;
             UpdateScrollBar(0, 0, 0, 0, 0);
             return;
         }
         double magnification = Math.Max(Canvas.Camera.Magnification, _magnifyMax);
-        double viewWidth = Math.Max(1.0, Canvas.Size.Width) / magnification;
+        double viewWidth = Math.Max(1.0, Canvas.ActualSize.Width) / magnification;
         BoundsD bounds = Marker.Bounds;
         foreach (var part in Marker.Parts)
         {
@@ -461,8 +461,8 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         double contentWidth = bounds.Width;
         double maximum = Math.Max(0, contentWidth - viewWidth);
-        Vector2d screenPos = new(0, Canvas.Size.Height / 2);
-        double offset = Canvas.ScreenToWorld(screenPos).X - _prevMouseX;
+        Vector2d screenPos = new(0, Canvas.ActualSize.Height / 2);
+        double offset = Canvas.PointToWorld(screenPos).X - _prevMouseX;
         double value = Math.Clamp(offset, 0, maximum);
         UpdateScrollBar(0, maximum, value, Math.Min(contentWidth, viewWidth), _magnifyRoundDigit / magnification);
         if (Math.Abs(offset - value) > _almostZero)

@@ -417,19 +417,19 @@ public partial class StackViewModel : PartArrangeViewModel
     private CanvasViewModel CreateCanvas()
     {
         var canvas = new CanvasViewModel(true);
-        canvas.Input.MouseEnter += OnCanvasMouseEnter;
-        canvas.Input.QueryCursor += OnCanvasQueryCursor;
-        canvas.Input.MouseWheel += OnCanvasMouseWheel;
-        canvas.Input.MouseMove += OnCanvasMouseMove;
-        canvas.Input.MouseDown += OnCanvasMouseDown;
-        canvas.Input.MouseLeave += OnCanvasMouseLeave;
-        canvas.Input.MouseUp += OnCanvasMouseUp;
-        canvas.Keyboard.KeyDown += OnCanvasKeyDown;
-        canvas.Keyboard.KeyUp += OnCanvasKeyUp;
+        canvas.MouseInput.MouseEnter += OnCanvasMouseEnter;
+        canvas.MouseInput.QueryCursor += OnCanvasQueryCursor;
+        canvas.MouseInput.MouseWheel += OnCanvasMouseWheel;
+        canvas.MouseInput.MouseMove += OnCanvasMouseMove;
+        canvas.MouseInput.MouseDown += OnCanvasMouseDown;
+        canvas.MouseInput.MouseLeave += OnCanvasMouseLeave;
+        canvas.MouseInput.MouseUp += OnCanvasMouseUp;
+        canvas.KeyInput.KeyDown += OnCanvasKeyDown;
+        canvas.KeyInput.KeyUp += OnCanvasKeyUp;
         canvas.PaintSurface += OnCanvasPaintSurface;
-        canvas.ManiplationHandler.ManipulationStarting +=
+        canvas.Maniplation.ManiplationStarting +=
             static (_, e) => e.Mode = ManipulationModes.Scale | ManipulationModes.Translate;
-        canvas.ManiplationHandler.ManipulationDelta += OnManipulationDelta;
+        canvas.Maniplation.ManiplationDelta += OnManipulationDelta;
         return canvas;
     }
 
