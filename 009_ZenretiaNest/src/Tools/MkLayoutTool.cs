@@ -385,7 +385,7 @@ public class MkLayoutTool : MkTool
         }
         else if (modifiers == ModifierKeys.None || modifiers == ModifierKeys.Control)
         {
-            this.Canvas.Zoom.ScaleByMouseWheel(e.Delta, position);
+            this.Canvas.Zoom.Wheel(e.Delta, position);
 
             e.Handled = true;
         }

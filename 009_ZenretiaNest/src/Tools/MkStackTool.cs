@@ -249,13 +249,13 @@ namespace Zenretia.Nest.Tools
                 if (modifiers == ModifierKeys.None && !keyDown)
                 {
                     // A plain wheel zooms around the pointer. Ctrl zooms around the view centre.
-                    this.Canvas.Zoom.MoveDelta(e.Delta, point);
+                    this.Canvas.Zoom.Wheel(e.Delta, point);
                     e.Handled = true;
                     return;
                 }
                 if (modifiers == ModifierKeys.Control && !keyDown)
                 {
-                    this.Canvas.Zoom.MoveDelta(e.Delta, MkControl.ToVector(this.Canvas.View.Center));
+                    this.Canvas.Zoom.Wheel(e.Delta, MkControl.ToVector(this.Canvas.View.Center));
                     e.Handled = true;
                 }
             }

@@ -358,7 +358,7 @@ public class CardViewModel : PartArrangeViewModel {
         var itemFont = Painter.CardSizeFont;
         var ellipsisWidth = FontService.MeasureText(itemFont, CalligraphyExtension.ToFonts(itemFont, _EllipsisText), Painter.CardTextForeground);
         using (new SKAutoCanvasRestore(canvas)) {
-            var matrix = Canvas.Transform.Matrix.ToSKMatrix();
+            var matrix = Canvas.Zoom.MatrixToView.ToSKMatrix();
             canvas.SetMatrix(matrix);
             var visibleTop = (float)ScrollBar.Value;
             var visibleBottom = (float)(visibleTop + Canvas.ActualSize.Height);
@@ -455,7 +455,7 @@ public class CardViewModel : PartArrangeViewModel {
         return null;
     }
 
-    public void ScrollToValue(double pos) => Canvas.Transform.ScrollToPoint(new(0, pos), new(0, 0));
+    public void ScrollToValue(double pos) => Canvas.Zoom.Pan(new(0, pos), new(0, 0));
 
     internal bool ClampScrollOffset() {
         if (ActiveItem is null) {
@@ -807,14 +807,14 @@ public class CardViewModel : PartArrangeViewModel {
 
     private void ProcessManipulate(object? sender, ManipulationDeltaEventArgs e) {
         if (Canvas is null) return;
-        var matrix = Canvas.Transform.Matrix;
+        var matrix = Canvas.Zoom.MatrixToView;
         var delta = e.DeltaManipulation;
         var scale = delta.Scale;
         var translation = new Vector2d(delta.Translation);
         var origin = new Vector2d(e.ManipulationOrigin);
         matrix = matrix.PreConcat(Matrix3x2d.CreateScale(scale.X, scale.Y, origin));
         matrix = matrix.PreConcat(Matrix3x2d.CreateTranslation(translation));
-        Canvas.Transform.Matrix = matrix;
+        Canvas.Zoom.Update(matrix);
         e.Handled = true;
     }
 }

@@ -255,7 +255,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     void PointerCanvas_ManipulateDelta(object? sender, ManipulationDeltaEventArgs e)
     {
-        Matrix3x2d matrix = Canvas.Camera.Matrix;
+        Matrix3x2d matrix = Canvas.Zoom.MatrixToView;
         Vector2d position = e.ManipulationOrigin.ToVector2d();
         var manip = e.DeltaManipulation;
         var scale = manip.Scale;
@@ -263,7 +263,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         matrix = matrix * Matrix3x2d.CreateScale(scale.X, scale.Y, position);
         matrix = matrix * Matrix3x2d.CreateTranslation(translate);
-        Canvas.Camera.Matrix = matrix;
+        Canvas.Zoom.Update(matrix);
         e.Handled = true;
     }
 
@@ -280,7 +280,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         }
         canvas.Clear(SKColors.Transparent);
         using var save = new SKAutoCanvasRestore(canvas);
-        canvas.SetMatrix(Canvas.Camera.Matrix.ToSKMatrix());
+        canvas.SetMatrix(Canvas.Zoom.MatrixToView.ToSKMatrix());
         MkPainter.Paint_Background(canvas);
         MkPainter.Paint_Fabric(canvas, Marker.Width, Marker.Offset);
         MkPainter.Paint_BeforeMarker(canvas, Marker);
@@ -288,7 +288,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             MkPainter.Paint_Grid(canvas, Marker);
         }
-        if (Canvas.Camera.Magnification > SessionContext.Current.DetailMagnification)
+        if (Canvas.Zoom.Scale > SessionContext.Current.DetailMagnification)
         {
             if (SessionContext.Current.ShowSide1)
             {
@@ -350,9 +350,9 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         screenPos = new Vector2d(screenPos.X, size.Height / 2);
         worldPos = new Vector2d(Math.Max(0, worldPos.X), bound.Center.Y);
 
-        Canvas.Camera.SetView(worldPos, screenPos, rate);
-        Canvas.FitBounds(bound, margin);
-        Canvas.Camera.SetView(worldPos, screenPos, rate);
+        Canvas.Zoom.Update(worldPos, screenPos, rate);
+        Canvas.ZoomExtends(bound, margin);
+        Canvas.Zoom.Update(worldPos, screenPos, rate);
         Canvas.Invalidate();
     }
 
@@ -381,7 +381,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         Vector2d screenPos = new(20.0, canvasSize.Y);
         Vector2d worldPos = new(0, center.Y);
 
-        Canvas.Camera.SetView(worldPos, screenPos, scale);
+        Canvas.Zoom.Update(worldPos, screenPos, scale);
     }
 
     /// <summary>
@@ -413,7 +413,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return false;
         }
-        double magnification = Math.Max(Canvas.Camera.Magnification, _magnifyMax);
+        double magnification = Math.Max(Canvas.Zoom.Scale, _magnifyMax);
         double step = _magnifyRoundDigit / magnification;
         double value = ScrollBar.Value + (delta < 0 ? step : -step);
         ScrollBar.Value = Math.Clamp(value, ScrollBar.Minimum, ScrollBar.Maximum);
@@ -432,7 +432,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         Vector2d screenPos = new(0, Canvas.ActualSize.Height / 2);
         Vector2d worldPos = Canvas.PointToWorld(screenPos);
         worldPos = new Vector2d(_prevMouseX + Math.Clamp(value, ScrollBar.Minimum, ScrollBar.Maximum), worldPos.Y);
-        Canvas.Camera.MoveTo(worldPos, screenPos);
+        Canvas.Zoom.Pan(worldPos, screenPos);
     }
 
     /// <summary>
@@ -450,7 +450,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             UpdateScrollBar(0, 0, 0, 0, 0);
             return;
         }
-        double magnification = Math.Max(Canvas.Camera.Magnification, _magnifyMax);
+        double magnification = Math.Max(Canvas.Zoom.Scale, _magnifyMax);
         double viewWidth = Math.Max(1.0, Canvas.ActualSize.Width) / magnification;
         BoundsD bounds = Marker.Bounds;
         foreach (var part in Marker.Parts)

@@ -103,7 +103,7 @@ public partial class StackViewModel : PartArrangeViewModel
 
         hasProject = Workspace.HasProject;
 
-        Canvas.Viewport.RefreshRequired += OnRefreshRequired;
+        Canvas.Zoom.TransformChanged += OnRefreshRequired;
         this.WhenAnyValue(vmm => vmm.Canvas.ActualSize).Subscribe(OnActualSizeChanged);
         this.WhenAnyValue(vmm => vmm.ArrangeMode).Subscribe(OnArrangeModeChanged);
         this.WhenAnyValue(vmm => vmm.LabelMode).Subscribe(OnLabelModeChanged);
@@ -124,7 +124,7 @@ public partial class StackViewModel : PartArrangeViewModel
             return;
         }
         using var _ = new SKAutoCanvasRestore(canvas);
-        var m = Canvas.Viewport.Matrix.ToSKMatrix();
+        var m = Canvas.Zoom.MatrixToView.ToSKMatrix();
 
         canvas.SetMatrix(m);
         Painter.DrawWorkArea(canvas);
@@ -136,7 +136,7 @@ public partial class StackViewModel : PartArrangeViewModel
             Painter.DrawBlankPolygon(canvas, parts);
         }
 
-        if (Canvas.Viewport.Scale > Configurations.NestClientSection.Instance.Size)
+        if (Canvas.Zoom.Scale > Configurations.NestClientSection.Instance.Size)
         {
             if (Configurations.NestClientSection.Instance.BboxOutputing)
             {
@@ -242,10 +242,10 @@ public partial class StackViewModel : PartArrangeViewModel
     internal bool PanByDelta(double e)
     {
         var offset = Canvas.ActualSize.GetCenter().ToVector2d();
-        var newOffset = Canvas.GetRelativeCoord(offset);
+        var newOffset = Canvas.PointToWorld(offset);
         var distiance = e < 0 ? -50 : 50;
         offset.X += distiance;
-        Canvas.Viewport.ScrollTo(newOffset, offset);
+        Canvas.Zoom.Pan(newOffset, offset);
         return true;
     }
 
@@ -490,14 +490,14 @@ public partial class StackViewModel : PartArrangeViewModel
             return;
         }
 
-        var surfaceCanvasMatrix = Canvas.Viewport.Matrix;
+        var surfaceCanvasMatrix = Canvas.Zoom.MatrixToView;
         var origin = e.ManipulationOrigin.ToVector2d();
         var delta = e.DeltaManipulation;
         var scale = delta.Scale;
         var translation = delta.Translation.ToVector2d();
         surfaceCanvasMatrix = surfaceCanvasMatrix * Matrix3x2d.CreateScale(scale.X, scale.Y, origin);
         surfaceCanvasMatrix = surfaceCanvasMatrix * Matrix3x2d.CreateTranslation(translation);
-        Canvas.Viewport.Matrix = surfaceCanvasMatrix;
+        Canvas.Zoom.Update(surfaceCanvasMatrix);
         e.Handled = true;
     }
 }

@@ -136,7 +136,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
         }
         else if (PartViewMode == "Stack")
         {
-            _stack.ZoomFit();
+            _stack.ZoomExtends();
         }
     }
 
