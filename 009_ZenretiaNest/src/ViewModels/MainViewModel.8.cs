@@ -11,16 +11,10 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Windows;
 using Zenretia.Common;
-using Zenretia.Geometries;
 using Zenretia.Geometrics;
 using Zenretia.Login;
-using Zenretia.Nest.Arguments;
-using Zenretia.Nest.Computation;
 using Zenretia.Nest.Configurations;
-using Zenretia.Nest.Markers;
 using Zenretia.Nest.Models;
-using Zenretia.Nest.Parts;
-using Zenretia.Nest.Printers;
 using Zenretia.Nest.ViewModels;
 using Zenretia.Nesting;
 using Zenretia.Windows.Docking;
@@ -43,17 +37,17 @@ namespace Zenretia.Nest.ViewModels
 
     private void OnProjectChanged(MkProject value)
     {
-      WorkspaceViewModel?.MarkersView.Apply();
+      CurrentWork?.MarkersView.Apply();
       IsSheetEditingEnabled = value != null;
-      WorkspaceViewModel?.PartsView.Apply();
-      WorkspaceViewModel?.SizeBundlesView.Apply();
+      CurrentWork?.PartsView.Apply();
+      CurrentWork?.SizeBundlesView.Apply();
       CurrentProject = value;
       Toolbarbar_CADFiles.RaiseValueChanged();
     }
 
     private void OnViewPropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-      var workspace = WorkspaceViewModel;
+      var workspace = CurrentWork;
       if (workspace != null)
       {
         workspace.Canvas.Options.Theme = Settings.Default.Theme;
@@ -64,13 +58,13 @@ namespace Zenretia.Nest.ViewModels
       Preview.Options.ShowNotches = Settings.Default.ShowNotches;
       Preview.Options.ShowGrainLines = Settings.Default.ShowGrainLines;
 
-      WorkspaceViewModel?.SizeBundlesView.Surface.Invalidate();
-      WorkspaceViewModel?.Canvas.Surface.Invalidate();
+      CurrentWork?.SizeBundlesView.Surface.Invalidate();
+      CurrentWork?.Canvas.Surface.Invalidate();
     }
 
     void ActivateWorkspace(WorkspaceViewModel child)
     {
-      var wvm = WorkspaceViewModel;
+      var wvm = CurrentWork;
       if (wvm is null) return;
       wvm.Canvas.Surface.Invalidate();
     }

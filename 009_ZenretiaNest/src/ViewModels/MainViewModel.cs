@@ -105,9 +105,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     public NotificationManager Notification => notificationManager;
 
-    [field: MaybeNull, AllowNull] public CanvasViewModel ActiveCanvas { get => field; [MemberNotNull(nameof(field))] set => this.RaiseAndSetIfChanged(ref field, value); }
+    [field: MaybeNull, AllowNull] public CanvasViewModel ActiveCanvas { get => field; [MemberNotNull("field")] set => this.RaiseAndSetIfChanged(ref field, value); }
 
-    [field: MaybeNull, AllowNull] public MkProject Project { get => field; [MemberNotNull(nameof(field))] internal set => this.RaiseAndSetIfChanged(ref field, value); }
+    [field: MaybeNull, AllowNull] public MkProject Project { get => field; [MemberNotNull("field")] internal set => this.RaiseAndSetIfChanged(ref field, value); }
 
     public WindowViewModel Window => windowViewModel;
 
@@ -117,7 +117,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     public DockSiteViewModel DockSite => dockSiteViewModel;
 
-    [field: MaybeNull, AllowNull] public WorkspaceViewModel CurrentWork { get => field; [MemberNotNull(nameof(field))] set => this.RaiseAndSetIfChanged(ref field, value); }
+    [field: MaybeNull, AllowNull] public WorkspaceViewModel CurrentWork { get => field; [MemberNotNull("field")] set => this.RaiseAndSetIfChanged(ref field, value); }
     public PartDockViewModel PartDock => partDockViewModel;
 
     public MarkerDockViewModel MarkerDock => markerDockViewModel;
@@ -130,8 +130,8 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     public IObservable<bool> IsBusy => this.WhenAnyValue(x => x.CurrentWork.Nester.IsBusy).StartWith(false);
     public IObservable<bool> HasProject => this.WhenAnyValue(x => x.Project).Select(p => p is not null);
-    public IObservable<bool> HasMarker => SingletonHolder095.mfb(this);
-    public IObservable<bool> ProjectAvailable => SingletonHolder096.mfd(this).CombineLatest(HasMarker, (a, b) => a && b);
+    public IObservable<bool> HasMarker => this.WhenAnyValue(x => x.CurrentWork.Marker).Select(m => m is not null);
+    public IObservable<bool> ProjectAvailable => HasProject.CombineLatest(HasMarker, (a, b) => a && b);
     public IObservable<bool> PlaceAvailable => SingletonHolder097.mff(this);
     public IObservable<bool> MarkerAvailable => PlaceAvailable.CombineLatest(SingletonHolder098.mfh(this), (a, b) => a && b);
     public IObservable<bool> PartAvailable => SingletonHolder099.mfj(this);
