@@ -127,19 +127,19 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     CanvasViewModel CreateCanvas()
     {
         var canvas = new CanvasViewModel(true);
-        canvas.PointerCanvas.MouseLeave += (sender, e) => Shell.ClearHover(canvas);
-        canvas.PointerCanvas.MouseLeave += OnMouseLeave;
-        canvas.PointerCanvas.QueryCursor += OnQueryCursor;
-        canvas.PointerCanvas.MouseWheel += OnMouseWheel;
+        canvas.MouseInput.MouseLeave += (sender, e) => Shell.ClearHover(canvas);
+        canvas.MouseInput.MouseLeave += OnMouseLeave;
+        canvas.MouseInput.QueryCursor += OnQueryCursor;
+        canvas.MouseInput.MouseWheel += OnMouseWheel;
         canvas.PointerCanvas.MouseHover += OnMouseHover;
-        canvas.PointerCanvas.MouseMove += OnMouseMove;
-        canvas.PointerCanvas.MouseDown += OnMouseButtonDown;
-        canvas.PointerCanvas.MouseRightDown += OnMouseRightDown;
-        canvas.PointerCanvas.MouseUp += OnMouseButtonUp;
-        canvas.KeyboardTarget.KeyUp += OnKeyUp;
-        canvas.KeyboardTarget.KeyDown += OnKeyDown;
-        canvas.ManipulationTarget.ManipulationStarting += PointerCanvas_ManipulateStarting;
-        canvas.ManipulationTarget.ManipulationDelta += PointerCanvas_ManipulateDelta;
+        canvas.MouseInput.MouseMove += OnMouseMove;
+        canvas.MouseInput.MouseDown += OnMouseButtonDown;
+        canvas.MouseInput.MouseRightDown += OnMouseRightDown;
+        canvas.MouseInput.MouseUp += OnMouseButtonUp;
+        canvas.KeyInput.KeyUp += OnKeyUp;
+        canvas.KeyInput.KeyDown += OnKeyDown;
+        canvas.Maniplation.ManiplationStarting += PointerCanvas_ManipulateStarting;
+        canvas.Maniplation.ManiplationDelta += PointerCanvas_ManipulateDelta;
         canvas.PaintSurface += OnPaintSurface;
         return canvas;
     }
@@ -255,7 +255,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     void PointerCanvas_ManipulateDelta(object? sender, ManipulationDeltaEventArgs e)
     {
-        Matrix3x2d matrix = Canvas.Camera.Matrix;
+        Matrix3x2d matrix = Canvas.Zoom.MatrixToView;
         Vector2d position = e.ManipulationOrigin.ToVector2d();
         var manip = e.DeltaManipulation;
         var scale = manip.Scale;
@@ -263,7 +263,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         matrix = matrix * Matrix3x2d.CreateScale(scale.X, scale.Y, position);
         matrix = matrix * Matrix3x2d.CreateTranslation(translate);
-        Canvas.Camera.Matrix = matrix;
+        Canvas.Zoom.Update(matrix);
         e.Handled = true;
     }
 
@@ -280,7 +280,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         }
         canvas.Clear(SKColors.Transparent);
         using var save = new SKAutoCanvasRestore(canvas);
-        canvas.SetMatrix(Canvas.Camera.Matrix.ToSKMatrix());
+        canvas.SetMatrix(Canvas.Zoom.MatrixToView.ToSKMatrix());
         MkPainter.Paint_Background(canvas);
         MkPainter.Paint_Fabric(canvas, Marker.Width, Marker.Offset);
         MkPainter.Paint_BeforeMarker(canvas, Marker);
@@ -288,7 +288,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             MkPainter.Paint_Grid(canvas, Marker);
         }
-        if (Canvas.Camera.Magnification > SessionContext.Current.DetailMagnification)
+        if (Canvas.Zoom.Scale > SessionContext.Current.DetailMagnification)
         {
             if (SessionContext.Current.ShowSide1)
             {
@@ -343,16 +343,16 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         BoundsD bound = Marker.Bounds;
         double margin = 20.0;
         Vector2d screenPos = new(margin, 0);
-        Vector2d worldPos = Canvas.ScreenToWorld(screenPos);
-        System.Windows.Size size = Canvas.Size;
+        Vector2d worldPos = Canvas.PointToWorld(screenPos);
+        System.Windows.Size size = Canvas.ActualSize;
         double rate = (size.Height - margin - margin) / bound.Height;
-        size = Canvas.Size;
+        size = Canvas.ActualSize;
         screenPos = new Vector2d(screenPos.X, size.Height / 2);
         worldPos = new Vector2d(Math.Max(0, worldPos.X), bound.Center.Y);
 
-        Canvas.Camera.SetView(worldPos, screenPos, rate);
-        Canvas.FitBounds(bound, margin);
-        Canvas.Camera.SetView(worldPos, screenPos, rate);
+        Canvas.Zoom.Update(worldPos, screenPos, rate);
+        Canvas.ZoomExtends(bound, margin);
+        Canvas.Zoom.Update(worldPos, screenPos, rate);
         Canvas.Invalidate();
     }
 
@@ -370,18 +370,18 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        Vector2d canvasSize = ((System.Windows.Point)Canvas.Size).ToVector2d();
+        Vector2d canvasSize = ((System.Windows.Point)Canvas.ActualSize).ToVector2d();
         double length = Math.Min(Marker.Length, Marker.Fabric.Start + _scrollbarWidth);
         BoundsD bounds = new(0, 0, length, Marker.Fabric.Width);
         Vector2d center = bounds.Center;
-        System.Windows.Size size = Canvas.Size;
+        System.Windows.Size size = Canvas.ActualSize;
         double height = Math.Max(1.0, size.Height - 40.0);
-        size = Canvas.Size;
+        size = Canvas.ActualSize;
         double scale = Math.Min(size.Width / bounds.Width, height / bounds.Height);
         Vector2d screenPos = new(20.0, canvasSize.Y);
         Vector2d worldPos = new(0, center.Y);
 
-        Canvas.Camera.SetView(worldPos, screenPos, scale);
+        Canvas.Zoom.Update(worldPos, screenPos, scale);
     }
 
     /// <summary>
@@ -389,7 +389,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     internal void CenterView()
     {
-        System.Windows.Size size = Canvas.Size;
+        System.Windows.Size size = Canvas.ActualSize;
         Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
         Canvas.Camera.CenterOn(center);
     }
@@ -399,7 +399,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     internal void RecenterView()
     {
-        System.Windows.Size size = Canvas.Size;
+        System.Windows.Size size = Canvas.ActualSize;
         Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
         Canvas.Camera.CenterOn(center);
     }
@@ -409,11 +409,11 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     internal bool NudgeValue(double delta)
     {
-        if (Marker is null || Canvas.Size.IsEmpty)
+        if (Marker is null || Canvas.ActualSize.IsEmpty)
         {
             return false;
         }
-        double magnification = Math.Max(Canvas.Camera.Magnification, _magnifyMax);
+        double magnification = Math.Max(Canvas.Zoom.Scale, _magnifyMax);
         double step = _magnifyRoundDigit / magnification;
         double value = ScrollBar.Value + (delta < 0 ? step : -step);
         ScrollBar.Value = Math.Clamp(value, ScrollBar.Minimum, ScrollBar.Maximum);
@@ -425,14 +425,14 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     void ScrollToValue(double value)
     {
-        if (_isDragging || Marker is null || Canvas.Size.IsEmpty)
+        if (_isDragging || Marker is null || Canvas.ActualSize.IsEmpty)
         {
             return;
         }
-        Vector2d screenPos = new(0, Canvas.Size.Height / 2);
-        Vector2d worldPos = Canvas.ScreenToWorld(screenPos);
+        Vector2d screenPos = new(0, Canvas.ActualSize.Height / 2);
+        Vector2d worldPos = Canvas.PointToWorld(screenPos);
         worldPos = new Vector2d(_prevMouseX + Math.Clamp(value, ScrollBar.Minimum, ScrollBar.Maximum), worldPos.Y);
-        Canvas.Camera.MoveTo(worldPos, screenPos);
+        Canvas.Zoom.Pan(worldPos, screenPos);
     }
 
     /// <summary>
@@ -444,14 +444,14 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        if (Marker is null || Canvas.Size.IsEmpty)
+        if (Marker is null || Canvas.ActualSize.IsEmpty)
         {
             _prevMouseX = 0;
             UpdateScrollBar(0, 0, 0, 0, 0);
             return;
         }
-        double magnification = Math.Max(Canvas.Camera.Magnification, _magnifyMax);
-        double viewWidth = Math.Max(1.0, Canvas.Size.Width) / magnification;
+        double magnification = Math.Max(Canvas.Zoom.Scale, _magnifyMax);
+        double viewWidth = Math.Max(1.0, Canvas.ActualSize.Width) / magnification;
         BoundsD bounds = Marker.Bounds;
         foreach (var part in Marker.Parts)
         {
@@ -461,8 +461,8 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         double contentWidth = bounds.Width;
         double maximum = Math.Max(0, contentWidth - viewWidth);
-        Vector2d screenPos = new(0, Canvas.Size.Height / 2);
-        double offset = Canvas.ScreenToWorld(screenPos).X - _prevMouseX;
+        Vector2d screenPos = new(0, Canvas.ActualSize.Height / 2);
+        double offset = Canvas.PointToWorld(screenPos).X - _prevMouseX;
         double value = Math.Clamp(offset, 0, maximum);
         UpdateScrollBar(0, maximum, value, Math.Min(contentWidth, viewWidth), _magnifyRoundDigit / magnification);
         if (Math.Abs(offset - value) > _almostZero)
@@ -638,7 +638,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     void ApplyNestProfile(NestProfile profile)
     {
         Marker.Selection.Clear();
-        if (UndoHistory.RequestAction(c => LayoutLogic.Nest_Memento(c, Marker, profile.Places, true), false))
+        if (History.Execute(c => c.AddPlace(Marker, profile.Places(), true), false))
         {
             profile.Places.ForEach(c => c.Part.IsSelected = true);
         }
@@ -662,7 +662,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        if (UndoHistory.RequestAction(c => LayoutLogic.Unplace_Memento(c, parts, true), false))
+        if (History.Execute(c => c.RemovePlace(parts, true), false))
         {
             foreach (var part in parts)
             {
@@ -695,7 +695,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        if (UndoHistory.RequestAction(c => LayoutLogic.Unplace_Memento(c, parts, true), false))
+        if (History.Execute(c => c.RemovePlace(parts, true), false))
         {
             foreach (var part in parts)
             {
@@ -750,7 +750,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         bool fillPlaces = forceInside ? placements.Count == 1 : false;
 
-        if (UndoHistory.RequestAction(c => placements.Select(item => LayoutLogic.Place_Memento(c, Marker, item.Part, fillPlaces)), false))
+        if (History.Execute(c => placements.Select(item => c.AddPlace(Marker, item.Part, fillPlaces)), false))
         {
             foreach (var (part, _) in placements)
             {
@@ -762,7 +762,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
     internal void MovePlace(IList<MkPart> parts, Vector2d diff)
     {
-        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, Marker, parts, diff, Magnetic), false))
+        if (History.Execute(c => c.MovePlace(Marker, parts, diff, Magnetic), false))
         {
             foreach (var item in parts)
             {
@@ -783,7 +783,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         movedPart.Position = part.Position;
         movedPart.Rotation = part.Rotation;
         movedPart.IsFlipped = part.IsFlipped;
-        if (UndoHistory.RequestAction(c => LayoutLogic.Move_Memento(c, Marker, movedPart, point, Magnetic), false))
+        if (History.Execute(c => c.AddPlaceMove(Marker, movedPart, point, Magnetic), false))
         {
             movedPart.IsSelected = true;
             movedPart.Update();
@@ -803,7 +803,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         }
 
         var parts = Marker.Selection.Where(c => !c.IsLocked);
-        if (UndoHistory.RequestAction(c => LayoutLogic.Rotate_Memento(c, parts, Magnetic), false))
+        if (History.Execute(c => c.RotatePlace(parts, Magnetic), false))
         {
             foreach (var item in Marker.Selection)
             {
@@ -835,7 +835,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         double slideLength = Math.Max(Marker.Length, unbound.IsEmpty ? 0 : unbound.Right) + 10.0;
 
         var (deltaX, deltaY) = direction.ToOffset();
-        UndoHistory.RequestAction(c => LayoutLogic.Slide_Memento(c, Marker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
+        History.Execute(c => c.SlidePlaces(Marker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
     }
 
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
@@ -861,7 +861,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         double rotation = part.Rotation;
         Point64 position = part.Position + new Point64((long)Math.Round(dx), (long)Math.Round(dy));
-        if (UndoHistory.RequestAction(c => LayoutLogic.Transform_Memento(c, part, rotation, position, null, false), true))
+        if (History.Execute(c => c.SetPlaceAngleOffset(part, rotation, position, null, false), true))
         {
             return true;
         }
@@ -888,7 +888,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             throw new NullReferenceException();
         }
 
-        if (UndoHistory.RequestAction(LockMementos, false))
+        if (History.Execute(LockMementos, false))
         {
             PropertyEdit.Refresh();
             if (Workspace is WorkspaceViewModel workspaceViewModel)
@@ -910,7 +910,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             throw new NullReferenceException();
         }
 
-        if (UndoHistory.RequestAction(UnlockMementos, false))
+        if (History.Execute(UnlockMementos, false))
         {
             PropertyEdit.Refresh();
             if (Workspace is WorkspaceViewModel workspaceViewModel)
@@ -942,7 +942,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        UndoHistory.RequestAction(c => LayoutLogic.Grouping_Memento(c, parts), false);
+        History.Execute(c => c.MakePlaceGroup(parts), false);
         Canvas.Invalidate();
     }
 
@@ -964,7 +964,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        UndoHistory.RequestAction(c => LayoutLogic.Ungrouping_Memento(c, parts, 0), false);
+        History.Execute(c => c.SetPlaceGroup(parts, 0), false);
         Canvas.Invalidate();
     }
 
@@ -991,7 +991,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         double centerX = Marker.Fabric.Start + Marker.Offset;
         double centerY = Marker.Width;
 
-        if (UndoHistory.RequestAction(c => parts.Select(part => BuildRotateAllMemento(c, part, centerX, centerY)), false))
+        if (History.Execute(c => parts.Select(part => BuildRotateAllMemento(c, part, centerX, centerY)), false))
         {
             Canvas.Invalidate();
             Stack?.Canvas.Invalidate();
@@ -1012,17 +1012,17 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         Point64 position = new(
             (long)Math.Round(centerX - part.Origin.X - current.M31 - rotated.M31),
             (long)Math.Round(centerY - part.Origin.Y - current.M32 - rotated.M32));
-        return LayoutLogic.Transform_Memento(context, part, rotation, position, true, true);
+        return context.SetPlaceAngleOffset(part, rotation, position, true, true);
     }
 
     IEnumerable<IMemento> LockMementos(UndoContext context)
     {
-        return LayoutLogic.Lock_Memento(context, Marker.Selection, true);
+        return context.SetPlaceLock(Marker.Selection, true);
     }
 
     IEnumerable<IMemento> UnlockMementos(UndoContext context)
     {
-        return LayoutLogic.Lock_Memento(context, Marker.Selection, false);
+        return context.SetPlaceLock(Marker.Selection, false);
     }
     #endregion
 }
