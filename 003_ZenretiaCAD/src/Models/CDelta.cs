@@ -12,6 +12,9 @@ namespace Zenretia.CAD.Models
         private double mX;
         private double mDeltaY;
         private double mY;
+        private double mRadius0;
+        private double mRadiusN;
+        private double mAngle;
         #endregion
 
         #region Constructors
@@ -65,6 +68,27 @@ namespace Zenretia.CAD.Models
         {
             get => this.mY;
             set { this.SetProperty(ref this.mY, value); }
+        }
+
+        /// <summary>The curve radius at the start of the measured section.</summary>
+        public double Radius0
+        {
+            get => this.mRadius0;
+            set { this.SetProperty(ref this.mRadius0, value); }
+        }
+
+        /// <summary>The curve radius at the end of the measured section.</summary>
+        public double RadiusN
+        {
+            get => this.mRadiusN;
+            set { this.SetProperty(ref this.mRadiusN, value); }
+        }
+
+        /// <summary>The angle of the measured section, in degrees.</summary>
+        public double Angle
+        {
+            get => this.mAngle;
+            set { this.SetProperty(ref this.mAngle, value); }
         }
         #endregion
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Buffer;
+using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models;
@@ -24,10 +25,10 @@ public static partial class CExtensions
                     path = a.pathPolygon();
                     break;
                 case CCircle b:
-                    path = b.circlePolygon();
+                    path = b.ConvertPath();
                     break;
                 case Arc c:
-                    path = c.arcPolygon();
+                    path = c.ConvertPath();
                     break;
             }
             if (path != null) paths.Add(path);
@@ -40,7 +41,7 @@ public static partial class CExtensions
             // split points for findChildPaths.
             foreach (var item in path.difference(paths, ref l0, ref l1, true))
             {
-                if (!positions.Closed(item, CSettings.CamXYDifference)) positions.Add(item);
+                if (!positions.Contains(item, CSettings.CamXYDifference)) positions.Add(item);
             }
         }
         var childs = new List<CEntity>();
@@ -58,10 +59,10 @@ public static partial class CExtensions
         if (i.Count <= 2) u = childs.Cast<CPath>().ToList().GetConvexHullPoints();
         else
         {
-            foreach (var position in i) u.Add(position.Position());
+            foreach (var position in i) u.Add(position.Position);
         }
         if (u.Count > 0 && u[0].Equals(u[^1], CSettings.CamXYDifference)) u.RemoveAt(u.Count - 1);
-        u = u.ToArray().Simplify(true, CSettings.CamXYDifference).ToList();
+        u = LineSimplifier.Simplify(u.ToArray(), true, CSettings.CamXYDifference).ToList();
         // Fewer than four points, or a ring NetTopologySuite reports as invalid, gives null.
         if (u.Count < 4) return null;
         var coordinates = u.ToCoordinates();
@@ -70,14 +71,17 @@ public static partial class CExtensions
         {
             // Only the first ring of the mitre offset is kept. If none comes back, the unoffset
             // points are checked and returned.
-            var coords = u.LayeredRounded(distance, false, JoinStyle.Mitre);
+            var coords = u.Append(u[0]).ToList().GetParallelClosedPolyPoints(distance, false, JoinStyle.Mitre);
             if (coords.Count > 0) u = coords[0].ToList();
             if (u.Count < 4) return null;
             coordinates = u.ToCoordinates();
             if (!CSettings.Geometry.PolygonFactory.CreatePolygon(coordinates).IsValid) return null;
         }
-        return u.ToArray().Polygon();
+        return CPath.CreatePolyline(u.ToArray(), true);
     }
+    /// <summary>The points as a closed ring: the first point again at the end unless it is there already.</summary>
+    private static Coordinate[] ToCoordinates(this List<Vector2d> points)
+        => points.Count == 0 || points[0].Equals(points[^1]) ? points.ToCoordinate() : points.Append(points[0]).ToCoordinate();
     private static List<Vector2d> GetConvexHullPoints(this List<CPath> m)
     {
         var positions = new List<Vector2d>();
@@ -85,14 +89,14 @@ public static partial class CExtensions
         {
             foreach (var p1 in p0.nodesPolygon(8))
             {
-                if (!positions.Closed(p1, CSettings.CamXYDifference)) positions.Add(p1);
+                if (!positions.Contains(p1, CSettings.CamXYDifference)) positions.Add(p1);
             }
         }
         var coordinates = positions.ToCoordinates();
         var polygon = GeometryFactory.Default.CreatePolygon(coordinates).ConvexHull();
         var result = new List<Vector2d>();
         foreach (var coordinate in polygon.Coordinates)
-            result.Add(coordinate.CoordinateToV2d());
+            result.Add(coordinate.ToVector2d());
         // NetTopologySuite closes a ring by repeating its first coordinate, which is dropped here.
         // Fewer than four remaining points give an empty list.
         if (result.Count > 0 && result[0].Equals(result[^1], CSettings.CamXYDifference)) result.RemoveAt(result.Count - 1);
@@ -106,14 +110,14 @@ public static partial class CExtensions
         {
             foreach (var p1 in p0.nodesPolygon(8))
             {
-                if (!positions.Closed(p1, CSettings.CamXYDifference)) positions.Add(p1);
+                if (!positions.Contains(p1, CSettings.CamXYDifference)) positions.Add(p1);
             }
         }
         var coordinates = positions.ToCoordinates();
         var polygon = GeometryFactory.Default.CreatePolygon(coordinates).Buffer(CSettings.CamXYDifference);
         var result = new List<Vector2d>();
         foreach (var coordinate in polygon.Coordinates)
-            result.Add(coordinate.CoordinateToV2d());
+            result.Add(coordinate.ToVector2d());
         if (result.Count > 0 && result[0].Equals(result[^1], CSettings.CamXYDifference)) result.RemoveAt(result.Count - 1);
         if (result.Count < 4) return [];
         return result;
@@ -139,8 +143,8 @@ public static partial class CExtensions
                 var vp = p.VTransform;
                 if (!Equals(vp, default(CVertex))) yield return vp;
             }
-            else if (entity is CCircle circle) yield return circle;
-            else if (entity is Arc arc) yield return arc;
+            else if (entity is CCircle circle) yield return circle.GradingHandle;
+            else if (entity is Arc arc) yield return arc.Handle;
         }
     }
     public static List<List<CPosition>> GetPositionGroup(this IEnumerable<CObject> objects, bool isDefault = false)
@@ -160,20 +164,20 @@ public static partial class CExtensions
         HashSet<CPosition> positionsz = [];
         foreach (var o in objects)
         {
-            if (!o.IsSection())
+            if (o is not CSection)
             {
                 foreach (var position in o.Positions())
                 {
-                    if (position.IsStraightLine()) positionsz.Add(position);
+                    if (position.ToEntity() is CPath { IsLine: true }) positionsz.Add(position);
                     else if (position is CVertex u)
                     {
                         // A vertex that is not straight itself still counts when either
                         // neighbouring edge is straight. A missing edge excludes it.
-                        var v0 = u.GetEdge0();
-                        var vn = u.GetEdgeN();
+                        var v0 = u.PrevEdge;
+                        var vn = u.NextEdge;
                         if (v0 != null && vn != null)
                         {
-                            if (v0.IsStraightLine() || vn.IsStraightLine())
+                            if (v0.IsLine || vn.IsLine)
                             {
                                 if (!positionsz.Contains(position)) positionsz.Add(position);
                             }
@@ -186,42 +190,42 @@ public static partial class CExtensions
         {
             HashSet<CPosition> psz0 = [];
             // Default grouping keeps only positions whose Pidm is above int.MinValue.
-            foreach (var position in positionsz.Where(x => x.Pidm > int.MinValue))
+            foreach (var position in positionsz.Where(x => x.GRuleID > int.MinValue))
                 psz0.Add(position);
             positionsz = psz0;
         }
         foreach (var position in positionsz)
         {
-            var item = position.Object();
+            CObject? item = position.ToEntity();
             if (item is null) continue;
-            if (item.Layer() == default && item.IsSection()) continue;
+            if (item.Layer is null && item is CSection) continue;
             if (position is CVertex pv)
             {
                 // Sidez vertices are dropped. Side5 vertices go to group 5 only when their side-1
                 // layer is straight. Other vertices go to 0 or 4 on a straight layer and to 1 or 6
                 // otherwise, split by notch. Non-vertex positions go to 2 if they are notches and
                 // to 3 otherwise.
-                switch (item.EndWidth().LayerType())
+                switch (item.GetLayerType())
                 {
-                    case SSection.Sidez: break;
-                    case SSection.Side5:
-                        if (pv.VLayerIsStraightLineSide1()) list[5].Add(pv);
+                    case CLayerType.Temp: break;
+                    case CLayerType.Original:
+                        if (pv.PrevEdge?.IsLine == true) list[5].Add(pv);
                         break;
                     default:
-                        if (pv.ALayerIsStraightLine())
+                        if (pv.PrevEdge?.IsLine == true && pv.NextEdge?.IsLine == true)
                         {
-                            if (pv.IsNotch()) list[0].Add(pv);
+                            if (pv.IsNotch) list[0].Add(pv);
                             else list[4].Add(pv);
                         }
                         else
                         {
-                            if (pv.IsNotch()) list[1].Add(pv);
+                            if (pv.IsNotch) list[1].Add(pv);
                             else list[6].Add(pv);
                         }
                         break;
                 }
             }
-            else if (position.IsNotch()) list[2].Add(position);
+            else if (position.IsNotch) list[2].Add(position);
             else list[3].Add(position);
         }
         return positions;
@@ -245,14 +249,14 @@ public static partial class CExtensions
     public static List<CDelta> GetGradingDeltas(this CPiece piece, List<List<CSection>> sectionGroup)
     {
         if (!sectionGroup.Any()) return [];
-        var index0 = piece.FitIndex().IndexOf(piece.Name());
+        var index0 = piece.OwnerDesign?.Grading.ReferenceIndex ?? -1;
         if (index0 < 0) return [];
         var deltas = new List<CDelta>();
         var gradeRules = new Dictionary<string, List<CSection>>();
-        foreach (var id in piece.FitIndex())
+        foreach (var id in piece.OwnerDesign!.Grading.Sizes)
         {
             var delta = new CDelta();
-            delta.SetPropertie(id);
+            delta.Size = id;
             deltas.Add(delta);
             // Dictionary.Add throws if FitIndex holds the same id twice.
             gradeRules.Add(id, []);
@@ -262,34 +266,33 @@ public static partial class CExtensions
         if (deltas.Count != sectionGroup.Count) return [];
         for (var i = 0; i < deltas.Count; i++)
         {
-            var gradeRuleId = deltas[i].Propertie()!;
+            var gradeRuleId = deltas[i].Size;
             // Only the first section carrying the same id is used; with none, the delta keeps its
             // default values.
-            var s = sectionGroup[i].FirstOrDefault(x => x.Propertie() == gradeRuleId);
+            var s = sectionGroup[i].FirstOrDefault(x => x.Path?.Piece?.PieceData.Size == gradeRuleId);
             if (s != null)
             {
-                deltas[i].Length(s.Length());
-                deltas[i].Radius0(s.Radius0());
-                deltas[i].RadiusN(s.RadiusN());
-                deltas[i].Angle(s.Angle());
+                deltas[i].Length = s.Length;
+                deltas[i].Radius0 = s.Radius0;
+                deltas[i].RadiusN = s.RadiusN;
+                deltas[i].Angle = s.GetAngle();
             }
         }
-        // The entry at index0 keeps its raw section values. Moving outwards, each other entry has
-        // its inner neighbour's values subtracted, and that neighbour has already been reduced, so
-        // each loop must run away from index0.
-        for (int i = index0 - 1; i > -1; i--)
+        // The entry at index0 keeps its raw section values. Each other entry has its inner
+        // neighbour's raw values subtracted, so each loop runs towards index0.
+        for (int i = 0; i < index0; i++)
         {
-            deltas[i].Length(deltas[i].Length() - deltas[i + 1].Length());
-            deltas[i].Radius0(deltas[i].Radius0() - deltas[i + 1].Radius0());
-            deltas[i].RadiusN(deltas[i].RadiusN() - deltas[i + 1].RadiusN());
-            deltas[i].Angle(deltas[i].Angle() - deltas[i + 1].Angle());
+            deltas[i].Length -= deltas[i + 1].Length;
+            deltas[i].Radius0 -= deltas[i + 1].Radius0;
+            deltas[i].RadiusN -= deltas[i + 1].RadiusN;
+            deltas[i].Angle -= deltas[i + 1].Angle;
         }
-        for (var i = index0 + 1; i < deltas.Count; i++)
+        for (var i = deltas.Count - 1; i > index0; i--)
         {
-            deltas[i].Length(deltas[i].Length() - deltas[i - 1].Length());
-            deltas[i].Radius0(deltas[i].Radius0() - deltas[i - 1].Radius0());
-            deltas[i].RadiusN(deltas[i].RadiusN() - deltas[i - 1].RadiusN());
-            deltas[i].Angle(deltas[i].Angle() - deltas[i - 1].Angle());
+            deltas[i].Length -= deltas[i - 1].Length;
+            deltas[i].Radius0 -= deltas[i - 1].Radius0;
+            deltas[i].RadiusN -= deltas[i - 1].RadiusN;
+            deltas[i].Angle -= deltas[i - 1].Angle;
         }
         return deltas;
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
@@ -38,6 +39,25 @@ public partial class CSection : CObject, IDirectionObject
     public CPath? Path
     {
         get => Edges.FirstOrDefault()?.Path;
+    }
+
+    /// <summary>The radius of the circle through the section's start and the points 1 and 2 along it; 0 where it runs straight.</summary>
+    [Browsable(false)]
+    public double Radius0 => RadiusAt(true);
+
+    /// <summary>The same radius at the section's end.</summary>
+    [Browsable(false)]
+    public double RadiusN => RadiusAt(false);
+
+    private double RadiusAt(bool isStart)
+    {
+        if (GetPosition(0, isStart) is not { } a || GetPosition(1, isStart) is not { } b || GetPosition(2, isStart) is not { } c)
+        {
+            return 0;
+        }
+
+        var cross = Math.Abs((b - a).Cross(c - a));
+        return cross < 1e-9 ? 0 : (b - a).Length * (c - b).Length * (c - a).Length / (2 * cross);
     }
 
     [Category("Attribute")]
