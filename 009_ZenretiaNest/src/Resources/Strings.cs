@@ -2287,5 +2287,23 @@ namespace Zenretia.Nest.Resources {
                 return ResourceManager.GetString("TheMarkerNameCannotBeBlank", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} ({1}): the marker's length (width) in its unit and in another.
+        /// </summary>
+        public static string CADheight_cmheight_in {
+            get {
+                return ResourceManager.GetString("CADheight_cmheight_in", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} ({1}): the marker's length (width) in its unit and in another.
+        /// </summary>
+        public static string CADwith_cmwith_in {
+            get {
+                return ResourceManager.GetString("CADwith_cmwith_in", resourceCulture);
+            }
+        }
     }
 }

@@ -107,7 +107,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         marker.Directory = Path.GetDirectoryName(fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
         AddRecentFile(fileName);
-        CurrentWork.Document.Title = marker.FileName;
+        CurrentWork.DockingItem.Title = marker.FileName;
         CurrentWork.IsModified = false;
         UpdateTitle();
         cursor.Dispose();

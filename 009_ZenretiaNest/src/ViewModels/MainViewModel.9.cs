@@ -24,7 +24,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         }
 
         NewProjectViewModel? creator = Services.GetRequiredService<NewProjectViewModel>();
-        if (creator.Create() is false)
+        if (creator.ShowDialog() is false)
         {
             return await Task.FromResult(false);
         }
@@ -39,7 +39,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         dockDocuments.Clear();
         documentWorkspaces.Clear();
 
-        var markers = await Task.WhenAll(creator.MarkerInfos
+        var markers = await Task.WhenAll(creator.Markers
             .Select(mk => CreateMarker(creator.IsNurbs, mk, creator.RollSize.Width, creator.Gaps)));
 
         var isAnyCreated = false;

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.Reactive.Linq;
 using Microsoft.Extensions.DependencyInjection;
 using ReactiveUI;
@@ -13,7 +14,7 @@ public partial class MarkerDockViewModel : DockingToolViewModel
     private readonly IObservable<bool> markerAvailable;
     private readonly IServiceProvider services;
 
-    protected PropertyEditViewModel PropertyEdit => DockableTools.First<PropertyEditViewModel>(Main);
+    protected PropertyEditViewModel PropertyEdit => Main.PropertyEdit;
 
     private IServiceProvider ServiceProvider => services;
 
@@ -26,7 +27,7 @@ public partial class MarkerDockViewModel : DockingToolViewModel
     [Reactive]
     public partial bool HasPlaceSelection { get; set; }
 
-    public MarkerDockViewModel(MainViewModel main) : base(main, Messages.Dooooock.Marqueur_Hdock)
+    public MarkerDockViewModel(MainViewModel main) : base(main, Resources.Strings.Marker)
     {
         markerAvailable = Main.MarkerAvailable;
         Options.Apply(DockOptions.Default);
@@ -69,37 +70,37 @@ public partial class MarkerDockViewModel : DockingToolViewModel
 
         var vm = ServiceProvider.GetRequiredService<MarkerEditViewModel>();
 
-        if (!vm.Open(Marker, [.. Project.Markers.Select(m => m.Name)]))
+        if (!vm.ShowDialog(Marker, [.. Project.Markers.Select(m => m.Name)]))
             return;
 
         Marker.Width = vm.Width!.Value;
-        Marker.Height = vm.Height!.Value;
+        Marker.MaxLength = vm.MaxLength!.Value;
         Marker.Margin = vm.Margin!.Value;
         Marker.Refresh();
         Marker.Name = vm.MarkerName!;
-        Marker.DefaultHeightUnit = (int)vm.HeightCmIn;
-        Marker.DefaultMarginUnit = (int)vm.MarginUnit;
-        Marker.DefaultWidthUnit = (int)vm.Unit;
+        Marker.MaxLengthUnit = (int)vm.MaxLengthSettingUnit;
+        Marker.MarginUnit = (int)vm.MarginSettingUnit;
+        Marker.WidthUnit = (int)vm.WidthSettingUnit;
 
         if (Workspace is { } workspace)
-            workspace.Document.Title = vm.MarkerName!;
+            workspace.DockingItem.Title = vm.MarkerName!;
 
-        if (vm.Unit is DisplayUnit.Centimeters)
+        if (vm.WidthUnit is DisplayUnit.cm)
         {
-            Width = string.Format(bl.CADwith_cmwith_in, Marker.Width.ToUnitText(vm.Unit), Marker.Width.ToUnitText(DisplayUnit.Inches));
+            Width = string.Format(Resources.Strings.CADwith_cmwith_in, Marker.Width.ToUnitString(vm.WidthUnit), Marker.Width.ToUnitString(DisplayUnit.inch_decimal));
         }
         else
         {
-            Width = string.Format(bl.CADwith_cmwith_in, Marker.Width.ToUnitText(vm.Unit), Marker.Width.ToUnitText(DisplayUnit.Centimeters));
+            Width = string.Format(Resources.Strings.CADwith_cmwith_in, Marker.Width.ToUnitString(vm.WidthUnit), Marker.Width.ToUnitString(DisplayUnit.cm));
         }
 
-        if (vm.HeightCmIn is DisplayUnit.Meters)
+        if (vm.MaxLengthUnit is DisplayUnit.m)
         {
-            MaxLength = string.Format(bl.CADheight_cmheight_in, Marker.Height.ToUnitText(vm.HeightCmIn), Marker.Height.ToUnitText(DisplayUnit.Yards));
+            MaxLength = string.Format(Resources.Strings.CADheight_cmheight_in, Marker.MaxLength.ToUnitString(vm.MaxLengthUnit), Marker.MaxLength.ToUnitString(DisplayUnit.yd));
         }
         else
         {
-            MaxLength = string.Format(bl.CADheight_cmheight_in, Marker.Height.ToUnitText(vm.HeightCmIn), Marker.Height.ToUnitText(DisplayUnit.Meters));
+            MaxLength = string.Format(Resources.Strings.CADheight_cmheight_in, Marker.MaxLength.ToUnitString(vm.MaxLengthUnit), Marker.MaxLength.ToUnitString(DisplayUnit.m));
         }
         Main.LoadImage(null);
     }
@@ -119,18 +120,18 @@ public partial class MarkerDockViewModel : DockingToolViewModel
         CCollection<SizeBundleInfo> bundleInfo;
         CCollection<SizeGroupInfo> groupInfo = [];
 
-        control = vm.Control;
+        control = vm.SizeEdit;
         bundleInfo = Marker.Bundle.ToBundleInfos();
 
         foreach (var info in Marker.Groups.Select(e => new SizeGroupInfo { Groups = e }))
             groupInfo.AddRange(info);
 
-        SizeBundle.Edit(control, bundleInfo, groupInfo, Marker.Sizes.First(e => e.Visible).Name);
+        control.Update(bundleInfo, groupInfo, Marker.Sizes.First(e => e.Visible).Name);
 
-        if (vm.Open())
+        if (vm.ShowDialog())
         {
-            var normal = vm.Control.Bundle.ToSizeBundle();
-            var reverse = vm.Control.Groups.Select(
+            var normal = vm.SizeEdit.SizeBundles.ToSizeBundle();
+            var reverse = vm.SizeEdit.SizeGroups.Select(
                 e => e.Select(g => new MkSizeGroup(g.Name, g.NormalPly, g.ReversePly, g.Easing)).ToArray()).ToArray();
 
             Marker.Bundle = normal;
@@ -154,26 +155,26 @@ public partial class MarkerDockViewModel : DockingToolViewModel
             return;
         }
 
-        var currentWidthUnit = (DisplayUnit)marker.DefaultWidthUnit;
+        var currentWidthUnit = (DisplayUnit)marker.WidthUnit;
 
-        if (currentWidthUnit is DisplayUnit.Centimeters)
+        if (currentWidthUnit is DisplayUnit.cm)
         {
-            Width = string.Format(bl.CADwith_cmwith_in, marker.Width.ToUnitText(currentWidthUnit), marker.Width.ToUnitText(DisplayUnit.Inches));
+            Width = string.Format(Resources.Strings.CADwith_cmwith_in, marker.Width.ToUnitString(currentWidthUnit), marker.Width.ToUnitString(DisplayUnit.inch_decimal));
         }
         else
         {
-            Width = string.Format(bl.CADwith_cmwith_in, marker.Width.ToUnitText(currentWidthUnit), marker.Width.ToUnitText(DisplayUnit.Centimeters));
+            Width = string.Format(Resources.Strings.CADwith_cmwith_in, marker.Width.ToUnitString(currentWidthUnit), marker.Width.ToUnitString(DisplayUnit.cm));
         }
 
-        var currentHeightUnit = (DisplayUnit)marker.DefaultHeightUnit;
+        var currentHeightUnit = (DisplayUnit)marker.MaxLengthUnit;
 
-        if (currentHeightUnit is DisplayUnit.Meters)
+        if (currentHeightUnit is DisplayUnit.m)
         {
-            MaxLength = string.Format(bl.CADheight_cmheight_in, marker.Height.ToUnitText(currentHeightUnit), marker.Height.ToUnitText(DisplayUnit.Yards));
+            MaxLength = string.Format(Resources.Strings.CADheight_cmheight_in, marker.MaxLength.ToUnitString(currentHeightUnit), marker.MaxLength.ToUnitString(DisplayUnit.yd));
         }
         else
         {
-            MaxLength = string.Format(bl.CADheight_cmheight_in, marker.Height.ToUnitText(currentHeightUnit), marker.Height.ToUnitText(DisplayUnit.Meters));
+            MaxLength = string.Format(Resources.Strings.CADheight_cmheight_in, marker.MaxLength.ToUnitString(currentHeightUnit), marker.MaxLength.ToUnitString(DisplayUnit.m));
         }
     }
 }

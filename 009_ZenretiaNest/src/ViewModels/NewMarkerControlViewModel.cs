@@ -166,7 +166,7 @@ public partial class NewMarkerControlViewModel : ReactiveObject
       {
         return x
         .SizeBundle
-        .Any(y => y.Value != 0);
+        .Any(y => y.Total != 0);
       })
     ;
   }
@@ -179,7 +179,7 @@ public partial class NewMarkerControlViewModel : ReactiveObject
       return;
     }
     ShowContextMenu = Visibility.Visible;
-    SizeEdit.UpdateSize(markerInfo.SizeBundle, markerInfo.CurrentLength, SampleSize);
+    SizeEdit.Update(markerInfo.SizeBundle, markerInfo.SizeGroups, SampleSize);
   }
 
   public IObservable<bool> CanDelete => this
@@ -203,9 +203,9 @@ public partial class NewMarkerControlViewModel : ReactiveObject
       // 名前
       var name = Markers.Select(x => x.Name).MakeUniqueIncrement(selected.Name);
       // サイズアイテム
-      var bundle = selected.SizeBundle.Select(x => x.Name).ToArray();
+      var bundle = selected.SizeBundle.Select(x => x.Size).ToArray();
       // 単位
-      var sampleSizeItem = selected.SizeBundle.First(x => x.IsSample).Name;
+      var sampleSizeItem = selected.SizeBundle.First(x => x.IsDefault).Size;
       // 素材
       var material = selected.Material;
 
@@ -256,8 +256,8 @@ public partial class NewMarkerControlViewModel : ReactiveObject
     var value = markerInfo.SizeBundle[columnIndex];
     Markers.Where(x => x != markerInfo).ForEach(item =>
     {
-      var target = item.SizeBundle.First(y => y.Name == value.Name);
-      target.Value = value.Value;
+      var target = item.SizeBundle.First(y => y.Size == value.Size);
+      target.Total = value.Total;
     });
   }
 

@@ -11,11 +11,9 @@ using Zenretia.CAD.IO;
 using Zenretia.CAD.Models;
 using Zenretia.Interface;
 using Zenretia.Nest.Configurations;
-using Zenretia.Nest.FileIO;
 using Zenretia.Nest.IO;
 using Zenretia.Windows;
 
-using WPFHelpers.Dialog;
 
 using LanguageSettings = Zenretia.Nest.Configurations.LanguageSettings;
 
@@ -29,7 +27,7 @@ public partial class MarkerInfo : ReactiveObject
         Material = material;
         Width = 150;
 
-        SizeBundle = new(sizes.Select((b) => new SizeBundleInfo(b, 1, b.Compare(sampleSize))));
+        SizeBundle = new(sizes.Select((b) => new SizeBundleInfo(b, 1, b == sampleSize)));
         SizeGroups = [];
     }
 
@@ -58,9 +56,9 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
 
     [Reactive] public partial NewMarkerControlViewModel? NewMarker { get; set; }
 
-    public CStyleData? StyleData => Pattern?.Styles;
+    public CStyleData? StyleData => SelectFile.Design?.Styles;
 
-    public List<List<CPiece>> Pieces(string material) => Pattern.GetPieceSets(material);
+    public List<List<CPiece>> Pieces(string material) => SelectFile.Design.GetPieceSets(material);
 
     public List<string> Materials
     {
@@ -68,7 +66,7 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
         {
             var materials = LanguageSettings.Get(40).Split(Strings.NewLine, StringSplitOptions.RemoveEmptyEntries).ToList();
 
-            var list = Pattern.PieceInfoList.Where((b) => b.IsShow == 1).Select(b => b.Material).Distinct().ToList();
+            var list = SelectFile.Design.PieceInfoList.Where((b) => b.IsShow == 1).Select(b => b.Material).Distinct().ToList();
 
             materials.RemoveAll((b) => !list.Contains(b));
             materials.AddRange(list.Where((b) => !materials.Contains(b)));
@@ -77,15 +75,15 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
         }
     }
 
-    public List<MarkerInfo> Markers => NewMarker!.MarkerList.Where(b => b.SizeBundle.Any((b) => b.POPRatio != 0)).ToList();
+    public List<MarkerInfo> Markers => NewMarker!.Markers.Where(b => b.SizeBundle.Any((b) => b.Total != 0)).ToList();
 
     [ReactiveCommand]
     public void Apply(Window window)
     {
-        if (NewMarker is null || NewMarker.MarkerList.All((b) => b.SizeBundle.All((b) => b.POPRatio == 0)))
+        if (NewMarker is null || NewMarker.Markers.All((b) => b.SizeBundle.All((b) => b.Total == 0)))
             return;
 
-        window.CloseWindow(DialogHelper.DialogResultOk);
+        window.DialogResult = true;
     }
 
     [ReactiveCommand]
@@ -103,7 +101,7 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
                 }
             case var _ when wizard.SelectedPageIndex == 3:
                 {
-                    if (Pattern is null)
+                    if (SelectFile.Design is null)
                         return;
 
                     using (var cursor = new WaitCursor())
@@ -111,10 +109,10 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
                         var folder = ZenretiaSettings.Get(19);
                         if (string.IsNullOrEmpty(folder)) folder = ZenretiaSettings.Get(21);
 
-                        var piecesByMaterials = Pattern.Pieces;
+                        var piecesByMaterials = SelectFile.Design.Pieces;
 
                         if (NewMarker is null)
-                            NewMarker = new NewMarkerControlViewModel(piecesByMaterials, Pattern.Materials);
+                            NewMarker = new NewMarkerControlViewModel(piecesByMaterials, SelectFile.Design.Materials);
 
                         NewMarker!.LoadMarkerBundles(folder, LanguageSettings.Get(33));
                     }
@@ -128,7 +126,7 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
 
     public bool ShowDialog()
     {
-        var result = dialogService_.ShowDialog(this,
+        var result = dialogService_.ShowDialog(this, Resources.Strings.New,
             resizeMode: ResizeMode.NoResize,
             size: new Size(1200, 670));
 
