@@ -2305,5 +2305,212 @@ namespace Zenretia.Nest.Resources {
                 return ResourceManager.GetString("CADwith_cmwith_in", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The marker has changes that are not saved.
+        /// </summary>
+        public static string ConfirmMessage {
+            get {
+                return ResourceManager.GetString("ConfirmMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save them before closing?
+        /// </summary>
+        public static string CloseMessage {
+            get {
+                return ResourceManager.GetString("CloseMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The file will be overwritten.
+        /// </summary>
+        public static string FileOverwriteMessage {
+            get {
+                return ResourceManager.GetString("FileOverwriteMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The file has been changed since it was opened.
+        /// </summary>
+        public static string FileChangedMessage {
+            get {
+                return ResourceManager.GetString("FileChangedMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to These files are already open:
+        /// </summary>
+        public static string FileRepeateMessage {
+            get {
+                return ResourceManager.GetString("FileRepeateMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The file could not be saved.
+        /// </summary>
+        public static string WrongSaveMessage {
+            get {
+                return ResourceManager.GetString("WrongSaveMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The file was made by a newer version of the program.
+        /// </summary>
+        public static string FileHigherVersionMessage {
+            get {
+                return ResourceManager.GetString("FileHigherVersionMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The file could not be opened.
+        /// </summary>
+        public static string OpenFileError {
+            get {
+                return ResourceManager.GetString("OpenFileError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The file is damaged.
+        /// </summary>
+        public static string FileDamagedMessage {
+            get {
+                return ResourceManager.GetString("FileDamagedMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No file was opened.
+        /// </summary>
+        public static string NoFileOpenedMessage {
+            get {
+                return ResourceManager.GetString("NoFileOpenedMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Nesting leaves out the parts that meet no condition.
+        /// </summary>
+        public static string NestingWillRemoveNoConditionItems {
+            get {
+                return ResourceManager.GetString("NestingWillRemoveNoConditionItems", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Nesting all markers
+        /// </summary>
+        public static string NestingStartAllCaption {
+            get {
+                return ResourceManager.GetString("NestingStartAllCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Saving failed.
+        /// </summary>
+        public static string SaveFailed {
+            get {
+                return ResourceManager.GetString("SaveFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Check that the file is not open in another program.
+        /// </summary>
+        public static string SaveFailedDetail {
+            get {
+                return ResourceManager.GetString("SaveFailedDetail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select a supported file format.
+        /// </summary>
+        public static string SelectUnsupportedFormat {
+            get {
+                return ResourceManager.GetString("SelectUnsupportedFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unsupported format
+        /// </summary>
+        public static string UnsupportedFormat {
+            get {
+                return ResourceManager.GetString("UnsupportedFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The marker has no parts.
+        /// </summary>
+        public static string MarkerNotMeasured {
+            get {
+                return ResourceManager.GetString("MarkerNotMeasured", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Export completed
+        /// </summary>
+        public static string ExportCompleted {
+            get {
+                return ResourceManager.GetString("ExportCompleted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save the rip file too?
+        /// </summary>
+        public static string SaveRip {
+            get {
+                return ResourceManager.GetString("SaveRip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cut file
+        /// </summary>
+        public static string QuestionCut {
+            get {
+                return ResourceManager.GetString("QuestionCut", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Saved
+        /// </summary>
+        public static string SaveCompleted {
+            get {
+                return ResourceManager.GetString("SaveCompleted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save the production file
+        /// </summary>
+        public static string SaveProductionFile {
+            get {
+                return ResourceManager.GetString("SaveProductionFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save the source file
+        /// </summary>
+        public static string SaveSourceFile {
+            get {
+                return ResourceManager.GetString("SaveSourceFile", resourceCulture);
+            }
+        }
     }
 }

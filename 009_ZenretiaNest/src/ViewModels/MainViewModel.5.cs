@@ -25,11 +25,11 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             {
                 var result = MessageBoxResult.No;
 
-                var title = Language.CloseCommand;
+                var title = Resources.Strings.Close;
 
                 var text = new StringBuilder()
-                    .AppendLine(Language.ConfirmMessage)
-                    .AppendLine(Language.CloseMessage)
+                    .AppendLine(Resources.Strings.ConfirmMessage)
+                    .AppendLine(Resources.Strings.CloseMessage)
                     .ToString();
 
                 result = MessageBox.Show(text, title, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
@@ -60,11 +60,11 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         {
             if (documentWorkspaces.Values.Any(it => it.Save.CanExecute))
             {
-                var title = Language.CloseCommand;
+                var title = Resources.Strings.Close;
 
                 var text = new StringBuilder()
-                    .AppendLine(Language.ConfirmMessage)
-                    .AppendLine(Language.CloseMessage)
+                    .AppendLine(Resources.Strings.ConfirmMessage)
+                    .AppendLine(Resources.Strings.CloseMessage)
                     .ToString();
 
                 var result = MessageBox.Show(text, title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
@@ -95,7 +95,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             return true;
         }
 
-        var message = Language.FileOverwriteMessage + Environment.NewLine + Language.FileChangedMessage;
+        var message = Resources.Strings.FileOverwriteMessage + Environment.NewLine + Resources.Strings.FileChangedMessage;
 
         return ShowFileListPrompt(message, overwrite.Select(o => o.PathName).ToList());
     }
@@ -114,7 +114,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             return true;
         }
 
-        return ShowFileListPrompt(Language.FileRepeateMessage, files);
+        return ShowFileListPrompt(Resources.Strings.FileRepeateMessage, files);
     }
     /// <summary>
     /// 确认是否有错误的排版被保存过，格式为[+排版编号-1*2.md]
@@ -129,7 +129,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             //都已保存
             return true;
         }
-        var message = Language.WrongSaveMessage;
+        var message = Resources.Strings.WrongSaveMessage;
 
         return ShowFileListPrompt(message, overwrite.Select(o => System.IO.Path.GetFileName(o.PathName)).ToList());
     }
@@ -167,7 +167,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             StandardButtons = UserPromptStandardButtons.YesNo,
         };
 
-        return prompt.ShowDialogWindow(Language.AppTitle) == MessageBoxResult.Yes;
+        return prompt.ShowDialogWindow(Reflection.ApplicationName) == MessageBoxResult.Yes;
     }
 
     /// <summary>
@@ -265,18 +265,18 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             catch (HigherVersionException)
             {
                 GlobalRuntime.WaitCursorRestore(waitIcon);
-                MessageBox.Show(string.Concat(Language.FileHigherVersionMessage, "\n", file), Language.AppTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(string.Concat(Resources.Strings.FileHigherVersionMessage, "\n", file), Reflection.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
             catch
             {
                 GlobalRuntime.WaitCursorRestore(waitIcon);
                 var text = new StringBuilder();
-                _ = text.AppendLine(Language.Error.OpenFile)
-                    .AppendLine(Language.FileDamagedMessage)
+                _ = text.AppendLine(Resources.Strings.OpenFileError)
+                    .AppendLine(Resources.Strings.FileDamagedMessage)
                     .AppendLine()
                     .AppendLine(file);
-                MessageBox.Show(text.ToString(), Language.Exception, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(text.ToString(), Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
         }
@@ -284,7 +284,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         {
             //没有一个文件被打开
             GlobalRuntime.WaitCursorRestore(waitIcon);
-            _ = WPFHelper.Information(Language.NoFileOpenedMessage, Language.Exception);
+            _ = WPFHelper.Information(Resources.Strings.NoFileOpenedMessage, Resources.Strings.Error);
             return;
         }
 

@@ -31,7 +31,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         {
             if (marker.Save(tempFiles[marker])) continue;
             cursor.Dispose();
-            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(Resources.Strings.SaveFailed + Resources.Strings.SaveFailedDetail, Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return false;
         }
 
@@ -65,7 +65,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (!marker.Save(tempFile))
         {
             cursor.Dispose();
-            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(Resources.Strings.SaveFailed + Resources.Strings.SaveFailedDetail, Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return false;
         }
 
@@ -98,7 +98,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         {
             marker.FileName = previousName;
             cursor.Dispose();
-            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(Resources.Strings.SaveFailed + Resources.Strings.SaveFailedDetail, Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return;
         }
 
@@ -122,7 +122,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (string.IsNullOrEmpty(path) || !File.Exists(path))
         {
             Backstage.RecentDocumentManager.Documents.Remove(content);
-            throw new ExceptionFormat(Local.Message.SelectUnsupportedFormat, Local.Message.UnsupportedFormat, path);
+            throw new ExceptionFormat(Resources.Strings.SelectUnsupportedFormat, Resources.Strings.UnsupportedFormat, path);
         }
 
         Open(new[] { path });
@@ -143,10 +143,10 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     private bool ExportFile(FileType? type)
     {
         if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
+        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(Resources.Strings.MarkerNotMeasured);
 
         var index = type == null ? ExportFilterIndex.GetValueOrDefault() : Array.IndexOf(FileName.NestingStocks, type) + 1;
-        var title = ReferenceEquals(type, FileType.Cut) ? Local.SaveFileDialog.Production : Local.SaveFileDialog.Source;
+        var title = ReferenceEquals(type, FileType.Cut) ? Resources.Strings.SaveProductionFile : Resources.Strings.SaveSourceFile;
         var dialog = new SaveFileDialog
         {
             Title = title,
@@ -203,7 +203,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         var marker = CurrentWork!.Marker()!;
         exporter.Export(path, marker);
-        ShowNotification(Local.Message.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
+        ShowNotification(Resources.Strings.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
         return true;
     }
     #endregion
@@ -220,13 +220,13 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         var marker = CurrentWork!.Marker()!;
         var saveRip = marker.Parts.Any(p => p.Rip is not null);
         if (saveRip)
-            saveRip = MessageBox.Show(Local.Message.SaveRip, Local.Message.QuestionCut, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
+            saveRip = MessageBox.Show(Resources.Strings.SaveRip, Resources.Strings.QuestionCut, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
 
         var exporter = new CutExporter();
         exporter.UseHeader = true;
         exporter.UseRip = saveRip;
         exporter.Export(path, marker);
-        ShowNotification(Local.Message.ExportCompleted, path, ExportSettings.Default.OpenCutFolder);
+        ShowNotification(Resources.Strings.ExportCompleted, path, ExportSettings.Default.OpenCutFolder);
         return true;
     }
     #endregion
@@ -235,7 +235,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "HasPlace")]
     public bool ShowReport()
     {
-        if (CurrentWork?.Marker()?.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
+        if (CurrentWork?.Marker()?.Parts.Count() == 0) throw new ExceptionNull(Resources.Strings.MarkerNotMeasured);
         var dialog = new SaveFileDialog
         {
             Title = ReportUtility.Title(),
@@ -255,7 +255,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         ReportVisitor.Default.Visit(path, content, CurrentWork!.Marker()!, Plugin.Type);
         var text = Path.GetFullPath(path);
-        Notification.Show(Local.Message.SaveCompleted, text, NotificationType.Information, "", null, () => Match(path));
+        Notification.Show(Resources.Strings.SaveCompleted, text, NotificationType.Information, "", null, () => Match(path));
         return true;
     }
     #endregion

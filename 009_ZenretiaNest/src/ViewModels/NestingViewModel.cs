@@ -194,7 +194,7 @@ namespace Zenretia.Nest.ViewModels
             if (!containsLarger)
                 return true;
 
-            return Msg.Dialog(Language.Messages.NestingWillRemoveNoConditionItems, Language.Messages.NestingEndConfirmMessageViewCaret, MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK;
+            return Msg.Dialog(Resources.Strings.NestingWillRemoveNoConditionItems, Resources.Strings.AutoNest, MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK;
         }
 
         [ReactiveCommand(CanExecute = nameof(CanStart))]
@@ -206,7 +206,7 @@ namespace Zenretia.Nest.ViewModels
             var dlg = new NestingDialog
             {
                 DataContext = new NestingDialogViewModel(Project, Options),
-                Title = Language.Messages.NestingStartCaption,
+                Title = Resources.Strings.AutoNest,
                 Owner = Application.Current.MainWindow,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner
             };
@@ -231,7 +231,7 @@ namespace Zenretia.Nest.ViewModels
             var dlg = new NestingDialog
             {
                 DataContext = new NestingDialogViewModel(Project, Options),
-                Title = Language.Messages.NestingStartAllCaption,
+                Title = Resources.Strings.NestingStartAllCaption,
                 Owner = Application.Current.MainWindow,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner
             };
