@@ -2,9 +2,10 @@ using System;
 using System.Linq;
 
 using SkiaSharp;
-using SkiaSharp.RichTextKit;
+using Topten.RichTextKit;
 
 using Zenretia.Common;
+using Zenretia.Nest;
 using Zenretia.Geometrics;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Painting;

@@ -62,7 +62,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// <summary>
     /// アプリ共通設定VM
     /// </summary>
-    protected PropertyEditViewModel PropertyEdit => Shell.PropertyEdit;
+    protected PropertyEditViewModel PropertyEdit => Main.PropertyEdit;
 
     /// <summary>
     /// 図面を表すキャンバス
@@ -82,7 +82,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// <summary>
     /// 共通の描画処理
     /// </summary>
-    internal MkPainter MkPainter => Shell.MkPainter;
+    internal MkPainter MkPainter => Main.Painter;
 
     /// <summary>
     /// 編集中のツール

@@ -78,7 +78,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     private async void ShowCalculator()
     {
-        Calculator.Show();
+        Zenretia.UI.Shell.Calculator.Start();
         await Task.Delay(300);
     }
 
