@@ -893,7 +893,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             PropertyEdit.Refresh();
             if (Workspace is WorkspaceViewModel workspaceViewModel)
             {
-                workspaceViewModel.IsModified = true;
+                workspaceViewModel.IsModify = true;
             }
             if (Layout is LayoutViewModel layoutViewModel)
             {
@@ -915,7 +915,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             PropertyEdit.Refresh();
             if (Workspace is WorkspaceViewModel workspaceViewModel)
             {
-                workspaceViewModel.IsModified = true;
+                workspaceViewModel.IsModify = true;
             }
             if (Layout is LayoutViewModel layoutViewModel)
             {

@@ -1,3 +1,4 @@
+using Zenretia.Common.Exceptions;
 using System.Windows.Input;
 using System;
 using System.IO;
@@ -44,7 +45,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             AddRecentFile(fileName);
         }
 
-        documentWorkspaces.Values.ForEach(w => w.IsModified = false);
+        documentWorkspaces.Values.ForEach(w => w.IsModify = false);
         cursor.Dispose();
         return true;
     }
@@ -55,7 +56,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     public bool SaveMarker(WorkspaceViewModel? work = null)
     {
         work ??= CurrentWork;
-        var marker = work?.Marker();
+        var marker = work?.Marker;
         if (marker is null) return false;
         if (!marker.Place.IsEditor) return false;
         if (!marker.Place.CanSave) return false;
@@ -74,7 +75,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         File.Move(tempFile, fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
         AddRecentFile(fileName);
-        work!.IsModified = false;
+        work!.IsModify = false;
         cursor.Dispose();
         return true;
 
@@ -85,9 +86,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "ProjectAvailable")]
     public void SaveAsMarker()
     {
-        var marker = CurrentWork?.Marker();
+        var marker = CurrentWork?.Marker;
         if (marker is null) return;
-        var fileName = FileNameUtility.Export(CurrentWork!.Marker()!.FileName + "", CurrentWork.Marker()!.Directory);
+        var fileName = FileNameUtility.Export(CurrentWork!.Marker!.FileName + "", CurrentWork.Marker!.Directory);
         if(fileName is null) return;
         if (!marker.Place.CanSave) return;
         var cursor = new WaitCursor();
@@ -108,7 +109,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
         AddRecentFile(fileName);
         CurrentWork.DockingItem.Title = marker.FileName;
-        CurrentWork.IsModified = false;
+        CurrentWork.IsModify = false;
         UpdateTitle();
         cursor.Dispose();
     }
@@ -122,7 +123,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (string.IsNullOrEmpty(path) || !File.Exists(path))
         {
             Backstage.RecentDocumentManager.Documents.Remove(content);
-            throw new ExceptionFormat(Resources.Strings.SelectUnsupportedFormat, Resources.Strings.UnsupportedFormat, path);
+            throw new ZenretiaException($"{Resources.Strings.SelectUnsupportedFormat}\n{path}", Resources.Strings.UnsupportedFormat);
         }
 
         Open(new[] { path });
@@ -142,17 +143,17 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "HasPlace")]
     private bool ExportFile(FileType? type)
     {
-        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(Resources.Strings.MarkerNotMeasured);
+        if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
+        if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(Resources.Strings.MarkerNotMeasured);
 
         var index = type == null ? ExportFilterIndex.GetValueOrDefault() : Array.IndexOf(FileName.NestingStocks, type) + 1;
-        var title = ReferenceEquals(type, FileType.Cut) ? Resources.Strings.SaveProductionFile : Resources.Strings.SaveSourceFile;
+        var title = ReferenceEquals(type, FileTypes.Cut) ? Resources.Strings.SaveProductionFile : Resources.Strings.SaveSourceFile;
         var dialog = new SaveFileDialog
         {
             Title = title,
             Filter = FileName.Filter(FileName.NestingStocks),
             FilterIndex = index,
-            FileName = CurrentWork!.Marker()!.FileName
+            FileName = CurrentWork!.Marker!.FileName
         };
 
         var result = dialog.ShowDialog();
@@ -163,13 +164,13 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             var format = extension?.ToLowerInvariant();
             if (format is not null)
             {
-                if (FileType.Hpgl.Extensions.Contains(format))
+                if (FileTypes.Hpgl.Extensions.Contains(format))
                 {
                     ExportHpgl(dialog.FileName);
                     return false;
                 }
 
-                if (FileType.Cut.Extensions.Contains(format))
+                if (FileTypes.Cut.Extensions.Contains(format))
                 {
                     ExportCut(dialog.FileName);
                     return false;
@@ -185,12 +186,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     #region ExportHpgl
     [ReactiveCommand(CanExecute = "HasPlace")]
-    private void SetHpglFormat() => ExportFile(FileType.Hpgl);
+    private void SetHpglFormat() => ExportFile(FileTypes.Hpgl);
 
     private bool ExportHpgl(string path)
     {
-        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
+        if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(nameof(Project));
 
         var exporter = new HpglExporter(Plugin.Type);
         exporter.Translate = ExportSettings.Default.Translate;
@@ -201,7 +202,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         exporter.Clustering = ExportSettings.Default.Clustering;
         exporter.FlattenCurve = ExportSettings.Default.FlattenCurve;
 
-        var marker = CurrentWork!.Marker()!;
+        var marker = CurrentWork!.Marker!;
         exporter.Export(path, marker);
         ShowNotification(Resources.Strings.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
         return true;
@@ -210,14 +211,14 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     #region ExportCut
     [ReactiveCommand(CanExecute = "HasPlace")]
-    private void SetCutFormat() => ExportFile(FileType.Cut);
+    private void SetCutFormat() => ExportFile(FileTypes.Cut);
 
     private bool ExportCut(string path)
     {
-        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
+        if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(nameof(Project));
 
-        var marker = CurrentWork!.Marker()!;
+        var marker = CurrentWork!.Marker!;
         var saveRip = marker.Parts.Any(p => p.Rip is not null);
         if (saveRip)
             saveRip = MessageBox.Show(Resources.Strings.SaveRip, Resources.Strings.QuestionCut, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
@@ -235,12 +236,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "HasPlace")]
     public bool ShowReport()
     {
-        if (CurrentWork?.Marker()?.Parts.Count() == 0) throw new ExceptionNull(Resources.Strings.MarkerNotMeasured);
+        if (CurrentWork?.Marker?.Parts.Count() == 0) throw new ZenretiaException(Resources.Strings.MarkerNotMeasured);
         var dialog = new SaveFileDialog
         {
             Title = ReportUtility.Title(),
             Filter = FileType.Report.Filter,
-            FileName = CurrentWork!.Marker()!.FileName
+            FileName = CurrentWork!.Marker!.FileName
         };
 
         var result = dialog.ShowDialog();
@@ -253,7 +254,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         if (Project is null) throw new InvalidOperationException(nameof(Project));
 
-        ReportVisitor.Default.Visit(path, content, CurrentWork!.Marker()!, Plugin.Type);
+        ReportVisitor.Default.Visit(path, content, CurrentWork!.Marker!, Plugin.Type);
         var text = Path.GetFullPath(path);
         Notification.Show(Resources.Strings.SaveCompleted, text, NotificationType.Information, "", null, () => Match(path));
         return true;
@@ -331,14 +332,14 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         
         if (ReferenceEquals(Layout, CurrentWork?.MarkerBox.Canvas))
         {
-            if (CurrentWork?.Marker() is not null)
+            if (CurrentWork?.Marker is not null)
                 CurrentWork.MarkerBox.SelectAll();
         }
         else if (ReferenceEquals(Layout, CurrentWork?.MinimapBox.Canvas))
         {
-            if (CurrentWork?.Marker() is not null)
+            if (CurrentWork?.Marker is not null)
             {
-                CurrentWork.Marker()!.Items.SelectAll();
+                CurrentWork.Marker!.Items.SelectAll();
                 CurrentWork.MinimapBox.Canvas?.Refresh();
             }
         }
