@@ -18,7 +18,7 @@ namespace Zenretia.Nest.Tools
         public MainViewModel Main { get => main; }
 
         public MkPlaceDrag PlaceDrop;
-        public CardViewModel Card { get => Main.ActiveCard; }
+        public CardViewModel Card { get => Main.CurrentWork.Card; }
 
         public CardDragDrop(MainViewModel main)
         {
@@ -32,7 +32,7 @@ namespace Zenretia.Nest.Tools
 
         void IDragDropHandler.DragOver(object sender, DragEventArgs e)
         {
-            if (!(Main.ActiveLayout is not null))
+            if (!(Main.CurrentWork.Layout is not null))
                 return;
 
             if (e.Data.TryGetData(typeof(MkDataObject).FullName, out MkDataObject quoteObject) &&
@@ -44,7 +44,7 @@ namespace Zenretia.Nest.Tools
                     PlaceDrop = (MkPlaceDrag)quoteObject;
                 }
 
-                PlaceDrop.Location = new Vector2d(Main.ActiveLayout.LaserLineCutterToMe, e.GetPosition((IInputElement)sender));
+                PlaceDrop.Location = new Vector2d(Main.CurrentWork.Layout.LaserLineCutterToMe, e.GetPosition((IInputElement)sender));
 
                 e.Effects = DragDropEffects.Move;
 
@@ -52,14 +52,14 @@ namespace Zenretia.Nest.Tools
 
                 PlaceDrop.IsInverse = Keyboard.IsKeyDown(Key.LeftAlt);
 
-                Main.ActiveLayout.TriggerUpdate();
+                Main.CurrentWork.Layout.TriggerUpdate();
             }
         }
 
         void IDragDropHandler.DragLeave(object sender, DragEventArgs e)
         {
             PlaceDrop = null;
-            Main.ActiveLayout.TriggerUpdate();
+            Main.CurrentWork.Layout.TriggerUpdate();
         }
 
         void IDragDropHandler.Drop(object sender, DragEventArgs e)
@@ -68,14 +68,14 @@ namespace Zenretia.Nest.Tools
             {
                 if (PlaceDrop is not null)
                 {
-                    if(Main.ActiveCard.RemovePlace is not null)
-                        Main.ActiveCard.RemovePlaceDo();
+                    if(Main.CurrentWork.Card.RemovePlace is not null)
+                        Main.CurrentWork.Card.RemovePlaceDo();
 
                     PlaceDrop = null;
                 }
             }
 
-            Main.ActiveLayout.TriggerUpdate();
+            Main.CurrentWork.Layout.TriggerUpdate();
         }
     }
 }

@@ -24,7 +24,7 @@ public abstract class MkTool(
 		public   ViewModels.WorkspaceViewModel    Workspace { get { return workspaceModel; } }
 	private  ViewModels.WorkspaceViewModel workspaceModel = work;
 
-		public Operations.UndoHistory History { get { return Workspace.Undo; } }
+		public Operations.UndoHistory History { get { return Workspace.History; } }
 
 		public    ViewModels.CardViewModel    Card { get { return Workspace.Card; } }
 		public   ViewModels.StackViewModel    Stack { get { return Workspace.Stack; } }

@@ -527,13 +527,13 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        if (Workspace.Nesting.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
+        if (Workspace.Nester.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
         {
             await PlaceCore(parts);
         }
         else
         {
-            await Workspace.Nesting.PlaceAsync(parts);
+            await Workspace.Nester.PlaceAsync(parts);
         }
     }
 
@@ -549,13 +549,13 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        if (Workspace.Nesting.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
+        if (Workspace.Nester.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
         {
             await PlaceCore(parts);
         }
         else
         {
-            await Workspace.Nesting.PlaceAsync(parts);
+            await Workspace.Nester.PlaceAsync(parts);
         }
     }
 
@@ -581,13 +581,13 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        if (Workspace.Nesting.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
+        if (Workspace.Nester.Settings.PlacePolicy == NestPlacePolicy.InsideOrOuside)
         {
             await PlaceCore(parts);
         }
         else
         {
-            await Workspace.Nesting.PlaceAsync(parts);
+            await Workspace.Nester.PlaceAsync(parts);
         }
     }
 

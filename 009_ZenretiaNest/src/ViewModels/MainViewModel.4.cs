@@ -220,7 +220,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             var controller3 = CurrentWork;
             if (controller3 is not null)
             {
-                var undo = controller3.UndoHistory;
+                var undo = controller3.History;
                 if (undo is not null) undo.Dispose();
             }
         }

@@ -153,7 +153,7 @@ public partial class NestingViewModel : ReactiveObject
             LayoutConfigurations.LayoutType);
         var g = WindowViewModel.Instance.CurrentWorkspaceViewModel as WorkspaceViewModel;
         if (g == null) return;
-        var l = g.LayoutViewModel;
+        var l = g.Layout;
         if (l == null) return;
         var m = l.MkMarker;
         if (m == null) return;

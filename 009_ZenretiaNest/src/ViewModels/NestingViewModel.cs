@@ -30,10 +30,10 @@ namespace Zenretia.Nest.ViewModels
         WorkspaceViewModel Workspace => workspaceViewModel;
 
         MkProject Project => Workspace.Project;
-        UndoHistory History => Main.History;
+        UndoHistory History => Workspace.History;
 
-        public StackViewModel Stack => Main.Stack;
-        public LayoutViewModel Layout => Main.Layout;
+        public StackViewModel Stack => Workspace.Stack;
+        public LayoutViewModel Layout => Workspace.Layout;
 
         /// <summary>
         /// 自動配置計算の処理中かどうか
@@ -59,12 +59,12 @@ namespace Zenretia.Nest.ViewModels
         /// <summary>
         /// ネスティングの計算開始可否判定条件（当インスタンスが利用中でない）
         /// </summary>
-        public IObservable<bool> CanStart => Workspace.NestingActivityTracker.WhenAnyValue(t => t.IsBusy)
+        public IObservable<bool> CanStart => Main.NestingActivity.WhenAnyValue(t => t.IsBusy)
             .CombineLatest(this.WhenAnyValue(x => x.IsNestingStopping), (b, i) => !b && !i);
 
         internal void BeginBusy ( bool approximateTime )
         {
-            Workspace.NestingActivityTracker.Start();
+            Main.NestingActivity.Enter();
             try
             {
                 IsBusy = true;
@@ -72,7 +72,7 @@ namespace Zenretia.Nest.ViewModels
             }
             catch
             {
-                Workspace.NestingActivityTracker.Stop();
+                Main.NestingActivity.Exit();
                 throw;
             }
         }
@@ -86,7 +86,7 @@ namespace Zenretia.Nest.ViewModels
             }
             finally
             {
-                Workspace.NestingActivityTracker.Stop();
+                Main.NestingActivity.Exit();
             }
         }
 
@@ -211,7 +211,7 @@ namespace Zenretia.Nest.ViewModels
                 WindowStartupLocation = WindowStartupLocation.CenterOwner
             };
             if (dlg.ShowDialog() != true) return;
-            if (Workspace.NestingActivityTracker.IsBusy) return;
+            if (Main.NestingActivity.IsBusy) return;
             if (Options.EngineType is NestingEngineType.Cad)
             {
                 LegacyStartCore(false);
@@ -236,7 +236,7 @@ namespace Zenretia.Nest.ViewModels
                 WindowStartupLocation = WindowStartupLocation.CenterOwner
             };
             if (dlg.ShowDialog() != true) return;
-            if (Workspace.NestingActivityTracker.IsBusy) return;
+            if (Main.NestingActivity.IsBusy) return;
             if (Options.EngineType is NestingEngineType.Cad)
             {
                 LegacyStartCore(true);

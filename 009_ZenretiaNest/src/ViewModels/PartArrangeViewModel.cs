@@ -24,7 +24,7 @@ public partial class PartArrangeViewModel : ClientViewModel
 
     public PartArrangeViewModel(MainViewModel main, WorkspaceViewModel workspace) : base(main)
     {
-        hasProject = this.WhenAnyValue(vm => vm.HasProject);
+        hasProject = main.HasProject;
         this.workspace = workspace;
     }
 

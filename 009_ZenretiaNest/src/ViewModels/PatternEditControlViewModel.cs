@@ -59,8 +59,8 @@ namespace Zenretia.Nest.ViewModels
             PieceInfos.AddRange(ll.Select(s => new PieceInfo(s.Item1, s.Item2, "")));
             SelectedPieceInfo = PieceInfos.First();
             SelectedPieceInfoList.AddRange([ SelectedPieceInfo ]);
-            PieceInfos.Where(q => q.Piece.PieceData.Quantity == 0).ForEach(q => q.Piece.PieceData.Quantity = 1);
-            PieceInfos.Where(q => q.Piece.CanFold).ForEach(q => q.Piece.PieceData.Fold = true);
+            PieceInfos.Where(q => q.Sample.PieceData.Quantity == 0).ForEach(q => q.Sample.PieceData.Quantity = 1);
+            PieceInfos.Where(q => q.Sample.CanFold).ForEach(q => q.Sample.PieceData.Fold = true);
 
             if (PieceInfos.All(q => string.IsNullOrEmpty(q.Material)))
             {
@@ -141,7 +141,7 @@ namespace Zenretia.Nest.ViewModels
             if (pieceInfo is null) return false;
             if (string.IsNullOrEmpty(newPieceName)) return false;
             var name = newPieceName;
-            var pieceList = PieceInfos.Where(q => q != pieceInfo).Select(q => q.Piece.PieceData.Name);
+            var pieceList = PieceInfos.Where(q => q != pieceInfo).Select(q => q.Sample.PieceData.Name);
             if (pieceList.Any(q => q == name))
             {
                 Notifier.ShowError(Resources.DuplicatedName, Settings.Default.NotificationLifetime);
@@ -155,12 +155,12 @@ namespace Zenretia.Nest.ViewModels
             var veiw = new List<List<CPiece>>();
             if(material is null)
             {
-                PieceInfos.ForEach(s => { s.Pieces.ForEach(p => CopyPiece(s, p)); veiw.Add([ s.Piece, .. s.Pieces ]); });
+                PieceInfos.ForEach(s => { s.Pieces.ForEach(p => CopyPiece(s, p)); veiw.Add([ s.Sample, .. s.Pieces ]); });
             }
             else
             {
                 var mat = new CMaterial(material);
-                PieceInfos.Where(q => q.Material == material).ForEach(s => { s.Piece.PieceData.Material = mat; s.Pieces.ForEach(p => CopyPiece(s, p)); veiw.Add([ s.Piece, .. s.Pieces ]); });
+                PieceInfos.Where(q => q.Material == material).ForEach(s => { s.Sample.PieceData.Material = mat; s.Pieces.ForEach(p => CopyPiece(s, p)); veiw.Add([ s.Sample, .. s.Pieces ]); });
             }
 
             return veiw;
@@ -168,7 +168,7 @@ namespace Zenretia.Nest.ViewModels
 
         private static void CopyPiece(PieceInfo source, CPiece target)
         {
-            var data = source.Piece.PieceData;
+            var data = source.Sample.PieceData;
             target.PieceData.Name = data.Name;
             target.PieceData.Material = data.Material;
             target.PieceData.Quantity = data.Quantity;
@@ -207,34 +207,34 @@ namespace Zenretia.Nest.ViewModels
         [ReactiveCommand]
         public void QuantityChanged(PieceInfo p)
         {
-            SelectedPieceInfoList.Where(q => q != p).ForEach(q => q.Piece.PieceData.Quantity = p.Piece.PieceData.Quantity);
-            CanNext = PieceInfos.Select(q => q.Piece.PieceData.Exclude).Any(q => q == false);
+            SelectedPieceInfoList.Where(q => q != p).ForEach(q => q.Sample.PieceData.Quantity = p.Sample.PieceData.Quantity);
+            CanNext = PieceInfos.Select(q => q.Sample.PieceData.Exclude).Any(q => q == false);
 
         }
 
         [ReactiveCommand]
         public void FlipChanged(PieceInfo p)
         {
-            SelectedPieceInfoList.Where(q => q != p).ForEach(s => s.Piece.PieceData.Flip = p.Piece.PieceData.Flip);
+            SelectedPieceInfoList.Where(q => q != p).ForEach(s => s.Sample.PieceData.Flip = p.Sample.PieceData.Flip);
         }
 
         [ReactiveCommand]
         public void FoldChanged(PieceInfo p)
         {
-            SelectedPieceInfoList.Where(q => q != p && q.Piece.CanFold).ForEach(s => s.Piece.PieceData.Fold = p.Piece.PieceData.Fold);
+            SelectedPieceInfoList.Where(q => q != p && q.Sample.CanFold).ForEach(s => s.Sample.PieceData.Fold = p.Sample.PieceData.Fold);
         }
 
         [ReactiveCommand]
         public void RotationChanged(PieceInfo p)
         {
-            SelectedPieceInfoList.Where(q => q != p).ForEach(s => s.Piece.PieceData.Rotation = p.Piece.PieceData.Rotation);
+            SelectedPieceInfoList.Where(q => q != p).ForEach(s => s.Sample.PieceData.Rotation = p.Sample.PieceData.Rotation);
         }
 
         [ReactiveCommand]
         public void ExcludeChanged(PieceInfo p)
         {
-            SelectedPieceInfoList.Where(q => q != p).ForEach(s => s.Piece.PieceData.Exclude = p.Piece.PieceData.Exclude);
-            CanNext = PieceInfos.Select(q => q.Piece.PieceData.Exclude).Any(q => q == false);
+            SelectedPieceInfoList.Where(q => q != p).ForEach(s => s.Sample.PieceData.Exclude = p.Sample.PieceData.Exclude);
+            CanNext = PieceInfos.Select(q => q.Sample.PieceData.Exclude).Any(q => q == false);
         }
         #endregion
     }

@@ -5,7 +5,7 @@ using static Zenretia.SkiaSharp.PixelBitmap;
 
 namespace Zenretia.Nest.ViewModels
 {
-    public class PieceInfo : ReactiveObject
+    public partial class PieceInfo : ReactiveObject
     {
         public CPiece Sample { get; }
         public List<CPiece> Pieces { get; }
@@ -13,10 +13,10 @@ namespace Zenretia.Nest.ViewModels
         public CPieceData OriginPST { get; set; }
 
         [Reactive]
-        public int TotalQuantity { get; set; }
+        public partial int TotalQuantity { get; set; }
 
         [Reactive]
-        public string Material { get; set; }
+        public partial string Material { get; set; }
 
         public PieceInfo(CPiece samplePiece, List<CPiece> pieces, string material = "")
         {
@@ -25,8 +25,8 @@ namespace Zenretia.Nest.ViewModels
             Thumbnail = Sample.Path!.ToBitmap().ToBitmapSource();
             Material = Sample.Material?.Name ?? material;
             this.WhenAnyValue(
-                x => x.Sample.PST!.Quantity,
-                x => x.Sample.PST!.Flip
+                x => x.Sample.PieceData.Quantity,
+                x => x.Sample.PieceData.Flip
             ).Subscribe(a => TotalQuantity = a.Item1 * (a.Item2 ? 2 : 1));
         }
     }

@@ -64,7 +64,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
         _layout = new LayoutViewModel(main, this, SystemParameters.VerticalScrollBarWidth);
         _nester = new NestingViewModel(main, this);
 
-        _hasProject = Main.HasProjectObservable;
+        _hasProject = Main.HasProject;
 
         _history = new UndoHistory(GetCurrentUndoContext, OnOperationExecuted);
 
