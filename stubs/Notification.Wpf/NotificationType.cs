@@ -4,4 +4,6 @@ namespace Notification.Core;
 public enum NotificationType
 {
     Information,
+    Warning,
+    Error,
 }
