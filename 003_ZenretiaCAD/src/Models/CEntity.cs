@@ -99,6 +99,12 @@ public abstract class CEntity : CObject, IDrawable
     [Browsable(false)]
     public CEntity? Parent { get; set; }
 
+    /// <summary>
+    /// Whether the entity was cloned reversed; clipping a piece of a section clears it.
+    /// </summary>
+    [Browsable(false)]
+    public bool ReverseCloned { get; set; }
+
     [Browsable(false)]
     public CDesign? OwnerDesign => design;
 

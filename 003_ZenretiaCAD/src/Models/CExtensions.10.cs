@@ -3,6 +3,7 @@ namespace Zenretia.CAD.Models
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using Zenretia.Geometrics;
     using Zenretia.Numerics;
     using NetTopologySuite.Geometries;
     using NetTopologySuite.Operation.Polygonize;
@@ -86,7 +87,7 @@ namespace Zenretia.CAD.Models
                         continue;
                     }
 
-                    var samples = (p0, p1).Subdivide(IntConstants.IntConstant(6)).ToList();
+                    var samples = (p0, p1).DividePoints(IntConstants.IntConstant(6)).ToList();
 
                     CObject entity = null;
 
@@ -98,7 +99,7 @@ namespace Zenretia.CAD.Models
 
                         // Open segments get the tighter tolerance; every other candidate, closed
                         // segments, circles and arcs, gets the looser one.
-                        if (item is CSegment segment && segment.IsOpen)
+                        if (item is CSegment segment && segment.IsOpen())
                         {
                             tolerance = IntConstants.DoubleConstant(2);
                         }
@@ -114,7 +115,7 @@ namespace Zenretia.CAD.Models
 
                             // A failed lookup or a missing nearest point rejects the candidate
                             // just as a distant sample does.
-                            if (!item.FindIntersection(sample, out Vector2d? nearest, out _, out _, false) || !nearest.HasValue)
+                            if (!item.GetNearest(sample, out Vector2d? nearest, out _, out _, false) || !nearest.HasValue)
                             {
                                 onItem = false;
 
@@ -144,7 +145,7 @@ namespace Zenretia.CAD.Models
                     if (null != entity)
                     {
                         // Candidates with no owning entity are ignored.
-                        var owner = entity.ToEntity();
+                        var owner = entity.TakeToEntity();
 
                         // Several segments of one path resolve to the same owner, so it is added
                         // once. The list keeps the order in which the outline first reaches each
@@ -161,7 +162,7 @@ namespace Zenretia.CAD.Models
                     return [];
                 }
 
-                var chains = matches.GetConnectedChains();
+                var chains = matches.GetGroup();
 
                 if (chains.Count == 0)
                 {
@@ -169,7 +170,7 @@ namespace Zenretia.CAD.Models
                 }
 
                 // A single closed chain returns the matches in walk order, not in chain order.
-                if (chains.Count == 1 && IsClosedChain(chains[0]))
+                if (chains.Count == 1 && chains[0].Item3)
                 {
                     return matches;
                 }
@@ -180,7 +181,7 @@ namespace Zenretia.CAD.Models
                 {
                     // Using <= means a later closed chain replaces an earlier one of equal size.
                     // The result is the largest closed chain, or empty when none is closed.
-                    if (IsClosedChain(chain) && result.Count <= chain.Item1.Count)
+                    if (chain.Item3 && result.Count <= chain.Item1.Count)
                     {
                         result = [.. chain.Item1.Cast<CEntity>()];
                     }
@@ -235,7 +236,7 @@ namespace Zenretia.CAD.Models
 
                 if (item is Arc arc)
                 {
-                    entities.Add(arc.ToPath());
+                    entities.Add(arc.ConvertPath());
                 }
             }
 
@@ -256,19 +257,18 @@ namespace Zenretia.CAD.Models
             {
                 var baseShape = bIndex
                     .ToPoints(IntConstants.DoubleConstant(8))
-                    .ToCoordinates()
+                    .ToCoordinate()
                     .ToList();
 
                 // Ensure line closure.
 
-                if (bIndex.Closed && baseShape[0] != baseShape[1])
+                if (bIndex.IsClosed && !baseShape[0].Equals2D(baseShape[^1]))
                 {
                     baseShape.Add(baseShape[0]);
                 }
 
-                var currentShape = baseShape
-                    .ToArray()
-                    .ToGeometry();
+                var currentShape = new LineString(baseShape
+                    .ToArray());
 
                 // Add throws if the same path instance appears twice in the list.
                 points.Add(bIndex, currentShape);
@@ -316,10 +316,9 @@ namespace Zenretia.CAD.Models
             {
                 geometry.Add
                 (
-                    entities[0]
+                    new LineString(entities[0]
                         .ToPoints(IntConstants.DoubleConstant(8))
-                        .ToCoordinates()
-                        .ToGeometry()
+                        .ToCoordinate())
                 );
             }
 
@@ -392,11 +391,11 @@ namespace Zenretia.CAD.Models
 
             foreach (var item in m)
             {
-                var point1 = item.Segments[0].Edges[0].Start;
+                var point1 = item.Segments[0].Edges[0].PrevVertex;
 
                 var segments = item.Segments;
                 var edges = segments[segments.Count - 1].Edges;
-                var point2 = edges[edges.Count - 1].End;
+                var point2 = edges[edges.Count - 1].NextVertex;
 
                 // Paths that lack an end vertex add no points and are left unmoved by the loop
                 // below.
@@ -454,20 +453,20 @@ namespace Zenretia.CAD.Models
             // End vertices are moved in place, and the same list that was passed in is returned.
             foreach (var item in m)
             {
-                var point1 = item.Segments[0].Edges[0].Start;
+                var point1 = item.Segments[0].Edges[0].PrevVertex;
 
                 if (point1 != null && paths.TryGetValue(point1.Position, out Vector2d value))
                 {
-                    point1.MoveTo(value);
+                    point1.Position = value;
                 }
 
                 var segments = item.Segments;
                 var edges = segments[segments.Count - 1].Edges;
-                var point2 = edges[edges.Count - 1].End;
+                var point2 = edges[edges.Count - 1].NextVertex;
 
                 if (point2 != null && paths.TryGetValue(point2.Position, out Vector2d value2))
                 {
-                    point2.MoveTo(value2);
+                    point2.Position = value2;
                 }
 
                 item.UpdateTag();

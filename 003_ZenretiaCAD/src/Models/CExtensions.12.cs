@@ -21,7 +21,7 @@ public static partial class CExtensions
 
             // Each section must yield a position, or the indexing below throws.
             List<CPosition> positionsList = section
-                .YieldPositions()
+                .Positions()
                 .ToList();
 
             positions.Add(
@@ -48,16 +48,16 @@ public static partial class CExtensions
         {
             // Sections may run either way; if the first section's start lies within 2 units of
             // either end of the second, it is a joint, so its other end is free.
-            if ((positions[0][0].AsVector() - positions[1][0].AsVector()).Length() <= 2
-                || (positions[0][0].AsVector() - positions[1][1].AsVector()).Length() <= 2)
+            if ((positions[0][0].AsVector() - positions[1][0].AsVector()).Length <= 2
+                || (positions[0][0].AsVector() - positions[1][1].AsVector()).Length <= 2)
             {
                 first = positions[0][1];
             }
 
             // Same for the last section: if its end touches the previous section, its start is the
             // free end.
-            if ((positions[positions.Count - 1][1].AsVector() - positions[positions.Count - 2][0].AsVector()).Length() <= 2
-                || (positions[positions.Count - 1][1].AsVector() - positions[positions.Count - 2][1].AsVector()).Length() <= 2)
+            if ((positions[positions.Count - 1][1].AsVector() - positions[positions.Count - 2][0].AsVector()).Length <= 2
+                || (positions[positions.Count - 1][1].AsVector() - positions[positions.Count - 2][1].AsVector()).Length <= 2)
             {
                 last = positions[positions.Count - 1][0];
             }
@@ -68,10 +68,10 @@ public static partial class CExtensions
         delta.Length = newPatternLength;
 
         Vector2d offset = first.AsVector() - last.AsVector();
-        delta.DeltaPoint = offset.Length();
-        // E.g. ends (0,0) and (3,4) give DeltaPoint 5, GradingX 3, GradingY 4.
-        delta.GradingX = Math.Abs(first.AsVector().X - last.AsVector().X);
-        delta.GradingY = Math.Abs(first.AsVector().Y - last.AsVector().Y);
+        delta.Distance = offset.Length;
+        // E.g. ends (0,0) and (3,4) give Distance 5, X 3, Y 4.
+        delta.X = Math.Abs(first.AsVector().X - last.AsVector().X);
+        delta.Y = Math.Abs(first.AsVector().Y - last.AsVector().Y);
         return delta;
     }
 }

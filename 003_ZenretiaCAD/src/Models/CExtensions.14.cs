@@ -24,14 +24,20 @@ namespace Zenretia.CAD.Models
             {
                 get
                 {
-                    // Entities whose Content is null add nothing. Each non-null Content is walked
-                    // through its own Descendents.
+                    // Each entity is yielded, then the entities it holds in turn.
                     foreach (var entity in o.Content)
-                        if (entity.Content is not null)
-                            foreach (var descendent in entity.Content.Descendents)
-                                yield return descendent;
+                    {
+                        yield return entity;
+                        foreach (var descendent in entity.Descendents)
+                            yield return descendent;
+                    }
                 }
             }
+            // The entities a piece or a symbol holds; other objects hold none.
+            public IEnumerable<CEntity> Content => o switch { CPiece piece => piece.Contents, CSymbol symbol => symbol.Entities, _ => [] };
+            // The object that holds this one: an entity's parent, the path of a segment or section,
+            // the segment of an edge or a vertex.
+            public CObject? Container => o switch { CEntity entity => entity.Parent, CSegment segment => segment.Path, CSection section => section.Path, CEdge edge => edge.Segment, CVertex vertex => vertex.Segment, _ => null };
         }
         extension(CObject o)
         {
@@ -59,7 +65,7 @@ namespace Zenretia.CAD.Models
                                 yield return item;
                         break;
                     case CPath path:
-                        foreach (var pathEdge in path.Edges)
+                        foreach (var pathEdge in path.Edges())
                             yield return pathEdge;
                         break;
                     case CSection section:
@@ -102,13 +108,13 @@ namespace Zenretia.CAD.Models
                         if (edge.Section is { } edgeSection)
                             yield return edgeSection;
                         break;
-                    case CPosition position:
-                        foreach (var positionSection in position.Sections)
-                            yield return positionSection;
-                        break;
                     case CVertex vertex:
                         foreach (var vertexSection in vertex.Sections)
                             yield return vertexSection;
+                        break;
+                    case CPosition position:
+                        foreach (var positionSection in position.Sections)
+                            yield return positionSection;
                         break;
                     default:
                         yield return o;
@@ -132,8 +138,8 @@ namespace Zenretia.CAD.Models
                     }
                     else if (item is CEntity entity)
                         yield return entity;
-                    else if (item is CSection section && section.Entity is not null)
-                        yield return section.Entity;
+                    else if (item is CSection section && section.Path is not null)
+                        yield return section.Path;
                     else if (item is CSegment segment && segment.Entity is not null)
                         yield return segment.Entity;
                     else if (item is CEdge edge && edge.Entity is not null)

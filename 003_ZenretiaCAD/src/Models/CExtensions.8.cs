@@ -9,6 +9,8 @@ using Zenretia.CAD.Models;
 
 public static partial class CExtensions
 {
+    static bool AEqual(Vector2d a, Vector2d b, double tolerance) => MathEx.EqualRef(a, b, tolerance);
+
     /// <summary>
     /// Splits the input into chains joined end to end within 0.01. Each tuple holds the pieces in
     /// chain order, a parallel flag per piece (true when it runs in its own start-to-end
@@ -30,15 +32,15 @@ public static partial class CExtensions
         {
             // Pieces, frames and anything shorter than 0.01 are dropped. Empty paths and segments,
             // and other types, are dropped further down.
-            if (!(get is CPiece) && !(get is CFrame) && !(get.Length < 0.01))
+            if (!(get is CPiece) && !(get is CFrame) && !(get.GetLength() < 0.01))
             {
                 var path = get as CPath;
                 if (path != null)
                 {
                     if (!path.IsEmpty)
                     {
-                        var firstPoint = path.Segments.First().Edges.First().Point.Project();
-                        var lastPoint = path.Segments.Last().Edges.Last().Point.Project();
+                        var firstPoint = path.Segments.First().Edges.First().Start!.Value;
+                        var lastPoint = path.Segments.Last().Edges.Last().End!.Value;
                         // A gap at or below 0.01 counts as closed, the same tolerance used for
                         // joining.
                         if (path.IsClosed || AEqual(firstPoint, lastPoint, 0.01))
@@ -60,8 +62,8 @@ public static partial class CExtensions
                     {
                         if (!segment.IsEmpty)
                         {
-                            var firstPoint = segment.Edges.First().Point.Project();
-                            var lastPoint = segment.Edges.Last().Point.Project();
+                            var firstPoint = segment.Edges.First().Start!.Value;
+                            var lastPoint = segment.Edges.Last().End!.Value;
                             if (segment.IsClosed || AEqual(firstPoint, lastPoint, 0.01))
                             {
                                 cobjects = new List<CObject> { segment };
@@ -113,7 +115,7 @@ public static partial class CExtensions
 
         // Longest open pieces come first and seed their chains. Lengths 10, 7, 4 make the 10 the
         // first seed.
-        var sortByDescLength = sSinglePathOrSegments.OrderByDescending(e => e.Length).ToList();
+        var sortByDescLength = sSinglePathOrSegments.OrderByDescending(e => e.GetLength()).ToList();
         sSinglePathOrSegments = sortByDescLength;
 
         while (sSinglePathOrSegments.Count > 0)
@@ -126,20 +128,20 @@ public static partial class CExtensions
             var path = entity as CPath;
             if (path != null)
             {
-                frontPoint = path.Segments[0].Edges[0].Point.Project();
+                frontPoint = path.Segments[0].Edges[0].Start!.Value;
                 var lists = path.Segments.Last().Edges;
                 var neew = lists[lists.Count - 1];
-                backPoint = neew.Point.Project();
+                backPoint = neew.End!.Value;
             }
             else
             {
                 var segment = entity as CSegment;
                 if (segment != null)
                 {
-                    frontPoint = segment.Edges.First().Point.Project();
+                    frontPoint = segment.Edges.First().Start!.Value;
                     var lists = segment.Edges;
                     var neew = lists[lists.Count - 1];
-                    backPoint = neew.Point.Project();
+                    backPoint = neew.End!.Value;
                 }
                 else
                 {
@@ -175,20 +177,20 @@ public static partial class CExtensions
                     var gg = get as CPath;
                     if (gg != null)
                     {
-                        pend = gg.Segments[0].Edges[0].Point.Project();
+                        pend = gg.Segments[0].Edges[0].Start!.Value;
                         var lists = gg.Segments.Last().Edges;
                         var pTemp = lists[lists.Count - 1];
-                        pTop = pTemp.Point.Project();
+                        pTop = pTemp.End!.Value;
                     }
                     else
                     {
                         var segment = get as CSegment;
                         if (segment != null)
                         {
-                            pend = segment.Edges.First().Point.Project();
+                            pend = segment.Edges.First().Start!.Value;
                             var lists = segment.Edges;
                             var pTemp = lists[lists.Count - 1];
-                            pTop = pTemp.Point.Project();
+                            pTop = pTemp.End!.Value;
                         }
                         else
                         {
@@ -292,12 +294,12 @@ public static partial class CExtensions
             if (item is CPath)
             {
                 var i = cobjects.First() as CPath;
-                frontPoint = i!.Segments[0].Edges[0].Point.Project();
+                frontPoint = i!.Segments[0].Edges[0].Start!.Value;
             }
             else if (item is CSegment)
             {
                 var i = cobjects.First() as CSegment;
-                frontPoint = i!.Edges.First().Point.Project();
+                frontPoint = i!.Edges.First().Start!.Value;
             }
             else if (item is Arc)
             {
@@ -311,12 +313,12 @@ public static partial class CExtensions
                 var cpart = cobjects.Last() as CPath;
                 var neew = cpart!.Segments.Last().Edges;
                 var pEnd = neew[neew.Count - 1];
-                backPoint = pEnd.Point.Project();
+                backPoint = pEnd.End!.Value;
             }
             else if (item2 is CSegment)
             {
                 var i = cobjects.Last() as CSegment;
-                backPoint = i!.Edges.Last().Point.Project();
+                backPoint = i!.Edges.Last().End!.Value;
             }
             else if (item2 is Arc)
             {
@@ -360,6 +362,6 @@ public static partial class CExtensions
     /// </summary>
     public static CEntity GetEntity(this List<CEntity> connectedEntities, List<bool> isStarts, bool isClosed = true)
     {
-        return connectedEntities.Cast<CObject>().ToList().CreateEntity(isStarts, isClosed);
+        return connectedEntities.Cast<CObject>().ToList().GetEntity(isStarts, isClosed);
     }
 }

@@ -16,12 +16,12 @@ namespace Zenretia.CAD.Models
 		public static CEntity GetEntity(this List<CObject> connectedObjects, List<bool> isStarts, bool isClosed = true)
 		{
 			int max = connectedObjects.Count;
-			if (!max.Boolean())
+			if (max == 0)
 				return null;
 
 			// With no direction flags, every object keeps its stored direction. The caller's list
 			// is filled in place, one true per object.
-			if (!isStarts.Boolean())
+			if (isStarts.Count == 0)
 			{
 				for (int i = 0; i < max; i += 1)
 					isStarts.Add(true);
@@ -35,31 +35,31 @@ namespace Zenretia.CAD.Models
 				{
 					var resultPolyline = polyline.GetEntity(false);
 					if (!isClosed)
-						resultPolyline.IsClosed = false;
+						resultPolyline.SetClosed(false);
 
 					return resultPolyline;
 				}
 				else if (segment is CSegment line)
 				{
-					var linePolyline = new CPath(line.GetEntity(false, null));
-					if (line.Drawing != null)
+					var linePolyline = new CPath(line.Clone(false, null));
+					if (line.Path != null)
 					{
-						linePolyline.FrontArrowSize = line.Drawing.FrontArrowSize;
-						linePolyline.FrontArrowAngle = line.Drawing.FrontArrowAngle;
-						linePolyline.FrontArrowSymbol = line.Drawing.FrontArrowSymbol;
-						linePolyline.BackArrowSize = line.Drawing.BackArrowSize;
-						linePolyline.BackArrowAngle = line.Drawing.BackArrowAngle;
-						linePolyline.BackArrowSymbol = line.Drawing.BackArrowSymbol;
+						linePolyline.FrontArrowSize = line.Path.FrontArrowSize;
+						linePolyline.FrontArrowAngle = line.Path.FrontArrowAngle;
+						linePolyline.FrontArrowSymbol = line.Path.FrontArrowSymbol;
+						linePolyline.BackArrowSize = line.Path.BackArrowSize;
+						linePolyline.BackArrowAngle = line.Path.BackArrowAngle;
+						linePolyline.BackArrowSymbol = line.Path.BackArrowSymbol;
 					}
 					if (!isClosed)
-						linePolyline.IsClosed = false;
+						linePolyline.SetClosed(false);
 
 					linePolyline.UpdateArrowSymbols();
 					return linePolyline;
 				}
 				else if (segment is CCircle circle)
 				{
-					return circle.GetEntity(false);
+					return circle.Clone(false);
 				}
 				else if (segment is Arc arc)
 				{
@@ -97,7 +97,7 @@ namespace Zenretia.CAD.Models
 					}
 					else
 					{
-						return arc.GetEntity(false);
+						return arc.Clone(false);
 					}
 				}
 			}
@@ -115,7 +115,7 @@ namespace Zenretia.CAD.Models
 					{
 						// The reversed copy is flipped as well. An object that cannot be reversed
 						// is left out of the outline.
-						var reversed = connectedObject.GetReversed(false);
+						var reversed = connectedObject.Clone(false);
 						if (reversed == null)
 							continue;
 
@@ -125,11 +125,11 @@ namespace Zenretia.CAD.Models
 						}
 						else if (reversed is CSegment reversedLine)
 						{
-							reversedLine.Flip();
+							reversedLine.Reverse();
 						}
 						else if (reversed is Arc reversedArc)
 						{
-							reversedArc.Flip();
+							reversedArc.Reverse();
 						}
 
 						connectedObject = reversed;
@@ -147,7 +147,7 @@ namespace Zenretia.CAD.Models
 					}
 					else if (connectedObject is Arc arc)
 					{
-						cores = arc.GetPoints().ToList();
+						cores = arc.GetFlattenPoints().ToList();
 					}
 
 					if (vertices.Count > 0)
@@ -157,7 +157,7 @@ namespace Zenretia.CAD.Models
 						for (int j = 0; j < vertices.Count - 1; j += 1)
 						{
 							var v = vertices[j];
-							var item = new Tuple<Vector2d, bool, CVertex, CNotch>(Vector2d.CreateFrom(v), AInnerHullExtensions.IsConcave(v), v, v as CNotch);
+							var item = new Tuple<Vector2d, bool, CVertex, CNotch>(v.Position, v.IsControl, v, v as CNotch);
 							// At a joint the previous object's end notch would be lost with its
 							// skipped vertex, so it moves onto this start vertex unless that is
 							// already a notch.
@@ -167,7 +167,7 @@ namespace Zenretia.CAD.Models
 								{
 									var lastVertexNotch = lastVertex as CNotch;
 									if (lastVertexNotch != null)
-										item = new Tuple<Vector2d, bool, CVertex, CNotch>(Vector2d.CreateFrom(v), AInnerHullExtensions.IsConcave(v), v, lastVertexNotch);
+										item = new Tuple<Vector2d, bool, CVertex, CNotch>(v.Position, v.IsControl, v, lastVertexNotch);
 								}
 							}
 
@@ -210,7 +210,7 @@ namespace Zenretia.CAD.Models
 					{
 						if (lastVertex != null)
 						{
-							var item = new Tuple<Vector2d, bool, CVertex, CNotch>(Vector2d.CreateFrom(lastVertex), AInnerHullExtensions.IsConcave(lastVertex), lastVertex, lastVertex as CNotch);
+							var item = new Tuple<Vector2d, bool, CVertex, CNotch>(lastVertex.Position, lastVertex.IsControl, lastVertex, lastVertex as CNotch);
 							entities.Add(item);
 						}
 						else if (lastCore != null)
@@ -252,10 +252,10 @@ namespace Zenretia.CAD.Models
 					{
 						var segments = resultPolyline.Segments;
 						var edgeCollection = segments[segments.Count - 1].Edges;
-						previousVertex = edgeCollection[edgeCollection.Count - 1].End;
+						previousVertex = edgeCollection[edgeCollection.Count - 1].NextVertex;
 						if (previousVertex == null)
 						{
-							previousVertex = resultPolyline.Segments[0].Edges[0].Start;
+							previousVertex = resultPolyline.Segments[0].Edges[0].PrevVertex;
 						}
 
 						if (previousVertex != null)
@@ -272,17 +272,17 @@ namespace Zenretia.CAD.Models
 					var beforeVertex = item.Item2;
 					if (beforeVertex != null)
 					{
-						vertex.SetNextVertex(beforeVertex);
+						vertex.CopyPattern(beforeVertex);
 						// A notch is linked only when the end vertex is not itself a notch, and
 						// always after the source vertex.
 						if (!(vertex is CNotch) && notch != null)
 						{
-							vertex.SetNextVertex(notch);
+							vertex.ToNotch(notch);
 						}
 					}
 					else if (notch != null)
 					{
-						vertex.SetNextVertex(notch);
+						vertex.ToNotch(notch);
 					}
 				}
 
@@ -291,7 +291,7 @@ namespace Zenretia.CAD.Models
 
 				var closed = entities[entities.Count - 1].Item2;
 				if (isClosed)
-					resultPolyline.IsClosed = closed;
+					resultPolyline.SetClosed(closed);
 
 				resultPolyline.UpdateVertices();
 				return resultPolyline;
@@ -384,15 +384,15 @@ namespace Zenretia.CAD.Models
 			{
 				if (entity is CPath path)
 				{
-					var startVertex = path.Segments[0].Edges[0].Start;
+					var startVertex = path.Segments[0].Edges[0].PrevVertex;
 					var segments = path.Segments;
 					var edgeCollection = segments[segments.Count - 1].Edges;
-					var endVertex = edgeCollection[edgeCollection.Count - 1].End;
+					var endVertex = edgeCollection[edgeCollection.Count - 1].NextVertex;
 					// A path whose start or end vertex is null goes into neither list.
 					if (startVertex != null && endVertex != null)
 					{
 						// An open path whose ends meet within 1e-4 still counts as closed.
-						if (!path.IsClosed && !MathEx.EqualRef(Vector2d.CreateFrom(startVertex), Vector2d.CreateFrom(endVertex), 1.0E-4))
+						if (!path.IsClosed && !MathEx.EqualRef(startVertex.Position, endVertex.Position, 1.0E-4))
 							openEntities.Add(path);
 						else
 							resultEntities.Add(path);
@@ -413,7 +413,7 @@ namespace Zenretia.CAD.Models
 
 			foreach (var entity in resultEntities)
 			{
-				IEnumerable<Vector2d> vertices = entity.GetCores();
+				IEnumerable<Vector2d> vertices = entity.GetFlattenPoints();
 
 				bool isContained = true;
 				foreach (var openEntity in openEntities)
@@ -422,7 +422,7 @@ namespace Zenretia.CAD.Models
 					if (openEntity is CPath pathToCompare)
 						verticesToCompare = pathToCompare.GetCores();
 					else if (openEntity is Arc arcToCompare)
-						verticesToCompare = arcToCompare.GetPoints();
+						verticesToCompare = arcToCompare.GetFlattenPoints();
 					else
 						continue;
 
@@ -442,9 +442,9 @@ namespace Zenretia.CAD.Models
 						if (resultEntity is CPath pathToCompare)
 							verticesToCompare = pathToCompare.GetCores();
 						else if (resultEntity is CCircle circleToCompare)
-							verticesToCompare = circleToCompare.GetCores();
+							verticesToCompare = circleToCompare.GetFlattenPoints();
 						else if (resultEntity is Arc arcToCompare)
-							verticesToCompare = arcToCompare.GetPoints();
+							verticesToCompare = arcToCompare.GetFlattenPoints();
 						else
 							continue;
 
@@ -461,6 +461,33 @@ namespace Zenretia.CAD.Models
 			}
 
 			return null;
+		}
+
+		/// <summary>
+		/// Adds the point to the outline being built: the first point is held as a one-point line,
+		/// the second turns it into a path, and later points extend the path (CPath.Add).
+		/// </summary>
+		static void GetEntity(this Vector2d point, ref CPath resultPolyline, ref CSegment resultLine, bool isControl, bool allowTheSamePoint)
+		{
+			if (resultPolyline != null)
+				resultPolyline.Add(point, false, isControl, allowTheSamePoint);
+			else if (resultLine?.Edges[0].PrevVertex is { } first)
+				resultPolyline = new CPath(resultLine = CSegment.CreateLine(first.Position, point));
+			else
+				resultLine = new CSegment(new[] { new CVertex(point) });
+		}
+
+		/// <summary>
+		/// Whether every point lies within offsetDistance of the closed outline through the boundary
+		/// points.
+		/// </summary>
+		public static bool IsSameBoundary(IEnumerable<Vector2d> boundary, IEnumerable<Vector2d> points, double offsetDistance)
+		{
+			var ring = boundary.ToList();
+			if (ring.Count < 2)
+				return false;
+			var edges = ring.Zip(ring.Skip(1).Append(ring[0])).ToList();
+			return points.All(p => edges.Any(e => p.IsNearest(e.First, e.Second, offsetDistance)));
 		}
 	}
 }

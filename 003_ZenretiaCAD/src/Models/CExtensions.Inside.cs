@@ -7,6 +7,7 @@ using NetTopologySuite.Operation.Buffer;
 using NetTopologySuite.Operation.OverlayNG;
 using Topten.RichTextKit;
 using Zenretia.CAD.Models;
+using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models
@@ -60,12 +61,12 @@ namespace Zenretia.CAD.Models
                     }
                 }
 
-                if (entity.Style.PathType == CPathType.Line) {
-                    entity.Style = CStyle.Default.Clone();
+                if (entity is CPath { Style.PathType: CPathType.Line } linePath) {
+                    linePath.Style = new CStyle();
                 }
 
                 // A null or empty result from ApplyBoundaryPath adds nothing.
-                if (ApplyBoundaryPath(boundaryPath, entity, out outEntities) is not { Count: > 0 } candidate) {
+                if (GetInside(boundaryPath, entity, out outEntities) is not { Count: > 0 } candidate) {
                     continue;
                 }
 
@@ -115,10 +116,10 @@ namespace Zenretia.CAD.Models
                     }
                 }
 
-                if (entity.Style.PathType == CPathType.Line) {
-                    entity.Style = CStyle.Default.Clone();
+                if (entity is CPath { Style.PathType: CPathType.Line } linePath) {
+                    linePath.Style = new CStyle();
                 }
-                else if (entity.Style.PathType == CPathType.Section) {
+                else if (entity is CPath { Style.PathType: CPathType.Section }) {
                     if (entity is CPath p) {
                         // Section-style paths are closed before clipping. If Close returns null,
                         // the entity is skipped.
@@ -129,7 +130,7 @@ namespace Zenretia.CAD.Models
                     }
                 }
 
-                if (ApplyBoundaryPath(boundaryPath, entity, out outEntities, sampleIndex) is not { Count: > 0 } candidate) {
+                if (GetInside(boundaryPath, entity, out outEntities, sampleIndex) is not { Count: > 0 } candidate) {
                     continue;
                 }
 
@@ -180,9 +181,9 @@ namespace Zenretia.CAD.Models
 
                 if (points.Count() > 0) {
                     if (points.Count() == 1 && entityPath.IsCircle() is false) {
-                        Vector2d start = entityPath.Segments.First().Edges[0].S.ToArray();
+                        Vector2d start = entityPath.Segments.First().Edges[0].Start!.Value;
                         var sEdge = entityPath.Segments[entityPath.Segments.Count - 1].Edges;
-                        Vector2d end = sEdge[sEdge.Count - 1].E.ToArray();
+                        Vector2d end = sEdge[sEdge.Count - 1].End!.Value;
                         // A single crossing within 0.1 of either end of an open path only touches
                         // it, so the path is kept whole instead of being cut.
                         if (points.First().Equals(start, 0.1)
@@ -191,12 +192,12 @@ namespace Zenretia.CAD.Models
                         }
                         else {
                             temps = CLine.Cut(entityPath.Clone(false), points, false);
-                            CGeoUtil.Split(entityPath, points, temps.Cast<CPath>().ToList(), sampleIndex);
+                            entityPath.UpdateGRules(points, temps.Cast<CPath>().ToList(), sampleIndex);
                         }
                     }
                     else {
                         temps = CLine.Cut(entityPath.Clone(false), points, false);
-                        CGeoUtil.Split(entityPath, points, temps.Cast<CPath>().ToList(), sampleIndex);
+                        entityPath.UpdateGRules(points, temps.Cast<CPath>().ToList(), sampleIndex);
 
                         List<CEntity> splits = [];
                         foreach (var endd in temps) {
@@ -208,9 +209,9 @@ namespace Zenretia.CAD.Models
                                 continue;
                             }
 
-                            var start = endp.Segments.First().Edges[0].S.ToArray();
+                            var start = endp.Segments.First().Edges[0].Start!.Value;
                             var sEdge = endp.Segments[endp.Segments.Count - 1].Edges;
-                            var end = sEdge[sEdge.Count - 1].E.ToArray();
+                            var end = sEdge[sEdge.Count - 1].End!.Value;
                             // The chord midpoint of a cut piece is tested. A piece whose midpoint
                             // lies within 2.0 of a location found on the boundary is taken to run
                             // along the boundary and is removed from both lists. For example,
@@ -237,10 +238,10 @@ namespace Zenretia.CAD.Models
             }
             else if (entity is CText cText) {
                 // Text and symbols use their own routines, which also replace outsideEntities.
-                return boundPath.GetInsideText(cText, out outsideEntities);
+                return boundPath.GetInside(cText, out outsideEntities);
             }
             else if (entity is CSymbol cell) {
-                return boundPath.GetInsideCell(cell, out outsideEntities);
+                return boundPath.GetInside(cell, out outsideEntities);
             }
             else {
                 var points = boundPath.IsOverlap(entity, true);
@@ -250,7 +251,7 @@ namespace Zenretia.CAD.Models
                         temps.Add(entity);
                     }
                     else {
-                        temps = CGeoUtil.Split(entity, points).Cast<CEntity>().ToList();
+                        temps = entity.Divide(points).Cast<CEntity>().ToList();
                     }
                 }
                 else {
@@ -264,7 +265,7 @@ namespace Zenretia.CAD.Models
                     // being sorted by IsInsidePoints.
                     temp.CommonType = entity.CommonType;
                     temp.Color = entity.Color;
-                    temp.Style = entity.Style;
+                    if (temp is CPath tempPath && entity is CPath entityStylePath) tempPath.Style = entityStylePath.Style;
                     temp.LineType = entity.LineType;
 
                     if (boundPath.IsInsidePoints(temp)) {
@@ -285,9 +286,9 @@ namespace Zenretia.CAD.Models
                 var ents = entity.ToPoints().ToList();
                 if (entity is CPath path) {
                     if (path.IsValid()) {
-                        Vector2d start = path.Segments.First().Edges[0].S.ToArray();
+                        Vector2d start = path.Segments.First().Edges[0].Start!.Value;
                         var sEdge = path.Segments[path.Segments.Count - 1].Edges;
-                        Vector2d end = sEdge[sEdge.Count - 1].E.ToArray();
+                        Vector2d end = sEdge[sEdge.Count - 1].End!.Value;
                         // For a valid path, the midpoint of its start and end is also checked,
                         // which adds a point between the two ends.
                         ents.Add(new Vector2d((start.X + end.X) / 2, (start.Y + end.Y) / 2));
@@ -352,7 +353,7 @@ namespace Zenretia.CAD.Models
 
             foreach (var vertex in vertices)
             {
-                if (pathPoints.IsPointInPolygon(vertex))
+                if (Geom2D.IsPointInPolygon(vertex, pathPoints.ToArray()))
                 {
                     entities.Add(text);
                     return entities;
@@ -390,11 +391,11 @@ namespace Zenretia.CAD.Models
             }
 
             var pathPoints = boundPath.GetFlattenPoints(IntConstants.DoubleConstant(8)).ToList();
-            var vertices = symbol.GetVertices().ToList();
+            var vertices = symbol.GetBoundPoints().ToList();
 
             foreach (var vertex in vertices)
             {
-                if (pathPoints.IsPointInPolygon(vertex))
+                if (Geom2D.IsPointInPolygon(vertex, pathPoints.ToArray()))
                 {
                     entities.Add(symbol);
                     return entities;

@@ -281,7 +281,7 @@ public partial class CSegment
     /// With no edges this returns false, so such a segment counts as neither open nor closed by
     /// these checks.
     /// </summary>
-    bool IsOpen()
+    internal bool IsOpen()
     {
         if (EdgeCollection.Count == 0)
         {

@@ -1,8 +1,6 @@
 using SkiaSharp;
 using Zenretia.CAD.Models;
-using DxfEntityUtils = Zenretia.Dxf.Util.EntityUtils;
 using Zenretia.Geometrics;
-using SkiaEmulator = Zenretia.Compat.Compat_SkiaSharp.SkiaEmulator;
 using Zenretia.CAD.Models.Utils;
 
 namespace Zenretia.CAD.Models.Utils {
@@ -13,23 +11,23 @@ namespace Zenretia.CAD.Models.Utils {
             foreach (CEntity i in entities) {
                 switch (i) {
                     case CPath path:
-                        if (path.PathType == CPath.ShapeType.P) {
-                            foreach (CNotch k in path.Notches) {
-                                CPath newPath = DxfEntityUtils.NotchToPath(k);
+                        if (path.PathType == CPathType.Path) {
+                            foreach (CNotch k in path.Notches()) {
+                                CPath newPath = CPath.CreatePolyline(k.GetFlattenPoints());
                                 r.Add(newPath);
                             }
-                            path.Notches = [];
+                            path.DeleteNotch();
                         }
                         r.Add(path);
                         break;
                     case CCircle circle:
-                        r.Add(DxfEntityUtils.EntToPath(circle));
+                        r.Add(circle.ConvertPath());
                         break;
                     case Arc arc:
-                        r.Add(DxfEntityUtils.EntToPath(arc));
+                        r.Add(arc.ConvertPath());
                         break;
                     case CConic pconic:
-                        r.Add(DxfEntityUtils.EntToPath(pconic));
+                        r.Add(pconic.ConvertPath());
                         break;
                     case CSymbol symbol:
                         List<CEntity> cs = symbol.Entities.ToList();
@@ -38,7 +36,7 @@ namespace Zenretia.CAD.Models.Utils {
                     case CText text:
                         if (!string.IsNullOrWhiteSpace(text.Text)) {
                             p = FontHelper.Text2Path(text.Text, text.Bound, (int)text.Height, text.Angle);
-                            r.Add(ForAcad2.ToPath(p));
+                            r.AddRange(p.ToCPathes());
                         }
                         break;
                     default:

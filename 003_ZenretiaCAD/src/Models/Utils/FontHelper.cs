@@ -1,6 +1,5 @@
 using SkiaSharp;
 using Zenretia.Geometrics;
-using SkiaEmulator = Zenretia.Compat.Compat_SkiaSharp.SkiaEmulator;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -50,13 +49,13 @@ namespace Zenretia.CAD.Models.Utils {
             float strokeWidth = 4;
             double _verticalScale = 0.96;
             SKPath skPath = MultiLineText2Path(skFont, skFontPaint, text, true);
-            var skPathBound = skPath.GetBounds();
+            var skPathBound = skPath.Bounds;
             SKMatrix factor = SKMatrix.CreateScale((float)(strokeWidth / skFont.Typeface.UnitsPerEm), (float)(-1.0 / skFont.Typeface.UnitsPerEm * _verticalScale));
             skPath.Transform(factor);
-            skPathBound = skPath.GetBounds();
+            skPathBound = skPath.Bounds;
             SKMatrix angle_matrix = SKMatrix.CreateRotationDegrees((float)angle, skPathBound.MidX, skPathBound.MidY);
             skPath.Transform(angle_matrix);
-            skPathBound = skPath.GetBounds();
+            skPathBound = skPath.Bounds;
             float xOffset = (float)(bound.Left - (skPathBound.Left + skPathBound.Width / 2.0));
             float yOffset = (float)(bound.Top - (skPathBound.Top + skPathBound.Height / 2.0));
             SKMatrix offsetMatrix = SKMatrix.CreateTranslation(xOffset, yOffset);
@@ -71,7 +70,7 @@ namespace Zenretia.CAD.Models.Utils {
             }
             SKFontMetrics fontMetrics = skFont.Metrics;
             float followLine = -(fontMetrics.Descent - fontMetrics.Ascent);   //CAD的后一行距离前一行的垂直距离
-            using SKPathBuilder path = SKPath.CreateBuilder();
+            using SKPathBuilder path = new SKPathBuilder();
             for (int j = 0; j < lines.Length; j++) {
                 using SKPath p = SingleLineText2Path(skFont, skFontPaint, lines[j], rightSideUp);
                 SKMatrix vertical_matrix = SKMatrix.CreateTranslation(0, j * followLine);
@@ -83,13 +82,13 @@ namespace Zenretia.CAD.Models.Utils {
 
         private static SKPath SingleLineText2Path(SKFont skfont, SKPaint skFontPaint, string text, bool rightSideUp) {
             if (string.IsNullOrWhiteSpace(text)) {
-                using SKPathBuilder skgp1 = SKPath.CreateBuilder();
+                using SKPathBuilder skgp1 = new SKPathBuilder();
                 return skgp1.Detach();
             }
 
-            using SKPath p = SkiaEmulator.GetTextPath(skfont, text, SKPoint.Empty);
+            using SKPath p = skfont.GetTextPath(text, SKPoint.Empty);
 
-            using SKPathBuilder path = SKPath.CreateBuilder();
+            using SKPathBuilder path = new SKPathBuilder();
             // Get an iterator for the text path.
             using var iter = p.CreateRawIterator();
 
