@@ -54,6 +54,16 @@ public abstract class CEntity : CObject, IDrawable
     [Display(Name = "Common Type", Order = 47)]
     public CCommonType CommonType { get => commonType; set => SetProperty(ref commonType, value); }
 
+    /// <summary>How the entity is drawn; a path's path type follows the path.</summary>
+    [Browsable(false)]
+    public virtual CStyle Style { get; set; } = new();
+
+    /// <summary>
+    /// Whether the entity is a copy made reversed from its source.
+    /// </summary>
+    [Browsable(false)]
+    public bool ReverseCloned { get; set; }
+
     [Browsable(false)]
     public bool Visible => IsVisible;
 
@@ -61,8 +71,6 @@ public abstract class CEntity : CObject, IDrawable
     public bool Locked => IsLocked;
 
     public CLayer TakeLayer() => Layer;
-
-    public CLayerType GetLayerType() => Layer?.Type ?? default;
 
     [Browsable(false)]
     public int LayerIndex => LayerID;
@@ -99,18 +107,10 @@ public abstract class CEntity : CObject, IDrawable
     [Browsable(false)]
     public CEntity? Parent { get; set; }
 
-    /// <summary>
-    /// Whether the entity was cloned reversed; clipping a piece of a section clears it.
-    /// </summary>
-    [Browsable(false)]
-    public bool ReverseCloned { get; set; }
-
     [Browsable(false)]
     public CDesign? OwnerDesign => design;
 
     public void SetDesign(CDesign? owner) => design = owner;
-
-    public CEntity ToEntity() => this;
 
     /// <summary>
     /// An entity of an excluded piece is left out with it.

@@ -7,7 +7,6 @@ using NetTopologySuite.Operation.Buffer;
 using NetTopologySuite.Operation.OverlayNG;
 using Topten.RichTextKit;
 using Zenretia.CAD.Models;
-using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
 namespace Zenretia.CAD.Models
@@ -61,12 +60,12 @@ namespace Zenretia.CAD.Models
                     }
                 }
 
-                if (entity is CPath { Style.PathType: CPathType.Line } linePath) {
-                    linePath.Style = new CStyle();
+                if (entity.Style.PathType == CPathType.Line) {
+                    entity.Style = CStyle.Default.Clone();
                 }
 
                 // A null or empty result from ApplyBoundaryPath adds nothing.
-                if (GetInside(boundaryPath, entity, out outEntities) is not { Count: > 0 } candidate) {
+                if (boundaryPath.GetInside(entity, out outEntities) is not { Count: > 0 } candidate) {
                     continue;
                 }
 
@@ -116,10 +115,10 @@ namespace Zenretia.CAD.Models
                     }
                 }
 
-                if (entity is CPath { Style.PathType: CPathType.Line } linePath) {
-                    linePath.Style = new CStyle();
+                if (entity.Style.PathType == CPathType.Line) {
+                    entity.Style = CStyle.Default.Clone();
                 }
-                else if (entity is CPath { Style.PathType: CPathType.Section }) {
+                else if (entity.Style.PathType == CPathType.Section) {
                     if (entity is CPath p) {
                         // Section-style paths are closed before clipping. If Close returns null,
                         // the entity is skipped.
@@ -130,7 +129,7 @@ namespace Zenretia.CAD.Models
                     }
                 }
 
-                if (GetInside(boundaryPath, entity, out outEntities, sampleIndex) is not { Count: > 0 } candidate) {
+                if (boundaryPath.GetInside(entity, out outEntities, sampleIndex) is not { Count: > 0 } candidate) {
                     continue;
                 }
 
@@ -181,9 +180,9 @@ namespace Zenretia.CAD.Models
 
                 if (points.Count() > 0) {
                     if (points.Count() == 1 && entityPath.IsCircle() is false) {
-                        Vector2d start = entityPath.Segments.First().Edges[0].Start!.Value;
+                        Vector2d start = entityPath.Segments.First().Edges[0].Start.Value;
                         var sEdge = entityPath.Segments[entityPath.Segments.Count - 1].Edges;
-                        Vector2d end = sEdge[sEdge.Count - 1].End!.Value;
+                        Vector2d end = sEdge[sEdge.Count - 1].End.Value;
                         // A single crossing within 0.1 of either end of an open path only touches
                         // it, so the path is kept whole instead of being cut.
                         if (points.First().Equals(start, 0.1)
@@ -192,12 +191,12 @@ namespace Zenretia.CAD.Models
                         }
                         else {
                             temps = CLine.Cut(entityPath.Clone(false), points, false);
-                            entityPath.UpdateGRules(points, temps.Cast<CPath>().ToList(), sampleIndex);
+                            CGeoUtil.Split(entityPath, points, temps.Cast<CPath>().ToList(), sampleIndex);
                         }
                     }
                     else {
                         temps = CLine.Cut(entityPath.Clone(false), points, false);
-                        entityPath.UpdateGRules(points, temps.Cast<CPath>().ToList(), sampleIndex);
+                        CGeoUtil.Split(entityPath, points, temps.Cast<CPath>().ToList(), sampleIndex);
 
                         List<CEntity> splits = [];
                         foreach (var endd in temps) {
@@ -209,9 +208,9 @@ namespace Zenretia.CAD.Models
                                 continue;
                             }
 
-                            var start = endp.Segments.First().Edges[0].Start!.Value;
+                            var start = endp.Segments.First().Edges[0].Start.Value;
                             var sEdge = endp.Segments[endp.Segments.Count - 1].Edges;
-                            var end = sEdge[sEdge.Count - 1].End!.Value;
+                            var end = sEdge[sEdge.Count - 1].End.Value;
                             // The chord midpoint of a cut piece is tested. A piece whose midpoint
                             // lies within 2.0 of a location found on the boundary is taken to run
                             // along the boundary and is removed from both lists. For example,
@@ -265,7 +264,7 @@ namespace Zenretia.CAD.Models
                     // being sorted by IsInsidePoints.
                     temp.CommonType = entity.CommonType;
                     temp.Color = entity.Color;
-                    if (temp is CPath tempPath && entity is CPath entityStylePath) tempPath.Style = entityStylePath.Style;
+                    temp.Style = entity.Style;
                     temp.LineType = entity.LineType;
 
                     if (boundPath.IsInsidePoints(temp)) {
@@ -286,9 +285,9 @@ namespace Zenretia.CAD.Models
                 var ents = entity.ToPoints().ToList();
                 if (entity is CPath path) {
                     if (path.IsValid()) {
-                        Vector2d start = path.Segments.First().Edges[0].Start!.Value;
+                        Vector2d start = path.Segments.First().Edges[0].Start.Value;
                         var sEdge = path.Segments[path.Segments.Count - 1].Edges;
-                        Vector2d end = sEdge[sEdge.Count - 1].End!.Value;
+                        Vector2d end = sEdge[sEdge.Count - 1].End.Value;
                         // For a valid path, the midpoint of its start and end is also checked,
                         // which adds a point between the two ends.
                         ents.Add(new Vector2d((start.X + end.X) / 2, (start.Y + end.Y) / 2));
@@ -353,7 +352,7 @@ namespace Zenretia.CAD.Models
 
             foreach (var vertex in vertices)
             {
-                if (Geom2D.IsPointInPolygon(vertex, pathPoints.ToArray()))
+                if (pathPoints.ContainsPoint(vertex))
                 {
                     entities.Add(text);
                     return entities;
@@ -395,7 +394,7 @@ namespace Zenretia.CAD.Models
 
             foreach (var vertex in vertices)
             {
-                if (Geom2D.IsPointInPolygon(vertex, pathPoints.ToArray()))
+                if (pathPoints.ContainsPoint(vertex))
                 {
                     entities.Add(symbol);
                     return entities;
@@ -410,6 +409,29 @@ namespace Zenretia.CAD.Models
 
             outsideEntities.Add(symbol);
             return entities;
+        }
+    }
+
+    /// <summary>Geometry steps of the clipping above.</summary>
+    public static class CGeoUtil
+    {
+        /// <summary>
+        /// The pieces cut from source at points take, at each cut point, the grading rules source
+        /// has there for the sample size sampleIndex; without a sample size nothing changes.
+        /// </summary>
+        public static void Split(CPath source, List<Vector2d> points, List<CPath> pieces, int sampleIndex = -1)
+        {
+            var gRules = source.GetPositionToGRules(points, sampleIndex);
+            foreach (var vertex in pieces.SelectMany(p => p.Vertices()))
+            {
+                foreach (var (point, rules) in gRules)
+                {
+                    if (vertex.Position.Equals(point, CGConstants.EPSILON_2X))
+                    {
+                        vertex.GRules = rules.Select(r => (CGRule)r.Clone()).ToList();
+                    }
+                }
+            }
         }
     }
 }

@@ -43,6 +43,9 @@ public class CPiece : CEntity
     [Browsable(false)]
     public CCollection<CEntity> Children => entities;
 
+    [Browsable(false)]
+    public CCollection<CEntity> Paths => entities;
+
     /// <summary>
     /// Adds the entities the piece does not hold yet.
     /// </summary>
@@ -70,10 +73,10 @@ public class CPiece : CEntity
     {
         if (e.OldItems is not null)
         {
+            // An entity taken out keeps its piece, so the design can tell which piece it left and
+            // put it back there when the removal is undone.
             foreach (CEntity entity in e.OldItems)
             {
-                if (entity.Piece == this)
-                    entity.Piece = null;
                 if (entity.Parent == this)
                     entity.Parent = null;
             }
@@ -102,6 +105,9 @@ public class CPiece : CEntity
 
     [Browsable(false)]
     public CPieceData Info => pieceData;
+
+    [Browsable(false)]
+    public CPieceData Order => pieceData;
 
     public CPieceData Pack() => pieceData;
 
@@ -159,6 +165,14 @@ public class CPiece : CEntity
 
     public CPath? GetOuterPath() => OutlinePath;
 
+    public CPath? OuterPath() => OutlinePath;
+
+    /// <summary>
+    /// The outline as the shape of the piece.
+    /// </summary>
+    [Browsable(false)]
+    public CPath? Geometry => OutlinePath;
+
     /// <summary>
     /// The seam line inside the seam allowance.
     /// </summary>
@@ -182,6 +196,12 @@ public class CPiece : CEntity
 
     [Browsable(false)]
     public CPath? GrainLine => Grainline;
+
+    [Browsable(false)]
+    public CPath? Grain => Grainline;
+
+    [Browsable(false)]
+    public bool HasSewLine => SewLine is not null;
 
     [Browsable(false)]
     public bool Closed => OutlinePath?.IsClosed == true;

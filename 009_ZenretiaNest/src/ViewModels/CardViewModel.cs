@@ -195,50 +195,50 @@ public class CardViewModel : PartArrangeViewModel {
 
     private CanvasViewModel MakeCanvasViewModel() {
         var canvas = new CanvasViewModel(false);
-        canvas.Element.PreviewMouseMove += (o, e) => { MkMouse.SetCanvas(Main, Canvas); };
-        canvas.Element.PreviewQueryCursor += (o, e) => {
+        canvas.CanvasElement.PreviewMouseMove += (o, e) => { MkMouse.SetCanvas(Main, Canvas); };
+        canvas.CanvasElement.PreviewQueryCursor += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewQueryCursor(o, e);
         };
-        canvas.Element.PreviewMouseWheel += (o, e) => {
+        canvas.CanvasElement.PreviewMouseWheel += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewMouseWheel(o, e);
         };
-        canvas.Element.MouseLeave += (o, e) => {
+        canvas.CanvasElement.MouseLeave += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnMouseLeave(o, e);
         };
-        canvas.Element.PreviewMouseDown += (o, e) => {
+        canvas.CanvasElement.PreviewMouseDown += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewMouseDown(o, e);
         };
-        canvas.Element.PreviewMouseMove += (o, e) => {
+        canvas.CanvasElement.PreviewMouseMove += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewMouseMove(o, e);
         };
-        canvas.Element.PreviewMouseUp += (o, e) => {
+        canvas.CanvasElement.PreviewMouseUp += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewMouseUp(o, e);
         };
-        canvas.HorizontalView.PreviewKeyDown += (o, e) => {
+        canvas.KeyInput.PreviewKeyDown += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewKeyDown(o, e);
         };
-        canvas.HorizontalView.PreviewKeyUp += (o, e) => {
+        canvas.KeyInput.PreviewKeyUp += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
             tool.OnPreviewKeyUp(o, e);
         };
         canvas.PaintSurface += (o, e) => PaintSurface(e);
-        canvas.ManiplationHandler.ManipulationStarting += (o, e) => e.Mode = ManipulationModes.Scale | ManipulationModes.Translate;
-        canvas.ManiplationHandler.ManipulationDelta += ProcessManipulate;
+        canvas.Maniplation.ManiplationStarting += (o, e) => e.Mode = ManipulationModes.Scale | ManipulationModes.Translate;
+        canvas.Maniplation.ManiplationDelta += ProcessManipulate;
         return canvas;
     }
 
@@ -358,7 +358,7 @@ public class CardViewModel : PartArrangeViewModel {
         var itemFont = Painter.CardSizeFont;
         var ellipsisWidth = FontService.MeasureText(itemFont, CalligraphyExtension.ToFonts(itemFont, _EllipsisText), Painter.CardTextForeground);
         using (new SKAutoCanvasRestore(canvas)) {
-            var matrix = Canvas.Transform.Matrix.ToSKMatrix();
+            var matrix = Canvas.Zoom.MatrixToView.ToSKMatrix();
             canvas.SetMatrix(matrix);
             var visibleTop = (float)ScrollBar.Value;
             var visibleBottom = (float)(visibleTop + Canvas.ActualSize.Height);
@@ -455,7 +455,7 @@ public class CardViewModel : PartArrangeViewModel {
         return null;
     }
 
-    public void ScrollToValue(double pos) => Canvas.Transform.ScrollToPoint(new(0, pos), new(0, 0));
+    public void ScrollToValue(double pos) => Canvas.Zoom.Pan(new(0, pos), new(0, 0));
 
     internal bool ClampScrollOffset() {
         if (ActiveItem is null) {
@@ -807,14 +807,14 @@ public class CardViewModel : PartArrangeViewModel {
 
     private void ProcessManipulate(object? sender, ManipulationDeltaEventArgs e) {
         if (Canvas is null) return;
-        var matrix = Canvas.Transform.Matrix;
+        var matrix = Canvas.Zoom.MatrixToView;
         var delta = e.DeltaManipulation;
         var scale = delta.Scale;
         var translation = new Vector2d(delta.Translation);
         var origin = new Vector2d(e.ManipulationOrigin);
         matrix = matrix.PreConcat(Matrix3x2d.CreateScale(scale.X, scale.Y, origin));
         matrix = matrix.PreConcat(Matrix3x2d.CreateTranslation(translation));
-        Canvas.Transform.Matrix = matrix;
+        Canvas.Zoom.Update(matrix);
         e.Handled = true;
     }
 }

@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -14,6 +15,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 {
     #region Commands
 
+    [ReactiveCommand]
     private async Task<bool> NewProject(bool force)
     {
         if (!force && !ConfirmCloseProject())

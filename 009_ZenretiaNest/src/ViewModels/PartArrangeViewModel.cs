@@ -6,7 +6,7 @@ using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.ViewModels;
 
-public class PartArrangeViewModel : ClientViewModel
+public partial class PartArrangeViewModel : ClientViewModel
 {
     private readonly IObservable<bool> hasProject;
     private readonly WorkspaceViewModel workspace;
@@ -19,13 +19,16 @@ public class PartArrangeViewModel : ClientViewModel
     public override MkMarker? Marker => Workspace?.Marker;
     public override Nest.Operations.UndoHistory? History => Workspace?.History;
 
+    /// <summary>Whether this view of the parts is the one the workspace shows.</summary>
+    [Reactive] public partial bool IsActive { get; set; }
+
     public PartArrangeViewModel(MainViewModel main, WorkspaceViewModel workspace) : base(main)
     {
         hasProject = this.WhenAnyValue(vm => vm.HasProject);
         this.workspace = workspace;
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     internal virtual void SelectAll()
     {
         var marker = Marker;
@@ -33,7 +36,7 @@ public class PartArrangeViewModel : ClientViewModel
         marker.Selected.AddRange(marker.Locator().Select(d => d.Model));
     }
 
-    [ReactiveCommand(CommandName = "hasProject")]
+    [ReactiveCommand(CanExecute = "hasProject")]
     internal virtual void UnselectAll()
     {
         var marker = Marker;
