@@ -136,7 +136,7 @@ public class LayoutDragDrop : IDragDropHandler
                 if (modifier == ModifierKeys.None)
                 {
                     var assignedParts =
-                        Marker.Selection.Where(x =>
+                        Marker.PlaceSelection.Where(x =>
                             x.IsSelectable);
                     var list = assignedParts.ToList();
                     if (list.Count < 1) return;
@@ -169,7 +169,7 @@ public class LayoutDragDrop : IDragDropHandler
             var point = PlaceDrag.Location;
             if (point.HasValue)
             {
-                renderer.DrawParts(canvas, Marker.Selection.Where(x => !x.IsHole()), PlaceDrag.Location.Value);
+                renderer.DrawParts(canvas, Marker.PlaceSelection.Where(x => !x.IsHole()), PlaceDrag.Location.Value);
                 if (PlaceDrag.IsRotate())
                 {
                     SKPaint paint = MkPainter.Line(SKColors.Black, 0f);

@@ -372,7 +372,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         }
         Vector2d canvasSize = ((System.Windows.Point)Canvas.ActualSize).ToVector2d();
         double length = Math.Min(Marker.Length, Marker.Fabric.Start + _scrollbarWidth);
-        BoundsD bounds = new(0, 0, length, Marker.Fabric.Width);
+        BoundsD bounds = new(0, 0, length, Marker.Width);
         Vector2d center = bounds.Center;
         System.Windows.Size size = Canvas.ActualSize;
         double height = Math.Max(1.0, size.Height - 40.0);
@@ -497,7 +497,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
     internal override void SelectAll()
     {
-        Marker.Selection.SelectAll();
+        Marker.PlaceSelection.SelectAll();
         Canvas.Invalidate();
     }
 
@@ -507,7 +507,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
     internal override void UnselectAll()
     {
-        Marker.Selection.Clear();
+        Marker.PlaceSelection.Clear();
         Canvas.Invalidate();
     }
 
@@ -637,7 +637,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     void ApplyNestProfile(NestProfile profile)
     {
-        Marker.Selection.Clear();
+        Marker.PlaceSelection.Clear();
         if (History.Execute(c => c.AddPlace(Marker, profile.Places(), true), false))
         {
             profile.Places.ForEach(c => c.Part.IsSelected = true);
@@ -656,7 +656,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        var parts = Marker.Selection.Where(c => !c.IsLocked).ToList();
+        var parts = Marker.PlaceSelection.Where(c => !c.IsLocked).ToList();
         if (parts.Count == 0)
         {
             return;
@@ -720,7 +720,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        Marker.Selection.Clear();
+        Marker.PlaceSelection.Clear();
 
         var items = Marker.Parts.ToList();
         var placements = new List<(MkPart Part, Point64 Point)>();
@@ -774,7 +774,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
     internal void MovePart(MkPart part, Vector2d point)
     {
-        Marker.Selection.Clear();
+        Marker.PlaceSelection.Clear();
         var movedPart = MkShape.GetSelectedOrAllParts(Marker, MkShape.CreateParts(part), null, 1, false).FirstOrDefault();
         if (movedPart is null)
         {
@@ -797,15 +797,15 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        if (!Marker.Selection.Any())
+        if (!Marker.PlaceSelection.Any())
         {
             return;
         }
 
-        var parts = Marker.Selection.Where(c => !c.IsLocked);
+        var parts = Marker.PlaceSelection.Where(c => !c.IsLocked);
         if (History.Execute(c => c.RotatePlace(parts, Magnetic), false))
         {
-            foreach (var item in Marker.Selection)
+            foreach (var item in Marker.PlaceSelection)
             {
                 item.IsSelected = true;
             }
@@ -820,7 +820,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        var selected = Marker.Selection.Where(c => c.IsMovable).ToList();
+        var selected = Marker.PlaceSelection.Where(c => c.IsMovable).ToList();
         if (selected.Count == 0)
         {
             return;
@@ -849,7 +849,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
     public bool MoveSlight(double dx, double dy)
     {
-        var part = Marker.Selection.FirstOrDefault();
+        var part = Marker.PlaceSelection.FirstOrDefault();
         if (part is null)
         {
             return false;
@@ -936,7 +936,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        var parts = Marker.Selection.ToList();
+        var parts = Marker.PlaceSelection.ToList();
 
         if (parts.Count < 2)
         {
@@ -958,7 +958,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        var parts = Marker.Selection.ToList();
+        var parts = Marker.PlaceSelection.ToList();
 
         if (parts.Count == 0)
         {
@@ -1017,12 +1017,12 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
     IEnumerable<IMemento> LockMementos(UndoContext context)
     {
-        return context.SetPlaceLock(Marker.Selection, true);
+        return context.SetPlaceLock(Marker.PlaceSelection, true);
     }
 
     IEnumerable<IMemento> UnlockMementos(UndoContext context)
     {
-        return context.SetPlaceLock(Marker.Selection, false);
+        return context.SetPlaceLock(Marker.PlaceSelection, false);
     }
     #endregion
 }

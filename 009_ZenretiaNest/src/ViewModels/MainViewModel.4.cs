@@ -60,28 +60,28 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         StatusBar.MarkerLength = marker is not null ? MkMarker.UnitToLengthString(marker.Length, (DisplayUnit)marker.LengthDisplayUnit) : null;
 
-        if (marker is not null && marker.Sheet.Width != 0)
+        if (marker is not null && marker.Width != 0)
         {
-            StatusBar.MarkerWidth = MkMarker.UnitToLengthString(marker.Sheet.Width, (DisplayUnit)marker.WidthDisplayUnit);
+            StatusBar.MarkerWidth = MkMarker.UnitToLengthString(marker.Width, (DisplayUnit)marker.WidthDisplayUnit);
         }
         else
         {
             StatusBar.MarkerWidth = null;
         }
 
-        StatusBar.PlaceCount = marker is null ? null : marker.PlacedParts.Count();
+        StatusBar.PlaceCount = marker is null ? null : marker.Places.Count();
 
-        CurrentWork.Project.NestingResult.SheetLength = marker is not null ? marker.Sheet.Length : 0;
+        CurrentWork.Project.NestingResult.SheetLength = marker is not null ? marker.Length : 0;
 
-        CurrentWork.Project.NestingResult.SheetWidth = marker is not null ? marker.Sheet.Width : 0;
+        CurrentWork.Project.NestingResult.SheetWidth = marker is not null ? marker.Width : 0;
 
-        CurrentWork.Project.NestingResult.PlacedPlaceCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartSelectable);
+        CurrentWork.Project.NestingResult.PlacedPlaceCount = marker is null ? 0 : marker.Places.Count(IsPartSelectable);
 
         CurrentWork.Project.NestingResult.UnplacedPlaceCount = marker is null ? 0 : marker.Parts.Where(IsPartVisible).Sum(GetPartCount);
 
-        CurrentWork.Project.NestingResult.ResultPlaceCount = marker is null ? 0 : marker.PlacedParts.Count(IsPartRemovable);
+        CurrentWork.Project.NestingResult.ResultPlaceCount = marker is null ? 0 : marker.Places.Count(IsPartRemovable);
 
-        if (marker is null || marker.PlacedParts.Count() == 0)
+        if (marker is null || marker.Places.Count() == 0)
         {
             CurrentWork.Project.NestingResult.WorkingTime = TimeSpan.Zero;
             CurrentWork.Project.NestingResult.重複した組数 = 0;

@@ -41,8 +41,8 @@ namespace Zenretia.Nest.ViewModels
          List<MkPart> resultParts = new();
          if (forceRebuild)
          {
-            if (marker.PlacedParts.Count == 0) return;
-            if (!ConfirmOverwrite(marker.PlacedParts)) return;
+            if (marker.Places.Count == 0) return;
+            if (!ConfirmOverwrite(marker.Places)) return;
 
             foreach (var part in marker.Parts.Where(DelegateCache.Instance.IsPartAvailableFlag))
                part.IsFixed = false;
