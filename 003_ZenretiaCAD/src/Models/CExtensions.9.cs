@@ -113,8 +113,8 @@ namespace Zenretia.CAD.Models
 					var connectedObject = connectedObjects[i];
 					if (!isStarts[i])
 					{
-						// The reversed copy is flipped as well. An object that cannot be reversed
-						// is left out of the outline.
+						// A copy is taken and reversed. An object that cannot be copied is left out
+						// of the outline.
 						var reversed = connectedObject.Clone(false);
 						if (reversed == null)
 							continue;
