@@ -46,7 +46,7 @@ public class MkLayoutTool : MkTool
                 return;
             }
 
-            if (Keyboard.IsKeyDown(Key.Space) || this.PressedButton == MouseButton.Middle)
+            if (Keyboard.IsKeyDown(Key.Space) || this.ActiveButton == MouseButton.Middle)
             {
                 e.Cursor = MkCanvasCursor.Panning;
                 e.Handled = true;
@@ -164,8 +164,8 @@ public class MkLayoutTool : MkTool
 
         // Panning wins over every selection rule: middle button, or left button while Space is
         // held.
-        if (this.PressedButton == MouseButton.Middle ||
-            (Keyboard.IsKeyDown(Key.Space) && this.PressedButton == MouseButton.Left))
+        if (this.ActiveButton == MouseButton.Middle ||
+            (Keyboard.IsKeyDown(Key.Space) && this.ActiveButton == MouseButton.Left))
         {
             this.IsPanning = true;
             Mouse.UpdateCursor();
@@ -174,7 +174,7 @@ public class MkLayoutTool : MkTool
 
         if (e.ClickCount == 1)
         {
-            if (this.PressedButton == MouseButton.Left)
+            if (this.ActiveButton == MouseButton.Left)
             {
                 if (modifiers == ModifierKeys.None)
                 {
@@ -190,7 +190,7 @@ public class MkLayoutTool : MkTool
                 }
             }
 
-            if (this.PressedButton == MouseButton.Left)
+            if (this.ActiveButton == MouseButton.Left)
             {
                 if (modifiers == ModifierKeys.None)
                 {
@@ -219,7 +219,7 @@ public class MkLayoutTool : MkTool
 
             // Control-click on empty space runs PartsInSheet only when editing is allowed and at
             // least one selected part is movable.
-            if (this.PressedButton == MouseButton.Left && modifiers == ModifierKeys.Control)
+            if (this.ActiveButton == MouseButton.Left && modifiers == ModifierKeys.Control)
             {
                 if (this.CanEdit())
                 {
@@ -232,7 +232,7 @@ public class MkLayoutTool : MkTool
                     }
                 }
             }
-            else if (this.PressedButton == MouseButton.Left && modifiers == ModifierKeys.Shift)
+            else if (this.ActiveButton == MouseButton.Left && modifiers == ModifierKeys.Shift)
             {
                 // Shift-click toggles the part or its group. Shift on empty space falls through,
                 // so a drag there builds an additive box.
@@ -291,7 +291,7 @@ public class MkLayoutTool : MkTool
             return;
         }
 
-        if (this.PressedButton == MouseButton.Left)
+        if (this.ActiveButton == MouseButton.Left)
         {
             if (this.HitPlace != null)
             {
@@ -311,7 +311,7 @@ public class MkLayoutTool : MkTool
 
         // A box is drawn only when the press began on empty space. It is rebuilt on each move from
         // the press point to the current point.
-        if (this.PressedButton == MouseButton.Left)
+        if (this.ActiveButton == MouseButton.Left)
         {
             if (this.HitPlace == null)
             {

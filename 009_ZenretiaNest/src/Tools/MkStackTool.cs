@@ -116,7 +116,7 @@ namespace Zenretia.Nest.Tools
                 return;
             }
 
-            MouseButton? button = this.PressedButton;
+            MouseButton? button = this.ActiveButton;
             // Space with the left button pans instead of selecting.
             if (button == MouseButton.Middle || button == MouseButton.Left && Keyboard.IsKeyDown(Key.Space))
             {
@@ -173,7 +173,7 @@ namespace Zenretia.Nest.Tools
         {
             if (this.IsPanning)
             {
-                MouseButton? button = this.PressedButton;
+                MouseButton? button = this.ActiveButton;
                 if (button != MouseButton.Middle && button != MouseButton.Left)
                     return;
 
@@ -192,7 +192,7 @@ namespace Zenretia.Nest.Tools
                 return;
             }
 
-            if (this.CanEdit() && this.PressedButton == MouseButton.Left && this.HitPart != null && this.HitPart.IsSelected && this.HitPart.IsMovable)
+            if (this.CanEdit() && this.ActiveButton == MouseButton.Left && this.HitPart != null && this.HitPart.IsSelected && this.HitPart.IsMovable)
             {
                 // The hit part comes first, followed by the other selected movable parts.
                 // IsDraggedAlong leaves the hit part out so it is not listed twice.

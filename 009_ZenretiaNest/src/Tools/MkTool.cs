@@ -12,9 +12,9 @@ public abstract class MkTool(
 
 	/////
 
-	public System.Windows.Input.MouseButton? ActiveButton { get { return Canvas.Input.ActiveButton; } }
-	public        System.Nullable<Numerics.Vector2d>  PointPressed { get { return Canvas.Input.PointPressed; } }
-	public        System.Nullable<Numerics.Vector2d>  PointCurrent { get { return Canvas.Input.PointCurrent; } }
+	public System.Windows.Input.MouseButton? ActiveButton { get { return Canvas.MouseInput.ActiveButton; } }
+	public        System.Nullable<Numerics.Vector2d>  PointPressed { get { return Canvas.MouseStatus.DownPositionInView; } }
+	public        System.Nullable<Numerics.Vector2d>  PointCurrent { get { return Canvas.MouseStatus.MousePositionInView; } }
 
 	/////
 

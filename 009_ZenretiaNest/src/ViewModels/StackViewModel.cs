@@ -257,7 +257,7 @@ public partial class StackViewModel : PartArrangeViewModel
 
     private void SelectBySize(MkSize size)
     {
-        foreach (var part in Model.Parts)
+        foreach (var part in Marker.Parts)
         {
             if (ReferenceEquals(part.Size, size))
             {
@@ -297,17 +297,17 @@ public partial class StackViewModel : PartArrangeViewModel
         List<MkPart> parts;
         int lastCount;
 
-        if (Model is null || Model.Parts.Count == 0)
+        if (Marker is null || Marker.Parts.Count == 0)
         {
             Parts = [];
             return;
         }
 
-        var sizeCounts = Model.SizeBundles.Items.Keys.Select(static (size, index) => (size, index))
+        var sizeCounts = Marker.SizeBundle.Items.Keys.Select(static (size, index) => (size, index))
             .ToDictionary(static it => it.Item1, static it => it.Item2);
         lastCount = -1;
 
-        parts = Model.Parts.Where(it => Model.SizeBundles[it.Size].Quantity > 0)
+        parts = Marker.Parts.Where(it => Marker.SizeBundle[it.Size].Quantity > 0)
             .OrderBy(it => sizeCounts.TryGetValue(it.Size, out var index) ? index : lastCount--)
             .ToList();
 
@@ -321,12 +321,12 @@ public partial class StackViewModel : PartArrangeViewModel
     {
         HashSet<MkPart> visibleSet;
         var outers = new List<MkPart>();
-        if (Model is null)
+        if (Marker is null)
         {
             return outers;
         }
 
-        visibleSet = new HashSet<MkPart>(Model.PlacedParts);
+        visibleSet = new HashSet<MkPart>(Marker.PlacedParts);
         foreach (var group in Parts.GroupBy(static it => (it.Source, it.HasPriority)))
         {
             var part = @group.Key.Item1;
@@ -386,12 +386,12 @@ public partial class StackViewModel : PartArrangeViewModel
             return;
         }
 
-        if (Model is null)
+        if (Marker is null)
         {
             return;
         }
 
-        if (Model.Parts.Count == 0)
+        if (Marker.Parts.Count == 0)
         {
             return;
         }
