@@ -177,12 +177,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <param name="refresh">是否刷新</param>
     void AddWorkspace(MkMarker marker, bool refresh)
     {
-        var work = GetWork(marker);
+        var work = new WorkspaceViewModel(this, marker);
         work.ChangeMaker(refresh);
-        work.View.IsOpen = true;
-        Layout.Documents.Add(work.View);
-        dockDocuments.AddRange(new[] { work.View });
-        documentWorkspaces.Add(work.View, work);
+        work.DockingItem.IsOpen = true;
+        DockSite.DocumentItems.Add(work.DockingItem);
+        dockDocuments.AddRange(new[] { work.DockingItem });
+        documentWorkspaces.Add(work.DockingItem, work);
         Project.OpenMarkers.Add(marker);
     }
     /// <summary>
@@ -191,7 +191,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <param name="work"></param>
     public void RemoveDocument(WorkspaceViewModel work)
     {
-        if (documentWorkspaces.ContainsKey(work.View) is false)
+        if (documentWorkspaces.ContainsKey(work.DockingItem) is false)
         {
             return;
         }
@@ -202,9 +202,10 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             return;
         }
 
-        work.View.IsOpen = true;
-        _ = dockDocuments.Remove(work.View);
-        _ = documentWorkspaces.Remove(work.View);
+        work.DockingItem.IsOpen = false;
+        _ = dockDocuments.Remove(work.DockingItem);
+        _ = DockSite.DocumentItems.Remove(work.DockingItem);
+        _ = documentWorkspaces.Remove(work.DockingItem);
         Project?.Markers.Remove(work.Marker);
     }
     /// <summary>

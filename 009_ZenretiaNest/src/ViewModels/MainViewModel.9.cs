@@ -51,7 +51,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
                 continue;
             }
 
-            CreateWorkspace(m, true);
+            AddWorkspace(m, true);
             if (!isAnyCreated)
             {
                 isAnyCreated = true;
