@@ -281,12 +281,12 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         canvas.Clear(SKColors.Transparent);
         using var save = new SKAutoCanvasRestore(canvas);
         canvas.SetMatrix(Canvas.Zoom.MatrixToView.ToSKMatrix());
-        MkPainter.Paint_Background(canvas);
-        MkPainter.Paint_Fabric(canvas, Marker.Width, Marker.Offset);
+        MkPainter.DrawBackground(canvas);
+        MkPainter.DrawBackground(canvas, Marker.Width, Marker.Margin);
         MkPainter.Paint_BeforeMarker(canvas, Marker);
         if (SessionContext.Current.ShowGrid)
         {
-            MkPainter.Paint_Grid(canvas, Marker);
+            MkPainter.DrawGrid(canvas, Marker);
         }
         if (Canvas.Zoom.Scale > SessionContext.Current.DetailMagnification)
         {
@@ -300,7 +300,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             }
             if (SessionContext.Current.ShowLength)
             {
-                MkPainter.Paint_Length(canvas, Marker);
+                MkPainter.DrawLength(canvas, Marker);
             }
             if (SessionContext.Current.ShowWeightOfPattern)
             {
@@ -320,7 +320,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             }
             MkPainter.Paint_MarkerText(canvas, Marker);
         }
-        MkPainter.Paint_Parts(canvas, Marker);
+        MkPainter.DrawPlaces(canvas, Marker);
         MkPainter.Paint_AfterMarker(canvas, Marker);
         MoveTool?.Paint(canvas);
         DragDrop.Paint(canvas);
