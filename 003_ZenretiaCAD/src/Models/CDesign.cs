@@ -557,4 +557,70 @@ public partial class CDesign : CObject
         CDesign.FindCurveCandidates2(runs, path, maxDeviation);
         return runs;
     }
+
+    #region Design file
+
+    /// <summary>
+    /// Opens a design file: a DXF of AAMA/ASTM layers, each block one piece of one size. Its boundary,
+    /// sew, grain, internal and cut-out lines become the paths of the piece; null when it is no DXF.
+    /// </summary>
+    public static CDesign? Load(string path)
+    {
+        Zenretia.Dxf.DxfDocument doc;
+        try
+        {
+            using var reader = new System.IO.StreamReader(path);
+            doc = new Zenretia.Dxf.DxfDocument(reader);
+        }
+        catch (Zenretia.Dxf.DxfException)
+        {
+            return null;
+        }
+
+        var design = new CDesign(new CStyleData(doc));
+        foreach (var block in doc.BlocksSection.DxfBlockss.Values)
+        {
+            var paths = new List<CEntity>();
+            foreach (var entity in block.Entities)
+            {
+                if (entity.Points.Count < 2 || LayerTypeOf(entity.Layer) is not CLayerType type)
+                    continue;
+                var points = entity.Points.Select(p => new Vector2d(p.X, p.Y)).ToList();
+                if (entity.Closed && points[0] != points[^1])
+                    points.Add(points[0]);
+                paths.Add(new CPath(CSegment.Create(points, entity.Closed))
+                {
+                    Layer = new CLayer(SkiaSharp.SKColors.Black, SkiaSharp.SKColors.White) { Type = type, LayerName = entity.Layer },
+                });
+            }
+            design.Pieces.Add(new CPiece(new CPieceData(block) { Size = block.Size }, paths));
+        }
+        return design;
+    }
+
+    private static CLayerType? LayerTypeOf(string layer) => layer switch
+    {
+        Zenretia.Dxf.DxfAstmLayers.Boundary => CLayerType.Boundary,
+        Zenretia.Dxf.DxfAstmLayers.Sewline => CLayerType.Sew,
+        Zenretia.Dxf.DxfAstmLayers.GrainLine => CLayerType.Grain,
+        Zenretia.Dxf.DxfAstmLayers.Internal => CLayerType.InternalLine,
+        Zenretia.Dxf.DxfAstmLayers.InternalCutouts => CLayerType.InternalCut,
+        Zenretia.Dxf.DxfAstmLayers.Mirror => CLayerType.Mirror,
+        _ => null,
+    };
+
+    /// <summary>
+    /// The pieces grouped by name: each group's piece of the sample size (else its first) with the
+    /// piece's other sizes.
+    /// </summary>
+    public IEnumerable<(CPiece, List<CPiece>)> GetDisjointPieces()
+    {
+        foreach (var group in pieces.GroupBy(p => p.Name))
+        {
+            var first = group.FirstOrDefault(p => p.Info.Size == styleData.SampleSize) ?? group.First();
+            yield return (first, group.Where(p => p != first).ToList());
+        }
+    }
+
+    #endregion
 }

@@ -75,6 +75,17 @@ namespace Zenretia.CAD.Models
             set => SetProperty(ref _fold, value);
         }
         private bool _fold;
+
+        /// <summary> Represents whether the piece is cut enlarged to its size on the material. </summary>
+        [Category("Piece System Text")]
+        [Display(Order = 105)]
+        [Editable(false)]
+        public bool ScaleToMaterial
+        {
+            get => _scaleToMaterial;
+            set => SetProperty(ref _scaleToMaterial, value);
+        }
+        private bool _scaleToMaterial;
         #endregion Properites for Batch Print
 
         #region Properties for Table
@@ -202,6 +213,7 @@ namespace Zenretia.CAD.Models
                 Flip = Flip,
                 Tilt = Tilt,
                 Fold = Fold,
+                ScaleToMaterial = ScaleToMaterial,
                 Material = Material?.Clone(),
                 Category = Category, 
                 SizeList = SizeList,

@@ -181,15 +181,15 @@ public partial class HpglExporter
 
     private CPath GetGarmentShape(CPiece piece)
     {
-        List<CEntity> sorted = piece.GetSortedEntities();
+        List<CEntity> sorted = piece.Entities.ToList();
         List<CEntity> entities = sorted.Where(e => e is not CBitmap).ToList();
         CPath shape;
 
-        if (piece.HasSeamAllowance)
+        if (piece.HasSewLine)
         {
-            if (!piece.GetSortedEntities().Any(e => e.Layer.Type == CLayerType.Cut))
+            if (!piece.Entities.Any(e => e.Layer.Type == CLayerType.Cut))
             {
-                shape = piece.ActualGeometricRect;
+                shape = piece.SewLine!;
                 entities.RemoveAll(e => e.Layer.Type == CLayerType.Cut);
                 CPath outline = Utils.ApproximateClipping(piece.Outline, false);
                 IEnumerable<CNotch> notches = Utils.ProcessNotchEdge(outline);
@@ -200,13 +200,13 @@ public partial class HpglExporter
             }
         }
 
-        if (piece.HasSeamAllowance && piece.Outline.Area > piece.ActualGeometricRect.Area)
+        if (piece.HasSewLine && piece.Outline.Area > piece.SewLine!.Area)
         {
             shape = piece.Outline;
         }
-        else if (piece.GetSortedEntities().Any(e => e.Layer.Type == CLayerType.Cut))
+        else if (piece.Entities.Any(e => e.Layer.Type == CLayerType.Cut))
         {
-            if (piece.Outline.Area > piece.ActualGeometricRect.Area)
+            if (piece.Outline.Area > (piece.SewLine?.Area ?? 0.0))
             {
                 shape = piece.Outline;
             }
@@ -272,7 +272,7 @@ public partial class HpglExporter
                 CPath first = new CLine(notch.Corners[0], notch.Corners[1]);
                 CPath middle = CPath.FromPoints(notch.Corners[1..^2]);
                 CPath last = new CLine(notch.Corners[^2], notch.Corners[^1]);
-                CPath joined = Utils.Join([first, middle, last], [], false).Simplify(5, 0.01);
+                CPath joined = CPath.Join([first, middle, last], [], false).Simplify(5, 0.01);
                 segments.AddRange(joined.GetSegments());
             }
             else
@@ -315,7 +315,7 @@ public partial class HpglExporter
 
         switch (entity)
         {
-            case CArc arc:
+            case Arc arc:
                 foreach (CEntity item in Split(arc, false, arc.LineType).ToList())
                 {
                     geometries.Add(GetGeometry(item));
@@ -373,7 +373,7 @@ public partial class HpglExporter
             return null;
         }
 
-        Coordinate[] coordinates = entity.GetAllTransformedPoints()
+        Coordinate[] coordinates = GetAllTransformedPoints(entity)
             .Select(it => Utils.CreateCoordinates(it.X, it.Y))
             .ToArray();
 
@@ -580,7 +580,7 @@ public partial class HpglExporter
             yield break;
         }
 
-        Vector2d[] points = entity.GetAllTransformedPoints().ToArray();
+        Vector2d[] points = GetAllTransformedPoints(entity).ToArray();
 
         if (reversed && points.Length > 2)
         {
@@ -764,6 +764,6 @@ public partial class HpglExporter
             lines.Add(new CLine(points[0], points[points.Count - 1]));
         }
 
-        return Utils.Join(lines, [], false).Simplify(5, 0.01);
+        return CPath.Join(lines, [], false).Simplify(5, 0.01);
     }
 }

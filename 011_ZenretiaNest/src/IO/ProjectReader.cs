@@ -56,8 +56,8 @@ namespace Zenretia.Nest.IO
                 var bundlePart = styles[jPart.StyleId];
                 var piece = bundlePart.Item2.SelectMany(x => x)
                     .First(x =>
-                        (string.Equals(x.InternalDesignName(), jPart.DesignName) &&
-                        string.Equals(x.InternalSizeName(), jPart.SizeName))
+                        (string.Equals(x.Name, jPart.Name) &&
+                        string.Equals(x.Info.Size, jPart.Size))
                         );
                 partTree.Add(piece, jPart);
             }
@@ -102,7 +102,7 @@ namespace Zenretia.Nest.IO
                 }
 
                 var markerParts = selectedParts
-                    .Where(p => markerPieces.Any(x => x.UniqueItemKey == p.Piece.UniqueItemKey))
+                    .Where(p => markerPieces.Any(x => ReferenceEquals(x, p.Piece)))
                     .ToList();
 
                 var filteredSizeBundle = styles.Values
@@ -110,7 +110,7 @@ namespace Zenretia.Nest.IO
                     .SelectMany(x => x.GetAll())
                     .DistinctBy(kvp => kvp.Key.Name)
                     .ToList()
-                    .Where(sbi => markerPieces.Select(p => p.InternalSizeName()).Contains(sbi.Key.Name));
+                    .Where(sbi => markerPieces.Select(p => p.Info.Size).Contains(sbi.Key.Name));
 
                 var length = jMarker.Dimension.Length * jMarker.Dimension.LengthUnit.GetUnit().Factor;
                 var width = jMarker.Dimension.Width * jMarker.Dimension.WidthUnit.GetUnit().Factor;
@@ -126,7 +126,7 @@ namespace Zenretia.Nest.IO
                             g.Name,
                             true,
                             g.Count,
-                            sizeBundle.GetAll().Keys.First(s => string.Equals(s.Name, g.Name)).IsBase))
+                            sizeBundle.GetAll().Keys.First(s => string.Equals(s.Name, g.Name)).Color))
                         .ToArray())
                     .ToArray() ?? Array.Empty<MkSizeGroup[]>();
 
@@ -136,14 +136,14 @@ namespace Zenretia.Nest.IO
                     : a.Parts.Where(p => groupIndices.Contains(p.Id));
                 foreach (var jPart in sourceParts)
                 {
-                    var angle = jPart.Angle;
+                    var angle = jPart.InitialAngle;
                     var sourcePart = markerParts.FirstOrDefault(p =>
-                        string.Equals(p.DesignName, jPart.DesignName) &&
-                        string.Equals(p.Size?.Name, jPart.SizeName));
+                        string.Equals(p.Piece.Name, jPart.Name) &&
+                        string.Equals(p.Size?.Name, jPart.Size));
                     var part = new MkPart(
                         0, 0, angle,
-                        jPart.IsMirrored, (PieceRotation)jPart.Rotation, jPart.Quantity, jPart.Priority,
-                        sourcePart.Size, sourcePart.Bundle, sourcePart.Piece, sourcePart.Geometry,
+                        jPart.Flip, (PieceRotation)(int)jPart.RotationStep, jPart.Buffer, jPart.Quantity,
+                        sourcePart.Size, sourcePart.Shape, sourcePart.Piece, sourcePart.DefaultAngle,
                         null, false);
                     partPlacements.Add(jPart, part);
                 }
@@ -151,7 +151,7 @@ namespace Zenretia.Nest.IO
                 var availableParts = new List<MkPart>();
                 foreach (var part in selectedParts.Where(p => !partPlacements.Values.Any(x => ReferenceEquals(x.Piece, p.Piece))))
                 {
-                    part.Piece.IsAvailable(true);
+                    part.Piece.PieceData.Exclude = false;
                     availableParts.Add(part);
                 }
 
@@ -160,8 +160,8 @@ namespace Zenretia.Nest.IO
                 {
                     var placedPart = partPlacements.Single(p => p.Key.Id == jPlace.PartId);
                     var part = placedPart.Value;
-                    var position = jPlace.Position.ToPoint().ToPoint64();
-                    placements.Add(new MkPlacement(part, jPlace.Angle, position, jPlace.Rotation, jPlace.IsMirrored, 0, 0, false, false));
+                    var position = new Clipper2Lib.Point64(jPlace.Offset[0] * MkPart.ExactScale, jPlace.Offset[1] * MkPart.ExactScale);
+                    placements.Add(new MkPlacement(part, jPlace.Angle, position, jPlace.IsLocked, jPlace.RegionIndex, 0, 0, false, false));
                 }
 
                 var title = jMarker.Name ?? jMarker.Id.ToString();
@@ -172,7 +172,7 @@ namespace Zenretia.Nest.IO
                 #region MkMarker
                 var marker = new MkMarker(
                     sheetTitle,
-                    length, width, height,
+                    width, length, height,
                     sizeBundle,
                     sizeGroups,
                     partPlacements.Values.ToArray(),
@@ -182,7 +182,7 @@ namespace Zenretia.Nest.IO
                     -1,
                     -1);
 
-                marker.Save(title);
+                marker.Name = title;
                 markers.Add(marker);
                 #endregion
             }
@@ -207,22 +207,18 @@ namespace Zenretia.Nest.IO
                 File.WriteAllBytes(designPath, jStyle.Payloads[0].Content);
                 try
                 {
-                    var design = DesignReader.Read(designPath);
+                    var design = CDesign.Load(designPath);
                     if (design is null) { continue; }
-                    foreach (var piece in design.Pieces)
-                    {
-                        piece.UniqueItemKey = piece.InternalUniqueItemKey();
-                    }
-                    var availablePieces = design.Pieces.Where(x => x.IsAvailable())
+                    var availablePieces = design.Pieces.Where(x => !x.IsExcluded)
                         .ToList();
-                    design.Pieces.ReplaceRange(availablePieces.Select(x => x.Clone()).ToList(), availablePieces);
+                    design.Pieces.Replace(availablePieces.Select(x => x.Clone()).ToList(), availablePieces);
 
                     var _disjointPieces = design.GetDisjointPieces()
                         .Select(x => x.Item2.Prepend(x.Item1).ToList())
                         .ToList();
 
-                    var pieceSizes = design.Sizes.Names
-                        .Select(x => new MkSize(x, string.Equals(x, design.Sizes.BaseSize)))
+                    var pieceSizes = design.StyleData.Sizes
+                        .Select(x => new MkSize(x, string.Equals(x, design.StyleData.SampleSize)))
                         .ToList();
 
                     if (a.SizeBundles == null)
@@ -353,18 +349,20 @@ namespace Zenretia.Nest.IO
             {
                 if (jMarker.Stripe != null)
                 {
-                    if (!jMarker.Stripe.Start.HasValue && !jMarker.Stripe.End.HasValue)
+                    if (!jMarker.Stripe.WidthOffset.HasValue && !jMarker.Stripe.WidthRepeat.HasValue && !jMarker.Stripe.LengthOffset.HasValue && !jMarker.Stripe.LengthRepeat.HasValue)
                     {
                         continue;
                     }
-                    jMarker.Stripe.StartValue = jMarker.Stripe.Start;
-                    jMarker.Stripe.StartReference = jMarker.Stripe.StartAnchor;
-                    jMarker.Stripe.StartUnit = jMarker.Stripe.Unit;
-                    jMarker.Stripe.EndValue = jMarker.Stripe.End;
-                    jMarker.Stripe.EndReference = jMarker.Stripe.EndAnchor;
-                    jMarker.Stripe.EndUnit = jMarker.Stripe.Unit;
-                    jMarker.Stripe.Start = null;
-                    jMarker.Stripe.End = null;
+                    jMarker.Stripe.WidthOffsetValue = jMarker.Stripe.WidthOffset;
+                    jMarker.Stripe.WidthRepeatValue = jMarker.Stripe.WidthRepeat;
+                    jMarker.Stripe.WidthUnit = jMarker.Stripe.Unit;
+                    jMarker.Stripe.LengthOffsetValue = jMarker.Stripe.LengthOffset;
+                    jMarker.Stripe.LengthRepeatValue = jMarker.Stripe.LengthRepeat;
+                    jMarker.Stripe.LengthUnit = jMarker.Stripe.Unit;
+                    jMarker.Stripe.WidthOffset = null;
+                    jMarker.Stripe.WidthRepeat = null;
+                    jMarker.Stripe.LengthOffset = null;
+                    jMarker.Stripe.LengthRepeat = null;
                     jMarker.Stripe.Unit = null;
                 }
             }
