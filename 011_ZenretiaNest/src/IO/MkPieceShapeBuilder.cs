@@ -155,7 +155,7 @@ public class MkPieceShapeBuilder
 
     protected static IList<string> MakeLabels(CPiece piece)
     {
-        string?[] arr = { piece.Order.PieceName, piece.Order.ScaleToMaterial.AsString(), piece.Order.Material?.Name ?? "", piece.Handle, piece.Order.Quantity.ToString(), piece.Order.Material?.Name, piece.Order.Annotation };
+        string?[] arr = { piece.Order.PieceName, piece.Order.ScaleToMaterial.ToString(), piece.Order.Material?.Name ?? "", piece.Handle, piece.Order.Quantity.ToString(), piece.Order.Material?.Name, piece.Order.Annotation };
         var labels = new List<string>();
         labels.AddRange(from s in arr where !string.IsNullOrWhiteSpace(s) select s!);
         return labels;
