@@ -46,7 +46,7 @@ public class MkLayoutTool : MkTool
                 return;
             }
 
-            if (Keyboard.IsKeyDown(Key.Space) || this.PressedButton == MouseButton.Middle)
+            if (Keyboard.IsKeyDown(Key.Space) || this.ActiveButton == MouseButton.Middle)
             {
                 e.Cursor = MkCanvasCursor.Panning;
                 e.Handled = true;
@@ -164,8 +164,8 @@ public class MkLayoutTool : MkTool
 
         // Panning wins over every selection rule: middle button, or left button while Space is
         // held.
-        if (this.PressedButton == MouseButton.Middle ||
-            (Keyboard.IsKeyDown(Key.Space) && this.PressedButton == MouseButton.Left))
+        if (this.ActiveButton == MouseButton.Middle ||
+            (Keyboard.IsKeyDown(Key.Space) && this.ActiveButton == MouseButton.Left))
         {
             this.IsPanning = true;
             Mouse.UpdateCursor();
@@ -174,7 +174,7 @@ public class MkLayoutTool : MkTool
 
         if (e.ClickCount == 1)
         {
-            if (this.PressedButton == MouseButton.Left)
+            if (this.ActiveButton == MouseButton.Left)
             {
                 if (modifiers == ModifierKeys.None)
                 {
@@ -184,13 +184,13 @@ public class MkLayoutTool : MkTool
                     {
                         this.LayoutBox().Sheets.UnSelectAll();
                         this.MainBars.Properties.Show(this.LayoutBox());
-                        this.Canvas.RedrawSurface();
+                        this.Canvas.Invalidate();
                         return;
                     }
                 }
             }
 
-            if (this.PressedButton == MouseButton.Left)
+            if (this.ActiveButton == MouseButton.Left)
             {
                 if (modifiers == ModifierKeys.None)
                 {
@@ -211,7 +211,7 @@ public class MkLayoutTool : MkTool
                             this.LayoutBox().Sheets.SelectParent(this.HitPlace.ListParent);
                         }
                         this.MainBars.Properties.Show(this.HitPlace);
-                        this.Canvas.RedrawSurface();
+                        this.Canvas.Invalidate();
                         return;
                     }
                 }
@@ -219,7 +219,7 @@ public class MkLayoutTool : MkTool
 
             // Control-click on empty space runs PartsInSheet only when editing is allowed and at
             // least one selected part is movable.
-            if (this.PressedButton == MouseButton.Left && modifiers == ModifierKeys.Control)
+            if (this.ActiveButton == MouseButton.Left && modifiers == ModifierKeys.Control)
             {
                 if (this.CanEdit())
                 {
@@ -232,7 +232,7 @@ public class MkLayoutTool : MkTool
                     }
                 }
             }
-            else if (this.PressedButton == MouseButton.Left && modifiers == ModifierKeys.Shift)
+            else if (this.ActiveButton == MouseButton.Left && modifiers == ModifierKeys.Shift)
             {
                 // Shift-click toggles the part or its group. Shift on empty space falls through,
                 // so a drag there builds an additive box.
@@ -261,7 +261,7 @@ public class MkLayoutTool : MkTool
                         }
                     }
 
-                    this.Canvas.RedrawSurface();
+                    this.Canvas.Invalidate();
                     return;
                 }
             }
@@ -287,11 +287,11 @@ public class MkLayoutTool : MkTool
             // point.
             this.Canvas.Zoom.Translate(this.Canvas.Mouse.Actual.Value, this.Canvas.Mouse.Start.Value);
 
-            this.Canvas.RedrawSurface();
+            this.Canvas.Invalidate();
             return;
         }
 
-        if (this.PressedButton == MouseButton.Left)
+        if (this.ActiveButton == MouseButton.Left)
         {
             if (this.HitPlace != null)
             {
@@ -311,7 +311,7 @@ public class MkLayoutTool : MkTool
 
         // A box is drawn only when the press began on empty space. It is rebuilt on each move from
         // the press point to the current point.
-        if (this.PressedButton == MouseButton.Left)
+        if (this.ActiveButton == MouseButton.Left)
         {
             if (this.HitPlace == null)
             {
@@ -319,7 +319,7 @@ public class MkLayoutTool : MkTool
                     this.LayoutOffset().Value,
                     this.CanvasCurrentPosition().Value);
 
-                this.Canvas.RedrawSurface();
+                this.Canvas.Invalidate();
             }
         }
     }
@@ -354,7 +354,7 @@ public class MkLayoutTool : MkTool
         // This state is reset after every release, panning included.
         this.HitPlace = null;
         this.Box = null;
-        this.Canvas.RedrawSurface();
+        this.Canvas.Invalidate();
     }
 
     public override void MouseWheel(object sender, MouseWheelEventArgs e)
@@ -385,7 +385,7 @@ public class MkLayoutTool : MkTool
         }
         else if (modifiers == ModifierKeys.None || modifiers == ModifierKeys.Control)
         {
-            this.Canvas.Zoom.ScaleByMouseWheel(e.Delta, position);
+            this.Canvas.Zoom.Wheel(e.Delta, position);
 
             e.Handled = true;
         }

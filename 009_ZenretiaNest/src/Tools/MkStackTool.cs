@@ -116,7 +116,7 @@ namespace Zenretia.Nest.Tools
                 return;
             }
 
-            MouseButton? button = this.PressedButton;
+            MouseButton? button = this.ActiveButton;
             // Space with the left button pans instead of selecting.
             if (button == MouseButton.Middle || button == MouseButton.Left && Keyboard.IsKeyDown(Key.Space))
             {
@@ -173,7 +173,7 @@ namespace Zenretia.Nest.Tools
         {
             if (this.IsPanning)
             {
-                MouseButton? button = this.PressedButton;
+                MouseButton? button = this.ActiveButton;
                 if (button != MouseButton.Middle && button != MouseButton.Left)
                     return;
 
@@ -192,7 +192,7 @@ namespace Zenretia.Nest.Tools
                 return;
             }
 
-            if (this.CanEdit() && this.PressedButton == MouseButton.Left && this.HitPart != null && this.HitPart.IsSelected && this.HitPart.IsMovable)
+            if (this.CanEdit() && this.ActiveButton == MouseButton.Left && this.HitPart != null && this.HitPart.IsSelected && this.HitPart.IsMovable)
             {
                 // The hit part comes first, followed by the other selected movable parts.
                 // IsDraggedAlong leaves the hit part out so it is not listed twice.
@@ -249,13 +249,13 @@ namespace Zenretia.Nest.Tools
                 if (modifiers == ModifierKeys.None && !keyDown)
                 {
                     // A plain wheel zooms around the pointer. Ctrl zooms around the view centre.
-                    this.Canvas.Zoom.MoveDelta(e.Delta, point);
+                    this.Canvas.Zoom.Wheel(e.Delta, point);
                     e.Handled = true;
                     return;
                 }
                 if (modifiers == ModifierKeys.Control && !keyDown)
                 {
-                    this.Canvas.Zoom.MoveDelta(e.Delta, MkControl.ToVector(this.Canvas.View.Center));
+                    this.Canvas.Zoom.Wheel(e.Delta, MkControl.ToVector(this.Canvas.View.Center));
                     e.Handled = true;
                 }
             }

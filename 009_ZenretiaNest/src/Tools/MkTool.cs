@@ -12,9 +12,9 @@ public abstract class MkTool(
 
 	/////
 
-	public System.Windows.Input.MouseButton? ActiveButton { get { return Canvas.Input.ActiveButton; } }
-	public        System.Nullable<Numerics.Vector2d>  PointPressed { get { return Canvas.Input.PointPressed; } }
-	public        System.Nullable<Numerics.Vector2d>  PointCurrent { get { return Canvas.Input.PointCurrent; } }
+	public System.Windows.Input.MouseButton? ActiveButton { get { return Canvas.MouseInput.ActiveButton; } }
+	public        System.Nullable<Numerics.Vector2d>  PointPressed { get { return Canvas.MouseStatus.DownPositionInView; } }
+	public        System.Nullable<Numerics.Vector2d>  PointCurrent { get { return Canvas.MouseStatus.MousePositionInView; } }
 
 	/////
 
@@ -24,7 +24,7 @@ public abstract class MkTool(
 		public   ViewModels.WorkspaceViewModel    Workspace { get { return workspaceModel; } }
 	private  ViewModels.WorkspaceViewModel workspaceModel = work;
 
-		public Operations.UndoHistory History { get { return Workspace.Undo; } }
+		public Operations.UndoHistory History { get { return Workspace.History; } }
 
 		public    ViewModels.CardViewModel    Card { get { return Workspace.Card; } }
 		public   ViewModels.StackViewModel    Stack { get { return Workspace.Stack; } }

@@ -1,3 +1,5 @@
+using Zenretia.Common.Exceptions;
+using System.Windows.Input;
 using System;
 using System.IO;
 using System.Linq;
@@ -24,13 +26,13 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (!Project.Markers.IsEditor) return false;
         if (!Project.Markers.CanSave) return false;
 
-        var cursor = WaitCursor.Show();
+        var cursor = new WaitCursor();
         var tempFiles = Project.Markers.ToDictionary(m => m, _ => Path.GetTempFileName());
         foreach (var marker in Project.Markers)
         {
             if (marker.Save(tempFiles[marker])) continue;
-            WaitCursor.Hide(cursor);
-            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            cursor.Dispose();
+            MessageBox.Show(Resources.Strings.SaveFailed + Resources.Strings.SaveFailedDetail, Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return false;
         }
 
@@ -43,8 +45,8 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             AddRecentFile(fileName);
         }
 
-        documentWorkspaces.Values.ForEach(w => w.IsModified = false);
-        WaitCursor.Hide(cursor);
+        documentWorkspaces.Values.ForEach(w => w.IsModify = false);
+        cursor.Dispose();
         return true;
     }
     #endregion
@@ -54,17 +56,17 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     public bool SaveMarker(WorkspaceViewModel? work = null)
     {
         work ??= CurrentWork;
-        var marker = work?.Marker();
+        var marker = work?.Marker;
         if (marker is null) return false;
         if (!marker.Place.IsEditor) return false;
         if (!marker.Place.CanSave) return false;
 
-        var cursor = WaitCursor.Show();
+        var cursor = new WaitCursor();
         var tempFile = Path.GetTempFileName();
         if (!marker.Save(tempFile))
         {
-            WaitCursor.Hide(cursor);
-            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            cursor.Dispose();
+            MessageBox.Show(Resources.Strings.SaveFailed + Resources.Strings.SaveFailedDetail, Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return false;
         }
 
@@ -73,8 +75,8 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         File.Move(tempFile, fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
         AddRecentFile(fileName);
-        work!.IsModified = false;
-        WaitCursor.Hide(cursor);
+        work!.IsModify = false;
+        cursor.Dispose();
         return true;
 
     }
@@ -84,20 +86,20 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "ProjectAvailable")]
     public void SaveAsMarker()
     {
-        var marker = CurrentWork?.Marker();
+        var marker = CurrentWork?.Marker;
         if (marker is null) return;
-        var fileName = FileNameUtility.Export(CurrentWork!.Marker()!.FileName + "", CurrentWork.Marker()!.Directory);
+        var fileName = FileNameUtility.Export(CurrentWork!.Marker!.FileName + "", CurrentWork.Marker!.Directory);
         if(fileName is null) return;
         if (!marker.Place.CanSave) return;
-        var cursor = WaitCursor.Show();
+        var cursor = new WaitCursor();
         var previousName = marker.FileName;
         var tempFile = Path.GetTempFileName();
         marker.FileName = Path.GetFileNameWithoutExtension(fileName);
         if (!marker.Save(tempFile))
         {
             marker.FileName = previousName;
-            WaitCursor.Hide(cursor);
-            MessageBox.Show(Local.Message.SaveFailed + Local.Message.SaveFailedDetail, Local.Message.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            cursor.Dispose();
+            MessageBox.Show(Resources.Strings.SaveFailed + Resources.Strings.SaveFailedDetail, Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return;
         }
 
@@ -106,10 +108,10 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         marker.Directory = Path.GetDirectoryName(fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
         AddRecentFile(fileName);
-        CurrentWork.Document.Title = marker.FileName;
-        CurrentWork.IsModified = false;
+        CurrentWork.DockingItem.Title = marker.FileName;
+        CurrentWork.IsModify = false;
         UpdateTitle();
-        WaitCursor.Hide(cursor);
+        cursor.Dispose();
     }
     #endregion
 
@@ -121,7 +123,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (string.IsNullOrEmpty(path) || !File.Exists(path))
         {
             Backstage.RecentDocumentManager.Documents.Remove(content);
-            throw new ExceptionFormat(Local.Message.SelectUnsupportedFormat, Local.Message.UnsupportedFormat, path);
+            throw new ZenretiaException($"{Resources.Strings.SelectUnsupportedFormat}\n{path}", Resources.Strings.UnsupportedFormat);
         }
 
         Open(new[] { path });
@@ -141,17 +143,17 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "HasPlace")]
     private bool ExportFile(FileType? type)
     {
-        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
+        if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
+        if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(Resources.Strings.MarkerNotMeasured);
 
         var index = type == null ? ExportFilterIndex.GetValueOrDefault() : Array.IndexOf(FileName.NestingStocks, type) + 1;
-        var title = ReferenceEquals(type, FileType.Cut) ? Local.SaveFileDialog.Production : Local.SaveFileDialog.Source;
+        var title = ReferenceEquals(type, FileTypes.Cut) ? Resources.Strings.SaveProductionFile : Resources.Strings.SaveSourceFile;
         var dialog = new SaveFileDialog
         {
             Title = title,
             Filter = FileName.Filter(FileName.NestingStocks),
             FilterIndex = index,
-            FileName = CurrentWork!.Marker()!.FileName
+            FileName = CurrentWork!.Marker!.FileName
         };
 
         var result = dialog.ShowDialog();
@@ -162,13 +164,13 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             var format = extension?.ToLowerInvariant();
             if (format is not null)
             {
-                if (FileType.Hpgl.Extensions.Contains(format))
+                if (FileTypes.Hpgl.Extensions.Contains(format))
                 {
                     ExportHpgl(dialog.FileName);
                     return false;
                 }
 
-                if (FileType.Cut.Extensions.Contains(format))
+                if (FileTypes.Cut.Extensions.Contains(format))
                 {
                     ExportCut(dialog.FileName);
                     return false;
@@ -184,12 +186,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     #region ExportHpgl
     [ReactiveCommand(CanExecute = "HasPlace")]
-    private void SetHpglFormat() => ExportFile(FileType.Hpgl);
+    private void SetHpglFormat() => ExportFile(FileTypes.Hpgl);
 
     private bool ExportHpgl(string path)
     {
-        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
+        if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(nameof(Project));
 
         var exporter = new HpglExporter(Plugin.Type);
         exporter.Translate = ExportSettings.Default.Translate;
@@ -200,32 +202,32 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         exporter.Clustering = ExportSettings.Default.Clustering;
         exporter.FlattenCurve = ExportSettings.Default.FlattenCurve;
 
-        var marker = CurrentWork!.Marker()!;
+        var marker = CurrentWork!.Marker!;
         exporter.Export(path, marker);
-        ShowNotification(Local.Message.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
+        ShowNotification(Resources.Strings.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
         return true;
     }
     #endregion
 
     #region ExportCut
     [ReactiveCommand(CanExecute = "HasPlace")]
-    private void SetCutFormat() => ExportFile(FileType.Cut);
+    private void SetCutFormat() => ExportFile(FileTypes.Cut);
 
     private bool ExportCut(string path)
     {
-        if (CurrentWork?.Marker() is null) throw new ExceptionNull(nameof(Project));
-        if (CurrentWork!.Marker()!.Parts.Count() == 0) throw new ExceptionNull(nameof(Project));
+        if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
+        if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(nameof(Project));
 
-        var marker = CurrentWork!.Marker()!;
+        var marker = CurrentWork!.Marker!;
         var saveRip = marker.Parts.Any(p => p.Rip is not null);
         if (saveRip)
-            saveRip = MessageBox.Show(Local.Message.SaveRip, Local.Message.QuestionCut, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
+            saveRip = MessageBox.Show(Resources.Strings.SaveRip, Resources.Strings.QuestionCut, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
 
         var exporter = new CutExporter();
         exporter.UseHeader = true;
         exporter.UseRip = saveRip;
         exporter.Export(path, marker);
-        ShowNotification(Local.Message.ExportCompleted, path, ExportSettings.Default.OpenCutFolder);
+        ShowNotification(Resources.Strings.ExportCompleted, path, ExportSettings.Default.OpenCutFolder);
         return true;
     }
     #endregion
@@ -234,12 +236,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "HasPlace")]
     public bool ShowReport()
     {
-        if (CurrentWork?.Marker()?.Parts.Count() == 0) throw new ExceptionNull(Local.Message.MarkerNotMeasured);
+        if (CurrentWork?.Marker?.Parts.Count() == 0) throw new ZenretiaException(Resources.Strings.MarkerNotMeasured);
         var dialog = new SaveFileDialog
         {
             Title = ReportUtility.Title(),
             Filter = FileType.Report.Filter,
-            FileName = CurrentWork!.Marker()!.FileName
+            FileName = CurrentWork!.Marker!.FileName
         };
 
         var result = dialog.ShowDialog();
@@ -252,9 +254,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         if (Project is null) throw new InvalidOperationException(nameof(Project));
 
-        ReportVisitor.Default.Visit(path, content, CurrentWork!.Marker()!, Plugin.Type);
+        ReportVisitor.Default.Visit(path, content, CurrentWork!.Marker!, Plugin.Type);
         var text = Path.GetFullPath(path);
-        Notification.Show(Local.Message.SaveCompleted, text, NotificationType.Information, "", null, () => Match(path));
+        Notification.Show(Resources.Strings.SaveCompleted, text, NotificationType.Information, "", null, () => Match(path));
         return true;
     }
     #endregion
@@ -330,14 +332,14 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         
         if (ReferenceEquals(Layout, CurrentWork?.MarkerBox.Canvas))
         {
-            if (CurrentWork?.Marker() is not null)
+            if (CurrentWork?.Marker is not null)
                 CurrentWork.MarkerBox.SelectAll();
         }
         else if (ReferenceEquals(Layout, CurrentWork?.MinimapBox.Canvas))
         {
-            if (CurrentWork?.Marker() is not null)
+            if (CurrentWork?.Marker is not null)
             {
-                CurrentWork.Marker()!.Items.SelectAll();
+                CurrentWork.Marker!.Items.SelectAll();
                 CurrentWork.MinimapBox.Canvas?.Refresh();
             }
         }

@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -23,7 +24,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         }
 
         NewProjectViewModel? creator = Services.GetRequiredService<NewProjectViewModel>();
-        if (creator.Create() is false)
+        if (creator.ShowDialog() is false)
         {
             return await Task.FromResult(false);
         }
@@ -38,7 +39,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         dockDocuments.Clear();
         documentWorkspaces.Clear();
 
-        var markers = await Task.WhenAll(creator.MarkerInfos
+        var markers = await Task.WhenAll(creator.Markers
             .Select(mk => CreateMarker(creator.IsNurbs, mk, creator.RollSize.Width, creator.Gaps)));
 
         var isAnyCreated = false;
@@ -77,7 +78,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     private async void ShowCalculator()
     {
-        Calculator.Show();
+        Zenretia.UI.Shell.Calculator.Start();
         await Task.Delay(300);
     }
 

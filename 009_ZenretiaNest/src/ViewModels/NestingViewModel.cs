@@ -30,10 +30,10 @@ namespace Zenretia.Nest.ViewModels
         WorkspaceViewModel Workspace => workspaceViewModel;
 
         MkProject Project => Workspace.Project;
-        UndoHistory History => Main.History;
+        UndoHistory History => Workspace.History;
 
-        public StackViewModel Stack => Main.Stack;
-        public LayoutViewModel Layout => Main.Layout;
+        public StackViewModel Stack => Workspace.Stack;
+        public LayoutViewModel Layout => Workspace.Layout;
 
         /// <summary>
         /// 自動配置計算の処理中かどうか
@@ -59,12 +59,12 @@ namespace Zenretia.Nest.ViewModels
         /// <summary>
         /// ネスティングの計算開始可否判定条件（当インスタンスが利用中でない）
         /// </summary>
-        public IObservable<bool> CanStart => Workspace.NestingActivityTracker.WhenAnyValue(t => t.IsBusy)
+        public IObservable<bool> CanStart => Main.NestingActivity.WhenAnyValue(t => t.IsBusy)
             .CombineLatest(this.WhenAnyValue(x => x.IsNestingStopping), (b, i) => !b && !i);
 
         internal void BeginBusy ( bool approximateTime )
         {
-            Workspace.NestingActivityTracker.Start();
+            Main.NestingActivity.Enter();
             try
             {
                 IsBusy = true;
@@ -72,7 +72,7 @@ namespace Zenretia.Nest.ViewModels
             }
             catch
             {
-                Workspace.NestingActivityTracker.Stop();
+                Main.NestingActivity.Exit();
                 throw;
             }
         }
@@ -86,7 +86,7 @@ namespace Zenretia.Nest.ViewModels
             }
             finally
             {
-                Workspace.NestingActivityTracker.Stop();
+                Main.NestingActivity.Exit();
             }
         }
 
@@ -194,7 +194,7 @@ namespace Zenretia.Nest.ViewModels
             if (!containsLarger)
                 return true;
 
-            return Msg.Dialog(Language.Messages.NestingWillRemoveNoConditionItems, Language.Messages.NestingEndConfirmMessageViewCaret, MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK;
+            return Msg.Dialog(Resources.Strings.NestingWillRemoveNoConditionItems, Resources.Strings.AutoNest, MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK;
         }
 
         [ReactiveCommand(CanExecute = nameof(CanStart))]
@@ -206,12 +206,12 @@ namespace Zenretia.Nest.ViewModels
             var dlg = new NestingDialog
             {
                 DataContext = new NestingDialogViewModel(Project, Options),
-                Title = Language.Messages.NestingStartCaption,
+                Title = Resources.Strings.AutoNest,
                 Owner = Application.Current.MainWindow,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner
             };
             if (dlg.ShowDialog() != true) return;
-            if (Workspace.NestingActivityTracker.IsBusy) return;
+            if (Main.NestingActivity.IsBusy) return;
             if (Options.EngineType is NestingEngineType.Cad)
             {
                 LegacyStartCore(false);
@@ -231,12 +231,12 @@ namespace Zenretia.Nest.ViewModels
             var dlg = new NestingDialog
             {
                 DataContext = new NestingDialogViewModel(Project, Options),
-                Title = Language.Messages.NestingStartAllCaption,
+                Title = Resources.Strings.NestingStartAllCaption,
                 Owner = Application.Current.MainWindow,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner
             };
             if (dlg.ShowDialog() != true) return;
-            if (Workspace.NestingActivityTracker.IsBusy) return;
+            if (Main.NestingActivity.IsBusy) return;
             if (Options.EngineType is NestingEngineType.Cad)
             {
                 LegacyStartCore(true);

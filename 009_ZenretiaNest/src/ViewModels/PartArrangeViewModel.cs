@@ -6,7 +6,7 @@ using Zenretia.Nest.Models;
 
 namespace Zenretia.Nest.ViewModels;
 
-public class PartArrangeViewModel : ClientViewModel
+public partial class PartArrangeViewModel : ClientViewModel
 {
     private readonly IObservable<bool> hasProject;
     private readonly WorkspaceViewModel workspace;
@@ -19,9 +19,12 @@ public class PartArrangeViewModel : ClientViewModel
     public override MkMarker? Marker => Workspace?.Marker;
     public override Nest.Operations.UndoHistory? History => Workspace?.History;
 
+    /// <summary>Whether this view of the parts is the one the workspace shows.</summary>
+    [Reactive] public partial bool IsActive { get; set; }
+
     public PartArrangeViewModel(MainViewModel main, WorkspaceViewModel workspace) : base(main)
     {
-        hasProject = this.WhenAnyValue(vm => vm.HasProject);
+        hasProject = main.HasProject;
         this.workspace = workspace;
     }
 
