@@ -17,8 +17,8 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         WorkspaceViewModel? workspace = CurrentWork;
         MkMarker? marker = workspace is null ? null : workspace.Marker;
 
-        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.LengthUnit : MkSettings.Default.LengthUnit);
-        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.WidthUnit : MkSettings.Default.WidthUnit);
+        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.MaxLengthUnit : MkSettings.Default.MarkerLengthUnit);
+        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.WidthUnit : MkSettings.Default.MarkerWidthUnit);
         Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.PositionUnit : MkSettings.Default.PositionUnit);
     }
 
@@ -43,7 +43,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         NestingParameters.Parameters = marker.Parameters;
 
-        PlaceCount = marker.SelectedParts.Count();
+        PlaceCount = marker.PlaceSelection.Count();
 
         StatusBar.HasSizeBundle = marker?.SizeBundle?.Items?.Count > 0;
 
@@ -58,11 +58,11 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         StatusBar.MarkerPlaceQuantity = marker is null ? 0 : marker.Parts.Where(IsPartValid).Sum(GetPartIndex);
 
-        StatusBar.MarkerLength = marker is not null ? MkMarker.UnitToLengthString(marker.Length, (DisplayUnit)marker.LengthDisplayUnit) : null;
+        StatusBar.MarkerLength = marker is not null ? marker.Length.ToUnitString((DisplayUnit)marker.MaxLengthUnit) : null;
 
         if (marker is not null && marker.Width != 0)
         {
-            StatusBar.MarkerWidth = MkMarker.UnitToLengthString(marker.Width, (DisplayUnit)marker.WidthDisplayUnit);
+            StatusBar.MarkerWidth = marker.Width.ToUnitString((DisplayUnit)marker.WidthUnit);
         }
         else
         {
@@ -90,15 +90,15 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     private void DidChangeProject(MkProject? value)
     {
-        if (gt is not null)
+        if (pendingProject is not null)
         {
-            gt.Markers.ForEach(SubscribeMarker);
+            pendingProject.Markers.ForEach(SubscribeMarker);
         }
         if (value is not null)
         {
             value.Markers.ForEach(UnsubscribeMarker);
         }
-        gt = value;
+        pendingProject = value;
     }
 
     private void OnLanguageChanged(object? sender, EventArgs e)
@@ -183,17 +183,17 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     protected virtual void Dispose(bool disposing)
     {
-        if (el) return;
+        if (disposed) return;
         if (disposing)
         {
             // Dispose managed resources
-            gs?.Dispose();
+            disposables?.Dispose();
 
             ThreadExtensions.Execute(SaveSettings);
-            if (gr is not null)
+            if (propertyChanged is not null)
             {
-                LanguageSettings.Current.PropertyChanged -= gr;
-                gr = null;
+                LanguageSettings.Current.PropertyChanged -= propertyChanged;
+                propertyChanged = null;
             }
 
             var controller = CurrentWork;
@@ -225,12 +225,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             }
         }
 
-        el = true;
+        disposed = true;
     }
 
     protected void ThrowIfDisposed()
     {
-        if (el)
+        if (disposed)
         {
             throw new ObjectDisposedException(GetType().FullName);
         }
@@ -249,6 +249,6 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         if (ActiveDocument is null) return true;
         if (ActiveDocument.IsClosed) return true;
-        return gi.Values.All(ConfirmWorkspaceClose);
+        return documentWorkspaces.Values.All(ConfirmWorkspaceClose);
     }
 }

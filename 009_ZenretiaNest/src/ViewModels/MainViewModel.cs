@@ -40,6 +40,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     private readonly IObservable<bool> busyChanges;
     private readonly IObservable<bool> projectChanges;
     private bool initialized;
+    private bool disposed;
     private PropertyChangedEventHandler propertyChanged;
     private readonly CompositeDisposable disposables;
     private MkProject pendingProject;
