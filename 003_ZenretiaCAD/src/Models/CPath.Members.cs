@@ -1539,7 +1539,7 @@ public partial class CPath
         return groups.Count == 1 ? Join(groups[0].Item1, groups[0].Item2, isClosed || groups[0].Item3) : null;
     }
 
-    /// <summary>The path as a NetTopologySuite geometry: a polygon when closed, a line string when open, empty without two points.</summary>
+    /// <summary>The path as a NetTopologySuite geometry: a linear ring when closed, a line string when open, empty without two points.</summary>
     public NetTopologySuite.Geometries.Geometry ToGeometry()
     {
         var factory = NetTopologySuite.NtsGeometryServices.Instance.CreateGeometryFactory();
@@ -1550,7 +1550,7 @@ public partial class CPath
         {
             if (!coordinates[0].Equals2D(coordinates[^1]))
                 coordinates.Add(coordinates[0].Copy());
-            return factory.CreatePolygon(coordinates.ToArray());
+            return factory.CreateLinearRing(coordinates.ToArray());
         }
         return factory.CreateLineString(coordinates.ToArray());
     }
