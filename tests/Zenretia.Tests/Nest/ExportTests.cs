@@ -1,0 +1,77 @@
+using Clipper2Lib;
+using SkiaSharp;
+using Zenretia.CAD.Models;
+using Zenretia.Cutting;
+using Zenretia.Cutting.Playing;
+using Zenretia.Nest.IO;
+using Zenretia.Nest.Models;
+using Zenretia.Nest.Operations;
+using Zenretia.Numerics;
+
+namespace Zenretia.Tests.Nest;
+
+public class ExportTests
+{
+    static MkMarker PlacedMarker()
+    {
+        var size = new MkSize("M", true);
+        var marker = Markers.Create(300, 500, Markers.Bundle((size, 1)),
+            Markers.Part(size, new MkPieceShape(100, 40), "back"), Markers.Part(size, new MkPieceShape(60, 60), "pocket"));
+        var (back, pocket) = (marker.Parts[0], marker.Parts[1]);
+        new UndoHistory(() => new UndoContext(marker), null).Execute(c =>
+        [
+            c.AddPlace(marker, back), c.SetPlaceAngleOffset(back, 0, new Point64(20 * MkPart.ExactScale, 30 * MkPart.ExactScale)),
+            c.AddPlace(marker, pocket), c.SetPlaceAngleOffset(pocket, 0, new Point64(200 * MkPart.ExactScale, 100 * MkPart.ExactScale)),
+        ]);
+        return marker;
+    }
+
+    [Fact]
+    public void ACutExportReadsBackWithEachPlacedOutline()
+    {
+        var marker = PlacedMarker();
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.cut");
+        new CutExporter().Export(path, marker);
+
+        var doc = CutDocument.Load(path);
+        File.Delete(path);
+
+        Assert.Equal(2, doc.Root.Pieces().Count());
+        var cuts = new CutPlayer(doc.Root).Frames.Where(f => f.IsKnifeDown).SelectMany(f => new[] { f.From(), f.End }).ToHashSet();
+        // G71 counts tenths of a millimetre
+        Assert.Equal(new HashSet<CutPoint> { new(200, 300), new(1200, 300), new(1200, 700), new(200, 700), new(2000, 1000), new(2600, 1000), new(2600, 1600), new(2000, 1600) }, cuts);
+    }
+
+    // A 10 by 6 piece, made into a part as the import makes it (its shape ten times its size), placed at
+    // (20, 30): the boundary pen goes up to one corner and down along the outline round to it again.
+    [Fact]
+    public void AnHpglPlotsAPlacedPieceAlongItsOutline()
+    {
+        var outline = new CPath(CSegment.Create([new Vector2d(0, 0), new(10, 0), new(10, 6), new(0, 6), new(0, 0)]))
+        { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = CLayerType.Boundary } };
+        var piece = new CPiece(new CPieceData { PieceName = "back" }, [outline]);
+        var size = new MkSize("M", true);
+        var marker = Markers.Create(300, 500, Markers.Bundle((size, 1)), new MkPart(size, MkPieceShape.From(piece), piece, 0, 1));
+        var part = marker.Parts[0];
+        new UndoHistory(() => new UndoContext(marker), null).Execute(c =>
+            [c.AddPlace(marker, part), c.SetPlaceAngleOffset(part, 0, new Point64(20 * MkPart.ExactScale, 30 * MkPart.ExactScale))]);
+
+        var exporter = new HpglExporter(new MkLabelOptions());
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.plt");
+        exporter.Save(path, marker);
+        var commands = File.ReadAllText(path).Split(';', StringSplitOptions.RemoveEmptyEntries);
+        File.Delete(path);
+
+        var moves = commands.SkipWhile(c => c != $"SP{exporter.BoundaryPen}").Skip(1).TakeWhile(c => !c.StartsWith("SP"))
+            .Select(c => (Down: c.StartsWith("PD"), Point: c[2..].Split(',').Select(int.Parse).ToArray())).ToList();
+        Assert.False(moves[0].Down);
+        Assert.All(moves.Skip(1), m => Assert.True(m.Down));
+        Assert.Equal(moves[0].Point, moves[^1].Point);
+        // 40 plotter units a millimetre: the place's 100 by 60 outline, from y = 30
+        var (x0, y0) = (moves.Min(m => m.Point[0]), moves.Min(m => m.Point[1]));
+        var corners = moves.Select(m => (m.Point[0] - x0, m.Point[1] - y0)).Distinct().ToHashSet();
+        Assert.Equal(new HashSet<(int, int)> { (0, 0), (4000, 0), (4000, 2400), (0, 2400) }, corners);
+        Assert.Equal(1200, y0);
+        Assert.All(moves.Zip(moves.Skip(1)), p => Assert.True(p.First.Point[0] == p.Second.Point[0] || p.First.Point[1] == p.Second.Point[1]));
+    }
+}
