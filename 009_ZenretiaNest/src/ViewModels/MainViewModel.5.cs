@@ -88,7 +88,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <returns>是否覆盖这些已修改的文件</returns>
     public static bool ConfirmOverwrite(IEnumerable<MkMarker> markers)
     {
-        var overwrite = markers.Where(o => false == o.LastWrite.Value.NEquals(File.GetLastWriteTime(o.PathName))).ToList();
+        var overwrite = markers.Where(o => false == o.LastWrite.Value.NEquals(File.GetLastWriteTime(o.FullPath))).ToList();
         if (overwrite.Count == 0)
         {
             //都未保存
@@ -97,7 +97,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         var message = Resources.Strings.FileOverwriteMessage + Environment.NewLine + Resources.Strings.FileChangedMessage;
 
-        return ShowFileListPrompt(message, overwrite.Select(o => o.PathName).ToList());
+        return ShowFileListPrompt(message, overwrite.Select(o => o.FullPath).ToList());
     }
     /// <summary>
     /// 确认是否和其他文件冲突
@@ -107,7 +107,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <returns>是否和打开的文件冲突</returns>
     public static bool ConfirmReOpen(IEnumerable<MkMarker> markers, IEnumerable<string> filenames)
     {
-        var files = markers.Select(o => o.PathName).Intersect(filenames).ToList();
+        var files = markers.Select(o => o.FullPath).Intersect(filenames).ToList();
         if (files.Count == 0)
         {
             //都未保存
@@ -123,7 +123,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <returns>是否继续保存</returns>
     public static bool ConfirmWrongSave(IEnumerable<MkMarker> markers)
     {
-        var overwrite = markers.Where(o => '+' == System.IO.Path.GetFileNameWithoutExtension(o.PathName)[0]).ToList();
+        var overwrite = markers.Where(o => '+' == System.IO.Path.GetFileNameWithoutExtension(o.FullPath)[0]).ToList();
         if (overwrite.Count == 0)
         {
             //都已保存
@@ -131,7 +131,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         }
         var message = Resources.Strings.WrongSaveMessage;
 
-        return ShowFileListPrompt(message, overwrite.Select(o => System.IO.Path.GetFileName(o.PathName)).ToList());
+        return ShowFileListPrompt(message, overwrite.Select(o => System.IO.Path.GetFileName(o.FullPath)).ToList());
     }
     static bool ShowFileListPrompt(string message, List<string> files)
     {

@@ -38,7 +38,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         foreach (var marker in Project.Markers)
         {
-            var fileName = Path.Combine(marker.Directory, marker.FileName + "") ?? string.Empty;
+            var fileName = marker.FullPath;
             File.Delete(fileName);
             File.Move(tempFiles[marker], fileName);
             marker.LastWriteTime = File.GetLastWriteTime(fileName);
@@ -70,7 +70,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             return false;
         }
 
-        var fileName = Path.Combine(marker.Directory, marker.FileName + "") ?? string.Empty;
+        var fileName = marker.FullPath;
         File.Delete(fileName);
         File.Move(tempFile, fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
@@ -88,16 +88,16 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         var marker = CurrentWork?.Marker;
         if (marker is null) return;
-        var fileName = FileNameUtility.Export(CurrentWork!.Marker!.FileName + "", CurrentWork.Marker!.Directory);
+        var fileName = FileNameUtility.Export(CurrentWork!.Marker!.Name + "", CurrentWork.Marker!.SavePath);
         if(fileName is null) return;
         if (!marker.Place.CanSave) return;
         var cursor = new WaitCursor();
-        var previousName = marker.FileName;
+        var previousName = marker.Name;
         var tempFile = Path.GetTempFileName();
-        marker.FileName = Path.GetFileNameWithoutExtension(fileName);
+        marker.Name = Path.GetFileNameWithoutExtension(fileName);
         if (!marker.Save(tempFile))
         {
-            marker.FileName = previousName;
+            marker.Name = previousName;
             cursor.Dispose();
             MessageBox.Show(Resources.Strings.SaveFailed + Resources.Strings.SaveFailedDetail, Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             return;
@@ -105,10 +105,10 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         File.Delete(fileName);
         File.Move(tempFile, fileName);
-        marker.Directory = Path.GetDirectoryName(fileName);
+        marker.SavePath = Path.GetDirectoryName(fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
         AddRecentFile(fileName);
-        CurrentWork.DockingItem.Title = marker.FileName;
+        CurrentWork.DockingItem.Title = marker.Name;
         CurrentWork.IsModify = false;
         UpdateTitle();
         cursor.Dispose();
@@ -153,7 +153,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             Title = title,
             Filter = FileName.Filter(FileName.NestingStocks),
             FilterIndex = index,
-            FileName = CurrentWork!.Marker!.FileName
+            FileName = CurrentWork!.Marker!.Name
         };
 
         var result = dialog.ShowDialog();
@@ -193,7 +193,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
         if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(nameof(Project));
 
-        var exporter = new HpglExporter(Plugin.Type);
+        var exporter = new HpglExporter(Painter.LabelOptions);
         exporter.Translate = ExportSettings.Default.Translate;
         exporter.Scale = ExportSettings.Default.Scale;
         exporter.Rotation = ExportSettings.Default.Rotation;
@@ -203,7 +203,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         exporter.FlattenCurve = ExportSettings.Default.FlattenCurve;
 
         var marker = CurrentWork!.Marker!;
-        exporter.Export(path, marker);
+        exporter.Save(path, marker);
         ShowNotification(Resources.Strings.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
         return true;
     }
@@ -241,7 +241,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         {
             Title = ReportUtility.Title(),
             Filter = FileType.Report.Filter,
-            FileName = CurrentWork!.Marker!.FileName
+            FileName = CurrentWork!.Marker!.Name
         };
 
         var result = dialog.ShowDialog();
