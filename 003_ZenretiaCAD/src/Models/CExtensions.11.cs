@@ -249,7 +249,7 @@ public static partial class CExtensions
     public static List<CDelta> GetGradingDeltas(this CPiece piece, List<List<CSection>> sectionGroup)
     {
         if (!sectionGroup.Any()) return [];
-        var index0 = piece.OwnerDesign?.Grading.ReferenceIndex ?? -1;
+        var index0 = piece.OwnerDesign?.Grading?.ReferenceIndex ?? -1;
         if (index0 < 0) return [];
         var deltas = new List<CDelta>();
         var gradeRules = new Dictionary<string, List<CSection>>();
