@@ -59,6 +59,14 @@ namespace Zenretia.Nest
         }
 
         [UserScopedSetting]
+        [DefaultSettingValue("Card")]
+        public string PartViewMode
+        {
+            get => (string)this[nameof(PartViewMode)];
+            set => this[nameof(PartViewMode)] = value;
+        }
+
+        [UserScopedSetting]
         [DefaultSettingValue("450")]
         public double BigViewAreaSize
         {

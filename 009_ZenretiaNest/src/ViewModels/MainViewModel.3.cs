@@ -151,7 +151,7 @@ namespace Zenretia.Nest.ViewModels
                     .DisposeWith(disposables);
             }
             {
-                var other = MkSettingsFactory.Current;
+                var other = MkSettings.Default;
 
                 other
                     .WhenAnyValue(

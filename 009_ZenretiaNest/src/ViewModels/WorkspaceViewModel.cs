@@ -7,7 +7,6 @@ using Zenretia.Interface;
 using Zenretia.Nest.Configurations;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Operations;
-using Zenretia.Nest.Properties;
 using Zenretia.Nest.Services;
 
 namespace Zenretia.Nest.ViewModels;
@@ -93,7 +92,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
 
         try
         {
-            var settings = TUtHelper.SettingsInstance;
+            var settings = LayoutSettings.Default;
             var savedMode = settings.PartViewMode;
             if (savedMode is "Stack" or "Card")
             {
@@ -120,7 +119,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
     [ReactiveCommand(CanExecute = nameof(_hasProject))]
     public void SwitchPartView()
     {
-        var settings = TUtHelper.SettingsInstance;
+        var settings = LayoutSettings.Default;
 
         var newMode = PartViewMode == "Stack" ? "Card" : "Stack";
         PartViewMode = newMode;
@@ -233,16 +232,16 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
 
     public bool DocumentClosing()
     {
-        if (_nester.IsExecuting)
+        if (_nester.IsBusy)
             return true;
 
         if (!_isModify)
             return false;
 
-        var title = I18n.TipSavedQuery;
+        var title = Resources.Strings.Close;
 
-        MessageBoxResult result = WindowHelper.ShowAlert(
-            $"{I18n.TipSavedContent}{K.CloseProjectSaveQuery}",
+        MessageBoxResult result = MessageBox.Show(
+            $"{Resources.Strings.ConfirmMessage}{Resources.Strings.CloseMessage}",
             title,
             MessageBoxButton.YesNoCancel,
             MessageBoxImage.Warning);
@@ -258,7 +257,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
             return false;
         }
 
-        if (!Main.SaveDocument(this))
+        if (!Main.SaveMarker(this))
         {
             return true;
         }
