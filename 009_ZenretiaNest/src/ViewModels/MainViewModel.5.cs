@@ -1,7 +1,9 @@
 using System.IO;
+using ActiproSoftware.Windows.DocumentManagement;
 using System.IO.Compression;
 using System.Text;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Data;
 using ActiproSoftware.Windows.Controls;
@@ -214,7 +216,8 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = nameof(NotBusy))]
     public void OpenMarker()
     {
-        var OpenFile = GlobalConfiguration.Instance.System.DrillDown?.OpenFiles();
+        var dialog = new Microsoft.Win32.OpenFileDialog { Multiselect = true, Filter = FileTypes.Open.GetOpenFileDialogFilter() };
+        var OpenFile = dialog.ShowDialog() is true ? dialog.FileNames : null;
         if (OpenFile is null)
         {
             return;
@@ -232,14 +235,14 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <param name="files">压缩包文件数组</param>
     public void OpenMarker(string[] files)
     {
-        var waitIcon = GlobalRuntime.WaitIcon();
+        var waitIcon = new WaitCursor();
         var markers = new List<MkMarker>();
         foreach (var file in files)
         {
             try
             {
                 using var entry = ZipFile.OpenRead(file);
-                if (entry.Entries.Any(it => it.FullName is GlobalConfiguration.ProjectFilename))
+                if (entry.Entries.Any(it => it.FullName is Zenretia.Nest.IO.ProjectWriter.ProjectFileName))
                 {
                     foreach (var marker in MkProject.MarkersFrom(entry))
                     {
@@ -260,18 +263,18 @@ public partial class MainViewModel : ReactiveObject, IDisposable
                     marker.LastWrite = File.GetLastWriteTime(file);
                     marker.PathName = Path.GetFullPath(file);
                     markers.Add(marker);
-                    AddRecentFile(file);
+                    Ribbon.RecentDocManager.Documents.Touch(file);
                 }
             }
-            catch (HigherVersionException)
+            catch (Zenretia.Nest.IO.IncompatibleProjectFileVersionException)
             {
-                GlobalRuntime.WaitCursorRestore(waitIcon);
+                waitIcon.Dispose();
                 MessageBox.Show(string.Concat(Resources.Strings.FileHigherVersionMessage, "\n", file), Reflection.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
             catch
             {
-                GlobalRuntime.WaitCursorRestore(waitIcon);
+                waitIcon.Dispose();
                 var text = new StringBuilder();
                 _ = text.AppendLine(Resources.Strings.OpenFileError)
                     .AppendLine(Resources.Strings.FileDamagedMessage)
@@ -284,8 +287,8 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (markers.Count == 0)
         {
             //没有一个文件被打开
-            GlobalRuntime.WaitCursorRestore(waitIcon);
-            _ = WPFHelper.Information(Resources.Strings.NoFileOpenedMessage, Resources.Strings.Error);
+            waitIcon.Dispose();
+            _ = MessageBox.Show(Resources.Strings.NoFileOpenedMessage, Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Information);
             return;
         }
 
@@ -302,7 +305,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         Application.Current.MainWindow.Activate();
         documentWorkspaces.Values.ForEach(it => RemoveWorkspace(markers, it));
 
-        GlobalRuntime.WaitCursorRestore(waitIcon);
+        waitIcon.Dispose();
     }
 
     /// <summary>
@@ -322,7 +325,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         Project?.Dispose();
         Project = null;
 
-        Layout.Documents.Clear();
+        DockSite.DocumentItems.Clear();
         dockDocuments.Clear();
         documentWorkspaces.Clear();
         CurrentWork = null;

@@ -42,7 +42,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             File.Delete(fileName);
             File.Move(tempFiles[marker], fileName);
             marker.LastWriteTime = File.GetLastWriteTime(fileName);
-            AddRecentFile(fileName);
+            Ribbon.RecentDocManager.Documents.Touch(fileName);
         }
 
         documentWorkspaces.Values.ForEach(w => w.IsModify = false);
@@ -74,7 +74,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         File.Delete(fileName);
         File.Move(tempFile, fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
-        AddRecentFile(fileName);
+        Ribbon.RecentDocManager.Documents.Touch(fileName);
         work!.IsModify = false;
         cursor.Dispose();
         return true;
@@ -107,7 +107,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         File.Move(tempFile, fileName);
         marker.SavePath = Path.GetDirectoryName(fileName);
         marker.LastWriteTime = File.GetLastWriteTime(fileName);
-        AddRecentFile(fileName);
+        Ribbon.RecentDocManager.Documents.Touch(fileName);
         CurrentWork.DockingItem.Title = marker.Name;
         CurrentWork.IsModify = false;
         UpdateTitle();
@@ -122,12 +122,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         var path = content.Location.LocalPath;
         if (string.IsNullOrEmpty(path) || !File.Exists(path))
         {
-            Backstage.RecentDocumentManager.Documents.Remove(content);
+            Ribbon.RecentDocManager.Documents.Remove(content);
             throw new ZenretiaException($"{Resources.Strings.SelectUnsupportedFormat}\n{path}", Resources.Strings.UnsupportedFormat);
         }
 
-        Open(new[] { path });
-        if (Backstage.IsOpen) Backstage.IsOpen = false;
+        OpenMarker(new[] { path });
+        if (Ribbon.IsApplicationMenuOpen) Ribbon.IsApplicationMenuOpen = false;
     }
     #endregion
 
@@ -135,7 +135,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "NotBusy")]
     private void ResetDocumentView()
     {
-        Backstage.RecentDocumentManager.Documents.Clear();
+        Ribbon.RecentDocManager.Documents.Clear();
     }
     #endregion
 
@@ -146,12 +146,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
         if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(Resources.Strings.MarkerNotMeasured);
 
-        var index = type == null ? ExportFilterIndex.GetValueOrDefault() : Array.IndexOf(FileName.NestingStocks, type) + 1;
+        var index = type == null ? ExportFilterIndex.GetValueOrDefault() : Array.IndexOf(FileTypes.Export, type) + 1;
         var title = ReferenceEquals(type, FileTypes.Cut) ? Resources.Strings.SaveProductionFile : Resources.Strings.SaveSourceFile;
         var dialog = new SaveFileDialog
         {
             Title = title,
-            Filter = FileName.Filter(FileName.NestingStocks),
+            Filter = FileTypes.Export.GetSaveFileDialogFilter(),
             FilterIndex = index,
             FileName = CurrentWork!.Marker!.Name
         };
@@ -267,11 +267,11 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (!File.Exists(path)) return;
         if (dismiss)
         {
-            Reveal(path);
+            Zenretia.UI.Shell.Explorer.OpenFolderAndSelectItem(path);
             return;
         }
 
-        Notification.Show(title, Path.GetFullPath(path), NotificationType.Information, "", TimeSpan.FromSeconds(8), () => Reveal(path));
+        Notification.Show(title, Path.GetFullPath(path), NotificationType.Information, "", TimeSpan.FromSeconds(8), () => Zenretia.UI.Shell.Explorer.OpenFolderAndSelectItem(path));
     }
     #endregion
 
@@ -279,7 +279,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand(CanExecute = "ProjectAvailable")]
     private void Close()
     {
-        Save(null);
+        SaveMarker(null);
         Application.Current.MainWindow.Close();
     }
     #endregion

@@ -91,6 +91,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     private bool busy;
     [Reactive(SetModifier = AccessModifier.Private)] private int placeCount;
     [Reactive] private string? recentFile;
+    private int? ExportFilterIndex { get; set; }
 
     #endregion
     #region Properties
