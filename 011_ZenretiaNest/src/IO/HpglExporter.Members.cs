@@ -161,6 +161,10 @@ public partial class HpglExporter
         /// <summary>A copy of the path to plot, its notches with it.</summary>
         public static CPath ApproximateClipping(CPath path, bool isPicking) => (CPath)path.Clone(isPicking);
 
+        /// <summary>The paths joined end to end, each taken forward unless its entry in isStarts says otherwise.</summary>
+        public static CPath Join(List<CPath> paths, List<bool> isStarts, bool isClosed) =>
+            CPath.Join(paths, [.. paths.Select((_, i) => i >= isStarts.Count || isStarts[i])], isClosed);
+
         /// <summary>The notches on the path.</summary>
         public static IEnumerable<CNotch> ProcessNotchEdge(CPath path) => path.GetNotches();
     }

@@ -189,7 +189,7 @@ public partial class HpglExporter
         {
             if (!piece.Entities.Any(e => e.Layer.Type == CLayerType.Cut))
             {
-                shape = piece.SewLine!;
+                shape = piece.CutPath!;
                 entities.RemoveAll(e => e.Layer.Type == CLayerType.Cut);
                 CPath outline = Utils.ApproximateClipping(piece.Outline, false);
                 IEnumerable<CNotch> notches = Utils.ProcessNotchEdge(outline);
@@ -200,13 +200,13 @@ public partial class HpglExporter
             }
         }
 
-        if (piece.HasSewLine && piece.Outline.Area > piece.SewLine!.Area)
+        if (piece.HasSewLine && piece.Outline.Area > piece.CutPath!.Area)
         {
             shape = piece.Outline;
         }
         else if (piece.Entities.Any(e => e.Layer.Type == CLayerType.Cut))
         {
-            if (piece.Outline.Area > (piece.SewLine?.Area ?? 0.0))
+            if (piece.Outline.Area > piece.CutPath!.Area)
             {
                 shape = piece.Outline;
             }
@@ -272,7 +272,7 @@ public partial class HpglExporter
                 CPath first = new CLine(notch.Corners[0], notch.Corners[1]);
                 CPath middle = CPath.FromPoints(notch.Corners[1..^2]);
                 CPath last = new CLine(notch.Corners[^2], notch.Corners[^1]);
-                CPath joined = CPath.Join([first, middle, last], [], false).Simplify(5, 0.01);
+                CPath joined = Utils.Join([first, middle, last], [], false).Simplify(5, 0.01);
                 segments.AddRange(joined.GetSegments());
             }
             else
@@ -357,7 +357,7 @@ public partial class HpglExporter
             case CPath cPath:
                 foreach (CEntity item in Split(cPath, cPath.IsClosed, cPath.LineType).ToList())
                 {
-                    geometries.Add(GetGeometry(item, cPath.IsClosed));
+                    geometries.Add(GetGeometry(item, item is CPath { IsClosed: true }));
                 }
 
                 break;
@@ -676,6 +676,7 @@ public partial class HpglExporter
                     }
 
                     StorePolyline();
+                    currentPoints.Add(end);
                     break;
                 }
 
@@ -764,6 +765,6 @@ public partial class HpglExporter
             lines.Add(new CLine(points[0], points[points.Count - 1]));
         }
 
-        return CPath.Join(lines, [], false).Simplify(5, 0.01);
+        return Utils.Join(lines, [], false).Simplify(5, 0.01);
     }
 }

@@ -74,4 +74,33 @@ public class ExportTests
         Assert.Equal(1200, y0);
         Assert.All(moves.Zip(moves.Skip(1)), p => Assert.True(p.First.Point[0] == p.Second.Point[0] || p.First.Point[1] == p.Second.Point[1]));
     }
+
+    // A dashed sew line 240 round, 10 on and 30 off: six dashes, the pen up between them, also where a
+    // gap ends on a corner.
+    [Fact]
+    public void AnHpglPlotsADashedSewLineInItsDashes()
+    {
+        static CPath Rectangle(double x0, double y0, double x1, double y1, CLayerType type) =>
+            new(CSegment.Create([new Vector2d(x0, y0), new(x1, y0), new(x1, y1), new(x0, y1), new(x0, y0)]))
+            { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = type } };
+        var sew = Rectangle(10, 10, 90, 50, CLayerType.Sew);
+        sew.LineType = CLineType.Dashed;
+        var piece = new CPiece(new CPieceData { PieceName = "back" }, [Rectangle(0, 0, 100, 60, CLayerType.Boundary), sew]);
+        var size = new MkSize("M", true);
+        var marker = Markers.Create(3000, 5000, Markers.Bundle((size, 1)), new MkPart(size, MkPieceShape.From(piece), piece, 0, 1));
+        var part = marker.Parts[0];
+        new UndoHistory(() => new UndoContext(marker), null).Execute(c => [c.AddPlace(marker, part)]);
+
+        var exporter = new HpglExporter(new MkLabelOptions()) { ShowSewingLine = true, InternalPen = 5 };
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.plt");
+        exporter.Save(path, marker);
+        var moves = File.ReadAllText(path).Split(';').SkipWhile(c => c != "SP5").Skip(1).TakeWhile(c => !c.StartsWith("SP"))
+            .Select(c => (Down: c.StartsWith("PD"), Xy: c[2..].Split(',').Select(double.Parse).ToArray()))
+            .Select(m => (m.Down, Point: new Vector2d(m.Xy[0], m.Xy[1]))).ToList();
+        File.Delete(path);
+
+        // each dash: the pen up to its start, down to its end, 10 long (4000 plotter units at the shape's tenfold size)
+        Assert.Equal(6, moves.Count(m => !m.Down));
+        Assert.All(moves.Chunk(2), d => Assert.Equal((false, true, 4000.0), (d[0].Down, d[1].Down, Math.Round((d[1].Point - d[0].Point).Length))));
+    }
 }
