@@ -21,7 +21,7 @@ internal static class ReportJson
         ArgumentNullException.ThrowIfNull(record);
 
         var totalCount = record.Sizes.Sum(s => s.Division);
-        var length = record.Length / LengthUnit.Meter.ToMillimeterFactor();
+        var length = record.Length / LengthUnit.Yard.ToMillimeterFactor();
         double? lengthPerPiece = totalCount > 0 ? length / totalCount : null;
 
         var cutPlans = record.Sizes.Select(

@@ -12,7 +12,7 @@ namespace Zenretia.Tests.Nest;
 
 public class ExportTests
 {
-    static MkMarker PlacedMarker()
+    internal static MkMarker PlacedMarker()
     {
         var size = new MkSize("M", true);
         var marker = Markers.Create(300, 500, Markers.Bundle((size, 1)),

@@ -1,0 +1,27 @@
+using SkiaSharp;
+using Zenretia.CAD.Models;
+using Zenretia.Numerics;
+
+namespace Zenretia.Tests.CAD;
+
+public class CPainterTests
+{
+    // A 100 by 60 outline, 8 round it, drawn 75 pixels wide: its left side at x = 8 * 75 / 116, its middle at (37.5, 24.6).
+    [Fact]
+    public void ADesignsPreviewStrokesThePieceOutlineAndLeavesItsInsideEmpty()
+    {
+        var outline = new CPath(CSegment.Create([new Vector2d(0, 0), new(100, 0), new(100, 60), new(0, 60), new(0, 0)]))
+        { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = CLayerType.Boundary } };
+        _ = new CPiece(new CPieceData(), [outline]);
+        var design = new CDesign(new CStyleData(), [outline]);
+
+        using var bitmap = design.ScreenShot()!;
+
+        Assert.Equal((75, 50), (bitmap.Width, bitmap.Height));
+        Assert.Contains(Enumerable.Range(4, 3), x => bitmap.GetPixel(x, 25).Alpha > 0);
+        Assert.Contains(Enumerable.Range(4, 3), y => bitmap.GetPixel(37, y).Alpha > 0);
+        Assert.Equal(0, bitmap.GetPixel(37, 25).Alpha);
+        Assert.Equal(0, bitmap.GetPixel(1, 1).Alpha);
+        Assert.Equal(0, bitmap.GetPixel(20, 15).Alpha);
+    }
+}
