@@ -107,14 +107,7 @@ public abstract class CConic : CCurve, ISegmentSelect {
     // The drawing settings an arc hands on to the circle it closes into.
     public string? ColorName { get; set; }
     public bool ThicknessByLayer { get; set; }
-    public double Thickness { get; set; }
     public bool LineTypeByLayer { get; set; }
-    public double FrontArrowSize { get; set; }
-    public double FrontArrowAngle { get; set; }
-    public ARROW_TYPE FrontArrowSymbol { get; set; }
-    public double BackArrowSize { get; set; }
-    public double BackArrowAngle { get; set; }
-    public ARROW_TYPE BackArrowSymbol { get; set; }
     public double FrontMarkSize { get; set; }
     public double FrontMarkSpace { get; set; }
     public double FrontMarkThickness { get; set; }

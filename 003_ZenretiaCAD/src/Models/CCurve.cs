@@ -7,6 +7,15 @@ namespace Zenretia.CAD.Models;
 public abstract class CCurve : CEntity {
     private double? cachedLength;
 
+    // The stroke and arrow settings that paths and conics carry.
+    public double Thickness { get; set; }
+    public double FrontArrowSize { get; set; }
+    public double FrontArrowAngle { get; set; }
+    public ARROW_TYPE FrontArrowSymbol { get; set; }
+    public double BackArrowSize { get; set; }
+    public double BackArrowAngle { get; set; }
+    public ARROW_TYPE BackArrowSymbol { get; set; }
+
     [CategoryAttribute("Geometry")]
     [System.ComponentModel.DataAnnotations.DisplayAttribute(Order = 11)]
     public double Length {

@@ -704,16 +704,9 @@ public partial class CPath
     public bool LockedBorder { get; set; }
     public bool IsPlotted { get; set; } = true;
     public double EndWidth { get; set; }
-    public double Thickness { get; set; }
     public double StrokeWidth { get; set; }
     public double OffsetDistance { get; set; }
     public CPath? AllowancePath { get; set; }
-    public double FrontArrowSize { get; set; }
-    public double FrontArrowAngle { get; set; }
-    public ARROW_TYPE FrontArrowSymbol { get; set; }
-    public double BackArrowSize { get; set; }
-    public double BackArrowAngle { get; set; }
-    public ARROW_TYPE BackArrowSymbol { get; set; }
     /// <summary>Puts the pieces in this path's place in its piece.</summary>
     public void ReplaceWith(IEnumerable<CPath> paths)
     {
