@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Input;
 using Zenretia.Geometrics;
 using Zenretia.Nest;
-using Zenretia.Nest.Helpers;
 using Zenretia.Nest.Messages;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Nesting;
@@ -21,7 +20,6 @@ using Zenretia.Nest.Painting;
 using Zenretia.Nest.Tools;
 using Zenretia.Nesting;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
 using Zenretia.SystemEx;
 using Zenretia.UI;
 using Zenretia.UI.ViewModels;
@@ -29,20 +27,21 @@ using Zenretia.Windows;
 
 namespace Zenretia.Nest.ViewModels;
 
-public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work, double scrollbarWidth) : PartArrangeViewModel(main, work)
+public partial class LayoutViewModel : PartArrangeViewModel
 {
     #region フィールド
-    readonly double _scrollbarWidth = scrollbarWidth;
+    readonly double _scrollbarWidth;
     const double _magnifyRoundDigit = 50.0;
     const double _magnifyMax = 0.001;
     const double _magnifyMin = 1.0;
     const double _almostZero = 0.000_001;
 
-    readonly CanvasViewModel _canvas = [];
-    readonly RulerLayoutViewModel _ruler = [];
+    readonly CanvasViewModel _canvas;
+    readonly RulerLayoutViewModel _ruler = new();
     readonly ScrollBarViewModel _scrollBar;
-    readonly MkLayoutTool _moveTool = new();
-    readonly LayoutDragDrop _dragDrop = new();
+    readonly LayoutUnitSettings _settings;
+    readonly MkLayoutTool _moveTool;
+    readonly LayoutDragDrop _dragDrop;
 
     readonly List<double> _moveSteps = [1, 5, 10];
     readonly List<double> _angleSteps = [1, 5, 45, 90, 180];
@@ -57,6 +56,27 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     readonly IObservable<bool> _allPlaceAvailable;
     #endregion バリデータ
     #endregion フィールド
+
+    public LayoutViewModel(MainViewModel main, WorkspaceViewModel work, double scrollbarWidth) : base(main, work)
+    {
+        _scrollbarWidth = scrollbarWidth;
+        _canvas = CreateCanvas();
+        _scrollBar = new ScrollBarViewModel();
+        _settings = new LayoutUnitSettings(_ruler);
+        _moveTool = new MkLayoutTool(main, work, _canvas);
+        _dragDrop = new LayoutDragDrop(this);
+
+        var refreshed = _canvas.WhenAnyValue(c => c.RefreshTick);
+        _hasMarkerAvailable = main.HasProject;
+        _anyPartAvailable = refreshed.Select(_ => Marker?.GetUnplaceds().Any() ?? false);
+        _placeAvailable = refreshed.Select(_ => Marker?.PlaceSelection.Any() ?? false);
+        _allPlaceAvailable = refreshed.Select(_ => Marker?.Places.Any() ?? false);
+
+        _canvas.Zoom.TransformChanged += OnRefreshRequested;
+        _canvas.WhenAnyValue(c => c.ActualSize).Subscribe(OnSizeChanged);
+        _scrollBar.WhenAnyValue(s => s.Value).Subscribe(ScrollToValue);
+        work.WhenAnyValue(w => w.Marker).Subscribe(OnMarkerChanged);
+    }
 
     #region プロパティ
     /// <summary>
@@ -78,6 +98,11 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// スクロールバーを表すVM
     /// </summary>
     public ScrollBarViewModel ScrollBar => _scrollBar;
+
+    /// <summary>
+    /// ルーラーの単位 (マーカー幅は縦、長さは横)
+    /// </summary>
+    public LayoutUnitSettings Settings => _settings;
 
     /// <summary>
     /// 共通の描画処理
@@ -127,14 +152,14 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     CanvasViewModel CreateCanvas()
     {
         var canvas = new CanvasViewModel(true);
-        canvas.MouseInput.MouseLeave += (sender, e) => Shell.ClearHover(canvas);
+        canvas.MouseInput.MouseLeave += (sender, e) => canvas.Invalidate();
         canvas.MouseInput.MouseLeave += OnMouseLeave;
         canvas.MouseInput.QueryCursor += OnQueryCursor;
         canvas.MouseInput.MouseWheel += OnMouseWheel;
-        canvas.PointerCanvas.MouseHover += OnMouseHover;
+        canvas.MouseInput.MouseEnter += OnMouseHover;
+        canvas.MouseInput.MouseDrag += OnMouseDrag;
         canvas.MouseInput.MouseMove += OnMouseMove;
         canvas.MouseInput.MouseDown += OnMouseButtonDown;
-        canvas.MouseInput.MouseRightDown += OnMouseRightDown;
         canvas.MouseInput.MouseUp += OnMouseButtonUp;
         canvas.KeyInput.KeyUp += OnKeyUp;
         canvas.KeyInput.KeyDown += OnKeyDown;
@@ -189,52 +214,52 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
     void OnQueryCursor(object? sender, QueryCursorEventArgs e)
     {
-        MoveTool?.OnQueryCursor(sender, e);
+        MoveTool?.QueryCursor(sender!, e);
     }
 
     void OnMouseLeave(object? sender, MouseEventArgs e)
     {
-        MoveTool?.OnMouseLeave(sender, e);
+        MoveTool?.MouseLeave(sender!, e);
     }
 
     void OnMouseMove(object? sender, MouseEventArgs e)
     {
-        MoveTool?.OnMouseMove(sender, e);
+        MoveTool?.MouseMove(sender!, e);
     }
 
     void OnMouseWheel(object? sender, MouseWheelEventArgs e)
     {
-        MoveTool?.OnMouseWheel(sender, e);
+        MoveTool?.MouseWheel(sender!, e);
     }
 
     void OnMouseHover(object? sender, MouseEventArgs e)
     {
-        MoveTool?.OnMouseHover(sender, e);
+        MoveTool?.MouseEnter(sender!, e);
     }
 
     void OnMouseButtonDown(object? sender, MouseButtonEventArgs e)
     {
-        MoveTool?.OnMouseButtonDown(sender, e);
+        MoveTool?.MouseDown(sender!, e);
     }
 
-    void OnMouseRightDown(object? sender, MouseEventArgs e)
+    void OnMouseDrag(object? sender, MouseEventArgs e)
     {
-        MoveTool?.OnMouseRightDown(sender, e);
+        MoveTool?.MouseDrag(sender!, e);
     }
 
     void OnMouseButtonUp(object? sender, MouseButtonEventArgs e)
     {
-        MoveTool?.OnMouseButtonUp(sender, e);
+        MoveTool?.MouseUp(sender!, e);
     }
 
     void OnKeyUp(object? sender, KeyEventArgs e)
     {
-        MoveTool?.OnKeyUp(sender, e);
+        MoveTool?.KeyUp(sender!, e);
     }
 
     void OnKeyDown(object? sender, KeyEventArgs e)
     {
-        MoveTool?.OnKeyDown(sender, e);
+        MoveTool?.KeyDown(sender!, e);
     }
 
     void OnPaintSurface(object? sender, SKPaintSurfaceEventArgs e)
@@ -489,6 +514,15 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             _isDragging = false;
         }
+    }
+
+    /// <summary>
+    /// 編集後にプロパティ表示とスクロールバーを更新する
+    /// </summary>
+    internal void InvalidateProperty()
+    {
+        PropertyEdit.Refresh();
+        CaptureDragOrigin();
     }
 
     /// <summary>
@@ -1025,4 +1059,13 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         return context.SetPlaceLock(Marker.PlaceSelection, false);
     }
     #endregion
+}
+
+/// <summary>
+/// マーカー幅と長さの表示単位をルーラーへ渡す
+/// </summary>
+public sealed class LayoutUnitSettings(RulerLayoutViewModel ruler)
+{
+    public Zenretia.Common.LengthUnit WidthUnit { get => ruler.VUnit; set => ruler.VUnit = value; }
+    public Zenretia.Common.LengthUnit MaxLengthUnit { get => ruler.HUnit; set => ruler.HUnit = value; }
 }
