@@ -29,7 +29,7 @@ namespace Zenretia.Nest.ViewModels
             Services = services;
 
             {
-                ApplicationDispatcher.Invoke(Initialize);
+                ApplicationDispatcher.Invoke(UpdateString);
             }
             {
                 loginService = Services.GetRequiredService<ILoginService>();
@@ -44,11 +44,7 @@ namespace Zenretia.Nest.ViewModels
                 accountViewModel = new();
             }
             {
-                painter = new MkPainter
-                {
-                    Antialias = true,
-                    RegenerateImage = true,
-                };
+                painter = new MkPainter();
             }
             {
                 statusBarViewModel = new StatusBarViewModel
@@ -60,12 +56,6 @@ namespace Zenretia.Nest.ViewModels
             }
             {
                 loginService.Changed += RefreshOnDispatcher;
-            }
-            {
-                Painter.Options.LineColor = SessionContext.Current.LineColor;
-                Painter.Options.FillColor = SessionContext.Current.FillColor;
-                Painter.Options.BackgroundColor = SessionContext.Current.BackgroundColor;
-                Painter.Options.SelectionColor = SessionContext.Current.SelectionColor;
             }
             {
                 dockSiteViewModel = new();
@@ -83,12 +73,12 @@ namespace Zenretia.Nest.ViewModels
             }
             //////////////////////////////////////////////////////////////
             {
-                busyChanges = IdleChanges
+                busyChanges = NotBusy
                     .CombineLatest(
                         this.WhenAnyValue(e => e.CurrentWork.History.CanUndo),
                         ConjunctThird);
 
-                projectChanges = IdleChanges
+                projectChanges = NotBusy
                     .CombineLatest(
                         this.WhenAnyValue(e => e.CurrentWork.History.CanRedo),
                         ConjunctFourth);
@@ -97,7 +87,6 @@ namespace Zenretia.Nest.ViewModels
                 Window.Ribbon = Ribbon;
                 Window.StatusBar = StatusBar;
                 Window.Account = Account;
-                Window.Content = MarkerDock.Content;
             }
             {
                 dockDocuments.ChildPropertyChanged += OnChildPropertyChanged;
@@ -111,7 +100,7 @@ namespace Zenretia.Nest.ViewModels
             }
             {
                 propertyChanged = OnViewPropertyChanged;
-                SessionContext.Current.PropertyChanged += propertyChanged;
+                Settings.Default.PropertyChanged += propertyChanged;
             }
             {
                 this
@@ -182,5 +171,23 @@ namespace Zenretia.Nest.ViewModels
                     .DisposeWith(disposables);
             }
         }
+
+        private static bool ConjunctThird(bool first, bool second) => first && second;
+
+        private static bool ConjunctFourth(bool first, bool second) => first && second;
+
+        /// <summary>The status bar's buttons open the docks and the marker's dialogs and the About box.</summary>
+        private void InitializeCommands()
+        {
+            StatusBar.ShowPartPaneCommand = ShowPrimaryPaneCommand;
+            StatusBar.ShowMarkerPaneCommand = ShowSecondaryPaneCommand;
+            StatusBar.EditMarkerDimensionCommand = MarkerDock.EditMarkerCommand;
+            StatusBar.EditMarkerSizeCommand = MarkerDock.EditSizeBundleCommand;
+            StatusBar.ShowAboutCommand = ShowAboutCommand;
+        }
+
+        private static bool CheckThreeFlags((bool, bool, bool) flags) => flags.Item1 || flags.Item2 || flags.Item3;
+
+        private void SetStatusText((bool, bool, bool) flags) => RefreshStatusBar();
     }
 }

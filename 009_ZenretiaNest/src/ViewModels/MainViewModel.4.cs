@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows;
 using ReactiveUI;
 using Zenretia.Common;
-using Zenretia.Nest.Common.Threading;
 using Zenretia.Nest.Configurations;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Views;
@@ -19,7 +18,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.MaxLengthUnit : MkSettings.Default.MarkerLengthUnit);
         Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.WidthUnit : MkSettings.Default.MarkerWidthUnit);
-        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.PositionUnit : MkSettings.Default.PositionUnit);
+        Application.Current.Resources[""] = (DisplayUnit)(marker is not null ? marker.MarginUnit : MkSettings.Default.MarkerMarginUnit);
     }
 
     internal void RefreshStatusBar()
@@ -32,7 +31,6 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             StatusBar.HasSizeBundle = false;
             StatusBar.MarkerWidth = null;
             StatusBar.Marker = null;
-            NestingParameters.Parameters = null;
             StatusBar.MarkerPlaceQuantity = null;
             StatusBar.PlaceCount = null;
             return;
@@ -40,8 +38,6 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         MkMarker? marker = CurrentWork.Marker;
 
         StatusBar.Marker = marker;
-
-        NestingParameters.Parameters = marker.Parameters;
 
         PlaceCount = marker.PlaceSelection.Count();
 
@@ -71,34 +67,19 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         StatusBar.PlaceCount = marker is null ? null : marker.Places.Count();
 
-        CurrentWork.Project.NestingResult.SheetLength = marker is not null ? marker.Length : 0;
+        CurrentWork.Nester.Result.Length = marker is not null ? marker.Length : 0;
 
-        CurrentWork.Project.NestingResult.SheetWidth = marker is not null ? marker.Width : 0;
+        CurrentWork.Nester.Result.PlaceCountSuccess = marker is null ? 0 : marker.Places.Count(IsPartSelectable);
 
-        CurrentWork.Project.NestingResult.PlacedPlaceCount = marker is null ? 0 : marker.Places.Count(IsPartSelectable);
+        CurrentWork.Nester.Result.PlaceCountRemains = marker is null ? 0 : marker.Parts.Where(IsPartVisible).Sum(GetPartCount);
 
-        CurrentWork.Project.NestingResult.UnplacedPlaceCount = marker is null ? 0 : marker.Parts.Where(IsPartVisible).Sum(GetPartCount);
-
-        CurrentWork.Project.NestingResult.ResultPlaceCount = marker is null ? 0 : marker.Places.Count(IsPartRemovable);
+        CurrentWork.Nester.Result.PlaceCountFixed = marker is null ? 0 : marker.Places.Count(IsPartRemovable);
 
         if (marker is null || marker.Places.Count() == 0)
         {
-            CurrentWork.Project.NestingResult.WorkingTime = TimeSpan.Zero;
-            CurrentWork.Project.NestingResult.重複した組数 = 0;
+            CurrentWork.Nester.Result.Time = TimeSpan.Zero;
+            CurrentWork.Nester.Result.Iteration = 0;
         }
-    }
-
-    private void DidChangeProject(MkProject? value)
-    {
-        if (pendingProject is not null)
-        {
-            pendingProject.Markers.ForEach(SubscribeMarker);
-        }
-        if (value is not null)
-        {
-            value.Markers.ForEach(UnsubscribeMarker);
-        }
-        pendingProject = value;
     }
 
     private void OnLanguageChanged(object? sender, EventArgs e)
@@ -120,7 +101,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         {
             Owner = App.Current.MainWindow,
             WindowStartupLocation = WindowStartupLocation.CenterOwner,
-            ViewModel = PenSettings,
+            ViewModel = new PenSettingsViewModel(),
         };
 
         window.ShowDialog();
@@ -131,7 +112,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
-        work.Project.StartAutomaticNesting();
+        work.Nester.Start();
     }
 
     [ReactiveCommand(CanExecute = nameof(CanStart))]
@@ -139,7 +120,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
-        work.Project.StartAllAutomaticNesting();
+        work.Nester.StartAll();
     }
 
     [ReactiveCommand(CanExecute = nameof(CanStop))]
@@ -155,7 +136,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
-        work.Fit();
+        work.ZoomFit();
     }
 
     [ReactiveCommand(CanExecute = nameof(HasMarker))]
@@ -163,17 +144,17 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
-        work.RedrawCanvas();
+        work.RefreshViews();
     }
 
     [ReactiveCommand(CanExecute = nameof(HasProject))]
     private void ShowItem(DockItemViewModel item) => item.IsOpen = true;
 
     [ReactiveCommand(CanExecute = nameof(HasProject))]
-    private void ShowPrimaryPane() => PrimaryPane.DockItem.IsOpen = true;
+    private void ShowPrimaryPane() => PartDock.DockingItem.IsOpen = true;
 
     [ReactiveCommand(CanExecute = nameof(HasProject))]
-    private void ShowSecondaryPane() => SecondaryPane.DockItem.IsOpen = true;
+    private void ShowSecondaryPane() => MarkerDock.DockingItem.IsOpen = true;
 
     public void Dispose()
     {
@@ -189,39 +170,18 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             // Dispose managed resources
             disposables?.Dispose();
 
-            ThreadExtensions.Execute(SaveSettings);
+            SaveSettings();
             if (propertyChanged is not null)
             {
-                LanguageSettings.Current.PropertyChanged -= propertyChanged;
+                Settings.Default.PropertyChanged -= propertyChanged;
                 propertyChanged = null;
-            }
-
-            var controller = CurrentWork;
-            if (controller is not null)
-            {
-                var canvas = controller.ManualNestingCanvas.Canvas;
-                if (canvas is not null) canvas.Dispose();
-            }
-
-            var controller1 = CurrentWork;
-            if (controller1 is not null)
-            {
-                var canvas1 = controller1.AutomaticNestingCanvas.Canvas;
-                if (canvas1 is not null) canvas1.Dispose();
-            }
-
-            var controller2 = CurrentWork;
-            if (controller2 is not null)
-            {
-                var canvas2 = controller2.PreviewCanvas.Canvas;
-                if (canvas2 is not null) canvas2.Dispose();
             }
 
             var controller3 = CurrentWork;
             if (controller3 is not null)
             {
                 var undo = controller3.History;
-                if (undo is not null) undo.Dispose();
+                if (undo is not null) undo.Clear();
             }
         }
 
@@ -238,8 +198,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     public bool CanSwitchNestingEngine => true;
 
-    private void ShowCurrentSolution() => ShowSolution(true);
-
+    
     [ReactiveCommand]
     public void ShowNFP()
     {
@@ -248,7 +207,34 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     private bool Contained()
     {
         if (ActiveDocument is null) return true;
-        if (ActiveDocument.IsClosed) return true;
+        if (ActiveDocument.IsOpen is false) return true;
         return documentWorkspaces.Values.All(ConfirmWorkspaceClose);
     }
+
+    private DockDocumentItemViewModel? ActiveDocument => CurrentWork?.DockingItem;
+
+    /// <summary>The workspace may close: no nesting runs in it and its changes are saved or dropped.</summary>
+    private static bool ConfirmWorkspaceClose(WorkspaceViewModel work) => !work.DocumentClosing();
+
+    private static void SaveSettings()
+    {
+        Settings.Default.Save();
+        LayoutSettings.Default.Save();
+        ViewerSettings.Default.Save();
+    }
+
+    /// <summary>A part counts in the quantity to place when it belongs to an order.</summary>
+    private static bool IsPartValid(MkPart part) => part.TotalQuantity > 0;
+
+    private static int GetPartIndex(MkPart part) => part.TotalQuantity;
+
+    private static string FormatSizeEntry(KeyValuePair<MkSize, SizeBundleItem> entry) => $"{entry.Key.Label}x{entry.Value.Total} ";
+
+    private static bool IsPartSelectable(MkPart part) => !part.IsLocked;
+
+    private static bool IsPartVisible(MkPart part) => part.Remaining > 0;
+
+    private static int GetPartCount(MkPart part) => part.Remaining;
+
+    private static bool IsPartRemovable(MkPart part) => part.IsLocked;
 }

@@ -1,3 +1,4 @@
+using Zenretia.Windows.Docking;
 using System.IO;
 using ActiproSoftware.Windows.DocumentManagement;
 using System.IO.Compression;
@@ -21,9 +22,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <returns>是否可继续</returns>
     bool SaveAllOnClose()
     {
-        if (Project is not null && Project.Saved is false)
+        if (Project is not null && IsProjectSaved is false)
         {
-            if (documentWorkspaces.Values.Any(it => it.Save.CanExecute))
+            if (documentWorkspaces.Values.Any(it => it.IsModify))
             {
                 var result = MessageBoxResult.No;
 
@@ -39,9 +40,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
                 switch (result)
                 {
                     case MessageBoxResult.Yes: //保存
-                        return IsSaved();
+                        return SaveAllMarker();
                     case MessageBoxResult.No: //放弃保存
-                        documentWorkspaces.Values.ForEach(it => it.Save.Execute.Execute(false));//不保存变动
+                        documentWorkspaces.Values.ForEach(it => it.IsModify = false);//不保存变动
                         break;
                     default: //取消
                         return false;
@@ -58,9 +59,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <returns>是否可继续关闭</returns>
     bool ConfirmSaveOnClose()
     {
-        if (Project is not null && Project.Saved is false)
+        if (Project is not null && IsProjectSaved is false)
         {
-            if (documentWorkspaces.Values.Any(it => it.Save.CanExecute))
+            if (documentWorkspaces.Values.Any(it => it.IsModify))
             {
                 var title = Resources.Strings.Close;
 
@@ -76,7 +77,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
                     return false;
                 }
 
-                return IsSaved();
+                return SaveAllMarker();
             }
         }
 
@@ -90,7 +91,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     /// <returns>是否覆盖这些已修改的文件</returns>
     public static bool ConfirmOverwrite(IEnumerable<MkMarker> markers)
     {
-        var overwrite = markers.Where(o => false == o.LastWrite.Value.NEquals(File.GetLastWriteTime(o.FullPath))).ToList();
+        var overwrite = markers.Where(o => o.FileInfo is not null && o.FileInfo.LastWriteTime != File.GetLastWriteTime(o.FileInfo.FullName)).ToList();
         if (overwrite.Count == 0)
         {
             //都未保存
@@ -137,7 +138,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     }
     static bool ShowFileListPrompt(string message, List<string> files)
     {
-        var size = Language.Measures.ControlHeight;
+        var size = SystemFonts.MessageFontSize;
         var textBlock = new TextBlock();
         textBlock.Measure(new Size(size, size));
         var lineHeigth = Math.Round(textBlock.DesiredSize.Height + 1);
@@ -180,12 +181,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     void AddWorkspace(MkMarker marker, bool refresh)
     {
         var work = new WorkspaceViewModel(this, marker);
-        work.ChangeMaker(refresh);
+        if (refresh) work.InvalidateArrange();
         work.DockingItem.IsOpen = true;
         DockSite.DocumentItems.Add(work.DockingItem);
         dockDocuments.AddRange(new[] { work.DockingItem });
         documentWorkspaces.Add(work.DockingItem, work);
-        Project.OpenMarkers.Add(marker);
+        Project.Markers.Add(marker);
     }
     /// <summary>
     /// 移除文档视图和，如果此项目没有排版则关闭此项目
@@ -246,8 +247,8 @@ public partial class MainViewModel : ReactiveObject, IDisposable
                 {
                     foreach (var marker in MkProject.MarkersFrom(entry))
                     {
-                        marker.Alias = string.Concat(Path.GetFileNameWithoutExtension(file), " - ", marker.Alias);
-                        marker.LastWrite = File.GetLastWriteTime(file);
+                        marker.Name = string.Concat(Path.GetFileNameWithoutExtension(file), " - ", marker.Name);
+                        marker.FileInfo = new FileInfo(file);
                         markers.Add(marker);
                     }
                 }
@@ -259,9 +260,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
                     {
                         throw new InvalidDataException();
                     }
-                    marker.Alias = Path.GetFileNameWithoutExtension(file);
-                    marker.LastWrite = File.GetLastWriteTime(file);
-                    marker.PathName = Path.GetFullPath(file);
+                    marker.Name = Path.GetFileNameWithoutExtension(file);
+                    marker.FileInfo = new FileInfo(file);
+                    marker.SavePath = Path.GetDirectoryName(Path.GetFullPath(file));
                     markers.Add(marker);
                     Ribbon.RecentDocManager.Documents.Touch(file);
                 }
@@ -303,7 +304,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         markers.ForEach(it => SetMarkerState(markers, it));
         dockDocuments[dockDocuments.Count - 1].IsActive = true;
         Application.Current.MainWindow.Activate();
-        documentWorkspaces.Values.ForEach(it => RemoveWorkspace(markers, it));
+        documentWorkspaces.Values.ToList().ForEach(it => RemoveWorkspace(markers, it));
 
         waitIcon.Dispose();
     }
@@ -318,11 +319,11 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         {
             return false;
         }
-        if (ConfirmStopNesting() is false)
+        if (Contained() is false)
         {
             return false;
         }
-        Project?.Dispose();
+        Project?.Close();
         Project = null;
 
         DockSite.DocumentItems.Clear();
@@ -331,5 +332,27 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         CurrentWork = null;
 
         return true;
+    }
+
+    /// <summary>No open marker of the project has changes left to save.</summary>
+    bool IsProjectSaved => documentWorkspaces.Values.All(it => it.IsModify is false);
+
+    /// <summary>An open document shows one of the files being opened again.</summary>
+    static bool MatchesMarkerList(List<MkMarker> markers, KeyValuePair<DockDocumentItemViewModel, WorkspaceViewModel> entry) =>
+        markers.Any(m => m.FullPath == entry.Value.Marker.FullPath);
+
+    static void ActivateDocument(List<MkMarker> markers, KeyValuePair<DockDocumentItemViewModel, WorkspaceViewModel> entry) =>
+        entry.Key.IsActive = true;
+
+    /// <summary>Each opened marker gets its workspace and document.</summary>
+    void SetMarkerState(List<MkMarker> markers, MkMarker marker) => AddWorkspace(marker, true);
+
+    /// <summary>The older document of a file opened again gives way to the new one.</summary>
+    void RemoveWorkspace(List<MkMarker> markers, WorkspaceViewModel work)
+    {
+        if (!markers.Contains(work.Marker) && markers.Any(m => m.FullPath == work.Marker.FullPath))
+        {
+            RemoveDocument(work);
+        }
     }
 }

@@ -23,8 +23,6 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     private bool SaveAllMarker()
     {
         if (Project is null) return false;
-        if (!Project.Markers.IsEditor) return false;
-        if (!Project.Markers.CanSave) return false;
 
         var cursor = new WaitCursor();
         var tempFiles = Project.Markers.ToDictionary(m => m, _ => Path.GetTempFileName());
@@ -41,7 +39,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             var fileName = marker.FullPath;
             File.Delete(fileName);
             File.Move(tempFiles[marker], fileName);
-            marker.LastWriteTime = File.GetLastWriteTime(fileName);
+            marker.FileInfo = new FileInfo(fileName);
             Ribbon.RecentDocManager.Documents.Touch(fileName);
         }
 
@@ -58,8 +56,6 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         work ??= CurrentWork;
         var marker = work?.Marker;
         if (marker is null) return false;
-        if (!marker.Place.IsEditor) return false;
-        if (!marker.Place.CanSave) return false;
 
         var cursor = new WaitCursor();
         var tempFile = Path.GetTempFileName();
@@ -73,7 +69,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         var fileName = marker.FullPath;
         File.Delete(fileName);
         File.Move(tempFile, fileName);
-        marker.LastWriteTime = File.GetLastWriteTime(fileName);
+        marker.FileInfo = new FileInfo(fileName);
         Ribbon.RecentDocManager.Documents.Touch(fileName);
         work!.IsModify = false;
         cursor.Dispose();
@@ -88,9 +84,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         var marker = CurrentWork?.Marker;
         if (marker is null) return;
-        var fileName = FileNameUtility.Export(CurrentWork!.Marker!.Name + "", CurrentWork.Marker!.SavePath);
+        var saveDialog = new SaveFileDialog { Filter = FileTypes.Save.GetSaveFileDialogFilter(), FileName = CurrentWork!.Marker!.Name + "", InitialDirectory = CurrentWork.Marker!.SavePath };
+        var fileName = saveDialog.ShowDialog() is true ? saveDialog.FileName : null;
         if(fileName is null) return;
-        if (!marker.Place.CanSave) return;
         var cursor = new WaitCursor();
         var previousName = marker.Name;
         var tempFile = Path.GetTempFileName();
@@ -106,7 +102,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         File.Delete(fileName);
         File.Move(tempFile, fileName);
         marker.SavePath = Path.GetDirectoryName(fileName);
-        marker.LastWriteTime = File.GetLastWriteTime(fileName);
+        marker.FileInfo = new FileInfo(fileName);
         Ribbon.RecentDocManager.Documents.Touch(fileName);
         CurrentWork.DockingItem.Title = marker.Name;
         CurrentWork.IsModify = false;
@@ -194,17 +190,10 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(nameof(Project));
 
         var exporter = new HpglExporter(Painter.LabelOptions);
-        exporter.Translate = ExportSettings.Default.Translate;
-        exporter.Scale = ExportSettings.Default.Scale;
-        exporter.Rotation = ExportSettings.Default.Rotation;
-        exporter.CanvasScale = ExportSettings.Default.CanvasScale;
-        exporter.NestingOptimization = ExportSettings.Default.NestingOptimization;
-        exporter.Clustering = ExportSettings.Default.Clustering;
-        exporter.FlattenCurve = ExportSettings.Default.FlattenCurve;
 
         var marker = CurrentWork!.Marker!;
         exporter.Save(path, marker);
-        ShowNotification(Resources.Strings.ExportCompleted, path, ExportSettings.Default.OpenHpglFolder);
+        ShowNotification(Resources.Strings.ExportCompleted, path);
         return true;
     }
     #endregion
@@ -219,15 +208,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (CurrentWork!.Marker!.Parts.Count() == 0) throw new ZenretiaException(nameof(Project));
 
         var marker = CurrentWork!.Marker!;
-        var saveRip = marker.Parts.Any(p => p.Rip is not null);
-        if (saveRip)
-            saveRip = MessageBox.Show(Resources.Strings.SaveRip, Resources.Strings.QuestionCut, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
-
         var exporter = new CutExporter();
-        exporter.UseHeader = true;
-        exporter.UseRip = saveRip;
         exporter.Export(path, marker);
-        ShowNotification(Resources.Strings.ExportCompleted, path, ExportSettings.Default.OpenCutFolder);
+        ShowNotification(Resources.Strings.ExportCompleted, path);
         return true;
     }
     #endregion
@@ -239,24 +222,24 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (CurrentWork?.Marker?.Parts.Count() == 0) throw new ZenretiaException(Resources.Strings.MarkerNotMeasured);
         var dialog = new SaveFileDialog
         {
-            Title = ReportUtility.Title(),
-            Filter = FileType.Report.Filter,
+            Title = Resources.Strings.Report,
+            Filter = ReportFilter,
             FileName = CurrentWork!.Marker!.Name
         };
 
         var result = dialog.ShowDialog();
         if (result != true) return false;
 
-        return ShowReport(dialog.FileName, ReportUtility.Content(PluginFormat));
+        return ShowReport(dialog.FileName, ReportJson.SerializeToJson(ReportJson.CreateReport(CurrentWork!.Marker!, Guid.NewGuid().ToString()), DateTimeOffset.Now));
     }
 
     private bool ShowReport(string path, string content)
     {
         if (Project is null) throw new InvalidOperationException(nameof(Project));
 
-        ReportVisitor.Default.Visit(path, content, CurrentWork!.Marker!, Plugin.Type);
+        File.WriteAllText(path, content);
         var text = Path.GetFullPath(path);
-        Notification.Show(Resources.Strings.SaveCompleted, text, NotificationType.Information, "", null, () => Match(path));
+        Notification.Show(Resources.Strings.SaveCompleted, text, NotificationType.Information, "", null, () => Zenretia.UI.Shell.Explorer.OpenFolderAndSelectItem(path));
         return true;
     }
     #endregion
@@ -330,17 +313,17 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         if (Project is null) return;
         if (Layout is null) return;
         
-        if (ReferenceEquals(Layout, CurrentWork?.MarkerBox.Canvas))
+        if (ReferenceEquals(Layout, CurrentWork?.Layout.Canvas))
         {
             if (CurrentWork?.Marker is not null)
-                CurrentWork.MarkerBox.SelectAll();
+                CurrentWork.Layout.SelectAll();
         }
-        else if (ReferenceEquals(Layout, CurrentWork?.MinimapBox.Canvas))
+        else if (ReferenceEquals(Layout, CurrentWork?.Card.Canvas))
         {
             if (CurrentWork?.Marker is not null)
             {
-                CurrentWork.Marker!.Items.SelectAll();
-                CurrentWork.MinimapBox.Canvas?.Refresh();
+                CurrentWork.Card.SelectAll();
+                CurrentWork.Card.Canvas?.Invalidate();
             }
         }
     }
@@ -350,10 +333,16 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand]
     private void ReopenLastProject()
     {
-        Dock(null, "");
-        var plugin = PluginDirectory;
-        if (Directory.Exists(plugin))
-            ShellUtility.Open(plugin, "");
+        var recent = Ribbon.RecentDocManager.Documents.OrderByDescending(d => d.DateLastOpened).FirstOrDefault();
+        if (recent is not null && File.Exists(recent.Location.LocalPath))
+            OpenMarker(new[] { recent.Location.LocalPath });
     }
     #endregion
+
+    /// <summary>The canvas that has the focus, else the marker's.</summary>
+    private Zenretia.UI.ViewModels.CanvasViewModel? Layout => ActiveCanvas ?? CurrentWork?.Layout.Canvas;
+
+    private const string ReportFilter = "JSON (*.json)|*.json";
+
+    private void UpdateTitle() => Window.DocumentName = CurrentWork?.Marker?.Name;
 }

@@ -46,16 +46,6 @@ namespace Zenretia.Nest.ViewModels
             {
                 return;
             }
-            // first Create document
-            if (workspace.MergeInfo.Source.GUID == Guid.Empty)
-            {
-                if (CurrentWork != null)
-                {
-                    workspace.MergeInfo.Source.GUID = CurrentWork.MergeInfo.Source.GUID;
-                    Workspace.ApplyToWorkspace(workspace.MergeInfo);
-                }
-            }
-
             CurrentWork = workspace;
         }
     }

@@ -25,48 +25,25 @@ namespace Zenretia.Nest.ViewModels
 {
   public partial class MainViewModel : ReactiveObject, IDisposable
   {
-    internal static void SaveDocument(string filepath, string nestdl)
-    {
-      var outdir = Path.Combine(Path.GetDirectoryName(filepath), nestdl);
-      if (!Directory.Exists(outdir)) Directory.CreateDirectory(outdir);
-      var outpath = Path.Combine(outdir, Path.GetFileName(filepath));
-      Zenretia.Nest.Exports.SaveMarker4NestExt2Opts(filepath, outpath, v2: true);
-    }
-
     #region Methods
 
     private void OnProjectChanged(MkProject value)
     {
-      CurrentWork?.MarkersView.Apply();
-      IsSheetEditingEnabled = value != null;
-      CurrentWork?.PartsView.Apply();
-      CurrentWork?.SizeBundlesView.Apply();
-      CurrentProject = value;
-      Toolbarbar_CADFiles.RaiseValueChanged();
+      UpdateTitle();
+      RefreshStatusBar();
     }
 
     private void OnViewPropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-      var workspace = CurrentWork;
-      if (workspace != null)
-      {
-        workspace.Canvas.Options.Theme = Settings.Default.Theme;
-      }
-
-      Preview.Options.ShowGrid = Settings.Default.ShowGrid;
-      Preview.Options.ShowLabels = Settings.Default.ShowLabels;
-      Preview.Options.ShowNotches = Settings.Default.ShowNotches;
-      Preview.Options.ShowGrainLines = Settings.Default.ShowGrainLines;
-
-      CurrentWork?.SizeBundlesView.Surface.Invalidate();
-      CurrentWork?.Canvas.Surface.Invalidate();
+      CurrentWork?.RefreshViews();
     }
 
     void ActivateWorkspace(WorkspaceViewModel child)
     {
       var wvm = CurrentWork;
       if (wvm is null) return;
-      wvm.Canvas.Surface.Invalidate();
+      wvm.RefreshViews();
+      UpdateTitle();
     }
 
     private void OnMarkerSelectionChanged(
@@ -74,12 +51,12 @@ namespace Zenretia.Nest.ViewModels
       , MkMarker marker
       , MkSizeGroup[][] sizeGroups) args)
     {
-      UpdateMarkerInfo();
+      RefreshStatusBar();
     }
 
     private void OnProjectLoaded(MkProject project)
     {
-      HasProject = project != null;
+      if (project is null) Window.DocumentName = null;
     }
 
     private void OnSizeGroupsChanged(
@@ -89,7 +66,7 @@ namespace Zenretia.Nest.ViewModels
       , int second
       , int third) args)
     {
-      UpdateSizeSummary();
+      UpdateString();
     }
 
     private void OnDimensionsChanged(
@@ -97,35 +74,25 @@ namespace Zenretia.Nest.ViewModels
       , int second
       , int third) args)
     {
-      UpdateSizeSummary();
+      UpdateString();
     }
 
     private void OnTitleChanged(string title)
     {
-      if (!string.IsNullOrEmpty(Title))
+      if (!string.IsNullOrEmpty(title))
       {
-        Shell.MainWindow.TitleBar.Text = Title;
+        Window.DocumentName = Path.GetFileNameWithoutExtension(title);
       }
     }
 
     private void SetSelectedIndex(int index)
     {
-      Toolbarbar_CADFiles.SelectedIndex = index;
-    }
-
-    private void SubscribeMarker(MkMarker marker)
-    {
-      marker.Layout.Changed += OnMarkerChanged;
-    }
-
-    private void UnsubscribeMarker(MkMarker marker)
-    {
-      marker.Layout.Changed -= OnMarkerChanged;
+      RefreshStatusBar();
     }
 
     private void RefreshLayout()
     {
-      Toolbarbar_CADFiles.RaiseValueChanged();
+      CurrentWork?.RefreshViews();
     }
 
     #endregion Methods

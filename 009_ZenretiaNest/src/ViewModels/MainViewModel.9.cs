@@ -18,7 +18,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     [ReactiveCommand]
     private async Task<bool> NewProject(bool force)
     {
-        if (!force && !ConfirmCloseProject())
+        if (!force && !CloseProject())
         {
             return await Task.FromResult(false);
         }
@@ -29,18 +29,15 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             return await Task.FromResult(false);
         }
 
-        Application.Current.SetBusy(Resources.Messages_Nest_CreatingWorkspace, true, DispatcherPriority.Background);
-        MkSettings.Default.RollWidth = (int)creator.RollSize.Width;
 
         using var waitCut = new WaitCursor();
 
-        ProjectName = Resources.NewProject_DefaultName;
-        Design.Documents.Clear();
+        Project = new MkProject();
         dockDocuments.Clear();
         documentWorkspaces.Clear();
 
         var markers = await Task.WhenAll(creator.Markers
-            .Select(mk => CreateMarker(creator.IsNurbs, mk, creator.RollSize.Width, creator.Gaps)));
+            .Select(mk => CreateMarker(creator, mk)));
 
         var isAnyCreated = false;
 
@@ -58,20 +55,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
             }
         }
 
-        Application.Current.SetBusy(false, DispatcherPriority.Background);
-
         if (isAnyCreated)
         {
             dockDocuments[0].IsActive = true;
         }
 
         Application.Current.Dispatcher.DoEvents();
-
-        documentWorkspaces.Items.ForEach(ws =>
-        {
-            ws.NestingStatus.Set();
-            ws.SendInvoker(ws.SendNestingSchedule);
-        });
 
         return await Task.FromResult(true);
     }
@@ -82,49 +71,20 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         await Task.Delay(300);
     }
 
-    private async void SaveAllImages()
-    {
-        OpenFolderDialog dialog = new OpenFolderDialog
-        {
-            Multiselect = true
-        };
-
-        var result = dialog.ShowDialog();
-
-        if (!result.HasValue || !result.Value)
-        {
-            return;
-        }
-
-        var folders = dialog.FolderNames;
-
-        foreach (var folder in folders)
-        {
-            var fileNames = Directory.GetFiles(folder, "<search-pattern>");
-
-            foreach (var fileName in fileNames)
-            {
-                try
-                {
-                    await NewProject(true);
-                    Application.Current.Dispatcher.DoEvents();
-
-                    var encoding = EncodingDetector.Detect(fileName, 1024)
-                                   ?? Encoding.GetEncoding("<fallback-encoding>");
-                    Debug.WriteLine(fileName, string.Format("<encoding-format>", encoding.EncodingName));
-                    Application.Current.Dispatcher.DoEvents();
-
-                    var outputBitmap = CaptureImage();
-                    var path = Path.ChangeExtension(fileName, "<image-extension>");
-                    outputBitmap.SaveToPNG(path);
-                }
-                catch (Exception)
-                {
-                    Debug.WriteLine(fileName, "<error-message>");
-                }
-            }
-        }
-    }
-
     #endregion
+
+    /// <summary>A marker of the new project: the design's pieces of its material in its sizes, size groups and width.</summary>
+    private static Task<MkMarker?> CreateMarker(NewProjectViewModel creator, MarkerInfo info)
+    {
+        var pieces = creator.Pieces(info.Material);
+        if (pieces.Count == 0)
+        {
+            return Task.FromResult<MkMarker?>(null);
+        }
+
+        var sizeBundle = SizeBundleInfo.Create(info.SizeBundle);
+        var sizeGroups = info.SizeGroups.Select(g => g.ToArray()).ToArray();
+        var width = info.Width ?? MkSettings.Default.MarkerWidth;
+        return Task.FromResult<MkMarker?>(MkProject.CreateNewMarker(info.Name, info.Material, null, width, pieces, sizeBundle, sizeGroups));
+    }
 }

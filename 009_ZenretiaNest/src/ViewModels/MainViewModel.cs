@@ -142,5 +142,12 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     public IObservable<bool> CanStart => this.WhenAnyValue(x => x.CurrentWork, x => x.NestingActivity.IsBusy).Select(CanStartNesting).StartWith(false);
     public IObservable<bool> CanStop => this.WhenAnyValue(x => x.CurrentWork, x => x.CurrentWork.Nester.IsBusy, x => x.CurrentWork.Nester.IsNestingStopping, x => x.CurrentWork.Nester.IsSwarmInitializing).Select(CanStopNesting).StartWith(false);
 
+    /// <summary>A workspace is open and no nesting runs in any of them.</summary>
+    private static bool CanStartNesting((WorkspaceViewModel work, bool busy) state) => state.work is not null && !state.busy;
+
+    /// <summary>The workspace's nesting runs, is not already stopping and has passed its start.</summary>
+    private static bool CanStopNesting((WorkspaceViewModel work, bool busy, bool stopping, bool initializing) state) =>
+        state.work is not null && state.busy && !state.stopping && !state.initializing;
+
     #endregion
 }

@@ -8,6 +8,12 @@ public partial class WindowViewModel : ReactiveObject
     [Reactive] public partial string DocumentName { get; set; }
     [AllowNull]
     [Reactive] public partial string Title { get; private set; }
+    [AllowNull]
+    [Reactive] public partial RibbonViewModel Ribbon { get; set; }
+    [AllowNull]
+    [Reactive] public partial StatusBarViewModel StatusBar { get; set; }
+    [AllowNull]
+    [Reactive] public partial AccountViewModel Account { get; set; }
 
     public WindowViewModel()
     {

@@ -51,6 +51,9 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
 
     public bool IsModify { get => _isModify; set => _isModify = value; }
 
+    /// <summary>The marker has a width and parts to nest into it.</summary>
+    public bool CanDoNesting => _marker.Width > 0 && _marker.Parts.Count > 0;
+
     public WorkspaceViewModel(MainViewModel main, MkMarker marker) : base(main, marker.Name, marker.Name)
     {
         #region 初始化
@@ -108,8 +111,8 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
         _ = Marker.WhenAnyValue(x => x.WidthUnit, x => x.MaxLengthUnit)
             .Subscribe(u =>
             {
-                _layout.Settings.WidthUnit = ToLengthUnit((DisplayUnit)u.Item1);
-                _layout.Settings.MaxLengthUnit = ToLengthUnit((DisplayUnit)u.Item2);
+                _layout.Ruler.VUnit = ToLengthUnit((DisplayUnit)u.Item1);
+                _layout.Ruler.HUnit = ToLengthUnit((DisplayUnit)u.Item2);
             });
 
         #endregion
@@ -152,7 +155,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
 
     #region Helper Methods
 
-    private void RefreshViews()
+    internal void RefreshViews()
     {
         if (_stack.IsActive)
         {
@@ -182,15 +185,15 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
 
     public void OnOperationExecuted(UndoContext ctx, long lastModified = 0)
     {
-        if (ctx.LastOperation > 0)
+        if (ctx.PartChangeTick > 0)
         {
             InvalidateArrange();
         }
 
-        _marker.ResetViewportAction();
-        _marker.Recalculate();
+        _marker.InvalidateCounter();
+        _marker.Invalidate();
 
-        _layout.InvalidateProperty();
+        Main.PropertyEdit.Refresh();
         _layout.Canvas.Invalidate();
 
         if (_stack.IsActive)
@@ -203,7 +206,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
             _card.Canvas.Invalidate();
         }
 
-        Main.SyncAmdCommandStates();
+        Main.RefreshStatusBar();
 
         IsModify = true;
     }
@@ -272,7 +275,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
 
     public void DocumentClosed()
     {
-        TagHelper.ClearLinesHighlight(Main, this);
+        Main.RemoveDocument(this);
     }
 
     #endregion

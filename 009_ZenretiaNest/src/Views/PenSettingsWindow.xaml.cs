@@ -5,7 +5,7 @@ namespace Zenretia.Nest.Views
     /// <summary>
     /// The pen settings of the HPGL plot, shown as a dialog over <see cref="PenSettingsViewModel"/>.
     /// </summary>
-    public partial class PenSettingsWindow
+    public partial class PenSettingsWindow : System.Windows.Window
     {
         public PenSettingsWindow()
         {

@@ -33,17 +33,16 @@ public partial class WorkspaceView : UserControl
     private void UpdateRowHeights(long _)
     {
         if (DataContext is not WorkspaceViewModel viewModel ||
-            !viewModel.Cards.IsExpanded ||
-            viewModel.Cards.CollapsedCards.Count == 0)
+            !viewModel.Card.IsActive ||
+            viewModel.Card.Items.Count == 0)
             return;
 
-        var cardHeight = viewModel.Cards.CollapsedCards.Max(c => c.Bounds().Height) +
+        var cardHeight = viewModel.Card.Items.Max(c => c.Bounds.Height) +
             cardView.toolBar.Height;
-        viewModel.Cards.StoreLastCardSize();
         var splitterHeight = splitter.Height;
         var mainPanelHeight = ActualHeight - cardHeight - splitterHeight;
 
-        cardHeight = Math.Min(cardHeight, ActualHeight - Configurations.SettingBase.LargeIconSize * 2);
+        cardHeight = Math.Min(cardHeight, ActualHeight - SystemParameters.IconHeight * 2);
 
         LayoutRow.Height = new GridLength(mainPanelHeight / (cardHeight + mainPanelHeight), GridUnitType.Star);
         CardRow.Height = new GridLength(cardHeight / (cardHeight + mainPanelHeight), GridUnitType.Star);
