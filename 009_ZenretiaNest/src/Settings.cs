@@ -59,14 +59,6 @@ namespace Zenretia.Nest
         }
 
         [UserScopedSetting]
-        [DefaultSettingValue("Card")]
-        public string PartViewMode
-        {
-            get => (string)this[nameof(PartViewMode)];
-            set => this[nameof(PartViewMode)] = value;
-        }
-
-        [UserScopedSetting]
         [DefaultSettingValue("450")]
         public double BigViewAreaSize
         {

@@ -184,6 +184,7 @@ namespace Zenretia.Nest.ViewModels
             StatusBar.EditMarkerDimensionCommand = MarkerDock.EditMarkerCommand;
             StatusBar.EditMarkerSizeCommand = MarkerDock.EditSizeBundleCommand;
             StatusBar.ShowAboutCommand = ShowAboutCommand;
+            PrintCommand = ReactiveCommand.Create(PrintLabels, HasPlace);
         }
 
         private static bool CheckThreeFlags((bool, bool, bool) flags) => flags.Item1 || flags.Item2 || flags.Item3;

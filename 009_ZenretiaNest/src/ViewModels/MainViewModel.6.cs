@@ -244,6 +244,26 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     }
     #endregion
 
+    #region PrintLabels
+    /// <summary>The labels of the marker's placed parts, written to a PDF file.</summary>
+    private void PrintLabels()
+    {
+        if (CurrentWork?.Marker is null) throw new ZenretiaException(nameof(Project));
+        var marker = CurrentWork.Marker;
+        var dialog = new SaveFileDialog
+        {
+            Title = Resources.Strings.Label,
+            Filter = FileTypes.Pdf.GetFilter(),
+            FileName = marker.Name
+        };
+
+        if (dialog.ShowDialog() != true) return;
+
+        new MarkerLabelPdfWriter { LabelText = marker.Name }.ExportLabel(dialog.FileName, loginService.UserID, marker, Painter.LabelOptions);
+        ShowNotification(Resources.Strings.ExportCompleted, dialog.FileName);
+    }
+    #endregion
+
     #region ShowNotification
     internal void ShowNotification(string title, string path, bool dismiss = false)
     {

@@ -15,6 +15,45 @@ namespace Zenretia.Nest.ViewModels
 {
     public partial class MainViewModel : ReactiveObject, IDisposable
     {
+        /// <summary>The settings window over the user's settings: theme and language, applied when confirmed.</summary>
+        [ReactiveCommand]
+        private void ShowSettings()
+        {
+            var theme = new Zenretia.Configuration.SettingSelectionWithConverter
+            {
+                Key = nameof(Settings.Theme),
+                Label = Resources.Strings.Theme,
+                ShowLabel = true,
+                Items = Enum.GetValues<Zenretia.UI.UITheme>().Select(t => (object)new SettingChoice((int)t, t.ToString())).ToArray(),
+                Convert = (settings, key) => settings[key],
+                Update = (settings, key, value) => settings[key] = value,
+            };
+            var language = new Zenretia.Configuration.SettingSelectionWithConverter
+            {
+                Key = nameof(Settings.Language),
+                Label = Resources.Strings.Language,
+                ShowLabel = true,
+                Items = Enum.GetValues<Zenretia.UI.LanguageType>().Select(l => (object)new SettingChoice((int)l, l.ToString())).ToArray(),
+                Convert = (settings, key) => settings[key],
+                Update = (settings, key, value) => settings[key] = value,
+            };
+            var page = new Zenretia.Configuration.SettingsPageViewModel(Settings.Default, Resources.Strings.Settings, theme, language);
+            if (!new Zenretia.Configuration.UserSettingsViewModel([page]).ShowDialog(Resources.Strings.Settings))
+            {
+                return;
+            }
+
+            Settings.Default.Save();
+            Zenretia.UI.UIThemeManager.CurrentTheme = (Zenretia.UI.UITheme)Settings.Default.Theme;
+            Zenretia.UI.LanguageManager.CurrentLanguage = (Zenretia.UI.LanguageType)Settings.Default.Language;
+        }
+
+        /// <summary>A choice of the settings window: the setting's value and its name.</summary>
+        private sealed record SettingChoice(int Value, string Name)
+        {
+            public override string ToString() => Name;
+        }
+
         [ReactiveCommand]
         private void ShowAbout()
         {

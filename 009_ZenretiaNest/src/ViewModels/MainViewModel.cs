@@ -57,7 +57,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     private ReactiveCommand<RxVoid, RxVoid> UndoCommand2;
     private ReactiveCommand<RxVoid, RxVoid> RedoCommand2;
     private ReactiveCommand<DockItemViewModel, RxVoid> ActivateDockItemCommand;
-    private ReactiveCommand<RxVoid, RxVoid> PrintCommand;
+    public ReactiveCommand<RxVoid, RxVoid> PrintCommand { get; private set; }
     private ReactiveCommand<RxVoid, RxVoid> ExportCommand;
     private ReactiveCommand<RxVoid, RxVoid> ImportCommand;
     private ReactiveCommand<RxVoid, RxVoid> ZoomInCommand;

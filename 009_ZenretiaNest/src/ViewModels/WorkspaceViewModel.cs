@@ -96,11 +96,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
         try
         {
             var settings = LayoutSettings.Default;
-            var savedMode = settings.PartViewMode;
-            if (savedMode is "Stack" or "Card")
-            {
-                PartViewMode = savedMode;
-            }
+            PartViewMode = settings.ViewMode == 1 ? "Stack" : "Card";
         }
         catch { }
 
@@ -126,7 +122,7 @@ public partial class WorkspaceViewModel : DockingDocumentViewModel, IDocument
 
         var newMode = PartViewMode == "Stack" ? "Card" : "Stack";
         PartViewMode = newMode;
-        settings.PartViewMode = newMode;
+        settings.ViewMode = newMode == "Stack" ? 1 : 0;
     }
 
 
