@@ -59,6 +59,31 @@ public partial class NestingOptionsViewModel : ReactiveObject
 
     public double SideFactor { get; set; }
 
+    // Options that NestingViewModel loads from and saves to the user's settings (Settings.Default).
+
+    public int MetalSheetStock { get; set; } = 1;
+
+    public int MaximumMetalSheetStock { get; set; } = 1;
+
+    public int NestQuality { get; set; } = 1;
+
+    public double LandingAllowance { get; set; }
+
+    public double BurnAllowance { get; set; }
+
+    public int PartSpacing { get; set; }
+
+    public bool UseDynamicQuality { get; set; }
+
+    public double? TargetAreaRatio { get; set; }
+
+    public NestingEngineTypes NfpType { get; set; }
+
+    /// <summary>
+    /// The accuracy the nesting dialog submits (it closes only with one).
+    /// </summary>
+    public double? Accuracy { get; set; } = 1.0;
+
     void OnEngineTypeChanged(bool a)
     {
         this.RaisePropertyChanged(nameof(EngineType));

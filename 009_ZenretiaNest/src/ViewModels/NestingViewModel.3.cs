@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Zenretia.Nest.Configurations;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Models.Nesting;
@@ -122,15 +123,8 @@ public partial class NestingViewModel : ReactiveObject
     {
         if (!isDone && !isDoneAndOverUtilized)
         {
-            LogError(
-                $"{Language["RUN_ALL_SCENARIO"]}: {Language["GANTT_VALIDATION_ERROR_5"]} [IsDone,IsDoneAndOverUtilized]:[{isDone},{isDoneAndOverUtilized}]");
-            return false;
-        }
-
-        if (!isLast && SelectedNestingEngine == NestingEngineTypes.Opt2)
-        {
-            LogError(
-                $"{Language["RUN_ALL_SCENARIO"]}: {Language["OPTIMIZATION_2_NOT_SUPPORT_MULTI_PARENTS"]}");
+            Trace.TraceError(
+                $"RUN_ALL_SCENARIO: GANTT_VALIDATION_ERROR_5 [IsDone,IsDoneAndOverUtilized]:[{isDone},{isDoneAndOverUtilized}]");
             return false;
         }
 
@@ -141,24 +135,15 @@ public partial class NestingViewModel : ReactiveObject
 
     private void UpdateEngineFlag(bool value)
     {
-        IsEnableSimulatedAnnealingThermal = LayoutConfigurations.LayoutType == LayoutType.Irregular;
+        Weights.IsLegacyEngine = value;
     }
 
     private void SyncSelectedMarker(bool changeOnNestingSetting)
     {
-        if (LayoutConfigurations.LayoutType == SelectedNestingSettingEngine)
+        if (NestingEngine.Current == Options.EngineType)
             return;
 
-        ConfigurationManager.UpdateSetting(nameof(LayoutConfigurations), nameof(SelectedNestingSettingEngine),
-            LayoutConfigurations.LayoutType);
-        var g = WindowViewModel.Instance.CurrentWorkspaceViewModel as WorkspaceViewModel;
-        if (g == null) return;
-        var l = g.Layout;
-        if (l == null) return;
-        var m = l.MkMarker;
-        if (m == null) return;
-        ConfigurationManager.UpdateSetting(nameof(MkMarkerConfigurations), nameof(MkMarkerConfigurations.TspLinkMethod),
-            m.TspLinkMethod);
+        NestingEngine.Current = Options.EngineType;
     }
 
     private bool IsPartLargerThanMarker(MkPart value)
@@ -166,7 +151,7 @@ public partial class NestingViewModel : ReactiveObject
         var a = value.Bounds;
         var w = Math.Min(a.Width, a.Height);
 
-        a = SelectedNestingMarkerViewModel.MkMarker.Bounds;
+        a = MkMarkerExtensions.GetBounds(Workspace.Marker);
         return w > Math.Min(a.Width, a.Height);
     }
 }

@@ -93,7 +93,7 @@ namespace Zenretia.Nest.ViewModels
         /// <summary>
         /// ネスティングの計算中断可否判定条件
         /// </summary>
-        public IObservable<bool> CanStop => this.WhenAnyValue(x => x.IsBusy, x => x.IsNestingStopping, x => x.IsSwarmInitializing, FormatAndLogStatus)
+        public IObservable<bool> CanStop => this.WhenAnyValue(x => x.IsBusy, x => x.IsNestingStopping, x => x.IsSwarmInitializing, IsStoppable)
             .Select(flag => flag);
 
         [Reactive]
@@ -131,7 +131,7 @@ namespace Zenretia.Nest.ViewModels
 
             LoadFromSettings();
 
-            Weights.IsLegacyEngine = Options.EngineType is NestingEngineType.Cad;
+            Weights.IsLegacyEngine = Options.EngineType is NestingEngineTypes.NFP;
             Options.WhenAnyValue(x => x.UseNfpEngine).Subscribe(UpdateEngineFlag);
             Options.WhenAnyValue(x => x.UseNfpEngine).Subscribe(SyncSelectedMarker);
         }
@@ -144,13 +144,13 @@ namespace Zenretia.Nest.ViewModels
             this.Options.MetalSheetStock = Settings.Default.MetalSheetStock;
             this.Options.MaximumMetalSheetStock = Settings.Default.MaximumMetalSheetStock;
             this.Options.NestQuality = Settings.Default.NestQuality;
-            this.Options.LandingAllowance.Value = Settings.Default.LandingAllowance;
-            this.Options.BurnAllowance.Value = Settings.Default.BurnAllowance;
+            this.Options.LandingAllowance = Settings.Default.LandingAllowance;
+            this.Options.BurnAllowance = Settings.Default.BurnAllowance;
             this.Options.PartSpacing = (int)(Settings.Default.PartSpacing * 2d);
-            this.Options.Quality.UseDynamic = Settings.Default.UseDynamicQuality;
+            this.Options.UseDynamicQuality = Settings.Default.UseDynamicQuality;
             this.Options.TargetAreaRatio = Settings.Default.TargetAreaRatio;
 
-            this.Options.NfpType = NestingEngineTypes.Standard;
+            this.Options.NfpType = NestingEngineTypes.NFP;
         }
 
         /// <summary>
@@ -161,10 +161,10 @@ namespace Zenretia.Nest.ViewModels
             Settings.Default.MetalSheetStock = this.Options.MetalSheetStock;
             Settings.Default.MaximumMetalSheetStock = this.Options.MaximumMetalSheetStock;
             Settings.Default.NestQuality = this.Options.NestQuality;
-            Settings.Default.LandingAllowance = this.Options.LandingAllowance.Value;
-            Settings.Default.BurnAllowance = this.Options.BurnAllowance.Value;
+            Settings.Default.LandingAllowance = this.Options.LandingAllowance;
+            Settings.Default.BurnAllowance = this.Options.BurnAllowance;
             Settings.Default.PartSpacing = this.Options.PartSpacing / 2d;
-            Settings.Default.UseDynamicQuality = this.Options.Quality.UseDynamic;
+            Settings.Default.UseDynamicQuality = this.Options.UseDynamicQuality;
             Settings.Default.TargetAreaRatio = this.Options.TargetAreaRatio.GetValueOrDefault();
         }
 
@@ -172,15 +172,14 @@ namespace Zenretia.Nest.ViewModels
         /// ネスティング対象アイテムの数を取得する。
         /// </summary>
         /// <remarks>
-        /// 判定は配置候補ではなく、上書き対象レイアウト上の <see cref="MkPart.IsNestingIncluded"/> によって行う。
+        /// 判定は配置候補ではなく、上書き対象レイアウト上の <see cref="MkPart.IsEnabled"/> によって行う。
         /// </remarks>
         int CountParts ()
         {
-            var parts = Project!
-                .GetActiveLayout()
-                .GetParts(true);
+            var parts = Workspace.Marker
+                .GetParts();
 
-            return parts.Count(p => p.IsNestingIncluded);
+            return parts.Count(p => p.IsEnabled);
         }
 
         /// <summary>
@@ -194,7 +193,7 @@ namespace Zenretia.Nest.ViewModels
             if (!containsLarger)
                 return true;
 
-            return Msg.Dialog(Resources.Strings.NestingWillRemoveNoConditionItems, Resources.Strings.AutoNest, MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK;
+            return MessageBox.Show(Resources.Strings.NestingWillRemoveNoConditionItems, Resources.Strings.AutoNest, MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK;
         }
 
         [ReactiveCommand(CanExecute = nameof(CanStart))]
@@ -212,14 +211,12 @@ namespace Zenretia.Nest.ViewModels
             };
             if (dlg.ShowDialog() != true) return;
             if (Main.NestingActivity.IsBusy) return;
-            if (Options.EngineType is NestingEngineType.Cad)
+            if (Options.EngineType is NestingEngineTypes.NFP)
             {
                 LegacyStartCore(false);
                 return;
             }
-            if (Options.ComputeByServer)
-                StartServerNesting(false, Options.SkipInvert);
-            else StartLocalNesting(false, Options.SkipInvert);
+            StartLocalNesting(false);
         }
 
         [ReactiveCommand(CanExecute = nameof(CanStart))]
@@ -237,14 +234,12 @@ namespace Zenretia.Nest.ViewModels
             };
             if (dlg.ShowDialog() != true) return;
             if (Main.NestingActivity.IsBusy) return;
-            if (Options.EngineType is NestingEngineType.Cad)
+            if (Options.EngineType is NestingEngineTypes.NFP)
             {
                 LegacyStartCore(true);
                 return;
             }
-            if (Options.ComputeByServer)
-                StartServerNesting(true, Options.SkipInvert);
-            else StartLocalNesting(true, Options.SkipInvert);
+            StartLocalNesting(true);
         }
     }
 }

@@ -17,6 +17,12 @@ namespace Zenretia.Nest.ViewModels
         
         [Reactive]
         private double _borderland;
+
+        /// <summary>
+        /// Whether the weights serve the built-in engine (the genetic algorithm of NestSolver).
+        /// </summary>
+        [Reactive]
+        private bool _isLegacyEngine;
         
         public NestingWeightsViewModel()
         {
