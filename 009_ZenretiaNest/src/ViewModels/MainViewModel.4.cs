@@ -128,7 +128,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     {
         WorkspaceViewModel? work = CurrentWork;
         if (work is null) return;
-        work.Project.CancelAutomaticNesting();
+        work.Nester.Stop();
     }
 
     [ReactiveCommand(CanExecute = nameof(HasMarker))]
