@@ -39,7 +39,6 @@ public partial class LayoutViewModel : PartArrangeViewModel
     readonly CanvasViewModel _canvas;
     readonly RulerLayoutViewModel _ruler = new();
     readonly ScrollBarViewModel _scrollBar;
-    readonly LayoutUnitSettings _settings;
     readonly MkLayoutTool _moveTool;
     readonly LayoutDragDrop _dragDrop;
 
@@ -62,7 +61,6 @@ public partial class LayoutViewModel : PartArrangeViewModel
         _scrollbarWidth = scrollbarWidth;
         _canvas = CreateCanvas();
         _scrollBar = new ScrollBarViewModel();
-        _settings = new LayoutUnitSettings(_ruler);
         _moveTool = new MkLayoutTool(main, work, _canvas);
         _dragDrop = new LayoutDragDrop(this);
 
@@ -98,11 +96,6 @@ public partial class LayoutViewModel : PartArrangeViewModel
     /// スクロールバーを表すVM
     /// </summary>
     public ScrollBarViewModel ScrollBar => _scrollBar;
-
-    /// <summary>
-    /// ルーラーの単位 (マーカー幅は縦、長さは横)
-    /// </summary>
-    public LayoutUnitSettings Settings => _settings;
 
     /// <summary>
     /// 共通の描画処理
@@ -175,7 +168,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
     void OnRefreshRequested(object? sender, EventArgs e)
     {
         Canvas.Invalidate();
-        Ruler.Update(Canvas.Viewport);
+        Ruler.MatrixToView = Canvas.MatrixToView;
         CaptureDragOrigin();
     }
 
@@ -198,7 +191,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
     {
         if (marker is not null)
         {
-            marker.Refresh();
+            marker.Invalidate();
         }
         if (marker is not null && marker.Parts.Count() == 0)
         {
@@ -308,45 +301,15 @@ public partial class LayoutViewModel : PartArrangeViewModel
         canvas.SetMatrix(Canvas.Zoom.MatrixToView.ToSKMatrix());
         MkPainter.DrawBackground(canvas);
         MkPainter.DrawBackground(canvas, Marker.Width, Marker.Margin);
-        MkPainter.Paint_BeforeMarker(canvas, Marker);
-        if (SessionContext.Current.ShowGrid)
+        MkPainter.DrawBorder(canvas, Marker);
+        if (Main.ShowOptions.ShowGrid)
         {
             MkPainter.DrawGrid(canvas, Marker);
         }
-        if (Canvas.Zoom.Scale > SessionContext.Current.DetailMagnification)
-        {
-            if (SessionContext.Current.ShowSide1)
-            {
-                MkPainter.Paint_Side1(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowSide2)
-            {
-                MkPainter.Paint_Side2(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowLength)
-            {
-                MkPainter.DrawLength(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowWeightOfPattern)
-            {
-                MkPainter.Paint_WeightOfPattern(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowWeightOfRoll)
-            {
-                MkPainter.Paint_WeightOfRoll(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowSpan)
-            {
-                MkPainter.Paint_Span(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowYield)
-            {
-                MkPainter.Paint_Yield(canvas, Marker);
-            }
-            MkPainter.Paint_MarkerText(canvas, Marker);
-        }
         MkPainter.DrawPlaces(canvas, Marker);
-        MkPainter.Paint_AfterMarker(canvas, Marker);
+        MkPainter.DrawLabels(canvas, Marker);
+        MkPainter.DrawOverlaps(canvas, Marker);
+        MkPainter.DrawSelection(canvas, Marker);
         MoveTool?.Paint(canvas);
         DragDrop.Paint(canvas);
     }
@@ -365,7 +328,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
         {
             return;
         }
-        BoundsD bound = Marker.Bounds;
+        BoundsD bound = Marker.GetBounds();
         double margin = 20.0;
         Vector2d screenPos = new(margin, 0);
         Vector2d worldPos = Canvas.PointToWorld(screenPos);
@@ -373,7 +336,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
         double rate = (size.Height - margin - margin) / bound.Height;
         size = Canvas.ActualSize;
         screenPos = new Vector2d(screenPos.X, size.Height / 2);
-        worldPos = new Vector2d(Math.Max(0, worldPos.X), bound.Center.Y);
+        worldPos = new Vector2d(Math.Max(0, worldPos.X), bound.Center().Y);
 
         Canvas.Zoom.Update(worldPos, screenPos, rate);
         Canvas.ZoomExtends(bound, margin);
@@ -396,9 +359,9 @@ public partial class LayoutViewModel : PartArrangeViewModel
             return;
         }
         Vector2d canvasSize = ((System.Windows.Point)Canvas.ActualSize).ToVector2d();
-        double length = Math.Min(Marker.Length, Marker.Fabric.Start + _scrollbarWidth);
+        double length = Math.Min(Marker.Length, Marker.GetUsedLength() + _scrollbarWidth);
         BoundsD bounds = new(0, 0, length, Marker.Width);
-        Vector2d center = bounds.Center;
+        Vector2d center = bounds.Center();
         System.Windows.Size size = Canvas.ActualSize;
         double height = Math.Max(1.0, size.Height - 40.0);
         size = Canvas.ActualSize;
@@ -416,7 +379,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
     {
         System.Windows.Size size = Canvas.ActualSize;
         Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
-        Canvas.Camera.CenterOn(center);
+        Canvas.Zoom.Pan(Marker.GetBounds().Center(), center);
     }
 
     /// <summary>
@@ -426,7 +389,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
     {
         System.Windows.Size size = Canvas.ActualSize;
         Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
-        Canvas.Camera.CenterOn(center);
+        Canvas.Zoom.Pan(Marker.GetBounds().Center(), center);
     }
 
     /// <summary>
@@ -477,10 +440,10 @@ public partial class LayoutViewModel : PartArrangeViewModel
         }
         double magnification = Math.Max(Canvas.Zoom.Scale, _magnifyMax);
         double viewWidth = Math.Max(1.0, Canvas.ActualSize.Width) / magnification;
-        BoundsD bounds = Marker.Bounds;
-        foreach (var part in Marker.Parts)
+        BoundsD bounds = Marker.GetBounds();
+        foreach (var part in Marker.Places)
         {
-            bounds.Union(part.Bounds);
+            bounds.Union(part.PlaceBounds);
         }
         _prevMouseX = bounds.Left;
 
@@ -517,15 +480,6 @@ public partial class LayoutViewModel : PartArrangeViewModel
     }
 
     /// <summary>
-    /// 編集後にプロパティ表示とスクロールバーを更新する
-    /// </summary>
-    internal void InvalidateProperty()
-    {
-        PropertyEdit.Refresh();
-        CaptureDragOrigin();
-    }
-
-    /// <summary>
     /// すべて選択
     /// </summary>
     [ReactiveCommand(CanExecute = nameof(_hasMarkerAvailable))]
@@ -556,7 +510,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
         {
             return;
         }
-        var parts = GetSelectedOrAllParts(Marker.Stock.Selection, 1);
+        var parts = GetSelectedOrAllParts(Marker.Parts.Selection, 1);
         if (parts.Count == 0)
         {
             return;
@@ -578,7 +532,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
         {
             return;
         }
-        var parts = GetSelectedOrAllParts(Marker.Stock.Selection);
+        var parts = GetSelectedOrAllParts(Marker.Parts.Selection);
         if (parts.Count == 0)
         {
             return;
@@ -604,13 +558,13 @@ public partial class LayoutViewModel : PartArrangeViewModel
         {
             return;
         }
-        var selectedParts = Marker.Stock.Selection.Select(c => c.Original).Distinct().ToHashSet();
+        var selectedParts = Marker.Parts.Selection.Select(c => c.Master).Distinct().ToHashSet();
         if (selectedParts.Count == 0)
         {
             return;
         }
-        var elements = Marker.Stock.Where(c => selectedParts.Contains(c.Original));
-        var parts = MkShape.GetSelectedOrAllParts(Marker, elements, null, null, true);
+        var elements = Marker.Parts.Where(c => selectedParts.Contains(c.Master));
+        var parts = Marker.GetPlaceableUnits(elements, null, null, true);
         if (parts.Count == 0)
         {
             return;
@@ -631,7 +585,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
         {
             return [];
         }
-        return MkShape.GetSelectedOrAllParts(Marker, elements, null, group, true);
+        return Marker.GetPlaceableUnits(elements, null, group, true);
     }
 
     async System.Threading.Tasks.Task PlaceCore(List<MkPart> parts)
@@ -643,17 +597,14 @@ public partial class LayoutViewModel : PartArrangeViewModel
 
         var options = new NestOptions()
         {
-            DegreeStep = 1,
-            Timeout = TimeSpan.FromSeconds(1),
-            AngleMax = 30,
-            IndentMax = 1
+            MaxTime = TimeSpan.FromSeconds(1),
         };
 
         var items = new List<MkPart>();
         items.AddRange(Marker.Parts);
         var solver = new NestSolver(Marker.NestCache, Marker, items.AsReadOnly(), parts, options, false);
 
-        using var busy = new BusyIndicator(Workspace.Nesting, false);
+        using var busy = new BusyIndicator(Workspace.Nester, false);
         await Task.Run(() => RunNesting(solver));
     }
 
@@ -672,9 +623,9 @@ public partial class LayoutViewModel : PartArrangeViewModel
     void ApplyNestProfile(NestProfile profile)
     {
         Marker.PlaceSelection.Clear();
-        if (History.Execute(c => c.AddPlace(Marker, profile.Places(), true), false))
+        if (History.Execute(c => c.AddPlace(Marker, profile.PlacesSuccess, true), false))
         {
-            profile.Places.ForEach(c => c.Part.IsSelected = true);
+            profile.PlacesSuccess.ForEach(c => c.Part.IsSelected = true);
         }
     }
 
@@ -700,13 +651,13 @@ public partial class LayoutViewModel : PartArrangeViewModel
         {
             foreach (var part in parts)
             {
-                part.IsStockSelected = true;
+                part.IsSelected = true;
             }
             Canvas.Invalidate();
             Stack.Canvas.Invalidate();
             PropertyEdit.Refresh();
-            Marker.Update();
-            Shell.NotifyLayoutChanged();
+            Marker.Invalidate();
+            Main.RefreshStatusBar();
         }
     }
 
@@ -733,13 +684,13 @@ public partial class LayoutViewModel : PartArrangeViewModel
         {
             foreach (var part in parts)
             {
-                part.IsStockSelected = true;
+                part.IsSelected = true;
             }
             PropertyEdit.Refresh();
             Canvas.Invalidate();
             Stack.Canvas.Invalidate();
-            Marker.Update();
-            Shell.NotifyLayoutChanged();
+            Marker.Invalidate();
+            Main.RefreshStatusBar();
         }
     }
 
@@ -761,7 +712,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
 
         foreach (var (part, point) in states)
         {
-            var parts = MkShape.GetSelectedOrAllParts(Marker, MkShape.CreateParts(part), items, 1, false);
+            var parts = Marker.GetPlaceableUnits([part], items, 1, false);
             var t = parts.FirstOrDefault();
             if (t is not null)
             {
@@ -777,9 +728,9 @@ public partial class LayoutViewModel : PartArrangeViewModel
 
         foreach (var (part, point) in placements)
         {
-            part.Position = point;
-            part.Rotation = part.DefaultRotation;
-            part.IsFlipped = false;
+            part.PlaceOffset64 = point;
+            part.PlaceAngle = part.DefaultAngle;
+            part.IsPlaceFlipped = false;
         }
 
         bool fillPlaces = forceInside ? placements.Count == 1 : false;
@@ -789,7 +740,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
             foreach (var (part, _) in placements)
             {
                 part.IsSelected = true;
-                part.Update();
+                part.InvalidatePlacement();
             }
         }
     }
@@ -800,7 +751,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
         {
             foreach (var item in parts)
             {
-                item.Update();
+                item.InvalidatePlacement();
             }
             CaptureDragOrigin();
         }
@@ -809,18 +760,18 @@ public partial class LayoutViewModel : PartArrangeViewModel
     internal void MovePart(MkPart part, Vector2d point)
     {
         Marker.PlaceSelection.Clear();
-        var movedPart = MkShape.GetSelectedOrAllParts(Marker, MkShape.CreateParts(part), null, 1, false).FirstOrDefault();
+        var movedPart = Marker.GetPlaceableUnits([part], null, 1, false).FirstOrDefault();
         if (movedPart is null)
         {
             return;
         }
-        movedPart.Position = part.Position;
-        movedPart.Rotation = part.Rotation;
-        movedPart.IsFlipped = part.IsFlipped;
+        movedPart.PlaceOffset64 = part.PlaceOffset64;
+        movedPart.PlaceAngle = part.PlaceAngle;
+        movedPart.IsPlaceFlipped = part.IsPlaceFlipped;
         if (History.Execute(c => c.AddPlaceMove(Marker, movedPart, point, Magnetic), false))
         {
             movedPart.IsSelected = true;
-            movedPart.Update();
+            movedPart.InvalidatePlacement();
         }
     }
 
@@ -854,7 +805,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
             return;
         }
 
-        var selected = Marker.PlaceSelection.Where(c => c.IsMovable).ToList();
+        var selected = Marker.PlaceSelection.Where(c => c.CanMove()).ToList();
         if (selected.Count == 0)
         {
             return;
@@ -864,18 +815,18 @@ public partial class LayoutViewModel : PartArrangeViewModel
             return;
         }
 
-        var nonselected = Marker.Parts.Except(selected).ToList();
-        var unbound = BoundsD.Union(nonselected.Select(c => c.Box));
+        var nonselected = Marker.Places.Except(selected).ToList();
+        var unbound = BoundsD.Union(nonselected.Select(c => c.PlaceBounds));
         double slideLength = Math.Max(Marker.Length, unbound.IsEmpty ? 0 : unbound.Right) + 10.0;
 
-        var (deltaX, deltaY) = direction.ToOffset();
+        var (deltaX, deltaY) = direction.UnitVecor();
         History.Execute(c => c.SlidePlaces(Marker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
     }
 
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal bool TryMoveSlight(MoveDirection direction)
     {
-        var tuple = direction.ToOffset();
+        var tuple = direction.UnitVecor();
         double x = tuple.Item1;
         double y = tuple.Item2;
         return MoveSlight(x * MoveStep, y * MoveStep);
@@ -893,8 +844,8 @@ public partial class LayoutViewModel : PartArrangeViewModel
             return false;
         }
 
-        double rotation = part.Rotation;
-        Point64 position = part.Position + new Point64((long)Math.Round(dx), (long)Math.Round(dy));
+        double rotation = part.PlaceAngle;
+        Point64 position = part.PlaceOffset64 + new Point64((long)Math.Round(dx * MkPart.ExactScale), (long)Math.Round(dy * MkPart.ExactScale));
         if (History.Execute(c => c.SetPlaceAngleOffset(part, rotation, position, null, false), true))
         {
             return true;
@@ -907,17 +858,33 @@ public partial class LayoutViewModel : PartArrangeViewModel
     {
         double angle = direction switch
         {
-            RotateDirection.Left => AngleStep,
-            RotateDirection.Right => -AngleStep,
+            RotateDirection.CounterClockWise => AngleStep,
+            RotateDirection.Clockwise => -AngleStep,
             _ => 0,
         };
         return RotateSlight(angle);
     }
 
+    public bool RotateSlight(double angle)
+    {
+        var part = Marker.PlaceSelection.FirstOrDefault();
+        if (part is null)
+        {
+            return false;
+        }
+        if (angle == 0)
+        {
+            return false;
+        }
+
+        Point64 position = part.PlaceOffset64;
+        return History.Execute(c => c.SetPlaceAngleOffset(part, part.PlaceAngle + angle, position, null, false), true);
+    }
+
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal void Lock()
     {
-        if (Marker is null || UndoHistory is null)
+        if (Marker is null || History is null)
         {
             throw new NullReferenceException();
         }
@@ -939,7 +906,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal void Unlock()
     {
-        if (Marker is null || UndoHistory is null)
+        if (Marker is null || History is null)
         {
             throw new NullReferenceException();
         }
@@ -1017,12 +984,12 @@ public partial class LayoutViewModel : PartArrangeViewModel
             return;
         }
 
-        if (MessageBox.Show(Properties.Resources.RotateAllPlaceMessage, Properties.Resources.ConfirmTitle, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
+        if (MessageBox.Show(Resources.Strings.ConfirmRotateAllPlace, Resources.Strings.Confirm, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
         {
             return;
         }
 
-        double centerX = Marker.Fabric.Start + Marker.Offset;
+        double centerX = Marker.GetUsedLength();
         double centerY = Marker.Width;
 
         if (History.Execute(c => parts.Select(part => BuildRotateAllMemento(c, part, centerX, centerY)), false))
@@ -1030,8 +997,8 @@ public partial class LayoutViewModel : PartArrangeViewModel
             Canvas.Invalidate();
             Stack?.Canvas.Invalidate();
             PropertyEdit.Refresh();
-            Marker.Update();
-            Shell.NotifyLayoutChanged();
+            Marker.Invalidate();
+            Main.RefreshStatusBar();
         }
     }
 
@@ -1040,12 +1007,11 @@ public partial class LayoutViewModel : PartArrangeViewModel
     /// </summary>
     IMemento BuildRotateAllMemento(UndoContext context, MkPart part, double centerX, double centerY)
     {
-        double rotation = AngleUtil.Normalize(part.Rotation + 180.0);
-        Matrix3x2d current = PartTransform.Create(part, part.Pivot, part.Scale, part.Rotation);
-        Matrix3x2d rotated = PartTransform.Create(part, part.Pivot, part.Scale, rotation);
+        double rotation = (part.PlaceAngle + 180.0) % 360.0;
+        Rect64 current = part.PlaceExactBounds64;
         Point64 position = new(
-            (long)Math.Round(centerX - part.Origin.X - current.M31 - rotated.M31),
-            (long)Math.Round(centerY - part.Origin.Y - current.M32 - rotated.M32));
+            part.PlaceOffset64.X + (long)Math.Round(centerX * MkPart.ExactScale) - current.right - current.left,
+            part.PlaceOffset64.Y + (long)Math.Round(centerY * MkPart.ExactScale) - current.bottom - current.top);
         return context.SetPlaceAngleOffset(part, rotation, position, true, true);
     }
 
@@ -1059,13 +1025,4 @@ public partial class LayoutViewModel : PartArrangeViewModel
         return context.SetPlaceLock(Marker.PlaceSelection, false);
     }
     #endregion
-}
-
-/// <summary>
-/// マーカー幅と長さの表示単位をルーラーへ渡す
-/// </summary>
-public sealed class LayoutUnitSettings(RulerLayoutViewModel ruler)
-{
-    public Zenretia.Common.LengthUnit WidthUnit { get => ruler.VUnit; set => ruler.VUnit = value; }
-    public Zenretia.Common.LengthUnit MaxLengthUnit { get => ruler.HUnit; set => ruler.HUnit = value; }
 }

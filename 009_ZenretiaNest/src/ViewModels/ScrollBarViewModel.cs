@@ -7,6 +7,7 @@ public partial class ScrollBarViewModel : ReactiveObject
     [Reactive] public partial double Minimum { get; set; }
     [Reactive] public partial double LargeChange { get; set; }
     [Reactive] public partial double SmallChange { get; set; }
+    [Reactive] public partial double ViewportSize { get; set; }
 
     public void ScrollDelta(double delta)
     {
