@@ -31,15 +31,15 @@ public class LayoutDragDrop : IDragDropHandler
         this.layout = layout;
     }
 
-    void IDragDropHandler.DragEnter(object? sender, DragEventArgs e) => this.HandleDragEnter(sender, e);
+    void IDragDropHandler.DragEnter(object? sender, DragEventArgs e) => ((IDragDropHandler)this).DragOver(sender!, e);
 
     void IDragDropHandler.DragOver(object? sender, DragEventArgs e)
     {
-        if (Layout.Plate.Current == null) return;
+        if (Layout.Project == null) return;
         if (Marker == null) return;
         if (e.Data.TryGetData<MkDataObject>(typeof(MkDataObject).FullName!, out var data))
         {
-            if (data.TypeName == typeof(MkPart).Name)
+            if (data.TypeName == typeof(MkPart).FullName)
             {
                 if (PartDrag == null)
                 {
@@ -47,20 +47,20 @@ public class LayoutDragDrop : IDragDropHandler
                     if (list.Count < 1) return;
                     PartDrag = new MkPartDrag(list);
                 }
-                PartDrag.Move(Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
+                PartDrag.Position = Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d());
 
                 e.Effects = DragDropEffects.Move;
                 e.Handled = true;
                 Canvas.Invalidate();
             }
-            else if (data.TypeName == typeof(MkPlace).Name)
+            else if (data.TypeName == typeof(MkPlace).FullName)
             {
                 if (PlaceDrag == null)
                     PlaceDrag = new MkPlaceDrag(Canvas.MouseStatus.MousePositionInWorld.Value);
 
-                PlaceDrag.Move(Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
+                PlaceDrag.Position = Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d());
 
-                PlaceDrag.SetRotate(Keyboard.Modifiers == ModifierKeys.Control);
+                PlaceDrag.IsDirection = Keyboard.Modifiers == ModifierKeys.Control;
                 e.Effects = DragDropEffects.Move;
                 e.Handled = true;
 
@@ -72,15 +72,15 @@ public class LayoutDragDrop : IDragDropHandler
     List<MkPart> GetParts(MkDataObject box)
     {
         var list = new List<MkPart>();
-        foreach (long id in box.GetIds())
+        foreach (long id in box.ObjectIDs ?? [])
         {
-            MkPart part = Marker.Parts.FirstOrDefault(a => a.KeyId == id);
+            MkPart part = Marker.Parts.FirstOrDefault(a => a.Id == id);
 
             if (part != null)
             {
-                if (part.IsHold && part.Placed <= 0 && part.Quantity > 0)
+                if (part.IsPlaced && part.Quantity > 0)
                 {
-                    MkPart holdPart = Marker.GetHold(part);
+                    MkPart holdPart = Marker.GetPlaceableUnits([part], null, 1, false).FirstOrDefault();
                     if (holdPart != null)
                     {
                         part = holdPart;
@@ -108,23 +108,23 @@ public class LayoutDragDrop : IDragDropHandler
         {
             ModifierKeys modifier = Keyboard.Modifiers;
             if (PartDrag != null)
-                if (PartDrag.MovesTo() != null)
+                if (PartDrag.Position != null)
                 {
                     var move = PartDrag;
                     PartDrag = null;
-                    move.Move(Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d()));
-                    var data2 = move.GetPart();
-                    var points = data2.Where(x => x.IsDraggable).Select(x =>
+                    move.Position = Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d());
+                    var data2 = move.Parts;
+                    var points = data2.Where(x => x.CanPlace()).Select(x =>
                       {
                           var part = x;
-                          var endPoint = move.GetEndPoint(x);
-                          var bounds = x.GetBounds();
+                          var endPoint = move.PositionOf(x);
+                          var bounds = x.Bounds;
                           var point =
-                              endPoint.Plus(bounds.LeftBottom());
-                          var bounds2 = x.GetBounds();
-                          return (part, point.Minus(bounds2.Center()).ToPoint64());
+                              endPoint + bounds.Min;
+                          var bounds2 = x.Bounds;
+                          return (part, ((point - bounds2.Center()) * MkPart.ExactScale).ToPoint64());
                       }).ToList();
-                    Layout.Move(points, Magnetic);
+                    Layout.AddPlaces(points, Magnetic);
                     return;
                 }
 
@@ -132,22 +132,20 @@ public class LayoutDragDrop : IDragDropHandler
             {
                 var position = e.GetPosition((IInputElement)sender).ToVector2d();
                 var point = Canvas.PointToWorld(position);
-                Marker.SetPosition(point);
                 if (modifier == ModifierKeys.None)
                 {
                     var assignedParts =
                         Marker.PlaceSelection.Where(x =>
-                            x.IsSelectable);
+                            x.CanMove());
                     var list = assignedParts.ToList();
                     if (list.Count < 1) return;
-                    var endPoint = point.Minus(
-                        PlaceDrag.GetPoint().Value);
-                    Layout.Assign(list, endPoint);
+                    var endPoint = point -
+                        PlaceDrag.StartPoint.Value;
+                    Layout.MovePlace(list, endPoint);
                 }
 
                 PlaceDrag = null;
-                Layout.Plate.Refresh();
-                Layout.Plate.Selection.Clear();
+                Layout.Stack?.Canvas.Invalidate();
                 Canvas.Invalidate();
             }
         }
@@ -155,27 +153,27 @@ public class LayoutDragDrop : IDragDropHandler
 
     public void Paint(SKCanvas canvas)
     {
-        var renderer = Layout.Painter;
-        if (PartDrag != null && PartDrag.Any())
+        var renderer = Layout.MkPainter;
+        if (PartDrag != null && PartDrag.CanDrop())
         {
-            foreach (var part in PartDrag.GetPart())
+            foreach (var part in PartDrag.Parts)
             {
-                renderer.DrawPart(canvas, part, PartDrag.GetEndPoint(part));
+                renderer.DrawPartDrop(canvas, part, PartDrag.PositionOf(part));
             }
         }
 
         if (PlaceDrag != null)
         {
-            var point = PlaceDrag.Location;
+            var point = PlaceDrag.Position;
             if (point.HasValue)
             {
-                renderer.DrawParts(canvas, Marker.PlaceSelection.Where(x => !x.IsHole()), PlaceDrag.Location.Value);
-                if (PlaceDrag.IsRotate())
+                renderer.DrawPlaceDrop(canvas, Marker.PlaceSelection, PlaceDrag.Position.Value - PlaceDrag.StartPoint.Value);
+                if (PlaceDrag.IsDirection)
                 {
-                    SKPaint paint = MkPainter.Line(SKColors.Black, 0f);
+                    SKPaint paint = SKPaintFactory.Stroke(SKColors.Black, 0f);
                     try
                     {
-                        canvas.DrawLine(PlaceDrag.Start().Value.SkPOINT(), Canvas.MouseStatus.MousePositionInWorld.Value.SkPOINT(), paint);
+                        canvas.DrawLine(PlaceDrag.StartPoint.Value.ToSKPoint(), Canvas.MouseStatus.MousePositionInWorld.Value.ToSKPoint(), paint);
                     }
                     finally
                     {

@@ -21,7 +21,7 @@ public class MkLayoutTool : MkTool
 
     public bool CanEdit()
     {
-        return !this.Work.IsLocked;
+        return !this.Nester.IsBusy;
     }
 
     public MkLayoutTool(
@@ -37,18 +37,18 @@ public class MkLayoutTool : MkTool
     /// </summary>
     public override void QueryCursor(object sender, QueryCursorEventArgs e)
     {
-        if (this.Canvas.Mouse.IsOver)
+        if (this.Canvas.MouseStatus.IsMouseInControl)
         {
-            if (this.LayoutBox() == null)
+            if (this.Marker == null)
             {
-                e.Cursor = MkCanvasCursor.Default;
+                e.Cursor = Cursors.Arrow;
                 e.Handled = true;
                 return;
             }
 
             if (Keyboard.IsKeyDown(Key.Space) || this.ActiveButton == MouseButton.Middle)
             {
-                e.Cursor = MkCanvasCursor.Panning;
+                e.Cursor = Cursors.ScrollAll;
                 e.Handled = true;
             }
         }
@@ -56,7 +56,7 @@ public class MkLayoutTool : MkTool
 
     public override void KeyDown(object sender, KeyEventArgs e)
     {
-        if (this.LayoutBox() == null) return;
+        if (this.Marker == null) return;
 
         var modifiers = Keyboard.Modifiers;
 
@@ -70,59 +70,59 @@ public class MkLayoutTool : MkTool
 
         // Shift with arrows or brackets acts only when Sheets holds exactly one entry. The open
         // bracket rotates Right and the close bracket rotates Left.
-        if (modifiers == ModifierKeys.Shift && this.LayoutBox().Sheets.Count() == 1)
+        if (modifiers == ModifierKeys.Shift && this.Marker.PlaceSelection.Count() == 1)
         {
             if (e.Key == Key.Left)
             {
-                this.WorkHelper().LightMove(MoveDirection.Left);
+                this.Layout.TryMoveSlight(MoveDirection.Left);
                 e.Handled = true;
             }
             else if (e.Key == Key.Right)
             {
-                this.WorkHelper().LightMove(MoveDirection.Right);
+                this.Layout.TryMoveSlight(MoveDirection.Right);
                 e.Handled = true;
             }
             else if (e.Key == Key.Up)
             {
-                this.WorkHelper().LightMove(MoveDirection.Up);
+                this.Layout.TryMoveSlight(MoveDirection.Up);
                 e.Handled = true;
             }
             else if (e.Key == Key.Down)
             {
-                this.WorkHelper().LightMove(MoveDirection.Down);
+                this.Layout.TryMoveSlight(MoveDirection.Down);
                 e.Handled = true;
             }
             else if (e.Key == Key.OemOpenBrackets)
             {
-                this.WorkHelper().LightRotate(RotateDirection.Right);
+                this.Layout.RotateSlight(RotateDirection.Clockwise);
                 e.Handled = true;
             }
             else if (e.Key == Key.OemCloseBrackets)
             {
-                this.WorkHelper().LightRotate(RotateDirection.Left);
+                this.Layout.RotateSlight(RotateDirection.CounterClockWise);
                 e.Handled = true;
             }
         }
-        else if (modifiers == ModifierKeys.None && this.WorkHelper().Marker.Sheets.Count() > 0)
+        else if (modifiers == ModifierKeys.None && this.Layout.Marker.PlaceSelection.Count() > 0)
         {
             if (e.Key == Key.Left)
             {
-                this.WorkHelper().Move(MoveDirection.Left);
+                this.Layout.Slide(MoveDirection.Left);
                 e.Handled = true;
             }
             else if (e.Key == Key.Right)
             {
-                this.WorkHelper().Move(MoveDirection.Right);
+                this.Layout.Slide(MoveDirection.Right);
                 e.Handled = true;
             }
             else if (e.Key == Key.Up)
             {
-                this.WorkHelper().Move(MoveDirection.Up);
+                this.Layout.Slide(MoveDirection.Up);
                 e.Handled = true;
             }
             else if (e.Key == Key.Down)
             {
-                this.WorkHelper().Move(MoveDirection.Down);
+                this.Layout.Slide(MoveDirection.Down);
                 e.Handled = true;
             }
         }
@@ -130,7 +130,7 @@ public class MkLayoutTool : MkTool
 
     public override void KeyUp(object sender, KeyEventArgs e)
     {
-        if (this.LayoutBox() == null) return;
+        if (this.Marker == null) return;
 
         if (e.Key == Key.Space && !e.IsRepeat)
         {
@@ -140,12 +140,12 @@ public class MkLayoutTool : MkTool
 
     public override void MouseEnter(object sender, EventArgs e)
     {
-        this.LayoutBox();
+        _ = this.Marker;
     }
 
     public override void MouseLeave(object sender, EventArgs e)
     {
-        this.LayoutBox();
+        _ = this.Marker;
     }
 
     public override void MouseMove(object sender, MouseEventArgs e)
@@ -154,13 +154,13 @@ public class MkLayoutTool : MkTool
 
     public override void MouseDown(object sender, MouseButtonEventArgs e)
     {
-        if (this.LayoutBox() == null) return;
+        if (this.Marker == null) return;
 
         var modifiers = Keyboard.Modifiers;
 
         // The hit part is taken before the panning check, so HitPlace is set even for a panning
         // press.
-        this.HitPlace = this.LayoutBox().Hittest(this.CanvasCurrentPosition().Value);
+        this.HitPlace = this.Marker.HitTestPlace(this.Canvas.MouseStatus.MousePositionInWorld.Value);
 
         // Panning wins over every selection rule: middle button, or left button while Space is
         // held.
@@ -182,8 +182,8 @@ public class MkLayoutTool : MkTool
                     // properties.
                     if (this.HitPlace == null)
                     {
-                        this.LayoutBox().Sheets.UnSelectAll();
-                        this.MainBars.Properties.Show(this.LayoutBox());
+                        this.Marker.PlaceSelection.Clear();
+                        this.Main.PropertyEdit.DataObject = this.Marker;
                         this.Canvas.Invalidate();
                         return;
                     }
@@ -199,18 +199,18 @@ public class MkLayoutTool : MkTool
                         // Clicking a part that is already selected keeps the whole selection, so a
                         // following drag moves all selected parts.
                         if (this.HitPlace.Selected) return;
-                        this.LayoutBox().Sheets.UnSelectAll();
+                        this.Marker.PlaceSelection.Clear();
                         // A ListParent of 0 selects the part alone; any other value selects
                         // through SelectParent with that value.
-                        if (this.HitPlace.ListParent == 0)
+                        if (this.HitPlace.GroupID == 0)
                         {
-                            this.LayoutBox().Sheets.Select(this.HitPlace);
+                            this.Marker.PlaceSelection.Select(this.HitPlace);
                         }
                         else
                         {
-                            this.LayoutBox().Sheets.SelectParent(this.HitPlace.ListParent);
+                            this.Marker.PlaceSelection.Select(this.HitPlace.GroupID);
                         }
-                        this.MainBars.Properties.Show(this.HitPlace);
+                        this.Main.PropertyEdit.DataObject = this.HitPlace;
                         this.Canvas.Invalidate();
                         return;
                     }
@@ -223,11 +223,11 @@ public class MkLayoutTool : MkTool
             {
                 if (this.CanEdit())
                 {
-                    var selectedParts = this.LayoutBox().Layout.SelectedParts().Where(x => x.Movable).ToList();
+                    var selectedParts = this.Marker.PlaceSelection.Where(x => x.CanMove()).ToList();
 
                     if (this.HitPlace == null && selectedParts.Count > 0)
                     {
-                        this.WorkHelper().PartsInSheet();
+                        this.Layout.PlaceParts();
                         return;
                     }
                 }
@@ -240,24 +240,24 @@ public class MkLayoutTool : MkTool
                 {
                     if (this.HitPlace.Selected)
                     {
-                        if (this.HitPlace.ListParent == 0)
+                        if (this.HitPlace.GroupID == 0)
                         {
-                            this.LayoutBox().Sheets.UnSelect(this.HitPlace);
+                            this.Marker.PlaceSelection.Unselect(this.HitPlace);
                         }
                         else
                         {
-                            this.LayoutBox().Sheets.UnSelectParent(this.HitPlace.ListParent);
+                            this.Marker.PlaceSelection.Unselect(this.HitPlace.GroupID);
                         }
                     }
                     else
                     {
-                        if (this.HitPlace.ListParent == 0)
+                        if (this.HitPlace.GroupID == 0)
                         {
-                            this.LayoutBox().Sheets.Select(this.HitPlace);
+                            this.Marker.PlaceSelection.Select(this.HitPlace);
                         }
                         else
                         {
-                            this.LayoutBox().Sheets.SelectParent(this.HitPlace.ListParent);
+                            this.Marker.PlaceSelection.Select(this.HitPlace.GroupID);
                         }
                     }
 
@@ -270,14 +270,14 @@ public class MkLayoutTool : MkTool
         {
             if (this.HitPlace == null && e.ChangedButton == MouseButton.Left)
             {
-                this.WorkHelper().PartsInSheet();
+                this.Layout.PlaceParts();
             }
         }
     }
 
     public override void MouseDrag(object sender, MouseEventArgs e)
     {
-        if (this.LayoutBox() == null) return;
+        if (this.Marker == null) return;
 
         var modifiers = Keyboard.Modifiers;
 
@@ -285,7 +285,7 @@ public class MkLayoutTool : MkTool
         {
             // The view pans by the offset between where the press started and the current mouse
             // point.
-            this.Canvas.Zoom.Translate(this.Canvas.Mouse.Actual.Value, this.Canvas.Mouse.Start.Value);
+            this.Canvas.Zoom.Pan(this.Canvas.MouseStatus.DownPositionInWorld.Value, this.Canvas.MouseStatus.MousePositionInView.Value);
 
             this.Canvas.Invalidate();
             return;
@@ -302,7 +302,7 @@ public class MkLayoutTool : MkTool
                     if (!this.CanEdit() || !this.HitPlace.Selected || this.HitPlace.Locked) return;
 
                     // Parts dragging
-                    this.MainBars.StartDrag(this.HitPlace.CreateDrag(this.Canvas.Mouse.Position));
+                    this.Main.DoDragDrop(MkDataObject.ForPlace(this.HitPlace, this.Canvas.MouseStatus.MousePositionInWorld));
 
                     return;
                 }
@@ -316,8 +316,8 @@ public class MkLayoutTool : MkTool
             if (this.HitPlace == null)
             {
                 this.Box = new BoundsD(
-                    this.LayoutOffset().Value,
-                    this.CanvasCurrentPosition().Value);
+                    this.Canvas.MouseStatus.DownPositionInWorld.Value,
+                    this.Canvas.MouseStatus.MousePositionInWorld.Value);
 
                 this.Canvas.Invalidate();
             }
@@ -326,7 +326,7 @@ public class MkLayoutTool : MkTool
 
     public override void MouseUp(object sender, MouseButtonEventArgs e)
     {
-        if (this.LayoutBox() == null) return;
+        if (this.Marker == null) return;
 
         if (this.IsPanning)
         {
@@ -339,14 +339,14 @@ public class MkLayoutTool : MkTool
             {
                 if (Keyboard.Modifiers != ModifierKeys.Shift)
                 {
-                    this.LayoutBox().Sheets.UnSelectAll();
+                    this.Marker.PlaceSelection.Clear();
                 }
 
                 // Parts hit by the box are extended to their groups. A box touching one member
                 // selects the whole group.
-                foreach (var part in this.Box.Value.HittestBounds(this.LayoutBox().Places).WithGroups(this.LayoutBox()))
+                foreach (var part in this.Marker.Places.Where(p => p.HitTestBounds(this.Box.Value)).ConcateGroup(this.Marker))
                 {
-                    part.Selected = true;
+                    part.IsSelected = true;
                 }
             }
         }
@@ -359,7 +359,7 @@ public class MkLayoutTool : MkTool
 
     public override void MouseWheel(object sender, MouseWheelEventArgs e)
     {
-        if (this.LayoutBox() == null) return;
+        if (this.Marker == null) return;
 
         var size = this.Canvas.ActualSize;
 
@@ -367,7 +367,7 @@ public class MkLayoutTool : MkTool
 
         // The wheel zoom anchors at layout x = 0 and half the layout height, clamped into the
         // canvas. With a canvas 600 high and the point at y = 750, the anchor becomes (0, 600).
-        var point = this.Canvas.LayoutToScreen(new Vector2d(0d, this.LayoutBox().Height / 2));
+        var point = this.Canvas.PointToView(new Vector2d(0d, this.Marker.Height / 2));
 
         var modifiers = Keyboard.Modifiers;
         var control = Keyboard.IsKeyDown(Key.Space);
@@ -378,7 +378,7 @@ public class MkLayoutTool : MkTool
         // marked handled only when the scroll reports true.
         if (modifiers == ModifierKeys.Shift || control)
         {
-            if (this.WorkHelper().CanvasWheelScroll(e.Delta))
+            if (this.Layout.NudgeValue(e.Delta))
             {
                 e.Handled = true;
             }
@@ -399,16 +399,16 @@ public class MkLayoutTool : MkTool
 
             if (!bounds.IsEmpty)
             {
-                var painter = this.MainBars.MainPainter();
+                var painter = this.Main.Painter;
 
                 // The parts the box would select, groups included, are highlighted first so the
                 // preview matches MouseUp. The outline is drawn after them so it stays on top.
-                var parent = bounds.HittestBounds(this.LayoutBox().Places).ToList();
-                parent = parent.WithGroups(this.LayoutBox()).ToList();
+                var parent = this.Marker.Places.Where(p => p.HitTestBounds(bounds)).ToList();
+                parent = parent.ConcateGroup(this.Marker).ToList();
 
-                painter.DrawParentAll(canvas, this.LayoutBox(), parent);
+                painter.DrawPlaceHighlight(canvas, this.Marker, parent);
 
-                using var paint = SKColors.Black.StrokePaint(1f);
+                using var paint = SKPaintFactory.Stroke(SKColors.Black, 1f);
 
                 canvas.DrawRect(this.Box.Value.ToSKRect(), paint);
             }
