@@ -32,6 +32,9 @@ namespace Zenretia.Nest
         private IHost? host;
         public IServiceProvider Services => host!.Services;
 
+        /// <summary>Redraws a canvas whose arrangement or labels changed.</summary>
+        public static void InvalidateLayout(Zenretia.UI.ViewModels.CanvasViewModel canvas) => canvas.Invalidate();
+
         private static IHost BuildHost(string[] args)
         {
             IHostBuilder builder = Host.CreateDefaultBuilder(args)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Numerics;
 using System.Windows;
 using System.Windows.Controls;
@@ -7,7 +8,6 @@ using System.Windows.Threading;
 using Zenretia.Interface;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.ViewModels;
-using Zenretia.Nest.Views.UI;
 using Zenretia.Numerics;
 
 namespace Zenretia.Nest.Tools
@@ -36,30 +36,31 @@ namespace Zenretia.Nest.Tools
                 return;
 
             if (e.Data.TryGetData(typeof(MkDataObject).FullName, out MkDataObject quoteObject) &&
-                quoteObject.OriginalValue is not null &&           
-                quoteObject.OriginalValue.GetType() == typeof(MkPlace))
+                quoteObject.TypeName == typeof(MkPlace).Name)
             {
                 if (PlaceDrop is null)
                 {
-                    PlaceDrop = (MkPlaceDrag)quoteObject;
+                    PlaceDrop = new MkPlaceDrag(quoteObject.StartPosition.GetValueOrDefault());
+                    Card.RemovePlace = quoteObject.ObjectIDs.Select(Card.Marker.FindPart).Where(x => x is not null).ToList();
                 }
 
-                PlaceDrop.Location = new Vector2d(Main.CurrentWork.Layout.LaserLineCutterToMe, e.GetPosition((IInputElement)sender));
+                PlaceDrop.Position = Card.Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d());
 
                 e.Effects = DragDropEffects.Move;
 
                 e.Handled = true;
 
-                PlaceDrop.IsInverse = Keyboard.IsKeyDown(Key.LeftAlt);
+                PlaceDrop.IsDirection = Keyboard.IsKeyDown(Key.LeftAlt);
 
-                Main.CurrentWork.Layout.TriggerUpdate();
+                Main.CurrentWork.Layout.Canvas.Invalidate();
             }
         }
 
         void IDragDropHandler.DragLeave(object sender, DragEventArgs e)
         {
             PlaceDrop = null;
-            Main.CurrentWork.Layout.TriggerUpdate();
+            Card.RemovePlace = null;
+            Main.CurrentWork.Layout.Canvas.Invalidate();
         }
 
         void IDragDropHandler.Drop(object sender, DragEventArgs e)
@@ -68,14 +69,14 @@ namespace Zenretia.Nest.Tools
             {
                 if (PlaceDrop is not null)
                 {
-                    if(Main.CurrentWork.Card.RemovePlace is not null)
+                    if (Main.CurrentWork.Card.RemovePlace is not null)
                         Main.CurrentWork.Card.RemovePlaceDo();
 
                     PlaceDrop = null;
                 }
             }
 
-            Main.CurrentWork.Layout.TriggerUpdate();
+            Main.CurrentWork.Layout.Canvas.Invalidate();
         }
     }
 }

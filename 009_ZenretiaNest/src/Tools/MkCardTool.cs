@@ -4,8 +4,6 @@ using SkiaSharp;
 using Zenretia.Nest.Messages;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.ViewModels;
-using Zenretia.Geometrics.Processing;
-using Zenretia.Windows.Extensions;
 
 namespace Zenretia.Nest.Tools;
 
@@ -16,7 +14,7 @@ public class MkCardTool : MkTool
 
 	public bool IsPanning { get; private set; }
 
-	private bool CanEdit() => this.Nest().AreWorkItemsReadOnly() == false;
+	private bool CanEdit() => Nester.IsBusy == false;
 	public MkCardTool(MainViewModel main, WorkspaceViewModel work, UI.ViewModels.CanvasViewModel canvas)
 		: base(main, work, canvas)
 	{ }
@@ -25,13 +23,13 @@ public class MkCardTool : MkTool
 	{
 		if (this.CanEdit() == false)
 		{
-			e.Cursor = Cursors.ArrowCD;
+			e.Cursor = Cursors.Arrow;
 			e.Handled = true;
 			return;
 		}
-		e.Cursor = Cursors.ArrowCD;
-		if (MouseButton is MouseButton.Middle)
-			e.Cursor = Cursors.CanMk;
+		e.Cursor = Cursors.Arrow;
+		if (ActiveButton is MouseButton.Middle)
+			e.Cursor = Cursors.Hand;
 		e.Handled = true;
 	}
 
@@ -63,86 +61,85 @@ public class MkCardTool : MkTool
 		var keys = Keyboard.Modifiers;
 		var p = e.GetPosition((IInputElement)sender).ToVector2d();
 		// The inverse view matrix turns the screen point into world coordinates for hit testing.
-		var wp = Canvas.ViewMatrix.Inv().Mul(p);
-		HitItem = Work.ViewModel!.HitTestQueryPoint(wp);
-		HitPart = HitItem?.FindPartHit(wp);
+		var wp = Canvas.PointToWorld(p);
+		HitItem = Card.HitTestItem(wp);
+		HitPart = HitItem?.HitTestSizeItem(wp);
 
-		if (e.ButtonDown() is 1)
+		if (e.ClickCount is 1)
 		{
 			if (HitItem is not null)
 				if (HitPart is not null)
-					if (MouseButton is MouseButton.Left)
-						if (e.ButtonDown() is 1)
+					if (ActiveButton is MouseButton.Left)
+						if (e.ClickCount is 1)
 						{
 							bool isDescendOrContain = keys.HasFlag(ModifierKeys.Control);
 							bool isMultiSelect = keys.HasFlag(ModifierKeys.Shift);
 							// ApplyItemSelect gets the hit part's index within HitItem.Parts; when
 							// it returns false, the canvas is not redrawn.
-							if (Work.ViewModel!.ApplyItemSelect(HitItem, Array.IndexOf(HitItem.Parts, HitPart), isDescendOrContain, isMultiSelect) is false)
+							if (Card.SelectCell(HitItem, Array.IndexOf(HitItem.SizeItems, HitPart), isMultiSelect, isDescendOrContain) is false)
 								return;
 							Canvas.Invalidate();
 							return;
 						}
 			if (HitItem is not null)
 				if (HitPart is null)
-					if (MouseButton is MouseButton.Left)
-						if (e.ButtonDown() is 1)
+					if (ActiveButton is MouseButton.Left)
+						if (e.ClickCount is 1)
 						{
 							bool isDescendOrContain = keys.HasFlag(ModifierKeys.Control);
 							bool isMultiSelect = keys.HasFlag(ModifierKeys.Shift);
-							Work.ViewModel!.ApplyPartSelect(HitItem, isDescendOrContain, isMultiSelect);
+							Card.SelectCell(HitItem, isMultiSelect, isDescendOrContain);
 							Canvas.Invalidate();
 							return;
 						}
 			if (HitItem is null)
 				if (HitPart is null)
-					if (MouseButton is MouseButton.Left)
-						if (e.ButtonDown() is 1)
+					if (ActiveButton is MouseButton.Left)
+						if (e.ClickCount is 1)
 						{
 							// An empty-space click clears the selection only with no modifier
 							// held, so Ctrl or Shift clicks on empty space keep it.
 							if (keys == ModifierKeys.None)
 							{
-								Work.ViewModel!.ClearSelectionCommand();
+								Card.UnselectAll();
 								Canvas.Invalidate();
 								return;
 							}
 						}
 		}
 
-		else if (e.ButtonDown() is 4)
-			if (MouseButton is MouseButton.Left)
+		else if (e.ClickCount is 2)
+			if (ActiveButton is MouseButton.Left)
 			{
-				if (IsBackgroundHit is not false)
 				{
 					// A hit card fits the model view; empty space fits the drawing view.
 					if (HitItem is not null)
-						Main.ModelViewModel!.ZoomExtentCommand();
+						Workspace.ZoomFit();
 					else
-						Main.DrawingViewModel!.ZoomExtentCommand();
+						Layout.ZoomWidth();
 				}
 			}
 	}
 
 	public override void MouseDrag(object sender, System.Windows.Input.MouseEventArgs e)
 	{
-		if (MouseButton is MouseButton.Left)
-			if (IsBackgroundHit)
+		if (ActiveButton is MouseButton.Left)
+			if (CanEdit())
 				if (HitItem is not null)
 				{
 					// Only used, editable parts start snapping. With no part hit, the card's first
 					// such part is dragged, and nothing happens if it has none.
-					if (HitPart is not null && HitPart.IsUsed && HitPart.IsReadOnly == false)
+					if (HitPart is not null && HitPart.IsUsed && HitPart.IsLocked == false)
 					{
-						Guess.SwitchSnap(Work.ViewModel, HitPart.ToCardItem());
+						Main.DoDragDrop(new MkDataObject(HitPart));
 						return;
 					}
 
 					if (HitPart is null)
 					{
-						var first = HitItem.Parts.FirstOrDefault(x => x.IsUsed && x.IsReadOnly == false);
+						var first = HitItem.Parts.FirstOrDefault(x => x.IsUsed && x.IsLocked == false);
 						if (first is not null)
-							Guess.SwitchSnap(Work.ViewModel, first.ToCardItem());
+							Main.DoDragDrop(new MkDataObject(first));
 					}
 				}
 	}
@@ -159,7 +156,7 @@ public class MkCardTool : MkTool
 		// With any modifier held, the wheel event stays unhandled.
 		if (Keyboard.Modifiers == ModifierKeys.None)
 		{
-			Canvas.ViewModel!.WheelScale(e.Delta);
+			Card.ScrollBar.ScrollDelta(e.Delta);
 			e.Handled = true;
 		}
 	}

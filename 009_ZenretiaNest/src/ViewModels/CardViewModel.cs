@@ -1,7 +1,6 @@
 using ReactiveUI;
 using ReactiveValidation;
 using SkiaSharp;
-using SkiaSharp.RichTextKit;
 using SkiaSharp.Views.Desktop;
 using System;
 using System.Collections.Generic;
@@ -18,7 +17,6 @@ using Zenretia.Nest.Painting;
 using Zenretia.Nest.Tools;
 using Zenretia.Numerics;
 using Zenretia.UI;
-using Zenretia.UI.Models;
 using Zenretia.UI.ViewModels;
 
 namespace Zenretia.Nest.ViewModels;
@@ -76,10 +74,10 @@ public class CardViewModel : PartArrangeViewModel {
     /// <param name="main">Die Hauptansicht.</param>
     /// <param name="work">Die Arbeitsansicht.</param>
     public CardViewModel(MainViewModel main, WorkspaceViewModel work) : base(main, work) {
-        _hasProject = new CanExecuteSource(Main);
+        _hasProject = main.HasProject;
         LabelMode = null;
         _canvas = MakeCanvasViewModel();
-        _painter = new MkPainter(main);
+        _painter = new MkPainter();
         _tool = new MkCardTool(main, work, Canvas);
         _dragDrop = new CardDragDrop(main);
         this.WhenAnyValue(x => x.ScrollBar.Value).Subscribe(_ => ScrollToValue(ScrollBar.Value));
@@ -195,46 +193,51 @@ public class CardViewModel : PartArrangeViewModel {
 
     private CanvasViewModel MakeCanvasViewModel() {
         var canvas = new CanvasViewModel(false);
-        canvas.CanvasElement.PreviewMouseMove += (o, e) => { MkMouse.SetCanvas(Main, Canvas); };
-        canvas.CanvasElement.PreviewQueryCursor += (o, e) => {
+        canvas.MouseInput.MouseMove += (o, e) => { Main.ActiveCanvas = Canvas; };
+        canvas.MouseInput.QueryCursor += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
-            tool.OnPreviewQueryCursor(o, e);
+            tool.QueryCursor(o, e);
         };
-        canvas.CanvasElement.PreviewMouseWheel += (o, e) => {
+        canvas.MouseInput.MouseWheel += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
-            tool.OnPreviewMouseWheel(o, e);
+            tool.MouseWheel(o, e);
         };
-        canvas.CanvasElement.MouseLeave += (o, e) => {
+        canvas.MouseInput.MouseLeave += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
-            tool.OnMouseLeave(o, e);
+            tool.MouseLeave(o, e);
         };
-        canvas.CanvasElement.PreviewMouseDown += (o, e) => {
+        canvas.MouseInput.MouseDown += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
-            tool.OnPreviewMouseDown(o, e);
+            tool.MouseDown(o, e);
         };
-        canvas.CanvasElement.PreviewMouseMove += (o, e) => {
+        canvas.MouseInput.MouseMove += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
-            tool.OnPreviewMouseMove(o, e);
+            tool.MouseMove(o, e);
         };
-        canvas.CanvasElement.PreviewMouseUp += (o, e) => {
+        canvas.MouseInput.MouseDrag += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
-            tool.OnPreviewMouseUp(o, e);
+            tool.MouseDrag(o, e);
+        };
+        canvas.MouseInput.MouseUp += (o, e) => {
+            var tool = Tool; //zu lange nullsafe
+            if (tool is null) return;
+            tool.MouseUp(o, e);
         };
         canvas.KeyInput.PreviewKeyDown += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
-            tool.OnPreviewKeyDown(o, e);
+            tool.KeyDown(o, e);
         };
         canvas.KeyInput.PreviewKeyUp += (o, e) => {
             var tool = Tool; //zu lange nullsafe
             if (tool is null) return;
-            tool.OnPreviewKeyUp(o, e);
+            tool.KeyUp(o, e);
         };
         canvas.PaintSurface += (o, e) => PaintSurface(e);
         canvas.Maniplation.ManiplationStarting += (o, e) => e.Mode = ManipulationModes.Scale | ManipulationModes.Translate;
@@ -269,7 +272,7 @@ public class CardViewModel : PartArrangeViewModel {
         UpdateScrollBar();
 
         IEnumerable<CardItem> GroupItems() {
-            var groups = Marker.Parts.Where(x => x.IsActive).GroupBy(x => (x.Name, x.IsSelection)).ToList();
+            var groups = Marker.Parts.Where(x => x.IsActive).GroupBy(x => (x.Name, x.IsReverse)).ToList();
             switch (SortKey) {
                 case nameof(MkPart.Name):
                     groups = groups.OrderBy(x => x.Key.Name).ToList();
@@ -278,7 +281,7 @@ public class CardViewModel : PartArrangeViewModel {
                     groups = groups.OrderByDescending(x => x.Sum(part => part.Area)).ToList();
                     break;
             }
-            var sizeIndexes = Marker.Bundle.Sizes.Keys.Select((size, index) => (size, index)).ToDictionary(x => x.size, x => x.index);
+            var sizeIndexes = Marker.Bundle.Items.Keys.Select((size, index) => (size, index)).ToDictionary(x => x.size, x => x.index);
             var unknownIndex = -1;
             foreach (var group in groups) {
                 var parts = group.OrderBy(part => sizeIndexes.TryGetValue(part.Size, out var index) ? index : unknownIndex--).ToList();
@@ -293,9 +296,9 @@ public class CardViewModel : PartArrangeViewModel {
             var row = 0;
             var top = 0.0;
             if (cards.Count == 0) yield break;
-            var rowHeight = MiniatureHeight + cards.Max(x => x.Parts.Length) * SizeItemHeight;
+            var rowHeight = MiniatureHeight + cards.Max(x => x.SizeItems.Length) * SizeItemHeight;
             foreach (var card in cards) {
-                card.Number = number++;
+                card.Index = number++;
                 card.Row = row;
                 card.Column = column++;
                 card.Y = top;
@@ -314,14 +317,14 @@ public class CardViewModel : PartArrangeViewModel {
 
         void RestoreSelection() {
             if (ActiveItem is not null) {
-                ActiveItem = _items.SingleOrDefault(x => x.Part == ActiveItem.Part && x.Part.IsSelection == ActiveItem.Part.IsSelection);
+                ActiveItem = _items.SingleOrDefault(x => x.Part == ActiveItem.Part && x.Part.IsReverse == ActiveItem.Part.IsReverse);
             }
             if (ActiveItem is null) {
                 ActiveSizeIndex = -1;
             }
             if (startItem is not null) {
-                StartItem = _items.SingleOrDefault(x => x.Part == startItem.Part && x.Part.IsSelection == startItem.Part.IsSelection);
-                StartSizeIndex = StartItem is null ? -1 : int.Min(startSizeIndex, StartItem.Parts.Length - 1);
+                StartItem = _items.SingleOrDefault(x => x.Part == startItem.Part && x.Part.IsReverse == startItem.Part.IsReverse);
+                StartSizeIndex = StartItem is null ? -1 : int.Min(startSizeIndex, StartItem.SizeItems.Length - 1);
                 return;
             }
             StartItem = null;
@@ -330,7 +333,7 @@ public class CardViewModel : PartArrangeViewModel {
 
         void UpdateScrollBar() {
             ScrollBar.SmallChange = SizeItemHeight;
-            ScrollBar.Maximum = items.Count <= 0 ? 0 : Math.Max(0, items.Max(x => x.OuterBounds.Bottom) - Canvas.ActualSize.Height);
+            ScrollBar.Maximum = items.Count <= 0 ? 0 : Math.Max(0, items.Max(x => x.Bounds.Bottom) - Canvas.ActualSize.Height);
             ClampScrollOffset();
         }
     }
@@ -353,69 +356,69 @@ public class CardViewModel : PartArrangeViewModel {
             ArrangeItems(columns);
         }
         var canvas = e.Surface.Canvas;
-        Painter.Clear(canvas);
+        canvas.Clear(SKColors.Transparent);
         if (Project is null || _items.Count == 0) return;
         var itemFont = Painter.CardSizeFont;
-        var ellipsisWidth = FontService.MeasureText(itemFont, CalligraphyExtension.ToFonts(itemFont, _EllipsisText), Painter.CardTextForeground);
+        var ellipsisWidth = itemFont.MeasureText(_EllipsisText, Painter.CardTextForeground);
         using (new SKAutoCanvasRestore(canvas)) {
             var matrix = Canvas.Zoom.MatrixToView.ToSKMatrix();
             canvas.SetMatrix(matrix);
             var visibleTop = (float)ScrollBar.Value;
             var visibleBottom = (float)(visibleTop + Canvas.ActualSize.Height);
             foreach (var item in _items) {
-                var outer = item.OuterBounds;
+                var outer = item.Bounds;
                 if (outer.Bottom < visibleTop) continue;
                 if (outer.Top > visibleBottom) break;
-                canvas.DrawRect(BoundsD.ToSKRect(item.OuterBounds), Painter.CardBackgroundFill);
-                Painter.PaintMiniature(canvas, item, MiniatureScale);
+                canvas.DrawRect(BoundsD.ToSKRect(item.Bounds), Painter.CardBackgroundFill);
+                Painter.DrawCardMiniature(canvas, item, MiniatureScale);
                 switch (LabelMode) {
                     case nameof(MkPart.Size):
-                        Painter.Paint(canvas, item, x => x.Size?.ToString());
+                        Painter.DrawCardLargeLabel(canvas, item, x => x.Size?.ToString());
                         break;
                     case nameof(MkPart.Quantity):
-                        Painter.Paint(canvas, item, x => x.Position == 0 ? $"{x.Right}" : $"{x.Position}/{x.Right}");
+                        Painter.DrawCardLargeLabel(canvas, item, x => x.Remaining == 0 ? $"{x.OrderQuantity}" : $"{x.Remaining}/{x.OrderQuantity}");
                         break;
                     case "Constructor":
-                        Painter.Paint(canvas, item, x => x.Constructor.ToText());
+                        Painter.DrawCardLargeLabel(canvas, item, x => x.Rotation.ToString());
                         break;
                     case "Selection":
-                        Painter.Paint(canvas, item, x => x.IsSelection ? "IsSelectionText" : null);
+                        Painter.DrawCardLargeLabel(canvas, item, x => x.IsReverse ? "IsSelectionText" : null);
                         break;
                 }
-                var text = item.TextBlock;
+                var text = item.LabelBlock;
                 var org = new SKPoint((float)item.X + CardItem.TextMargin, (float)item.MiniatureBounds.Bottom - text.MeasuredHeight);
                 text.Paint(canvas, org);
                 var margin = CardItem.PartMargin;
                 var boxSize = SizeItemHeight - margin - margin;
-                for (var partIndex = 0; partIndex < item.Parts.Length; partIndex++) {
-                    var inner = item.PartBounds(partIndex);
-                    var part = item.Parts[partIndex];
+                for (var partIndex = 0; partIndex < item.SizeItems.Length; partIndex++) {
+                    var inner = item.GetSizeItemBounds(partIndex);
+                    var part = item.SizeItems[partIndex];
                     if (part.IsSelected) canvas.DrawRect(BoundsD.ToSKRect(inner), Painter.CardSelectionFill);
                     var sizeText = part.Size.Name;
                     var positionText = string.Empty;
-                    if (part.Position == 0) {
-                        positionText = string.Concat(part.Left, "/", part.Right);
+                    if (part.Remaining == 0) {
+                        positionText = string.Concat(part.PlaceCount, "/", part.OrderQuantity);
                     } else {
-                        positionText = string.Concat(part.Left, "/", part.Right, " (", part.Position);
+                        positionText = string.Concat(part.PlaceCount, "/", part.OrderQuantity, " (", part.Remaining);
                     }
-                    using var itemFill = part.Size.Color.ToFill(0f);
+                    using var itemFill = SKPaintFactory.Fill(part.Size.Color, 0f);
                     var itemBox = BoundsD.ToSKRect(BoundsD.FromRect(inner.Left + margin, inner.Top + margin, boxSize, boxSize));
                     var sizeTextLeft = (float)(inner.Left + margin + boxSize + margin);
                     var textBaseline = (float)(inner.Bottom - CardItem.TextMargin);
                     canvas.DrawRect(itemBox, itemFill);
                     canvas.DrawRect(itemBox, Painter.CardBorderStroke);
                     var itemTextPaint = part.IsSelected ? Painter.CardSelectionForeground : Painter.CardTextForeground;
-                    var positionTextWidth = FontService.MeasureText(itemFont, CalligraphyExtension.ToFonts(itemFont, positionText), itemTextPaint);
+                    var positionTextWidth = itemFont.MeasureText(positionText, itemTextPaint);
                     var positionTextLeft = (float)inner.Right - positionTextWidth - margin;
                     var sizeTextMaxWidth = positionTextLeft - sizeTextLeft - _SizeNameAndQuantityGapWidth;
-                    var sizeTextWidth = FontService.MeasureText(itemFont, CalligraphyExtension.ToFonts(itemFont, sizeText), itemTextPaint);
+                    var sizeTextWidth = itemFont.MeasureText(sizeText, itemTextPaint);
                     if (sizeText.Length > _SizeNameDrawMinLength && sizeTextWidth > sizeTextMaxWidth) {
                         var low = _SizeNameDrawMinLength;
                         var high = sizeText.Length;
                         var maxWidth = sizeTextMaxWidth - ellipsisWidth;
                         while (low < high) {
                             int mid = (low + high) / 2;
-                            if (FontService.MeasureText(itemFont, CalligraphyExtension.ToFonts(itemFont, sizeText.Substring(0, mid)), itemTextPaint) + ellipsisWidth <= maxWidth) {
+                            if (itemFont.MeasureText(sizeText.Substring(0, mid), itemTextPaint) + ellipsisWidth <= maxWidth) {
                                 low = mid + 1;
                             } else {
                                 high = mid;
@@ -426,17 +429,17 @@ public class CardViewModel : PartArrangeViewModel {
                     canvas.DrawText(sizeText, sizeTextLeft, textBaseline, SKTextAlign.Left, itemFont, itemTextPaint);
                     canvas.DrawText(positionText, positionTextLeft, textBaseline, SKTextAlign.Left, itemFont, itemTextPaint);
                 }
-                if (ShowCardBorder) canvas.DrawRect(BoundsD.ToSKRect(item.OuterBounds), Painter.CardBorderStroke);
+                if (ShowCardBorder) canvas.DrawRect(BoundsD.ToSKRect(item.Bounds), Painter.CardBorderStroke);
             }
             if (StartItem is not null && StartSizeIndex is not -1 && (StartItem != ActiveItem || StartSizeIndex != ActiveSizeIndex)) {
-                var inner = StartItem.PartBounds(StartSizeIndex);
+                var inner = StartItem.GetSizeItemBounds(StartSizeIndex);
                 canvas.DrawRect(BoundsD.ToSKRect(inner), Painter.CardStartBorderStroke);
             }
             if (ActiveItem is not null && ActiveSizeIndex is not -1) {
-                var inner = ActiveItem.PartBounds(ActiveSizeIndex);
+                var inner = ActiveItem.GetSizeItemBounds(ActiveSizeIndex);
                 canvas.DrawRect(BoundsD.ToSKRect(inner), Painter.CardActiveBorderStroke);
             }
-            Tool?.OnPaint(canvas);
+            Tool?.Paint(canvas);
         }
     }
 
@@ -450,7 +453,7 @@ public class CardViewModel : PartArrangeViewModel {
 
     public CardItem? HitTestItem(Vector2d pos) {
         foreach (var item in _items) {
-            if (item.OuterBounds.Contains(pos)) return item;
+            if (item.Bounds.Contains(pos)) return item;
         }
         return null;
     }
@@ -463,7 +466,7 @@ public class CardViewModel : PartArrangeViewModel {
             return false;
         }
         var scrollTop = ScrollBar.Value;
-        var itemBounds = ActiveItem.OuterBounds;
+        var itemBounds = ActiveItem.Bounds;
         var value = scrollTop;
         var scrollBottom = scrollTop + Canvas.ActualSize.Height;
         if (itemBounds.Bottom > scrollBottom) {
@@ -479,7 +482,7 @@ public class CardViewModel : PartArrangeViewModel {
     }
 
     internal override void SelectAll() {
-        SelectAllParts();
+        base.SelectAll();
         App.InvalidateLayout(Canvas);
     }
 
@@ -528,10 +531,10 @@ public class CardViewModel : PartArrangeViewModel {
         if (start is null) {
             start = active;
         }
-        var min = int.Min(start.Number, active.Number);
-        var max = int.Max(start.Number, active.Number);
+        var min = int.Min(start.Index, active.Index);
+        var max = int.Max(start.Index, active.Index);
         for (var number = min; number <= max; number += 1) {
-            var item = _items.FirstOrDefault(x => x.Number == number);
+            var item = _items.FirstOrDefault(x => x.Index == number);
             if (item is not null) {
                 foreach (var part in item.Parts) {
                     part.IsSelected = true;
@@ -545,15 +548,15 @@ public class CardViewModel : PartArrangeViewModel {
         if (start is null) {
             start = active;
         }
-        var min = int.Max(0, int.Min(start.Number, active.Number));
-        var max = int.Max(start.Number, active.Number);
+        var min = int.Max(0, int.Min(start.Index, active.Index));
+        var max = int.Max(start.Index, active.Index);
         var minIndex = int.Max(0, int.Min(startIndex, activeIndex));
         var maxIndex = int.Max(startIndex, activeIndex);
         for (var number = min; number <= max; number += 1) {
-            var item = _items.FirstOrDefault(x => x.Number == number);
+            var item = _items.FirstOrDefault(x => x.Index == number);
             if (item is not null) {
                 for (int index = minIndex; index <= maxIndex; index += 1) {
-                    if (index < item.Parts.Length) _items[number].Parts[index].IsSelected = true;
+                    if (index < item.SizeItems.Length) _items[number].SizeItems[index].IsSelected = true;
                 }
             }
         }
@@ -570,13 +573,13 @@ public class CardViewModel : PartArrangeViewModel {
         if (!extend && !add) {
             ActiveItem = item;
             Marker.Parts.Selection.Clear();
-            ActiveItem.Select();
+            ActiveItem.SelectAll();
             StartItem = item;
             ActiveSizeIndex = -1;
             StartSizeIndex = -1;
         } else if (!extend && add) {
             ActiveItem = item;
-            ActiveItem.Select();
+            ActiveItem.SelectAll();
             StartItem = item;
             ActiveSizeIndex = -1;
             StartSizeIndex = -1;
@@ -594,38 +597,38 @@ public class CardViewModel : PartArrangeViewModel {
             Marker.Parts.Selection.Clear();
             ActiveItem = item;
             StartItem = item;
-            ActiveSizeIndex = int.Min(item.Parts.Length - 1, sizeIndex);
+            ActiveSizeIndex = int.Min(item.SizeItems.Length - 1, sizeIndex);
             StartSizeIndex = ActiveSizeIndex;
             if (ActiveItem is not null && ActiveSizeIndex >= 0) {
-                ActiveItem.Parts[ActiveSizeIndex].IsSelected = true;
+                ActiveItem.SizeItems[ActiveSizeIndex].IsSelected = true;
             }
         } else if (extend && !add) {
             Marker.Parts.Selection.Clear();
             ActiveItem = item;
-            ActiveSizeIndex = int.Min(item.Parts.Length - 1, sizeIndex);
+            ActiveSizeIndex = int.Min(item.SizeItems.Length - 1, sizeIndex);
             if (ActiveItem is not null && ActiveSizeIndex >= 0) {
                 if (StartItem is null || StartSizeIndex < 0) {
                     StartItem = ActiveItem;
                     StartSizeIndex = ActiveSizeIndex;
-                    ActiveItem.Parts[ActiveSizeIndex].IsSelected = true;
+                    ActiveItem.SizeItems[ActiveSizeIndex].IsSelected = true;
                 } else {
                     SelectCellsInside(StartItem, StartSizeIndex, ActiveItem, ActiveSizeIndex);
                 }
             }
         } else if (!extend && add) {
             ActiveItem = StartItem = item;
-            ActiveSizeIndex = StartSizeIndex = int.Min(item.Parts.Length - 1, sizeIndex);
+            ActiveSizeIndex = StartSizeIndex = int.Min(item.SizeItems.Length - 1, sizeIndex);
             if (ActiveItem is not null && ActiveSizeIndex >= 0) {
-                ActiveItem.Parts[ActiveSizeIndex].IsSelected = true;
+                ActiveItem.SizeItems[ActiveSizeIndex].IsSelected = true;
             }
         } else {
             ActiveItem = item;
-            ActiveSizeIndex = int.Min(item.Parts.Length - 1, sizeIndex);
+            ActiveSizeIndex = int.Min(item.SizeItems.Length - 1, sizeIndex);
             if (ActiveItem is not null && ActiveSizeIndex >= 0) {
                 if (StartItem is null || StartSizeIndex < 0) {
                     StartItem = ActiveItem;
                     StartSizeIndex = ActiveSizeIndex;
-                    ActiveItem.Parts[ActiveSizeIndex].IsSelected = true;
+                    ActiveItem.SizeItems[ActiveSizeIndex].IsSelected = true;
                 } else {
                     SelectCellsInside(StartItem, StartSizeIndex, ActiveItem, ActiveSizeIndex);
                 }
@@ -671,7 +674,7 @@ public class CardViewModel : PartArrangeViewModel {
         }
         var overItem = GetItemAbove(ActiveItem.Row, ActiveItem.Column);
         if (overItem is not null) {
-            SelectCell(overItem, overItem.Parts.Length - 1, false, false);
+            SelectCell(overItem, overItem.SizeItems.Length - 1, false, false);
             return true;
         }
         return false;
@@ -687,7 +690,7 @@ public class CardViewModel : PartArrangeViewModel {
             SelectCell(ActiveItem, 0, false, false);
             return true;
         }
-        if (ActiveSizeIndex < ActiveItem.Parts.Length - 1) {
+        if (ActiveSizeIndex < ActiveItem.SizeItems.Length - 1) {
             SelectCell(ActiveItem, ActiveSizeIndex + 1, false, false);
             return true;
         }
@@ -709,8 +712,8 @@ public class CardViewModel : PartArrangeViewModel {
             SelectCell(ActiveItem, 0, false, false);
             return true;
         }
-        if (ActiveItem.Number > 0) {
-            SelectCell(_items[ActiveItem.Number - 1], ActiveSizeIndex, false, false);
+        if (ActiveItem.Index > 0) {
+            SelectCell(_items[ActiveItem.Index - 1], ActiveSizeIndex, false, false);
             return true;
         }
         return false;
@@ -726,8 +729,8 @@ public class CardViewModel : PartArrangeViewModel {
             SelectCell(ActiveItem, 0, false, false);
             return true;
         }
-        if (ActiveItem.Number < _items.Count - 1) {
-            SelectCell(_items[ActiveItem.Number + 1], ActiveSizeIndex, false, false);
+        if (ActiveItem.Index < _items.Count - 1) {
+            SelectCell(_items[ActiveItem.Index + 1], ActiveSizeIndex, false, false);
             return true;
         }
         return false;
@@ -746,7 +749,7 @@ public class CardViewModel : PartArrangeViewModel {
         }
         var overItem = GetItemAbove(ActiveItem.Row, ActiveItem.Column);
         if (overItem is not null) {
-            SelectCell(overItem, overItem.Parts.Length - 1, true, false);
+            SelectCell(overItem, overItem.SizeItems.Length - 1, true, false);
             return true;
         }
         return false;
@@ -759,7 +762,7 @@ public class CardViewModel : PartArrangeViewModel {
     internal bool ExtendSelectionDown() {
         if (ActiveItem is null) return false;
         if (ActiveSizeIndex is -1) return false;
-        if (ActiveSizeIndex < ActiveItem.Parts.Length - 1) {
+        if (ActiveSizeIndex < ActiveItem.SizeItems.Length - 1) {
             SelectCell(ActiveItem, ActiveSizeIndex + 1, true, false);
             return true;
         }
@@ -778,8 +781,8 @@ public class CardViewModel : PartArrangeViewModel {
     internal bool ExtendSelectionLeft() {
         if (ActiveItem is null) return false;
         if (ActiveSizeIndex is -1) return false;
-        if (ActiveItem.Number > 0) {
-            SelectCell(_items[ActiveItem.Number - 1], ActiveSizeIndex, true, false);
+        if (ActiveItem.Index > 0) {
+            SelectCell(_items[ActiveItem.Index - 1], ActiveSizeIndex, true, false);
             return true;
         }
         return false;
@@ -792,11 +795,27 @@ public class CardViewModel : PartArrangeViewModel {
     internal bool ExtendSelectionRight() {
         if (ActiveItem is null) return false;
         if (ActiveSizeIndex is -1) return false;
-        if (ActiveItem.Number < _items.Count - 1) {
-            SelectCell(_items[ActiveItem.Number + 1], ActiveSizeIndex, true, false);
+        if (ActiveItem.Index < _items.Count - 1) {
+            SelectCell(_items[ActiveItem.Index + 1], ActiveSizeIndex, true, false);
             return true;
         }
         return false;
+    }
+
+    /// <summary>
+    /// The places dragged from the marker over the card view; dropping them here takes them off the marker.
+    /// </summary>
+    public IList<MkPart>? RemovePlace { get; set; }
+
+    /// <summary>
+    /// Takes the dropped places off the marker as one undoable step.
+    /// </summary>
+    public void RemovePlaceDo() {
+        var places = RemovePlace;
+        RemovePlace = null;
+        if (places is null || places.Count == 0) return;
+        History.Execute(context => context.RemovePlace(places));
+        InvalidateMeasure();
     }
 
     private void Sort(string key) => SortKey = key;
@@ -810,10 +829,10 @@ public class CardViewModel : PartArrangeViewModel {
         var matrix = Canvas.Zoom.MatrixToView;
         var delta = e.DeltaManipulation;
         var scale = delta.Scale;
-        var translation = new Vector2d(delta.Translation);
-        var origin = new Vector2d(e.ManipulationOrigin);
-        matrix = matrix.PreConcat(Matrix3x2d.CreateScale(scale.X, scale.Y, origin));
-        matrix = matrix.PreConcat(Matrix3x2d.CreateTranslation(translation));
+        var translation = delta.Translation.ToVector2d();
+        var origin = e.ManipulationOrigin.ToVector2d();
+        matrix = matrix * Matrix3x2d.CreateScale(scale.X, scale.Y, origin);
+        matrix = matrix * Matrix3x2d.CreateTranslation(translation);
         Canvas.Zoom.Update(matrix);
         e.Handled = true;
     }

@@ -33,7 +33,7 @@ public partial class PartArrangeViewModel : ClientViewModel
     {
         var marker = Marker;
         if (marker == null) return;
-        marker.Selected.AddRange(marker.Locator().Select(d => d.Model));
+        marker.Parts.Selection.SelectAll();
     }
 
     [ReactiveCommand(CanExecute = "hasProject")]
@@ -41,6 +41,6 @@ public partial class PartArrangeViewModel : ClientViewModel
     {
         var marker = Marker;
         if (marker == null) return;
-        marker.Selected.RemoveRange(marker.Locator().Select(d => d.Model));
+        marker.Parts.Selection.Clear();
     }
 }

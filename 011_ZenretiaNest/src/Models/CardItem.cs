@@ -9,6 +9,13 @@ namespace Zenretia.Nest.Models
 {
     public class CardItem
     {
+        /// <summary>Inset of the miniature inside its card (px), as the painter insets a card's drawing.</summary>
+        public const int MiniatureMargin = 4;
+        /// <summary>Gap between the card's edge or a size row's bottom and its text (px).</summary>
+        public const int TextMargin = 3;
+        /// <summary>Inset of a size row's colour box and quantity text (px).</summary>
+        public const int PartMargin = 2;
+
         public int Index { get; set; }
         public int Row { get; set; }
         public int Column { get; set; }

@@ -13,7 +13,7 @@ namespace Zenretia.Nest.Models
 
 		public MkDataObject(MkPart lead, IReadOnlyList<MkPart> parts)
 		{
-			TypeName = typeof(MkPart).FullName;
+			TypeName = typeof(MkPart).Name;
 			ObjectID = lead.Id;
 
 			var ids = new List<long> { lead.Id };
@@ -24,7 +24,7 @@ namespace Zenretia.Nest.Models
 		public static MkDataObject ForPlace(MkPart place, Vector2d? startPosition)
 		{
 			var o = new MkDataObject(place);
-			o.TypeName = typeof(MkPlace).FullName;
+			o.TypeName = typeof(MkPlace).Name;
 			o.StartPosition = startPosition;
 			return o;
 		}
