@@ -4,6 +4,7 @@ using System.Diagnostics;
 using ReactiveUI;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Models.Nesting;
+using Zenretia.Nest.Models.Swarms.JsonConverters;
 
 namespace Zenretia.Nest.ViewModels;
 
@@ -26,7 +27,7 @@ public partial class NestingViewModel : ReactiveObject
         {
             try
             {
-                return Owner.swarmInputBuilder.Build(Marker, Parts, PlacedParts, UnplacedParts).Serialize();
+                return SwarmInputJsonSerializer.ToJson(Owner.swarmInputBuilder.BuildAll(Marker, Parts, PlacedParts, UnplacedParts));
             }
             catch (Exception ex)
             {
@@ -37,7 +38,7 @@ public partial class NestingViewModel : ReactiveObject
         
         internal void SetProgress(int value)
         {
-            Owner.swarmProvider.ReportProgress(value);
+            Owner.swarmProvider.Stop(value);
         }
     }
 }
