@@ -57,7 +57,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     private ReactiveCommand<RxVoid, RxVoid> UndoCommand2;
     private ReactiveCommand<RxVoid, RxVoid> RedoCommand2;
     private ReactiveCommand<DockItemViewModel, RxVoid> ActivateDockItemCommand;
-    private ReactiveCommand<RxVoid, RxVoid> PrintCommand;
+    public ReactiveCommand<RxVoid, RxVoid> PrintCommand { get; private set; }
     private ReactiveCommand<RxVoid, RxVoid> ExportCommand;
     private ReactiveCommand<RxVoid, RxVoid> ImportCommand;
     private ReactiveCommand<RxVoid, RxVoid> ZoomInCommand;
@@ -141,6 +141,13 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
     public IObservable<bool> CanStart => this.WhenAnyValue(x => x.CurrentWork, x => x.NestingActivity.IsBusy).Select(CanStartNesting).StartWith(false);
     public IObservable<bool> CanStop => this.WhenAnyValue(x => x.CurrentWork, x => x.CurrentWork.Nester.IsBusy, x => x.CurrentWork.Nester.IsNestingStopping, x => x.CurrentWork.Nester.IsSwarmInitializing).Select(CanStopNesting).StartWith(false);
+
+    /// <summary>A workspace is open and no nesting runs in any of them.</summary>
+    private static bool CanStartNesting((WorkspaceViewModel work, bool busy) state) => state.work is not null && !state.busy;
+
+    /// <summary>The workspace's nesting runs, is not already stopping and has passed its start.</summary>
+    private static bool CanStopNesting((WorkspaceViewModel work, bool busy, bool stopping, bool initializing) state) =>
+        state.work is not null && state.busy && !state.stopping && !state.initializing;
 
     #endregion
 }
