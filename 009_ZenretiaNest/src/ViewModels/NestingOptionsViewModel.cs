@@ -9,6 +9,15 @@ namespace Zenretia.Nest.ViewModels;
 
 public partial class NestingOptionsViewModel : ReactiveObject
 {
+    public NestingOptionsViewModel()
+    {
+        this.WhenAnyValue(x => x.UseNfpEngine).Subscribe(OnEngineTypeChanged);
+        this.WhenAnyValue(x => x.UseMaxTime).Subscribe(OnUseMaxTimeChanged);
+        this.WhenAnyValue(x => x.UseMaxIteration).Subscribe(OnUseMaxIterationChanged);
+        this.WhenAnyValue(x => x.UseTargetEfficiency).Subscribe(OnUseTargetEfficiencyChanged);
+        this.WhenAnyValue(x => x.TargetEfficiency).Subscribe(OnTargetEfficiencyChanged);
+    }
+
     [Reactive]
     public partial bool UseNfpEngine { get; set; }
 
