@@ -10,8 +10,9 @@ using Zenretia.Geometrics;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Painting;
 using Zenretia.Numerics;
-
-using static Zenretia.Nest.Configurations.LanguageSettings;
+using Microsoft.Extensions.DependencyInjection;
+using Zenretia.Nest.Configurations;
+using Zenretia.Nest.Resources;
 
 internal class MarkerLabelPdfWriter
 {
@@ -42,11 +43,14 @@ internal class MarkerLabelPdfWriter
         var painter = new MkPainter();
         if (options is not null)
         {
-            painter.Options.LayoutFontFamily = options.LayoutFontFamily;
-            painter.Options.LabelFontFamily = options.LabelFontFamily;
-            painter.Options.PartFontFamily = options.PartFontFamily;
-            painter.Options.XFontFamily = options.XFontFamily;
-            painter.Options.YFontFamily = options.YFontFamily;
+            painter.LabelOptions.ShowPieceName = options.ShowPieceName;
+            painter.LabelOptions.ShowSizeName = options.ShowSizeName;
+            painter.LabelOptions.ShowMaterial = options.ShowMaterial;
+            painter.LabelOptions.ShowQuantity = options.ShowQuantity;
+            painter.LabelOptions.RemoveEmptyLines = options.RemoveEmptyLines;
+            painter.LabelOptions.ShowIndex = options.ShowIndex;
+            painter.LabelOptions.ShowIndexOrName = options.ShowIndexOrName;
+            painter.LabelOptions.ShowPlace = options.ShowPlace;
         }
 
         var mainStyle = new Style
@@ -70,50 +74,50 @@ internal class MarkerLabelPdfWriter
         };
         using var cMain = s.BeginPage(pageWidth, pageHeight);
 
-        var spec = new PrintSpec { Title = "" };
-        var file = marker.File;
+        var spec = new PrintSpec { Caption = "" };
+        var file = marker.FileInfo;
         var filename = file?.Name;
         if (filename == null)
             filename = string.Concat(marker.Name, "");
-        spec.FileName = filename;
-        spec.Description = marker.Description;
-        spec.Width = $"{marker.Width / IntConstants.hau(15)}{Math.Round(marker.Width / Units.ToMillimeters(LengthUnit.Inch), 2)}";
-        spec.Length = $"{marker.Statistics.Length / IntConstants.hau(15)}{Math.Round(marker.Statistics.Length / Units.ToMillimeters(LengthUnit.Yard), 2)}";
-        spec.Utilization = $"{Math.Round(marker.Statistics.Utilization * IntConstants.hau(2), 2)}";
-        var length = marker.Statistics.Length;
-        var bundles = SizeSystemHelpers.GetSizeClue(marker.AsEnumerable());
-        spec.Consumption = $"{Math.Round(length / bundles.Sum(z => z.Value.Count) / Units.ToMillimeters(LengthUnit.Yard), 2)}";
-        spec.Quantity = $"{marker.Placements.Count()}{marker.Parts.Where(part => part.IsIncluded).Sum(part => part.Quantity)}";
-        var clue = SizeSystemHelpers.GetSizeClue(marker.AsEnumerable());
-        spec.Sizes = string.Join("", clue.Select(z => $"{z.Key.Name}:{z.Value.Count}"));
+        spec.MarkerName = filename;
+        spec.Note = marker.Material;
+        spec.Width = $"{marker.Width / IntConstants.hau(15)}{Math.Round(marker.Width / LengthUnit.Inch.ToMillimeterFactor(), 2)}";
+        spec.TotalLength = $"{marker.Measure.Length / IntConstants.hau(15)}{Math.Round(marker.Measure.Length / LengthUnit.Yard.ToMillimeterFactor(), 2)}";
+        spec.Utilization = $"{Math.Round(marker.Measure.Efficiency * IntConstants.hau(2), 2)}";
+        var length = marker.Measure.Length;
+        var bundles = marker.CreateBundle();
+        spec.Consumption = $"{Math.Round(length / bundles.Sum(z => z.Value.Division) / LengthUnit.Yard.ToMillimeterFactor(), 2)}";
+        spec.Quantity = $"{marker.Places.Count()}{marker.Counter.PlaceCount}";
+        var clue = marker.CreateBundle();
+        spec.SizeBundle = string.Join("", clue.Select(z => $"{z.Key.Name}:{z.Value.Division}"));
 
         float lx = margin + IntConstants.hat(7), ty = margin, lh = IntConstants.hat(8), right = IntConstants.hat(0);
-        this.DrawText(cMain, spec.Title ?? "", lx, ty, mainStyle);
+        this.DrawText(cMain, spec.Caption ?? "", lx, ty, mainStyle);
 
         ty += IntConstants.hat(9);
-        right = Math.Max(this.DrawText(cMain, PrintTimeLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, "Print time", lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, FileNameLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, Strings.File, lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, DescriptionLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, Strings.Material, lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, WidthLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, Strings.Width, lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, LengthLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, Strings.Length, lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, UtilizationLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, Strings.Efficiency, lx, ty, minorStyle), right);
 
         lx = right;
         ty = margin + IntConstants.hat(9);
         right = Math.Max(this.DrawText(cMain, $"{DateTime.Now}", lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, spec.FileName, lx, ty, numberStyle), right);
+        right = Math.Max(this.DrawText(cMain, spec.MarkerName, lx, ty, numberStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, spec.Description, lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, spec.Note, lx, ty, minorStyle), right);
         ty += lh;
         right = Math.Max(this.DrawText(cMain, spec.Width, lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, spec.Length, lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, spec.TotalLength, lx, ty, minorStyle), right);
         ty += lh;
         right = Math.Max(this.DrawText(cMain, spec.Utilization, lx, ty, minorStyle), right);
         ty += lh;
@@ -123,11 +127,11 @@ internal class MarkerLabelPdfWriter
         lx = right + IntConstants.hat(11);
 
         ty = margin + IntConstants.hat(9);
-        right = Math.Max(this.DrawText(cMain, ConsumptionLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, "Consumption", lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, QuantityLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, Strings.Quantity, lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, SizesLabel(), lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, Strings.Size, lx, ty, minorStyle), right);
 
         lx = right + IntConstants.hat(7);
         ty = margin + IntConstants.hat(9);
@@ -135,7 +139,7 @@ internal class MarkerLabelPdfWriter
         ty += lh;
         right = Math.Max(this.DrawText(cMain, spec.Quantity, lx, ty, minorStyle), right);
         ty += lh;
-        right = Math.Max(this.DrawText(cMain, spec.Sizes, lx, ty, minorStyle), right);
+        right = Math.Max(this.DrawText(cMain, spec.SizeBundle, lx, ty, minorStyle), right);
 
         var brush = new SKPaint { IsStroke = true };
         var top = margin + IntConstants.hat(10);
@@ -144,7 +148,7 @@ internal class MarkerLabelPdfWriter
 
         using (new SKAutoCanvasRestore(cMain))
         {
-            var world = new BoundsD(IntConstants.hau(7), IntConstants.hau(7), marker.Statistics.Length, marker.Width);
+            var world = new BoundsD(IntConstants.hau(7), IntConstants.hau(7), marker.Measure.Length, marker.Width);
             var screen = new BoundsD(margin, pageHeight / IntConstants.hau(9), pageWidth - margin, pageHeight - margin);
             var scale = Math.Min(screen.Width / world.Width, screen.Height / world.Height);
             var worldToDrawing = Matrix3x2d.Identity;
@@ -153,27 +157,23 @@ internal class MarkerLabelPdfWriter
             var mtx = worldToDrawing.ToSKMatrix();
             cMain.SetMatrix(mtx);
 
-            painter.DrawSheet(cMain, marker.Width, marker.Margins);
-            painter.DrawPieces(cMain, marker);
-            if (SessionContext.Current.ShowFill)
-                painter.DrawFill(cMain, marker);
-            if (SessionContext.Current.ShowOutline)
-                painter.DrawOutlines(cMain, marker);
-            if (SessionContext.Current.ShowGrainLine)
-                painter.DrawGrainLines(cMain, marker);
-            if (SessionContext.Current.ShowNotches)
+            var show = App.Current.Services.GetRequiredService<WorkspaceSettings>();
+            painter.DrawBackground(cMain, marker.Width, marker.Margin);
+            painter.DrawPlaces(cMain, marker);
+            if (show.ShowSewLine)
+                painter.DrawPlaceSewLines(cMain, marker);
+            if (show.ShowGrainLine)
+                painter.DrawPlaceGrainline(cMain, marker);
+            if (show.ShowNotch)
                 painter.DrawNotches(cMain, marker);
-            if (SessionContext.Current.ShowDrillHoles)
+            if (show.ShowDrillHole)
                 painter.DrawDrillHoles(cMain, marker);
-            if (SessionContext.Current.ShowInternalLines)
-                painter.DrawInternalLines(cMain, marker);
-            if (SessionContext.Current.ShowPartName)
-                painter.DrawPartNames(cMain, marker);
-            if (SessionContext.Current.ShowSizeName)
-                painter.DrawSizeNames(cMain, marker);
-            painter.DrawSplitLines(cMain, marker);
-            painter.DrawDefects(cMain, marker);
-            painter.DrawRulers(cMain, marker);
+            if (show.ShowInternalLine)
+                painter.DrawPlaceInternals(cMain, marker);
+            if (show.ShowPieceName || show.ShowSizeName)
+                painter.DrawLabels(cMain, marker);
+            if (show.ShowRuler)
+                painter.DrawLength(cMain, marker);
             cMain.Flush();
         }
         s.Close();

@@ -12,5 +12,8 @@ namespace Zenretia.Nest
         public string Hint { get; set; }
         public string Note { get; set; }
         public string SizeBundle { get; set; }
+        public string Utilization { get; set; }
+        public string Consumption { get; set; }
+        public string Quantity { get; set; }
     }
 }
