@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
+using Zenretia.Interface;
 
 namespace Zenretia.Nest.Views
 {
@@ -14,6 +15,9 @@ namespace Zenretia.Nest.Views
 
             LayoutSKElement.MouseDown += LayoutSKElementMouseDown;
             LayoutSKElement.MouseMove += LayoutSKElementMouseMove;
+            // the layout's canvas view model (bound to Tag) paints the element and follows its size
+            LayoutSKElement.PaintSurface += (sender, e) => (LayoutSKElement.Tag as ISKCanvas)?.SKPaintSurface(sender, e);
+            LayoutSKElement.SizeChanged += (sender, e) => (LayoutSKElement.Tag as ISKCanvas)?.SizeChanged(sender, e);
         }
 
         private void LayoutSKElementMouseMove(object sender, MouseEventArgs e)
