@@ -6,8 +6,6 @@ using System.Windows.Input;
 
 using SkiaSharp;
 
-using Ted.UI.Common;
-
 using Zenretia.Geometrics;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Painting;
@@ -45,19 +43,19 @@ namespace Zenretia.Nest.Tools
         /// </summary>
         bool CanEdit()
         {
-            return !this.Work.Project.IsBusy;
+            return !this.Nester.IsBusy;
         }
 
         /// <summary>
         /// Each read builds a new list from the sheet, so the caller gets a snapshot.
         /// </summary>
-        public List<MkPart> Parts => this.Sheet.ToList();
+        public List<MkPart> Parts => this.Stack.Parts.ToList();
 
         public override void QueryCursor(object sender, QueryCursorEventArgs e)
         {
             // The arrow cursor is forced only while a pan is running with the pointer over the
             // canvas.
-            if (this.Canvas.Pointer.IsOver)
+            if (this.Canvas.MouseStatus.IsMouseInControl)
             {
                 if (this.IsPanning)
                 {
@@ -98,18 +96,18 @@ namespace Zenretia.Nest.Tools
         public override void MouseDown(object sender, MouseButtonEventArgs e)
         {
             ModifierKeys modifiers = Keyboard.Modifiers;
-            Vector2d point = MkControl.ControlPoint(e, (IInputElement)sender);
-            Vector2d core = this.Canvas.ToCore(point);
+            Vector2d point = e.GetPosition((IInputElement)sender).ToVector2d();
+            Vector2d core = this.Canvas.PointToWorld(point);
             this.Box = null;
             // The hit test runs before the click count check so that a double-click can tell empty
             // sheet from a part.
-            this.HitPart = this.Sheet.PartAt(core);
+            this.HitPart = this.Stack.HitTestPart(core);
 
             if (e.ClickCount != 1)
             {
                 if (e.ClickCount == 2 && this.HitPart == null && e.ChangedButton == MouseButton.Left)
                 {
-                    this.Main.ShowSheetOptions();
+                    this.Main.MarkerDock.EditMarker();
                 }
                 // A double or later click never changes selection or starts a pan, and the canvas
                 // is not redrawn.
@@ -130,39 +128,39 @@ namespace Zenretia.Nest.Tools
                     // With a modifier held, the selection is kept so a Shift box can add to it.
                     if (modifiers == ModifierKeys.None)
                     {
-                        this.Project.Parts.Selection.Clear();
-                        this.Work.Properties.Part = null;
+                        this.Marker.Parts.Selection.Clear();
+                        this.Main.PartDock.LastSelectPart = null;
                     }
                 }
                 else if (modifiers == ModifierKeys.None && !this.HitPart.IsSelected)
                 {
-                    this.Project.Parts.Selection.Clear();
-                    this.Project.Parts.Selection.Add(this.HitPart);
-                    this.Work.Properties.Part = this.HitPart;
+                    this.Marker.Parts.Selection.Clear();
+                    this.Marker.Parts.Selection.Add(this.HitPart);
+                    this.Main.PartDock.LastSelectPart = this.HitPart;
                 }
                 else if (modifiers.HasFlag(ModifierKeys.Shift))
                 {
-                    this.Project.Parts.Selection.Toggle(this.HitPart);
-                    this.Work.Properties.Part = this.HitPart.IsSelected ? this.HitPart : null;
+                    this.Marker.Parts.Selection.Toggle(this.HitPart);
+                    this.Main.PartDock.LastSelectPart = this.HitPart.IsSelected ? this.HitPart : null;
                 }
             }
             else if (button == MouseButton.Right && modifiers == ModifierKeys.None)
             {
                 if (this.CanEdit())
                 {
-                    this.Main.ShowSheetOptions();
+                    this.Main.MarkerDock.EditMarker();
                 }
             }
             else if (button == MouseButton.Right && modifiers == ModifierKeys.Control && this.CanEdit())
             {
                 // Ctrl+right-click makes the part under the pointer the only selection before its
                 // options open.
-                MkPart? part = this.Sheet.PartAt(core);
+                MkPart? part = this.Stack.HitTestPart(core);
                 if (part != null)
                 {
-                    this.Project.Parts.Selection.Clear();
-                    this.Project.Parts.Selection.Add(part);
-                    this.Main.ShowPartOptions();
+                    this.Marker.Parts.Selection.Clear();
+                    this.Marker.Parts.Selection.Add(part);
+                    this.Main.PartDock.EditPart();
                 }
             }
 
@@ -178,8 +176,8 @@ namespace Zenretia.Nest.Tools
                     return;
 
                 ZoomController zoomController = this.Canvas.Zoom;
-                Vector2d previous = this.Canvas.Pointer.Previous.GetValueOrDefault();
-                zoomController.Pan(previous, this.Canvas.Pointer.Current.GetValueOrDefault());
+                Vector2d previous = this.Canvas.MouseStatus.DownPositionInWorld.GetValueOrDefault();
+                zoomController.Pan(previous, this.Canvas.MouseStatus.MousePositionInView.GetValueOrDefault());
                 this.Canvas.Invalidate();
                 return;
             }
@@ -187,19 +185,19 @@ namespace Zenretia.Nest.Tools
             // A box is drawn only when the press hit no part.
             if (this.CanEdit() && this.HitPart == null)
             {
-                this.Box = new BoundsD?(BoundsD.From(this.DragStartPoint.GetValueOrDefault(), this.DragPoint.GetValueOrDefault()));
+                this.Box = new BoundsD?(BoundsD.From(this.Canvas.MouseStatus.DownPositionInWorld.GetValueOrDefault(), this.Canvas.MouseStatus.MousePositionInWorld.GetValueOrDefault()));
                 this.Canvas.Invalidate();
                 return;
             }
 
-            if (this.CanEdit() && this.ActiveButton == MouseButton.Left && this.HitPart != null && this.HitPart.IsSelected && this.HitPart.IsMovable)
+            if (this.CanEdit() && this.ActiveButton == MouseButton.Left && this.HitPart != null && this.HitPart.IsSelected && this.HitPart.CanMove())
             {
                 // The hit part comes first, followed by the other selected movable parts.
                 // IsDraggedAlong leaves the hit part out so it is not listed twice.
                 List<MkPart> pickParts = new List<MkPart>();
                 pickParts.Add(this.HitPart);
-                pickParts.AddRange(((IEnumerable<MkPart>)this.Sheet.Parts).Where(this.IsDraggedAlong));
-                this.Work.UpdateDragInfo(this.HitPart.GetDragInfo(pickParts));
+                pickParts.AddRange(((IEnumerable<MkPart>)this.Stack.Parts).Where(this.IsDraggedAlong));
+                this.Main.DoDragDrop(new MkDataObject(this.HitPart, pickParts));
             }
         }
 
@@ -216,10 +214,10 @@ namespace Zenretia.Nest.Tools
                 {
                     if (Keyboard.Modifiers != ModifierKeys.Shift)
                     {
-                        foreach (MkPart mkPart in this.Project.Parts.Where(a => a.IsSelected))
+                        foreach (MkPart mkPart in this.Marker.Parts.Where(a => a.IsSelected))
                             mkPart.IsSelected = false;
                     }
-                    foreach (MkPart mkPart in MkPart.Within(this.Box.GetValueOrDefault(), this.Sheet.Parts))
+                    foreach (MkPart mkPart in this.Stack.Parts.Where(a => this.Box.GetValueOrDefault().Contains(a.Bounds)))
                         mkPart.IsSelected = true;
                 }
             }
@@ -230,15 +228,15 @@ namespace Zenretia.Nest.Tools
 
         public override void MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            Vector2d point = MkControl.ControlPoint(e, (IInputElement)sender);
-            this.Canvas.ToCore(point);
+            Vector2d point = e.GetPosition((IInputElement)sender).ToVector2d();
+            this.Canvas.PointToWorld(point);
             ModifierKeys modifiers = Keyboard.Modifiers;
             bool keyDown = Keyboard.IsKeyDown(Key.Space);
 
             if (modifiers == ModifierKeys.Shift || keyDown)
             {
                 // If the sheet does not rotate, the event stays unhandled and no zoom follows.
-                if (this.Sheet.Rotate(e.Delta))
+                if (this.Stack.PanByDelta(e.Delta))
                 {
                     e.Handled = true;
                     return;
@@ -255,7 +253,7 @@ namespace Zenretia.Nest.Tools
                 }
                 if (modifiers == ModifierKeys.Control && !keyDown)
                 {
-                    this.Canvas.Zoom.Wheel(e.Delta, MkControl.ToVector(this.Canvas.View.Center));
+                    this.Canvas.Zoom.Wheel(e.Delta, this.Canvas.ActualSize.ToVector2d() * 0.5);
                     e.Handled = true;
                 }
             }
@@ -270,16 +268,16 @@ namespace Zenretia.Nest.Tools
                 // An empty box draws nothing, not even its outline.
                 if (bounds.IsEmpty)
                     return;
-                MkPainter painter = this.Work.Painter;
+                MkPainter painter = this.Stack.Painter;
                 boundsD = this.Box;
                 // Parts inside the box are drawn first as a preview of what release will select,
                 // then the outline is drawn over them.
-                IEnumerable<MkPart> mkParts = MkPart.Within(boundsD.GetValueOrDefault(), this.Sheet.Parts);
-                painter.DrawParts(canvas, mkParts);
-                SKPaint sKpaint = MkPainter.NewPaint(SKColors.Black, 5f);
+                IEnumerable<MkPart> mkParts = this.Stack.Parts.Where(a => boundsD.GetValueOrDefault().Contains(a.Bounds));
+                painter.DrawPartHighlight(canvas, mkParts);
+                SKPaint sKpaint = SKPaintFactory.Stroke(SKColors.Black, 5f);
                 try
                 {
-                    canvas.DrawBounds(this.Box.GetValueOrDefault(), sKpaint);
+                    canvas.DrawRect(BoundsD.ToSKRect(this.Box.GetValueOrDefault()), sKpaint);
                 }
                 finally
                 {
@@ -291,7 +289,7 @@ namespace Zenretia.Nest.Tools
         bool IsDraggedAlong(MkPart a)
         {
             if ((object)a != (object?)this.HitPart && a.IsSelected)
-                return a.IsMovable;
+                return a.CanMove();
             return false;
         }
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 
 using Zenretia.Interface;
@@ -11,7 +12,7 @@ namespace Zenretia.Nest.Tools;
 public class StackDragDrop(StackViewModel stack) : IDragDropHandler
 {
     public StackViewModel Stack => stack;
-    public LayoutViewModel Layout => stack.ParentLayout;
+    public LayoutViewModel Layout => stack.Layout;
     public CanvasViewModel Canvas => stack.Canvas;
     public MkPlaceDrag? PlaceDrop { get; private set; } = null;
     void IDragDropHandler.DragEnter(object sender, DragEventArgs e)
@@ -21,23 +22,23 @@ public class StackDragDrop(StackViewModel stack) : IDragDropHandler
     void IDragDropHandler.DragOver(object sender, DragEventArgs e)
     {
         // Can't drop.
-        if (Stack.Data.Parent == null)
+        if (Stack.Marker == null)
         {
             return;
         }
 
         // Can only drop MkPlace onto MkStack.
-        if (!e.Data.TryGetData<MkDataObject>(typeof(MkDataObject).FullName!, out var dobj) || dobj.Type != typeof(MkPlace).Name)
+        if (!e.Data.TryGetData<MkDataObject>(typeof(MkDataObject).FullName!, out var dobj) || dobj.TypeName != typeof(MkPlace).Name)
         {
             return;
         }
 
         // Only initialise drop once.
-        PlaceDrop ??= new MkPlaceDrag(Layout.HoveredStack!.Data.FirstPlaceOffset.Value);
+        PlaceDrop ??= new MkPlaceDrag(dobj.StartPosition.GetValueOrDefault());
         PlaceDrop.Position = Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d());
 
         e.Effects = DragDropEffects.Move;
-        PlaceDrop.ShiftPressed = Keyboard.Modifiers == ModifierKeys.Shift;
+        PlaceDrop.IsDirection = Keyboard.Modifiers == ModifierKeys.Shift;
         e.Handled = true;
         Canvas.Invalidate();
     }
@@ -50,13 +51,15 @@ public class StackDragDrop(StackViewModel stack) : IDragDropHandler
     {
         if (e.Data.TryGetData<MkDataObject>(typeof(MkDataObject).FullName!, out var data) && PlaceDrop != null)
         {
-            if (Stack.Parent.ParentLayout.HoveredStack is not null)
+            // The dropped places go off the marker, back among the parts the stack shows.
+            var places = data.ObjectIDs.Select(Stack.Marker.FindPart).Where(x => x is not null).ToList();
+            if (places.Count > 0)
             {
-                Layout.UpdateGeometry();
+                Stack.History.Execute(context => context.RemovePlace(places));
             }
             PlaceDrop = null;
-            Layout.Data.UpdateStacks();
-            Layout.Data.Placements.Refresh();
+            Stack.InvalidateMeasure();
+            Layout.Canvas.Invalidate();
             Canvas.Invalidate();
         }
     }

@@ -12,19 +12,18 @@ using Zenretia.Nest.Models;
 using Zenretia.Nest.Painting;
 using Zenretia.Nest.Tools;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
 using Zenretia.UI.ViewModels;
 using Zenretia.Windows;
 using ReactiveUI;
 using ReactiveUI.SourceGenerators;
 using Zenretia.Common;
-using Zenretia.Geometrics.Extensions;
 
 namespace Zenretia.Nest.ViewModels;
 
 public partial class StackViewModel : PartArrangeViewModel
 {
     private readonly CanvasViewModel canvas;
+    private readonly MkPainter painter = new();
     private readonly MkStackTool tool;
     private readonly StackDragDrop dragDrop;
 
@@ -35,11 +34,6 @@ public partial class StackViewModel : PartArrangeViewModel
 
     #region ReactiveCommands
 
-    private ReactiveCommand<RxVoid, RxVoid> zoomExtendsCommand;
-    private ReactiveCommand<SizeQuantityViewModel, RxVoid> selectBySizeBundleCommand;
-    private ReactiveCommand<RxVoid, RxVoid> arrangeCommand;
-    private ReactiveCommand<string, RxVoid> setArrangeCommand;
-    private ReactiveCommand<string, RxVoid> setLabelModeCommand;
 
     #endregion
 
@@ -55,7 +49,7 @@ public partial class StackViewModel : PartArrangeViewModel
     #endregion
 
     public CanvasViewModel Canvas => canvas;
-    public MkPainter Painter => Workspace.Painter;
+    public MkPainter Painter => painter;
     public MkStackTool Tool => tool;
     public StackDragDrop DragDrop => dragDrop;
     [Reactive]
@@ -101,7 +95,7 @@ public partial class StackViewModel : PartArrangeViewModel
         ArrangeMode = "";
         LabelMode = null;
 
-        hasProject = Workspace.HasProject;
+        hasProject = main.HasProject;
 
         Canvas.Zoom.TransformChanged += OnRefreshRequired;
         this.WhenAnyValue(vmm => vmm.Canvas.ActualSize).Subscribe(OnActualSizeChanged);
@@ -127,87 +121,44 @@ public partial class StackViewModel : PartArrangeViewModel
         var m = Canvas.Zoom.MatrixToView.ToSKMatrix();
 
         canvas.SetMatrix(m);
-        Painter.DrawWorkArea(canvas);
+        Painter.DrawBackground(canvas);
         parts = Parts;
-        Painter.DrawSheetsCenter(canvas, parts);
-        Painter.DrawLinerPolygon(canvas, parts);
-        if (Configurations.NestClientSection.Instance.BlankOutputing)
+        Painter.DrawPartFill(canvas, parts);
+        Painter.DrawPartBoundary(canvas, parts);
+        Painter.DrawPartLabel(canvas, parts);
+
+        var mode = LabelMode;
+        switch (mode)
         {
-            Painter.DrawBlankPolygon(canvas, parts);
+            case nameof(MkPart.Size):
+                {
+                    Painter.DrawPartLargeLabel(canvas, parts,
+                                           static part => part.Size?.ToString());
+                    break;
+                }
+            case nameof(MkPart.Quantity):
+                {
+                    Painter.DrawPartLargeLabel(canvas, parts,
+                                           static part => part.Quantity == 0
+                                               ? $"{part.Index}"
+                                               : $"{part.Index}{part.Quantity}");
+                    break;
+                }
+            case "Constructor":
+                {
+                    Painter.DrawPartLargeLabel(canvas, parts,
+                                           static part => part.Rotation.ToString());
+                    break;
+                }
+            case "Selection":
+                {
+                    Painter.DrawPartLargeLabel(canvas, parts,
+                                           static part => part.IsReverse ? "" : null);
+                    break;
+                }
         }
 
-        if (Canvas.Zoom.Scale > Configurations.NestClientSection.Instance.Size)
-        {
-            if (Configurations.NestClientSection.Instance.BboxOutputing)
-            {
-                Painter.DrawBboxPolygon(canvas, parts);
-            }
-
-            if (Configurations.NestClientSection.Instance.RotationOutputing)
-            {
-                Painter.DrawRotatedPolygon(canvas, parts);
-            }
-
-            if (Configurations.NestClientSection.Instance.OutlineOutputing)
-            {
-                Painter.DrawOutlinePolygon(canvas, parts);
-            }
-
-            if (Configurations.NestClientSection.Instance.PartOutputing)
-            {
-                Painter.DrawPartPolygon(canvas, parts);
-            }
-
-            if (Configurations.NestClientSection.Instance.MedialAxisOutputing)
-            {
-                Painter.DrawMedialAxisPolygon(canvas, parts);
-            }
-
-            if (Configurations.NestClientSection.Instance.VoronoiOutputing)
-            {
-                Painter.DrawVoronoiPolygon(canvas, parts);
-            }
-
-            if (Configurations.NestClientSection.Instance.PositionOutputing)
-            {
-                Painter.DrawPosition(canvas, parts);
-            }
-
-            Painter.DrawTag(canvas, parts);
-
-            var mode = LabelMode;
-            switch (mode)
-            {
-                case MkMarker.General:
-                    {
-                        Painter.DrawSizeCenter(canvas, parts,
-                                               static part => part.Size?.ToString());
-                        break;
-                    }
-                case MkMarker.Ranking:
-                    {
-                        Painter.DrawSizeCenter(canvas, parts,
-                                               static part => part.Quantity == 0
-                                                   ? $"{part.Number}"
-                                                   : $"{part.Number}{part.Quantity}");
-                        break;
-                    }
-                case MkMarker.Name:
-                    {
-                        Painter.DrawSizeCenter(canvas, parts,
-                                               static part => part.Kind.GetDescription());
-                        break;
-                    }
-                case MkMarker.Number:
-                    {
-                        Painter.DrawSizeCenter(canvas, parts,
-                                               static part => part.IsMarked ? "" : null);
-                        break;
-                    }
-            }
-        }
-
-        Tool.Draw(canvas);
+        Tool.Paint(canvas);
     }
 
     internal override void SelectAll()
@@ -222,7 +173,7 @@ public partial class StackViewModel : PartArrangeViewModel
 
     internal override void UnselectAll()
     {
-        Deselect();
+        Marker.Parts.Selection.Clear();
         Canvas.Invalidate();
     }
 
@@ -234,14 +185,13 @@ public partial class StackViewModel : PartArrangeViewModel
             return;
         }
 
-        var bounds = Parts.Select(static it => it.GetBounds())
-            .MergeBounds();
+        var bounds = BoundsD.Union(Parts.Select(static it => it.Bounds));
         Canvas.ZoomExtends(bounds);
     }
 
     internal bool PanByDelta(double e)
     {
-        var offset = Canvas.ActualSize.GetCenter().ToVector2d();
+        var offset = Canvas.ActualSize.ToVector2d() * 0.5;
         var newOffset = Canvas.PointToWorld(offset);
         var distiance = e < 0 ? -50 : 50;
         offset.X += distiance;
@@ -312,7 +262,6 @@ public partial class StackViewModel : PartArrangeViewModel
             .ToList();
 
         Parts = parts.ToList();
-        MainViewModel.Reserve(Parts).Arrange(mode);
         StackParts();
         Canvas.Invalidate();
     }
@@ -326,11 +275,11 @@ public partial class StackViewModel : PartArrangeViewModel
             return outers;
         }
 
-        visibleSet = new HashSet<MkPart>(Marker.PlacedParts);
-        foreach (var group in Parts.GroupBy(static it => (it.Source, it.HasPriority)))
+        visibleSet = new HashSet<MkPart>(Marker.Places);
+        foreach (var group in Parts.GroupBy(static it => (it.Source, it.IsReverse)))
         {
             var part = @group.Key.Item1;
-            var num = @group.Key.Item2 ? part.Priority : part.Quantity;
+            var num = @group.Key.Item2 ? part.ReverseTotalQuantity : part.NormalTotalQuantity;
             if (num > 0)
             {
                 outers.AddRange(@group.Where(it => visibleSet.Contains(it) == false)
@@ -357,10 +306,10 @@ public partial class StackViewModel : PartArrangeViewModel
     {
         foreach (var part in Parts)
         {
-            var point = (pos - part.Position).ToPoint64();
-            var bounds = part.Polygon.Bounds;
+            var point = ((pos - part.Position) * MkPart.ExactScale).ToPoint64();
+            var bounds = part.Shape64.Bounds;
             if (bounds.Contains(point)
-                && Clipper.PointInPolygon(point, part.Polygon.Outer) == PointInPolygonResult.IsInside)
+                && Clipper.PointInPolygon(point, part.Shape64.Boundary) == PointInPolygonResult.IsInside)
             {
                 return part;
             }
@@ -368,11 +317,33 @@ public partial class StackViewModel : PartArrangeViewModel
 
         return null;
     }
-    public ReactiveCommand<RxVoid, RxVoid> ZoomExtendsCommand => zoomExtendsCommand ??= ReactiveCommand.Create(ZoomExtends);
-    public ReactiveCommand<SizeQuantityViewModel, RxVoid> SelectBySizeBundleCommand => selectBySizeBundleCommand ??= ReactiveCommand.Create<SizeQuantityViewModel>(SelectBySizeBundle);
-    public ReactiveCommand<RxVoid, RxVoid> ArrangeCommand => arrangeCommand ??= ReactiveCommand.Create(Arrange);
-    public ReactiveCommand<string, RxVoid> SetArrangeCommand => setArrangeCommand ??= ReactiveCommand.Create<string>(SetArrange);
-    public ReactiveCommand<string, RxVoid> SetLabelModeCommand => setLabelModeCommand ??= ReactiveCommand.Create<string>(SetLabelMode);
+
+    /// <summary>
+    /// Lays the parts side by side, in the order Arrange left them, in rows about as wide as the view's shape
+    /// asks, and redraws the view.
+    /// </summary>
+    private void StackParts()
+    {
+        var size = Canvas.ActualSize;
+        var aspect = size.IsEmpty || size.Height <= 0 ? 1.0 : size.Width / size.Height;
+        var area = Parts.Sum(static it => it.StackBounds.Width * it.StackBounds.Height);
+        var rowWidth = Math.Max(Parts.Select(static it => it.StackBounds.Width).DefaultIfEmpty(0).Max(), Math.Sqrt(area * aspect));
+        double x = 0, y = 0, rowHeight = 0;
+        foreach (var part in Parts)
+        {
+            var bounds = part.StackBounds;
+            if (x > 0 && x + bounds.Width > rowWidth)
+            {
+                x = 0;
+                y += rowHeight;
+                rowHeight = 0;
+            }
+            part.Offset = new Vector2d(x + part.Bounds.Left - bounds.Left, y + part.Bounds.Top - bounds.Top);
+            x += bounds.Width;
+            rowHeight = Math.Max(rowHeight, bounds.Height);
+        }
+        Canvas.Invalidate();
+    }
 
     private void OnRefreshRequired(object _, EventArgs __)
     {
@@ -422,6 +393,7 @@ public partial class StackViewModel : PartArrangeViewModel
         canvas.MouseInput.MouseWheel += OnCanvasMouseWheel;
         canvas.MouseInput.MouseMove += OnCanvasMouseMove;
         canvas.MouseInput.MouseDown += OnCanvasMouseDown;
+        canvas.MouseInput.MouseDrag += OnCanvasMouseDrag;
         canvas.MouseInput.MouseLeave += OnCanvasMouseLeave;
         canvas.MouseInput.MouseUp += OnCanvasMouseUp;
         canvas.KeyInput.KeyDown += OnCanvasKeyDown;
@@ -435,7 +407,7 @@ public partial class StackViewModel : PartArrangeViewModel
 
     private void OnCanvasMouseEnter(object? _, MouseEventArgs __)
     {
-        Workspace.SetCurrentContext(Canvas);
+        Main.ActiveCanvas = Canvas;
     }
 
     private void OnCanvasQueryCursor(object? sender, QueryCursorEventArgs e)
@@ -445,7 +417,7 @@ public partial class StackViewModel : PartArrangeViewModel
 
     private void OnCanvasMouseWheel(object? sender, MouseWheelEventArgs e)
     {
-        Tool?.OnMouseWheel(sender, e);
+        Tool?.MouseWheel(sender, e);
     }
 
     private void OnCanvasMouseMove(object? sender, MouseEventArgs e)
@@ -455,27 +427,32 @@ public partial class StackViewModel : PartArrangeViewModel
 
     private void OnCanvasMouseDown(object? sender, MouseButtonEventArgs e)
     {
-        Tool?.OnMouseDown(sender, e);
+        Tool?.MouseDown(sender, e);
+    }
+
+    private void OnCanvasMouseDrag(object? sender, MouseEventArgs e)
+    {
+        Tool?.MouseDrag(sender, e);
     }
 
     private void OnCanvasMouseLeave(object? sender, MouseEventArgs e)
     {
-        Tool?.OnMouseLeave(sender, e);
+        Tool?.MouseLeave(sender, e);
     }
 
     private void OnCanvasMouseUp(object? sender, MouseButtonEventArgs e)
     {
-        Tool?.OnMouseUp(sender, e);
+        Tool?.MouseUp(sender, e);
     }
 
     private void OnCanvasKeyDown(object? sender, KeyEventArgs e)
     {
-        Tool?.OnKeyDown(sender, e);
+        Tool?.KeyDown(sender, e);
     }
 
     private void OnCanvasKeyUp(object? sender, KeyEventArgs e)
     {
-        Tool?.OnKeyUp(sender, e);
+        Tool?.KeyUp(sender, e);
     }
 
     private void OnCanvasPaintSurface(object? sender, SKPaintSurfaceEventArgs e)
