@@ -309,7 +309,7 @@ public partial class MkPainter
             var shapeBounds = new BoundsD(newCardX,
                 newCardY, partBounds.Width, partBounds.Height);
 
-            var cardBounds = item.Bounds;
+            var cardBounds = item.MiniatureBounds;
 
             if (scale == DataTables.GetDouble(0))
             {
