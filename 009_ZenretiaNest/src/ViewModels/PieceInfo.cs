@@ -1,7 +1,7 @@
 using System.Windows.Media;
 using Zenretia.CAD;
 using Zenretia.CAD.Models;
-using static Zenretia.SkiaSharp.PixelBitmap;
+using static Zenretia.Nest.PixelBitmap;
 
 namespace Zenretia.Nest.ViewModels
 {
@@ -23,7 +23,7 @@ namespace Zenretia.Nest.ViewModels
             Sample = samplePiece;
             Pieces = [.. pieces];
             Thumbnail = Sample.Path!.ToBitmap().ToBitmapSource();
-            Material = Sample.Material?.Name ?? material;
+            Material = Sample.PieceData.Material?.Name ?? material;
             this.WhenAnyValue(
                 x => x.Sample.PieceData.Quantity,
                 x => x.Sample.PieceData.Flip

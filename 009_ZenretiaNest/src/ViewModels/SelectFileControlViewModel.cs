@@ -10,9 +10,7 @@ using Zenretia.CAD;
 using Zenretia.CAD.IO;
 using Zenretia.CAD.Models;
 using Zenretia.Interface;
-using static Zenretia.CAD.Models.CGeometries;
-using static Zenretia.Geometrics.Spatial.BoundaryControl;
-using static Zenretia.Nest.Models.NestBundle;
+using static Zenretia.UI.CommonDialogs;
 
 namespace Zenretia.Nest.ViewModels
 {
@@ -41,14 +39,14 @@ namespace Zenretia.Nest.ViewModels
             _DialogService = dialogService;
             MarkerName = string.Empty;
             FilePath = string.Empty;
-            MarkerDir = Configurations.DataDirectory;
+            MarkerDir = NestFolderDirectory;
         }
 
         [ReactiveCommand]
         public void SelectFile(object parameter)
         {
 
-            if (parameter is not NewProjectViewModel project || OpenDxfDialog() is not string filepath) return;
+            if (parameter is not NewProjectViewModel project || ImportDxfDialog() is not string filepath) return;
 
 
             using var cursor = new WaitCursor();
@@ -59,11 +57,11 @@ namespace Zenretia.Nest.ViewModels
                 if (CDesign.Load(filepath) is not CDesign cdesign) throw new Exception();
                 design = cdesign;
             }
-            catch (HigherVersionException)
+            catch (Zenretia.Nest.IO.IncompatibleProjectFileVersionException)
             {
                 MessageBox.Show(
-                    NestMessages.ErrApplicationVersionTooLow,
-                    NestMessages.Information,
+                    string.Concat(Resources.Strings.FileHigherVersionMessage, "\n", filepath),
+                    Reflection.ApplicationName,
                     MessageBoxButton.OK,
                     MessageBoxImage.Warning
                 );
@@ -72,7 +70,7 @@ namespace Zenretia.Nest.ViewModels
 
             if (design.Layers.Count < 1)
             {
-                AlgoLibrary.ShowMessage(RS.LM_DESIGN_HAS_NO_LAYERS, TRS.LargeErrorIcon);
+                MessageBox.Show(string.Concat(Resources.Strings.OpenFileError, "\n", filepath), Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
 
@@ -80,7 +78,7 @@ namespace Zenretia.Nest.ViewModels
             foreach (var piece in design.Layers)
             {
                 var path = piece.Path;
-                if (path is null || !IsValid(path))
+                if (path is null || !path.IsValid())
                 {
                     errorMessage.Add(piece.ToString());
                     continue;
@@ -98,9 +96,8 @@ namespace Zenretia.Nest.ViewModels
             if (errorMessage.Count > 0)
             {
                 cursor.Dispose();
-                _DialogService?.SetUIContext(project);
                 if (_DialogService is not null)
-                    DisplayErrorMessageViewModel.ShowDialog(_DialogService.UIContext!, errorMessage, filepath);
+                    new InvalidPatternListViewModel(_DialogService).ShowDialog(errorMessage, filepath);
                 return;
             }
             Design = design;
@@ -130,7 +127,7 @@ namespace Zenretia.Nest.ViewModels
         {
             if (!disposedValue)
             {
-                if (disposing) Design?.Dispose();
+                if (disposing) (Design as IDisposable)?.Dispose();
                 Design = null;
                 disposedValue = true;
             }
