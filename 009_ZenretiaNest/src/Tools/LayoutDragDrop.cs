@@ -56,7 +56,7 @@ public class LayoutDragDrop : IDragDropHandler
             else if (data.TypeName == typeof(MkPlace).FullName)
             {
                 if (PlaceDrag == null)
-                    PlaceDrag = new MkPlaceDrag(Canvas.MouseStatus.MousePositionInWorld.Value);
+                    PlaceDrag = new MkPlaceDrag(data.StartPosition ?? Canvas.MouseStatus.MousePositionInWorld.Value);
 
                 PlaceDrag.Position = Canvas.PointToWorld(e.GetPosition((IInputElement)sender).ToVector2d());
 

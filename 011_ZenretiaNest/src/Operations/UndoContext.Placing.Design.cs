@@ -329,21 +329,16 @@ public partial class UndoContext
     internal IEnumerable<IMemento> SlideSinglePlace(MkMarker marker, MkPart part,
         Vector2d direction, double maxLimitRight = double.MaxValue)
     {
-        if (ClipperMath.EqP(direction, new Vector2d(1, 0)))
+        var bounds = marker.Bounds64;
+        bounds.right = (long)Math.Min(bounds.right, maxLimitRight * MkPart.ExactScale);
+        var f = new MkPlaceMagnetSlider(marker.GetPlacer(true), bounds, direction).GetMaxMagnetSlideDistance(marker.Places, part);
+        if (!double.IsNaN(f))
         {
-            var bounds = marker.Bounds64;
-            bounds.right = (long)Math.Min(bounds.right, maxLimitRight * MkPart.ExactScale);
-            var f = new MkPlaceMagnetSlider(marker.GetPlacer(true), bounds, direction).GetMaxMagnetSlideDistance(marker.Places, part);
-            if (!double.IsNaN(f))
-            {
-                var m = SetPlaceFlipOffset(part, part.IsPlaceFlipped,
-                    new Point64(part.Shift64.X + (long)Math.Round(f * MkPart.ExactScale), part.Shift64.Y));
-                if (m is not VoidMemento) yield return m;
-                yield break;
-            }
+            var m = SetPlaceFlipOffset(part, part.IsPlaceFlipped,
+                new Point64(part.Shift64.X + (long)Math.Round(f * direction.X * MkPart.ExactScale),
+                    part.Shift64.Y + (long)Math.Round(f * direction.Y * MkPart.ExactScale)));
+            if (m is not VoidMemento) yield return m;
         }
-
-        throw new NotSupportedException(@"Not implemented sliding on direction");
     }
 
     public IEnumerable<IMemento> CompactPlaces(MkMarker marker,
