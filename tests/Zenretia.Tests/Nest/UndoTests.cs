@@ -39,4 +39,22 @@ public class UndoTests
         Assert.Equal(turnedAndMoved.PlaceBounds.Min, place.PlaceBounds.Min, (a, b) => (a - b).Length < 0.01);
         Assert.False(history.CanRedo);
     }
+
+    [Fact]
+    public void APlaceSlidesLeftAndDownToTheMarkerEdges()
+    {
+        var size = new MkSize("M", true);
+        var marker = Markers.Create(500, 2000, Markers.Bundle((size, 1)),
+            Markers.Part(size, new MkPieceShape(100, 40), "back"));
+        var place = marker.Parts.Single();
+        var history = new UndoHistory(() => new UndoContext(marker), null);
+        history.Execute(c => c.AddPlace(marker, place));
+        history.Execute(c => c.MovePlace(marker, [place], new Vector2d(300, 200), false));
+
+        Assert.True(history.Execute(c => c.SlidePlaces(marker, [place], new Vector2d(-1, 0))));
+        Assert.True(history.Execute(c => c.SlidePlaces(marker, [place], new Vector2d(0, -1))));
+
+        Assert.Equal(0, place.PlaceBounds.Left, 0.1);
+        Assert.Equal(0, place.PlaceBounds.Top, 0.1);
+    }
 }
