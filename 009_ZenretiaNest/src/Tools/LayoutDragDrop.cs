@@ -39,7 +39,7 @@ public class LayoutDragDrop : IDragDropHandler
         if (Marker == null) return;
         if (e.Data.TryGetData<MkDataObject>(typeof(MkDataObject).FullName!, out var data))
         {
-            if (data.TypeName == typeof(MkPart).FullName)
+            if (data.TypeName == typeof(MkPart).Name)
             {
                 if (PartDrag == null)
                 {
@@ -53,7 +53,7 @@ public class LayoutDragDrop : IDragDropHandler
                 e.Handled = true;
                 Canvas.Invalidate();
             }
-            else if (data.TypeName == typeof(MkPlace).FullName)
+            else if (data.TypeName == typeof(MkPlace).Name)
             {
                 if (PlaceDrag == null)
                     PlaceDrag = new MkPlaceDrag(data.StartPosition ?? Canvas.MouseStatus.MousePositionInWorld.Value);
