@@ -14,5 +14,15 @@ namespace Zenretia.Nest
                 collection.Add(item);
             }
         }
+
+        /// <summary>The name if none of the names is it, else the name with the first number (name_1, name_2, …) that none is.</summary>
+        public static string MakeUniqueIncrement(this IEnumerable<string> names, string name)
+        {
+            var taken = names.ToHashSet();
+            if (!taken.Contains(name)) return name;
+            var i = 1;
+            while (taken.Contains($"{name}_{i}")) i++;
+            return $"{name}_{i}";
+        }
     }
 }

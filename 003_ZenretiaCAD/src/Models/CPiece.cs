@@ -203,6 +203,10 @@ public class CPiece : CEntity
     [Browsable(false)]
     public bool HasSewLine => SewLine is not null;
 
+    /// <summary>The piece has a mirror (fold) line, so it can be cut on the fold.</summary>
+    [Browsable(false)]
+    public bool CanFold => PathOn(CLayerType.Mirror) is not null;
+
     [Browsable(false)]
     public bool Closed => OutlinePath?.IsClosed == true;
 

@@ -393,6 +393,15 @@ namespace Zenretia.Nest.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The piece name already exists.
+        /// </summary>
+        public static string DuplicatedName {
+            get {
+                return ResourceManager.GetString("DuplicatedName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Edit.
         /// </summary>
         public static string Edit {

@@ -1,5 +1,3 @@
-using ActiproSoftware.Bars;
-using ActiproSoftware.Collections;
 using DynamicData;
 using ReactiveUI;
 using ReactiveUI.SourceGenerators;
@@ -10,10 +8,8 @@ using System.Windows.Input;
 using Zenretia.CAD.IO;
 using Zenretia.CAD.Models;
 using Zenretia.Nest.Configurations;
-using Zenretia.Nest.LocalData;
 using Zenretia.Nest.Messages;
 using Zenretia.Nest.Models;
-using Zenretia.Nest.Properties;
 using Zenretia.Windows;
 using Zenretia.Windows.Behaviors;
 
@@ -51,11 +47,11 @@ namespace Zenretia.Nest.ViewModels
         public PatternEditControlViewModel(CDesign design)
         {
             using var Waiter = new WaitCursor();
-            _styleData = new CStyleData(design);
+            _styleData = design.StyleData;
             _canEditMaterial = true;
             PieceInfos.Clear();
             Materials.Clear();
-            var ll = CDesignReader.CreatePiecesTable(design);
+            var ll = design.GetDisjointPieces();
             PieceInfos.AddRange(ll.Select(s => new PieceInfo(s.Item1, s.Item2, "")));
             SelectedPieceInfo = PieceInfos.First();
             SelectedPieceInfoList.AddRange([ SelectedPieceInfo ]);
@@ -64,11 +60,11 @@ namespace Zenretia.Nest.ViewModels
 
             if (PieceInfos.All(q => string.IsNullOrEmpty(q.Material)))
             {
-                PieceInfos.ForEach(q => q.Material = Settings.Default.DefaultMaterial);
+                PieceInfos.ForEach(q => q.Material = Resources.Strings.Fabric);
             }
             else
             {
-                PieceInfos.Where(q => string.IsNullOrEmpty(q.Material)).ForEach(q => q.Material = MaterialList.DefaultMaterial);
+                PieceInfos.Where(q => string.IsNullOrEmpty(q.Material)).ForEach(q => q.Material = Resources.Strings.Fabric);
             }
             
             Materials.AddRange(PieceInfos.Select(q => q.Material).Distinct());
@@ -82,11 +78,11 @@ namespace Zenretia.Nest.ViewModels
             _canEditMaterial = false;
             pieceList.Sort((s, t) => s.Index.CompareTo(t.Index));
 
-            var sizes = sizebundle.Items.Select(s => s.Key.GetSizeString()).ToList();
-            var size = sizebundle.Items.Select(s => s.Key).First(q => q.IsValid).GetSizeString();
+            var sizes = sizebundle.Items.Select(s => s.Key.Name).ToList();
+            var size = sizebundle.Items.Select(s => s.Key).First(q => !string.IsNullOrEmpty(q.Name)).Name;
             var sizeIndex = sizes.IndexOf(size);
 
-            foreach (var group in pieceList.Where(q => sizes.Contains(q.PieceData.Size)).GroupBy(q => q.PieceData.Name)) // take pieces by name
+            foreach (var group in pieceList.Where(q => sizes.Contains(q.PieceData.Size)).GroupBy(q => q.PieceData.PieceName)) // take pieces by name
             {
                 if (group.Any(q => q.PieceData.Size == size))
                 {
@@ -111,7 +107,7 @@ namespace Zenretia.Nest.ViewModels
                 {
                     sizeIndex = group.Select(q => sizes.IndexOf(q.PieceData.Size)).OrderBy(q => Math.Abs(q - sizeIndex)).First();
                     var first = group.ToList()[sizeIndex];
-                    first.PieceData.Name = pieceList.GetUniqueName(first.PieceData.Name + "" + first.PieceData.Size + "");
+                    first.PieceData.PieceName = CDesign.GetNextPieceName(pieceList, first.PieceData.PieceName + "" + first.PieceData.Size + "");
                     first.PieceData.Size = size;
                     var missing = sizes.Where(s => !group.Any(q => q.PieceData.Size == s));
                     var others = group.Where(q => q != first).ToList();
@@ -125,7 +121,7 @@ namespace Zenretia.Nest.ViewModels
 
             void AddCopy(CPiece piece, List<CPiece> pieces, string sizeName)
             {
-                var copy = piece.Clone(false, true, true, true);
+                var copy = piece.Clone();
                 copy.PieceData.Size = sizeName;
                 pieces.Add(copy);
             }
@@ -141,10 +137,10 @@ namespace Zenretia.Nest.ViewModels
             if (pieceInfo is null) return false;
             if (string.IsNullOrEmpty(newPieceName)) return false;
             var name = newPieceName;
-            var pieceList = PieceInfos.Where(q => q != pieceInfo).Select(q => q.Sample.PieceData.Name);
+            var pieceList = PieceInfos.Where(q => q != pieceInfo).Select(q => q.Sample.PieceData.PieceName);
             if (pieceList.Any(q => q == name))
             {
-                Notifier.ShowError(Resources.DuplicatedName, Settings.Default.NotificationLifetime);
+                NotificationHelper.ShowError(Resources.Strings.DuplicatedName, Resources.Strings.Error);
                 return false;
             }
             return true;
@@ -169,7 +165,7 @@ namespace Zenretia.Nest.ViewModels
         private static void CopyPiece(PieceInfo source, CPiece target)
         {
             var data = source.Sample.PieceData;
-            target.PieceData.Name = data.Name;
+            target.PieceData.PieceName = data.PieceName;
             target.PieceData.Material = data.Material;
             target.PieceData.Quantity = data.Quantity;
             target.PieceData.Flip = data.Flip;
@@ -194,7 +190,7 @@ namespace Zenretia.Nest.ViewModels
         {
             var mat = p.Material;
             mat = mat?.Trim();
-            if (string.IsNullOrEmpty(mat)) mat = MaterialList.DefaultMaterial;
+            if (string.IsNullOrEmpty(mat)) mat = Resources.Strings.Fabric;
             SelectedPieceInfoList.ForEach(s => s.Material = mat);
             if (Materials.Any(q => q == mat) == false)
             {
