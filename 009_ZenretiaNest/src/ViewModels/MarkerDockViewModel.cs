@@ -30,19 +30,14 @@ public partial class MarkerDockViewModel : DockingToolViewModel
     public MarkerDockViewModel(MainViewModel main) : base(main, Resources.Strings.Marker)
     {
         markerAvailable = Main.MarkerAvailable;
-        Options.Apply(DockOptions.Default);
         services = Main.Services;
 
-        this.WhenAnyValue(e => e.Marker).Buffer(2, 1).Subscribe(
+        this.WhenAnyValue(e => e.Marker).Subscribe(
             e =>
             {
-                if (e[0] is not null)
-                    e[0].SizeGroups.CollectionChanged -= OnSizeGroupPropertyChanged;
-
-                if (e[1] is not null)
+                if (e is not null)
                 {
-                    UpdatePlaceSelection(e[1]);
-                    e[1].SizeGroups.CollectionChanged += OnSizeGroupPropertyChanged;
+                    UpdatePlaceSelection(e);
                     return;
                 }
 
@@ -51,12 +46,9 @@ public partial class MarkerDockViewModel : DockingToolViewModel
         this.WhenAnyValue(e => e.Marker).Subscribe(UpdateSizeText);
     }
 
-    private void OnSizeGroupPropertyChanged(object sender, NotifyChildPropertyChangedEventArgs e)
+    private void UpdatePlaceSelection(MkMarker marker)
     {
-        if (e.PropertyName == nameof(MkSizeGroup.Bundle))
-        {
-            UpdatePlaceSelection(Marker);
-        }
+        HasPlaceSelection = marker.PlaceSelection.Any();
     }
 
     [ReactiveCommand(CanExecute = nameof(markerAvailable))]
@@ -76,7 +68,7 @@ public partial class MarkerDockViewModel : DockingToolViewModel
         Marker.Width = vm.Width!.Value;
         Marker.MaxLength = vm.MaxLength!.Value;
         Marker.Margin = vm.Margin!.Value;
-        Marker.Refresh();
+        Marker.InvalidateGeometry();
         Marker.Name = vm.MarkerName!;
         Marker.MaxLengthUnit = (int)vm.MaxLengthSettingUnit;
         Marker.MarginUnit = (int)vm.MarginSettingUnit;
@@ -102,7 +94,7 @@ public partial class MarkerDockViewModel : DockingToolViewModel
         {
             MaxLength = string.Format(Resources.Strings.CADheight_cmheight_in, Marker.MaxLength.ToUnitString(vm.MaxLengthUnit), Marker.MaxLength.ToUnitString(DisplayUnit.m));
         }
-        Main.LoadImage(null);
+        Workspace?.RefreshViews();
     }
 
     [ReactiveCommand(CanExecute = nameof(markerAvailable))]
@@ -121,24 +113,29 @@ public partial class MarkerDockViewModel : DockingToolViewModel
         CCollection<SizeGroupInfo> groupInfo = [];
 
         control = vm.SizeEdit;
-        bundleInfo = Marker.Bundle.ToBundleInfos();
+        bundleInfo = SizeBundleInfo.Create(Marker.SizeBundle);
 
-        foreach (var info in Marker.Groups.Select(e => new SizeGroupInfo { Groups = e }))
-            groupInfo.AddRange(info);
+        foreach (var groups in Marker.SizeGroups)
+        {
+            var info = new SizeGroupInfo();
+            info.AddRange(groups);
+            groupInfo.Add(info);
+        }
 
-        control.Update(bundleInfo, groupInfo, Marker.Sizes.First(e => e.Visible).Name);
+        control.Update(bundleInfo, groupInfo, Marker.Sizes.First(e => e.IsSample).Name);
 
         if (vm.ShowDialog())
         {
-            var normal = vm.SizeEdit.SizeBundles.ToSizeBundle();
+            var normal = SizeBundleInfo.Create(vm.SizeEdit.SizeBundles);
             var reverse = vm.SizeEdit.SizeGroups.Select(
-                e => e.Select(g => new MkSizeGroup(g.Name, g.NormalPly, g.ReversePly, g.Easing)).ToArray()).ToArray();
+                e => e.Select(g => new MkSizeGroup(g.Size, g.IsNormal, g.Quantity, g.Color)).ToArray()).ToArray();
 
-            Marker.Bundle = normal;
-            Marker.Groups = reverse;
+            Marker.UpdateSizeBundle(normal);
+            Marker.UpdateSizeGroup(reverse);
+            UpdatePlaceSelection(Marker);
 
             PropertyEdit.Refresh();
-            Main.LoadImage(null);
+            Workspace?.RefreshViews();
         }
     }
 
