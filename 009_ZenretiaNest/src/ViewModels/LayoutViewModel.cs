@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Input;
 using Zenretia.Geometrics;
 using Zenretia.Nest;
-using Zenretia.Nest.Helpers;
 using Zenretia.Nest.Messages;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Nesting;
@@ -21,7 +20,6 @@ using Zenretia.Nest.Painting;
 using Zenretia.Nest.Tools;
 using Zenretia.Nesting;
 using Zenretia.Numerics;
-using Zenretia.SkiaSharp;
 using Zenretia.SystemEx;
 using Zenretia.UI;
 using Zenretia.UI.ViewModels;
@@ -29,20 +27,20 @@ using Zenretia.Windows;
 
 namespace Zenretia.Nest.ViewModels;
 
-public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work, double scrollbarWidth) : PartArrangeViewModel(main, work)
+public partial class LayoutViewModel : PartArrangeViewModel
 {
     #region フィールド
-    readonly double _scrollbarWidth = scrollbarWidth;
+    readonly double _scrollbarWidth;
     const double _magnifyRoundDigit = 50.0;
     const double _magnifyMax = 0.001;
     const double _magnifyMin = 1.0;
     const double _almostZero = 0.000_001;
 
-    readonly CanvasViewModel _canvas = [];
-    readonly RulerLayoutViewModel _ruler = [];
+    readonly CanvasViewModel _canvas;
+    readonly RulerLayoutViewModel _ruler = new();
     readonly ScrollBarViewModel _scrollBar;
-    readonly MkLayoutTool _moveTool = new();
-    readonly LayoutDragDrop _dragDrop = new();
+    readonly MkLayoutTool _moveTool;
+    readonly LayoutDragDrop _dragDrop;
 
     readonly List<double> _moveSteps = [1, 5, 10];
     readonly List<double> _angleSteps = [1, 5, 45, 90, 180];
@@ -57,6 +55,26 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     readonly IObservable<bool> _allPlaceAvailable;
     #endregion バリデータ
     #endregion フィールド
+
+    public LayoutViewModel(MainViewModel main, WorkspaceViewModel work, double scrollbarWidth) : base(main, work)
+    {
+        _scrollbarWidth = scrollbarWidth;
+        _canvas = CreateCanvas();
+        _scrollBar = new ScrollBarViewModel();
+        _moveTool = new MkLayoutTool(main, work, _canvas);
+        _dragDrop = new LayoutDragDrop(this);
+
+        var refreshed = _canvas.WhenAnyValue(c => c.RefreshTick);
+        _hasMarkerAvailable = main.HasProject;
+        _anyPartAvailable = refreshed.Select(_ => Marker?.GetUnplaceds().Any() ?? false);
+        _placeAvailable = refreshed.Select(_ => Marker?.PlaceSelection.Any() ?? false);
+        _allPlaceAvailable = refreshed.Select(_ => Marker?.Places.Any() ?? false);
+
+        _canvas.Zoom.TransformChanged += OnRefreshRequested;
+        _canvas.WhenAnyValue(c => c.ActualSize).Subscribe(OnSizeChanged);
+        _scrollBar.WhenAnyValue(s => s.Value).Subscribe(ScrollToValue);
+        work.WhenAnyValue(w => w.Marker).Subscribe(OnMarkerChanged);
+    }
 
     #region プロパティ
     /// <summary>
@@ -127,14 +145,14 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     CanvasViewModel CreateCanvas()
     {
         var canvas = new CanvasViewModel(true);
-        canvas.MouseInput.MouseLeave += (sender, e) => Shell.ClearHover(canvas);
+        canvas.MouseInput.MouseLeave += (sender, e) => canvas.Invalidate();
         canvas.MouseInput.MouseLeave += OnMouseLeave;
         canvas.MouseInput.QueryCursor += OnQueryCursor;
         canvas.MouseInput.MouseWheel += OnMouseWheel;
-        canvas.PointerCanvas.MouseHover += OnMouseHover;
+        canvas.MouseInput.MouseEnter += OnMouseHover;
+        canvas.MouseInput.MouseDrag += OnMouseDrag;
         canvas.MouseInput.MouseMove += OnMouseMove;
         canvas.MouseInput.MouseDown += OnMouseButtonDown;
-        canvas.MouseInput.MouseRightDown += OnMouseRightDown;
         canvas.MouseInput.MouseUp += OnMouseButtonUp;
         canvas.KeyInput.KeyUp += OnKeyUp;
         canvas.KeyInput.KeyDown += OnKeyDown;
@@ -150,7 +168,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     void OnRefreshRequested(object? sender, EventArgs e)
     {
         Canvas.Invalidate();
-        Ruler.Update(Canvas.Viewport);
+        Ruler.MatrixToView = Canvas.MatrixToView;
         CaptureDragOrigin();
     }
 
@@ -173,7 +191,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     {
         if (marker is not null)
         {
-            marker.Refresh();
+            marker.Invalidate();
         }
         if (marker is not null && marker.Parts.Count() == 0)
         {
@@ -189,52 +207,52 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
     void OnQueryCursor(object? sender, QueryCursorEventArgs e)
     {
-        MoveTool?.OnQueryCursor(sender, e);
+        MoveTool?.QueryCursor(sender!, e);
     }
 
     void OnMouseLeave(object? sender, MouseEventArgs e)
     {
-        MoveTool?.OnMouseLeave(sender, e);
+        MoveTool?.MouseLeave(sender!, e);
     }
 
     void OnMouseMove(object? sender, MouseEventArgs e)
     {
-        MoveTool?.OnMouseMove(sender, e);
+        MoveTool?.MouseMove(sender!, e);
     }
 
     void OnMouseWheel(object? sender, MouseWheelEventArgs e)
     {
-        MoveTool?.OnMouseWheel(sender, e);
+        MoveTool?.MouseWheel(sender!, e);
     }
 
     void OnMouseHover(object? sender, MouseEventArgs e)
     {
-        MoveTool?.OnMouseHover(sender, e);
+        MoveTool?.MouseEnter(sender!, e);
     }
 
     void OnMouseButtonDown(object? sender, MouseButtonEventArgs e)
     {
-        MoveTool?.OnMouseButtonDown(sender, e);
+        MoveTool?.MouseDown(sender!, e);
     }
 
-    void OnMouseRightDown(object? sender, MouseEventArgs e)
+    void OnMouseDrag(object? sender, MouseEventArgs e)
     {
-        MoveTool?.OnMouseRightDown(sender, e);
+        MoveTool?.MouseDrag(sender!, e);
     }
 
     void OnMouseButtonUp(object? sender, MouseButtonEventArgs e)
     {
-        MoveTool?.OnMouseButtonUp(sender, e);
+        MoveTool?.MouseUp(sender!, e);
     }
 
     void OnKeyUp(object? sender, KeyEventArgs e)
     {
-        MoveTool?.OnKeyUp(sender, e);
+        MoveTool?.KeyUp(sender!, e);
     }
 
     void OnKeyDown(object? sender, KeyEventArgs e)
     {
-        MoveTool?.OnKeyDown(sender, e);
+        MoveTool?.KeyDown(sender!, e);
     }
 
     void OnPaintSurface(object? sender, SKPaintSurfaceEventArgs e)
@@ -283,45 +301,15 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         canvas.SetMatrix(Canvas.Zoom.MatrixToView.ToSKMatrix());
         MkPainter.DrawBackground(canvas);
         MkPainter.DrawBackground(canvas, Marker.Width, Marker.Margin);
-        MkPainter.Paint_BeforeMarker(canvas, Marker);
-        if (SessionContext.Current.ShowGrid)
+        MkPainter.DrawBorder(canvas, Marker);
+        if (Main.ShowOptions.ShowGrid)
         {
             MkPainter.DrawGrid(canvas, Marker);
         }
-        if (Canvas.Zoom.Scale > SessionContext.Current.DetailMagnification)
-        {
-            if (SessionContext.Current.ShowSide1)
-            {
-                MkPainter.Paint_Side1(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowSide2)
-            {
-                MkPainter.Paint_Side2(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowLength)
-            {
-                MkPainter.DrawLength(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowWeightOfPattern)
-            {
-                MkPainter.Paint_WeightOfPattern(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowWeightOfRoll)
-            {
-                MkPainter.Paint_WeightOfRoll(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowSpan)
-            {
-                MkPainter.Paint_Span(canvas, Marker);
-            }
-            if (SessionContext.Current.ShowYield)
-            {
-                MkPainter.Paint_Yield(canvas, Marker);
-            }
-            MkPainter.Paint_MarkerText(canvas, Marker);
-        }
         MkPainter.DrawPlaces(canvas, Marker);
-        MkPainter.Paint_AfterMarker(canvas, Marker);
+        MkPainter.DrawLabels(canvas, Marker);
+        MkPainter.DrawOverlaps(canvas, Marker);
+        MkPainter.DrawSelection(canvas, Marker);
         MoveTool?.Paint(canvas);
         DragDrop.Paint(canvas);
     }
@@ -340,7 +328,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        BoundsD bound = Marker.Bounds;
+        BoundsD bound = Marker.GetBounds();
         double margin = 20.0;
         Vector2d screenPos = new(margin, 0);
         Vector2d worldPos = Canvas.PointToWorld(screenPos);
@@ -348,7 +336,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         double rate = (size.Height - margin - margin) / bound.Height;
         size = Canvas.ActualSize;
         screenPos = new Vector2d(screenPos.X, size.Height / 2);
-        worldPos = new Vector2d(Math.Max(0, worldPos.X), bound.Center.Y);
+        worldPos = new Vector2d(Math.Max(0, worldPos.X), bound.Center().Y);
 
         Canvas.Zoom.Update(worldPos, screenPos, rate);
         Canvas.ZoomExtends(bound, margin);
@@ -371,9 +359,9 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
         Vector2d canvasSize = ((System.Windows.Point)Canvas.ActualSize).ToVector2d();
-        double length = Math.Min(Marker.Length, Marker.Fabric.Start + _scrollbarWidth);
+        double length = Math.Min(Marker.Length, Marker.GetUsedLength() + _scrollbarWidth);
         BoundsD bounds = new(0, 0, length, Marker.Width);
-        Vector2d center = bounds.Center;
+        Vector2d center = bounds.Center();
         System.Windows.Size size = Canvas.ActualSize;
         double height = Math.Max(1.0, size.Height - 40.0);
         size = Canvas.ActualSize;
@@ -391,7 +379,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     {
         System.Windows.Size size = Canvas.ActualSize;
         Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
-        Canvas.Camera.CenterOn(center);
+        Canvas.Zoom.Pan(Marker.GetBounds().Center(), center);
     }
 
     /// <summary>
@@ -401,7 +389,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     {
         System.Windows.Size size = Canvas.ActualSize;
         Vector2d center = new(size.Width * 0.5, size.Height * 0.5);
-        Canvas.Camera.CenterOn(center);
+        Canvas.Zoom.Pan(Marker.GetBounds().Center(), center);
     }
 
     /// <summary>
@@ -452,10 +440,10 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         }
         double magnification = Math.Max(Canvas.Zoom.Scale, _magnifyMax);
         double viewWidth = Math.Max(1.0, Canvas.ActualSize.Width) / magnification;
-        BoundsD bounds = Marker.Bounds;
-        foreach (var part in Marker.Parts)
+        BoundsD bounds = Marker.GetBounds();
+        foreach (var part in Marker.Places)
         {
-            bounds.Union(part.Bounds);
+            bounds.Union(part.PlaceBounds);
         }
         _prevMouseX = bounds.Left;
 
@@ -522,7 +510,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        var parts = GetSelectedOrAllParts(Marker.Stock.Selection, 1);
+        var parts = GetSelectedOrAllParts(Marker.Parts.Selection, 1);
         if (parts.Count == 0)
         {
             return;
@@ -544,7 +532,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        var parts = GetSelectedOrAllParts(Marker.Stock.Selection);
+        var parts = GetSelectedOrAllParts(Marker.Parts.Selection);
         if (parts.Count == 0)
         {
             return;
@@ -570,13 +558,13 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return;
         }
-        var selectedParts = Marker.Stock.Selection.Select(c => c.Original).Distinct().ToHashSet();
+        var selectedParts = Marker.Parts.Selection.Select(c => c.Master).Distinct().ToHashSet();
         if (selectedParts.Count == 0)
         {
             return;
         }
-        var elements = Marker.Stock.Where(c => selectedParts.Contains(c.Original));
-        var parts = MkShape.GetSelectedOrAllParts(Marker, elements, null, null, true);
+        var elements = Marker.Parts.Where(c => selectedParts.Contains(c.Master));
+        var parts = Marker.GetPlaceableUnits(elements, null, null, true);
         if (parts.Count == 0)
         {
             return;
@@ -597,7 +585,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             return [];
         }
-        return MkShape.GetSelectedOrAllParts(Marker, elements, null, group, true);
+        return Marker.GetPlaceableUnits(elements, null, group, true);
     }
 
     async System.Threading.Tasks.Task PlaceCore(List<MkPart> parts)
@@ -609,17 +597,14 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         var options = new NestOptions()
         {
-            DegreeStep = 1,
-            Timeout = TimeSpan.FromSeconds(1),
-            AngleMax = 30,
-            IndentMax = 1
+            MaxTime = TimeSpan.FromSeconds(1),
         };
 
         var items = new List<MkPart>();
         items.AddRange(Marker.Parts);
         var solver = new NestSolver(Marker.NestCache, Marker, items.AsReadOnly(), parts, options, false);
 
-        using var busy = new BusyIndicator(Workspace.Nesting, false);
+        using var busy = new BusyIndicator(Workspace.Nester, false);
         await Task.Run(() => RunNesting(solver));
     }
 
@@ -638,9 +623,9 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     void ApplyNestProfile(NestProfile profile)
     {
         Marker.PlaceSelection.Clear();
-        if (History.Execute(c => c.AddPlace(Marker, profile.Places(), true), false))
+        if (History.Execute(c => c.AddPlace(Marker, profile.PlacesSuccess, true), false))
         {
-            profile.Places.ForEach(c => c.Part.IsSelected = true);
+            profile.PlacesSuccess.ForEach(c => c.Part.IsSelected = true);
         }
     }
 
@@ -666,13 +651,13 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             foreach (var part in parts)
             {
-                part.IsStockSelected = true;
+                part.IsSelected = true;
             }
             Canvas.Invalidate();
             Stack.Canvas.Invalidate();
             PropertyEdit.Refresh();
-            Marker.Update();
-            Shell.NotifyLayoutChanged();
+            Marker.Invalidate();
+            Main.RefreshStatusBar();
         }
     }
 
@@ -699,13 +684,13 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             foreach (var part in parts)
             {
-                part.IsStockSelected = true;
+                part.IsSelected = true;
             }
             PropertyEdit.Refresh();
             Canvas.Invalidate();
             Stack.Canvas.Invalidate();
-            Marker.Update();
-            Shell.NotifyLayoutChanged();
+            Marker.Invalidate();
+            Main.RefreshStatusBar();
         }
     }
 
@@ -727,7 +712,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         foreach (var (part, point) in states)
         {
-            var parts = MkShape.GetSelectedOrAllParts(Marker, MkShape.CreateParts(part), items, 1, false);
+            var parts = Marker.GetPlaceableUnits([part], items, 1, false);
             var t = parts.FirstOrDefault();
             if (t is not null)
             {
@@ -743,9 +728,9 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
 
         foreach (var (part, point) in placements)
         {
-            part.Position = point;
-            part.Rotation = part.DefaultRotation;
-            part.IsFlipped = false;
+            part.PlaceOffset64 = point;
+            part.PlaceAngle = part.DefaultAngle;
+            part.IsPlaceFlipped = false;
         }
 
         bool fillPlaces = forceInside ? placements.Count == 1 : false;
@@ -755,7 +740,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             foreach (var (part, _) in placements)
             {
                 part.IsSelected = true;
-                part.Update();
+                part.InvalidatePlacement();
             }
         }
     }
@@ -766,7 +751,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
         {
             foreach (var item in parts)
             {
-                item.Update();
+                item.InvalidatePlacement();
             }
             CaptureDragOrigin();
         }
@@ -775,18 +760,18 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     internal void MovePart(MkPart part, Vector2d point)
     {
         Marker.PlaceSelection.Clear();
-        var movedPart = MkShape.GetSelectedOrAllParts(Marker, MkShape.CreateParts(part), null, 1, false).FirstOrDefault();
+        var movedPart = Marker.GetPlaceableUnits([part], null, 1, false).FirstOrDefault();
         if (movedPart is null)
         {
             return;
         }
-        movedPart.Position = part.Position;
-        movedPart.Rotation = part.Rotation;
-        movedPart.IsFlipped = part.IsFlipped;
+        movedPart.PlaceOffset64 = part.PlaceOffset64;
+        movedPart.PlaceAngle = part.PlaceAngle;
+        movedPart.IsPlaceFlipped = part.IsPlaceFlipped;
         if (History.Execute(c => c.AddPlaceMove(Marker, movedPart, point, Magnetic), false))
         {
             movedPart.IsSelected = true;
-            movedPart.Update();
+            movedPart.InvalidatePlacement();
         }
     }
 
@@ -820,7 +805,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        var selected = Marker.PlaceSelection.Where(c => c.IsMovable).ToList();
+        var selected = Marker.PlaceSelection.Where(c => c.CanMove()).ToList();
         if (selected.Count == 0)
         {
             return;
@@ -830,18 +815,18 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        var nonselected = Marker.Parts.Except(selected).ToList();
-        var unbound = BoundsD.Union(nonselected.Select(c => c.Box));
+        var nonselected = Marker.Places.Except(selected).ToList();
+        var unbound = BoundsD.Union(nonselected.Select(c => c.PlaceBounds));
         double slideLength = Math.Max(Marker.Length, unbound.IsEmpty ? 0 : unbound.Right) + 10.0;
 
-        var (deltaX, deltaY) = direction.ToOffset();
+        var (deltaX, deltaY) = direction.UnitVecor();
         History.Execute(c => c.SlidePlaces(Marker, selected, new Vector2d(deltaX, deltaY), slideLength), false);
     }
 
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal bool TryMoveSlight(MoveDirection direction)
     {
-        var tuple = direction.ToOffset();
+        var tuple = direction.UnitVecor();
         double x = tuple.Item1;
         double y = tuple.Item2;
         return MoveSlight(x * MoveStep, y * MoveStep);
@@ -859,8 +844,8 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return false;
         }
 
-        double rotation = part.Rotation;
-        Point64 position = part.Position + new Point64((long)Math.Round(dx), (long)Math.Round(dy));
+        double rotation = part.PlaceAngle;
+        Point64 position = part.PlaceOffset64 + new Point64((long)Math.Round(dx * MkPart.ExactScale), (long)Math.Round(dy * MkPart.ExactScale));
         if (History.Execute(c => c.SetPlaceAngleOffset(part, rotation, position, null, false), true))
         {
             return true;
@@ -873,17 +858,33 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     {
         double angle = direction switch
         {
-            RotateDirection.Left => AngleStep,
-            RotateDirection.Right => -AngleStep,
+            RotateDirection.CounterClockWise => AngleStep,
+            RotateDirection.Clockwise => -AngleStep,
             _ => 0,
         };
         return RotateSlight(angle);
     }
 
+    public bool RotateSlight(double angle)
+    {
+        var part = Marker.PlaceSelection.FirstOrDefault();
+        if (part is null)
+        {
+            return false;
+        }
+        if (angle == 0)
+        {
+            return false;
+        }
+
+        Point64 position = part.PlaceOffset64;
+        return History.Execute(c => c.SetPlaceAngleOffset(part, part.PlaceAngle + angle, position, null, false), true);
+    }
+
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal void Lock()
     {
-        if (Marker is null || UndoHistory is null)
+        if (Marker is null || History is null)
         {
             throw new NullReferenceException();
         }
@@ -905,7 +906,7 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     [ReactiveCommand(CanExecute = nameof(_placeAvailable))]
     internal void Unlock()
     {
-        if (Marker is null || UndoHistory is null)
+        if (Marker is null || History is null)
         {
             throw new NullReferenceException();
         }
@@ -983,12 +984,12 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             return;
         }
 
-        if (MessageBox.Show(Properties.Resources.RotateAllPlaceMessage, Properties.Resources.ConfirmTitle, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
+        if (MessageBox.Show(Resources.Strings.ConfirmRotateAllPlace, Resources.Strings.Confirm, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
         {
             return;
         }
 
-        double centerX = Marker.Fabric.Start + Marker.Offset;
+        double centerX = Marker.GetUsedLength();
         double centerY = Marker.Width;
 
         if (History.Execute(c => parts.Select(part => BuildRotateAllMemento(c, part, centerX, centerY)), false))
@@ -996,8 +997,8 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
             Canvas.Invalidate();
             Stack?.Canvas.Invalidate();
             PropertyEdit.Refresh();
-            Marker.Update();
-            Shell.NotifyLayoutChanged();
+            Marker.Invalidate();
+            Main.RefreshStatusBar();
         }
     }
 
@@ -1006,12 +1007,11 @@ public partial class LayoutViewModel(MainViewModel main, WorkspaceViewModel work
     /// </summary>
     IMemento BuildRotateAllMemento(UndoContext context, MkPart part, double centerX, double centerY)
     {
-        double rotation = AngleUtil.Normalize(part.Rotation + 180.0);
-        Matrix3x2d current = PartTransform.Create(part, part.Pivot, part.Scale, part.Rotation);
-        Matrix3x2d rotated = PartTransform.Create(part, part.Pivot, part.Scale, rotation);
+        double rotation = (part.PlaceAngle + 180.0) % 360.0;
+        Rect64 current = part.PlaceExactBounds64;
         Point64 position = new(
-            (long)Math.Round(centerX - part.Origin.X - current.M31 - rotated.M31),
-            (long)Math.Round(centerY - part.Origin.Y - current.M32 - rotated.M32));
+            part.PlaceOffset64.X + (long)Math.Round(centerX * MkPart.ExactScale) - current.right - current.left,
+            part.PlaceOffset64.Y + (long)Math.Round(centerY * MkPart.ExactScale) - current.bottom - current.top);
         return context.SetPlaceAngleOffset(part, rotation, position, true, true);
     }
 
