@@ -16,7 +16,6 @@ using Zenretia.Nest.Configurations;
 using Zenretia.Nest.Messages;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Operations;
-using Zenretia.Nest.UI.Extensions;
 using Zenretia.UI;
 
 namespace Zenretia.Nest.ViewModels;
@@ -48,7 +47,7 @@ public partial class PartDockViewModel : DockingToolViewModel
     }
 
 
-    public PartDockViewModel(MainViewModel main) : base(main, LanguageSettings.Tools_Part)
+    public PartDockViewModel(MainViewModel main) : base(main, Resources.Strings.Part)
     {
         this.WhenAnyValue(x => x.Marker)
             .Buffer(2, 1) // Rx.NET
@@ -75,12 +74,12 @@ public partial class PartDockViewModel : DockingToolViewModel
 
     private void OnPartPropertyChanged(object? sender, NotifyChildPropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(MkPart.Angle) && e.PropertyName != nameof(MkPart.Clone))
+        if (e.PropertyName != nameof(MkPart.Angle) && e.PropertyName != nameof(MkPart.IsSelected))
         {
-            return; // Ignore property change events that are not "Angle" or "Clone"
+            return; // Ignore property change events that are not "Angle" or "IsSelected"
         }
 
-        if (e.Sender is not MkPart part)
+        if (e.Obj is not MkPart part)
         {
             return; // Ignore events where the sender is not an MkPart instance
         }
@@ -99,7 +98,7 @@ public partial class PartDockViewModel : DockingToolViewModel
         var allSameBuffer = true;
         foreach (var part in marker.Parts)
         {
-            if (part.IsSub)
+            if (!part.IsMaster)
                 continue;
 
             if (part.IsSelected)
@@ -139,25 +138,23 @@ public partial class PartDockViewModel : DockingToolViewModel
 
         var patternEditViewModel = Services.GetRequiredService<PatternEditViewModel>();
 
-        var parts = Marker.Parts.Concat(Marker.PacketParts)
-            .Where(x => x.IsNoPackIncluded)
+        var parts = Marker.Parts
+            .Where(x => x.IsEnabled)
             .ToList();
-        parts.ForEach(x => x.Piece.Placements.Add(x.Placement));
         var piece = parts
             .Select(x => x.Piece)
             .Distinct().ToList();
-        if (!patternEditViewModel.PreInit(piece, Marker.PieceShapes, Marker.IsNestResult))
+        if (!patternEditViewModel.ShowDialog(piece, Marker.SizeBundle, Marker.Material))
         {
             return;
         }
 
-        ApplicationContext.Current.SetBusy(LanguageSettings.Tips_Processing, true, DispatcherPriority.Render);
         Mouse.OverrideCursor = Cursors.Wait;
         await Task.Run(() =>
         {
             var marker = Marker;
-            var pieceGroups = patternEditViewModel.GetPieceGroups(null);
-            marker.ReplacePieces(pieceGroups.SelectMany(x => x).ToList());
+            var pieceGroups = patternEditViewModel.Pieces(marker.Material);
+            marker.UpdatePiece(pieceGroups.SelectMany(x => x).ToList());
         });
 
         UndoHistory? history = History;
@@ -166,9 +163,7 @@ public partial class PartDockViewModel : DockingToolViewModel
             history.Clear();
         }
 
-        CLI.Client.Invalidate(Main.MainWindow.PieceShapes);
-        ApplicationContext.Current.SetBusy(false, DispatcherPriority.Render);
-        Main.AddMessageAsync(null);
+        Workspace?.RefreshViews();
         Mouse.OverrideCursor = null;
     }
 
@@ -217,7 +212,7 @@ public partial class PartDockViewModel : DockingToolViewModel
         if (project is null)
             return;
 
-        project.SetPartsUsedQuantity();
+        project.InvalidateArrange();
     }
 
     [ReactiveCommand]
@@ -234,22 +229,18 @@ public partial class PartDockViewModel : DockingToolViewModel
             foreach (var part in parts)
             {
                 part.Quantity = quantity;
-                Marker.SetQuantity(part);
+                Marker.TrimOverflowPlaces(part.Master);
             }
         }
 
-        Marker.ComputeTotalArea();
-        Marker.ComputePartCount();
-        Marker.ComputePieceCount();
+        Marker.InvalidateCounter();
+        Marker.InvalidateMeasure();
 
         // Marker变更时重参与算
-        Workspace?.SetPartsUsedQuantity();
-
-        // 整图列表变更
-        Workspace?.ResultItems.View.Reseted();
+        Workspace?.InvalidateArrange();
 
         // 刷新CAD
-        Main.RequestRefresh();
+        Workspace?.RefreshViews();
     }
 
     private List<MkPart> GetCurrSetList()
@@ -259,13 +250,13 @@ public partial class PartDockViewModel : DockingToolViewModel
             return GetPartsNoPackets();
         }
 
-        return Marker!.Parts.SelectedParts.ToList();
+        return Marker!.Parts.Selection.ToList();
     }
 
     private List<MkPart> GetPartsNoPackets()
     {
         List<MkPart> parts = new();
-        var list = Marker!.Parts.SelectedParts.ToList();
+        var list = Marker!.Parts.Selection.ToList();
         if (list.Count == 0)
         {
             if (LastSelectPart != null)
@@ -278,12 +269,12 @@ public partial class PartDockViewModel : DockingToolViewModel
         foreach (var mainpart in list)
         {
             var plist = Marker!.Parts
-                .Where(w => w.IsNoPackIncluded)
-                .Where(w => w.PieceId == mainpart.MainPart.PieceId)
-                .Where(w => !ApplyAllSizes ? w == mainpart.MainPart : w.Name == mainpart.Name);
+                .Where(w => w.IsEnabled)
+                .Where(w => w.Master.Piece == mainpart.Master.Piece)
+                .Where(w => !ApplyAllSizes ? w == mainpart.Master : w.Name == mainpart.Name);
             foreach (var part in plist)
             {
-                if (part != mainpart.MainPart && Marker.PieceShapes[part.PieceKey].Count <= 0)
+                if (part != mainpart.Master && !part.IsMaster)
                 {
                     continue;
                 }
@@ -298,7 +289,7 @@ public partial class PartDockViewModel : DockingToolViewModel
     private List<MkPart> GetSamePieceParts()
     {
         List<MkPart> parts = new();
-        foreach (var item in Marker!.Parts.SelectedParts)
+        foreach (var item in Marker!.Parts.Selection)
         {
             foreach (var part in Marker.Parts)
             {
