@@ -56,17 +56,17 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
 
     [Reactive] public partial NewMarkerControlViewModel? NewMarker { get; set; }
 
-    public CStyleData? StyleData => SelectFile.Design?.Styles;
+    public CStyleData? StyleData => SelectFile.Design?.StyleData;
 
-    public List<List<CPiece>> Pieces(string material) => SelectFile.Design.GetPieceSets(material);
+    public List<List<CPiece>> Pieces(string material) => SelectFile.PatternEdit!.Pieces(material);
 
     public List<string> Materials
     {
         get
         {
-            var materials = LanguageSettings.Get(40).Split(Strings.NewLine, StringSplitOptions.RemoveEmptyEntries).ToList();
+            var materials = StringLookup.Get("", 40).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries).ToList();
 
-            var list = SelectFile.Design.PieceInfoList.Where((b) => b.IsShow == 1).Select(b => b.Material).Distinct().ToList();
+            var list = SelectFile.PatternEdit!.PieceInfos.Where((b) => !b.Sample.PieceData.Exclude).Select(b => b.Material).Distinct().ToList();
 
             materials.RemoveAll((b) => !list.Contains(b));
             materials.AddRange(list.Where((b) => !materials.Contains(b)));
@@ -96,7 +96,7 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
                     if (StyleData is null)
                         return;
 
-                    PatternEdit!.Init(this, StyleData);
+                    PatternEdit = SelectFile.PatternEdit;
                     break;
                 }
             case var _ when wizard.SelectedPageIndex == 3:
@@ -106,15 +106,15 @@ public partial class NewProjectViewModel : ReactiveObject, IContext, IWindowPlac
 
                     using (var cursor = new WaitCursor())
                     {
-                        var folder = ZenretiaSettings.Get(19);
-                        if (string.IsNullOrEmpty(folder)) folder = ZenretiaSettings.Get(21);
+                        var folder = StringLookup.Get("", 19);
+                        if (string.IsNullOrEmpty(folder)) folder = StringLookup.Get("", 21);
 
                         var piecesByMaterials = SelectFile.Design.Pieces;
 
                         if (NewMarker is null)
-                            NewMarker = new NewMarkerControlViewModel(piecesByMaterials, SelectFile.Design.Materials);
+                            NewMarker = new NewMarkerControlViewModel();
 
-                        NewMarker!.LoadMarkerBundles(folder, LanguageSettings.Get(33));
+                        NewMarker!.Update(SelectFile.MarkerName, [.. Materials]);
                     }
 
                     break;
