@@ -500,7 +500,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
     }
 
     [ReactiveCommand(CanExecute = nameof(_anyPartAvailable))]
-    public async void PlaceOne()
+    public async Task PlaceOne()
     {
         if (Project is null)
         {
@@ -526,7 +526,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
     }
 
     [ReactiveCommand(CanExecute = nameof(_anyPartAvailable))]
-    public async void PlaceParts()
+    public async Task PlaceParts()
     {
         if (Project is null)
         {
@@ -548,7 +548,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
     }
 
     [ReactiveCommand(CanExecute = nameof(_anyPartAvailable))]
-    public async void PlacePartsAll()
+    public async Task PlacePartsAll()
     {
         if (Project is null)
         {

@@ -128,7 +128,7 @@ public partial class PartDockViewModel : DockingToolViewModel
 
 
     [ReactiveCommand]
-    public async void EditPart()
+    public async Task EditPart()
     {
         if (Marker is null)
             return;
