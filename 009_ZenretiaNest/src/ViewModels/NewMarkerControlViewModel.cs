@@ -55,13 +55,13 @@ public partial class NewMarkerControlViewModel : ReactiveObject
   public NewMarkerControlViewModel()
   {
 
-    _sizeEdit = new SizeEditControlViewModel(DisplayUnit.Imperial, 0);
-    _widthSettingUnitList = [new SettingUnit(LanguageSettings.IN, SizeUnits.Inch), new SettingUnit(LanguageSettings.MM, SizeUnits.Millimeter)];
-    _widthUnit = DisplayUnit.Imperial;
-    _widthSettingUnit = _widthSettingUnitList.First(x => x.Unit == _widthUnit);
+    _sizeEdit = new SizeEditControlViewModel();
+    _widthSettingUnitList = [SettingUnit.inch_decimal, SettingUnit.mm];
+    _widthUnit = DisplayUnit.inch_decimal;
+    _widthSettingUnit = _widthSettingUnitList.First(x => (DisplayUnit)x == _widthUnit);
     _showContextMenu = Visibility.Hidden;
 
-    this.WhenAnyValue(x => x.WidthSettingUnit).Subscribe(x => WidthUnit = x.Unit);
+    this.WhenAnyValue(x => x.WidthSettingUnit).Subscribe(x => WidthUnit = (DisplayUnit)x);
 
     this.WhenAnyValue(x => x.SelectedMarker).Subscribe(x => SelectedMarkerChanged(x));
   }
@@ -151,14 +151,14 @@ public partial class NewMarkerControlViewModel : ReactiveObject
     var result = SelectedMarker is not null && SelectedMarker.Material.Length > 0;
     if (!result)
     {
-      MessageBox.Show(Texts.MsgInputMaterial, Texts.IntroductionTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+      MessageBox.Show(Resources.Strings.Material, Reflection.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Information);
     }
     return result;
   }
 
   private void Markers_PropertyChanged(object sender, NotifyChildPropertyChangedEventArgs e)
   {
-    if (e.PropertyName != nameof(MarkerInfo.ExistSize))
+    if (e.PropertyName != nameof(SizeBundleInfo.Total))
     {
       return;
     }
