@@ -207,6 +207,24 @@ public class CPiece : CEntity
     [Browsable(false)]
     public bool CanFold => PathOn(CLayerType.Mirror) is not null;
 
+    /// <summary>The piece is graded over more than one size of its design, so it splits into a piece a size.</summary>
+    [Browsable(false)]
+    public bool IsSplittable => OwnerDesign?.Grading.Sizes.Length > 1;
+
+    /// <summary>The piece at each other size of its design's grading: a clone, graded to that size and named by it.</summary>
+    public IEnumerable<CPiece> Split(bool graded, bool named)
+    {
+        var sizes = OwnerDesign?.Grading.Sizes ?? [];
+        for (var i = 0; i < sizes.Length; i++)
+        {
+            if (sizes[i] == PieceData.Size) continue;
+            var piece = Clone();
+            if (graded) piece.UpdateGrading(i);
+            if (named) piece.PieceData.Size = sizes[i];
+            yield return piece;
+        }
+    }
+
     [Browsable(false)]
     public bool Closed => OutlinePath?.IsClosed == true;
 

@@ -39,7 +39,6 @@ namespace Zenretia.Nest.ViewModels
         public void Cancel()
         {
             if (PatternEdit is null) return;
-            PatternEdit.PieceInfos.ToList().ForEach(data => PieceSplitter.MkLibrary.Remove(data.Sample));
             _DialogService.SetResult(this, false);
         }
 

@@ -27,9 +27,6 @@ namespace Zenretia.Nest.Views
         {
             if (DataContext is not NewMarkerControlViewModel vm) return;
             if (MarkersGrid.Columns.Count > 150) return;
-            if (vm.MarkerNames.Length == 0) return;
-
-            MarkersGrid.Columns.AddRange(vm.MarkerNames.Select((c, i) => CreateColumn(c, i, c == vm.RotationName)));
         }
 
         private static DataGridColumn CreateColumn(string markerName, int widthScale, bool isRotation)
