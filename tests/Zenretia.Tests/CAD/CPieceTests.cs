@@ -51,6 +51,24 @@ public class CPieceTests
         Assert.Equal(10, piece.SewLine!.GetBounds().MinX, 6);
     }
 
+    // A piece cut at M and graded over M and L splits into one clone at L, moved by its rules and named by
+    // that size; the piece itself stays where it is.
+    [Fact]
+    public void AGradedPieceSplitsIntoAGradedCloneForEachOtherSize()
+    {
+        var piece = Piece();
+        piece.PieceData.Size = "M";
+        piece.SetDesign(new CDesign { Grading = new CGrading { Sizes = ["M", "L"], Reference = "M" } });
+        foreach (var vertex in piece.OutlinePath!.Vertices().Where(v => v is not CNotch).ToList())
+            vertex.ToNotch(CNotchType.None).GRules = [new CGRule { Type = "M" }, new CGRule { Type = "L", Translate = (vertex.Position - new Vector2d(50, 50)) * 0.1 }];
+
+        var large = Assert.Single(piece.Split(true, true));
+
+        Assert.Equal("L", large.PieceData.Size);
+        Assert.Equal(-5.0, large.OutlinePath!.GetBounds().MinX, 6);
+        Assert.Equal(0.0, piece.OutlinePath.GetBounds().MinX, 6);
+    }
+
     // A knee width measured along the top edge grows by 5: the vertices from that edge back to the
     // C landmark move out together, and the rest of the outline keeps its place.
     [Fact]
