@@ -19,24 +19,8 @@ namespace Zenretia.Nest.ViewModels
         [ReactiveCommand]
         private void ShowSettings()
         {
-            var theme = new Zenretia.Configuration.SettingSelectionWithConverter
-            {
-                Key = nameof(Settings.Theme),
-                Label = Resources.Strings.Theme,
-                ShowLabel = true,
-                Items = Enum.GetValues<Zenretia.UI.UITheme>().Select(t => (object)new SettingChoice((int)t, t.ToString())).ToArray(),
-                Convert = (settings, key) => settings[key],
-                Update = (settings, key, value) => settings[key] = value,
-            };
-            var language = new Zenretia.Configuration.SettingSelectionWithConverter
-            {
-                Key = nameof(Settings.Language),
-                Label = Resources.Strings.Language,
-                ShowLabel = true,
-                Items = Enum.GetValues<Zenretia.UI.LanguageType>().Select(l => (object)new SettingChoice((int)l, l.ToString())).ToArray(),
-                Convert = (settings, key) => settings[key],
-                Update = (settings, key, value) => settings[key] = value,
-            };
+            var theme = Selection<Zenretia.UI.UITheme>(nameof(Settings.Theme), Resources.Strings.Theme);
+            var language = Selection<Zenretia.UI.LanguageType>(nameof(Settings.Language), Resources.Strings.Language);
             var page = new Zenretia.Configuration.SettingsPageViewModel(Settings.Default, Resources.Strings.Settings, theme, language);
             if (!new Zenretia.Configuration.UserSettingsViewModel([page]).ShowDialog(Resources.Strings.Settings))
             {
@@ -47,6 +31,17 @@ namespace Zenretia.Nest.ViewModels
             Zenretia.UI.UIThemeManager.CurrentTheme = (Zenretia.UI.UITheme)Settings.Default.Theme;
             Zenretia.UI.LanguageManager.CurrentLanguage = (Zenretia.UI.LanguageType)Settings.Default.Language;
         }
+
+        /// <summary>A setting of the settings window chosen among the values of an enum, stored as its number.</summary>
+        private static Zenretia.Configuration.SettingSelectionWithConverter Selection<T>(string key, string label) where T : struct, Enum => new()
+        {
+            Key = key,
+            Label = label,
+            ShowLabel = true,
+            Items = Enum.GetValues<T>().Select(v => (object)new SettingChoice(Convert.ToInt32(v), v.ToString())).ToArray(),
+            Convert = (settings, key) => settings[key],
+            Update = (settings, key, value) => settings[key] = value,
+        };
 
         /// <summary>A choice of the settings window: the setting's value and its name.</summary>
         private sealed record SettingChoice(int Value, string Name)

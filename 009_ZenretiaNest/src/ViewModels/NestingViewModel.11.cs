@@ -253,6 +253,8 @@ namespace Zenretia.Nest.ViewModels
 
             var q0 = new Vector2d(0, 0);
             var q1 = new Vector2d(1, 0);
+            var s0 = Solved(q0);
+            var s1 = Solved(q1);
             var degrees = rotation * 180.0 / Math.PI;
             var best = (Angle: baseAngle + degrees, Offset: new Vector2d(0, 0), Error: double.MaxValue);
             // a mirrored piece turns the other way round
@@ -261,8 +263,6 @@ namespace Zenretia.Nest.ViewModels
                 var m = part.GetPieceTransform(part.PlaceFlip, part.Buffer, angle);
                 var a0 = Vector2d.Transform(q0, m);
                 var a1 = Vector2d.Transform(q1, m);
-                var s0 = Solved(q0);
-                var s1 = Solved(q1);
                 var offset = new Vector2d(s0.X - a0.X, s0.Y - a0.Y);
                 var error = Math.Abs(a1.X + offset.X - s1.X) + Math.Abs(a1.Y + offset.Y - s1.Y);
                 if (error < best.Error)
