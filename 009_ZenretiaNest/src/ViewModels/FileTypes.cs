@@ -31,7 +31,7 @@ public class FileTypes
     private static readonly FileType _hpgl = new()
     {
         Name = Localization.HpglReverse格式,
-        Extensions = ["*.hpgl", "*.plt", "*.hp", "*.ah", "*.hgl"],
+        Extensions = [".hpgl", ".plt", ".hp", ".ah", ".hgl"],
         ContentTypes = [Hp],
         CanExport = true
     };

@@ -1,7 +1,9 @@
 using NetTopologySuite.Geometries;
+using SkiaSharp;
 using Zenretia.CAD.Models;
 using Zenretia.Geometrics;
 using Zenretia.Nest.Models;
+using Zenretia.Nest.Painting;
 using Zenretia.Numerics;
 
 namespace Zenretia.Nest.IO;
@@ -69,6 +71,18 @@ public partial class HpglExporter
 
             _builder.SelectPen(pen);
             Plot(GetGeometries(plotted), matrix);
+        }
+
+        // The part's label at its label point, scaled and flipped as the painter draws it.
+        if (new SKTextPathCache().TryGet(part.GetPlaceLabelText(_labelOptions), out SKPath labelPath))
+        {
+            Vector2d at = part.PlaceOutline.LabelPoint;
+            double scale = DataTables.GetFloat(12) / DataTables.GetFloat(3) * DataTables.GetFloat(0);
+            System.Numerics.Matrix3x2 labelMatrix = ToMatrix3x2(Matrix3x2d.CreateScale(scale, scale)
+                .Then(Matrix3x2d.CreateScale(DataTables.GetDouble(1), DataTables.GetDouble(2)))
+                .Then(Matrix3x2d.CreateTranslation(at.X, at.Y)));
+            _builder.SelectPen(LabelPen);
+            Plot(Utils.GeometryFactory.BuildGeometry(ExtractGeometries(labelPath, labelMatrix)), Matrix3x2d.Identity);
         }
     }
 

@@ -23,7 +23,7 @@ public partial class MkPart
     public MkPieceShape PieceID => Shape;
     public MkPieceShape RealRotated => Shape;
     public MkSurface Outline => Shape.Surface;
-    public MkSurface PlaceOutline => Shape.Surface.Transformed(MatrixPieceToPlace);
+    public MkSurface PlaceOutline => Shape.Surface.Transformed(MatrixPieceToPlace.Then(Matrix3x2d.CreateTranslation(PlaceOffset.X, PlaceOffset.Y)));
 
     /// <summary>Uid and buffer of the shape in the nesting cache (see <see cref="GetShapeKey()"/>).</summary>
     public long DocID => Shape.ID;

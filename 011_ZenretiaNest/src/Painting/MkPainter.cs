@@ -1271,9 +1271,6 @@ public partial class MkPainter
         {
             using var partRestore = new SKAutoCanvasRestore(canvas);
 
-            var placePosition = part.PlacePosition;
-            canvas.Translate(placePosition.ToSKPoint());
-
             var t2Ds = part.PlaceOutline.Path.Select(o => o.ToSKPoint()).ToArray();
             using var p2Path = new SKPathBuilder();
 
