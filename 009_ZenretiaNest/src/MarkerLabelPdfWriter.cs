@@ -158,7 +158,7 @@ internal class MarkerLabelPdfWriter
             cMain.SetMatrix(mtx);
 
             var show = App.Current.Services.GetRequiredService<WorkspaceSettings>();
-            painter.DrawBackground(cMain, marker.Width, marker.Margin);
+            painter.DrawMarkerDimension(cMain, marker.Width, marker.Margin);
             painter.DrawPlaces(cMain, marker);
             if (show.ShowSewLine)
                 painter.DrawPlaceSewLines(cMain, marker);

@@ -707,7 +707,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
 
         Marker.PlaceSelection.Clear();
 
-        var items = Marker.Parts.ToList();
+        var items = Marker.Places.ToList();
         var placements = new List<(MkPart Part, Point64 Point)>();
 
         foreach (var (part, point) in states)
@@ -716,7 +716,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
             var t = parts.FirstOrDefault();
             if (t is not null)
             {
-                items.Remove(t);
+                items.Add(t);
                 placements.Add((t, point));
             }
         }
