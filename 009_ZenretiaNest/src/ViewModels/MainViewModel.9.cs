@@ -85,6 +85,6 @@ public partial class MainViewModel : ReactiveObject, IDisposable
         var sizeBundle = SizeBundleInfo.Create(info.SizeBundle);
         var sizeGroups = info.SizeGroups.Select(g => g.ToArray()).ToArray();
         var width = info.Width ?? MkSettings.Default.MarkerWidth;
-        return Task.FromResult<MkMarker?>(MkProject.CreateNewMarker(info.Name, info.Material, null, width, pieces, sizeBundle, sizeGroups));
+        return Task.FromResult<MkMarker?>(MkProject.CreateNewMarker(info.Name, info.Material, creator.SelectFile.MarkerDir, width, pieces, sizeBundle, sizeGroups));
     }
 }

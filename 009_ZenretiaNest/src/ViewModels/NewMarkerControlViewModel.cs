@@ -37,7 +37,7 @@ public partial class NewMarkerControlViewModel : ReactiveObject
     "7XL",
     "8XL",
   ];
-  private readonly string _sampleSize = "N";
+  private readonly string _sampleSize = "M";
 
   private string _name = string.Empty;
 

@@ -128,7 +128,7 @@ public partial class MkMarker : ReactiveObject {
 		partsCol.AddRange(parts);
 		_parts = partsCol;
 		_placeSelection = new(this);
-		_parts.ForEach(p => p.Marker = this);
+		_parts.ForEach(p => { p.Marker = this; p.Label = p.Piece.Info.PieceName; });
 
 		places = ResolvePlacements(places);
 		foreach (var placement in places) {

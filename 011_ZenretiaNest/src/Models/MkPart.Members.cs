@@ -47,7 +47,7 @@ public partial class MkPart
     public bool Excluded => IsExcluded;
     public bool IsEnabled => !IsExcluded;
     public bool IsWhole => IsMaster;
-    public bool NeedsMirror => DefaultFlip && !Flip;
+    public bool NeedsMirror => Piece.Info.Flip && !Flip;
 
     /// <summary>A copy of the part: a copy of its master, or a side of its own.</summary>
     public bool IsCopy { get; set; }

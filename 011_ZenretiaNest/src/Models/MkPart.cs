@@ -806,6 +806,7 @@ public partial class MkPart : MkObject
     public MkPart(MkPart part, bool flip, double angle = 0, MkPart master = null) :
         this(Tools.NewID(), part.Marker, part.Size, angle, flip, part.Rotation, part.Buffer, part.Quantity, false, master, false)
     {
+        this.Label = part.Label;
         if (this.IsMaster)
         {
             this.shape = part.Shape;

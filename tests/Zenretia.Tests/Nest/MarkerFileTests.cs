@@ -1,9 +1,11 @@
 using System.IO.Compression;
 using Clipper2Lib;
+using SkiaSharp;
 using Zenretia.CAD.Models;
 using Zenretia.Nest.IO;
 using Zenretia.Nest.Models;
 using Zenretia.Nest.Operations;
+using Zenretia.Numerics;
 
 namespace Zenretia.Tests.Nest;
 
@@ -34,6 +36,42 @@ public class MarkerFileTests
         var place = Assert.Single(read.Places);
         Assert.Equal((yoke.Name, yoke.PlaceAngle, yoke.Location, yoke.ZenretiaPiece.Info.PieceName), (place.Name, place.PlaceAngle, place.Location, place.ZenretiaPiece.Info.PieceName));
         Assert.Equal(yoke.PlaceExactPath64, place.PlaceExactPath64);
+    }
+
+    // A new marker as the wizard makes it: FRONT and a pair SLEEVE (two a garment) in S, M and L, sample M, one
+    // garment of S and L and two of M. The sleeve gets as many mirrored units as front ones, and the marker,
+    // saved in its folder, reopens with the same units, places and labels.
+    [Fact]
+    public void ANewMarkerMirrorsItsPairPiecesAndReopensWithItsLabels()
+    {
+        static CPiece Piece(string name, string size, double width, bool flip = false, int quantity = 1) =>
+            new(new CPieceData { PieceName = name, Size = size, Flip = flip, Quantity = quantity },
+                [new CPath(CSegment.Create([new Vector2d(0, 0), new(width, 0), new(width, 30), new(0, 30), new(0, 0)]))
+                { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = CLayerType.Boundary } }]);
+        List<List<CPiece>> pieces =
+        [
+            [Piece("FRONT", "M", 40), Piece("FRONT", "S", 38), Piece("FRONT", "L", 42)],
+            [Piece("SLEEVE", "M", 20, true, 2), Piece("SLEEVE", "S", 19, true, 2), Piece("SLEEVE", "L", 21, true, 2)],
+        ];
+        var bundle = MkSizeBundle.Create(new[] { "S", "M", "L" }.ToDictionary(s => new MkSize(s, s == "M"), s => s == "M" ? new SizeBundleItem(2, 2, 0) : new SizeBundleItem(1, 1, 0)));
+        var folder = Directory.CreateTempSubdirectory().FullName;
+        var marker = MkProject.CreateNewMarker("SHELL", "cotton", folder, 1500, pieces, bundle, []);
+        marker.NfpWorker.Stop();
+        var units = marker.GetPlaceableUnits(marker.Parts, null).Where(p => p.IsFlipped).Take(2).ToList();
+        new UndoHistory(() => new UndoContext(marker), null).Execute(c => units.SelectMany((u, i) => new[]
+            { c.AddPlace(marker, u), c.SetPlaceAngleOffset(u, 0, new Point64(i * 500 * MkPart.ExactScale, 0)) }).ToList());
+
+        Assert.Equal((4, 8, 8), (marker.Parts.Count(p => p.Label == "FRONT"), marker.Parts.Count(p => p.Label == "SLEEVE" && !p.IsFlipped), marker.Parts.Count(p => p.Label == "SLEEVE" && p.IsFlipped)));
+        Assert.True(marker.Save(marker.FullPath));
+        MkMarker read;
+        using (var archive = ZipFile.OpenRead(Path.Combine(folder, "SHELL")))
+            read = MkMarker.FromArchive(archive);
+        Directory.Delete(folder, true);
+
+        static string Labelled(IEnumerable<MkPart> parts) =>
+            string.Join(";", parts.Select(p => $"{p.Size.Name}:{p.Label}:{p.IsFlipped}:{p.PlaceOffset}").Order());
+        Assert.Equal(Labelled(marker.Parts), Labelled(read.Parts));
+        Assert.Equal(Labelled(marker.Places), Labelled(read.Places));
     }
 
     [Fact]
