@@ -38,6 +38,12 @@ public partial class MarkerEditViewModel : ReactiveObject, IContext
 	public SettingUnit[] MaxLengthSettingUnitList { get; }
 	public SettingUnit[] MarginSettingUnitList { get; }
 
+	public MarkerEditViewModel(IDialogService dialogService)
+	{
+		_dialogService = dialogService;
+		WidthSettingUnitList = MaxLengthSettingUnitList = MarginSettingUnitList = Enum.GetValues<SettingUnit>();
+	}
+
 	public bool ShowDialog(MkMarker marker, string[] markerNames)
 	{
 		this.WidthSettingUnit = (SettingUnit)marker.WidthUnit;
