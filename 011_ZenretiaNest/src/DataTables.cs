@@ -1,7 +1,7 @@
 namespace Zenretia.Nest;
 
 /// <summary>
-/// The numbers the marker model reads by index (issue 7): the table itself is not in the repository, so each
+/// The numbers the marker model reads by index: the table itself is not in the repository, so each
 /// index holds the value its callers need.
 /// </summary>
 internal static class DataTables

@@ -1,5 +1,5 @@
 /// <summary>
-/// The numbers the icons read by index (issue 7): the table itself is not in the repository, so each index holds
+/// The numbers the icons read by index: the table itself is not in the repository, so each index holds
 /// the value its callers need. GetFlag and GetSize are the same reads under their other names.
 /// </summary>
 internal static class EmbeddedArrayLoader

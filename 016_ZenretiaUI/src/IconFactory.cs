@@ -3,7 +3,7 @@ using System.Windows.Markup;
 using System.Windows.Media;
 
 /// <summary>
-/// Builds the icons of <see cref="Zenretia.UI.PathIcons"/> (issue 7) from what the code hands in: path markup or the
+/// Builds the icons of <see cref="Zenretia.UI.PathIcons"/> from what the code hands in: path markup or the
 /// markup of a DrawingImage. A path that is hidden, undecoded, or names an image file the repository does not hold
 /// gives a blank icon of the asked size.
 /// </summary>

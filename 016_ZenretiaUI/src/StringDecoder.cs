@@ -1,5 +1,5 @@
 /// <summary>
-/// Hidden strings stay hidden (issue 7): the decoder hands back what it was given.
+/// Hidden strings stay hidden: the decoder hands back what it was given.
 /// </summary>
 internal static class StringDecoder
 {

@@ -3,7 +3,7 @@ using System.Globalization;
 namespace Zenretia.UI.Properties;
 
 /// <summary>
-/// Proxies (issue 7) that stand for one call each, as the hidden resource getters of <see cref="ZenretiaResources"/>
+/// Proxies that stand for one call each, as the hidden resource getters of <see cref="ZenretiaResources"/>
 /// use them: the resource manager, and a lookup in it.
 /// </summary>
 internal static class EmptyHolder164

@@ -1,7 +1,7 @@
 namespace Zenretia.Nesting;
 
 /// <summary>
-/// The numbers the nesting engine reads by index (issue 7): the table itself is not in the repository, so
+/// The numbers the nesting engine reads by index: the table itself is not in the repository, so
 /// each index holds the value its callers need.
 /// </summary>
 internal static class ResourceLoader
