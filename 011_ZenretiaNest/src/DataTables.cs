@@ -43,7 +43,7 @@ internal static class DataTables
         9 => 2.0f,      // dash gap (px); small label factor
         10 => 1.5f,     // selection stroke width (px)
         11 => 2.5f,     // half size of a drill hole cross (mm)
-        12 => 10.0f,    // label text height (mm)
+        12 => 0.625f,   // label scale: text paths are made 16 high, a label stands 10 mm
         19 => -1.0f,    // y flip of annotation text
         _ => throw new ArgumentOutOfRangeException(nameof(index)),
     };

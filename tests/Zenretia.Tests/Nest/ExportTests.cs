@@ -75,20 +75,20 @@ public class ExportTests
         Assert.All(moves.Zip(moves.Skip(1)), p => Assert.True(p.First.Point[0] == p.Second.Point[0] || p.First.Point[1] == p.Second.Point[1]));
     }
 
-    // Two 200 by 100 pieces placed side by side: the label pen plots each part's label inside that part's outline.
+    // Two 40 by 30 pieces placed side by side: the label pen plots each part's label inside that part's outline.
     [Fact]
     public void AnHpglPlotsEachPlacedPartsLabelInsideItsOutline()
     {
-        var outline = new CPath(CSegment.Create([new Vector2d(0, 0), new(200, 0), new(200, 100), new(0, 100), new(0, 0)]))
+        var outline = new CPath(CSegment.Create([new Vector2d(0, 0), new(40, 0), new(40, 30), new(0, 30), new(0, 0)]))
         { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = CLayerType.Boundary } };
         var piece = new CPiece(new CPieceData { PieceName = "back" }, [outline]);
         var size = new MkSize("M", true);
         var marker = Markers.Create(3000, 5000, Markers.Bundle((size, 2)), new MkPart(size, MkPieceShape.From(piece), piece, 0, 2));
         var units = marker.GetPlaceableUnits(marker.Parts, null).Take(2).ToList();
         new UndoHistory(() => new UndoContext(marker), null).Execute(c => units.SelectMany((u, i) => new[]
-            { c.AddPlace(marker, u), c.SetPlaceAngleOffset(u, 0, new Point64(i * 2500 * MkPart.ExactScale, 0)) }).ToList());
+            { c.AddPlace(marker, u), c.SetPlaceAngleOffset(u, 0, new Point64(i * 500 * MkPart.ExactScale, 0)) }).ToList());
 
-        var exporter = new HpglExporter(new MkLabelOptions { ShowQuantity = false, ShowPlace = false }) { LabelPen = 7 };
+        var exporter = new HpglExporter(new MkLabelOptions()) { LabelPen = 7 };
         var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.plt");
         exporter.Save(path, marker);
         var commands = File.ReadAllText(path).Split(';', StringSplitOptions.RemoveEmptyEntries);
@@ -100,8 +100,8 @@ public class ExportTests
             .Select(start => commands.Skip(start + 1).TakeWhile(c => !c.StartsWith("SP"))
                 .Select(c => c[2..].Split(',').Select(v => int.Parse(v) / 40.0).ToArray()).Select(p => (X: p[0] - outlineLeft / 40.0, Y: p[1])).ToList()).ToList();
         Assert.All(labels, l => Assert.NotEmpty(l));
-        Assert.All(labels[0], p => Assert.True(p.X is > 0 and < 2000 && p.Y is > 0 and < 1000, $"{p}"));
-        Assert.All(labels[1], p => Assert.True(p.X is > 2500 and < 4500 && p.Y is > 0 and < 1000, $"{p}"));
+        Assert.All(labels[0], p => Assert.True(p.X is > 0 and < 400 && p.Y is > 0 and < 300, $"{p}"));
+        Assert.All(labels[1], p => Assert.True(p.X is > 500 and < 900 && p.Y is > 0 and < 300, $"{p}"));
     }
 
     // A dashed sew line 240 round, 10 on and 30 off: six dashes, the pen up between them, also where a
