@@ -583,7 +583,7 @@ public partial class CDesign : CObject
             var paths = new List<CEntity>();
             foreach (var entity in block.Entities)
             {
-                if (entity.Points.Count < 2 || LayerTypeOf(entity.Layer) is not CLayerType type)
+                if (entity.Type is not ("POLYLINE" or "LWPOLYLINE" or "LINE") || entity.Points.Count < 2 || LayerTypeOf(entity.Layer) is not CLayerType type)
                     continue;
                 var points = entity.Points.Select(p => new Vector2d(p.X, p.Y)).ToList();
                 if (entity.Closed && points[0] != points[^1])

@@ -1,6 +1,8 @@
+using System.Text;
 using SkiaSharp;
 using Zenretia.CAD.Histories;
 using Zenretia.CAD.Models;
+using Zenretia.Dxf;
 using Zenretia.Numerics;
 
 namespace Zenretia.Tests.CAD;
@@ -10,6 +12,32 @@ public class CDesignTests
     static CPath Square(double size, CLayerType type) =>
         new(CSegment.Create([new Vector2d(0, 0), new(size, 0), new(size, size), new(0, size), new(0, 0)]))
         { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = type } };
+
+    // A design file of one block holding the given entities, opened as the program opens it.
+    static CDesign LoadBlock(params (int Code, object Value)[] entities)
+    {
+        var sb = new StringBuilder();
+        foreach (var (code, value) in (ReadOnlySpan<(int, object)>)[(0, "SECTION"), (2, "BLOCKS"), (0, "BLOCK"), (8, "0"), (2, "PIECE"), .. entities, (0, "ENDBLK"), (0, "ENDSEC"), (0, "EOF")])
+            sb.Append(code).Append('\n').Append(FormattableString.Invariant($"{value}")).Append('\n');
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.dxf");
+        File.WriteAllText(path, sb.ToString());
+        return CDesign.Load(path)!;
+    }
+
+    static (int, object)[] Outline(double width, double height) => [
+        (0, "POLYLINE"), (8, DxfAstmLayers.Boundary), (66, 1), (70, 1),
+        (0, "VERTEX"), (10, 0.0), (20, 0.0), (0, "VERTEX"), (10, width), (20, 0.0),
+        (0, "VERTEX"), (10, width), (20, height), (0, "VERTEX"), (10, 0.0), (20, height), (0, "SEQEND")];
+
+    // A text on the boundary layer, with an alignment point as its second point, is no outline.
+    [Fact]
+    public void ADesignFileTakesNoTextForAnOutline()
+    {
+        var piece = Assert.Single(LoadBlock([.. Outline(300, 530),
+            (0, "TEXT"), (8, DxfAstmLayers.Boundary), (10, 20.0), (20, 20.0), (11, 280.0), (21, 20.0), (40, 5.0), (72, 5), (1, "Piece Name: BACK")]).Pieces);
+
+        Assert.Equal(159000, Assert.Single(piece.Entities.OfType<CPath>(), p => p.GetLayerType() == CLayerType.Boundary).Area);
+    }
 
     // A piece imported with its outline twice keeps the later one; a boundary of another shape
     // stays, as an internal line.
