@@ -562,7 +562,8 @@ public partial class CDesign : CObject
 
     /// <summary>
     /// Opens a design file: a DXF of AAMA/ASTM layers, each block one piece of one size. Its boundary,
-    /// sew, grain, internal and cut-out lines become the paths of the piece; null when it is no DXF.
+    /// sew, grain, internal and cut-out lines become the paths of the piece, its notch lines notches of its
+    /// boundary and its drill points drills; null when it is no DXF.
     /// </summary>
     public static CDesign? Load(string path)
     {
@@ -583,15 +584,26 @@ public partial class CDesign : CObject
             var paths = new List<CEntity>();
             foreach (var entity in block.Entities)
             {
-                if (entity.Type is not ("POLYLINE" or "LWPOLYLINE" or "LINE") || entity.Points.Count < 2 || LayerTypeOf(entity.Layer) is not CLayerType type)
-                    continue;
                 var points = entity.Points.Select(p => new Vector2d(p.X, p.Y)).ToList();
+                // A drill point gives no size: a drill of unit diameter marks it.
+                if (entity.Layer == Zenretia.Dxf.DxfAstmLayers.Drill && points.Count > 0)
+                    paths.Add(new CDrill(points[0], 1));
+                if (entity.Type is not ("POLYLINE" or "LWPOLYLINE" or "LINE") || points.Count < 2 || LayerTypeOf(entity.Layer) is not CLayerType type)
+                    continue;
                 if (entity.Closed && points[0] != points[^1])
                     points.Add(points[0]);
                 paths.Add(new CPath(CSegment.Create(points, entity.Closed))
                 {
                     Layer = new CLayer(SkiaSharp.SKColors.Black, SkiaSharp.SKColors.White) { Type = type, LayerName = entity.Layer },
                 });
+            }
+            // A notch is a line from the boundary into the piece: its start becomes a notch of the boundary.
+            var outline = paths.OfType<CPath>().FirstOrDefault(p => p.GetLayerType() == CLayerType.Boundary);
+            foreach (var entity in block.Entities.Where(e => e.Layer == Zenretia.Dxf.DxfAstmLayers.Notch && e.Points.Count == 2))
+            {
+                Vector2d start = new(entity.Points[0].X, entity.Points[0].Y), end = new(entity.Points[1].X, entity.Points[1].Y);
+                if (outline?.Segments[0].Insert(start)?.ToNotch(CNotchType.I) is CNotch notch)
+                    (notch.Direction, notch.Angle, notch.Depth) = (CNotchDirection.Custom, (end - start).Angle().ToDegree(), (end - start).Length);
             }
             design.Pieces.Add(new CPiece(new CPieceData(block) { Size = block.Size }, paths));
         }

@@ -56,10 +56,10 @@ public class CDrill : CSymbol
         {
             Entities.Clear();
 
-            var innerCurcle = new CCircle { Radius = Diameter * IntConstants.DoubleConstant(6) };
+            var innerCurcle = new CCircle { Center = default, Radius = Diameter * IntConstants.DoubleConstant(6) };
             var line1 = new CLine(new Vector2d(-Diameter, default), new Vector2d(Diameter, default));
             var line2 = new CLine(new Vector2d(default, -Diameter), new Vector2d(default, Diameter));
-            var outerCrcle = new CCircle { Radius = Diameter * IntConstants.DoubleConstant(67) };
+            var outerCrcle = new CCircle { Center = default, Radius = Diameter * IntConstants.DoubleConstant(67) };
 
             Entities.Add(innerCurcle);
             Entities.Add(line1);

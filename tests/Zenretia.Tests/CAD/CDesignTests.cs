@@ -3,6 +3,7 @@ using SkiaSharp;
 using Zenretia.CAD.Histories;
 using Zenretia.CAD.Models;
 using Zenretia.Dxf;
+using Zenretia.Nest.Models;
 using Zenretia.Numerics;
 
 namespace Zenretia.Tests.CAD;
@@ -21,13 +22,33 @@ public class CDesignTests
             sb.Append(code).Append('\n').Append(FormattableString.Invariant($"{value}")).Append('\n');
         var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.dxf");
         File.WriteAllText(path, sb.ToString());
-        return CDesign.Load(path)!;
+        var design = CDesign.Load(path)!;
+        File.Delete(path);
+        return design;
     }
 
     static (int, object)[] Outline(double width, double height) => [
         (0, "POLYLINE"), (8, DxfAstmLayers.Boundary), (66, 1), (70, 1),
         (0, "VERTEX"), (10, 0.0), (20, 0.0), (0, "VERTEX"), (10, width), (20, 0.0),
         (0, "VERTEX"), (10, width), (20, height), (0, "VERTEX"), (10, 0.0), (20, height), (0, "SEQEND")];
+
+    // The notch lines of a piece become notches of its outline, where they start and as they point
+    // into the piece, and its drill point a drill; both reach the marker part (its shape centred
+    // and ten times the piece).
+    [Fact]
+    public void ADesignFileKeepsItsNotchesAndDrillHolesUpToTheMarkerPart()
+    {
+        var piece = Assert.Single(LoadBlock([.. Outline(100, 150),
+            (0, "LINE"), (8, DxfAstmLayers.Notch), (10, 50.0), (20, 0.0), (11, 50.0), (21, 6.0),
+            (0, "LINE"), (8, DxfAstmLayers.Notch), (10, 0.0), (20, 75.0), (11, 6.0), (21, 75.0),
+            (0, "POINT"), (8, DxfAstmLayers.Drill), (10, 30.0), (20, 100.0)]).Pieces);
+
+        Assert.Equal([(new Vector2d(50, 0), 90.0), (new Vector2d(0, 75), 0.0)], piece.OutlinePath!.Notches.Select(n => (n.Position, n.Angle)));
+        Assert.Equal(15000, piece.OutlinePath.Area);
+        var shape = MkPieceShape.From(piece);
+        Assert.Equal([(new Vector2d(0, -750), new Vector2d(0, 60)), (new Vector2d(-500, 0), new Vector2d(60, 0))], shape.Notches.Select(n => (n.Position, n.Direction)));
+        Assert.Equal(new Vector2d(-200, 250), Assert.Single(shape.DrillHoles).Position);
+    }
 
     // A text on the boundary layer, with an alignment point as its second point, is no outline.
     [Fact]
