@@ -20,8 +20,9 @@ public static class PixelBitmap
         var bitmap = new SKBitmap(width, height, SKColorType.Bgra8888, SKAlphaType.Premul);
         using var canvas = new SKCanvas(bitmap);
         canvas.Clear(SKColors.Transparent);
-        canvas.Scale((float)scale);
-        canvas.Translate(-(float)bounds.MinX, -(float)bounds.MinY);
+        // The pattern's y axis points up: flipped, as the marker drawing does, its top is the bitmap's first row.
+        canvas.Scale((float)scale, -(float)scale);
+        canvas.Translate(-(float)bounds.MinX, -(float)bounds.MaxY);
         canvas.DrawPath(path.SKPath, CPaints.ThumbnailPaint);
         return bitmap;
     }
