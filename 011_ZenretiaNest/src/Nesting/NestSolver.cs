@@ -46,6 +46,7 @@ public class NestSolver(NestCache cache, MkMarker marker, IReadOnlyCollection<Mk
             individual.Fitness = layout.Fitness;
             if (best is null || layout.Fitness > best.Value.Fitness) best = layout;
             profile.Iteration = ga.CurrentGeneration;
+            if (best.Value.Fitness >= Options.MaxEfficiency) break;
         }
 
         best ??= Lay(fixedPlaces, todo, bin);

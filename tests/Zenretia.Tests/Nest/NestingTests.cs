@@ -35,4 +35,23 @@ public class NestingTests
             for (int j = i + 1; j < paths.Count; j++)
                 Assert.Equal(0, Clipper.Intersect([paths[i]], [paths[j]], FillRule.NonZero).Sum(p => Math.Abs(Clipper.Area(p))));
     }
+
+    [Fact]
+    public void TheBuiltInEngineStopsAtItsTargetEfficiencyWithEveryPartPlaced()
+    {
+        var s = new MkSize("S", true);
+        var m = new MkSize("M", false);
+        var marker = Markers.Create(300, 1500, Markers.Bundle((s, 1), (m, 2)),
+            Markers.Part(s, new MkPieceShape(200, 120), "front", 1, PieceRotation.Fourway),
+            Markers.Part(m, new MkPieceShape(150, 90), "sleeve", 2),
+            Markers.Part(m, Markers.LShape(180, 160, 60), "yoke", 1, PieceRotation.Fourway));
+        var options = new NestOptions { PopulationSize = 6, MaxIteration = 30, TournamentSize = 2, MaxStagnantGenerations = 0, MutationRate = 0.2, EliteRatio = 0.34, MaxEfficiency = 0.1 };
+
+        var profile = new NestSolver(marker.NestCache, marker, [.. marker.Parts], [.. marker.Parts], options, false).Run(CancellationToken.None);
+
+        Assert.Equal(0, profile.Iteration);
+        Assert.Empty(profile.PartsFailed);
+        Assert.Equal(7, profile.PlacesSuccess.Count);
+        Assert.InRange(profile.Measure.Efficiency, 0.1, 1);
+    }
 }
