@@ -11,19 +11,19 @@ public static class SwarmRegionKinds {
 
 public struct SwarmPlacedHint {
   [System.Text.Json.Serialization.JsonPropertyName("ver")]
-  public int Ver;
+  public int Ver { get; set; }
   [System.Text.Json.Serialization.JsonPropertyName("item_id")]
-  public long ItemId;
+  public long ItemId { get; set; }
   [System.Text.Json.Serialization.JsonPropertyName("is_freeze")]
-  public int IsFreeze;
+  public int IsFreeze { get; set; }
   [System.Text.Json.Serialization.JsonPropertyName("tr_x")]
-  public float TrX;
+  public float TrX { get; set; }
   [System.Text.Json.Serialization.JsonPropertyName("tr_y")]
-  public float TrY;
+  public float TrY { get; set; }
   [System.Text.Json.Serialization.JsonPropertyName("rot_angle_in_rad")]
-  public float RotAngleInRad;
+  public float RotAngleInRad { get; set; }
   [System.Text.Json.Serialization.JsonPropertyName("stripe_interval_y")]
-  public float StripeIntervalY;
+  public float StripeIntervalY { get; set; }
   [System.Text.Json.Serialization.JsonPropertyName("stripe_interval_x")]
-  public float StripeIntervalX;
+  public float StripeIntervalX { get; set; }
 }
