@@ -178,7 +178,7 @@ namespace Zenretia.Nest.ViewModels
             swarmSolverId = id;
             try
             {
-                var (initialized, _) = await Task.Run(() => swarmProvider.Init(id, json), CancellationToken.None);
+                var (initialized, _) = await Task.Run(() => swarmProvider.Init(id, json, UseHints: true), CancellationToken.None);
                 IsSwarmInitializing = false;
                 if (!initialized)
                 {
