@@ -1,7 +1,8 @@
 // Stand-in for the Swarm engine's native solver library (sparrow), which 013's SwarmProxy loads and binds.
 // It is not the real solver: it exports the functions SwarmProxy binds, reads the input that the Swarm
-// solvers send (the SwarmInput JSON, or SwarmInputV2 with it under "instance"), and places every item by
-// plain column packing of bounding boxes inside the strip (fixed height "strip_height", growing width).
+// solvers send (the SwarmInput JSON, or SwarmInputV2 with it under "instance"), keeps each item that a hint
+// freezes where the hint puts it, and places the others by plain packing of bounding boxes around them inside
+// the strip (fixed height "strip_height", growing width); hints that do not freeze are not used.
 // It reports the solution as the JSON that 013's parsers read (Parsers/Structs: Solution, SolutionResult,
 // CollisionStatus) through the solution callback, with the density and strip width the callback carries.
 // Built from source by SwarmSolver.targets; the program finds it beside itself (SwarmNestingSolverBase).
@@ -60,6 +61,8 @@ struct Item {
     std::vector<Pt> outline;           // every outer point
     double area;
     double rot = 0, w = 0, h = 0, minx = 0, miny = 0;  // the chosen orientation and its box
+    bool frozen = false;
+    double tx = 0, ty = 0;  // the translation of a frozen item
 };
 
 struct Placement { long long id; double rot, tx, ty, x, y, w, h; };
@@ -299,22 +302,35 @@ Solver* create(const char* json, const CSparrowConfig* config) {
     return solver;
 }
 
-// Columns across the strip, widest items first; each item keeps the separation to its neighbours.
+// The frozen items where they are, then the others, widest first, each at the leftmost right side of a placed
+// box (or the strip's start) where it fits: as low there as the placed boxes, kept at the separation, let it.
 void place(Solver* s) {
     if (!s->placed.empty() || s->items.empty()) return;
     std::vector<size_t> order(s->items.size());
     for (size_t i = 0; i < order.size(); ++i) order[i] = i;
-    std::stable_sort(order.begin(), order.end(), [s](size_t a, size_t b) { return s->items[a].w > s->items[b].w; });
-    double x = 0, y = 0, column = 0, area = 0;
+    std::stable_sort(order.begin(), order.end(), [s](size_t a, size_t b) {
+        return s->items[a].frozen != s->items[b].frozen ? s->items[a].frozen : s->items[a].w > s->items[b].w; });
+    double area = 0, d = s->separation - 1e-9;
     for (size_t i : order) {
         const Item& it = s->items[i];
-        if (y > 0 && y + it.h > s->strip_height + 1e-9) { x += column + s->separation; y = 0; column = 0; }
+        double x = it.tx + it.minx, y = it.ty + it.miny;
+        std::vector<double> xs{0};
+        for (auto& p : s->placed) xs.push_back(p.x + p.w + s->separation);
+        std::sort(xs.begin(), xs.end());
+        auto meets = [&](double cx, double cy) -> const Placement* {
+            for (auto& p : s->placed)
+                if (cx < p.x + p.w + d && p.x < cx + it.w + d && cy < p.y + p.h + d && p.y < cy + it.h + d) return &p;
+            return nullptr;
+        };
+        for (size_t k = 0; !it.frozen && k < xs.size(); ++k) {
+            double cy = 0;
+            for (const Placement* p; cy + it.h <= s->strip_height + 1e-9 && (p = meets(xs[k], cy));) cy = p->y + p->h + s->separation;
+            if (cy + it.h <= s->strip_height + 1e-9) { x = xs[k]; y = cy; break; }
+        }
         s->placed.push_back({it.id, it.rot, x - it.minx, y - it.miny, x, y, it.w, it.h});
-        y += it.h + s->separation;
-        column = std::max(column, it.w);
+        s->strip_width = std::max(s->strip_width, x + it.w);
         area += it.area;
     }
-    s->strip_width = x + column;
     s->density = s->strip_width > 0 ? area / (s->strip_width * s->strip_height) : 0;
     std::ostringstream m;
     m << "placed " << s->placed.size() << " items, strip width " << s->strip_width;
@@ -437,9 +453,19 @@ SPARROW_API CCollisionStatus* sparrow_get_collision_status(Solver* s, size_t* co
 
 SPARROW_API void sparrow_free_collision_status(CCollisionStatus* statuses, size_t) { free(statuses); }
 
-// Hints are accepted and not used: every item is placed by the column packing.
-SPARROW_API Solver* sparrow_init_from_json(const char* json, CSparrowConfig* config, const CPlacedHint*, int) {
-    return create(json, config);
+// A hint that freezes an item turns and moves it as the solution would; the other hints are not used.
+SPARROW_API Solver* sparrow_init_from_json(const char* json, CSparrowConfig* config, const CPlacedHint* hints, int hint_count) {
+    Solver* s = create(json, config);
+    for (int k = 0; s && k < hint_count; ++k)
+        for (auto& it : s->items) {
+            if (!hints[k].IsFreeze || it.id != hints[k].ItemId || it.frozen) continue;
+            double maxx, maxy;
+            it.frozen = true; it.rot = hints[k].RotAngleInRad; it.tx = hints[k].TrX; it.ty = hints[k].TrY;
+            turned_box(it, it.rot, it.minx, it.miny, maxx, maxy);
+            it.w = maxx - it.minx; it.h = maxy - it.miny;
+            break;
+        }
+    return s;
 }
 
 SPARROW_API Solver* sparrow_init(const char* path, CSparrowConfig* config, const CPlacedHint* hints, int hint_count) {
