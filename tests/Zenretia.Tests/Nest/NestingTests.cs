@@ -9,15 +9,21 @@ namespace Zenretia.Tests.Nest;
 
 public class NestingTests
 {
-    [Fact]
-    public void TheBuiltInEngineNestsEveryPartInsideTheMarkerWithoutOverlaps()
+    /// <summary>A front for one S garment, two sleeves and a yoke each for two M garments: seven parts on a 300 by 1500 marker.</summary>
+    static MkMarker SevenParts()
     {
         var s = new MkSize("S", true);
         var m = new MkSize("M", false);
-        var marker = Markers.Create(300, 1500, Markers.Bundle((s, 1), (m, 2)),
+        return Markers.Create(300, 1500, Markers.Bundle((s, 1), (m, 2)),
             Markers.Part(s, new MkPieceShape(200, 120), "front", 1, PieceRotation.Fourway),
             Markers.Part(m, new MkPieceShape(150, 90), "sleeve", 2),
             Markers.Part(m, Markers.LShape(180, 160, 60), "yoke", 1, PieceRotation.Fourway));
+    }
+
+    [Fact]
+    public void TheBuiltInEngineNestsEveryPartInsideTheMarkerWithoutOverlaps()
+    {
+        var marker = SevenParts();
         var options = new NestOptions { PopulationSize = 6, MaxIteration = 3, TournamentSize = 2, MaxStagnantGenerations = 3, MutationRate = 0.2, EliteRatio = 0.34 };
 
         var profile = new NestSolver(marker.NestCache, marker, [.. marker.Parts], [.. marker.Parts], options, false).Run(CancellationToken.None);
@@ -39,12 +45,7 @@ public class NestingTests
     [Fact]
     public void TheBuiltInEngineStopsAtItsTargetEfficiencyWithEveryPartPlaced()
     {
-        var s = new MkSize("S", true);
-        var m = new MkSize("M", false);
-        var marker = Markers.Create(300, 1500, Markers.Bundle((s, 1), (m, 2)),
-            Markers.Part(s, new MkPieceShape(200, 120), "front", 1, PieceRotation.Fourway),
-            Markers.Part(m, new MkPieceShape(150, 90), "sleeve", 2),
-            Markers.Part(m, Markers.LShape(180, 160, 60), "yoke", 1, PieceRotation.Fourway));
+        var marker = SevenParts();
         var options = new NestOptions { PopulationSize = 6, MaxIteration = 30, TournamentSize = 2, MaxStagnantGenerations = 0, MutationRate = 0.2, EliteRatio = 0.34, MaxEfficiency = 0.1 };
 
         var profile = new NestSolver(marker.NestCache, marker, [.. marker.Parts], [.. marker.Parts], options, false).Run(CancellationToken.None);
