@@ -25,8 +25,9 @@ public partial class MkMarker
     /// <summary>The measure of the places, or null once a change has made it stale.</summary>
     public MkMeasure? FillStat { get => _nesting; set => _nesting = value; }
 
-    /// <summary>The marker's strip in the units of the parts' exact paths.</summary>
-    public Rect64 Bounds64 => new(0, 0, (long)Math.Round(MaxLength * MkPart.ExactScale), (long)Math.Round(Width * MkPart.ExactScale));
+    /// <summary>The sheet that places may take, in the units of the parts' exact paths: the marker's strip less the margin at its start and both edges.</summary>
+    public Rect64 Bounds64 => new((long)Math.Round(Margin * MkPart.ExactScale), (long)Math.Round(Margin * MkPart.ExactScale),
+        (long)Math.Round(MaxLength * MkPart.ExactScale), (long)Math.Round((Width - Margin) * MkPart.ExactScale));
 
     public BoundsD Perimeter() => GetBounds();
 

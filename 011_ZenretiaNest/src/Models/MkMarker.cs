@@ -676,6 +676,7 @@ public partial class MkMarker : ReactiveObject {
 	}
 
 	public void Unplace(MkPart part, bool resetPlaceFlip = true) {
+		part.InvalidateParts();
 		part.IsPlaced = false;
 		part.PlaceMirror = false;
 		if (resetPlaceFlip) part.IsPlaceFlipped = false;

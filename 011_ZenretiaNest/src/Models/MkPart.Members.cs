@@ -162,7 +162,11 @@ public partial class MkPart
     public void InvalidateShape() => InvalidateGeometry();
 
     public void InvalidatePreview() => InvalidatePlacement();
-    public void InvalidateParts() => InvalidateOverlap();
+    public void InvalidateParts()
+    {
+        InvalidateOverlap();
+        InvalidateOverlappingParts(null);
+    }
     public void InvalidateShifts() => InvalidateOutOfMarker();
 
     public void InvalidateNfp() => InvalidatePlacement();

@@ -57,4 +57,50 @@ public class UndoTests
         Assert.Equal(0, place.PlaceBounds.Left, 0.1);
         Assert.Equal(0, place.PlaceBounds.Top, 0.1);
     }
+
+    /// <summary>A front and a back on a 1500 mm wide marker with a 5 mm margin, dropped as the layout drops a part.</summary>
+    static (MkMarker Marker, MkPart Front, MkPart Back, UndoHistory History) FrontAndBack()
+    {
+        var size = new MkSize("M", true);
+        var marker = Markers.Create(1500, 3000, Markers.Bundle((size, 1)),
+            Markers.Part(size, new MkPieceShape(400, 300), "front"), Markers.Part(size, new MkPieceShape(300, 250), "back"));
+        marker.Margin = 5;
+        return (marker, marker.Parts[0], marker.Parts[1], new UndoHistory(() => new UndoContext(marker), null));
+    }
+
+    static void Drop(UndoHistory history, MkMarker marker, MkPart part, double x, double y, bool magnetic)
+    {
+        var unit = marker.GetPlaceableUnits([part], [.. marker.Places], 1, false).Single();
+        unit.PlaceOffset = new Vector2d(x, y);
+        unit.PlaceAngle = unit.DefaultAngle;
+        Assert.True(history.Execute(c => c.AddPlace(marker, unit, magnetic)));
+    }
+
+    [Fact]
+    public void ADropOntoAPlaceMarksBothOverlappedAndItsUndoNeither()
+    {
+        var (marker, front, back, history) = FrontAndBack();
+        Drop(history, marker, front, 100, 100, false);
+        Assert.False(front.Overlapping);
+
+        Drop(history, marker, back, 300, 200, false);
+        Assert.True(front.Overlapping);
+        Assert.True(back.Overlapping);
+
+        history.Undo();
+        Assert.False(front.Overlapping);
+        history.Redo();
+        Assert.True(front.Overlapping);
+        Assert.True(back.Overlapping);
+    }
+
+    [Fact]
+    public void AMagneticDropAcrossTheWidthEndsInsideTheMargin()
+    {
+        var (marker, _, back, history) = FrontAndBack();
+        Drop(history, marker, back, 1500, 1300, true);
+
+        Assert.InRange(back.PlaceBounds.Bottom, 1300, 1495.01);
+        Assert.False(back.OutOfBounds);
+    }
 }
