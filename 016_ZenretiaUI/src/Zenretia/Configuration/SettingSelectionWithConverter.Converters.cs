@@ -9,4 +9,11 @@ public partial class SettingSelectionWithConverter
 
     /// <summary>Writes the selected item's Value to the setting of a key.</summary>
     public Action<SettingsBase, string, object?> Update { get; init; }
+
+    /// <summary>Selects the item whose Value is the setting's default.</summary>
+    public override void Default(SettingsBase settings)
+    {
+        var defaultValue = settings.Properties[Key]?.DefaultValue?.ToString();
+        SelectedItem = Items.FirstOrDefault(item => item.GetType().GetProperty("Value")?.GetValue(item)?.ToString() == defaultValue) ?? SelectedItem;
+    }
 }
