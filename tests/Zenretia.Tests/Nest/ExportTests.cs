@@ -26,6 +26,20 @@ public class ExportTests
         return marker;
     }
 
+    static CPath Rectangle(double x0, double y0, double x1, double y1, CLayerType type) =>
+        new(CSegment.Create([new Vector2d(x0, y0), new(x1, y0), new(x1, y1), new(x0, y1), new(x0, y0)]))
+        { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = type } };
+
+    /// <summary>The commands of the marker's plot, as the exporter saves it.</summary>
+    static string[] Plot(HpglExporter exporter, MkMarker marker)
+    {
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.plt");
+        exporter.Save(path, marker);
+        var commands = File.ReadAllText(path).Split(';', StringSplitOptions.RemoveEmptyEntries);
+        File.Delete(path);
+        return commands;
+    }
+
     [Fact]
     public void ACutExportReadsBackWithEachPlacedOutline()
     {
@@ -47,9 +61,7 @@ public class ExportTests
     [Fact]
     public void AnHpglPlotsAPlacedPieceAlongItsOutline()
     {
-        var outline = new CPath(CSegment.Create([new Vector2d(0, 0), new(10, 0), new(10, 6), new(0, 6), new(0, 0)]))
-        { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = CLayerType.Boundary } };
-        var piece = new CPiece(new CPieceData { PieceName = "back" }, [outline]);
+        var piece = new CPiece(new CPieceData { PieceName = "back" }, [Rectangle(0, 0, 10, 6, CLayerType.Boundary)]);
         var size = new MkSize("M", true);
         var marker = Markers.Create(300, 500, Markers.Bundle((size, 1)), new MkPart(size, MkPieceShape.From(piece), piece, 0, 1));
         var part = marker.Parts[0];
@@ -57,10 +69,7 @@ public class ExportTests
             [c.AddPlace(marker, part), c.SetPlaceAngleOffset(part, 0, new Point64(20 * MkPart.ExactScale, 30 * MkPart.ExactScale))]);
 
         var exporter = new HpglExporter(new MkLabelOptions());
-        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.plt");
-        exporter.Save(path, marker);
-        var commands = File.ReadAllText(path).Split(';', StringSplitOptions.RemoveEmptyEntries);
-        File.Delete(path);
+        var commands = Plot(exporter, marker);
 
         var moves = commands.SkipWhile(c => c != $"SP{exporter.BoundaryPen}").Skip(1).TakeWhile(c => !c.StartsWith("SP"))
             .Select(c => (Down: c.StartsWith("PD"), Point: c[2..].Split(',').Select(int.Parse).ToArray())).ToList();
@@ -79,9 +88,7 @@ public class ExportTests
     [Fact]
     public void AnHpglPlotsEachPlacedPartsLabelInsideItsOutline()
     {
-        var outline = new CPath(CSegment.Create([new Vector2d(0, 0), new(40, 0), new(40, 30), new(0, 30), new(0, 0)]))
-        { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = CLayerType.Boundary } };
-        var piece = new CPiece(new CPieceData { PieceName = "back" }, [outline]);
+        var piece = new CPiece(new CPieceData { PieceName = "back" }, [Rectangle(0, 0, 40, 30, CLayerType.Boundary)]);
         var size = new MkSize("M", true);
         var marker = Markers.Create(3000, 5000, Markers.Bundle((size, 2)), new MkPart(size, MkPieceShape.From(piece), piece, 0, 2));
         var units = marker.GetPlaceableUnits(marker.Parts, null).Take(2).ToList();
@@ -89,10 +96,7 @@ public class ExportTests
             { c.AddPlace(marker, u), c.SetPlaceAngleOffset(u, 0, new Point64(i * 500 * MkPart.ExactScale, 0)) }).ToList());
 
         var exporter = new HpglExporter(new MkLabelOptions()) { LabelPen = 7 };
-        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.plt");
-        exporter.Save(path, marker);
-        var commands = File.ReadAllText(path).Split(';', StringSplitOptions.RemoveEmptyEntries);
-        File.Delete(path);
+        var commands = Plot(exporter, marker);
 
         // the label pen's points of each part, in millimetres from the first place's left edge
         var outlineLeft = commands.SkipWhile(c => c != $"SP{exporter.BoundaryPen}").Skip(1).TakeWhile(c => !c.StartsWith("SP")).Min(c => int.Parse(c[2..].Split(',')[0]));
@@ -109,9 +113,6 @@ public class ExportTests
     [Fact]
     public void AnHpglPlotsADashedSewLineInItsDashes()
     {
-        static CPath Rectangle(double x0, double y0, double x1, double y1, CLayerType type) =>
-            new(CSegment.Create([new Vector2d(x0, y0), new(x1, y0), new(x1, y1), new(x0, y1), new(x0, y0)]))
-            { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = type } };
         var sew = Rectangle(10, 10, 90, 50, CLayerType.Sew);
         sew.LineType = CLineType.Dashed;
         var piece = new CPiece(new CPieceData { PieceName = "back" }, [Rectangle(0, 0, 100, 60, CLayerType.Boundary), sew]);
@@ -121,12 +122,9 @@ public class ExportTests
         new UndoHistory(() => new UndoContext(marker), null).Execute(c => [c.AddPlace(marker, part)]);
 
         var exporter = new HpglExporter(new MkLabelOptions()) { ShowSewingLine = true, InternalPen = 5 };
-        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.plt");
-        exporter.Save(path, marker);
-        var moves = File.ReadAllText(path).Split(';').SkipWhile(c => c != "SP5").Skip(1).TakeWhile(c => !c.StartsWith("SP"))
+        var moves = Plot(exporter, marker).SkipWhile(c => c != "SP5").Skip(1).TakeWhile(c => !c.StartsWith("SP"))
             .Select(c => (Down: c.StartsWith("PD"), Xy: c[2..].Split(',').Select(double.Parse).ToArray()))
             .Select(m => (m.Down, Point: new Vector2d(m.Xy[0], m.Xy[1]))).ToList();
-        File.Delete(path);
 
         // each dash: the pen up to its start, down to its end, 10 long (4000 plotter units at the shape's tenfold size)
         Assert.Equal(6, moves.Count(m => !m.Down));
