@@ -20,7 +20,8 @@ public static class RecentFilesExtensions
 		for (int i = 0; i < docs.Count; i++)
 		{
 			IDocumentReference doc = docs[i];
-			if (Path.GetFullPath(doc.Location.OriginalString).Equals(Path.GetFullPath(file)))
+			if (Path.GetFullPath(doc.Location.OriginalString).Equals(Path.GetFullPath(file),
+				OperatingSystem.IsWindows() ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal))
 			{
 				doc.DateLastOpened = DateTime.Now;
 				if (i > 0)
