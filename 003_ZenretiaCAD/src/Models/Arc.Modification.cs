@@ -176,9 +176,9 @@ public partial class Arc
 
     public bool Parallel(double dist)
     {
-        // This is refused only when the radius would become exactly zero. Radius 5 and dist -5
+        // This is refused when the radius would become zero or negative. Radius 5 and dist -5
         // gives false; otherwise this arc is changed in place.
-        if (Radius + dist == 0)
+        if (Radius + dist <= 0)
         {
             return false;
         }
