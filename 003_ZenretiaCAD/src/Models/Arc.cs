@@ -85,13 +85,15 @@ public partial class Arc : CConic
         if (Math.Abs(Radius - arc.Radius) > tolerance)
             return false;
 
-        // Start may match either end of the other arc, so the same arc traced the other way still
-        // counts as a duplicate.
+        // The ends must match pairwise, either way round, so the same arc traced the other way
+        // still counts as a duplicate.
         if (!Start.AreEqual(arc.Start, tolerance))
         {
-            if (!Start.AreEqual(arc.End, tolerance))
+            if (!Start.AreEqual(arc.End, tolerance) || !End.AreEqual(arc.Start, tolerance))
                 return false;
         }
+        else if (!End.AreEqual(arc.End, tolerance))
+            return false;
 
         // Sweeps are compared by magnitude, because a reversed arc has the opposite sign.
         if (Math.Abs(Math.Abs(SweepAngle) - Math.Abs(arc.SweepAngle)) > tolerance)
