@@ -100,7 +100,7 @@ public enum AstmLayer
     [Description("Original")]
     Original = 103,
 
-    [Description("Original")]
+    [Description("OriginalGrain")]
     OriginalGrain = 104,
 
     [Description("OriginalStitch")]
