@@ -144,7 +144,7 @@ public partial class CDesign : CObject
             .OfType<CPiece>()
             .Distinct();
 
-        piecesTouched.ForEach(o => o.SetDesign(null));
+        piecesTouched.Where(o => !o.Entities.Any()).ForEach(o => o.SetDesign(null));
 
         // A piece leaves the list only once it has no entities left and is still listed.
         var piecesRemoved = piecesTouched
@@ -201,7 +201,7 @@ public partial class CDesign : CObject
                 .OfType<CPiece>()
                 .Distinct();
 
-            piecesRemovedTryGet.ForEach(o => o.SetDesign(null));
+            piecesRemovedTryGet.Where(o => !o.Entities.Any()).ForEach(o => o.SetDesign(null));
 
             piecesRemoved = piecesRemovedTryGet
                 .Where(o => !o.Entities.Any())
