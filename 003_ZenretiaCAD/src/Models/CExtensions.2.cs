@@ -254,7 +254,11 @@ namespace Zenretia.CAD.Models
 
                 // ピースはコンテンツをスケール変更する
                 case CPiece p:
-                    p.Contents.ForEach(i => i.Scale(scale));
+                    for (var k = 0; k < p.Entities.Count; k++)
+                    {
+                        if (p.Entities[k].Scale(scale) is CEntity scaled && !ReferenceEquals(scaled, p.Entities[k]))
+                            p.Entities[k] = scaled;
+                    }
                     break;
             }
             // This is the input object, or its replacement for a non-uniform conic. Types not
