@@ -350,7 +350,7 @@ public static partial class CExtensions
 				Geometry linearRing2 = linearRing;
 				linearRing2 = linearRing2.Buffer(IntConstants.DoubleConstant(0));
 
-				dividePaths.Add(linearRing2.Coordinates.Select(x => new Vector2d(x.X, x.Y)).ToList());
+				dividePaths.Add(linearRing.Coordinates.Select(x => new Vector2d(x.X, x.Y)).ToList());
 			}
 			else if(polygon.Boundary is MultiLineString multiLineString)
 			{
@@ -358,7 +358,7 @@ public static partial class CExtensions
 				{
 					var _multiLineString2 = _multiLineString.Buffer(IntConstants.DoubleConstant(0));
 					_multiLineString2 = shell.Intersection(_multiLineString2);
-					dividePaths.Add(_multiLineString2.Coordinates.Select(x => new Vector2d(x.X, x.Y)).ToList());
+					dividePaths.Add(_multiLineString.Coordinates.Select(x => new Vector2d(x.X, x.Y)).ToList());
 				}
 			}
 			return dividePaths;
