@@ -24,7 +24,7 @@ namespace Zenretia.CAD.Models
 
             // Orientation is normalised to clockwise so the rotated ring always runs the same way,
             // whichever way the buffer produced it.
-            if (Orientation.IsCCW(ringCoords.ToArray()))
+            if (Orientation.IsCCW(ringCoords.Concat(ringCoords.Take(1)).ToArray()))
             {
                 ringCoords.Reverse();
             }
