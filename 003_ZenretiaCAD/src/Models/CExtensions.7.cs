@@ -145,7 +145,7 @@ namespace Zenretia.CAD.Models
             {
                 case CPath path:
                 {
-                    var nestedNotches = path.Sections.SelectMany(s => s.GetVertices()).OfType<CNotch>();
+                    var nestedNotches = path.Sections.SelectMany(s => s.GetVertices()).OfType<CNotch>().Except(notches);
                     foreach (var notch in nestedNotches)
                     {
                         yield return notch;
@@ -155,7 +155,7 @@ namespace Zenretia.CAD.Models
                 }
                 case CSection section:
                 {
-                    var nestedNotches = section.GetSegments().SelectMany(s => s.GetVertices()).OfType<CNotch>();
+                    var nestedNotches = section.GetSegments().SelectMany(s => s.GetVertices()).OfType<CNotch>().Except(notches);
                     foreach (var notch in nestedNotches)
                     {
                         yield return notch;
@@ -165,7 +165,7 @@ namespace Zenretia.CAD.Models
                 }
                 case CSegment segment:
                 {
-                    var nestedNotches = segment.GetVertices().OfType<CNotch>();
+                    var nestedNotches = segment.GetVertices().OfType<CNotch>().Except(notches);
                     foreach (var notch in nestedNotches)
                     {
                         yield return notch;
@@ -175,7 +175,7 @@ namespace Zenretia.CAD.Models
                 }
                 case CEdge edge:
                 {
-                    var nestedNotches = edge.GetVertices().OfType<CNotch>();
+                    var nestedNotches = edge.GetVertices().OfType<CNotch>().Except(notches);
                     foreach (var notch in nestedNotches)
                     {
                         yield return notch;
