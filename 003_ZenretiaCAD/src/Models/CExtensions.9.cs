@@ -116,7 +116,7 @@ namespace Zenretia.CAD.Models
 						// A copy is taken and reversed. An object that cannot be copied is left out
 						// of the outline.
 						var reversed = connectedObject.Clone(false);
-						if (reversed == null)
+						if (reversed == null && i < max - 1)
 							continue;
 
 						if (reversed is CPath reversedPolyline)
@@ -289,7 +289,7 @@ namespace Zenretia.CAD.Models
 				if (resultPolyline == null)
 					return null;
 
-				var closed = entities[entities.Count - 1].Item2;
+				var closed = isClosed;
 				if (isClosed)
 					resultPolyline.SetClosed(closed);
 
