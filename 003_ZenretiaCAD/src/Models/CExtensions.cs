@@ -111,7 +111,7 @@ namespace Zenretia.CAD.Models
                         yield return section1;
                     break;
                 case CEdge edge:
-                    if (edge.TakeSegment().TakeSection() is CSection section2)
+                    if (edge.TakeSegment()?.TakeSection() is CSection section2)
                         yield return section2;
                     break;
                 // A vertex can yield several sections, as many as TakeSection returns for it.
