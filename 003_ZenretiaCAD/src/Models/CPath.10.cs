@@ -286,7 +286,7 @@ public partial class CPath : CCurve, IDirectionObject {
             new(p0.X, p1.Y),
         };
 
-        return CreateCurve(points);
+        return CreatePolygon(points);
     }
 
     /// <summary> 指定したパスを更新する </summary>
