@@ -285,7 +285,7 @@ namespace Zenretia.CAD.Models
                     edge1.SetEndVertex(vertex);
 
                     var edge = vertex.ConnectTo(endPoint);
-                    localSegment.Edges.Add(edge);
+                    localSegment.Edges.Insert(localSegment.Edges.IndexOf(edge1) + 1, edge);
                 }
                 else
                 {
