@@ -53,8 +53,7 @@ namespace Zenretia.CAD.Models
 				for (int i = this.Segments.Count - 1; i >= 0; i -= 1)
 				{
 					var s = this.Segments[i].Length;
-					length = length - s;
-					if (s < length && i > 0) continue;
+					if (s < length && i > 0) { length = length - s; continue; }
 					positionSegment = this.Segments[i];
 					break;
 				}
@@ -93,7 +92,7 @@ namespace Zenretia.CAD.Models
 		{
 			var result = GetNearest(
 				position,
-				Constant.MinDistance,
+				Math.Max(tolerance ?? Constant.MinDistance, Constant.MinDistance),
 				out var nearestPoint,
 				out tangent,
 				out normal,
