@@ -33,13 +33,14 @@ public partial class CPath : CCurve, IDirectionObject
 		{
 			Refresh( );
 			// The cached value is reused only while the edge count matches the count stored with
-			// it, so an edit that keeps the edge count the same returns the old result. Refresh
+			// it and the current start point and direction equal the cached ones. Refresh
 			// runs first so the count reflects current state.
-			if ( cachedEdgeCount != null && Edges( ).Count( ) == cachedEdgeCount )
+			var current = GetFirstDirectionVector( );
+			if ( cachedEdgeCount != null && Edges( ).Count( ) == cachedEdgeCount && Nullable.Equals( current, cachedBounds ) )
 			{
 				return cachedBounds;
 			}
-			cachedBounds = GetFirstDirectionVector( );
+			cachedBounds = current;
 			cachedEdgeCount = Edges( ).Count( );
 			return cachedBounds;
 		}
