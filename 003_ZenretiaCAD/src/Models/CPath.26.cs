@@ -165,8 +165,8 @@ namespace Zenretia.CAD.Models
 
                 if (isJoined == false)
                 {
-                    sp = FirstVertexOf(connectedPaths[0]).Position;
-                    var ep = LastVertexOf(connectedPaths[connectedPaths.Count - 1]).Position;
+                    sp = isStart[0] ? FirstVertexOf(connectedPaths[0]).Position : LastVertexOf(connectedPaths[0]).Position;
+                    var ep = isStart[isStart.Count - 1] ? LastVertexOf(connectedPaths[connectedPaths.Count - 1]).Position : FirstVertexOf(connectedPaths[connectedPaths.Count - 1]).Position;
                     if (sp.CheckIsSame(ep, 2))
                     {
                         isSameDirection = true;
