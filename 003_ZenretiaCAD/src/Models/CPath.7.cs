@@ -66,7 +66,7 @@ public partial class CPath : CCurve, IDirectionObject
                         continue;
                     }
                     dividePosition = closestPosition;
-                    startT = i == 0 ? closestDistance : endT + closestDistance;
+                    startT = i == 0 ? closestDistance : endT - segment.GetLength() + closestDistance;
                 }
                 // Duplicates are found by exact T equality across all positions, so a vertex
                 // matched as one segment's end and the next one's start is kept once.
