@@ -117,12 +117,12 @@ public partial class CPath
 
             foreach (CSegment seg in splits)
             {
-                Vector2d startPosition = seg.Edges[0].StartVertex.Position;
-                Vector2d endPosition = seg.Edges[^1].EndVertex.Position;
                 if (seg.Edges.Count == 0)
                 {
                     continue;
                 }
+                Vector2d startPosition = seg.Edges[0].StartVertex.Position;
+                Vector2d endPosition = seg.Edges[^1].EndVertex.Position;
 
                 // A single-edge piece whose ends nearly coincide is too short to keep and is
                 // dropped.
@@ -282,7 +282,7 @@ public partial class CPath
             }
 
             // When it is a closed loop, connect first and last.
-            if (this.IsClosedLoop() && splits.Count > 1)
+            if (this.IsClosedLoop() && splits.Count > 1 && splits[0].Count > 0 && splits[^1].Count > 0)
             {
                 top = splits[0][0].Edges[0].StartVertex;
                 tmp = splits[^1][^1].Edges[^1].EndVertex;
@@ -312,12 +312,12 @@ public partial class CPath
 
                 if (split.Count == 1)
                 {
-                    Vector2d startPos = split[0].Edges[0].StartVertex.Position;
-                    Vector2d endPos = split[0].Edges[^1].EndVertex.Position;
                     if (split[0].Edges.Count == 0)
                     {
                         continue;
                     }
+                    Vector2d startPos = split[0].Edges[0].StartVertex.Position;
+                    Vector2d endPos = split[0].Edges[^1].EndVertex.Position;
 
                     if (split[0].Edges.Count == 1
                         && Vector2d.Distance(startPos, endPos) < IntConstants.DoubleConstant(9))
