@@ -317,7 +317,6 @@ namespace Zenretia.CAD.Models
 				sVertex.AsSegment2d(),
 				eVertex.AsSegment2d(),
 				v2,
-				default,
 			], false);
 			Debug(path);
 			path.SetSectionLineColor(CListPreset.Default.Color);
