@@ -97,7 +97,7 @@ namespace Zenretia.CAD.Models {
             edges.ForEach(e => e.DirectionOn());
             var edgeIDs = (this.Copy(true) as CPath)!.PatchTo(true);
             this.DirectionOff();
-            vertxs.ForEach(e => e.DirectionOff());
+            vertxs.ForEach(e => e.DirectionOn());
             var vertxIDs = (this.Copy(true) as CPath)!.PatchTo(true);
             this.DirectionOff();
             // The top sections and the bottom sections must each merge into a single continuous
@@ -111,7 +111,7 @@ namespace Zenretia.CAD.Models {
             if (outlinePath is null) return null;
 
             // Only the out lists are used from here on.
-            outlinePath.GetPolygonData(lines, edgePath, vertxPath, this, out var outlines, out var referencePaths, out var pathData, sampleIndex);
+            if (outlinePath.GetPolygonData(lines, edgePath, vertxPath, this, out var outlines, out var referencePaths, out var pathData, sampleIndex).Count == 0) return null;
 
             CVertex? referenceVertx = null;
             var pathList = new List<CPath>();
