@@ -197,9 +197,9 @@ public partial class CSection : CObject, IDirectionObject
             {
                 return false;
             }
-            else
+            else if (!(leftmostV.IsEqual2d(leftmost, tolerance) && rightmostV.IsEqual2d(rightmost, tolerance)))
             {
-                return leftmostV.IsEqual2d(leftmost, tolerance) && rightmostV.IsEqual2d(rightmost, tolerance);
+                return false;
             }
         }
 
@@ -407,9 +407,9 @@ public partial class CSection : CObject, IDirectionObject
                 (a0, a1) = (e0, e1);
             }
 
-            // The fan turns from a0 in equal steps of the smaller absolute direction angle divided
-            // by count. For example, directions of 30° and 90° with count 3 give steps of 10°, so
-            // lines are placed at 10° and 20°.
+            // The fan turns from a0 toward a1 in equal steps of the signed angle between the rays
+            // divided by count. For example, directions of 30° and 90° with count 3 give steps of
+            // 20°, so lines are placed at 50° and 70°.
             var o = (a0 - s00v).Dot(a1 - s00v);
             var dirValue = true;
             if (o < 0)
@@ -418,7 +418,7 @@ public partial class CSection : CObject, IDirectionObject
             }
             var leftAngle = (a0 - s00v).Angle().ToDegree();
             var rightAngle = (a1 - s00v).Angle().ToDegree();
-            var angle = Math.Min(leftAngle, rightAngle) / count;
+            var angle = s00v.Angle(a0, a1).ToDegree() / count;
 
             for (int i = 1; i < count; i++)
             {
