@@ -225,7 +225,6 @@ namespace Zenretia.CAD.Models
             if (ReferenceEquals(sections[0], this))
             {
                 start.SeamIn = 0;
-                return;
             }
 
             if (ReferenceEquals(sections[sections.Count - 1], this))
