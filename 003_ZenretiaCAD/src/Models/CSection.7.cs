@@ -122,6 +122,9 @@ namespace Zenretia.CAD.Models
                 {
                     yield return points[i];
                 }
+
+                if (edgeIndex == Edges.Count - 1 && points.Length > 0)
+                    yield return points[points.Length - 1];
             }
         }
 
