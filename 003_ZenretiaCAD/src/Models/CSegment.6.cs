@@ -251,7 +251,7 @@ namespace Zenretia.CAD.Models
 
             // 既に接続している場合
             if (thisEndVertex.Position.NearBy(nextStartVertex.Position, IndexConstants.DoubleConstant(25)))
-                return thisStartVertex.Position;
+                return thisEndVertex.Position;
 
             // Both attempts use the same two reference points: this segment's end and the next
             // segment's start.
