@@ -162,12 +162,11 @@ namespace Zenretia.CAD.Models
                         assets.Remove(minrp);
                     }
                 }
-                // This check can only switch isClosed on, never off. It reads the stored start of
-                // the first segment and the stored end of the last, without applying their
-                // direction flags.
-                startVertex = group[0].EdgeCollection.StartState.Model;
+                // This check can only switch isClosed on, never off. It reads the open start of
+                // the first segment and the open end of the last, applying their direction flags.
+                startVertex = isStarts[0] ? group[0].EdgeCollection.StartState.Model : group[0].EdgeCollection.EndState.Model;
                 {
-                    CVertex end = group[^1].EdgeCollection.EndState;
+                    CVertex end = isStarts[^1] ? group[^1].EdgeCollection.EndState : group[^1].EdgeCollection.StartState;
                     endVertex = end.Model;
                 }
                 if (startVertex.EqualsDedge(endVertex, 2))
@@ -305,9 +304,9 @@ namespace Zenretia.CAD.Models
                         assets.Remove(minrp);
                     }
                 }
-                startVertex = group[0].EdgeCollection.StartState.Model;
+                startVertex = isStarts[0] ? group[0].EdgeCollection.StartState.Model : group[0].EdgeCollection.EndState.Model;
                 {
-                    CVertex end = group[^1].EdgeCollection.EndState;
+                    CVertex end = isStarts[^1] ? group[^1].EdgeCollection.EndState : group[^1].EdgeCollection.StartState;
                     endVertex = end.Model;
                 }
                 if (startVertex.EqualsDedge(endVertex, 2))
