@@ -180,7 +180,7 @@ public partial class CSegment
         {
             if (IsClosed)
             {
-                if (v[0].IsEquals(v[^1]) is false)
+                if (v[0].IsEquals(v[^1]))
                 {
                     v.RemoveAt(v.Count - 1);
                 }
@@ -485,7 +485,7 @@ public partial class CSegment
             return false;
         }
 
-        var flag = false;
+        var flag = EdgeCollection.Count == s2.EdgeCollection.Count;
         if (EdgeCollection.Count == s2.EdgeCollection.Count)
         {
             for (var xx = 0; xx < EdgeCollection.Count; xx += 1)
