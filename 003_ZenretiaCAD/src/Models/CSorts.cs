@@ -461,12 +461,12 @@ namespace Zenretia.CAD.Models
                 }
                 else if ( entity is CPath path )
                 {
-                    // Section mode. If any section is neither spline nor ellipse, only the spline
-                    // and ellipse sections are collected and the path itself is not. A path made
-                    // only of splines and ellipses falls through and is kept whole below.
+                    // Section mode. If any section is a spline or ellipse, only the spline
+                    // and ellipse sections are collected and the path itself is not. A path with
+                    // no spline or ellipse falls through and is kept whole below.
                     if ( !IsSegment )
                     {
-                        if ( path.Sections.Any( m => !( m.IsSpline( ) || m.IsEllipse( ) ) ) )
+                        if ( path.Sections.Any( m => m.IsSpline( ) || m.IsEllipse( ) ) )
                         {
                             foreach ( var section in path.Sections )
                             {
@@ -499,7 +499,7 @@ namespace Zenretia.CAD.Models
                     // segments.
                     if ( IsSegment )
                     {
-                        if ( path.Segments.Any( m => !( m.IsSpline( ) || m.IsEllipse( ) ) ) )
+                        if ( path.Segments.Any( m => m.IsSpline( ) || m.IsEllipse( ) ) )
                         {
                             foreach ( var segment in path.Segments )
                             {
@@ -530,7 +530,7 @@ namespace Zenretia.CAD.Models
                         {
                             objects.Add( path );
 
-                            From( path );
+                            From( (CObject)path );
 
                             if ( !withDetail ) continue;
 
@@ -546,7 +546,7 @@ namespace Zenretia.CAD.Models
                         {
                             objects.Add( entity );
 
-                            From( entity );
+                            From( (CObject)entity );
 
                             if ( !withDetail ) continue;
 
@@ -657,7 +657,7 @@ namespace Zenretia.CAD.Models
                                 {
                                     if ( entity is CPath path )
                                     {
-                                        // This test is the reverse of the entity overload. Here a
+                                        // This test matches the entity overload. Here a
                                         // path holding any spline or ellipse is replaced by those
                                         // sections, and a path with none is kept whole.
                                         if ( path.Sections.Any( m => m.IsSpline( ) || m.IsEllipse( ) ) )
@@ -680,7 +680,7 @@ namespace Zenretia.CAD.Models
                                             continue;
                                         }
                                     }
-                                    From( entity );
+                                    From( (CObject)entity );
                                     objects1.Add( entity );
                                     if ( withDetail )
                                     {
