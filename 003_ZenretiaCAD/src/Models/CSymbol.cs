@@ -181,8 +181,7 @@ public abstract class CSymbol : CFrame
 
 		if(!pos.EqualsTo(pos1))
 		{
-			var distance = pos.DistanceToLine(v0, v1);
-			Location = pos1 + (pos1 - pos).Normalize() * distance;
+			Location = pos1;
 		}
 
 		// The mirrored angle is twice the axis angle minus the old angle: axis 45 and Angle 30
@@ -264,7 +263,7 @@ public abstract class CSymbol : CFrame
 			nearestPoint = sel;
 		}
 
-		return false;
+		return nearestPoint is not null;
 	}
 
 	public override bool IsOverlapLine(CObject obj, double tolerance = 0.01d) => false;
