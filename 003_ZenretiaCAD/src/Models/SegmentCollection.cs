@@ -200,12 +200,12 @@ public class SegmentCollection : IReadOnlyList<CSegment> {
         var list = new CSegment[count];
         _mSegments.CopyTo(index, list, 0, count);
 
-        foreach (var item in list) item.Path = null;
-
-        for (var i = index; i < count; i++) {
+        for (var i = index; i < index + count; i++) {
             if (isArrange) Arrange(_mSegments[i]);
             _mSegments[i].Path = null;
         }
+
+        foreach (var item in list) item.Path = null;
 
         _mSegments.RemoveRange(index, count);
 
