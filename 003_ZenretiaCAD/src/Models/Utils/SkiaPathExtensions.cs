@@ -14,7 +14,7 @@ public static class SkiaPathExtensions
         using var builder = new SKPathBuilder();
 
         using var iter = path.CreateRawIterator();
-        var points = new SKPoint[6];
+        var points = new SKPoint[4];
         SKPathVerb verb;
 
         while ((verb = iter.Next(points)) != SKPathVerb.Done)
@@ -172,7 +172,7 @@ public static class SkiaPathExtensions
         // 顶点寻迹器
         using var iter = path.CreateRawIterator();
         // 顶点下标
-        var points = new SKPoint[6];
+        var points = new SKPoint[4];
         // 寻迹操作
         SKPathVerb verb;
 
@@ -219,6 +219,23 @@ public static class SkiaPathExtensions
                         // Unflattened curves get a fixed 37 segments. The start point is skipped
                         // because the previous vertex already holds it.
                         QuadTo(vertices, points, 37);
+                    }
+                    break;
+
+                case SKPathVerb.Conic:
+                    if (flatten)
+                    {
+                        vertices.Add(new CVertex(new Vector2d(points[2].X, points[2].Y)));
+                    }
+                    else
+                    {
+                        float w = iter.ConicWeight();
+                        for (int i = 1; i <= 37; i++)
+                        {
+                            float t = (float)i / 37;
+                            var p = GetPointOnConic(points[0], points[1], points[2], w, t);
+                            vertices.Add(new CVertex(new Vector2d(p.X, p.Y)));
+                        }
                     }
                     break;
 
