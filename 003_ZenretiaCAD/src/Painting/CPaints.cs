@@ -196,7 +196,7 @@ public class CPaints
         PreviewStroke = Cache.GetStroke(Preview, CLineType.Dashed, zoomScale);
         PlotPagePreviewStroke = Cache.GetStroke(PlotPagePreview);
         GuideStroke = Cache.GetStroke(Guide);
-        SnapStroke = Cache.GetStroke(Default);
+        SnapStroke = Cache.GetStroke(Snap);
         NotchStroke = Cache.GetStroke(Notch);
         CutStroke = Cache.GetStroke(Cut);
         DefaultFill = Cache.GetFill(Default);
@@ -205,7 +205,7 @@ public class CPaints
         DoneFill = Cache.GetFill(Done);
         PreviewFill = Cache.GetFill(Preview);
         GuideFill = Cache.GetFill(Guide);
-        SnapFill = Cache.GetFill(Default);
+        SnapFill = Cache.GetFill(Snap);
         SurfaceFill = Cache.GetFill(Surface);
         DigitTextFill = Cache.GetFill(DigitText);
         // Fixed colours, so the bounds and the selection box look the same in either theme.
