@@ -224,5 +224,6 @@ public class CutPainter
             }
         }
         canvas.DrawPath(path1, paint2);
+        canvas.DrawPath(path2, paint);
     }
 }
