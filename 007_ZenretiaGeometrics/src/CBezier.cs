@@ -410,10 +410,10 @@ public class CBezier
     public static CBezier[] CircleToBeziers(Vector2d center, double radius)
     {
         var beziers = new CBezier[4];
-        var tangent_length = 0.3535534 * radius;
+        var tangent_length = 0.5522847 * radius;
         var normal_length = 0.5606758 * radius;
-        var fourier_aa = new Vector2d(center.X + tangent_length, center.Y + normal_length);
-        var fourier_bb = new Vector2d(center.X + normal_length, center.Y + tangent_length);
+        var fourier_aa = new Vector2d(center.X + radius, center.Y + tangent_length);
+        var fourier_bb = new Vector2d(center.X + tangent_length, center.Y + radius);
         var fourier_cc = new Vector2d(center.X, center.Y + radius);
         var fourier_d = new Vector2d(center.X + radius, center.Y + 0);
 
@@ -423,10 +423,10 @@ public class CBezier
         {
             var angle = delta * quad * Math.PI / 180.0;
             beziers[quad] = new CBezier(
-                p0: fourier_d.Rotate(center, angle),
-                p1: fourier_aa.Rotate(center, angle),
-                p2: fourier_bb.Rotate(center, angle),
-                p3: fourier_cc.Rotate(center, angle)
+                p0: center.Rotate(fourier_d - center, angle),
+                p1: center.Rotate(fourier_aa - center, angle),
+                p2: center.Rotate(fourier_bb - center, angle),
+                p3: center.Rotate(fourier_cc - center, angle)
             );
         }
 
