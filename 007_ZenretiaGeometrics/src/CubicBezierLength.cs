@@ -18,7 +18,8 @@ namespace Zenretia.Geometrics {
 
             var err = Math.Abs((p1 - p3).Cross(p3 - p0))
                 + Math.Abs((p2 - p3).Cross(p3 - p0));
-            if (err * err <= tolerance * (p3-p0).SQNorm2)
+            if (err * err <= tolerance * (p3-p0).SQNorm2
+                && ((p3 - p0).SQNorm2 > 0 || ((p1 - p0).SQNorm2 == 0 && (p2 - p0).SQNorm2 == 0)))
                 return (p3 - p0).Norm2;
             return CalculateBezierSegmentArc(p0, p01, p012, p0123, tolerance) +
                    CalculateBezierSegmentArc(p0123, p123, p23, p3, tolerance);
