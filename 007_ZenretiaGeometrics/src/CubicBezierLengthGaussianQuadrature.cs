@@ -4,15 +4,15 @@ using Zenretia.Numerics;
 namespace Zenretia.Geometrics {
     public static class CubicBezierLengthGaussianQuadrature {
         private static readonly double[] t = [
-            0.0, 0.24166208042093242,
-            0.3878345657027271,
-            0.6121654342972729, 0.7583379195790676,
+            0.0, 0.11747233803526765,
+            0.35738424175967745,
+            0.64261575824032255, 0.88252766196473235,
             1.0
         ];
         private static readonly double[] wt = {
-            0.12355413076332842 / 2,
-            0.2677047349733161 / 2, 0.3843484362548437 / 2, 0.3843484362548437 /2,
-            0.2677047349733161 / 2,0.12355413076332842 / 2
+            0.06666666666666667 / 2,
+            0.3784749562978470 / 2, 0.5548583770354864 / 2, 0.5548583770354864 /2,
+            0.3784749562978470 / 2,0.06666666666666667 / 2
         };
 
         public static double CalculateBezierArcLength(Vector2d p0, Vector2d p1, Vector2d p2, Vector2d p3, double tolerance = 0.001) {
