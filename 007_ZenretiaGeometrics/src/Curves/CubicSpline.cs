@@ -318,15 +318,23 @@ public static class CubicSpline
 
         var result = new double[n];
 
+        var gamma = -b[0];
+        var alpha = c[n - 1];
+        var beta = a[0];
+
+        var modified = (double[])b.Clone();
+        modified[0] = b[0] - gamma;
+        modified[n - 1] = b[n - 1] - alpha * beta / gamma;
+
         var corner = new double[n];
-        corner[0] = c[n - 1];
-        corner[n - 1] = a[n - 1];
+        corner[0] = gamma;
+        corner[n - 1] = alpha;
 
-        var solution = SolveTridiagonal(a, b, c, d);
-        var cornerSolution = SolveTridiagonal(a, b, c, corner);
+        var solution = SolveTridiagonal(a, modified, c, d);
+        var cornerSolution = SolveTridiagonal(a, modified, c, corner);
 
-        var numerator = solution[0] + solution[n - 1];
-        var denominator = cornerSolution[0] + cornerSolution[n - 1];
+        var numerator = solution[0] + beta * solution[n - 1] / gamma;
+        var denominator = cornerSolution[0] + beta * cornerSolution[n - 1] / gamma;
         var factor = numerator / (1 + denominator);
 
         for (int i = 0; i < n; i++)
@@ -344,18 +352,21 @@ public static class CubicSpline
         var result = new double[n];
 
         var pivot = b[0];
+        var pivots = new double[n];
+        pivots[0] = pivot;
         result[0] = d[0] / pivot;
 
         for (int i = 1; i < n; i++)
         {
             var factor = a[i] / pivot;
             pivot = b[i] - factor * c[i - 1];
+            pivots[i] = pivot;
             result[i] = (d[i] - a[i] * result[i - 1]) / pivot;
         }
 
         for (int i = n - 2; i >= 0; i--)
         {
-            result[i] -= c[i] * result[i + 1] / b[i];
+            result[i] -= c[i] * result[i + 1] / pivots[i];
         }
 
         return result;
