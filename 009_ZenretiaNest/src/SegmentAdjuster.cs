@@ -227,7 +227,7 @@ internal static class SegmentAdjuster
 
             if (comparison == 0)
             {
-                min = middle - 1;
+                min = middle;
                 break;
             }
 
@@ -241,7 +241,7 @@ internal static class SegmentAdjuster
             }
         }
 
-        min = Math.Min(min, spots.Count - 1);
+        min = Math.Min(min - 1, spots.Count - 1);
 
         for (int i = index; i < min; i++)
         {
