@@ -23,6 +23,8 @@ public class CutExporter
     {
         string name = Path.GetFileNameWithoutExtension(filePath);
 
+        builder.Unit = Unit;
+
         /// group boundaries and their features (internal line, notches, drill holes)
         builder.StartFile(1, name);
         foreach (var part in marker.Places)
