@@ -739,7 +739,8 @@ public partial class MkPainter
 
             p2Path.AddPoly(t2Ds, DataTables.GetInt(1) != 0);
 
-            canvas.DrawPath(p2Path.Detach(), blueStroke);
+            using var path = p2Path.Detach();
+            canvas.DrawPath(path, blueStroke);
         }
     }
 
@@ -757,7 +758,8 @@ public partial class MkPainter
 
             p2Path.AddPoly(t2Ds, DataTables.GetInt(1) != 0);
 
-            canvas.DrawPath(p2Path.Detach(), blueStroke);
+            using var path = p2Path.Detach();
+            canvas.DrawPath(path, blueStroke);
         }
     }
 
@@ -1276,7 +1278,8 @@ public partial class MkPainter
 
             p2Path.AddPoly(t2Ds, DataTables.GetInt(1) != 0);
 
-            canvas.DrawPath(p2Path.Detach(), redStroke);
+            using var path = p2Path.Detach();
+            canvas.DrawPath(path, redStroke);
         }
     }
 
