@@ -13,8 +13,9 @@ namespace Zenretia.Nest.Painting
 
 		static SKPathArrowBuilder()
 		{
-			cosAngle=(float)Math.Cos(arrowLength* arrowAngle);
-			sinAngle=(float)Math.Sin(arrowLength* arrowAngle);
+			cosAngle=(float)Math.Cos(arrowAngle);
+			sinAngle=(float)Math.Sin(arrowAngle);
+			arrowShift=arrowLength;
 		}
 
 		public static SKPath CreateArrowPath(SKPoint start, SKPoint end)
