@@ -24,7 +24,7 @@ namespace Zenretia.Nest.Painting
 				return false;
 			}
 
-			shape = Cache.GetOrCreate(part.PieceID, _ =>
+			shape = Cache.GetOrCreate((part.PieceID, part.FolderCount), _ =>
 			{
 				_.SlidingExpiration = expirationTimeSpan;
 				return CreateShapeFrom(part);
