@@ -893,7 +893,8 @@ namespace Zenretia.CAD.Painting
         path.CubicTo(k1.Position.AsSKPoint(), k2.Position.AsSKPoint(), end.Position.AsSKPoint());
       }
 
-      canvas.DrawPath(path.Detach(), paint);
+      using var detached = path.Detach();
+      canvas.DrawPath(detached, paint);
     }
 
     public void DrawStrokeNotch(SKCanvas canvas, CNotch notch, SKPaint? paint)
