@@ -34,4 +34,32 @@ public class PainterTests
         Assert.Equal(background, bitmap.GetPixel(160, 80));
         Assert.Equal(inside, bitmap.GetPixel(60, 95));
     }
+
+    [Fact]
+    public void AnArrowBendsAtItsHead()
+    {
+        var end = new SKPoint(100, 0);
+        using var arrow = SKPathArrowBuilder.CreateArrowPath(new SKPoint(0, 0), end);
+
+        // the head's point lies 7.5 (0.75 cm) back from the end, 11 degrees off the line
+        Assert.Equal(7.5, SKPoint.Distance(arrow[1], end), 3);
+        Assert.Equal(7.5 * Math.Sin(11 * Math.PI / 180), Math.Abs(arrow[1].Y), 3);
+    }
+
+    [Fact]
+    public void PartsOfOneShapeDrawTheirOwnFolderInternals()
+    {
+        var size = new MkSize("M", true);
+        var shape = new MkPieceShape(100, 40);
+        shape.MkInternals.Add(new NetTopologySuite.Geometries.LineSegment(10, 20, 90, 20));
+        var arrowed = Markers.Part(size, shape, "back");
+        var lined = Markers.Part(size, shape, "front");
+        lined.FolderCount = 7;
+
+        var cache = new SKShapeCache();
+        Assert.True(cache.TryGet(arrowed, out var arrow));
+        Assert.True(cache.TryGet(lined, out var line));
+        Assert.Equal(3, arrow.InternalPath.PointCount);
+        Assert.Equal(2, line.InternalPath.PointCount);
+    }
 }
