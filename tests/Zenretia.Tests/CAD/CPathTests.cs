@@ -73,4 +73,61 @@ public class CPathTests
         Assert.Equal(new Vector2d(100, 0), path.GetNearestVertex(new(90, 8)).Position);
         Assert.Equal(new Vector2d(100, 100), path.GetNearestVertex(new(5, 95)).Position);
     }
+
+    // A rectangle is a closed path round all four sides.
+    [Fact]
+    public void ARectangleIsClosedAndRunsRoundAllFourSides()
+    {
+        var rectangle = CPath.CreateRectangle(new(0, 0), new(100, 50));
+
+        Assert.True(rectangle.IsClosed);
+        Assert.Equal(300, rectangle.Length, 6);
+    }
+
+    // A control point put on the first edge of a segment splits that edge in place.
+    [Fact]
+    public void AControlPointOnTheFirstEdgeIsInsertedInOrder()
+    {
+        var path = CPath.CreateCurve([new(0, 0), new(100, 0), new(100, 100)]);
+
+        Assert.NotNull(path.Insert(new Vector2d(50, 0), true));
+
+        var edges = path.Segments[0].Edges;
+        Assert.Equal(3, edges.Count);
+        for (int i = 1; i < edges.Count; i++)
+            Assert.Same(edges[i - 1].NextVertex, edges[i].PrevVertex);
+        Assert.Equal(200, path.Length, 6);
+    }
+
+    // Lengths measured from the end run back over the segments; a hit within the tolerance counts.
+    [Fact]
+    public void PositionsFromTheEndAndNearHitsAreFound()
+    {
+        var path = CPath.CreatePolyline([new(0, 0), new(3, 0), new(3, 4)]);
+        var fromEnd = path.GetPosition(5, out _, out _, out _, out _, out _, false);
+
+        Assert.True(Near(fromEnd!.Value, new(2, 0)));
+        Assert.True(Line().GetNearest(new Vector2d(50, 53), 5.0));
+    }
+
+    // The points dividing a segment are listed in the path's direction.
+    [Fact]
+    public void DividePositionsFollowThePath()
+    {
+        var path = CPath.CreatePolyline([new(0, 0), new(100, 0), new(100, 100)]);
+
+        var map = path.GetSegmentToDividePositions([new(100, 100), new(100, 50)]);
+
+        Assert.Equal([new Vector2d(100, 50), new Vector2d(100, 100)], map[path.Segments[1]]);
+    }
+
+    // A straight grain line becomes start, end and one arrow point.
+    [Fact]
+    public void AGrainLineGetsThreePointsAndNoneAtTheOrigin()
+    {
+        var grain = CPath.CreateLine(new(10, 10), new(110, 10)).ConvertGrainPolyline()!;
+
+        Assert.Equal(3, grain.Vertices().Count());
+        Assert.Equal(128, grain.Length, 6);
+    }
 }
