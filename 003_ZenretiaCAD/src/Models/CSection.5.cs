@@ -130,8 +130,8 @@ public partial class CSection : CObject, IDirectionObject
                 }
             }
 
-            startPoint = connectedSections[0].Edges!.First().StartVertex!;
-            endPoint = connectedSections[connectedSections.Count - 1].Edges![connectedSections[connectedSections.Count - 1].Edges!.Count - 1].EndVertex!;
+            startPoint = isStarts[0] ? connectedSections[0].Edges!.First().StartVertex! : connectedSections[0].Edges!.Last().EndVertex!;
+            endPoint = isStarts[isStarts.Count - 1] ? connectedSections[connectedSections.Count - 1].Edges![connectedSections[connectedSections.Count - 1].Edges!.Count - 1].EndVertex! : connectedSections[connectedSections.Count - 1].Edges!.First().StartVertex!;
 
             // Also marks a lone section whose own first start meets its last end as closed.
             if (Vector2d.Range(startPoint, endPoint) < EPS)
