@@ -130,4 +130,65 @@ public class CPathTests
         Assert.Equal(3, grain.Vertices().Count());
         Assert.Equal(128, grain.Length, 6);
     }
+
+    // Two sections at right angles are fanned from their crossing in equal 30 degree steps, in
+    // either order; the first sections of two separate closed paths are not duplicates.
+    [Fact]
+    public void EqualDivisionFansEvenlyBetweenTwoSections()
+    {
+        var a = CPath.CreatePolyline([new(10, 0), new(20, 0), new(30, 0)]);
+        var b = CPath.CreatePolyline([new(0, 10), new(0, 20), new(0, 30)]);
+        var r = 10 / (Math.Cos(Math.PI / 6) + Math.Sin(Math.PI / 6));
+        Vector2d at30 = new(r * Math.Cos(Math.PI / 6), r / 2), at60 = new(r / 2, r * Math.Cos(Math.PI / 6));
+
+        var lines = a.Sections[0].EqualDivideLine(b.Sections[0], [true, true], 3);
+        var back = b.Sections[0].EqualDivideLine(a.Sections[0], [true, true], 3);
+
+        Assert.Equal(2, lines.Count);
+        Assert.True(Near(lines[0].Start!.Value, at30) && Near(lines[1].Start!.Value, at60));
+        Assert.True(Near(back[0].Start!.Value, at60) && Near(back[1].Start!.Value, at30));
+        Assert.False(Square().Sections[0].IsDuplicate(CPath.CreatePolyline([new(0, 200), new(50, 300), new(0, 300)], true).Sections[0]));
+    }
+
+    // Removing the seam of the only section of an open path clears both outer sides too.
+    [Fact]
+    public void RemovingTheSeamOfAnOpenPathsOnlySectionClearsBothEnds()
+    {
+        var section = CPath.CreatePolyline([new(0, 0), new(10, 0), new(20, 0)]).Sections[0];
+        var start = section.Edges[0].StartVertex!;
+        var end = section.Edges[^1].EndVertex!;
+        start.SeamIn = start.SeamOut = end.SeamIn = end.SeamOut = 5;
+
+        section.RemoveSeam();
+
+        Assert.Equal([0.0, 0.0, 0.0, 0.0], [start.SeamIn, start.SeamOut, end.SeamIn, end.SeamOut]);
+    }
+
+    // Removing the segments from an index on takes exactly those off the path.
+    [Fact]
+    public void RemovingTheTailSegmentsDetachesThem()
+    {
+        var path = CPath.CreatePolyline([new(0, 0), new(10, 0), new(10, 10), new(0, 10)]);
+
+        var removed = path.Segments.RemoveRange(1);
+
+        Assert.Equal(2, removed.Length);
+        Assert.Single(path.Segments);
+        Assert.All(removed, s => Assert.Null(s.Path));
+    }
+
+    // A plain straight path inside the bounds is kept whole and listed as a length line, in
+    // segment and in section mode.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AStraightPathIsSortedIntoTheLengthLines(bool isSegment)
+    {
+        var path = Line();
+        var sorts = new CSorts(new Zenretia.Geometrics.BoundsD(-200, -200, 200, 200), isSegment);
+
+        sorts.GetObjects([path]);
+
+        Assert.Contains(path.Segments[0], sorts.LengthLines);
+    }
 }

@@ -86,4 +86,15 @@ public class CPieceTests
         Assert.Equal((0.0, 105.0), (outline.GetBounds().MinX, outline.GetBounds().MaxX));
         Assert.False(CPOMApplier.TryApply(piece, item, POMApplyDirection.Horizontal, 5));
     }
+
+    // A symbol mirrored across the X axis sits at its reflection.
+    [Fact]
+    public void AMirroredSymbolSitsAtItsReflection()
+    {
+        var drill = new CDrill(new Vector2d(3, 2), 1);
+
+        drill.Mirror(new(0, 0), new(10, 0));
+
+        Assert.True((drill.Location - new Vector2d(3, -2)).Length < 1e-9);
+    }
 }

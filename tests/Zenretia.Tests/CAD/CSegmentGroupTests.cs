@@ -38,4 +38,20 @@ public class CSegmentGroupTests
         Assert.Equal(4, path.Segments.Count);
         Assert.Equal(new Vector2d(10, 10), path.Start);
     }
+
+    // A chain whose tail runs back to an inner joint is open: its real ends lie apart, though
+    // the first segment's stored start meets the last one's stored end.
+    [Fact]
+    public void AChainEndingOnAnInnerJointStaysOpen()
+    {
+        var a = Line(0, 0, 10, 0);
+        var d = Line(0, 0, -10, 0);
+        var b = Line(10, 0, 10, 10);
+        var c = Line(10, 10, 0, 0);
+
+        CSegment.GetGroup([a, d, b, c], out _, out var isCloseds);
+
+        Assert.False(Assert.Single(isCloseds));
+        Assert.False(Assert.Single(CSegment.GetGroup([a, d, b, c])).Item3);
+    }
 }

@@ -40,4 +40,14 @@ public class CSegmentTests
         Assert.True((pieces[0].End!.Value - cut).Length < 1e-6);
         Assert.True((pieces[1].Start!.Value - cut).Length < 1e-6);
     }
+
+    // Two segments that already meet cross at their shared joint.
+    [Fact]
+    public void SegmentsThatAlreadyMeetCrossAtTheirJoint()
+    {
+        var a = CSegment.Create([new Vector2d(0, 0), new(10, 0)], false);
+        var b = CSegment.Create([new Vector2d(10, 0), new(10, 10)], false);
+
+        Assert.Equal(new Vector2d(10, 0), a.GetExtendIntersection(b));
+    }
 }
