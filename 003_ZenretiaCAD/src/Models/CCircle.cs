@@ -943,8 +943,8 @@ public class CCircle : CConic
     /// <param name="dist">面から離す距離を指定</param>
     public bool Parallel(double dist)
     {
-        // Only a result of exactly zero is refused.
-        if (Radius + dist == 0.0)
+        // A result of zero or below is refused.
+        if (Radius + dist <= 0.0)
         {
             return false;
         }
