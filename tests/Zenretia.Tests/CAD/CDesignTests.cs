@@ -104,4 +104,21 @@ public class CDesignTests
         Assert.False(history.CanRedo);
         Assert.Equal(1, history.UndoCount);
     }
+
+    // Taking the sew line out of a piece that keeps its outline leaves the piece in the design,
+    // still belonging to it.
+    [Fact]
+    public void APieceThatKeepsAnEntityStaysInItsDesign()
+    {
+        var outline = Square(100, CLayerType.Boundary);
+        var sew = Square(50, CLayerType.Sew);
+        var piece = new CPiece(new CPieceData(), [outline, sew]);
+        var design = new CDesign(new CStyleData(), [outline, sew]);
+        piece.SetDesign(design);
+
+        new RemoveEntities(design, [sew]).Execute();
+
+        Assert.Same(piece, Assert.Single(design.Pieces));
+        Assert.Same(design, piece.OwnerDesign);
+    }
 }

@@ -191,4 +191,45 @@ public class CPathTests
 
         Assert.Contains(path.Segments[0], sorts.LengthLines);
     }
+
+    // Two open halves of a square, joined and asked to close, make the closed square.
+    [Fact]
+    public void JoiningTwoHalvesIntoAClosedOutlineClosesIt()
+    {
+        var first = CPath.CreatePolyline([new(0, 0), new(100, 0), new(100, 100)], false);
+        var second = CPath.CreatePolyline([new(100, 100), new(0, 100), new(0, 0)], false);
+
+        var joined = Assert.IsType<CPath>(new List<CObject> { first, second }.GetEntity([], true));
+
+        Assert.True(joined.IsClosed);
+        Assert.Equal(10000, joined.Area, 6);
+    }
+
+    // A 100 square offset outward by 10 gives the one ring of the 120 square round it.
+    [Fact]
+    public void OffsettingAClosedOutlineGivesTheRingRoundIt()
+    {
+        List<Vector2d> square = [new(0, 0), new(100, 0), new(100, 100), new(0, 100), new(0, 0)];
+
+        var ring = Assert.Single(square.GetParallelClosedPolyPoints(10, false));
+
+        Assert.Equal(5, ring.Count);
+        Assert.Equal((-10.0, 110.0), (ring.Min(p => p.X), ring.Max(p => p.X)));
+        Assert.Equal((-10.0, 110.0), (ring.Min(p => p.Y), ring.Max(p => p.Y)));
+    }
+
+    // A buffer ring handed over counter-clockwise, with its top vertex last, comes back clockwise.
+    [Fact]
+    public void AnAlignedBufferRingRunsClockwise()
+    {
+        var factory = NetTopologySuite.Geometries.GeometryFactory.Default;
+        var line = factory.CreateLineString([new(0, 0), new(10, 0)]);
+        foreach (var ring in new[] { new[] { new NetTopologySuite.Geometries.Coordinate(0, 0), new(10, 0), new(5, 5), new(0, 0) },
+                                     [new(0, 0), new(10, 0), new(10, 10), new(0, 12), new(0, 0)] })
+        {
+            var aligned = CExtensions.AlignBufferRing(line, factory.CreatePolygon(ring), 2);
+
+            Assert.False(NetTopologySuite.Algorithm.Orientation.IsCCW(aligned.Coordinates));
+        }
+    }
 }

@@ -97,4 +97,19 @@ public class CPieceTests
 
         Assert.True((drill.Location - new Vector2d(3, -2)).Length < 1e-9);
     }
+
+    // Stretching a piece twice as wide also stretches its arc: the arc becomes a path, in the piece,
+    // spanning x 100 to 120 instead of 50 to 60.
+    [Fact]
+    public void StretchingAPieceStretchesItsArc()
+    {
+        var arc = Arc.Create(new Vector2d(50, 50), new Vector2d(60, 50), new Vector2d(50, 60));
+        var piece = new CPiece(new CPieceData(), [Square(0, 100, CLayerType.Boundary), arc]);
+
+        ((CObject)piece).Scale(new Vector2d(2, 1));
+
+        var stretched = Assert.IsType<CPath>(piece.Entities[1]);
+        Assert.Same(piece, stretched.Piece);
+        Assert.Equal((100.0, 120.0), (Math.Round(stretched.GetBounds().MinX, 6), Math.Round(stretched.GetBounds().MaxX, 6)));
+    }
 }

@@ -50,4 +50,25 @@ public class CSegmentTests
 
         Assert.Equal(new Vector2d(10, 0), a.GetExtendIntersection(b));
     }
+
+    // A notch on the outline is listed once, from its segment and from each edge it ends, and
+    // once from its path.
+    [Fact]
+    public void ANotchIsListedOnce()
+    {
+        var segment = CSegment.Create([new Vector2d(0, 0), new(100, 0), new(100, 100), new(0, 100), new(0, 0)]);
+        var outline = new CPath(segment) { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = CLayerType.Boundary } };
+        var notch = segment.Insert(new Vector2d(50, 0))!.ToNotch(CNotchType.I);
+
+        Assert.Same(notch, Assert.Single(((CObject)segment).Notches()));
+        Assert.All(segment.Edges.Take(2), e => Assert.Same(notch, Assert.Single(((CObject)e).Notches())));
+        Assert.Same(notch, Assert.Single(((CObject)outline).Notches()));
+    }
+
+    // An edge on no segment lies in no section.
+    [Fact]
+    public void AFreeEdgeLiesInNoSection()
+    {
+        Assert.Empty(((CObject)new CEdge(new Vector2d(0, 0), new Vector2d(10, 0))).TakeToSection());
+    }
 }
