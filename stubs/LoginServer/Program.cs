@@ -1,4 +1,4 @@
-// Stand-in for the login / licence / update server that Zenretia.Login (008_ZenretiaLogin) calls over REST
+// Stand-in for the login / licence / update server that Zenretia.Login calls over REST
 // through IZenretiaRestService. It holds no account, session or licence: every login and licence request is
 // refused, as the real service refuses them, and the other routes answer as for a session that does not exist.
 // Start: dotnet run --project stubs/LoginServer -- --urls http://127.0.0.1:5080
