@@ -1,7 +1,7 @@
 namespace Zenretia.Geometrics;
 
 /// <summary>
-/// The numeric constants that the first commit reads from a resource table the repository does not hold:
+/// The numeric constants that the code reads from a resource table the repository does not hold:
 /// each index holds the value its callers need.
 /// </summary>
 internal static class ResourceAccess
