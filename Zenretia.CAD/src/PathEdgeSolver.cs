@@ -31,7 +31,7 @@ static class PathEdgeSolver {
 			return false;
 
 		// Keeps the first and last walked vertex, plus any vertex for which IsNotch.ldn holds.
-		List<CVertex> selected = walked.Where((CVertex v, int i) => IsNotch.ldn(v) || i == 0 || i == walked.Count - 1).ToList();
+		List<CVertex> selected = walked.Where((CVertex v, int i) => v is CNotch || i == 0 || i == walked.Count - 1).ToList();
 		return CollectOffsetSegments(path, selected, sdistance.Value, targetList);
 	}
 
@@ -49,54 +49,54 @@ static class PathEdgeSolver {
 	}
 
 	private static Vector2d? LocateSprungVertex(CPath path, CVertex prev_v, CEdge anchor, double elementSize) {
-		var section = PathSectionListSource.lmk(path).FirstOrDefault((CSection i) => EdgeListGetter.njr(i).Contains(anchor));
+		var section = path.Sections.FirstOrDefault((CSection i) => i.Edges.Contains(anchor));
 
-		if(null == section || EdgeListGetter.njr(section).Count == 0) return null;
+		if(null == section || section.Edges.Count == 0) return null;
 
-		List<CEdge> edges = EdgeListGetter.njr(section);
+		List<CEdge> edges = section.Edges;
 		// The vertex must sit at one end of the section's edge run, or no point is found.
-		bool atStart = VertexAccessor.lqq(edges[0]) == prev_v;
-		if(!atStart && EdgeEnd.lqw(edges[edges.Count - 1]) != prev_v) return null;
+		bool atStart = edges[0].PrevVertex == prev_v;
+		if(!atStart && edges[edges.Count - 1].NextVertex != prev_v) return null;
 
-		double length = edges.Sum((CEdge edge) => InstanceHolder136.ocn(edge)) + elementSize;
+		double length = edges.Sum((CEdge edge) => edge.Length) + elementSize;
 		double remainder = 0;
-		Vector2d? point = InstanceHolder2713.tpv(path, edges, length, atStart, (CLengthDirection)IntConstants.IntConstant(6), IntConstants.DoubleConstant(27), ref remainder, true);
+		Vector2d? point = path.GetLengthPosition(edges, length, atStart, (CLengthDirection)IntConstants.IntConstant(6), IntConstants.DoubleConstant(27), out remainder, true);
 		if(!point.HasValue) return null;
 
 		// Returns a displacement from the vertex, not an absolute point.
-		return VectorSubtractor.lbl(point.Value, VertexPosition.laf(prev_v));
+		return point.Value - prev_v.Position;
 	}
 
 	internal static Vector2d? FindPointAtDistance(CPath path, CEdge boundary, CVertex vertex, Vector2d direction, double distance) {
-		var section = PathSectionListSource.lmk(path).FirstOrDefault((CSection i) => EdgeListGetter.njr(i).Contains(boundary));
+		var section = path.Sections.FirstOrDefault((CSection i) => i.Edges.Contains(boundary));
 
-		if(null == section || EdgeListGetter.njr(section).Count == 0) return null;
+		if(null == section || section.Edges.Count == 0) return null;
 
-		List<CEdge> edges = EdgeListGetter.njr(section);
-		bool atStart = VertexAccessor.lqq(edges[0]) == vertex;
-		if(!atStart && EdgeEnd.lqw(edges[edges.Count - 1]) != vertex) return null;
+		List<CEdge> edges = section.Edges;
+		bool atStart = edges[0].PrevVertex == vertex;
+		if(!atStart && edges[edges.Count - 1].NextVertex != vertex) return null;
 
-		double length = edges.Sum((CEdge edge) => InstanceHolder136.ocn(edge)) + distance;
+		double length = edges.Sum((CEdge edge) => edge.Length) + distance;
 		if(length < IntConstants.DoubleConstant(2)) return null;
 
-		Vector2d heading = distance > IntConstants.DoubleConstant(0) ? direction : InstanceHolder5572.stq(direction);
+		Vector2d heading = distance > IntConstants.DoubleConstant(0) ? direction : -direction;
 		double limit = IntConstants.DoubleConstant(27);
 		// For a distance below DoubleConstant(0), the limit comes from reach toward the section's
 		// far end vertex.
 		if(distance < IntConstants.DoubleConstant(0)) {
-			CVertex far = atStart ? EdgeEnd.lqw(edges[edges.Count - 1]) : VertexAccessor.lqq(edges[0]);
+			CVertex far = atStart ? edges[edges.Count - 1].NextVertex : edges[0].PrevVertex;
 			if(null == far) return null;
 
-			double reach = Dot(VectorSubtractor.lbl(PointProjector.mtw(VertexPosition.laf(far), VertexPosition.laf(vertex), VectorAdder.lcz(VertexPosition.laf(vertex), heading)), VertexPosition.laf(vertex)), heading);
+			double reach = Dot(far.Position.Perpendicular(vertex.Position, vertex.Position + heading) - vertex.Position, heading);
 			if(reach <= IntConstants.DoubleConstant(2)) return null;
 
-			limit = InstanceHolder203.ohr(reach, IntConstants.DoubleConstant(27));
+			limit = Math.Min(reach, IntConstants.DoubleConstant(27));
 		}
 
-		Vector2d? point = InstanceHolder2743.tqb(path, edges, length, atStart, heading, limit, true);
+		Vector2d? point = path.FindPointAtLength(edges, length, atStart, heading, limit, true);
 		if(!point.HasValue) return null;
 
-		return VectorSubtractor.lbl(point.Value, VertexPosition.laf(vertex));
+		return point.Value - vertex.Position;
 	}
 
 	internal static void ApplyPieceOffsets(CPiece piece, CPath path, List<(CVertex vertex, Vector2d target, Vector2d alt)> targetList) => AddRectificationForPiecePath(piece, path, targetList);
@@ -107,9 +107,9 @@ static class PathEdgeSolver {
 
 		// Positions are captured before any change and index-aligned with pathVertices, so each
 		// shift below is measured against the same vertex's old position.
-		List<CVertex> pathVertices = PathVertexSource.mfk(path).ToList();
-		List<Vector2d> originals = pathVertices.Select((CVertex v) => VertexPosition.laf(v)).ToList();
-		List<CVertex> valid = pathVertices.Where((CVertex v) => NullCheck.lsu(v)).ToList();
+		List<CVertex> pathVertices = path.Vertices().ToList();
+		List<Vector2d> originals = pathVertices.Select((CVertex v) => v.Position).ToList();
+		List<CVertex> valid = pathVertices.Where((CVertex v) => v is not null).ToList();
 
 		// The path is reset before and after the move, and the finally block restores the flag on
 		// every vertex that passes NullCheck.lsu, so a throw from cny.qvv still leaves the path in
@@ -117,21 +117,21 @@ static class PathEdgeSolver {
 		SegmentReset.ptp(path);
 		try {
 			foreach(CVertex v in moving)
-				SmoothFlagSetter.mta(v, true);
+				v.IsSmooth = true;
 			cny.qvv(path, offset);
 		}
 		finally {
 			SegmentReset.ptp(path);
 			foreach(CVertex v in valid)
-				SmoothFlagSetter.mta(v, true);
+				v.IsSmooth = true;
 		}
 
 		bool changed = false;
 		for(int i = 0; i < pathVertices.Count; i++) {
-			Vector2d shift = VectorSubtractor.lbl(VertexPosition.laf(pathVertices[i]), originals[i]);
+			Vector2d shift = pathVertices[i].Position - originals[i];
 			// Shifts shorter than DoubleConstant(9) are not recorded, and the method reports false
 			// if none remain.
-			if(VectorLength.lbn(ref shift) < IntConstants.DoubleConstant(9))
+			if(shift.Length < IntConstants.DoubleConstant(9))
 				continue;
 
 			// The "target" slot holds the original position and "alt" holds the shift;
@@ -143,31 +143,31 @@ static class PathEdgeSolver {
 	}
 
 	private static void AddRectificationForPiecePath(CPiece piece, CPath path, List<(CVertex vertex, Vector2d target, Vector2d alt)> targetList) {
-		foreach(CPath other in PieceContents.lis(piece).OfType<CPath>()) {
+		foreach(CPath other in piece.Entities.OfType<CPath>()) {
 			if(other == path)
 				continue;
-			if(EntityLockChecker.lro(other))
+			if(other.IsLocked)
 				continue;
-			if((int)LayerTypeResolver.lkk(EndWidthReader.lki(other)) != IntConstants.IntConstant(3))
+			if((int)other.Layer.Type != IntConstants.IntConstant(3))
 				continue;
 
-			List<CVertex> vertices = PathVertexSource.mfk(other).ToList();
+			List<CVertex> vertices = other.Vertices().ToList();
 			if(vertices.Count == 0)
 				continue;
 
 			bool moved = false;
 			// Distinct keeps a single-vertex path from being shifted twice.
 			foreach(CVertex end in new[] { vertices[0], vertices[vertices.Count - 1] }.Distinct()) {
-				Vector2d? shift = FindTargetOffset(VertexPosition.laf(end), targetList);
+				Vector2d? shift = FindTargetOffset(end.Position, targetList);
 				if(shift.HasValue) {
-					EndpointWriter.mhm(end, VectorAdder.lcz(VertexPosition.laf(end), shift.Value));
+					end.Position = end.Position + shift.Value;
 					moved = true;
 				}
 			}
 
 			// Only paths whose ends moved are finalized.
 			if(moved)
-				PathFinalizer.mhy(other);
+				other.UpdateGeometry();
 		}
 	}
 
@@ -175,8 +175,8 @@ static class PathEdgeSolver {
 		// An end lying within DoubleConstant(2) of a recorded origin takes that shift before any
 		// segment is tried.
 		foreach(var (_, origin, shift) in targetList) {
-			Vector2d gap = VectorSubtractor.lbl(point, origin);
-			if(VectorLength.lbn(ref gap) <= IntConstants.DoubleConstant(2))
+			Vector2d gap = point - origin;
+			if(gap.Length <= IntConstants.DoubleConstant(2))
 				return shift;
 		}
 
@@ -186,23 +186,23 @@ static class PathEdgeSolver {
 			var (_, start, startShift) = targetList[i - 1];
 			var (_, end, endShift) = targetList[i];
 
-			Vector2d segment = VectorSubtractor.lbl(end, start);
-			double segmentLength = VectorLength.lbn(ref segment);
+			Vector2d segment = end - start;
+			double segmentLength = segment.Length;
 			if(segmentLength < IntConstants.DoubleConstant(2))
 				continue;
 
-			Vector2d axis = VectorNormalize.lcv(segment);
-			double t = Dot(VectorSubtractor.lbl(point, start), axis) / segmentLength;
+			Vector2d axis = segment.Normalize();
+			double t = Dot(point - start, axis) / segmentLength;
 			if(t < IntConstants.DoubleConstant(0) || t > IntConstants.DoubleConstant(4))
 				continue;
 
-			Vector2d projected = VectorAdder.lcz(start, VectorMultiplier.lcx(axis, t * segmentLength));
-			Vector2d gap = VectorSubtractor.lbl(point, projected);
-			if(VectorLength.lbn(ref gap) > IntConstants.DoubleConstant(2))
+			Vector2d projected = start + axis * (t * segmentLength);
+			Vector2d gap = point - projected;
+			if(gap.Length > IntConstants.DoubleConstant(2))
 				continue;
 
 			// The two shifts are blended linearly by t across the segment.
-			return VectorAdder.lcz(VectorMultiplier.lcx(startShift, IntConstants.DoubleConstant(4) - t), VectorMultiplier.lcx(endShift, t));
+			return startShift * (IntConstants.DoubleConstant(4) - t) + endShift * t;
 		}
 
 		return null;
@@ -221,21 +221,21 @@ static class PathEdgeSolver {
 
 	static CVertex GetVertexEnding(CEdge se, List<CVertex> vs) {
 		// If both ends are in the host list, the lqq end wins.
-		if(vs.Contains(VertexAccessor.lqq(se)))
-			return VertexAccessor.lqq(se);
+		if(vs.Contains(se.PrevVertex))
+			return se.PrevVertex;
 
-		if(vs.Contains(EdgeEnd.lqw(se)))
-			return EdgeEnd.lqw(se);
+		if(vs.Contains(se.NextVertex))
+			return se.NextVertex;
 
 		return null;
 	}
 
 	static CVertex GetVertexNotEnding(CEdge edge, CVertex vertex) {
 		if(null != vertex)
-			if(VertexAccessor.lqq(edge) != vertex)
-				return VertexAccessor.lqq(edge);
+			if(edge.PrevVertex != vertex)
+				return edge.PrevVertex;
 			else
-				return EdgeEnd.lqw(edge);
+				return edge.NextVertex;
 		return null;
 	}
 
@@ -245,7 +245,7 @@ static class PathEdgeSolver {
 		CEdge e = avoid;
 		// The walk is bounded by the vertex count plus one, so a closed loop ends with null
 		// instead of spinning forever.
-		int maxLength = PathVertexSource.mfk(path).Count() + 1;
+		int maxLength = path.Vertices().Count() + 1;
 		int length = maxLength;
 		while(length-- > 0) {
 			// Each step leaves by the edge other than the one it arrived on.

@@ -135,7 +135,7 @@ namespace Zenretia.CAD.Models
 
             if (path != null)
             {
-                CBlock.Refresh(path);
+                path.Refresh();
             }
 
             return path;

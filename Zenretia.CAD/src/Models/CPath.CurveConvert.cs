@@ -21,12 +21,12 @@ public partial class CPath
         if ( radius < IntConstants.DoubleConstant(9) )
             shape.Add(center);
         else
-            shape = Polygon.ClipVertex(this, center, radius, true);
+            shape = this.GetIntersection(center, radius, true);
 
         if ( shape.Count == 0 )
             return [this];
 
-        var polys = Polygon.Clip(this, shape, false)
+        var polys = this.SplitAt(shape, false)
                            .Cast<CPath>()
                            .ToList();
 
@@ -45,7 +45,7 @@ public partial class CPath
             // a piece with no inner point.
             var point = path.GetInnerPoint();
 
-            if ( point.HasValue && !Polygon.InCircle(point.Value, center, radius) )
+            if ( point.HasValue && !((point.Value - center).Length <= radius) )
                 result.Add(path);
         }
 
@@ -61,12 +61,12 @@ public partial class CPath
         if ( !polygon.IsClosed )
             return [this];
 
-        var shape = Polygon.ClipVertex(this, polygon, true);
+        var shape = this.GetIntersection(polygon, true) ?? [];
 
         if ( shape.Count == 0 )
             return [this];
 
-        var polys = Polygon.Clip(this, shape, false)
+        var polys = this.SplitAt(shape, false)
                            .Cast<CPath>()
                            .ToList();
 
@@ -351,7 +351,7 @@ public partial class CPath
             }
             else
             {
-                CEditor.UpdateVertex(vertex);
+                vertex.InvalidateGeometry();
             }
         }
 
@@ -478,7 +478,7 @@ public partial class CPath
 
             cvertex.IsSmooth = false;
             cvertex.CornerType = CCornerType.None;
-            CEditor.UpdateVertex(cvertex);
+            cvertex.InvalidateGeometry();
             success++;
         }
 

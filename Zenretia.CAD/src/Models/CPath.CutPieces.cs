@@ -20,7 +20,7 @@ namespace Zenretia.CAD.Models
 
          for (int i = 0; i < edges.Count; i++)
          {
-            CSegment segment = InstanceHolder178.Segment(edges[i]);
+            CSegment segment = edges[i].Segment;
 
             if (segment != null)
             {
@@ -35,33 +35,33 @@ namespace Zenretia.CAD.Models
             }
          }
 
-         local_bld.paths = InstanceHolder39.EmptyPath();
-         local_bld.segments = InstanceHolder89.Create();
-         local_bld.pendingSpans = InstanceHolder179.Create();
+         local_bld.paths = new List<CPath>();
+         local_bld.segments = new List<CSegment>();
+         local_bld.pendingSpans = new List<(CSegment, List<CBezier>, bool, bool)>();
          local_bld.isClosed = false;
          local_bld.edges = new List<CEdge>();
-         local_bld.beziers = InstanceHolder27.Create();
+         local_bld.beziers = new List<CBezier>();
          local_bld.segment = null;
          local_bld.startVertex = null;
 
          foreach (CurveSegment item in start)
          {
             CurveSegment si = item;
-            CEdge edge = edges[InstanceHolder182.EdgeIndex(ref si)];
-            CSegment segment = InstanceHolder178.Segment(edge);
+            CEdge edge = edges[si.Index];
+            CSegment segment = edge.Segment;
 
             if (segment != null)
             {
                // A new segment flushes the one being built before it replaces it.
                if (!ReferenceEquals(local_bld.segment, segment))
                {
-                  InstanceHolder183.FlushSegment(this, false, ref local_bld);
+                  this.BuildSegments(false, ref local_bld);
                   local_bld.segment = segment;
                }
 
                if (local_bld.edges.Count == 0)
                {
-                  local_bld.isClosed = InstanceHolder184.StartParameter(ref si) > 0.0;
+                  local_bld.isClosed = si.StartParam > 0.0;
                }
 
                // The previous piece's end vertex is reused, so consecutive pieces share one
@@ -70,61 +70,61 @@ namespace Zenretia.CAD.Models
 
                if (v0 == null)
                {
-                  v0 = ResolveVertex(VertexAccessor.Start(edge), InstanceHolder184.StartParameter(ref si) <= 0.0, InstanceHolder185.StartPoint(ref si), InstanceHolder186.StartDistance(ref si), segment, segment_ranges);
+                  v0 = ResolveVertex(edge.PrevVertex, si.StartParam <= 0.0, si.StartPoint, si.StartWidth, segment, segment_ranges);
                }
 
                CVertex cloned_v0 = v0;
 
-               CVertex v3 = ResolveVertex(EdgeEnd.Vertex(edge), InstanceHolder188.EndParameter(ref si) >= 1.0, InstanceHolder189.EndPoint(ref si), InstanceHolder190.EndDistance(ref si), segment, segment_ranges);
+               CVertex v3 = ResolveVertex(edge.NextVertex, si.EndParam >= 1.0, si.EndPoint, si.EndWidth, segment, segment_ranges);
 
                // Only the first vertex of a chain and the vertex that ends a path get the link
                // flag.
                if (local_bld.startVertex == null)
                {
-                  VertexLinkSetter.Set(cloned_v0, true);
+                  cloned_v0.IsLinked = true;
                }
 
-               if (InstanceHolder191.EndsPath(ref si))
+               if (si.IsReversed)
                {
-                  VertexLinkSetter.Set(v3, true);
+                  v3.IsLinked = true;
                }
 
-               CEdge cloned_edge = EdgeFactory.CreateLine(cloned_v0, v3);
+               CEdge cloned_edge = new CEdge(cloned_v0, v3);
 
                CBezier sb = null;
 
-               if (EdgeNameCheck.IsCurve(edge))
+               if (edge.IsCurve)
                {
-                  CBezier cb = EdgeCurve.Get(edge);
+                  CBezier cb = edge.GetBezier();
 
                   if (cb is not null)
                   {
-                     sb = BezierClipper.Clip(cb, InstanceHolder184.StartParameter(ref si), InstanceHolder188.EndParameter(ref si));
+                     sb = cb.Reparam2(si.StartParam, si.EndParam);
                      // Endpoints are snapped to the resolved vertices, which ResolveVertex may
                      // have moved off the curve.
-                     sb.p0 = VertexPosition.Get(cloned_v0);
-                     sb.p3 = VertexPosition.Get(v3);
-                     ControlPointASetter.Set(cloned_edge, KnobFactory.Create(sb.p1));
-                     ControlPointBSetter.Set(cloned_edge, KnobFactory.Create(sb.p2));
+                     sb.p0 = cloned_v0.Position;
+                     sb.p3 = v3.Position;
+                     cloned_edge.PrevKnob = new Knob(sb.p1);
+                     cloned_edge.NextKnob = new Knob(sb.p2);
                   }
                }
 
                local_bld.edges.Add(cloned_edge);
                // A null is added for straight edges so beziers stays index-aligned with edges.
-               InstanceHolder192.Add(local_bld.beziers, sb);
+               local_bld.beziers.Add(sb);
                local_bld.startVertex = v3;
 
-               if (InstanceHolder191.EndsPath(ref si))
+               if (si.IsReversed)
                {
-                  InstanceHolder193.EmitPath(this, ref local_bld);
+                  this.FlushSegments(ref local_bld);
                }
             }
          }
 
          // The last segment is flushed before the final emit so its pending edges are included.
-         InstanceHolder183.FlushSegment(this, false, ref local_bld);
+         this.BuildSegments(false, ref local_bld);
 
-         InstanceHolder193.EmitPath(this, ref local_bld);
+         this.FlushSegments(ref local_bld);
 
          return local_bld.paths;
       }
@@ -133,21 +133,21 @@ namespace Zenretia.CAD.Models
       {
          if (keep_original)
          {
-            return VertexCloner.Clone(v, false);
+            return v.Clone(false);
          }
 
-         CVertex vertex = VertexFactory.Create(p);
-         VertexLinkSetter.Set(vertex, true);
+         CVertex vertex = new CVertex(p);
+         vertex.IsLinked = true;
 
          CVertex out_v = vertex;
 
-         CVertex first = VertexAccessor.Start(EdgeAccess.At(SegmentEdges.Get(segment), 0));
+         CVertex first = segment.Edges[0].PrevVertex;
 
-         EdgeCollection col = SegmentEdges.Get(segment);
-         CVertex last = EdgeEnd.Vertex(EdgeAccess.At(col, EdgeCounter.Count(col) - 1));
+         EdgeCollection col = segment.Edges;
+         CVertex last = col[col.Count - 1].NextVertex;
 
          // If neither end of the segment is anchored, the vertex keeps the given point.
-         if (first == null || last == null || (!InstanceHolder195.IsAnchored(first) && !InstanceHolder195.IsAnchored(last)))
+         if (first == null || last == null || (!first.IsLinked && !last.IsLinked))
          {
             return out_v;
          }
@@ -160,8 +160,8 @@ namespace Zenretia.CAD.Models
          // The vertex is placed along the chord from first to last by its fraction of the
          // segment's range. With start 10, length 40 and t 30, the fraction is 0.5, giving the
          // chord midpoint.
-         double v1 = InstanceHolder158.Clamp((t - item.start) / item.length, 0.0, 1.0);
-         InstanceHolder198.SetPosition(out_v, InstanceHolder196.Position(first) + (InstanceHolder197.Position(last) - InstanceHolder196.Position(first)) * v1);
+         double v1 = Math.Clamp((t - item.start) / item.length, 0.0, 1.0);
+         out_v.Position = first.Position + (last.Position - first.Position) * v1;
 
          return out_v;
       }
@@ -199,7 +199,7 @@ namespace Zenretia.CAD.Models
          {
             // Earlier passes have inserted edges, so the segment is refreshed before its edges are
             // read again.
-            InstanceHolder201.Refresh(segment);
+            segment.EnsureGeometry();
 
             int edge_index = -1;
             double param_e = 0.0;
@@ -207,19 +207,19 @@ namespace Zenretia.CAD.Models
 
             // Both bounds are checked because the list and the edge collection can differ in
             // length.
-            for (int j = 0; j < bez_list.Count && j < EdgeCounter.Count(SegmentEdges.Get(segment)); j++)
+            for (int j = 0; j < bez_list.Count && j < segment.Edges.Count; j++)
             {
                CBezier cb = bez_list[j];
 
                if (cb is not null)
                {
-                  CEdge edge = EdgeAccess.At(SegmentEdges.Get(segment), j);
+                  CEdge edge = segment.Edges[j];
 
                   for (int k = 1; k <= IntConstants.IntConstant(34); k++)
                   {
                      double min_param = k / IntConstants.DoubleConstant(33);
 
-                     Vector2d pp = BezierEvaluator.PointAt(cb, min_param);
+                     Vector2d pp = cb.CalculatePoint(min_param);
                      double dist = ProjectDistance(edge, pp, min_param);
 
                      if (dist <= max_dist)
@@ -245,29 +245,29 @@ namespace Zenretia.CAD.Models
 
       private static double GetSplitParameter(CBezier segment, bool forward)
       {
-         double length = LengthCalculator.Length(segment);
+         double length = segment.Length();
 
          // Zero or negative length falls back to the fixed fraction, which also avoids dividing by
          // zero.
-         double t = length <= 0.0 ? IntConstants.DoubleConstant(10) : InstanceHolder203.Min(IntConstants.DoubleConstant(10), IntConstants.DoubleConstant(17) / length);
+         double t = length <= 0.0 ? IntConstants.DoubleConstant(10) : Math.Min(IntConstants.DoubleConstant(10), IntConstants.DoubleConstant(17) / length);
 
          // Forward measures that arc length from the start; otherwise it is measured back from the
          // end.
-         return InstanceHolder158.Clamp(ArcLengthParameter.At(segment, forward ? length * t : length * (1.0 - t)), IntConstants.DoubleConstant(30), IntConstants.DoubleConstant(34));
+         return Math.Clamp(segment.GetParamAtLength(forward ? length * t : length * (1.0 - t)), IntConstants.DoubleConstant(30), IntConstants.DoubleConstant(34));
       }
 
       private static void SplitBezierAt(CSegment segment, List<CBezier> bez_list, int edge_index, double tt)
       {
          CBezier bez = bez_list[edge_index];
 
-         if (bez is null || edge_index >= EdgeCounter.Count(SegmentEdges.Get(segment)))
+         if (bez is null || edge_index >= segment.Edges.Count)
          {
             return;
          }
 
-         Vector2d VALUE = BezierEvaluator.PointAt(bez, tt);
+         Vector2d VALUE = bez.CalculatePoint(tt);
 
-         CBezier[] ab = InstanceHolder204.Split(bez, tt);
+         CBezier[] ab = bez.Split(tt);
 
          // The halves get the exact original endpoints and split point, so neighbouring pieces
          // share positions without drift.
@@ -279,59 +279,59 @@ namespace Zenretia.CAD.Models
          bez_list[edge_index] = ab[0];
          bez_list.Insert(edge_index + 1, ab[1]);
 
-         CEdge edge = EdgeAccess.At(SegmentEdges.Get(segment), edge_index);
-         CVertex v3 = EdgeEnd.Vertex(edge);
-         CVertex v1 = VertexFactory.Create(VALUE);
+         CEdge edge = segment.Edges[edge_index];
+         CVertex v3 = edge.NextVertex;
+         CVertex v1 = new CVertex(VALUE);
          // The existing edge now ends at the new vertex, and the new edge runs from there to the
          // old end vertex.
-         InstanceHolder59.SetEndVertex(edge, v1);
+         edge.NextVertex = v1;
 
          // Control points already on the edge are kept; only missing ones are filled from the
          // first half.
-         if (ControlPointA.Get(edge) == null)
+         if (edge.PrevKnob == null)
          {
-            ControlPointASetter.Set(edge, KnobFactory.Create(ab[0].p1));
+            edge.PrevKnob = new Knob(ab[0].p1);
          }
 
-         if (ControlPointB.Get(edge) == null)
+         if (edge.NextKnob == null)
          {
-            ControlPointBSetter.Set(edge, KnobFactory.Create(ab[0].p2));
+            edge.NextKnob = new Knob(ab[0].p2);
          }
 
-         CEdge cedge = EdgeFactory.CreateLine(v1, v3);
-         ControlPointASetter.Set(cedge, KnobFactory.Create(ab[1].p1));
-         ControlPointBSetter.Set(cedge, KnobFactory.Create(ab[1].p2));
+         CEdge cedge = new CEdge(v1, v3);
+         cedge.PrevKnob = new Knob(ab[1].p1);
+         cedge.NextKnob = new Knob(ab[1].p2);
 
-         InstanceHolder207.Insert(SegmentEdges.Get(segment), edge_index + 1, cedge);
+         segment.Edges.Insert(edge_index + 1, cedge);
       }
 
       private static double ProjectDistance(CEdge edge, Vector2d cp, double min_param)
       {
-         if (EdgeTests.IsStraight(edge))
+         if (edge.IsLine)
          {
-            Vector2d? loc = InstanceHolder154.StartPoint(edge);
-            Vector2d p0 = NullableValueGetter.Value(ref loc);
+            Vector2d? loc = edge.Start;
+            Vector2d p0 = loc!.Value;
 
-            loc = InstanceHolder155.EndPoint(edge);
-            Vector2d dir = VectorSubtractor.Subtract(NullableValueGetter.Value(ref loc), p0);
+            loc = edge.End;
+            Vector2d dir = loc!.Value - p0;
 
-            double len_sq = InstanceHolder156.LengthSquared(ref dir);
+            double len_sq = dir.LengthSquared();
             Vector2d diff;
 
             // A zero-length edge reduces to the distance from its start point.
             if (len_sq <= 0.0)
             {
-               diff = VectorSubtractor.Subtract(cp, p0);
-               return VectorLength.Of(ref diff);
+               diff = cp - p0;
+               return diff.Length;
             }
 
-            double t = InstanceHolder158.Clamp(InstanceHolder157.Dot(VectorSubtractor.Subtract(cp, p0), dir) / len_sq, 0.0, 1.0);
-            diff = VectorSubtractor.Subtract(cp, VectorAdder.Add(p0, VectorMultiplier.Multiply(dir, t)));
+            double t = Math.Clamp(Vector2d.Dot(cp - p0, dir) / len_sq, 0.0, 1.0);
+            diff = cp - (p0 + dir * t);
 
-            return VectorLength.Of(ref diff);
+            return diff.Length;
          }
 
-         CBezier cb = EdgeCurve.Get(edge);
+         CBezier cb = edge.GetBezier();
 
          if (cb is not null)
          {
@@ -354,15 +354,15 @@ namespace Zenretia.CAD.Models
 
          for (int i = 0; i < IntConstants.IntConstant(34); i++)
          {
-            Vector2d offset = VectorSubtractor.Subtract(BezierEvaluator.PointAt(cb, t), cp);
-            Vector2d d1 = BezierDerivative.At(cb, t);
-            Vector2d d2 = BezierSecondDerivative.At(cb, t);
+            Vector2d offset = cb.CalculatePoint(t) - cp;
+            Vector2d d1 = cb.CalculateDiff(t);
+            Vector2d d2 = cb.CalculateDiff2(t);
 
-            double num7 = InstanceHolder157.Dot(offset, d1);
-            double num8 = InstanceHolder157.Dot(d1, d1) + InstanceHolder157.Dot(offset, d2);
+            double num7 = Vector2d.Dot(offset, d1);
+            double num8 = Vector2d.Dot(d1, d1) + Vector2d.Dot(offset, d2);
 
             // A near-flat derivative would make the step blow up, so iteration stops instead.
-            if (AbsoluteMath.Abs(num8) < IntConstants.DoubleConstant(22))
+            if (Math.Abs(num8) < IntConstants.DoubleConstant(22))
             {
                break;
             }
@@ -375,40 +375,40 @@ namespace Zenretia.CAD.Models
                break;
             }
 
-            bool converged = AbsoluteMath.Abs(next - t) < IntConstants.DoubleConstant(22);
+            bool converged = Math.Abs(next - t) < IntConstants.DoubleConstant(22);
 
             t = next;
 
             if (converged)
             {
-               diff = VectorSubtractor.Subtract(BezierEvaluator.PointAt(cb, t), cp);
-               return VectorLength.Of(ref diff);
+               diff = cb.CalculatePoint(t) - cp;
+               return diff.Length;
             }
          }
 
          // The window search below runs only when t is NaN; otherwise the last Newton estimate is
          // used.
-         if (!InstanceHolder209.IsNaN(t))
+         if (!double.IsNaN(t))
          {
-            diff = VectorSubtractor.Subtract(BezierEvaluator.PointAt(cb, t), cp);
-            return VectorLength.Of(ref diff);
+            diff = cb.CalculatePoint(t) - cp;
+            return diff.Length;
          }
 
          // The window is min_param plus or minus DoubleConstant(10), clipped to [0, 1].
-         double param_s = InstanceHolder210.Max(0.0, min_param - IntConstants.DoubleConstant(10));
-         double param_e = InstanceHolder203.Min(1.0, min_param + IntConstants.DoubleConstant(10));
+         double param_s = Math.Max(0.0, min_param - IntConstants.DoubleConstant(10));
+         double param_e = Math.Min(1.0, min_param + IntConstants.DoubleConstant(10));
 
          double x = 0.0;
          Vector2d min_dist_loc = default;
 
-         if (!InstanceHolder161.FindClosest(cb, param_s, param_e, cp, IntConstants.DoubleConstant(18), ref x, ref min_dist_loc))
+         if (!cb.TryGetNearest(param_s, param_e, cp, IntConstants.DoubleConstant(18), out x, out min_dist_loc))
          {
             return 0.0;
          }
 
-         diff = VectorSubtractor.Subtract(cp, min_dist_loc);
+         diff = cp - min_dist_loc;
 
-         return VectorLength.Of(ref diff);
+         return diff.Length;
       }
    }
 }

@@ -124,6 +124,6 @@ public partial class CPath : CCurve, IDirectionObject
 
     public List<CEntity> Divide(Vector2d position, bool isSelectedOnly = false)
     {
-        return Division.Divide(this, [position], isSelectedOnly);
+        return this.Divide([position], isSelectedOnly);
     }
 }

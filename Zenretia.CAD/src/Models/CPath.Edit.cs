@@ -277,7 +277,7 @@ namespace Zenretia.CAD.Models
 			{
 				if (vertexPath.Count > 0)
 				{
-					if (My.NearPos(vertexPath[^1], v2))
+					if (vertexPath[^1].IsNear(v2, IntConstants.DoubleConstant(9)))
 					{
 						return null;
 					}
@@ -304,14 +304,14 @@ namespace Zenretia.CAD.Models
 				return null;
 			}
 
-			Vector2d v = My.Sub(sVertex.AsSegment2d(), eVertex.AsSegment2d());
+			Vector2d v = sVertex.AsSegment2d() - eVertex.AsSegment2d();
 
 			// The third point sits at 0.28 of the chord length, 120 degrees from the start-to-end
 			// direction. For example, a chord of 100 at 0 degrees puts it 28 away at 120 degrees
 			// from the end vertex.
 			double dist = v.Length * 0.28d;
-			double actualAngle = AngleDouble.ToDegree(My.Radian(My.Sub(eVertex.AsSegment2d(), sVertex.AsSegment2d()))) + 120d;
-			Vector2d v2 = My.Polar(eVertex.AsSegment2d(), dist, AngleDouble.ToRadian(actualAngle));
+			double actualAngle = (eVertex.AsSegment2d() - sVertex.AsSegment2d()).Angle().ToDegree() + 120d;
+			Vector2d v2 = eVertex.AsSegment2d().Rotate(dist, actualAngle.ToRadian());
 
 			var path = CreatePath([
 				sVertex.AsSegment2d(),
@@ -347,9 +347,9 @@ namespace Zenretia.CAD.Models
 
 			// If the two ends touch within tolerance, the end of the previous copy is snapped
 			// exactly onto the next path's start.
-			if (My.NearPos(preEnd.AsSegment2d(), nextStart.AsSegment2d()))
+			if (preEnd.AsSegment2d().IsNear(nextStart.AsSegment2d(), IntConstants.DoubleConstant(9)))
 			{
-				changedPath = Extensions.Clone(prevPath, false);
+				changedPath = prevPath.Clone(false);
 
 				var segments = changedPath.GetSegments();
 				var edges = segments[segments.Count - 1].Edges;
@@ -360,7 +360,7 @@ namespace Zenretia.CAD.Models
 					changedPath.Update();
 				}
 
-				changedPath2 = Extensions.Clone(nextPath, false);
+				changedPath2 = nextPath.Clone(false);
 			}
 			else
 			{
@@ -383,8 +383,8 @@ namespace Zenretia.CAD.Models
 				// extendLength, the previous one at its end and the next at its start.
 				if (!result.HasValue)
 				{
-					var clone = Modify.Lengthen(Extensions.Clone(prevPath, false), prevPath.GetLength() + extendLength, false);
-					var clone2 = Modify.Lengthen(Extensions.Clone(nextPath, false), nextPath.GetLength() + extendLength, true);
+					var clone = prevPath.Clone(false).Extend(prevPath.GetLength() + extendLength, false);
+					var clone2 = nextPath.Clone(false).Extend(nextPath.GetLength() + extendLength, true);
 
 					if (clone != null && clone2 != null)
 					{
@@ -396,13 +396,13 @@ namespace Zenretia.CAD.Models
 				{
 					// A meeting point at the previous path's start or the next path's end is
 					// refused.
-					if (My.NearPos(result.Value, preStart.Format()) || My.NearPos(result.Value, nextEnd.Format()))
+					if (result.Value.IsNear(preStart.Format(), IntConstants.DoubleConstant(9)) || result.Value.IsNear(nextEnd.Format(), IntConstants.DoubleConstant(9)))
 					{
 						return [];
 					}
 
-					changedPath = Modify.Trim(Extensions.Clone(prevPath, false), result.Value, false);
-					changedPath2 = Modify.Trim(Extensions.Clone(nextPath, false), result.Value, true);
+					changedPath = prevPath.Clone(false).TrimAt(result.Value, false);
+					changedPath2 = nextPath.Clone(false).TrimAt(result.Value, true);
 				}
 			}
 

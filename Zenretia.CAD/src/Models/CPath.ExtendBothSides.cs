@@ -95,7 +95,7 @@ public partial class CPath : CCurve, IDirectionObject
 
             // The outer end of the probe is passed as the reference point.
             var reference = atStart ? lineStart : lineEnd;
-            intersection = GPathD.GetFirstExtendingIntersection(target, lineStart, lineEnd, reference, true);
+            intersection = CPath.FindRayIntersection(target, lineStart, lineEnd, reference, true);
             if (intersection.HasValue) { break; }
             length += IntConstants.DoubleConstant(7);
         }
@@ -179,7 +179,7 @@ public partial class CPath : CCurve, IDirectionObject
         var last = lastEdges[lastEdges.Count - 1].P1;
         if (first is null || last is null) { return null; }
 
-        var intersections = MathEx.GetBezierIntersectionsD(this, targetPath, true);
+        var intersections = this.GetIntersection(targetPath, true) ?? [];
         // More than two crossings with the outline cannot be resolved.
         if (intersections.Count > 2)
         {
@@ -217,12 +217,12 @@ public partial class CPath : CCurve, IDirectionObject
             var intersection = intersections[0];
             // When the single crossing is at one end, the other end must be inside the outline and
             // is extended to reach it.
-            if (MathEx.IsSamePosition(intersection, first.Position, IntConstants.DoubleConstant(2)))
+            if (intersection.IsNear(first.Position, IntConstants.DoubleConstant(2)))
             {
                 return targetPath.ContainsP(last.Position) ? path.ExtendOneSide(targetPath, false) : null;
             }
 
-            if (MathEx.IsSamePosition(intersection, last.Position, IntConstants.DoubleConstant(2)))
+            if (intersection.IsNear(last.Position, IntConstants.DoubleConstant(2)))
             {
                 return targetPath.ContainsP(first.Position) ? path.ExtendOneSide(targetPath, true) : null;
             }
@@ -239,13 +239,13 @@ public partial class CPath : CCurve, IDirectionObject
                 var pieceLast = pieceEdges[pieceEdges.Count - 1].P1;
                 if (pieceFirst == null || pieceLast == null) { continue; }
 
-                if (MathEx.IsSamePosition(intersection, pieceFirst.Position, IntConstants.DoubleConstant(2))
+                if (intersection.IsNear(pieceFirst.Position, IntConstants.DoubleConstant(2))
                     && targetPath.ContainsP(pieceLast.Position))
                 {
                     return piece.ExtendOneSide(targetPath, false);
                 }
 
-                if (MathEx.IsSamePosition(intersection, pieceLast.Position, IntConstants.DoubleConstant(2))
+                if (intersection.IsNear(pieceLast.Position, IntConstants.DoubleConstant(2))
                     && targetPath.ContainsP(pieceFirst.Position))
                 {
                     return piece.ExtendOneSide(targetPath, true);

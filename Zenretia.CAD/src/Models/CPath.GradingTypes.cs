@@ -15,22 +15,22 @@ public partial class CPath : CCurve, IDirectionObject
             if (tolerance <= IndexConstants.DoubleConstant(2)) return IndexConstants.IntConstant(0) != 0;
             for (int i = IndexConstants.IntConstant(0); i < bounds.Length; i += IndexConstants.IntConstant(1))
             {
-                if (!(BoundsDistance.DistanceTo(ref bounds[i], point) > tolerance))
+                if (!(bounds[i].Distance(point) > tolerance))
                 {
-                    Vector2d offset = VectorSubtractor.Subtract(point, points[i]);
-                    if (VectorLength.Length(ref offset) < tolerance)
+                    Vector2d offset = point - points[i];
+                    if (offset.Length < tolerance)
                     {
                         return IndexConstants.IntConstant(1) != 0;
                     }
-                    offset = VectorSubtractor.Subtract(point, anchors[i]);
-                    if (!(VectorLength.Length(ref offset) < tolerance))
+                    offset = point - anchors[i];
+                    if (!(offset.Length < tolerance))
                     {
                         continue;
                     }
                     return IndexConstants.IntConstant(1) != 0;
                 }
             }
-            return HitTesterFallback.Test(this, point, tolerance);
+            return this.HitTest(point, tolerance);
         }
     }
 
@@ -44,50 +44,50 @@ public partial class CPath : CCurve, IDirectionObject
         private readonly double[][] arcTables;
         public ChainBounds(CSegment segment)
         {
-            InstanceHolder201.Check(segment);
-            EdgeCollection edges = SegmentEdges.GetEdges(segment);
-            startDistances = new double[global::EdgeCount.Get(edges)];
-            segmentLengths = new double[global::EdgeCount.Get(edges)];
-            startPoints = new Vector2d[global::EdgeCount.Get(edges)];
-            endPoints = new Vector2d[global::EdgeCount.Get(edges)];
-            curves = new CBezier[global::EdgeCount.Get(edges)];
-            arcTables = new double[global::EdgeCount.Get(edges)][];
+            segment.EnsureGeometry();
+            EdgeCollection edges = segment.Edges;
+            startDistances = new double[edges.Count];
+            segmentLengths = new double[edges.Count];
+            startPoints = new Vector2d[edges.Count];
+            endPoints = new Vector2d[edges.Count];
+            curves = new CBezier[edges.Count];
+            arcTables = new double[edges.Count][];
             double distance = IndexConstants.DoubleConstant(0);
-            for (int i = IndexConstants.IntConstant(0); i < global::EdgeCount.Get(edges); i += IndexConstants.IntConstant(1))
+            for (int i = IndexConstants.IntConstant(0); i < edges.Count; i += IndexConstants.IntConstant(1))
             {
-                CEdge edge = EdgeAt.Get(edges, i);
-                double length = InstanceHolder136.GetLength(edge);
+                CEdge edge = edges[i];
+                double length = edge.Length;
                 startDistances[i] = distance;
                 segmentLengths[i] = length;
                 distance += length;
-                CVertex start = EdgeStartVertex.Get(edge);
+                CVertex start = edge.PrevVertex;
                 Vector2d? startPosition = start != null
-                    ? VertexPosition.Get(start)
+                    ? start.Position
                     : null;
-                Vector2d? position = startPosition ?? (EdgeEndVertex.Get(edge) != null
-                    ? VertexPosition.Get(EdgeEndVertex.Get(edge)!)
+                Vector2d? position = startPosition ?? (edge.NextVertex != null
+                    ? edge.NextVertex!.Position
                     : null);
-                if (NullableHasValue.Get(ref position))
+                if (position.HasValue)
                 {
-                    startPoints[i] = NullableValueGetter.Get(ref position);
-                    endPoints[i] = EdgeEndVertex.Get(edge) != null
-                        ? VertexPosition.Get(EdgeEndVertex.Get(edge)!)
-                        : NullableValueGetter.Get(ref position);
-                    if (!PointEdgeTest.Test(edge) && !EdgeTests.Test(edge))
+                    startPoints[i] = position!.Value;
+                    endPoints[i] = edge.NextVertex != null
+                        ? edge.NextVertex!.Position
+                        : position!.Value;
+                    if (!edge.IsPoint && !edge.IsLine)
                     {
-                        CBezier curve = EdgeCurve.ToBezier(edge);
+                        CBezier curve = edge.GetBezier();
                         if (curve != null)
                         {
                             curves[i] = curve;
-                            int steps = IntClamp.Clamp((int)InstanceHolder490.Compute(length / IndexConstants.DoubleConstant(6)), IndexConstants.IntConstant(34), IndexConstants.IntConstant(69));
+                            int steps = Math.Clamp((int)Math.Ceiling(length / IndexConstants.DoubleConstant(6)), IndexConstants.IntConstant(34), IndexConstants.IntConstant(69));
                             double[] table = new double[steps + IndexConstants.IntConstant(1)];
-                            Vector2d previous = BezierPointEvaluator.Evaluate(curve, IndexConstants.DoubleConstant(0));
+                            Vector2d previous = curve.CalculatePoint(IndexConstants.DoubleConstant(0));
                             int step = IndexConstants.IntConstant(1);
                             for (; step <= steps; step += IndexConstants.IntConstant(1))
                             {
-                                Vector2d current = BezierPointEvaluator.Evaluate(curve, (double)step / (double)steps);
-                                Vector2d delta = VectorSubtractor.Subtract(current, previous);
-                                table[step] = table[step - IndexConstants.IntConstant(1)] + VectorLength.Length(ref delta);
+                                Vector2d current = curve.CalculatePoint((double)step / (double)steps);
+                                Vector2d delta = current - previous;
+                                table[step] = table[step - IndexConstants.IntConstant(1)] + delta.Length;
                                 previous = current;
                             }
                             if (table[steps] > IndexConstants.DoubleConstant(2))
@@ -109,43 +109,43 @@ public partial class CPath : CCurve, IDirectionObject
         {
             int index = Array.BinarySearch(startDistances, distance);
             if (index < IndexConstants.IntConstant(0)) index = ~index - IndexConstants.IntConstant(1);
-            index = IntClamp.Clamp(index, IndexConstants.IntConstant(0), startDistances.Length - IndexConstants.IntConstant(1));
+            index = Math.Clamp(index, IndexConstants.IntConstant(0), startDistances.Length - IndexConstants.IntConstant(1));
             for (; index > IndexConstants.IntConstant(0) && (distance <= startDistances[index] && segmentLengths[index] <= IndexConstants.DoubleConstant(0)); index -= IndexConstants.IntConstant(1))
             {
             }
-            double local = InstanceHolder158.Clamp(distance - startDistances[index], IndexConstants.DoubleConstant(0), segmentLengths[index]);
+            double local = Math.Clamp(distance - startDistances[index], IndexConstants.DoubleConstant(0), segmentLengths[index]);
             CBezier? curve = curves[index];
             if (curve == null)
             {
-                Vector2d delta = VectorSubtractor.Subtract(endPoints[index], startPoints[index]);
-                double length = VectorLength.Length(ref delta);
+                Vector2d delta = endPoints[index] - startPoints[index];
+                double length = delta.Length;
                 if (length < IndexConstants.DoubleConstant(2)) return default((Vector2d?, Vector2d?, Vector2d?, double?));
-                Vector2d direction = VectorScaler.Divide(delta, length);
-                return (new Vector2d?(VectorAdder.Add(startPoints[index], VectorMultiplier.Multiply(direction, local))),
+                Vector2d direction = delta / length;
+                return (new Vector2d?(startPoints[index] + direction * local),
                     new Vector2d?(direction),
-                    new Vector2d?(VectorNormalize.Normalize(NormalVectorCalculator.Compute(direction, IndexConstants.IntConstant(1) != 0))),
+                    new Vector2d?(direction.Normal(IndexConstants.IntConstant(1) != 0).Normalize()),
                     null);
             }
             double[] table = arcTables[index];
             int last = table.Length - IndexConstants.IntConstant(1),
                 slot = Array.BinarySearch(table, local);
             if (slot < IndexConstants.IntConstant(0)) slot = ~slot - IndexConstants.IntConstant(1);
-            slot = IntClamp.Clamp(slot, IndexConstants.IntConstant(0), last - IndexConstants.IntConstant(1));
+            slot = Math.Clamp(slot, IndexConstants.IntConstant(0), last - IndexConstants.IntConstant(1));
             double span = table[slot + IndexConstants.IntConstant(1)] - table[slot],
                 fraction = span > IndexConstants.DoubleConstant(0) ? (local - table[slot]) / span : IndexConstants.DoubleConstant(0),
-                parameter = (slot + InstanceHolder158.Clamp(fraction, IndexConstants.DoubleConstant(0), IndexConstants.DoubleConstant(4))) / last;
-            Vector2d derivative = BezierDerivativeEvaluator.Evaluate(curve, parameter);
-            Vector2d secondDerivative = BezierSecondDerivativeEvaluator.Evaluate(curve, parameter);
-            double speed = VectorLength.Length(ref derivative);
+                parameter = (slot + Math.Clamp(fraction, IndexConstants.DoubleConstant(0), IndexConstants.DoubleConstant(4))) / last;
+            Vector2d derivative = curve.CalculateDiff(parameter);
+            Vector2d secondDerivative = curve.CalculateDiff2(parameter);
+            double speed = derivative.Length;
             if (speed < IndexConstants.DoubleConstant(9))
             {
-                return (new Vector2d?(BezierPointEvaluator.Evaluate(curve, parameter)), null, null, null);
+                return (new Vector2d?(curve.CalculatePoint(parameter)), null, null, null);
             }
-            Vector2d tangent = VectorScaler.Divide(derivative, speed);
-            return (new Vector2d?(BezierPointEvaluator.Evaluate(curve, parameter)),
+            Vector2d tangent = derivative / speed;
+            return (new Vector2d?(curve.CalculatePoint(parameter)),
                 new Vector2d?(tangent),
-                new Vector2d?(VectorNormalize.Normalize(NormalVectorCalculator.Compute(tangent, IndexConstants.IntConstant(1) != 0))),
-                new double?(ScalarProductCalculator.Compute(derivative, secondDerivative) / (speed * speed * speed)));
+                new Vector2d?(tangent.Normal(IndexConstants.IntConstant(1) != 0).Normalize()),
+                new double?(Vector2d.Cross(derivative, secondDerivative) / (speed * speed * speed)));
         }
     }
     
@@ -186,21 +186,21 @@ public partial class CPath : CCurve, IDirectionObject
 
         public override string ToString()
         {
-            StringBuilder builder = BuilderSource.Create();
-            StringAppender.Append(builder, ResourceStrings.Get("", 62929));
-            StringAppender.Append(builder, ResourceStrings.Get("", 59908));
-            if (AppendMembers(builder)) CharAppender.Append(builder, (char)IndexConstants.IntConstant(24));
-            CharAppender.Append(builder, (char)IndexConstants.IntConstant(53));
-            return BuilderText.ToText(builder);
+            StringBuilder builder = new StringBuilder();
+            builder.Append(ResourceStrings.Get("", 62929));
+            builder.Append(ResourceStrings.Get("", 59908));
+            if (AppendMembers(builder)) builder.Append((char)IndexConstants.IntConstant(24));
+            builder.Append((char)IndexConstants.IntConstant(53));
+            return builder.ToString();
         }
         private bool AppendMembers(StringBuilder builder)
         {
-            StringAppender.Append(builder, ResourceStrings.Get("", 61120));
-            StringAppender.Append(builder, Row.ToString());
-            StringAppender.Append(builder, ResourceStrings.Get("", 61913));
-            StringAppender.Append(builder, Column.ToString());
-            StringAppender.Append(builder, ResourceStrings.Get("", 58379));
-            StringAppender.Append(builder, IsReversed.ToString());
+            builder.Append(ResourceStrings.Get("", 61120));
+            builder.Append(Row.ToString());
+            builder.Append(ResourceStrings.Get("", 61913));
+            builder.Append(Column.ToString());
+            builder.Append(ResourceStrings.Get("", 58379));
+            builder.Append(IsReversed.ToString());
             return IndexConstants.IntConstant(1) != 0;
         }
 
@@ -208,8 +208,8 @@ public partial class CPath : CCurve, IDirectionObject
 
         public static bool operator ==(GradingTransition left, GradingTransition right) => left.Equals(right);
 
-        public override int GetHashCode() => (IntHasher.Hash(IntComparerProvider.Get(), row) * IndexConstants.IntConstant(54) + IntHasher.Hash(IntComparerProvider.Get(), column))
-                                             * IndexConstants.IntConstant(54) + HashMixer.Hash(HashSeedProvider.Get(), isReversed);
+        public override int GetHashCode() => (EqualityComparer<int>.Default.GetHashCode(row) * IndexConstants.IntConstant(54) + EqualityComparer<int>.Default.GetHashCode(column))
+                                             * IndexConstants.IntConstant(54) + EqualityComparer<bool>.Default.GetHashCode(isReversed);
 
         public override bool Equals(object? obj)
         {
@@ -222,7 +222,7 @@ public partial class CPath : CCurve, IDirectionObject
             if (!n)
             {
                 bool p = column != other.column;
-                if (!p) return BoolEquality.Compare(HashSeedProvider.Get(), isReversed, other.isReversed);
+                if (!p) return EqualityComparer<bool>.Default.Equals(isReversed, other.isReversed);
             }
             return IndexConstants.IntConstant(0) != 0;
         }
@@ -278,62 +278,62 @@ public partial class CPath : CCurve, IDirectionObject
         public List<double> Starts => distances;
         public double OffsetDistance(double first, double second) => WrappedDelta(first, second);
         public CPath? Boundary { get; init; }
-        public int SegmentCount => PointListCount.Get(GradingPointsAccessor.Get(this)) - IndexConstants.IntConstant(1);
+        public int SegmentCount => this.Points.Count - IndexConstants.IntConstant(1);
 
         public double WrappedDelta(double first, double second)
         {
-            double p = AbsoluteMath.Abs(first - second);
-            return !GradingClosedAccessor.Get(this) ? p : InstanceHolder203.Min(p, GradingPeriodAccessor.Get(this) - p);
+            double p = Math.Abs(first - second);
+            return !this.IsClosed2 ? p : Math.Min(p, this.Distances[^1] - p);
         }
         public double DistanceToSpan(double distance, int segment)
         {
-            double p = SpanIndexer.Get(GradingDistancesAccessor.Get(this), segment),
-                r = SpanIndexer.Get(GradingDistancesAccessor.Get(this), segment + IndexConstants.IntConstant(1));
-            if (GradingClosedAccessor.Get(this))
+            double p = this.Distances[segment],
+                r = this.Distances[segment + IndexConstants.IntConstant(1)];
+            if (this.IsClosed2)
             {
-                return GradingWrapper.Wrap(this, distance - p) <= r - p ? IndexConstants.DoubleConstant(0) : InstanceHolder203.Min(GradingDeltaCalculator.Compute(this, distance, p), GradingDeltaCalculator.Compute(this, distance, r));
+                return this.WrapToPeriod(distance - p) <= r - p ? IndexConstants.DoubleConstant(0) : Math.Min(this.WrappedDelta(distance, p), this.WrappedDelta(distance, r));
             }
             if (distance >= p && distance <= r) return IndexConstants.DoubleConstant(0);
             return distance >= p ? distance - r : p - distance;
         }
         public double MinSegmentDistance(int first, int second)
         {
-            return InstanceHolder203.Min(InstanceHolder203.Min(GradingSpanDistance.Compute(this, SpanIndexer.Get(GradingDistancesAccessor.Get(this), first), second), GradingSpanDistance.Compute(this, SpanIndexer.Get(GradingDistancesAccessor.Get(this), first + IndexConstants.IntConstant(1)), second)), InstanceHolder203.Min(GradingSpanDistance.Compute(this, SpanIndexer.Get(GradingDistancesAccessor.Get(this), second), first), GradingSpanDistance.Compute(this, SpanIndexer.Get(GradingDistancesAccessor.Get(this), second + IndexConstants.IntConstant(1)), first)));
+            return Math.Min(Math.Min(this.DistanceToSpan(this.Distances[first], second), this.DistanceToSpan(this.Distances[first + IndexConstants.IntConstant(1)], second)), Math.Min(this.DistanceToSpan(this.Distances[second], first), this.DistanceToSpan(this.Distances[second + IndexConstants.IntConstant(1)], first)));
         }
         internal double WrapToPeriod(double value)
         {
-            double n = value % GradingPeriodAccessor.Get(this);
-            return n < IndexConstants.DoubleConstant(0) ? n + GradingPeriodAccessor.Get(this) : n;
+            double n = value % this.Distances[^1];
+            return n < IndexConstants.DoubleConstant(0) ? n + this.Distances[^1] : n;
         }
     }
     
     internal sealed partial class SegmentGrid
     {
         internal readonly double cellSize;
-        private readonly Dictionary<(int, int), List<int>> cellBuckets = SegmentBucketFactory.Create();
+        private readonly Dictionary<(int, int), List<int>> cellBuckets = new Dictionary<(int, int), List<int>>();
         private readonly int[] cellCounts;
         private int cellTotal;
         public SegmentGrid(GradingContext context)
         {
-            this.cellSize = InstanceHolder210.Max(GradingToleranceAccessor.Get(context) * IndexConstants.DoubleConstant(17), GradingLengthAccessor.Get(context) / GradingSegmentCountAccessor.Get(context) * IndexConstants.DoubleConstant(17));
-            cellCounts = new int[GradingSegmentCountAccessor.Get(context)];
-            for (int n = IndexConstants.IntConstant(0); n < GradingSegmentCountAccessor.Get(context); n += IndexConstants.IntConstant(1))
+            this.cellSize = Math.Max(context.WorkingTolerance * IndexConstants.DoubleConstant(17), context.Distances[^1] / context.SegmentCount * IndexConstants.DoubleConstant(17));
+            cellCounts = new int[context.SegmentCount];
+            for (int n = IndexConstants.IntConstant(0); n < context.SegmentCount; n += IndexConstants.IntConstant(1))
             {
-                Vector2d p = ListElementAccessor.Get(GradingPointListAccessor.Get(context), n),
-                    r = ListElementAccessor.Get(GradingPointListAccessor.Get(context), n + IndexConstants.IntConstant(1));
-                for (int column = Quantizer.ToCell(this, InstanceHolder203.Min(p.X, r.X)),
-                     lastColumn = Quantizer.ToCell(this, InstanceHolder210.Max(p.X, r.X)),
-                     firstRow = Quantizer.ToCell(this, InstanceHolder203.Min(p.Y, r.Y)),
-                     lastRow = Quantizer.ToCell(this, InstanceHolder210.Max(p.Y, r.Y)); column <= lastColumn; column += IndexConstants.IntConstant(1))
+                Vector2d p = context.Points[n],
+                    r = context.Points[n + IndexConstants.IntConstant(1)];
+                for (int column = (int)Math.Floor(Math.Min(p.X, r.X) / this.cellSize),
+                     lastColumn = (int)Math.Floor(Math.Max(p.X, r.X) / this.cellSize),
+                     firstRow = (int)Math.Floor(Math.Min(p.Y, r.Y) / this.cellSize),
+                     lastRow = (int)Math.Floor(Math.Max(p.Y, r.Y) / this.cellSize); column <= lastColumn; column += IndexConstants.IntConstant(1))
                 {
                     for (int row = firstRow; row <= lastRow; row += IndexConstants.IntConstant(1))
                     {
                         if (!cellBuckets.TryGetValue((column, row), out List<int>? bucket))
                         {
-                            bucket = InstanceHolder350.Create();
+                            bucket = new List<int>();
                             cellBuckets.Add((column, row), bucket);
                         }
-                        InstanceHolder360.Add(bucket, n);
+                        bucket.Add(n);
                     }
                 }
             }

@@ -96,7 +96,7 @@ namespace Zenretia.CAD.Models
             // back up, so they must stay the same length.
             foreach (var (sectionPaths, startGroup, isClosed) in CPath.GetGroup(paths, out var startGroups, out var isCloseds).Select((g, i) => (g, startGroups[i], isCloseds[i])))
             {
-                var newPath = sectionPaths.GetPath(startGroup, isClosed);
+                var newPath = CPath.Join(sectionPaths, startGroup, isClosed);
 
                 // Only a closed source path is forced open when its group is not a loop. An open
                 // source keeps what GetPath returned.

@@ -63,7 +63,7 @@ namespace Zenretia.CAD.Models
                     // A hit within tolerance of one already kept is dropped. Its target and tool
                     // objects are dropped with it, so all three lists stay index-aligned. This
                     // assumes targetItems and toolItems have one entry per hit.
-                    if (!MathUtil.HasTolerance(intersection, intersections))
+                    if (!intersection.IsNear(intersections, Constants.Epsilon))
                     {
                         intersections.Add(intersection);
 
@@ -112,7 +112,7 @@ namespace Zenretia.CAD.Models
                 var tempIntersections = edge.GetIntersection(start, end, isInside);
                 foreach (var intersection in tempIntersections)
                 {
-                    if (!MathUtil.HasTolerance(intersection, intersections))
+                    if (!intersection.IsNear(intersections, Constants.Epsilon))
                     {
                         intersections.Add(intersection);
                     }
@@ -130,7 +130,7 @@ namespace Zenretia.CAD.Models
                 var tempIntersections = edge.GetIntersection(center, radius, isInside);
                 foreach (var intersection in tempIntersections)
                 {
-                    if (!MathUtil.HasTolerance(intersection, intersections))
+                    if (!intersection.IsNear(intersections, Constants.Epsilon))
                     {
                         intersections.Add(intersection);
                     }
@@ -166,7 +166,7 @@ namespace Zenretia.CAD.Models
         public Vector2d?
             GetIterateIntersection(Vector2d start, Vector2d normal, double interval = 5, double? fullLength = null)
         {
-            var xNormal = MathUtil.GetNormalize(normal);
+            var xNormal = normal.Normalize();
             if (fullLength == null)
             {
                 fullLength = GetLength();
@@ -210,7 +210,7 @@ namespace Zenretia.CAD.Models
 
             // The bounding-box test comes first, so that paths which cannot overlap skip the
             // approximation below.
-            if (!MeasureUtil.HasInterference(boundsA, boundsB))
+            if (!boundsA.IntersectsWith(boundsB))
             {
                 return false;
             }
@@ -247,7 +247,7 @@ namespace Zenretia.CAD.Models
                         return true;
                     }
 
-                    if (MathUtil.IsInside(this, position))
+                    if (this.ContainsPoint(position))
                     {
                         return true;
                     }
@@ -321,7 +321,7 @@ namespace Zenretia.CAD.Models
             // this path's attributes are copied onto it.
             var repaired = NtsGeometryBuilder.CreatePath(cleaned, vertex.Position, isCCW: false);
             repaired.CopyAttribute(this);
-            NtsRepairCore.NormalizeTransform(repaired);
+            repaired.UpdateGeometry();
             return repaired;
         }
 
@@ -363,7 +363,7 @@ namespace Zenretia.CAD.Models
                 if (IsClosed)
                 {
                     var firstVertex = this.Segments[0].Edges[0].StartVertex.Position;
-                    if (VectorUtil.HasTolerance(position, firstVertex, for3D: false))
+                    if (position.IsNear(firstVertex, Constants.Epsilon))
                     {
                         if (isStart)
                         {

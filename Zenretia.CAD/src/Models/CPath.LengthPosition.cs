@@ -49,7 +49,7 @@ namespace Zenretia.CAD.Models
             switch (lengthDirection)
             {
                 case CLengthDirection.Y:
-                    if (unitVector.X.isSmallNumber())
+                    if (Math.Abs(unitVector.X) < 1e-9)
                     {
                         unitVector = Vector2d.YAxisVector2d;
                     }
@@ -59,7 +59,7 @@ namespace Zenretia.CAD.Models
                     }
                     return unitVector.unitVector;
                 case CLengthDirection.X:
-                    if (unitVector.Y.isSmallNumber())
+                    if (Math.Abs(unitVector.Y) < 1e-9)
                     {
                         unitVector = Vector2d.XAxisVector2d;
                     }
@@ -348,7 +348,7 @@ namespace Zenretia.CAD.Models
                 double testLength = testMeasured.Value - targetLength;
 
                 // Stop when the error is within 0.0001, or when the interval has collapsed.
-                if (Math.Abs(testLength) <= 0.0001 || (BB - lastL).isSmallNumber())
+                if (Math.Abs(testLength) <= 0.0001 || Math.Abs((BB - lastL)) < 1e-9)
                 {
                     return origin + moveDirection * beta;
                 }
@@ -447,7 +447,7 @@ namespace Zenretia.CAD.Models
 
             // Project the fixed end onto the line through the moved end along the chosen
             // direction. The 0.001 offset only sets a second point on that line.
-            Vector2d projectedVertex = Trigonometry.projectPointOnLine(lastVertex, firstVertex, firstVertex + lengthDirectionVector.Value * 0.001);
+            Vector2d projectedVertex = lastVertex.Perpendicular(firstVertex, firstVertex + lengthDirectionVector.Value * 0.001);
 
             if (projectedVertex.isNaN())
             {
@@ -562,7 +562,7 @@ namespace Zenretia.CAD.Models
             }
 
 
-            Vector2d projectedVertex = Trigonometry.projectPointOnLine(lastVertex, firstVertex, firstVertex + lengthDirectionVector.Value * 0.001);
+            Vector2d projectedVertex = lastVertex.Perpendicular(firstVertex, firstVertex + lengthDirectionVector.Value * 0.001);
 
             if (projectedVertex.isNaN()) return null;
 

@@ -325,7 +325,7 @@ namespace Zenretia.CAD.Models
                 if (!cPos.IsGrading) continue;
                 if (cPos.HasGRules) continue;
                 // Positions that coincide with any position of the origin path are skipped.
-                if (GMath.IsEqual(cPos.Position, orgPositions)) continue;
+                if (cPos.Position.IsContain(orgPositions)) continue;
                 cPositions.Add(cPos);
             }
 

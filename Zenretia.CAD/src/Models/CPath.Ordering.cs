@@ -407,7 +407,7 @@ namespace Zenretia.CAD.Models
             if (Segments.Count == 1)
             {
                 // A single segment is compared directly, without checking direction.
-                return Tools.SegementIsDuplicate(Segments[0], t.Segments[0], tolerance);
+                return Segments[0].IsDuplicate(t.Segments[0], tolerance);
             }
 
             // 非闭合曲线：只做一次方向统一
@@ -433,7 +433,7 @@ namespace Zenretia.CAD.Models
             // 逐段比较
             for (int i = 0; i < Segments.Count; i++)
             {
-                if (!Tools.SegementIsDuplicate(Segments[i], t.Segments[i], tolerance))
+                if (!Segments[i].IsDuplicate(t.Segments[i], tolerance))
                     return false;
             }
 
@@ -442,7 +442,7 @@ namespace Zenretia.CAD.Models
 
         public bool IsDuplicates(CSegment segment, double tolerance = 0.0001)
         {
-            return Tools.SegementIsDuplicates(segment, this.Segments.ToList(), tolerance);
+            return segment.IsDuplicates(this.Segments.ToList(), tolerance);
         }
 
         public bool IsDuplicates(List<CPath> paths, double tolerance = 0.0001)

@@ -21,7 +21,7 @@ public partial class CPath : CCurve, IDirectionObject
             log.AppendLine($"// normalize("+
                 $"closed:{closed})");
             foreach (PathPoint point in points)
-                debugLog.AppendLine(string.Create(InstanceHolder448.pao(),
+                debugLog.AppendLine(string.Create(System.Globalization.CultureInfo.InvariantCulture,
                     $"m_ac({point.position.X},{point.position.Y})"+
                     $".m_xt({point.isVisited}).m_jt({point.isHidden}).m_gt({point.isClosed})."+
                     $"m_it({point.vertex!=null}).m_ut({point.isMarked}).m_bt({point.distance})"));
@@ -41,8 +41,7 @@ public partial class CPath : CCurve, IDirectionObject
                     Vector2 first=points[index-1].position, second=points[index].position;
                     Vector2? corner=index>=2 && index+1<points.Count?
                         SegmentIntersection(points[index-2].position, first, second, points[index+1].position, tolerance):null;
-                    if (corner.HasValue && InstanceHolder455.pbc(hitTester, corner.Value,
-                        Math.Abs(radiusAt(points[index-1].distance))))
+                    if (corner.HasValue && hitTester.IsWithin(corner.Value, Math.Abs(radiusAt(points[index-1].distance))))
                         corner=null;
                     if (!corner.HasValue && (second-first).Length>tolerance)
                         continue;
@@ -62,8 +61,7 @@ public partial class CPath : CCurve, IDirectionObject
             Vector2 last=points[points.Count-1].position;
             Vector2 first=points[0].position;
             Vector2? corner=SegmentIntersection(points[points.Count-2].position, last, first, points[1].position, tolerance);
-            if (corner.HasValue && InstanceHolder455.pbc(hitTester, corner.Value,
-                Math.Abs(radiusAt(points[0].distance))))
+            if (corner.HasValue && hitTester.IsWithin(corner.Value, Math.Abs(radiusAt(points[0].distance))))
                 corner=null;
             if (corner.HasValue || (first-last).Length<=tolerance)
             {
@@ -88,7 +86,7 @@ public partial class CPath : CCurve, IDirectionObject
                     var point=points[neighbour];
                     if (point.isHidden || point.vertex!=null || point.isMarked)
                         continue;
-                    if (PointNear.ltm(point.position, points[index].position, distance))
+                    if ((point.position - points[index].position).Length <= distance)
                         points.RemoveAt(neighbour);
                 }
             }
@@ -96,11 +94,9 @@ public partial class CPath : CCurve, IDirectionObject
         
         if (!closed && points.Count>2)
         {
-            if (PointNear.ltm(points[0].position,
-                points[points.Count-1].position, tolerance))
+            if ((points[0].position - points[points.Count-1].position).Length <= tolerance)
             {
-                if (!PointNear.ltm(points[0].position,
-                    points[points.Count-1].position, IntConstants.DoubleConstant(2)))
+                if (!((points[0].position - points[points.Count-1].position).Length <= IntConstants.DoubleConstant(2)))
                 {
                     // Join start and end of path
                     Vector2 middle=(points[0].position+
@@ -128,11 +124,11 @@ public partial class CPath : CCurve, IDirectionObject
                     continue;
                 if (nextLength<IntConstants.DoubleConstant(2))
                     continue;
-                Vector2 currentDirection=VectorScaler.nfd(toCurrent, currentLength);
-                Vector2 nextDirection=VectorScaler.nfd(toNext, nextLength);
-                if (InstanceHolder157.oed(currentDirection, nextDirection)>IntConstants.DoubleConstant(42))
+                Vector2 currentDirection=toCurrent / currentLength;
+                Vector2 nextDirection=toNext / nextLength;
+                if (Vector2.Dot(currentDirection, nextDirection)>IntConstants.DoubleConstant(42))
                     continue;
-                if (Math.Abs(ScalarProductCalculator.muq(currentDirection, nextDirection))>IntConstants.DoubleConstant(43))
+                if (Math.Abs(Vector2.Cross(currentDirection, nextDirection))>IntConstants.DoubleConstant(43))
                     continue;
                 
                 if (index+1==points.Count-1 && nextLength<=currentLength+tolerance)
@@ -161,7 +157,7 @@ public partial class CPath : CCurve, IDirectionObject
             return null;
         
         if (!closed)
-            InstanceHolder466.pby(points);
+            RemoveOverlaps(points);
             
         if (points.Count<2)
             return null;
@@ -178,7 +174,7 @@ public partial class CPath : CCurve, IDirectionObject
         {
             debugLog.AppendLine("m_fc();");
             foreach (var point in points)
-                debugLog.AppendLine(string.Create(InstanceHolder448.pao(),
+                debugLog.AppendLine(string.Create(System.Globalization.CultureInfo.InvariantCulture,
                     $"m_ac({point.position.X},{point.position.Y})"+
                     $".m_xt({point.isVisited}).m_jt({point.isHidden}).m_gt({point.isClosed})."+
                     $"m_it({point.vertex!=null}).m_ut({point.isMarked}).m_bt({point.distance})"));
@@ -190,14 +186,13 @@ public partial class CPath : CCurve, IDirectionObject
         var notches=new List<(Vector2,CNotch)>();
         foreach (PathPoint point in points)
         {
-            if (vertices.Count<=0 || !PointNear.ltm(VertexPosition.laf(vertices[vertices.Count-1]),
-                point.position, IntConstants.DoubleConstant(2)))
+            if (vertices.Count<=0 || !((vertices[vertices.Count-1].Position - point.position).Length <= IntConstants.DoubleConstant(2)))
             {
                 var vertex=new CVertex(point.position);
-                VertexLinkSetter.mqe(vertex, point.isClosed);
+                vertex.IsLinked = point.isClosed;
                 if (point.vertex!=null)
                 {
-                    InstanceHolder99.nzq(vertex, point.vertex);
+                    vertex.CopyPattern(point.vertex);
                     if (point.vertex is CNotch notch)
                         notches.Add((point.position,notch));
                 }
@@ -209,8 +204,7 @@ public partial class CPath : CCurve, IDirectionObject
         if (closed && vertices.Count>2)
         {
             // Remove end vertex lying on the start vertex
-            if (PointNear.ltm(VertexPosition.laf(vertices[vertices.Count-1]),
-                VertexPosition.laf(vertices[0]), IntConstants.DoubleConstant(2)))
+            if ((vertices[vertices.Count-1].Position - vertices[0].Position).Length <= IntConstants.DoubleConstant(2))
             {
                 vertices.RemoveAt(vertices.Count-1);
                 visitedFlags.RemoveAt(visitedFlags.Count-1);
@@ -221,19 +215,19 @@ public partial class CPath : CCurve, IDirectionObject
             return null;
         
         if (!visitedFlags[0])
-            VertexLinkSetter.mqe(vertices[0], true);
+            vertices[0].IsLinked = true;
         if (!visitedFlags[visitedFlags.Count-1])
-            VertexLinkSetter.mqe(vertices[vertices.Count-1], true);
+            vertices[vertices.Count-1].IsLinked = true;
         
-        var path=InstanceHolder469.pce(vertices, visitedFlags, closed);
+        var path=CreatePath(vertices, visitedFlags, closed);
         if (path==null)
             return null;
             
         if (closed)
         {
             List<Vector2>? corners=null;
-            if (InstanceHolder470.pcg(path, ref corners))
-                path=InstanceHolder471.pci(path, ref corners);
+            if (path.HasSelfIntersection(out corners))
+                path=path.RemoveClosedSelfIntersections(out corners);
         }
         
         bool notchesChanged=false;
@@ -241,18 +235,18 @@ public partial class CPath : CCurve, IDirectionObject
         {
             Vector2 position=pair.Item1;
             CNotch notch=pair.Item2;
-            var found=InstanceHolder227.ojn(path, position, IntConstants.DoubleConstant(2));
+            var found=path.GetVertex(position, IntConstants.DoubleConstant(2));
             if (found!=null)
             {
                 if (found is not CNotch)
                 {
-                    InstanceHolder58.nwm(found, notch);
+                    found.ToNotch(notch);
                     notchesChanged=true;
                 }
             }
         }
         if (notchesChanged)
-            PathFinalizer.mhy(path);
+            path.UpdateGeometry();
         
         return path;
     }
@@ -278,16 +272,16 @@ public partial class CPath : CCurve, IDirectionObject
         if (secondLength<IntConstants.DoubleConstant(2))
             return null;
         
-        double denominator=ScalarProductCalculator.muq(firstDirection, secondDirection);
+        double denominator=Vector2.Cross(firstDirection, secondDirection);
         if (Math.Abs(denominator)<firstLength*secondLength*IntConstants.DoubleConstant(6))
             return null;
         
-        double factor=ScalarProductCalculator.muq(after-before, secondDirection)/denominator;
+        double factor=Vector2.Cross(after-before, secondDirection)/denominator;
         Vector2 point=before+firstDirection*factor;
         Vector2 gap=second-first;
         double gapLength=gap.Length;
-        if (!PointNear.ltm(point, first, gapLength+margin) ||
-            !PointNear.ltm(point, second, gapLength+margin))
+        if (!((point - first).Length <= gapLength+margin) ||
+            !((point - second).Length <= gapLength+margin))
             return null;
         return point;
     }
@@ -296,7 +290,7 @@ public partial class CPath : CCurve, IDirectionObject
     {
         if (points.Count>0)
         {
-            if (PointNear.ltm(points[points.Count-1].position, point.position, IntConstants.DoubleConstant(2)))
+            if ((points[points.Count-1].position - point.position).Length <= IntConstants.DoubleConstant(2))
             {
                 if (point.vertex!=null)
                 {
@@ -323,7 +317,7 @@ public partial class CPath : CCurve, IDirectionObject
         if (linkIndex<=index)
         {
             int end=index;
-            while (end<=state.links.Count-2 && InstanceHolder473.pcm(end, ref state))
+            while (end<=state.links.Count-2 && IsOutsideRange(end, ref state))
                 end+=1;
             if (end>index)
             {
@@ -335,7 +329,7 @@ public partial class CPath : CCurve, IDirectionObject
         }
         
         int start=index;
-        while (start>=1 && InstanceHolder473.pcm(start, ref state))
+        while (start>=1 && IsOutsideRange(start, ref state))
             start-=1;
         if (start<index)
         {

@@ -42,13 +42,13 @@ public partial class CPath : CCurve, IDirectionObject
                     if (other.Item2 <= state.entry.Item2)
                     {
                         Vector2d vector2d = other.Item3 - state.entry.Item3;
-                        double num1 = VectorLength.lbn(ref vector2d);
+                        double num1 = vector2d.Length;
 
                         // Crossings closer than 0.002 give no usable direction between them, so
                         // the pair is skipped.
                         if (num1 >= 0.002)
                         {
-                            state.point = VectorNormalize.lcv(NormalVectorCalculator.lqy(vector2d / num1, true));
+                            state.point = (vector2d / num1).Normal(true).Normalize();
 
                             // Every point strictly between the two crossings, on both strands,
                             // must be within proximityThreshold by pcu and unmarked. One outlier
@@ -56,11 +56,11 @@ public partial class CPath : CCurve, IDirectionObject
                             bool isConvex = true;
                             for (int index5 = state.entry.Item1 + 1; index5 <= other.Item1 && isConvex; ++index5)
                             {
-                                isConvex = Math.Abs(InstanceHolder477.pcu(points[index5].position, ref state)) <= proximityThreshold && !points[index5].isMarked;
+                                isConvex = Math.Abs(DistanceToPoint(points[index5].position, ref state)) <= proximityThreshold && !points[index5].isMarked;
                             }
                             for (int index6 = other.Item2 + 1; index6 <= state.entry.Item2 && isConvex; ++index6)
                             {
-                                isConvex = Math.Abs(InstanceHolder477.pcu(points[index6].position, ref state)) <= proximityThreshold && !points[index6].isMarked;
+                                isConvex = Math.Abs(DistanceToPoint(points[index6].position, ref state)) <= proximityThreshold && !points[index6].isMarked;
                             }
                             if (isConvex)
                             {
@@ -76,23 +76,23 @@ public partial class CPath : CCurve, IDirectionObject
                                 int num3 = 0;
                                 if (hasFirst)
                                 {
-                                    double before = InstanceHolder477.pcu(points[state.entry.Item1].position, ref state);
-                                    double after = InstanceHolder477.pcu(points[other.Item1 + 1].position, ref state);
+                                    double before = DistanceToPoint(points[state.entry.Item1].position, ref state);
+                                    double after = DistanceToPoint(points[other.Item1 + 1].position, ref state);
                                     // The points just outside the strand must sit on one side, and
                                     // the ohr of their distances must reach crossingThreshold.
                                     if (before * after <= 0.0)
                                         continue;
-                                    if (InstanceHolder203.ohr(Math.Abs(before), Math.Abs(after)) < crossingThreshold)
+                                    if (Math.Min(Math.Abs(before), Math.Abs(after)) < crossingThreshold)
                                         continue;
                                     num2 = Math.Sign(before);
                                 }
                                 if (hasSecond)
                                 {
-                                    double before = InstanceHolder477.pcu(points[other.Item2].position, ref state);
-                                    double after = InstanceHolder477.pcu(points[state.entry.Item2 + 1].position, ref state);
+                                    double before = DistanceToPoint(points[other.Item2].position, ref state);
+                                    double after = DistanceToPoint(points[state.entry.Item2 + 1].position, ref state);
                                     if (before * after <= 0.0)
                                         continue;
-                                    if (InstanceHolder203.ohr(Math.Abs(before), Math.Abs(after)) < crossingThreshold)
+                                    if (Math.Min(Math.Abs(before), Math.Abs(after)) < crossingThreshold)
                                         continue;
                                     num3 = Math.Sign(before);
                                 }
@@ -104,7 +104,7 @@ public partial class CPath : CCurve, IDirectionObject
                                     {
                                         for (int index = state.entry.Item1 + 1; index <= other.Item1; ++index)
                                         {
-                                            double offset = InstanceHolder477.pcu(points[index].position, ref state);
+                                            double offset = DistanceToPoint(points[index].position, ref state);
                                             // For example, num2 = 1 and offset = -0.003 give a
                                             // shift of 0.0031 along state.point. Points already
                                             // past crossingThreshold on their side stay put.
@@ -119,7 +119,7 @@ public partial class CPath : CCurve, IDirectionObject
                                     {
                                         for (int index = other.Item2 + 1; index <= state.entry.Item2; ++index)
                                         {
-                                            double num4 = InstanceHolder477.pcu(points[index].position, ref state);
+                                            double num4 = DistanceToPoint(points[index].position, ref state);
                                             if (num4 * num3 < crossingThreshold)
                                             {
                                                 points[index].position += state.point * (num3 * crossingThreshold - num4);
@@ -222,11 +222,11 @@ public partial class CPath : CCurve, IDirectionObject
             {
                 // Sums the path length from the crossing along the tail to the last point.
                 Vector2d segment = points[second + 1].position - crossing;
-                double length = VectorLength.lbn(ref segment);
+                double length = segment.Length;
                 for (int index = second + 1; index + 1 < points.Count; ++index)
                 {
                     segment = points[index + 1].position - points[index].position;
-                    length += VectorLength.lbn(ref segment);
+                    length += segment.Length;
                 }
                 if (length <= maxLoopLength && InsertOffsetPoint(points, first, points[points.Count - 1].position, proximityThreshold, crossingThreshold))
                     return true;
@@ -235,11 +235,11 @@ public partial class CPath : CCurve, IDirectionObject
             {
                 // Sums the path length from the first point up to the crossing.
                 Vector2d segment = crossing - points[first].position;
-                double length = VectorLength.lbn(ref segment);
+                double length = segment.Length;
                 for (int index = 0; index < first; ++index)
                 {
                     segment = points[index + 1].position - points[index].position;
-                    length += VectorLength.lbn(ref segment);
+                    length += segment.Length;
                 }
                 if (length <= maxLoopLength && InsertOffsetPoint(points, second, points[0].position, proximityThreshold, crossingThreshold))
                     return true;
@@ -257,19 +257,19 @@ public partial class CPath : CCurve, IDirectionObject
     {
         Vector2d start = points[index].position;
         Vector2d segment = points[index + 1].position - start;
-        double length = VectorLength.lbn(ref segment);
+        double length = segment.Length;
         if (length < 0.002)
             return false;
 
         Vector2d direction = segment / length;
-        double along = InstanceHolder157.oed(target - start, direction);
+        double along = Vector2d.Dot(target - start, direction);
         if (along <= 0.002)
             return false;
         if (along >= length - 0.002)
             return false;
 
-        Vector2d normal = VectorNormalize.lcv(NormalVectorCalculator.lqy(direction, true));
-        double across = InstanceHolder157.oed(target - start, normal);
+        Vector2d normal = direction.Normal(true).Normalize();
+        double across = Vector2d.Dot(target - start, normal);
         if (Math.Abs(across) < IndexConstants.kmr(25))
             return false;
         if (Math.Abs(across) > maxOffset)
@@ -310,10 +310,10 @@ public partial class CPath : CCurve, IDirectionObject
                     continue;
 
                 var cross = crossing.Value;
-                if (!PointNear.ltm(cross, s[index1].position, 0.002) &&
-                    !PointNear.ltm(cross, s[index1 + 1].position, 0.002) &&
-                    !PointNear.ltm(cross, s[index2].position, 0.002) &&
-                    !PointNear.ltm(cross, s[index2 + 1].position, 0.002))
+                if (!((cross - s[index1].position).Length <= 0.002) &&
+                    !((cross - s[index1 + 1].position).Length <= 0.002) &&
+                    !((cross - s[index2].position).Length <= 0.002) &&
+                    !((cross - s[index2 + 1].position).Length <= 0.002))
                     _c.Add((index1, index2, cross));
             }
         }
@@ -351,30 +351,30 @@ public partial class CPath : CCurve, IDirectionObject
         Vector2d ac = c - a;
         // A near-zero denominator returns null instead of dividing. The center is built relative
         // to a, and the radius is its distance to a.
-        double denominator = IndexConstants.kmr(17) * ScalarProductCalculator.muq(ab, ac);
+        double denominator = IndexConstants.kmr(17) * Vector2d.Cross(ab, ac);
         if (Math.Abs(denominator) < IndexConstants.kmr(37))
             return null;
 
-        double abSquared = InstanceHolder157.oed(ab, ab);
-        double acSquared = InstanceHolder157.oed(ac, ac);
+        double abSquared = Vector2d.Dot(ab, ab);
+        double acSquared = Vector2d.Dot(ac, ac);
         Vector2d center = a + new Vector2d((ac.Y * abSquared - ab.Y * acSquared) / denominator, (ab.X * acSquared - ac.X * abSquared) / denominator);
         Vector2d radius = center - a;
-        return (center, VectorLength.lbn(ref radius));
+        return (center, radius.Length);
     }
 
     private static Vector2d? IntersectSegments(Vector2d a, Vector2d b, Vector2d c, Vector2d d)
     {
         Vector2d direction1 = b - a;
         Vector2d direction2 = d - c;
-        double num1 = ScalarProductCalculator.muq(direction1, direction2);
+        double num1 = Vector2d.Cross(direction1, direction2);
         // A near-zero muq of the two directions returns null, which keeps the divisions below away
         // from zero. The 0.001 limit is absolute, not scaled by segment length.
         if (Math.Abs(num1) < 0.001)
             return null;
 
         Vector2d offset = c - a;
-        double num2 = ScalarProductCalculator.muq(offset, direction2) / num1;
-        double num3 = ScalarProductCalculator.muq(offset, direction1) / num1;
+        double num2 = Vector2d.Cross(offset, direction2) / num1;
+        double num3 = Vector2d.Cross(offset, direction1) / num1;
         // Both parameters range over [0, 1] inclusive, so touching at an endpoint counts. The
         // point is taken on the first segment.
         if (num2 < 0.0 || num2 > 1.0 || num3 < 0.0 || num3 > 1.0)

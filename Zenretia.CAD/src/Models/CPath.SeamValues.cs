@@ -12,85 +12,85 @@ public partial class CPath : CCurve, IDirectionObject
         Vector2d? pointA = default, pointB = default, pointC = default;
         double? cachedValue = default;
         CEdge edge = default;
-        if ((int)LayerTypeResolver.lkk(alw.mrq(this)) != 1)
+        if ((int)this.Layer.Type != 1)
             return false;
-        if (!PathClosedChecker.lkg(this) || !PathClosedChecker.lkg(seamPath))
+        if (!this.IsClosed || !seamPath.IsClosed)
             return false;
         // Per-section matching assumes both paths run the same way. On a mismatch, the result of
         // nuy is reversed and used in place of the parameter.
-        if (InstanceHolder62.nwu(this) != aod.mwc(seamPath))
+        if (this.IsCounterClockwise != seamPath.IsCounterClockwise)
         {
-            seamPath = InstanceHolder38.nuy(seamPath, false);
-            PathReverser.mhk(seamPath);
+            seamPath = seamPath.Clone(false);
+            seamPath.Reverse();
         }
         // One entry per section. Entries where phw is false count as missing and are filled from
         // neighbours below.
-        var js = new (double min, double max, bool isRevolve)?[EdgeCountReader.lmm(InstanceHolder11.nsw(this))];
+        var js = new (double min, double max, bool isRevolve)?[this.Sections.Count];
         var flag = false;
-        for (int i = 0; i < EdgeCountReader.lmm(InstanceHolder11.nsw(this)); i++)
+        for (int i = 0; i < this.Sections.Count; i++)
         {
-            js[i] = InstanceHolder542.phu(this, InstanceHolder12.nsy(InstanceHolder11.nsw(this), i), seamPath);
-            if (InstanceHolder543.phw(ref js[i]))
+            js[i] = InstanceHolder542.phu(this, this.Sections[i], seamPath);
+            if (js[i].HasValue)
                 flag = true;
         }
         // If no section matched, return before any vertex is touched.
         if (!flag)
             return false;
         // num is the shared fallback, passed to pic for every written value.
-        double? num = InstanceHolder544.phy(js);
-        for (int j = 0; j < EdgeCountReader.lmm(InstanceHolder11.nsw(this)); j++)
+        double? num = FindMostCommonGradient(js);
+        for (int j = 0; j < this.Sections.Count; j++)
         {
-            var csection = InstanceHolder12.nsy(InstanceHolder11.nsw(this), j);
-            var cvertex = EdgeEndVertex.lqw(InstanceHolder14.ntc(EdgeListGetter.njr(csection), InstanceHolder13.nta(EdgeListGetter.njr(csection)) - 1));
-            var cvertex2 = EdgeStartVertex.lqq(InstanceHolder14.ntc(EdgeListGetter.njr(csection), 0));
+            var csection = this.Sections[j];
+            var cvertex = csection.Edges[csection.Edges.Count - 1].NextVertex;
+            var cvertex2 = csection.Edges[0].PrevVertex;
             if (cvertex2 != null && cvertex != null)
             {
-                InstanceHolder315.oqh(cvertex2, CCornerType.Round);
-                InstanceHolder315.oqh(cvertex, CCornerType.Round);
+                cvertex2.CornerType = CCornerType.Round;
+                cvertex.CornerType = CCornerType.Round;
                 var first = js[j];
-                if (!InstanceHolder543.phw(ref first))
+                if (!first.HasValue)
                 {
                     // A section without its own range borrows values. The start prefers the
                     // previous section, then the next, then num; the end prefers the next, then
                     // the previous, then num.
-                    var previous = InstanceHolder545.pia(js, j, true);
-                    var next = InstanceHolder545.pia(js, j, false);
+                    var previous = FindNearestValidValue(js, j, true);
+                    var next = FindNearestValidValue(js, j, false);
                     cachedValue = previous;
                     double startValue;
-                    if (!LengthCacheTest.kzl(ref cachedValue))
+                    if (!cachedValue.HasValue)
                     {
                         var fallback = next;
-                        startValue = LengthCacheTest.kzl(ref fallback) ? LengthCacheGetter.kzn(ref fallback) : LengthCacheGetter.kzn(ref num);
+                        startValue = fallback.HasValue ? fallback!.Value : num!.Value;
                     }
                     else
-                        startValue = LengthCacheGetter.kzn(ref cachedValue);
-                    InstanceHolder294.oor(cvertex2, InstanceHolder546.pic(startValue, num));
+                        startValue = cachedValue!.Value;
+                    cvertex2.NextDistance = ClampGradingValue(startValue, num);
                     cachedValue = next;
                     double endValue;
-                    if (!LengthCacheTest.kzl(ref cachedValue))
+                    if (!cachedValue.HasValue)
                     {
                         var fallback = previous;
-                        endValue = LengthCacheTest.kzl(ref fallback) ? LengthCacheGetter.kzn(ref fallback) : LengthCacheGetter.kzn(ref num);
+                        endValue = fallback.HasValue ? fallback!.Value : num!.Value;
                     }
                     else
-                        endValue = LengthCacheGetter.kzn(ref cachedValue);
-                    InstanceHolder293.oop(cvertex, InstanceHolder546.pic(endValue, num));
+                        endValue = cachedValue!.Value;
+                    cvertex.PrevDistance = ClampGradingValue(endValue, num);
                 }
                 else
                 {
-                    var val = InstanceHolder546.pic(first.Value.min, num);
-                    var val2 = InstanceHolder546.pic(first.Value.max, num);
+                    var val = ClampGradingValue(first.Value.min, num);
+                    var val2 = ClampGradingValue(first.Value.max, num);
                     // With isRevolve the end takes the start value, so the whole section carries
                     // one value.
                     if (first.Value.isRevolve)
                         val2 = val;
-                    InstanceHolder294.oor(cvertex2, val);
-                    InstanceHolder293.oop(cvertex, val2);
-                    using (var enumerator = PositionEnumeratorFactory2.lso(PathPositionReader.nin(csection)))
+                    cvertex2.NextDistance = val;
+                    cvertex.PrevDistance = val2;
+                    using (var enumerator = csection.Positions().GetEnumerator())
                     {
-                        while (EnumeratorMoveNext3.ljo(enumerator))
+                        while (enumerator.MoveNext())
                         {
-                            var cvertex3 = PositionCurrent.lsq(enumerator) as CVertex;
+                            var cvertex3 = enumerator.Current as CVertex;
                             // Both ends were already set above; interior vertices get the same
                             // value on both sides.
                             if (cvertex3 != null && !ReferenceEquals(cvertex3, cvertex2) && !ReferenceEquals(cvertex3, cvertex))
@@ -99,11 +99,11 @@ public partial class CPath : CCurve, IDirectionObject
                                 // and pig not above zero gives 0 rather than a division. For
                                 // example, val 1, val2 2, num2 30 and pig 120 give 1 + 1 * 0.25 =
                                 // 1.25 before yn.lra.
-                                var num2 = InstanceHolder547.pie(csection, VertexPosition.laf(cvertex3), IntConstants.DoubleConstant(1), ref pointA, ref pointB, ref pointC, ref cachedValue, ref edge, true);
-                                var num3 = InstanceHolder548.pig(csection) > IntConstants.DoubleConstant(0) ? num2 / InstanceHolder548.pig(csection) : IntConstants.DoubleConstant(0);
-                                var value = yn.lra(val + (val2 - val) * num3, 1);
-                                InstanceHolder294.oor(cvertex3, value);
-                                InstanceHolder293.oop(cvertex3, value);
+                                var num2 = csection.GetLength(cvertex3.Position, IntConstants.DoubleConstant(1), out pointA, out pointB, out pointC, out cachedValue, out edge, true);
+                                var num3 = csection.Length > IntConstants.DoubleConstant(0) ? num2 / csection.Length : IntConstants.DoubleConstant(0);
+                                var value = Math.Round(val + (val2 - val) * num3, 1);
+                                cvertex3.NextDistance = value;
+                                cvertex3.PrevDistance = value;
                             }
                         }
                     }
@@ -112,22 +112,22 @@ public partial class CPath : CCurve, IDirectionObject
         }
         // The offset is computed before the non-notch reset and pik run. pim and pio run only when
         // it is non-null, and pik runs a second time only when pim returns true.
-        var num4 = InstanceHolder549.pii(this, seamPath, js, num);
-        using (var enumerator = VertexEnumerator.mfm(ayh.nqk(this)))
+        var num4 = this.ComputeSeamOffset(seamPath, js, num);
+        using (var enumerator = this.Vertices().GetEnumerator())
         {
-            while (EnumeratorMoveNext3.ljo(enumerator))
+            while (enumerator.MoveNext())
             {
-                var cvertex4 = VertexEnumCurrent.mfo(enumerator);
-                if (!global::IsNotch.ldn(cvertex4))
-                    InstanceHolder254.olp(cvertex4);
+                var cvertex4 = enumerator.Current;
+                if (!(cvertex4 is CNotch))
+                    cvertex4.CornerType = CCornerType.None;
             }
         }
-        InstanceHolder550.pik(this, seamPath);
+        this.TrimCorners(seamPath);
         if (num4 != null)
         {
-            if (InstanceHolder551.pim(this, seamPath, InstanceHolder400.oww(ref num4)))
-                InstanceHolder550.pik(this, seamPath);
-            InstanceHolder552.pio(this, seamPath);
+            if (this.TrySnapToCurve(seamPath, num4!.Value))
+                this.TrimCorners(seamPath);
+            this.ApplyCornerSeams(seamPath);
         }
         return true;
     }
@@ -144,9 +144,9 @@ public partial class CPath : CCurve, IDirectionObject
         // way each step, so they stay paired.
         for (i = 0; i < IntConstants.IntConstant(66); i++)
         {
-            var vector = VectorMultiplier.lcx(VectorAdder.lcz(startPosition, endPosition), IntConstants.DoubleConstant(6));
+            var vector = (startPosition + endPosition) * IntConstants.DoubleConstant(6);
             var n = (startDistance + endDistance) * IntConstants.DoubleConstant(6);
-            if (InstanceHolder491.pdw(hitTester, vector, AbsoluteMath.mqw(InstanceHolder464.pbu(distanceAt, n)) - IntConstants.DoubleConstant(49)))
+            if (hitTester.IsWithin(vector, Math.Abs(distanceAt(n)) - IntConstants.DoubleConstant(49)))
                 flag = false;
             else
                 flag = true;
@@ -163,8 +163,8 @@ public partial class CPath : CCurve, IDirectionObject
                 startDistance = n;
             }
         }
-        var point = InstanceHolder428.oza();
-        point.position = VectorMultiplier.lcx(VectorAdder.lcz(startPosition, endPosition), IntConstants.DoubleConstant(6));
+        var point = new PathPoint();
+        point.position = (startPosition + endPosition) * IntConstants.DoubleConstant(6);
         point.distance = (startDistance + endDistance) * IntConstants.DoubleConstant(6);
         point.isVisited = false;
         point.isClosed = isClosed;
@@ -182,35 +182,35 @@ public partial class CPath : CCurve, IDirectionObject
         state.weight = tAtP;
         state.cursor = markCircle;
         // A single chain is returned as is, with the caller's cycle flag.
-        if (InstanceHolder433.ozk(state.chains) == 1)
+        if (state.chains.Count == 1)
         {
-            var single = InstanceHolder501.peq(1);
+            var single = new List<(List<PathPoint>, bool)>(1);
             single.Add((state.chains[0], gisCycle));
             return single;
         }
-        var list = InstanceHolder502.pes();
-        for (var i = 0; i < InstanceHolder433.ozk(state.chains); i++)
+        var list = new List<(int, bool)>();
+        for (var i = 0; i < state.chains.Count; i++)
         {
             // Only ends flagged isHidden can be joined. These are the points BisectSegment
             // produces; (i, false) is a chain's start and (i, true) its end.
-            if (InstanceHolder435.ozo(state.chains[i], 0).isHidden)
+            if (state.chains[i][0].isHidden)
                 list.Add((i, false));
             var array = state.chains[i];
-            if (InstanceHolder435.ozo(array, InstanceHolder432.ozi(array) - 1).isHidden)
+            if (array[array.Count - 1].isHidden)
                 list.Add((i, true));
         }
-        state.mapping = InstanceHolder503.peu();
-        while (InstanceHolder506.pfa(list) >= IntConstants.IntConstant(2))
+        state.mapping = new Dictionary<(int, bool), (int, bool)>();
+        while (list.Count >= IntConstants.IntConstant(2))
         {
             var num = IntConstants.DoubleConstant(18);
             int num2 = -1;
             int num3 = -1;
-            for (var j = 0; j < InstanceHolder506.pfa(list); j++)
+            for (var j = 0; j < list.Count; j++)
             {
-                for (var k = j + 1; k < InstanceHolder506.pfa(list); k++)
+                for (var k = j + 1; k < list.Count; k++)
                 {
-                    var vector = VectorSubtractor.lbl(InstanceHolder504.pew(list[j], ref state).position, InstanceHolder504.pew(list[k], ref state).position);
-                    var num4 = VectorLength.lbn(ref vector);
+                    var vector = GetEdgeEndpoint(list[j], ref state).position - GetEdgeEndpoint(list[k], ref state).position;
+                    var num4 = vector.Length;
                     if (num4 < num && InstanceHolder505.pey(list[j], list[k], ref state))
                     {
                         num = num4;
@@ -229,12 +229,12 @@ public partial class CPath : CCurve, IDirectionObject
             state.mapping[list[num3]] = list[num2];
             // Remove the higher index first: num3 is always greater than num2 because k starts at
             // j + 1, so removing num2 first would shift num3 onto the wrong entry.
-            InstanceHolder507.pfc(list, num3);
-            InstanceHolder507.pfc(list, num2);
+            list.RemoveAt(num3);
+            list.RemoveAt(num2);
         }
-        state.visited = new bool[InstanceHolder433.ozk(state.chains)];
-        var list2 = InstanceHolder508.pfe();
-        for (var l = 0; l < InstanceHolder433.ozk(state.chains); l++)
+        state.visited = new bool[state.chains.Count];
+        var list2 = new List<(List<PathPoint>, bool)>();
+        for (var l = 0; l < state.chains.Count; l++)
         {
             if (!state.visited[l])
             {
@@ -244,42 +244,42 @@ public partial class CPath : CCurve, IDirectionObject
                 var flag2 = !state.mapping.ContainsKey((l, true));
                 if (flag)
                 {
-                    list2.Add((InstanceHolder509.pfg((l, false), ref startCycle, ref state), startCycle));
+                    list2.Add((TraceLoop((l, false), out startCycle, ref state), startCycle));
                 }
                 else if (flag2)
                 {
-                    list2.Add((InstanceHolder509.pfg((l, true), ref endCycle, ref state), endCycle));
+                    list2.Add((TraceLoop((l, true), out endCycle, ref state), endCycle));
                 }
             }
         }
         // Every chain still unvisited here has both ends mapped, so it is reported as a cycle and
         // the restCycle output is ignored.
-        for (var m = 0; m < InstanceHolder433.ozk(state.chains); m++)
+        for (var m = 0; m < state.chains.Count; m++)
         {
             if (!state.visited[m])
-                list2.Add((InstanceHolder509.pfg((m, false), ref restCycle, ref state), true));
+                list2.Add((TraceLoop((m, false), out restCycle, ref state), true));
         }
         return list2;
     }
 
     static Vector2d? IntersectLines(Vector2d origin, Vector2d direction, Vector2d otherOrigin, Vector2d otherDirection)
     {
-        var num = ScalarProductCalculator.muq(direction, otherDirection);
-        if (AbsoluteMath.mqw(num) < IntConstants.DoubleConstant(48))
+        var num = Vector2d.Cross(direction, otherDirection);
+        if (Math.Abs(num) < IntConstants.DoubleConstant(48))
             return null;
-        var vector = VectorSubtractor.lbl(otherOrigin, origin);
-        var num2 = ScalarProductCalculator.muq(vector, otherDirection) / num;
-        var num3 = ScalarProductCalculator.muq(vector, direction) / num;
+        var vector = otherOrigin - origin;
+        var num2 = Vector2d.Cross(vector, otherDirection) / num;
+        var num3 = Vector2d.Cross(vector, direction) / num;
         // Returns null when either parameter is negative, so only points ahead of both origins are
         // accepted.
         if (num2 < IntConstants.DoubleConstant(0) || num3 < IntConstants.DoubleConstant(0))
             return null;
-        return VectorAdder.lcz(origin, VectorMultiplier.lcx(direction, num2));
+        return origin + direction * num2;
     }
 
     static void AccumulateLength(LengthState state, ref long lastTicks, ref double total)
     {
-        var now = InstanceHolder510.pfi();
+        var now = System.Diagnostics.Stopwatch.GetTimestamp();
         // lastTicks is advanced so the next call adds only time elapsed since this one.
         total += (now - lastTicks) * StepScale;
         lastTicks = now;
@@ -290,32 +290,32 @@ public partial class CPath : CCurve, IDirectionObject
         var num = 0.0;
         CPath cpath = null;
         // Candidates are listed up front because accepted corners are changed inside the loop.
-        foreach (var cvertex in ayh.nqk(this).Where(DelegateCache.Instance.IsCornerRemovable).ToList())
+        foreach (var cvertex in this.Vertices().Where(DelegateCache.Instance.IsCornerRemovable).ToList())
         {
             // The reference shape is built once, on the first candidate, and then updated only
             // when a trim is accepted.
             if (cpath == null)
-                cpath = InstanceHolder553.piq(InstanceHolder38.nuy(this, false), null);
+                cpath = CPath.ToPath(this.Clone(false), null);
             if (cpath == null)
                 return;
-            var num2 = (InstanceHolder197.ohf(cvertex) + InstanceHolder196.ohd(cvertex)) * IntConstants.DoubleConstant(17) + IntConstants.DoubleConstant(8);
-            num = InstanceHolder554.pis(referencePath, cpath, VertexPosition.laf(cvertex), num2);
+            var num2 = (cvertex.PrevDistance + cvertex.NextDistance) * IntConstants.DoubleConstant(17) + IntConstants.DoubleConstant(8);
+            num = GetClosestDistance(referencePath, cpath, cvertex.Position, num2);
             if (num < IntConstants.DoubleConstant(6))
                 continue;
             // Each trial works on a fresh copy, which already includes corners accepted earlier.
-            var copy = InstanceHolder38.nuy(this, false);
-            var cvertex2 = InstanceHolder227.ojn(copy, VertexPosition.laf(cvertex), IntConstants.DoubleConstant(2));
+            var copy = this.Clone(false);
+            var cvertex2 = copy.GetVertex(cvertex.Position, IntConstants.DoubleConstant(2));
             if (cvertex2 != null)
             {
-                InstanceHolder315.oqh(cvertex2, CCornerType.Round);
-                InstanceHolder317.oql(cvertex2, true);
-                var cpath2 = InstanceHolder553.piq(copy, null);
+                cvertex2.CornerType = CCornerType.Round;
+                cvertex2.CornerReference = true;
+                var cpath2 = CPath.ToPath(copy, null);
                 // A trim is kept only if the measure drops by more than the margin, not on any
                 // improvement.
-                if (cpath2 != null && InstanceHolder554.pis(referencePath, cpath2, VertexPosition.laf(cvertex), num2) < num - IntConstants.DoubleConstant(13))
+                if (cpath2 != null && GetClosestDistance(referencePath, cpath2, cvertex.Position, num2) < num - IntConstants.DoubleConstant(13))
                 {
-                    InstanceHolder315.oqh(cvertex, CCornerType.Round);
-                    InstanceHolder317.oql(cvertex, true);
+                    cvertex.CornerType = CCornerType.Round;
+                    cvertex.CornerReference = true;
                     cpath = cpath2;
                 }
             }
@@ -324,66 +324,66 @@ public partial class CPath : CCurve, IDirectionObject
 
     internal double? ComputeSeamOffset(CPath seamPath, (double item1, double item2, bool item3)?[] seamValues, double? seamValue)
     {
-        var count = EdgeCountReader.lmm(InstanceHolder11.nsw(this));
-        var cpath = InstanceHolder553.piq(InstanceHolder38.nuy(this, false), null);
+        var count = this.Sections.Count;
+        var cpath = CPath.ToPath(this.Clone(false), null);
         if (cpath == null)
             return seamValue;
         var array = new (double item1, double item2, bool item3)?[count];
-        var dictionaryList = DoubleListFactory.lcj();
+        var dictionaryList = new List<double>();
         // Bounded by both lengths in case seamValues and the section count differ.
         for (var i = 0; i < count && i < seamValues.Length; i++)
         {
             var jj = seamValues[i];
-            if (InstanceHolder543.phw(ref jj))
+            if (jj.HasValue)
             {
-                var csection = InstanceHolder12.nsy(InstanceHolder11.nsw(this), i);
-                var cvertex = EdgeStartVertex.lqq(InstanceHolder14.ntc(EdgeListGetter.njr(csection), 0));
-                var cvertex2 = EdgeEndVertex.lqw(InstanceHolder14.ntc(EdgeListGetter.njr(csection), InstanceHolder13.nta(EdgeListGetter.njr(csection)) - 1));
+                var csection = this.Sections[i];
+                var cvertex = csection.Edges[0].PrevVertex;
+                var cvertex2 = csection.Edges[csection.Edges.Count - 1].NextVertex;
                 if (cvertex != null && cvertex2 != null)
                 {
                     var js2 = InstanceHolder542.phu(this, csection, cpath);
                     array[i] = js2;
-                    if (InstanceHolder543.phw(ref js2) && seamValue != null)
+                    if (js2.HasValue && seamValue != null)
                     {
                         // Exact equality: only ends still holding exactly seamValue feed the
                         // offset.
-                        if (InstanceHolder196.ohd(cvertex) == InstanceHolder400.oww(ref seamValue))
-                            DoubleSetAdd.lcl(dictionaryList, jj.Value.item1 - js2.Value.item1);
-                        if (InstanceHolder197.ohf(cvertex2) == InstanceHolder400.oww(ref seamValue))
-                            DoubleSetAdd.lcl(dictionaryList, jj.Value.item2 - js2.Value.item2);
+                        if (cvertex.NextDistance == seamValue!.Value)
+                            dictionaryList.Add(jj.Value.item1 - js2.Value.item1);
+                        if (cvertex2.PrevDistance == seamValue!.Value)
+                            dictionaryList.Add(jj.Value.item2 - js2.Value.item2);
                     }
                 }
             }
         }
         // num stays seamValue unless the aggregated difference passes the magnitude check.
         var num = seamValue;
-        if (seamValue != null && avy.nlr(dictionaryList) > 0)
+        if (seamValue != null && dictionaryList.Count > 0)
         {
-            var num2 = InstanceHolder555.piu(dictionaryList);
-            if (AbsoluteMath.mqw(num2) >= IntConstants.DoubleConstant(30) && AbsoluteMath.mqw(num2) <= IntConstants.DoubleConstant(4))
-                num = InstanceHolder210.oif(IntConstants.DoubleConstant(0), yn.lra(InstanceHolder400.oww(ref seamValue) + num2, 1));
+            var num2 = dictionaryList.Average();
+            if (Math.Abs(num2) >= IntConstants.DoubleConstant(30) && Math.Abs(num2) <= IntConstants.DoubleConstant(4))
+                num = Math.Max(IntConstants.DoubleConstant(0), Math.Round(seamValue!.Value + num2, 1));
         }
         for (var j = 0; j < count && j < seamValues.Length; j++)
         {
             var js3 = seamValues[j];
-            if (InstanceHolder543.phw(ref js3))
+            if (js3.HasValue)
             {
-                var csection2 = InstanceHolder12.nsy(InstanceHolder11.nsw(this), j);
-                var cvertex3 = EdgeStartVertex.lqq(InstanceHolder14.ntc(EdgeListGetter.njr(csection2), 0));
-                var cvertex4 = EdgeEndVertex.lqw(InstanceHolder14.ntc(EdgeListGetter.njr(csection2), InstanceHolder13.nta(EdgeListGetter.njr(csection2)) - 1));
+                var csection2 = this.Sections[j];
+                var cvertex3 = csection2.Edges[0].PrevVertex;
+                var cvertex4 = csection2.Edges[csection2.Edges.Count - 1].NextVertex;
                 if (cvertex3 != null && cvertex4 != null)
                 {
                     var num3 = array[j];
                     // Ends equal to seamValue take the adjusted num. Other ends are corrected
                     // through piw from their current, target and measured values.
-                    if (seamValue != null && InstanceHolder196.ohd(cvertex3) == InstanceHolder400.oww(ref seamValue))
-                        InstanceHolder294.oor(cvertex3, InstanceHolder400.oww(ref num));
-                    else if (InstanceHolder543.phw(ref num3))
-                        InstanceHolder294.oor(cvertex3, InstanceHolder556.piw(InstanceHolder196.ohd(cvertex3), js3.Value.item1, num3.Value.item1));
-                    if (seamValue != null && InstanceHolder197.ohf(cvertex4) == InstanceHolder400.oww(ref seamValue))
-                        InstanceHolder293.oop(cvertex4, InstanceHolder400.oww(ref num));
-                    else if (InstanceHolder543.phw(ref num3))
-                        InstanceHolder293.oop(cvertex4, InstanceHolder556.piw(InstanceHolder197.ohf(cvertex4), js3.Value.item2, num3.Value.item2));
+                    if (seamValue != null && cvertex3.NextDistance == seamValue!.Value)
+                        cvertex3.NextDistance = num!.Value;
+                    else if (num3.HasValue)
+                        cvertex3.NextDistance = cvertex3.NextDistance + (js3.Value.item1 - num3.Value.item1);
+                    if (seamValue != null && cvertex4.PrevDistance == seamValue!.Value)
+                        cvertex4.PrevDistance = num!.Value;
+                    else if (num3.HasValue)
+                        cvertex4.PrevDistance = cvertex4.PrevDistance + (js3.Value.item2 - num3.Value.item2);
                 }
             }
         }

@@ -27,7 +27,7 @@ public partial class CPath : CCurve, IDirectionObject
             option=null;
         // Runs after the matching segments are reset and before any counting, so the split works
         // on a repaired segment list.
-        CIntegrityController.FixPath(this);
+        this.ValidateSegmentJoins();
 
         // Every segment matched, so nothing remains and no piece is returned.
         if (Segments.Count == temp.Count)
@@ -46,14 +46,14 @@ public partial class CPath : CCurve, IDirectionObject
                 // turns the opened loop into one piece that begins just past the gap.
                 var next =
                     tmp.Edges[tmp.Edges.Count - 1].EndVertex.NextSegment;
-                CIntegrityController.RemoveSegment(Segments,tmp,true);
+                Segments.Remove(tmp, true);
                 Segments.StartFrom(next);
                 results.Add(this);
             }
             else if (ReferenceEquals(tmp, Segments[0]) ||
                 ReferenceEquals(tmp, Segments.Last()))
             {
-                CIntegrityController.RemoveSegment(Segments,tmp,true);
+                Segments.Remove(tmp, true);
                 results.Add(this);
             }
             else
@@ -78,7 +78,7 @@ public partial class CPath : CCurve, IDirectionObject
             var isClosed = IsClosed;
             foreach (var item in temp)
             {
-                CIntegrityController.RemoveSegment(Segments,item,true);
+                Segments.Remove(item, true);
             }
             var allGroups = new List<List<CSegment>> { new() };
             var idx = 0;
@@ -371,16 +371,7 @@ public partial class CPath : CCurve, IDirectionObject
         // With no tolerance, the nearest segment is returned with no distance limit.
         if (!tolerance.HasValue)
         {
-            CIntegrityController.ForceFindClosestSegment(
-                    this,
-                    position, false,
-                    out _,
-                    out _, out _, out _,
-                    out _,
-                    out double _,
-                    out _,
-                    out result
-                );
+            this.GetNearest(position, double.MaxValue, out _, out _, out _, out _, out _, out double _, out _, out result);
         }
         else
         {

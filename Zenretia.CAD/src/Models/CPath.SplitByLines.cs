@@ -30,7 +30,7 @@ namespace Zenretia.CAD.Models
       }
 
       // Step 2. Check if the start and end points of the section coincide
-      if (UGeo.IsEqual(GLocation(vStart), GLocation(vEnd), IndexConstants.DoubleConstant(2)))
+      if (GLocation(vStart).IsEqual(GLocation(vEnd), IndexConstants.DoubleConstant(2)))
       {
         return null;
       }
@@ -66,7 +66,7 @@ namespace Zenretia.CAD.Models
         }
 
         // Step 4-3. Check if the curve path to offset has the same end points as the section
-        if (!UGeo.IsEqual((GLocation(vStart), GLocation(vEnd)), (GLocation(cvs), GLocation(cve)), IndexConstants.DoubleConstant(2)))
+        if (!(GLocation(vStart), GLocation(vEnd)).IsEqual((GLocation(cvs), GLocation(cve)), IndexConstants.DoubleConstant(2)))
         {
           continue;
         }
@@ -110,7 +110,7 @@ namespace Zenretia.CAD.Models
         }
 
         // Step 1-2. Check whether the start and end points match the intersect positions
-        if (UGeo.IsEqual((GLocation(vStart), GLocation(vEnd)), intersects, IndexConstants.DoubleConstant(2)))
+        if ((GLocation(vStart), GLocation(vEnd)).IsEqual(intersects, IndexConstants.DoubleConstant(2)))
         {
           return path;
         }
@@ -191,7 +191,7 @@ namespace Zenretia.CAD.Models
         return [];
       }
       // A tool whose ends coincide cannot cut the outline into two parts.
-      if (UGeo.IsEqual(GLocation(vsTool), GLocation(veTool), IndexConstants.DoubleConstant(2)))
+      if (GLocation(vsTool).IsEqual(GLocation(veTool), IndexConstants.DoubleConstant(2)))
       {
         return [];
       }
@@ -246,7 +246,7 @@ namespace Zenretia.CAD.Models
           CPath tool = extendToolPath.Clone(false);
           // The tool is reversed unless it already starts where this piece ends, so the joined
           // outline runs continuously.
-          if (!UGeo.IsEqual(GLocation(mve), GLocation(vsTool), IndexConstants.DoubleConstant(2)))
+          if (!GLocation(mve).IsEqual(GLocation(vsTool), IndexConstants.DoubleConstant(2)))
           {
             tool.Reverse();
           }

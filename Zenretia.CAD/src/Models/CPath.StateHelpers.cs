@@ -79,12 +79,12 @@ public partial class CPath : CCurve, IDirectionObject
             var extendedStart = p0Start.Vector + startDirection * gap;
             var extendedEnd = p0End.Vector + endDirection * gap;
 
-            var endAngle = AngleConverter.ToDegrees(Math.Acos(Math.Clamp(
+            var endAngle = Math.Acos(Math.Clamp(
                 Math.Abs(Vector2d.Dot(endDirection, endTangent.Value)),
-                IntConstants.DoubleConstant(0), IntConstants.DoubleConstant(4))));
-            var startAngle = AngleConverter.ToDegrees(Math.Acos(Math.Clamp(
+                IntConstants.DoubleConstant(0), IntConstants.DoubleConstant(4))).ToDegree();
+            var startAngle = Math.Acos(Math.Clamp(
                 Math.Abs(Vector2d.Dot(startDirection, startTangent.Value)),
-                IntConstants.DoubleConstant(0), IntConstants.DoubleConstant(4))));
+                IntConstants.DoubleConstant(0), IntConstants.DoubleConstant(4))).ToDegree();
 
             CPath? offsetTarget = p1.Offset(gap);
             CPath? extendedPath;
@@ -216,7 +216,7 @@ public partial class CPath : CCurve, IDirectionObject
         var path = new CPath(state.segments);
         foreach (var (segment, beziers, isClosed, isSplitReady) in state.pendingSpans)
         {
-            BaseCSegment.SetBackup(segment, beziers, isClosed, isSplitReady, state.length);
+            TrimBezierEnds(segment, beziers, isClosed, isSplitReady, state.length);
         }
 
         SegmentCollection.RestoreBackup(path, this);
@@ -271,14 +271,12 @@ public partial class CPath : CCurve, IDirectionObject
     internal static double ComputeTurnAngle(double? value, ref ArcState state)
     {
         double magnitude = Math.Abs(value.GetValueOrDefault());
-        return InstanceHolder203.ohr(
-            Math.Clamp(
+        return Math.Min(Math.Clamp(
                 magnitude < IntConstants.DoubleConstant(9)
                     ? IntConstants.DoubleConstant(31)
-                    : InstanceHolder285.onz(IntConstants.DoubleConstant(55) / magnitude),
+                    : Math.Sqrt(IntConstants.DoubleConstant(55) / magnitude),
                 IntConstants.DoubleConstant(17),
-                IntConstants.DoubleConstant(31)),
-            InstanceHolder210.oif(state.length / IntConstants.DoubleConstant(31), IntConstants.DoubleConstant(2)));
+                IntConstants.DoubleConstant(31)), Math.Max(state.length / IntConstants.DoubleConstant(31), IntConstants.DoubleConstant(2)));
     }
 
     internal static (Vector2d?, Vector2d?, Vector2d?, double?) SplitAtDistance(double distance, ref ArcState state)

@@ -16,7 +16,7 @@ public partial class CPath
                 var segments = subPath.Segments;
                 var edges = segments[segments.Count - 1].Edges;
                 var endPosition = edges[edges.Count - 1].P3.Position;
-                if (startPosition.IsSame(positions[0], 0.000_000_1) && endPosition.IsSame(positions[^1], 0.000_000_1))
+                if (startPosition.IsNear(positions[0], 0.000_000_1) && endPosition.IsNear(positions[^1], 0.000_000_1))
                 {
                     // Ends found within 1e-7 are snapped to the exact requested positions before
                     // the breakpoints are removed.
@@ -28,7 +28,7 @@ public partial class CPath
                     return subPath;
                 }
 
-                if (startPosition.IsSame(positions[^1], 0.000_000_1) && endPosition.IsSame(positions[0], 0.000_000_1))
+                if (startPosition.IsNear(positions[^1], 0.000_000_1) && endPosition.IsNear(positions[0], 0.000_000_1))
                 {
                     subPath.Segments[0].Edges[0].P0.Position = positions[^1];
                     var e = subPath.Segments;
@@ -81,12 +81,12 @@ public partial class CPath
 
         // Lengthening by distance only approximates the position, so the chosen end is snapped
         // onto it when they differ by more than 1e-9.
-        if (isStart is true && startEdges.Position.IsSame(position, 0.000_000_001) is false)
+        if (isStart is true && startEdges.Position.IsNear(position, 0.000_000_001) is false)
         {
             startEdges.Position = position;
             this.Invalidate();
         }
-        if (isStart is false && endEdges.Position.IsSame(position, 0.000_000_001) is false)
+        if (isStart is false && endEdges.Position.IsNear(position, 0.000_000_001) is false)
         {
             endEdges.Position = position;
             this.Invalidate();
@@ -285,13 +285,13 @@ public partial class CPath
                 cont = false;
                 // A crossing already at the end being extended needs no work, so the clone is
                 // returned. A crossing at the opposite end returns null.
-                if (isStart is true && startEdge.Position.IsSame(tergetIntersectionPoints[0], 0.000_000_1))
+                if (isStart is true && startEdge.Position.IsNear(tergetIntersectionPoints[0], 0.000_000_1))
                     return basePath;
-                if (isStart is false && endEdge.Position.IsSame(tergetIntersectionPoints[0], 0.000_000_1))
+                if (isStart is false && endEdge.Position.IsNear(tergetIntersectionPoints[0], 0.000_000_1))
                     return basePath;
-                if (isStart is true && endEdge.Position.IsSame(tergetIntersectionPoints[0], 0.000_000_1))
+                if (isStart is true && endEdge.Position.IsNear(tergetIntersectionPoints[0], 0.000_000_1))
                     return null;
-                if (isStart is false && startEdge.Position.IsSame(tergetIntersectionPoints[0], 0.000_000_1))
+                if (isStart is false && startEdge.Position.IsNear(tergetIntersectionPoints[0], 0.000_000_1))
                     return null;
 
                 searchedPosition = tergetIntersectionPoints[0];

@@ -27,8 +27,8 @@ public partial class CPath : CCurve, IDirectionObject
 
     // Nothing is built when both origin ends already lie on their offset ends within the
     // tolerance.
-    if (prevOriginEnd.Position.IsAlmostCoincidentWith(prevOffsetStart.Position, minDistance)
-      && nextOriginStart.Position.IsAlmostCoincidentWith(nextOffsetEnd.Position, minDistance))
+    if (prevOriginEnd.Position.IsNear(prevOffsetStart.Position, minDistance)
+      && nextOriginStart.Position.IsNear(nextOffsetEnd.Position, minDistance))
     {
       return null;
     }
@@ -207,8 +207,8 @@ public partial class CPath : CCurve, IDirectionObject
 
     double minDistance = IntConstants.DoubleConstant(9);
 
-    if (position.Position.IsAlmostCoincidentWith(prevOffsetStart.Position, minDistance)
-            && nextOriginStart.Position.IsAlmostCoincidentWith(nextOffsetEnd.Position, minDistance))
+    if (position.Position.IsNear(prevOffsetStart.Position, minDistance)
+            && nextOriginStart.Position.IsNear(nextOffsetEnd.Position, minDistance))
     {
       return null;
     }
@@ -299,7 +299,7 @@ public partial class CPath : CCurve, IDirectionObject
 
     double tolerance = IntConstants.DoubleConstant(2);
     // Ends that already meet need no bridging line.
-    if (prevOriginEndPos.Position.IsAlmostCoincidentWith(nextOriginStartPos.Position, tolerance))
+    if (prevOriginEndPos.Position.IsNear(nextOriginStartPos.Position, tolerance))
     {
       return null;
     }
@@ -307,8 +307,8 @@ public partial class CPath : CCurve, IDirectionObject
     // An extension that lands away from both ends means the pieces do not meet at this corner, so
     // nothing is built.
     if (result.HasValue
-            && !result.Value.IsAlmostCoincidentWith(prevOriginEndPos.Position, tolerance)
-            && !result.Value.IsAlmostCoincidentWith(nextOriginStartPos.Position, tolerance))
+            && !result.Value.IsNear(prevOriginEndPos.Position, tolerance)
+            && !result.Value.IsNear(nextOriginStartPos.Position, tolerance))
     {
       return null;
     }
