@@ -20,8 +20,8 @@ namespace Zenretia.CAD.Histories
 
         public IMemento Execute()
         {
-            EntityReplacer.moq(DesignItemSource.mog(_design), NewEntities, OldEntities);
-            return SwapMementoFactory.mos(_design, NewEntities, OldEntities);
+            _design.Entities.Replace(OldEntities, NewEntities);
+            return new SwapEntities(_design, NewEntities, OldEntities);
         }
     }
 

@@ -47,7 +47,7 @@ namespace Zenretia.CAD.Models
                 if (location != value)
                 {
                     location = value;
-                    ahg.mik(this);
+                    this.InvalidateGeometry();
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace Zenretia.CAD.Models
                 if (width != value)
                 {
                     width = value;
-                    ahg.mik(this);
+                    this.InvalidateGeometry();
                 }
             }
         }
@@ -87,7 +87,7 @@ namespace Zenretia.CAD.Models
                 if (height != value)
                 {
                     height = value;
-                    ahg.mik(this);
+                    this.InvalidateGeometry();
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace Zenretia.CAD.Models
                 if (value != rotation)
                 {
                     rotation = value;
-                    ahg.mik(this);
+                    this.InvalidateGeometry();
                 }
             }
         }
@@ -127,7 +127,7 @@ namespace Zenretia.CAD.Models
                 if (isFlipped != value)
                 {
                     isFlipped = value;
-                    ahg.mik(this);
+                    this.InvalidateGeometry();
                 }
             }
         }
@@ -150,7 +150,7 @@ namespace Zenretia.CAD.Models
                         return;
                     }
                     bitmap = value;
-                    ahg.mik(this);
+                    this.InvalidateGeometry();
                 }
             }
         }
@@ -161,13 +161,13 @@ namespace Zenretia.CAD.Models
             {
                 // Corners 0 and 2 are opposite corners (origin and far corner), so this uses the
                 // diagonal rather than one side.
-                return yt.lrm(BoundsPoints[0], BoundsPoints[2]);
+                return (BoundsPoints[2] - BoundsPoints[0]).Length;
             }
         }
 
         public CBitmap()
         {
-            InstanceHolder2903.trh(this, InstanceHolder4722.snb(DefaultContext.luo(), CLayerType.ChildBitmapFrame));
+            this.Layer = CLayerGroup.Instance[CLayerType.ChildBitmapFrame];
         }
 
         [Browsable(false)]
@@ -188,18 +188,18 @@ namespace Zenretia.CAD.Models
         private SKPath CreatePath()
         {
             SKPath path;
-            using (SKPathBuilder builder = PathBuilderFactory.lto())
+            using (SKPathBuilder builder = new SKPathBuilder())
             {
                 // The path visits the corners in BoundsPoints order, starting at the origin
                 // corner.
-                PathMoveToWriter.ltq(builder, SkPointConverter.lmw(BoundsPoints[0]));
+                builder.MoveTo(BoundsPoints[0].ToSKPoint());
                 for (int i = 1; i < BoundsPoints.Count; i++)
                 {
                     Vector2d point = BoundsPoints[i];
-                    PathLineToWriter.ltu(builder, SkPointConverter.lmw(point));
+                    builder.LineTo(point.ToSKPoint());
                 }
-                ayz.nru(builder);
-                path = PathBuilderFinisher.lue(builder);
+                builder.Close();
+                path = builder.Detach();
             }
             return path;
         }
@@ -215,7 +215,7 @@ namespace Zenretia.CAD.Models
 
         public override BoundsD GetBounds()
         {
-            return asy.nfr(BoundsPoints);
+            return BoundsPoints.GetBounds();
         }
 
         [Browsable(false)]
@@ -242,10 +242,10 @@ namespace Zenretia.CAD.Models
         {
             Vector2d origin = Location;
             // Rotation is stored in degrees and converted only here and in DrawnPoint.
-            double angle = ConsoleMessage.ToRadians(Rotation);
-            Vector2d widthCorner = amy.mtu(origin, new Vector2d(Width, 0.0), angle);
-            Vector2d farCorner = amy.mtu(origin, new Vector2d(Width, Height), angle);
-            Vector2d heightCorner = amy.mtu(origin, new Vector2d(0.0, Height), angle);
+            double angle = Rotation.ToRadian();
+            Vector2d widthCorner = origin.Rotate(new Vector2d(Width, 0.0), angle);
+            Vector2d farCorner = origin.Rotate(new Vector2d(Width, Height), angle);
+            Vector2d heightCorner = origin.Rotate(new Vector2d(0.0, Height), angle);
             yield return origin;
             yield return widthCorner;
             yield return farCorner;
@@ -261,30 +261,30 @@ namespace Zenretia.CAD.Models
         public override CBitmap Clone(bool isPicking = false)
         {
             CBitmap clone = new CBitmap();
-            StartWidthWriter.mri(clone, _isVisible);
-            StartColorWriter.mrk(clone, _isLocked);
-            LayerWriter.mro(clone, alu.mrm(this));
-            EndWidthWriter.mrs(clone, alw.mrq(this));
-            ThicknessWriter.mru(clone, tj.lgs(this));
-            LineTypeSetter.mrw(clone, to.lhc(this));
-            ahj.miq(clone, Location);
+            clone.IsVisible = _isVisible;
+            clone.IsLocked = _isLocked;
+            clone.Layer = this.Layer;
+            clone.LayerID = this.LayerID;
+            clone.LineWeight = this.LineWeight;
+            clone.LineType = this.LineType;
+            clone.Location = Location;
             clone.Width = Width;
             clone.Height = Height;
-            ahk.mis(clone, Rotation);
-            ahl.miu(clone, IsFlipped);
-            InstanceHolder3033.tsi(clone, InstanceHolder3023.tsg(this));
-            CircleRadiusWriter.msc(clone, amb.msa(this));
-            CircleStartWriter.msg(clone, amd.mse(this));
-            CircleEndWriter.msk(clone, amf.msi(this));
-            CircleSweepWriter.mso(clone, amh.msm(this));
-            CircleFlagWriter.mss(clone, amj.msq(this));
-            CircleTagWriter.msw(clone, aml.msu(this));
+            clone.Rotation = Rotation;
+            clone.IsFlipped = IsFlipped;
+            clone.Bitmap = this.Bitmap;
+            clone.Color = this.Color;
+            clone.CommonType = this.CommonType;
+            clone.LineTypeName = this.LineTypeName;
+            clone.LayerName = this.LayerName;
+            clone.ColorNumber = this.ColorNumber;
+            clone.Ext = this.Ext;
             CBitmap result = clone;
             // A picking clone skips the two copies below.
             if (!isPicking)
             {
-                SmoothFlagSetter.mta(result, amn.msy(this));
-                amq.mte(result, amp.mtc(this));
+                result.Handle = this.Handle;
+                result.LineNumber = this.LineNumber;
             }
             return result;
         }
@@ -299,7 +299,7 @@ namespace Zenretia.CAD.Models
         {
             // Only Location is mapped through the matrix. Width, Height and Rotation keep their
             // values.
-            Location = amw.mtq(Location, m);
+            Location = Location.Transform(m);
         }
 
         public override void Translate(Vector2d v)
@@ -309,18 +309,18 @@ namespace Zenretia.CAD.Models
 
         public override void Rotate(Vector2d v, double r)
         {
-            Location = amy.mtu(v, Location - v, r);
+            Location = v.Rotate(Location - v, r);
             // r is passed through lye before being added because Rotation is kept in degrees.
-            Rotation = Rotation + AngleConverter.lye(r);
+            Rotation = Rotation + r.ToDegree();
         }
 
         public override void Mirror(Vector2d v0, Vector2d v1)
         {
             // Both reflected points are taken before the flip toggles, so DrawnPoint still uses
             // the old flag.
-            Vector2d origin = InstanceHolder0802.tbc(DrawnPoint(0.0, 0.0), v0, v1);
-            Vector2d widthPoint = InstanceHolder0802.tbc(DrawnPoint(Width, 0.0), v0, v1);
-            double lineAngle = AngleConverter.lye(RadianSelector.lre(v1 - v0));
+            Vector2d origin = DrawnPoint(0.0, 0.0).Mirror(v0, v1);
+            Vector2d widthPoint = DrawnPoint(Width, 0.0).Mirror(v0, v1);
+            double lineAngle = (v1 - v0).Angle().ToDegree();
             double mirroredRotation = IntConstants.DoubleConstant(17) * lineAngle - Rotation;
             // The flag must change before the choice below, which reads the new value. When the
             // result is flipped, the old width point becomes the new Location.
@@ -331,7 +331,7 @@ namespace Zenretia.CAD.Models
             // The angle of the reflected width edge is used. Only when that edge is not longer
             // than the threshold does the rotation fall back to the value computed from the mirror
             // line.
-            Rotation = (VectorLength.lbn(ref direction) > IntConstants.DoubleConstant(9)) ? AngleConverter.lye(RadianSelector.lre(direction)) : mirroredRotation;
+            Rotation = (direction.Length > IntConstants.DoubleConstant(9)) ? direction.Angle().ToDegree() : mirroredRotation;
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace Zenretia.CAD.Models
         public Vector2d DrawnPoint(double x, double y)
         {
             Vector2d local = IsFlipped ? new Vector2d(Width - x, y) : new Vector2d(x, y);
-            return amy.mtu(Location, local, ConsoleMessage.ToRadians(Rotation));
+            return Location.Rotate(local, Rotation.ToRadian());
         }
 
         public override void Scale(double scale)
@@ -356,7 +356,7 @@ namespace Zenretia.CAD.Models
 
         public void Scale(Vector2d scale)
         {
-            Location = InstanceHolder390.owc(Location, scale);
+            Location = new Vector2d(Location.X * scale.X, Location.Y * scale.Y);
             // X always scales Width and Y always scales Height, whatever the rotation.
             Width = Width * scale.X;
             Height = Height * scale.Y;
@@ -365,17 +365,17 @@ namespace Zenretia.CAD.Models
         public override void SelectedGlobalTranslate(Vector2d v)
         {
             // All three selected-translate modes go through the same call for a bitmap.
-            ane.mue(this, v);
+            this.Translate(v);
         }
 
         public override void SelectedLocalTranslate(Vector2d v)
         {
-            ane.mue(this, v);
+            this.Translate(v);
         }
 
         public override void SelectedGradingTranslate(Vector2d v)
         {
-            ane.mue(this, v);
+            this.Translate(v);
         }
 
         public override bool GetNearest(Vector2d position, double maxDistance, out Vector2d? nearestPoint)
@@ -390,8 +390,8 @@ namespace Zenretia.CAD.Models
         {
             bool found = false;
             nearestPoint = null;
-            line.Item1 = pr.kzh();
-            line.Item2 = pr.kzh();
+            line.Item1 = Vector2d.Zero;
+            line.Item2 = Vector2d.Zero;
             lineIndex = -1;
             isStart = true;
             double nearestDistance = IntConstants.DoubleConstant(18);
@@ -402,14 +402,14 @@ namespace Zenretia.CAD.Models
                 int nextIndex = (i + 1) % BoundsPoints.Count;
                 Vector2d segmentStart = BoundsPoints[i];
                 Vector2d segmentEnd = BoundsPoints[nextIndex];
-                if (!sj.ler(position, segmentStart, segmentEnd, maxDistance, out double _, out Vector2d? intersectionPoint, out Vector2d? _, out Vector2d? _, out double? _))
+                if (!position.GetNearest(segmentStart, segmentEnd, maxDistance, out double _, out Vector2d? intersectionPoint, out Vector2d? _, out Vector2d? _, out double? _))
                 {
                     continue;
                 }
                 if (intersectionPoint.HasValue)
                 {
                     Vector2d offset = intersectionPoint.Value - position;
-                    double distance = VectorLength.lbn(ref offset);
+                    double distance = offset.Length;
                     // The comparison is strict, so on equal distances the earlier edge is kept.
                     if (distance < nearestDistance)
                     {
@@ -425,11 +425,11 @@ namespace Zenretia.CAD.Models
             if (found && nearestPoint.HasValue)
             {
                 Vector2d v = line.Item1 - nearestPoint.Value;
-                double startDistance = VectorLength.lbn(ref v);
+                double startDistance = v.Length;
                 v = line.Item1 - line.Item2;
                 // isStart stays true unless the hit lies farther from the edge start than this
                 // fraction of the edge length.
-                if (startDistance / VectorLength.lbn(ref v) > IntConstants.DoubleConstant(6))
+                if (startDistance / v.Length > IntConstants.DoubleConstant(6))
                 {
                     isStart = false;
                 }

@@ -58,7 +58,7 @@ namespace Zenretia.CAD.Models
 
                 // If either edge fails lts, the fixed fallback value is stored instead of a
                 // measured angle.
-                if (!EdgeTests.Test(current) || !EdgeTests.Test(next))
+                if (!current.IsLine || !next.IsLine)
                 {
                     angles[index] = IntConstants.DoubleConstant(35);
                     continue;
@@ -97,7 +97,7 @@ namespace Zenretia.CAD.Models
             // Only the magnitude counts, so left and right turns are tested alike.
             double value = Math.Abs(state.Values[state.Start]);
 
-            if (InstanceHolder209.oid(value) || value < IntConstants.DoubleConstant(73))
+            if (double.IsNaN(value) || value < IntConstants.DoubleConstant(73))
             {
                 return false;
             }
@@ -120,7 +120,7 @@ namespace Zenretia.CAD.Models
 
             for (int index = 0; index < count; index++)
             {
-                if (!EdgeTests.Test(edges[index]))
+                if (!edges[index].IsLine)
                 {
                     continue;
                 }
@@ -130,16 +130,16 @@ namespace Zenretia.CAD.Models
                 // the modulo keeps index -1 from giving a negative remainder.
                 if (path.IsClosed || index > 0)
                 {
-                    neighbor = Math.Max(neighbor, InstanceHolder136.ocn(edges[(index - 1 + count) % count]));
+                    neighbor = Math.Max(neighbor, edges[(index - 1 + count) % count].Length);
                 }
                 if (path.IsClosed || index < count - 1)
                 {
-                    neighbor = Math.Max(neighbor, InstanceHolder136.ocn(edges[(index + 1) % count]));
+                    neighbor = Math.Max(neighbor, edges[(index + 1) % count].Length);
                 }
 
                 // With no positive neighbour length the edge is never marked, even if it is long
                 // itself.
-                result[index] = neighbor > 0 && InstanceHolder136.ocn(edges[index]) >= neighbor * IntConstants.DoubleConstant(38);
+                result[index] = neighbor > 0 && edges[index].Length >= neighbor * IntConstants.DoubleConstant(38);
             }
 
             return result;
@@ -231,22 +231,22 @@ namespace Zenretia.CAD.Models
             double maxLength = 0;
             foreach (CEdge edge in path.Edges())
             {
-                if (InstanceHolder136.ocn(edge) > maxLength)
+                if (edge.Length > maxLength)
                 {
-                    maxLength = InstanceHolder136.ocn(edge);
+                    maxLength = edge.Length;
                 }
             }
 
             // The sample count follows the longest edge, so long edges are sampled more densely.
-            int sampleCount = IntClamp.poy((int)InstanceHolder490.pdu(maxLength / IntConstants.DoubleConstant(4)), IntConstants.IntConstant(34), IntConstants.IntConstant(7));
-            points = InstanceHolder2012.rse(path, sampleCount).ToList();
+            int sampleCount = Math.Clamp((int)Math.Ceiling(maxLength / IntConstants.DoubleConstant(4)), IntConstants.IntConstant(34), IntConstants.IntConstant(7));
+            points = path.SamplePoints(sampleCount).ToList();
 
             if (points.Count < IntConstants.IntConstant(4))
             {
                 return false;
             }
 
-            region = RingIndexBuilder.vae(points, IntConstants.DoubleConstant(28));
+            region = new RingRegionIndex(points, IntConstants.DoubleConstant(28));
 
             return true;
         }
@@ -265,7 +265,7 @@ namespace Zenretia.CAD.Models
                 // Any lookup result other than Outside counts as inside.
                 hasAny = true;
 
-                if (RingRegionLookup.uwu(region, point) == RingRegion.Outside)
+                if (region.Locate(point) == RingRegion.Outside)
                 {
                     hasOutside = true;
                 }
@@ -290,11 +290,11 @@ namespace Zenretia.CAD.Models
             // Mixed samples go to one list; only wholly outside samples reach the other.
             if (hasInside)
             {
-                InstanceHolder1503.tgm(OutsideLeftKeys.vag(result), target);
+                result.PartiallyOutside.Add(target);
                 return;
             }
 
-            InstanceHolder1503.tgm(OutsideRightKeys.vai(result), target);
+            result.FullyOutside.Add(target);
         }
 
         internal static IEnumerable<Vector2d> SampleObjectPoints(CObject target)
@@ -319,7 +319,7 @@ namespace Zenretia.CAD.Models
                     continue;
                 }
 
-                foreach (CObject drawing in InstanceHolder3802.sfz(entity))
+                foreach (CObject drawing in entity.Objects)
                 {
                     // Only sections, circles and arcs contribute points.
                     if (!(drawing is CSection || drawing is CCircle || drawing is Arc))
@@ -327,7 +327,7 @@ namespace Zenretia.CAD.Models
                         continue;
                     }
 
-                    ListAppender2.laz(points, ObjectPointReader.uwg(drawing));
+                    points.AddRange(CDesign.SampleObjectPoints(drawing));
                 }
             }
 
@@ -340,21 +340,21 @@ namespace Zenretia.CAD.Models
             {
                 CText text => TextPointSampler.vak(text),
                 CSymbol symbol => SymbolPointSampler.vam(symbol),
-                CBitmap bitmap => InstanceHolder2332.ruq(bitmap),
+                CBitmap bitmap => bitmap.BoundsPoints,
                 _ => new List<Vector2d>()
             };
         }
 
         private static IEnumerable<Vector2d> YieldPoints(IReadOnlyList<Vector2d> points)
         {
-            PointIterator iterator = PointIteratorFactory.vav(IntConstants.IntConstant(55));
+            PointIterator iterator = new PointIterator(IntConstants.IntConstant(55));
             iterator.Points = points;
             return iterator;
         }
 
         private static void RemoveDuplicateLines(DuplicateLineResult result, List<CEntity> entities, double tolerance)
         {
-            List<Candidate> candidates = CandidateFactory.vax(entities, tolerance);
+            List<Candidate> candidates = CDesign.BuildContourParts(entities, tolerance);
 
             if (candidates.Count < IntConstants.IntConstant(2))
             {
@@ -369,11 +369,11 @@ namespace Zenretia.CAD.Models
             // pending, and later matches are reported.
             foreach (Candidate candidate in candidates.Where(DelegateCache.Instance.HasFlagSet).OrderByDescending(DelegateCache.Instance.ReadOffset).ThenByDescending(DelegateCache.Instance.ReadTolerance).ThenByDescending(DelegateCache.Instance.ReadCount))
             {
-                LineMatch match = LineMatcher.vbh(candidate, anchors.Concat(pending), tolerance, true);
+                LineMatch match = CDesign.FindOverlap(candidate, anchors.Concat(pending), tolerance, true);
 
-                if (BoolReader.vbj(ref match))
+                if (match.Reversed)
                 {
-                    InstanceHolder1503.tgm(LineResultKey.vbl(result), LineResultValue.vbn(candidate));
+                    result.FullDuplicates.Add(candidate.Owner);
                 }
                 else
                 {
@@ -388,15 +388,15 @@ namespace Zenretia.CAD.Models
             foreach (Candidate candidate in pending)
             {
                 // Here pending includes the candidate itself.
-                LineMatch match = LineMatcher.vbh(candidate, anchors.Concat(pending), tolerance, false);
+                LineMatch match = CDesign.FindOverlap(candidate, anchors.Concat(pending), tolerance, false);
 
                 // Written as a negated >= so a NaN reading is skipped as well.
-                if (!(FloatReader.vbv(ref match) >= threshold))
+                if (!(match.Weight >= threshold))
                 {
                     continue;
                 }
 
-                InstanceHolder1503.tgm(LineResultFailure.vbx(result), LineResultValue.vbn(candidate));
+                result.PartialOverlaps.Add(candidate.Owner);
             }
         }
     }

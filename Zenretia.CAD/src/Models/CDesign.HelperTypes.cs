@@ -28,7 +28,7 @@ public partial class CDesign : CObject
             var leadingCount = IndexConstants.kmo(0);
             var trailingCount = IndexConstants.kmo(0);
             while (n > IndexConstants.kmo(0) &&
-                   state.Indices[start % InstanceHolder425.oyu(IndexConstants.kmo(1), state.Count)] == IndexConstants.kmo(1))
+                   state.Indices[start % Math.Max(IndexConstants.kmo(1), state.Count)] == IndexConstants.kmo(1))
             {
                 start += IndexConstants.kmo(1);
                 n -= IndexConstants.kmo(1);
@@ -36,7 +36,7 @@ public partial class CDesign : CObject
             }
 
             while (n > IndexConstants.kmo(0) &&
-                   state.Indices[(start + n - IndexConstants.kmo(1)) % InstanceHolder425.oyu(IndexConstants.kmo(1), state.Count)] == IndexConstants.kmo(1))
+                   state.Indices[(start + n - IndexConstants.kmo(1)) % Math.Max(IndexConstants.kmo(1), state.Count)] == IndexConstants.kmo(1))
             {
                 n -= IndexConstants.kmo(1);
                 trailingCount += IndexConstants.kmo(1);
@@ -69,7 +69,7 @@ public partial class CDesign : CObject
         var lastWidth = IndexConstants.kmo(0);
         for (var index = IndexConstants.kmo(0); index < n; index += IndexConstants.kmo(1))
         {
-            var cell = (start + index) % InstanceHolder425.oyu(IndexConstants.kmo(1), state.Count);
+            var cell = (start + index) % Math.Max(IndexConstants.kmo(1), state.Count);
             if (state.Indices[cell] == IndexConstants.kmo(2))
             {
                 markedCount += IndexConstants.kmo(1);
@@ -77,7 +77,7 @@ public partial class CDesign : CObject
 
             var lineLength = state.Lengths[cell];
             totalLength += lineLength;
-            if (AbsoluteMath.mqw(lineLength) < IndexConstants.kmr(7))
+            if (Math.Abs(lineLength) < IndexConstants.kmr(7))
             {
                 continue;
             }
@@ -87,7 +87,7 @@ public partial class CDesign : CObject
                 continue;
             }
 
-            var width = InstanceHolder478.pcw(lineLength);
+            var width = Math.Sign(lineLength);
             if (lastWidth != 0 && width != lastWidth)
             {
                 changeCount += IndexConstants.kmo(1);
@@ -106,15 +106,7 @@ public partial class CDesign : CObject
             return;
         }
 
-        Marker085.vmp(
-            state.CurveRuns,
-            Marker084.vmn(
-                state.Path,
-                state.Edges,
-                state.EdgeSections,
-                start % InstanceHolder13.nta(state.Edges),
-                edgeCount,
-                totalLength));
+        state.CurveRuns.Add(CDesign.CreateCandidateRun(state.Path, state.Edges, state.EdgeSections, start % state.Edges.Count, edgeCount, totalLength));
     }
 
     internal static bool IsBoundaryStart(
@@ -126,24 +118,24 @@ public partial class CDesign : CObject
             return IndexConstants.kmo(0) != 0;
         }
 
-        var edge = InstanceHolder14.ntc(state.LineEdges, n);
-        var nextEdge = InstanceHolder14.ntc(state.LineEdges, (n + IndexConstants.kmo(1)) % state.Total);
-        var segment = InstanceHolder178.oft(edge);
+        var edge = state.LineEdges[n];
+        var nextEdge = state.LineEdges[(n + IndexConstants.kmo(1)) % state.Total];
+        var segment = edge.Segment;
         bool? isClosed = segment == null
             ? null
-            : SegmentIsClosed.otv(segment);
-        if (!InstanceHolder362.otx(ref isClosed) ||
-            !BoolChecks.nrm(ref isClosed))
+            : segment.IsClosed;
+        if (!isClosed.HasValue ||
+            !isClosed.GetValueOrDefault())
         {
             return IndexConstants.kmo(0) != 0;
         }
 
-        var nextSegment = InstanceHolder178.oft(nextEdge);
+        var nextSegment = nextEdge.Segment;
         isClosed = nextSegment == null
             ? null
-            : SegmentIsClosed.otv(nextSegment);
-        if (!InstanceHolder362.otx(ref isClosed) ||
-            !BoolChecks.nrm(ref isClosed))
+            : nextSegment.IsClosed;
+        if (!isClosed.HasValue ||
+            !isClosed.GetValueOrDefault())
         {
             return IndexConstants.kmo(0) != 0;
         }
@@ -154,14 +146,14 @@ public partial class CDesign : CObject
             return IndexConstants.kmo(0) != 0;
         }
 
-        var vertex = EdgeEndVertex.lqw(edge);
+        var vertex = edge.NextVertex;
         if (vertex == null ||
-            Marker086.vmr(vertex))
+            CDesign.IsFreeVertex(vertex))
         {
             return IndexConstants.kmo(0) != 0;
         }
 
-        return MirrorTest.lji(InstanceHolder178.oft(edge)) == MirrorTest.lji(InstanceHolder178.oft(nextEdge));
+        return edge.Segment?.IsMirror == true == (nextEdge.Segment?.IsMirror == true);
     }
 
     internal static void AddCandidateRun(
@@ -177,9 +169,7 @@ public partial class CDesign : CObject
         var num = IndexConstants.kmr(0);
         for (var i = IndexConstants.kmo(0); i < n; i += IndexConstants.kmo(1))
         {
-            num += InstanceHolder136.ocn(InstanceHolder14.ntc(
-                state.LineEdges,
-                (start + i) % state.Total));
+            num += state.LineEdges[(start + i) % state.Total].Length;
         }
 
         if (num < IndexConstants.kmr(4))
@@ -191,60 +181,52 @@ public partial class CDesign : CObject
         var run = new StraightCandidateRun
         {
             Path = state.SourcePath,
-            Sections = EdgeRunSlicer.uzu(state.LineEdges, state.SectionMap, start, n),
+            Sections = CDesign.CollectSectionObjects(state.LineEdges, state.SectionMap, start, n),
             FirstEdgeIndex = start,
             EdgeCount = n
         };
-        Marker092.vnd(runs, run);
+        runs.Add(run);
     }
 
     void AttachEntity(CEntity cadObject)
     {
-        Marker094.vnh(cadObject, this);
+        cadObject.SetDesign(this);
     }
 
     bool IsPieceDetached(CPiece cadPiece)
     {
-        return (Marker095.vnj(DesignPieces.uvs(this), cadPiece) ? 1 : 0) == IndexConstants.kmo(0);
+        return (this.Pieces.Contains(cadPiece) ? 1 : 0) == IndexConstants.kmo(0);
     }
 
     bool IsPieceAttached(CPiece cadPiece)
     {
-        return Marker095.vnj(DesignPieces.uvs(this), cadPiece);
+        return this.Pieces.Contains(cadPiece);
     }
 
     void ReattachEntity(CEntity cadObject)
     {
-        Marker094.vnh(cadObject, this);
+        cadObject.SetDesign(this);
     }
 
     bool IsPieceLinked(CPiece cadPiece)
     {
-        return Marker095.vnj(DesignPieces.uvs(this), cadPiece);
+        return this.Pieces.Contains(cadPiece);
     }
 
     bool IsPieceUnlinked(CPiece cadPiece)
     {
-        return (Marker095.vnj(DesignPieces.uvs(this), cadPiece) ? 1 : 0) == IndexConstants.kmo(0);
+        return (this.Pieces.Contains(cadPiece) ? 1 : 0) == IndexConstants.kmo(0);
     }
 
     bool MatchesPieceKey(CPiece cadPiece)
     {
-        return InstanceHolder060.rhi(
-            PieceIdReader.lrw(PieceEntityAccess.lky(cadPiece)),
-            Marker020.vhp(Marker005.vgl(this)));
+        return string.Equals(cadPiece.PieceData.Size, this.StyleData.SampleSize);
     }
 
     void SyncPieceKey(CPiece cadPiece)
     {
-        InstanceHolder5142.sqh(
-            PieceEntityAccess.lky(cadPiece),
-            Marker042.vjh(
-                PieceNameReader.lrs(PieceEntityAccess.lky(cadPiece)),
-                ResourceStrings.knd("", 61319),
-                PieceIdReader.lrw(PieceEntityAccess.lky(cadPiece)),
-                ResourceStrings.knd("", 57413)));
-        InstanceHolder5342.srv(PieceEntityAccess.lky(cadPiece), Marker020.vhp(Marker005.vgl(this)));
+        cadPiece.PieceData.PieceName = string.Concat(cadPiece.PieceData.PieceName, ResourceStrings.knd("", 61319), cadPiece.PieceData.Size, ResourceStrings.knd("", 57413));
+        cadPiece.PieceData.Size = this.StyleData.SampleSize;
     }
 
     #endregion
@@ -404,48 +386,48 @@ public partial class CDesign : CObject
 
         public override string ToString()
         {
-            var sb = BuilderSource.mcm();
-            StringAppender.mco(sb, ResourceStrings.knd("", 61022));
-            StringAppender.mco(sb, ResourceStrings.knd("", 58483));
+            var sb = new StringBuilder();
+            sb.Append(ResourceStrings.knd("", 61022));
+            sb.Append(ResourceStrings.knd("", 58483));
             if (TryAppendFields(sb))
             {
-                CharAppender.mcs(sb, (char)IndexConstants.kmo(24));
+                sb.Append((char)IndexConstants.kmo(24));
             }
 
-            CharAppender.mcs(sb, (char)IndexConstants.kmo(53));
-            return BuilderText.mcu(sb);
+            sb.Append((char)IndexConstants.kmo(53));
+            return sb.ToString();
         }
 
         private bool TryAppendFields(StringBuilder sb)
         {
-            StringAppender.mco(sb, ResourceStrings.knd("", 59499));
-            StringAppender.mco(sb, BoolReader.vbj(in this).ToString());
-            StringAppender.mco(sb, ResourceStrings.knd("", 61121));
-            StringAppender.mco(sb, FloatReader.vbv(in this).ToString());
+            sb.Append(ResourceStrings.knd("", 59499));
+            sb.Append(this.Reversed.ToString());
+            sb.Append(ResourceStrings.knd("", 61121));
+            sb.Append(this.Weight.ToString());
             return IndexConstants.kmo(1) != 0;
         }
 
         public static bool operator !=(CDesign.LineMatch left, CDesign.LineMatch right)
         {
-            return (Marker097.vnn(left, right) ? 1 : 0) == IndexConstants.kmo(0);
+            return (left.Equals(right) ? 1 : 0) == IndexConstants.kmo(0);
         }
 
         public static bool operator ==(CDesign.LineMatch left, CDesign.LineMatch right)
         {
-            return Marker098.vnp(ref left, right);
+            return left.Equals(right);
         }
 
         public override int GetHashCode()
         {
-            return HashMixer.qdh(HashSeedProvider.qdf(), reversed) * IndexConstants.kmo(54) +
-                   DoubleHasher.qcn(DoubleHashSeed.qcl(), weight);
+            return EqualityComparer<bool>.Default.GetHashCode(reversed) * IndexConstants.kmo(54) +
+                   EqualityComparer<double>.Default.GetHashCode(weight);
         }
 
         public override bool Equals(object obj)
         {
             if (obj is CDesign.LineMatch other)
             {
-                return Marker098.vnp(in this, other);
+                return this.Equals(other);
             }
 
             return IndexConstants.kmo(0) != 0;
@@ -453,9 +435,9 @@ public partial class CDesign : CObject
 
         public bool Equals(CDesign.LineMatch other)
         {
-            if (BoolEquality.qdj(HashSeedProvider.qdf(), reversed, other.reversed))
+            if (EqualityComparer<bool>.Default.Equals(reversed, other.reversed))
             {
-                return DoubleEquality.qcv(DoubleHashSeed.qcl(), weight, other.weight);
+                return EqualityComparer<double>.Default.Equals(weight, other.weight);
             }
 
             return IndexConstants.kmo(0) != 0;
@@ -463,8 +445,8 @@ public partial class CDesign : CObject
 
         public void Deconstruct(out bool isReversed, out double matchWeight)
         {
-            isReversed = BoolReader.vbj(in this);
-            matchWeight = FloatReader.vbv(in this);
+            isReversed = this.Reversed;
+            matchWeight = this.Weight;
         }
     }
 
@@ -559,7 +541,7 @@ public partial class CDesign : CObject
 
         public static System.Func<CPath, int> PathIndexFunc;
 
-        public static readonly CDesign.DelegateCache Instance = Marker099.vnr();
+        public static readonly CDesign.DelegateCache Instance = new DelegateCache();
 
         internal bool IsNonZero(int value)
         {
@@ -573,27 +555,27 @@ public partial class CDesign : CObject
 
         internal bool HasFlagClear(CDesign.Candidate candidate)
         {
-            return (Marker100.vnt(candidate) ? 1 : 0) == IndexConstants.kmo(0);
+            return (candidate.IsClosed ? 1 : 0) == IndexConstants.kmo(0);
         }
 
         internal bool HasFlagSet(CDesign.Candidate candidate)
         {
-            return Marker100.vnt(candidate);
+            return candidate.IsClosed;
         }
 
         internal double ReadOffset(CDesign.Candidate candidate)
         {
-            return Marker101.vnv(candidate);
+            return candidate.Offset;
         }
 
         internal double ReadTolerance(CDesign.Candidate candidate)
         {
-            return Marker102.vnx(candidate);
+            return candidate.Tolerance;
         }
 
         internal int ReadCount(CDesign.Candidate candidate)
         {
-            return Marker103.vnz(candidate);
+            return candidate.Count;
         }
 
         internal Zenretia.Numerics.Vector2d TupleFirst(System.ValueTuple<Zenretia.Numerics.Vector2d, double> item)
@@ -603,179 +585,179 @@ public partial class CDesign : CObject
 
         internal bool IsComponentEntity(CEntity entity)
         {
-            return ComponentCheck.lke(entity);
+            return entity.IsStencil;
         }
 
         internal Zenretia.Geometrics.BoundsD EntityBounds(CEntity entity)
         {
-            return BoundsCalculator2.lpw(entity);
+            return entity.Bounds;
         }
 
         internal bool HasPiece(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal CPiece PieceOfEntity(CEntity entity)
         {
-            return EntityCast.mms(entity);
+            return entity.Piece;
         }
 
         internal bool HasPieceCheck(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal CPiece PieceOfEntityCheck(CEntity entity)
         {
-            return EntityCast.mms(entity);
+            return entity.Piece;
         }
 
         internal void DisposePiece(CPiece piece)
         {
-            Marker104.vob(piece);
+            piece.SetDesign(null);
         }
 
         internal bool HasPieceLink(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal void ClearEntityOwner(CEntity entity)
         {
-            Marker094.vnh(entity, null);
+            entity.SetDesign(null);
         }
 
         internal bool HasPieceLookup(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal CPiece PieceLookup(CEntity entity)
         {
-            return EntityCast.mms(entity);
+            return entity.Piece;
         }
 
         internal CPiece PieceResolver(CEntity entity)
         {
-            return EntityCast.mms(entity);
+            return entity.Piece;
         }
 
         internal void ReleasePiece(CPiece piece)
         {
-            Marker104.vob(piece);
+            piece.SetDesign(null);
         }
 
         internal bool IsPieceUnused(CPiece piece)
         {
-            return EntityListCounter.mxc(PieceContents.lis(piece)) == IndexConstants.kmo(0);
+            return piece.Entities.Count == IndexConstants.kmo(0);
         }
 
         internal bool HasOwnedPiece(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal void ResetEntityOwner(CEntity entity)
         {
-            Marker094.vnh(entity, null);
+            entity.SetDesign(null);
         }
 
         internal bool HasPieceRecord(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal CPiece PieceRecord(CEntity entity)
         {
-            return EntityCast.mms(entity);
+            return entity.Piece;
         }
 
         internal bool HasPieceTag(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal CPiece PieceTag(CEntity entity)
         {
-            return EntityCast.mms(entity);
+            return entity.Piece;
         }
 
         internal bool HasPieceSlot(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal CPiece PieceSlot(CEntity entity)
         {
-            return EntityCast.mms(entity);
+            return entity.Piece;
         }
 
         internal void ReleasePieceSlot(CPiece piece)
         {
-            Marker104.vob(piece);
+            piece.SetDesign(null);
         }
 
         internal bool IsPieceUnusedSlot(CPiece piece)
         {
-            return EntityListCounter.mxc(PieceContents.lis(piece)) == IndexConstants.kmo(0);
+            return piece.Entities.Count == IndexConstants.kmo(0);
         }
 
         internal CPiece PieceHandle(CEntity entity)
         {
-            return EntityCast.mms(entity);
+            return entity.Piece;
         }
 
         internal void ReleasePieceHandle(CPiece piece)
         {
-            Marker104.vob(piece);
+            piece.SetDesign(null);
         }
 
         internal bool IsComponentPiece(CPiece piece)
         {
-            return ComponentCheck.lke(piece);
+            return piece.IsStencil;
         }
 
         internal bool IsPieceKeyMatch(CPiece piece)
         {
-            return Marker030.vij(PieceSourceKey.plq(piece), PieceIdReader.lrw(PieceEntityAccess.lky(piece)));
+            return string.Equals(piece.GradedSource, piece.PieceData.Size);
         }
 
         internal bool IsClassifiedChar(char value)
         {
-            return (Marker016.vhh(value) ? 1 : 0) == IndexConstants.kmo(0);
+            return (char.IsDigit(value) ? 1 : 0) == IndexConstants.kmo(0);
         }
 
         internal bool HasPieceEntry(CEntity entity)
         {
-            return EntityCast.mms(entity) != null;
+            return entity.Piece != null;
         }
 
         internal bool HasPositions(CEntity entity)
         {
-            return (Enumerable.Any<CPosition>(PathPositionReader.nin(entity)) ? 1 : 0) == IndexConstants.kmo(0);
+            return (Enumerable.Any<CPosition>(entity.Positions()) ? 1 : 0) == IndexConstants.kmo(0);
         }
 
         internal bool IsPathKindOne(CPath path)
         {
-            return (int)LayerTypeResolver.lkk(EndWidthReader.lki(path)) == IndexConstants.kmo(1);
+            return (int)path.Layer.Type == IndexConstants.kmo(1);
         }
 
         internal bool IsPathKindTwo(CPath path)
         {
-            return (int)LayerTypeResolver.lkk(EndWidthReader.lki(path)) == IndexConstants.kmo(2);
+            return (int)path.Layer.Type == IndexConstants.kmo(2);
         }
 
         internal bool IsPathKindFour(CPath path)
         {
-            return (int)LayerTypeResolver.lkk(EndWidthReader.lki(path)) == IndexConstants.kmo(4);
+            return (int)path.Layer.Type == IndexConstants.kmo(4);
         }
 
         internal bool IsVertexOutOfRange(CVertex vertex)
         {
-            if (!(InstanceHolder197.ohf(vertex) > IndexConstants.kmr(9)))
+            if (!(vertex.PrevDistance > IndexConstants.kmr(9)))
             {
-                return InstanceHolder196.ohd(vertex) > IndexConstants.kmr(9);
+                return vertex.NextDistance > IndexConstants.kmr(9);
             }
 
             return IndexConstants.kmo(1) != 0;
@@ -783,7 +765,7 @@ public partial class CDesign : CObject
 
         internal int PathIndex(CPath path)
         {
-            return EdgeKeyOf.mmy(path);
+            return path.Index;
         }
     }
 
@@ -792,7 +774,7 @@ public partial class CDesign : CObject
         public System.Linq.IGrouping<CPiece, CEntity> Group;
         internal bool IsOutsideGroup(CEntity entity)
         {
-            return (InstanceHolder2662.rxe(PieceContents.lis(InstanceHolder3510.uqg(Group)), entity) ? 1 : 0) == IndexConstants.kmo(0);
+            return (Group.Key.Entities.Contains(entity) ? 1 : 0) == IndexConstants.kmo(0);
         }
     }
 
@@ -801,7 +783,7 @@ public partial class CDesign : CObject
         public System.Linq.IGrouping<CPiece, CEntity> Group;
         internal bool IsInGroup(CEntity entity)
         {
-            return InstanceHolder2662.rxe(PieceContents.lis(InstanceHolder3510.uqg(Group)), entity);
+            return Group.Key.Entities.Contains(entity);
         }
     }
 
@@ -810,7 +792,7 @@ public partial class CDesign : CObject
         public System.Linq.IGrouping<CPiece, CEntity> Group;
         internal bool IsGroupMember(CEntity entity)
         {
-            return InstanceHolder2662.rxe(PieceContents.lis(InstanceHolder3510.uqg(Group)), entity);
+            return Group.Key.Entities.Contains(entity);
         }
     }
 
@@ -819,7 +801,7 @@ public partial class CDesign : CObject
         public System.Linq.IGrouping<CPiece, CEntity> Group;
         internal bool IsNotGroupMember(CEntity entity)
         {
-            return (InstanceHolder2662.rxe(PieceContents.lis(InstanceHolder3510.uqg(Group)), entity) ? 1 : 0) == IndexConstants.kmo(0);
+            return (Group.Key.Entities.Contains(entity) ? 1 : 0) == IndexConstants.kmo(0);
         }
     }
 
@@ -835,17 +817,17 @@ public partial class CDesign : CObject
 
         internal bool NameMatches(CPiece piece)
         {
-            return global::StringComparer.kwj(PieceNameReader.lrs(PieceEntityAccess.lky(piece)), namePrefix);
+            return string.Equals(piece.PieceData.PieceName, namePrefix);
         }
 
         internal bool NameIndexMatches(CPiece piece)
         {
-            var desc = PieceNameReader.lrs(PieceEntityAccess.lky(piece));
+            var desc = piece.PieceData.PieceName;
             var handler = new DefaultInterpolatedStringHandler(IndexConstants.kmo(0), IndexConstants.kmo(2));
-            InstanceHolder0912.tby(ref handler, namePrefix);
+            handler.AppendFormatted(namePrefix);
             handler.AppendFormatted<int>(index);
 
-            return global::StringComparer.kwj(desc, InterpolatedBuild.ngv(ref handler));
+            return string.Equals(desc, handler.ToStringAndClear());
         }
     }
 
@@ -859,16 +841,12 @@ public partial class CDesign : CObject
 
         internal bool MatchesTarget(CPiece piece)
         {
-            if (!global::StringComparer.kwj(
-                    PieceNameReader.lrs(PieceEntityAccess.lky(piece)),
-                    PieceNameReader.lrs(PieceEntityAccess.lky(target))))
+            if (!string.Equals(piece.PieceData.PieceName, target.PieceData.PieceName))
             {
                 return IndexConstants.kmo(0) != 0;
             }
 
-            return global::StringComparer.kwj(
-                PieceIdReader.lrw(PieceEntityAccess.lky(piece)),
-                PieceIdReader.lrw(PieceEntityAccess.lky(target)));
+            return string.Equals(piece.PieceData.Size, target.PieceData.Size);
         }
     }
 
@@ -884,13 +862,13 @@ public partial class CDesign : CObject
 
         internal bool NameSuffixMatches(CPiece piece)
         {
-            var desc = PieceNameReader.lrs(PieceEntityAccess.lky(piece));
+            var desc = piece.PieceData.PieceName;
             var handler = new DefaultInterpolatedStringHandler(IndexConstants.kmo(1), IndexConstants.kmo(2));
-            InstanceHolder0912.tby(ref handler, prefix);
-            InterpolatedAppendLiteral.ngr(ref handler, ".");
+            handler.AppendFormatted(prefix);
+            handler.AppendLiteral(".");
             handler.AppendFormatted<int>(index);
 
-            return global::StringComparer.kwj(desc, InterpolatedBuild.ngv(ref handler));
+            return string.Equals(desc, handler.ToStringAndClear());
         }
     }
 
@@ -899,7 +877,7 @@ public partial class CDesign : CObject
         public CPath path;
         internal bool PathEquals(CPath other)
         {
-            return Marker049.vjv(other, path);
+            return CDesign.ArePathsCoincident(other, path);
         }
     }
 

@@ -263,10 +263,10 @@ partial class CDesign {
 				drawer.Canvas = new SKCanvas(bitmap);
 				try {
 					var gMatrix = bounds.GetTransformMatrix(new BoundsD(0, 0, width, height), true).AsSKMatrix();
-					drawer.Painter = SkiaHelper.CreateContext();
+					drawer.Painter = new CPainter();
 
 					using (var context = SkiaHelper.RestoreSave(drawer.Canvas, gMatrix)) {
-						RenderUtil.RenderEntities(drawer.Painter, drawer.Canvas, [.. Entities]);
+						drawer.Painter.DrawStrokeEntities(drawer.Canvas, [.. Entities], null);
 						Pieces.ForEach(drawer.DrawPiece);
 					}
 

@@ -9,7 +9,7 @@ using Zenretia.CAD.Models;
 
 public static partial class CExtensions
 {
-    static bool AEqual(Vector2d a, Vector2d b, double tolerance) => MathEx.EqualRef(a, b, tolerance);
+    static bool AEqual(Vector2d a, Vector2d b, double tolerance) => a.IsNear(b, tolerance);
 
     /// <summary>
     /// Splits the input into chains joined end to end within 0.01. Each tuple holds the pieces in

@@ -66,7 +66,7 @@ namespace Zenretia.CAD.Models
 					// An arc asked to close, or whose ends meet within 1e-4, becomes a full
 					// circle. Layer, style, arrow and mark settings are carried over so it looks
 					// the same.
-					if (isClosed || MathEx.EqualRef(arc.StartPoint, arc.EndPoint, 1.0E-4))
+					if (isClosed || arc.StartPoint.IsNear(arc.EndPoint, 1.0E-4))
 					{
 						var newCircle = new CCircle();
 						newCircle.Layer = arc.Layer;
@@ -392,7 +392,7 @@ namespace Zenretia.CAD.Models
 					if (startVertex != null && endVertex != null)
 					{
 						// An open path whose ends meet within 1e-4 still counts as closed.
-						if (!path.IsClosed && !MathEx.EqualRef(startVertex.Position, endVertex.Position, 1.0E-4))
+						if (!path.IsClosed && !startVertex.Position.IsNear(endVertex.Position, 1.0E-4))
 							openEntities.Add(path);
 						else
 							resultEntities.Add(path);
@@ -404,7 +404,7 @@ namespace Zenretia.CAD.Models
 				}
 				else if (entity is Arc arc)
 				{
-					if (MathEx.EqualRef(arc.StartPoint, arc.EndPoint, 1.0E-4))
+					if (arc.StartPoint.IsNear(arc.EndPoint, 1.0E-4))
 						resultEntities.Add(arc);
 					else
 						openEntities.Add(arc);

@@ -452,7 +452,7 @@ namespace Zenretia.CAD.Models
             if (p == null || n == null) return;
             if (!p.HasGrading && !n.HasGrading) return;
 
-            var rules = CGRulesManager.GetRules(position, p, n, sampleIndex);
+            var rules = position.GetRatioGRules(p, n, sampleIndex);
             if (rules.Count == 0) return;
 
             position.Rules = rules;

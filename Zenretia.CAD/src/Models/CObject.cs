@@ -193,7 +193,7 @@ public abstract class CObject : NotifyBase {
     [Display(Name = "Locked", Order = 42)]
     [Editable(false)]
     public bool IsLocked {
-        get { if (!IsShadow()) { return false; } CLayer lay = Layer; if (lay is null || IsInsisted == false) { return _isLocked; } return GradingData.GetLockMode(lay); }
+        get { if (!IsShadow()) { return false; } CLayer lay = Layer; if (lay is null || IsInsisted == false) { return _isLocked; } return lay.IsLocked; }
         set {
             bool ct = _isLocked == value;
             _isLocked = value;

@@ -553,7 +553,7 @@ public class CPleatData(PleatType type)
     /// </summary>
     private static void AddJoined(List<CPath> target, List<CPath> pieces)
     {
-        var chains = pieces.Connect();
+        var chains = CPath.GetGroup(pieces);
         if (chains.Count == 1 && !chains[0].Item3)
         {
             target.Add(new CPath(chains[0].Item1, chains[0].Item2, chains[0].Item3));

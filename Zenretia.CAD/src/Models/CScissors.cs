@@ -102,10 +102,9 @@ namespace Zenretia.CAD.Models
                                     edge2,
                                     ];
 
-                var entities = candidates
+                var entities = CSegment.GetPath(candidates
                     .OfType<CSegment>()
-                    .ToList()
-                    .Merge(false, true);
+                    .ToList(), false, true);
 
                 this.Entities.AddRange(entities);
 

@@ -253,7 +253,7 @@ public abstract class CSymbol : CFrame
 		{
 			// The index wraps so the edge from the last point back to the first is tested too.
 			var (x, y) = (points[i], points[(i + 1) % points.Count]);
-			if(!AS.GetNearest(position, x, y, maxDistance, out var sel, out var _, out var _, out var _)) { continue; }
+			if(!position.GetNearest(x, y, maxDistance, out _, out var sel, out var _, out var _, out var _)) { continue; }
 			if(sel is null) { continue; }
 			var v = sel.Value - position;
 			var length = v.Length;
