@@ -312,7 +312,7 @@ namespace Zenretia.CAD.Models
         {
             points = new();
 
-            foreach (CEntity entity in SymbolEntityList.low(symbol))
+            foreach (CEntity entity in symbol.Entities)
             {
                 if (!(entity is CCurve))
                 {
