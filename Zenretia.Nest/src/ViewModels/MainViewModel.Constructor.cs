@@ -29,7 +29,7 @@ namespace Zenretia.Nest.ViewModels
             Services = services;
 
             {
-                ApplicationDispatcher.Invoke(UpdateString);
+                System.Windows.Application.Current.Dispatcher.Invoke(UpdateString);
             }
             {
                 loginService = Services.GetRequiredService<ILoginService>();

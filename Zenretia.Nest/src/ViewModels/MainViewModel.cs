@@ -134,9 +134,9 @@ public partial class MainViewModel : ReactiveObject, IDisposable
     public IObservable<bool> HasProject => this.WhenAnyValue(x => x.Project).Select(p => p is not null);
     public IObservable<bool> HasMarker => this.WhenAnyValue(x => x.CurrentWork.Marker).Select(m => m is not null);
     public IObservable<bool> ProjectAvailable => HasProject.CombineLatest(HasMarker, (a, b) => a && b);
-    public IObservable<bool> PlaceAvailable => SingletonHolder097.mff(this);
-    public IObservable<bool> MarkerAvailable => PlaceAvailable.CombineLatest(SingletonHolder098.mfh(this), (a, b) => a && b);
-    public IObservable<bool> PartAvailable => SingletonHolder099.mfj(this);
+    public IObservable<bool> PlaceAvailable => HasMarker;
+    public IObservable<bool> MarkerAvailable => PlaceAvailable.CombineLatest(NotBusy, (a, b) => a && b);
+    public IObservable<bool> PartAvailable => ProjectAvailable;
     public IObservable<bool> HasPlace => this.WhenAnyValue(x => x.PlaceCount).Select(count => count > 0);
 
     public IObservable<bool> CanStart => this.WhenAnyValue(x => x.CurrentWork, x => x.NestingActivity.IsBusy).Select(CanStartNesting).StartWith(false);
