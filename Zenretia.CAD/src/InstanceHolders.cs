@@ -12,12 +12,12 @@ using static Zenretia.CAD.Models.CPath;
 
 // The helpers that the design (CDesign, CBitmap) calls.
 
-internal static class InstanceHolder2022 { public static Vector2d[] rsg(CSection section, int count) => section.GetDividePoints(count).ToArray(); }
-internal static class InstanceHolder2042 { public static Vector2d[] rsk(CCircle circle, int count) => circle.GetFlattenPoints(count).ToArray(); }
-internal static class InstanceHolder2052 { public static Vector2d[] rsm(Arc arc, int count) => arc.GetFlattenPoints(count).ToArray(); }
-internal static class InstanceHolder259 { public static bool olz(List<Vector2d> polygon, Vector2d point) => Geom2D.IsPointInPolygon(point, polygon.ToArray()); }
+internal static class SectionPoints { public static Vector2d[] DivideToArray(CSection section, int count) => section.GetDividePoints(count).ToArray(); }
+internal static class CirclePoints { public static Vector2d[] FlattenToArray(CCircle circle, int count) => circle.GetFlattenPoints(count).ToArray(); }
+internal static class ArcPoints { public static Vector2d[] FlattenToArray(Arc arc, int count) => arc.GetFlattenPoints(count).ToArray(); }
+internal static class PolygonTest { public static bool ContainsPoint(List<Vector2d> polygon, Vector2d point) => Geom2D.IsPointInPolygon(point, polygon.ToArray()); }
 /// <summary>Two chain ends may be joined when the gap between them crosses no chain.</summary>
-internal static class InstanceHolder505 { public static bool pey((int, bool) a, (int, bool) b, ref SegmentState state) => !IntersectsSegment(GetEdgeEndpoint(a, ref state).position, GetEdgeEndpoint(b, ref state).position, ref state); }
+internal static class ChainEnds { public static bool CanJoin((int, bool) a, (int, bool) b, ref SegmentState state) => !IntersectsSegment(GetEdgeEndpoint(a, ref state).position, GetEdgeEndpoint(b, ref state).position, ref state); }
 internal static class SkiaHelper
 {
     public static SkiaSharp.SKAutoCanvasRestore RestoreSave(SkiaSharp.SKCanvas canvas, SkiaSharp.SKMatrix matrix)
@@ -27,13 +27,13 @@ internal static class SkiaHelper
         return restore;
     }
 }
-internal static class ParameterSource
+internal static class NeighbourTurn
 {
     /// <summary>
     /// The turn at the neighbouring joint <paramref name="direction"/> steps away: none (-1) past the
     /// end of an open path, nothing (0) where that joint is of the excluded rank.
     /// </summary>
-    public static double uzm(int direction, ref CDesign.SampleState state)
+    public static double At(int direction, ref CDesign.SampleState state)
     {
         int count = state.Values.Length, index = state.Start + direction * state.Limit;
         if (index < 0 || index >= count)
@@ -45,5 +45,5 @@ internal static class ParameterSource
         return state.Ranks[index] == state.Rank ? 0 : Math.Abs(state.Values[index]);
     }
 }
-internal static class TextPointSampler { public static IReadOnlyList<Vector2d> vak(CText text) => text.GetBounds().Corners(); }
-internal static class SymbolPointSampler { public static IReadOnlyList<Vector2d> vam(CSymbol symbol) => symbol.GetBounds().Corners(); }
+internal static class TextPointSampler { public static IReadOnlyList<Vector2d> BoundsCorners(CText text) => text.GetBounds().Corners(); }
+internal static class SymbolPointSampler { public static IReadOnlyList<Vector2d> BoundsCorners(CSymbol symbol) => symbol.GetBounds().Corners(); }

@@ -30,7 +30,7 @@ static class PathEdgeSolver {
 		if(null == walked)
 			return false;
 
-		// Keeps the first and last walked vertex, plus any vertex for which IsNotch.ldn holds.
+		// Keeps the first and last walked vertex, plus any vertex that is a CNotch.
 		List<CVertex> selected = walked.Where((CVertex v, int i) => v is CNotch || i == 0 || i == walked.Count - 1).ToList();
 		return CollectOffsetSegments(path, selected, sdistance.Value, targetList);
 	}
@@ -112,16 +112,16 @@ static class PathEdgeSolver {
 		List<CVertex> valid = pathVertices.Where((CVertex v) => v is not null).ToList();
 
 		// The path is reset before and after the move, and the finally block restores the flag on
-		// every vertex that passes NullCheck.lsu, so a throw from cny.qvv still leaves the path in
+		// every vertex that is not null, so a throw from SmoothVertexMover.MoveFlagged still leaves the path in
 		// its reset state.
-		SegmentReset.ptp(path);
+		SegmentReset.ClearSmoothFlags(path);
 		try {
 			foreach(CVertex v in moving)
 				v.IsSmooth = true;
-			cny.qvv(path, offset);
+			SmoothVertexMover.MoveFlagged(path, offset);
 		}
 		finally {
-			SegmentReset.ptp(path);
+			SegmentReset.ClearSmoothFlags(path);
 			foreach(CVertex v in valid)
 				v.IsSmooth = true;
 		}

@@ -15,7 +15,7 @@ internal static class Trigonometry
 }
 
 // The seam values along the outline (CPath.UpdateSeamValue and TrimCorners).
-internal static class InstanceHolder542 { public static (double item1, double item2, bool item3)? phu(CPath path, CSection section, CPath seamPath) => path.ComputeOverlapRange(section, seamPath); }
+internal static class SeamOverlap { public static (double item1, double item2, bool item3)? ComputeRange(CPath path, CSection section, CPath seamPath) => path.ComputeOverlapRange(section, seamPath); }
 
 internal static class Vertex
 {
@@ -287,15 +287,15 @@ internal sealed class CListPreset
 // move are flagged smooth, moved, and the flags reset.
 internal static class SegmentReset
 {
-    public static void ptp(CPath path)
+    public static void ClearSmoothFlags(CPath path)
     {
         foreach (var vertex in path.Vertices())
             vertex.IsSmooth = false;
     }
 }
-internal static class cny
+internal static class SmoothVertexMover
 {
-    public static void qvv(CPath path, Vector2d offset)
+    public static void MoveFlagged(CPath path, Vector2d offset)
     {
         foreach (var vertex in path.Vertices().Where(v => v.IsSmooth).ToList())
             vertex.Position += offset;

@@ -42,7 +42,7 @@ namespace Zenretia.CAD.Models
 
             set
             {
-                // Assigning the value already held skips ahg.mik, so repeated sets with the same
+                // Assigning the value already held skips InvalidateGeometry, so repeated sets with the same
                 // value trigger no extra call. The other setters follow the same rule.
                 if (location != value)
                 {
@@ -445,7 +445,7 @@ namespace Zenretia.CAD.Models
         public override bool IsInside(Vector2d v)
         {
             // Tested against the rotated four-corner outline, not the axis-aligned bounds.
-            return InstanceHolder259.olz(BoundsPoints, v);
+            return PolygonTest.ContainsPoint(BoundsPoints, v);
         }
 
         /// <summary>

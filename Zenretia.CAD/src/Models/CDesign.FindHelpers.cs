@@ -102,7 +102,7 @@ namespace Zenretia.CAD.Models
                 return false;
             }
 
-            double neighbor = Math.Max(ParameterSource.uzm(-1, ref state), ParameterSource.uzm(1, ref state));
+            double neighbor = Math.Max(NeighbourTurn.At(-1, ref state), NeighbourTurn.At(1, ref state));
 
             // A negative neighbour reading rejects the split outright.
             if (neighbor < 0)
@@ -301,9 +301,9 @@ namespace Zenretia.CAD.Models
         {
             return target switch
             {
-                CSection section => InstanceHolder2022.rsg(section, IntConstants.IntConstant(34)),
-                CCircle circle => InstanceHolder2042.rsk(circle, IntConstants.IntConstant(69)),
-                Arc arc => InstanceHolder2052.rsm(arc, IntConstants.IntConstant(24)),
+                CSection section => SectionPoints.DivideToArray(section, IntConstants.IntConstant(34)),
+                CCircle circle => CirclePoints.FlattenToArray(circle, IntConstants.IntConstant(69)),
+                Arc arc => ArcPoints.FlattenToArray(arc, IntConstants.IntConstant(24)),
                 _ => Array.Empty<Vector2d>()
             };
         }
@@ -338,8 +338,8 @@ namespace Zenretia.CAD.Models
         {
             return entity switch
             {
-                CText text => TextPointSampler.vak(text),
-                CSymbol symbol => SymbolPointSampler.vam(symbol),
+                CText text => TextPointSampler.BoundsCorners(text),
+                CSymbol symbol => SymbolPointSampler.BoundsCorners(symbol),
                 CBitmap bitmap => bitmap.BoundsPoints,
                 _ => new List<Vector2d>()
             };

@@ -29,7 +29,7 @@ public partial class CPath : CCurve, IDirectionObject
         var flag = false;
         for (int i = 0; i < this.Sections.Count; i++)
         {
-            js[i] = InstanceHolder542.phu(this, this.Sections[i], seamPath);
+            js[i] = SeamOverlap.ComputeRange(this, this.Sections[i], seamPath);
             if (js[i].HasValue)
                 flag = true;
         }
@@ -98,7 +98,7 @@ public partial class CPath : CCurve, IDirectionObject
                                 // num2 over pig(csection) gives the fraction for interpolation,
                                 // and pig not above zero gives 0 rather than a division. For
                                 // example, val 1, val2 2, num2 30 and pig 120 give 1 + 1 * 0.25 =
-                                // 1.25 before yn.lra.
+                                // 1.25 before Math.Round.
                                 var num2 = csection.GetLength(cvertex3.Position, IntConstants.DoubleConstant(1), out pointA, out pointB, out pointC, out cachedValue, out edge, true);
                                 var num3 = csection.Length > IntConstants.DoubleConstant(0) ? num2 / csection.Length : IntConstants.DoubleConstant(0);
                                 var value = Math.Round(val + (val2 - val) * num3, 1);
@@ -211,7 +211,7 @@ public partial class CPath : CCurve, IDirectionObject
                 {
                     var vector = GetEdgeEndpoint(list[j], ref state).position - GetEdgeEndpoint(list[k], ref state).position;
                     var num4 = vector.Length;
-                    if (num4 < num && InstanceHolder505.pey(list[j], list[k], ref state))
+                    if (num4 < num && ChainEnds.CanJoin(list[j], list[k], ref state))
                     {
                         num = num4;
                         num2 = j;
@@ -219,7 +219,7 @@ public partial class CPath : CCurve, IDirectionObject
                     }
                 }
             }
-            // Pairing is greedy: each round takes the closest remaining pair of ends that pey
+            // Pairing is greedy: each round takes the closest remaining pair of ends that ChainEnds.CanJoin
             // accepts and stops when none is accepted or the closest exceeds the scaled
             // maxCloseDstucne.
             if (num2 < 0 || num > maxCloseDstucne * IntConstants.DoubleConstant(17))
@@ -341,7 +341,7 @@ public partial class CPath : CCurve, IDirectionObject
                 var cvertex2 = csection.Edges[csection.Edges.Count - 1].NextVertex;
                 if (cvertex != null && cvertex2 != null)
                 {
-                    var js2 = InstanceHolder542.phu(this, csection, cpath);
+                    var js2 = SeamOverlap.ComputeRange(this, csection, cpath);
                     array[i] = js2;
                     if (js2.HasValue && seamValue != null)
                     {
