@@ -411,7 +411,6 @@ public class CBezier
     {
         var beziers = new CBezier[4];
         var tangent_length = 0.5522847 * radius;
-        var normal_length = 0.5606758 * radius;
         var fourier_aa = new Vector2d(center.X + radius, center.Y + tangent_length);
         var fourier_bb = new Vector2d(center.X + tangent_length, center.Y + radius);
         var fourier_cc = new Vector2d(center.X, center.Y + radius);

@@ -416,8 +416,6 @@ public partial class CSection : CObject, IDirectionObject
             {
                 dirValue = false;
             }
-            var leftAngle = (a0 - s00v).Angle().ToDegree();
-            var rightAngle = (a1 - s00v).Angle().ToDegree();
             var angle = s00v.Angle(a0, a1).ToDegree() / count;
 
             for (int i = 1; i < count; i++)
