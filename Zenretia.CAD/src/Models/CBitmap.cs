@@ -161,7 +161,7 @@ namespace Zenretia.CAD.Models
             {
                 // Corners 0 and 2 are opposite corners (origin and far corner), so this uses the
                 // diagonal rather than one side.
-                return (BoundsPoints[2] - BoundsPoints[0]).Length;
+                return Vector2d.Distance(BoundsPoints[0], BoundsPoints[2]);
             }
         }
 
@@ -356,7 +356,7 @@ namespace Zenretia.CAD.Models
 
         public void Scale(Vector2d scale)
         {
-            Location = new Vector2d(Location.X * scale.X, Location.Y * scale.Y);
+            Location = Location * scale;
             // X always scales Width and Y always scales Height, whatever the rotation.
             Width = Width * scale.X;
             Height = Height * scale.Y;

@@ -45,7 +45,7 @@ public partial class CPath
             // a piece with no inner point.
             var point = path.GetInnerPoint();
 
-            if ( point.HasValue && !((point.Value - center).Length <= radius) )
+            if ( point.HasValue && !point.Value.IsEqual(center, radius) )
                 result.Add(path);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using Zenretia.Numerics;
 
 using Vector2 = Zenretia.Numerics.Vector2d;
 
@@ -86,7 +87,7 @@ public partial class CPath : CCurve, IDirectionObject
                     var point=points[neighbour];
                     if (point.isHidden || point.vertex!=null || point.isMarked)
                         continue;
-                    if ((point.position - points[index].position).Length <= distance)
+                    if (point.position.IsEqual(points[index].position, distance))
                         points.RemoveAt(neighbour);
                 }
             }
@@ -94,9 +95,9 @@ public partial class CPath : CCurve, IDirectionObject
         
         if (!closed && points.Count>2)
         {
-            if ((points[0].position - points[points.Count-1].position).Length <= tolerance)
+            if (points[0].position.IsEqual(points[points.Count-1].position, tolerance))
             {
-                if (!((points[0].position - points[points.Count-1].position).Length <= IntConstants.DoubleConstant(2)))
+                if (!points[0].position.IsEqual(points[points.Count-1].position, IntConstants.DoubleConstant(2)))
                 {
                     // Join start and end of path
                     Vector2 middle=(points[0].position+
@@ -186,7 +187,7 @@ public partial class CPath : CCurve, IDirectionObject
         var notches=new List<(Vector2,CNotch)>();
         foreach (PathPoint point in points)
         {
-            if (vertices.Count<=0 || !((vertices[vertices.Count-1].Position - point.position).Length <= IntConstants.DoubleConstant(2)))
+            if (vertices.Count<=0 || !vertices[vertices.Count-1].Position.IsEqual(point.position, IntConstants.DoubleConstant(2)))
             {
                 var vertex=new CVertex(point.position);
                 vertex.IsLinked = point.isClosed;
@@ -204,7 +205,7 @@ public partial class CPath : CCurve, IDirectionObject
         if (closed && vertices.Count>2)
         {
             // Remove end vertex lying on the start vertex
-            if ((vertices[vertices.Count-1].Position - vertices[0].Position).Length <= IntConstants.DoubleConstant(2))
+            if (vertices[vertices.Count-1].Position.IsEqual(vertices[0].Position, IntConstants.DoubleConstant(2)))
             {
                 vertices.RemoveAt(vertices.Count-1);
                 visitedFlags.RemoveAt(visitedFlags.Count-1);
@@ -280,8 +281,8 @@ public partial class CPath : CCurve, IDirectionObject
         Vector2 point=before+firstDirection*factor;
         Vector2 gap=second-first;
         double gapLength=gap.Length;
-        if (!((point - first).Length <= gapLength+margin) ||
-            !((point - second).Length <= gapLength+margin))
+        if (!point.IsEqual(first, gapLength+margin) ||
+            !point.IsEqual(second, gapLength+margin))
             return null;
         return point;
     }
@@ -290,7 +291,7 @@ public partial class CPath : CCurve, IDirectionObject
     {
         if (points.Count>0)
         {
-            if ((points[points.Count-1].position - point.position).Length <= IntConstants.DoubleConstant(2))
+            if (points[points.Count-1].position.IsEqual(point.position, IntConstants.DoubleConstant(2)))
             {
                 if (point.vertex!=null)
                 {

@@ -310,10 +310,10 @@ public partial class CPath : CCurve, IDirectionObject
                     continue;
 
                 var cross = crossing.Value;
-                if (!((cross - s[index1].position).Length <= 0.002) &&
-                    !((cross - s[index1 + 1].position).Length <= 0.002) &&
-                    !((cross - s[index2].position).Length <= 0.002) &&
-                    !((cross - s[index2 + 1].position).Length <= 0.002))
+                if (!cross.IsEqual(s[index1].position, 0.002) &&
+                    !cross.IsEqual(s[index1 + 1].position, 0.002) &&
+                    !cross.IsEqual(s[index2].position, 0.002) &&
+                    !cross.IsEqual(s[index2 + 1].position, 0.002))
                     _c.Add((index1, index2, cross));
             }
         }
