@@ -205,8 +205,6 @@ public class SegmentCollection : IReadOnlyList<CSegment> {
             _mSegments[i].Path = null;
         }
 
-        foreach (var item in list) item.Path = null;
-
         _mSegments.RemoveRange(index, count);
 
         // The returned segments keep their list order and no longer point to this path.
