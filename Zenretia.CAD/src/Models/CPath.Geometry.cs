@@ -32,15 +32,10 @@ public partial class CPath : CCurve, IDirectionObject
 		get
 		{
 			Refresh( );
-			// The cached value is reused only while the edge count matches the count stored with
-			// it and the current start point and direction equal the cached ones. Refresh
-			// runs first so the count reflects current state.
-			var current = GetFirstDirectionVector( );
-			if ( cachedEdgeCount != null && Edges( ).Count( ) == cachedEdgeCount && Nullable.Equals( current, cachedBounds ) )
-			{
-				return cachedBounds;
-			}
-			cachedBounds = current;
+			// The start point and direction are worked out on every read, as an edit that keeps the
+			// edge count can move them; the edge count is kept for EdgeCount. Refresh runs first so
+			// the count reflects current state.
+			cachedBounds = GetFirstDirectionVector( );
 			cachedEdgeCount = Edges( ).Count( );
 			return cachedBounds;
 		}
