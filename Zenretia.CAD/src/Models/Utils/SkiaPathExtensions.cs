@@ -145,6 +145,16 @@ public static class SkiaPathExtensions
         }
     }
 
+    private static void ConicTo(List<CVertex> vertices, SKPoint[] points, float w, int divisions)
+    {
+        for (int i = 1; i <= divisions; i++)
+        {
+            float t = (float)i / divisions;
+            var p = GetPointOnConic(points[0], points[1], points[2], w, t);
+            vertices.Add(new CVertex(new Vector2d(p.X, p.Y)));
+        }
+    }
+
     private static void CubicTo(List<CVertex> vertices, SKPoint[] points, int divisions)
     {
         for (int i = 1; i <= divisions; i++)
@@ -229,13 +239,7 @@ public static class SkiaPathExtensions
                     }
                     else
                     {
-                        float w = iter.ConicWeight();
-                        for (int i = 1; i <= 37; i++)
-                        {
-                            float t = (float)i / 37;
-                            var p = GetPointOnConic(points[0], points[1], points[2], w, t);
-                            vertices.Add(new CVertex(new Vector2d(p.X, p.Y)));
-                        }
+                        ConicTo(vertices, points, iter.ConicWeight(), 37);
                     }
                     break;
 
