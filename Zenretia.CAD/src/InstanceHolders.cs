@@ -12,9 +12,6 @@ using static Zenretia.CAD.Models.CPath;
 
 // The helpers that the design (CDesign, CBitmap) calls.
 
-internal static class SectionPoints { public static Vector2d[] DivideToArray(CSection section, int count) => section.GetDividePoints(count).ToArray(); }
-internal static class CirclePoints { public static Vector2d[] FlattenToArray(CCircle circle, int count) => circle.GetFlattenPoints(count).ToArray(); }
-internal static class ArcPoints { public static Vector2d[] FlattenToArray(Arc arc, int count) => arc.GetFlattenPoints(count).ToArray(); }
 internal static class PolygonTest { public static bool ContainsPoint(List<Vector2d> polygon, Vector2d point) => Geom2D.IsPointInPolygon(point, polygon.ToArray()); }
 /// <summary>Two chain ends may be joined when the gap between them crosses no chain.</summary>
 internal static class ChainEnds { public static bool CanJoin((int, bool) a, (int, bool) b, ref SegmentState state) => !IntersectsSegment(GetEdgeEndpoint(a, ref state).position, GetEdgeEndpoint(b, ref state).position, ref state); }
@@ -45,5 +42,3 @@ internal static class NeighbourTurn
         return state.Ranks[index] == state.Rank ? 0 : Math.Abs(state.Values[index]);
     }
 }
-internal static class TextPointSampler { public static IReadOnlyList<Vector2d> BoundsCorners(CText text) => text.GetBounds().Corners(); }
-internal static class SymbolPointSampler { public static IReadOnlyList<Vector2d> BoundsCorners(CSymbol symbol) => symbol.GetBounds().Corners(); }

@@ -301,9 +301,9 @@ namespace Zenretia.CAD.Models
         {
             return target switch
             {
-                CSection section => SectionPoints.DivideToArray(section, IntConstants.IntConstant(34)),
-                CCircle circle => CirclePoints.FlattenToArray(circle, IntConstants.IntConstant(69)),
-                Arc arc => ArcPoints.FlattenToArray(arc, IntConstants.IntConstant(24)),
+                CSection section => section.GetDividePoints(IntConstants.IntConstant(34)).ToArray(),
+                CCircle circle => circle.GetFlattenPoints(IntConstants.IntConstant(69)).ToArray(),
+                Arc arc => arc.GetFlattenPoints(IntConstants.IntConstant(24)).ToArray(),
                 _ => Array.Empty<Vector2d>()
             };
         }
@@ -338,8 +338,8 @@ namespace Zenretia.CAD.Models
         {
             return entity switch
             {
-                CText text => TextPointSampler.BoundsCorners(text),
-                CSymbol symbol => SymbolPointSampler.BoundsCorners(symbol),
+                CText text => text.GetBounds().Corners(),
+                CSymbol symbol => symbol.GetBounds().Corners(),
                 CBitmap bitmap => bitmap.BoundsPoints,
                 _ => new List<Vector2d>()
             };
