@@ -671,7 +671,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         try
         {
-            Logger.Info(ServerAddress, "");
+            Logger.Info("", "");
             var res = _service.User(new CommonReq { BackKey = ServerAddress }).Result;
             if (res != null && res.LicenseType != LicenseType.InvalideData && res.UserType != UserType.Invalid)
             {
@@ -691,7 +691,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         try
         {
-            Logger.Info($"{ServerAddress} {licenseID} {force}", "");
+            Logger.Info($"{licenseID} {force}", "");
             var req = new LicenseReq { BackKey = ServerAddress, LicenseID = licenseID, Force = force };
             var result = _service.License(req).Result.ErrorCode;
             if (result == ResultCode.InvalideData)
@@ -733,7 +733,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         IsConnection = true;
         try
         {
-            Logger.Info(Zenretia.Login.Properties.Resources.CheckLicenseCommand + ServerAddress, Zenretia.Login.Properties.Resources.Communication);
+            Logger.Info(Zenretia.Login.Properties.Resources.CheckLicenseCommand, Zenretia.Login.Properties.Resources.Communication);
             var res = _service.LicenseList(new CommonReq { BackKey = ServerAddress }).Result;
             if (res.Count == -1)
             {
@@ -782,7 +782,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             LoginRes res = ExecuteWithRetry(() => _service.Login(request).Result, username);
             if (res.ResultCode != ResultCode.InvalideData)
             {
-                Logger.Info($"{Zenretia.Login.Properties.Resources.LoginCommand}{res.ResultCode}{Zenretia.Login.Properties.Resources.UserStatus}{res.SessionID}", Zenretia.Login.Properties.Resources.Communication);
+                Logger.Info($"{Zenretia.Login.Properties.Resources.LoginCommand}{res.ResultCode}{Zenretia.Login.Properties.Resources.UserStatus}", Zenretia.Login.Properties.Resources.Communication);
                 return res;
             }
             Logger.Error($"{Zenretia.Login.Properties.Resources.LoginCommand}{ServerError.InvalidResponse}{Zenretia.Login.Properties.Resources.UserStatus}{res.ResultCode}", Zenretia.Login.Properties.Resources.Communication);
@@ -814,7 +814,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             var assembly = Assembly.GetEntryAssembly();
             string version = string.Concat(assembly?.GetName().Version!.ToString(), LoginData.ToString());
             Logger.Info($"{string.IsNullOrEmpty(sessionKey)}", "");
-            Logger.Debug($"{LoginData.MachineName} {sessionKey} {force} {version} {LoginData.MacAddress}", "");
+            Logger.Debug($"{LoginData.MachineName} {force} {version} {LoginData.MacAddress}", "");
             var request = new SessionLoginReq
             {
                 WebID = sessionKey,
@@ -828,7 +828,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
             LoginRes res = ExecuteWithRetry(() => _service.SessionLogin(request).Result, sessionKey);
             if (res.ResultCode != ResultCode.InvalideData)
             {
-                Logger.Info($"{res.ResultCode} {res.SessionID}", "");
+                Logger.Info($"{res.ResultCode}", "");
                 return res;
             }
             Logger.Error($"{ServerError.InvalidResponse} {res.ResultCode}", "");
@@ -870,7 +870,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         try
         {
-            Logger.Info("GetAddonHealth " + ServerAddress, Zenretia.Login.Properties.Resources.AdditionalFunction);
+            Logger.Info("GetAddonHealth", Zenretia.Login.Properties.Resources.AdditionalFunction);
             var res = _service.Health(new CommonReq { BackKey = ServerAddress }).Result;
             Logger.Info($"GetAddonHealth {res.IntValue}", Zenretia.Login.Properties.Resources.AdditionalFunction);
             return (Health)res.IntValue;
@@ -891,7 +891,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         {
             _licenseCheckRunning = false;
             if (string.IsNullOrEmpty(ServerAddress)) return;
-            Logger.Info("LogoutCommand " + ServerAddress, Zenretia.Login.Properties.Resources.Communication);
+            Logger.Info("LogoutCommand", Zenretia.Login.Properties.Resources.Communication);
             IntResult r = new IntResult();
             for (int i = 0; i < 5; i++)
             {
@@ -1032,7 +1032,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         try
         {
-            Logger.Info(string.Concat("UseAddon ", ServerAddress, ", addonType: ", addonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
+            Logger.Info(string.Concat("UseAddon", ", addonType: ", addonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
             var req = new UseAddonReq { BackKey = ServerAddress, AddonType = addonType, Force = force };
             var res = _service.UseAddon(req).Result;
             Logger.Info($"UseAddon {res.IntValue}", Zenretia.Login.Properties.Resources.AdditionalFunction);
@@ -1093,7 +1093,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         try
         {
-            Logger.Info(string.Concat("GetAddonHealthCheckCommand ", ServerAddress, ", addonType: ", AddonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
+            Logger.Info(string.Concat("GetAddonHealthCheckCommand", ", addonType: ", AddonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
             var req = new AddonCommonReq { BackKey = ServerAddress, AddonType = AddonType };
             var res = _service.HealthAddon(req).Result;
             Logger.Info($"GetAddonHealthCheckCommand {res.IntValue}", Zenretia.Login.Properties.Resources.AdditionalFunction);
@@ -1115,7 +1115,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         {
             AddonRunning = false;
             if (string.IsNullOrEmpty(AddonType)) return;
-            Logger.Info(string.Concat(Zenretia.Login.Properties.Resources.SendReleaseAddonCommand, ServerAddress, ", addonType: ", AddonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
+            Logger.Info(string.Concat(Zenretia.Login.Properties.Resources.SendReleaseAddonCommand, ", addonType: ", AddonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
 
             IntResult r = new IntResult();
             for (int i = 0; i < 5; i++)
@@ -1142,7 +1142,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         try
         {
-            Logger.Info(ServerAddress, "");
+            Logger.Info("", "");
             var res = _service.AddonList(new CommonReq { BackKey = ServerAddress }).Result;
             if (res.Count == -1)
             {
