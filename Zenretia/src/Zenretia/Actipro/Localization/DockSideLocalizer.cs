@@ -135,8 +135,6 @@ public static class DockSideLocalizer
 
     public static void Translate(string ietfLanguageTag)
     {
-        RetranslateDockSites();
-
         var uiCulture = System.Globalization.CultureInfo.CurrentUICulture;
 
         var resourceAssembly = typeof(ResourceMapLoader).Assembly;
@@ -160,6 +158,7 @@ public static class DockSideLocalizer
             }
         }
 
+        RetranslateDockSites();
         System.Windows.Input.CommandManager.InvalidateRequerySuggested();
     }
 
