@@ -10,6 +10,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using ActiproSoftware.Products.Shared;
+using ActiproSoftware.Windows.Controls;
 
 namespace Zenretia.Actipro.Localization
 {
@@ -40,7 +41,10 @@ namespace Zenretia.Actipro.Localization
             }
             foreach (var window in Application.Current.Windows)
             {
-                LocalizeButtons((DependencyObject)window);
+                foreach (var prompt in GetVisualDescendants<UserPromptControl>((DependencyObject)window))
+                {
+                    LocalizeButtons(prompt);
+                }
             }
         }
 
