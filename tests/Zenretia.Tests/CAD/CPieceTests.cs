@@ -112,4 +112,12 @@ public class CPieceTests
         Assert.Same(piece, stretched.Piece);
         Assert.Equal((100.0, 120.0), (Math.Round(stretched.GetBounds().MinX, 6), Math.Round(stretched.GetBounds().MaxX, 6)));
     }
+
+    // A piece's measurement reads as its description; the resource class reads the same texts.
+    [Fact]
+    public void AMeasurementReadsAsItsDescription()
+    {
+        Assert.Equal("Front total length", new CPOMItem(POMDataType.FrontTotalLength, 0).Description);
+        Assert.Equal("Dotted line", Zenretia.CAD.Models.Properties.Resources.Dotted_line);
+    }
 }
