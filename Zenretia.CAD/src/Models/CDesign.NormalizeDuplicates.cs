@@ -244,7 +244,7 @@ partial class CDesign {
 			// Very flat bounds are widened vertically so the image keeps a usable height.
 			if (bounds.Height < bounds.Width / 17.0) {
 				var inflate = bounds.Width / 17.0 / 17.0;
-				bounds = new BoundsD(bounds.Left, bounds.Top - inflate, bounds.Right, bounds.Top + inflate);
+				bounds = new BoundsD(bounds.Left, bounds.Top - inflate, bounds.Right, bounds.Bottom + inflate);
 			}
 
 			if (double.IsFinite(bounds.Width) && double.IsFinite(bounds.Height) && !(bounds.Width <= 0) && !(bounds.Height <= 0)) {

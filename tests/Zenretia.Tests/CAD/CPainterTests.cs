@@ -24,4 +24,17 @@ public class CPainterTests
         Assert.Equal(0, bitmap.GetPixel(1, 1).Alpha);
         Assert.Equal(0, bitmap.GetPixel(20, 15).Alpha);
     }
+
+    // A 1000 by 20 outline is flat: its preview widens it up and down, keeping its height, so the image is 4 pixels high.
+    [Fact]
+    public void AFlatDesignsPreviewKeepsItsHeight()
+    {
+        var outline = new CPath(CSegment.Create([new Vector2d(0, 0), new(1000, 0), new(1000, 20), new(0, 20), new(0, 0)]))
+        { Layer = new CLayer(SKColors.Black, SKColors.White) { Type = CLayerType.Boundary } };
+        _ = new CPiece(new CPieceData(), [outline]);
+
+        using var bitmap = new CDesign(new CStyleData(), [outline]).ScreenShot()!;
+
+        Assert.Equal((75, 4), (bitmap.Width, bitmap.Height));
+    }
 }
