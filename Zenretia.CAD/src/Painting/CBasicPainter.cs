@@ -21,7 +21,7 @@ namespace Zenretia.CAD.Painting
             var paint = new SKPaint();
             paint.Style = SKPaintStyle.Fill;
             paint.IsAntialias = true;
-            paint.Color = SKColors.Black;
+            paint.Color = _Paints.Background;
             _BackgroundPaint = paint;
         }
 

@@ -1,5 +1,6 @@
 using SkiaSharp;
 using Zenretia.CAD.Models;
+using Zenretia.CAD.Painting;
 using Zenretia.Numerics;
 
 namespace Zenretia.Tests.CAD;
@@ -36,5 +37,19 @@ public class CPainterTests
         using var bitmap = new CDesign(new CStyleData(), [outline]).ScreenShot()!;
 
         Assert.Equal((75, 4), (bitmap.Width, bitmap.Height));
+    }
+
+    // The basic painter's background is not the colour it strokes in.
+    [Fact]
+    public void TheBasicPainterStrokesAnEntityVisiblyOverItsBackground()
+    {
+        using var bitmap = new SKBitmap(20, 20);
+        using var canvas = new SKCanvas(bitmap);
+        var painter = new CBasicPainter();
+
+        painter.DrawBackground(canvas);
+        painter.DrawEntities(canvas, [CPath.CreateLine(new(0, 10.5), new(20, 10.5))]);
+
+        Assert.NotEqual(bitmap.GetPixel(10, 2), bitmap.GetPixel(10, 10));
     }
 }
