@@ -973,7 +973,7 @@ namespace Zenretia.CAD.Painting
 
       if (notch.IsCut)
       {
-        print = cache.StrokePaint(new SKColor(0x0FF_B_0_0));
+        print = cache.StrokePaint(new SKColor(0xFF_0F_FB_00));
       }
 
       var p = notch.Path;

@@ -52,4 +52,22 @@ public class CPainterTests
 
         Assert.NotEqual(bitmap.GetPixel(10, 2), bitmap.GetPixel(10, 10));
     }
+
+    // A cut notch on the outline is plotted in its own colour, not left out.
+    [Fact]
+    public void APlottedCutNotchIsDrawn()
+    {
+        var segment = CSegment.Create([new Vector2d(0, 0), new(100, 0), new(100, 100), new(0, 100), new(0, 0)]);
+        _ = new CPath(segment) { Layer = CLayerGroup.Instance.BoundaryLayer };
+        var notch = segment.Insert(new Vector2d(50, 0))!.ToNotch(CNotchType.I);
+        notch.IsCut = true;
+        using var bitmap = new SKBitmap(100, 40);
+        using var canvas = new SKCanvas(bitmap);
+        canvas.Clear();
+        canvas.Translate(0, 20);
+
+        new CPainter().DrawPlottingNotch(canvas, notch);
+
+        Assert.Contains(Enumerable.Range(0, 40), y => bitmap.GetPixel(50, y).Alpha > 0);
+    }
 }
