@@ -69,7 +69,7 @@ public abstract class CObject : NotifyBase {
     void Deselect() {
         if (jjh) {
             jjh = false;
-            OnPropertyChanged("IsVisibleParent");
+            OnPropertyChanged("IsSelected");
         }
 
         jji = false;
@@ -81,7 +81,7 @@ public abstract class CObject : NotifyBase {
         }
 
         jjh = true;
-        OnPropertyChanged("IsVisibleParent");
+        OnPropertyChanged("IsSelected");
     }
 
 

@@ -232,4 +232,21 @@ public class CPathTests
             Assert.False(NetTopologySuite.Algorithm.Orientation.IsCCW(aligned.Coordinates));
         }
     }
+
+    // Hiding or clearing a selected path, or selecting it again, reports its IsSelected change.
+    [Fact]
+    public void ASelectionChangeIsReportedAsIsSelected()
+    {
+        var path = Line();
+        var changes = new List<string?>();
+        path.IsSelected = true;
+        path.PropertyChanged += (_, e) => changes.Add(e.PropertyName);
+
+        path.IsVisible = false;
+        path.SelectAll();
+        path.ClearSelection();
+
+        Assert.Equal(3, changes.Count(n => n == nameof(CPath.IsSelected)));
+        Assert.False(path.IsSelected);
+    }
 }
