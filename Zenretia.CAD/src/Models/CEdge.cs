@@ -619,11 +619,8 @@ public class CEdge : CObject, IDirectionObject
     /// </summary>
     public CEdge? Tangent(double length, double size = 10d, bool isStart = true)
     {
-        var bezier = this.GetBezier()!;
-        var total = bezier.Length();
-        var position = this.GetPosition(length, isStart);
-        var dir = bezier.Derivative(length / total).Normalize() * size;
-        var end = position + dir;
+        var position = this.GetPosition(length, out var tangent, out _, out _, isStart);
+        var end = position + tangent * size;
         if (position is null || end is null)
         {
             return null;

@@ -71,4 +71,15 @@ public class CSegmentTests
     {
         Assert.Empty(((CObject)new CEdge(new Vector2d(0, 0), new Vector2d(10, 0))).TakeToSection());
     }
+
+    // The tangent at a length from a curved edge's end is taken where that length lies.
+    [Fact]
+    public void ACurvedEdgesTangentFromTheEndIsTakenThere()
+    {
+        var edge = new CEdge(new Vector2d(0, 0), new Vector2d(10, 10)) { Bezier = new(new(0, 0), new(10, 0), new(10, 0), new(10, 10)) };
+
+        var tangent = edge.Tangent(0d, 10d, false)!;
+
+        Assert.True((tangent.End!.Value - new Vector2d(10, 20)).Length < 1e-6);
+    }
 }
