@@ -292,7 +292,7 @@ namespace Zenretia.CAD.Models
 
                 if (segment.IsValid())
                 {
-                    segment.GetNearest(point, IndexConstants.DoubleConstant(18), out var nearestPoint, out _, out var nearestNormal, out _, out _, out _, out var nearestEdge);
+                    segment.GetNearest(point, IndexConstants.DoubleConstant(18), out var nearestPoint, out _, out var nearestNormal, out _, out var isStart, out _, out var nearestEdge);
                     if (!nearestPoint.HasValue || !nearestNormal.HasValue)
                     {
                         return null;
@@ -317,15 +317,15 @@ namespace Zenretia.CAD.Models
 
                         Vector2d? basePoint = null;
                         // Only the first and last edges of the segment give a base point, and each
-                        // uses its end away from the segment's boundary. A nearest edge in the
-                        // middle returns null.
-                        if (ReferenceEquals(nearestEdge, segment.StartEdge))
-                        {
-                            basePoint = edgeEnd.Position;
-                        }
-                        else if (ReferenceEquals(nearestEdge, segment.EndEdge))
+                        // uses its end on the segment's boundary, on the side the nearest point
+                        // lies. A nearest edge in the middle returns null.
+                        if (isStart && ReferenceEquals(nearestEdge, segment.StartEdge))
                         {
                             basePoint = edgeStart.Position;
+                        }
+                        else if (!isStart && ReferenceEquals(nearestEdge, segment.EndEdge))
+                        {
+                            basePoint = edgeEnd.Position;
                         }
                         if (!basePoint.HasValue)
                         {

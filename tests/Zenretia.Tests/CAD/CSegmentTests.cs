@@ -1,5 +1,6 @@
 using SkiaSharp;
 using Zenretia.CAD.Models;
+using Zenretia.Geometrics;
 using Zenretia.Numerics;
 
 namespace Zenretia.Tests.CAD;
@@ -81,5 +82,17 @@ public class CSegmentTests
         var tangent = edge.Tangent(0d, 10d, false)!;
 
         Assert.True((tangent.End!.Value - new Vector2d(10, 20)).Length < 1e-6);
+    }
+
+    // A point beyond a curved segment's start, off every normal, has its foot on the line the
+    // segment starts along.
+    [Fact]
+    public void APointBeyondACurvesStartDropsOntoItsStartTangent()
+    {
+        var segment = CSegment.Create([new CBezier(new(0, 0), new(10, 0), new(20, 0), new(20, 10)), new CBezier(new(20, 10), new(20, 20), new(30, 30), new(40, 30))], false);
+
+        var foot = segment.GetVerticalPoint(new Vector2d(-10, 5), out _);
+
+        Assert.True((foot!.Value - new Vector2d(-10, 0)).Length < 1e-6);
     }
 }
