@@ -87,7 +87,7 @@ namespace Zenretia.CAD.Models
                 }
                 else if (preservedPointLists.Count > 1)
                 {
-                    // A pair counts only if its midpoint equals one of the points from
+                    // A pair counts only if its midpoint lies inside the outline of the points from
                     // ToPoints(1.0). The longest such pair wins, and if none match, both points
                     // stay null.
                     double maxDist = 0.0;
@@ -95,7 +95,7 @@ namespace Zenretia.CAD.Models
                     foreach (var contour in preservedPointLists)
                     {
                         var midPoint = (contour[0] + contour[1]) * 0.5;
-                        if (ePoints.Contains(midPoint))
+                        if (ePoints.IsInside(midPoint))
                         {
                             var line = contour[1] - contour[0];
                             var dist = line.Length;

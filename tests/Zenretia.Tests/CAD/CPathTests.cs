@@ -131,6 +131,19 @@ public class CPathTests
         Assert.Equal(128, grain.Length, 6);
     }
 
+    // A grain across a shape the probe crosses four times runs through the middle of a span
+    // inside the shape.
+    [Fact]
+    public void AGrainAcrossAHollowShapeRunsThroughItsInside()
+    {
+        var shape = CPath.CreatePolyline([new(0, 0), new(100, 0), new(100, 100), new(0, 100), new(0, 70), new(80, 70), new(80, 30), new(0, 30)], true);
+
+        var grain = shape.CreateGrain()!;
+
+        var middle = (grain.Start!.Value + grain.End!.Value) * 0.5;
+        Assert.True(Near(middle, new(50, 15)) || Near(middle, new(50, 85)));
+    }
+
     // Two sections at right angles are fanned from their crossing in equal 30 degree steps, in
     // either order; the first sections of two separate closed paths are not duplicates.
     [Fact]
