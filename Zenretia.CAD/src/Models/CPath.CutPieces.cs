@@ -286,17 +286,9 @@ namespace Zenretia.CAD.Models
          // old end vertex.
          edge.NextVertex = v1;
 
-         // Control points already on the edge are kept; only missing ones are filled from the
-         // first half.
-         if (edge.PrevKnob == null)
-         {
-            edge.PrevKnob = new Knob(ab[0].p1);
-         }
-
-         if (edge.NextKnob == null)
-         {
-            edge.NextKnob = new Knob(ab[0].p2);
-         }
+         // The edge takes the first half's control points, replacing those of the whole curve.
+         edge.PrevKnob = new Knob(ab[0].p1);
+         edge.NextKnob = new Knob(ab[0].p2);
 
          CEdge cedge = new CEdge(v1, v3);
          cedge.PrevKnob = new Knob(ab[1].p1);

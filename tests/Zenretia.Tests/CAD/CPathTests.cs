@@ -144,6 +144,19 @@ public class CPathTests
         Assert.True(Near(middle, new(50, 15)) || Near(middle, new(50, 85)));
     }
 
+    // Cutting a curve keeps each piece on the curve, also where its ends are split off.
+    [Fact]
+    public void CutPiecesOfACurveStayOnIt()
+    {
+        var curve = new Zenretia.Geometrics.CBezier(new(0, 0), new(0, 100), new(100, 100), new(100, 0));
+        var path = new CPath(CSegment.Create([curve], false));
+
+        var pieces = path.CutAt([curve.Evaluate(0.5)]);
+
+        Assert.NotEmpty(pieces);
+        Assert.All(pieces.SelectMany(p => p.GetFlattenPoints()), p => Assert.True(Enumerable.Range(0, 1001).Min(i => (curve.Evaluate(i / 1000.0) - p).Length) < 0.5));
+    }
+
     // Two sections at right angles are fanned from their crossing in equal 30 degree steps, in
     // either order; the first sections of two separate closed paths are not duplicates.
     [Fact]
