@@ -217,9 +217,10 @@ public partial class CSegment : CObject, IDirectionObject
 
                 List<Vector2d> pts;
 
-                if (currentSegment.IsOpen())
+                if (currentSegment.IsLine)
                 {
-                    // Bridges and segments shorter than 4 are sampled from the curve itself.
+                    // Bridges and lines shorter than 4 keep only their own points; longer lines
+                    // get points along them. Other segments are flattened below.
                     if (reConnectSegments.Contains(currentSegment)
                         || (currentSegment.Length < 4))
                     {

@@ -95,4 +95,16 @@ public class CSegmentTests
 
         Assert.True((foot!.Value - new Vector2d(-10, 0)).Length < 1e-6);
     }
+
+    // Merging a curve and a line into one outline keeps the curve's shape.
+    [Fact]
+    public void AMergedCurveKeepsItsShape()
+    {
+        var curve = new CBezier(new(0, 0), new(0, 100), new(100, 100), new(100, 0));
+        var segments = new List<(bool, CSegment)> { (true, CSegment.Create([curve], false)), (true, CSegment.CreateLine(new(100, 0), new(200, 0))) };
+
+        var merged = CSegment.GetMergePath(segments);
+
+        Assert.True(merged.GetNearest(curve.Evaluate(0.5), 3.0));
+    }
 }
