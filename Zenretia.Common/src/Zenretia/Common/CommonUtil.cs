@@ -144,7 +144,7 @@ public static class CommonUtil
     }
 
     /// <summary>
-    /// Encrypt a byte array
+    /// Encrypt a byte array; the output starts with the random IV it was encrypted with
     /// </summary>
     /// <param name="plain"></param>
     /// <param name="key"></param>
@@ -157,24 +157,25 @@ public static class CommonUtil
         using var aes = NewAes(ref key);
         using var encryptor = aes.CreateEncryptor();
 
-        return FromCyptoTransform(encryptor, plain);
+        return [.. aes.IV, .. FromCyptoTransform(encryptor, plain)];
     }
 
     /// <summary>
-    /// Decrypt a byte array
+    /// Decrypt a byte array that starts with its IV
     /// </summary>
     /// <param name="cipher"></param>
     /// <param name="key"></param>
     /// <returns></returns>
     public static byte[] Decrypt(this byte[] cipher, byte[] key)
     {
-        if (cipher is null || cipher.Length == 0) return Array.Empty<byte>();
+        if (cipher is null || cipher.Length <= 16) return Array.Empty<byte>();
         if (key is null || key.Length == 0) return Array.Empty<byte>();
 
         using var aes = NewAes(ref key);
+        aes.IV = cipher[..16];
         using var decryptor = aes.CreateDecryptor();
 
-        return FromCyptoTransform(decryptor, cipher);
+        return FromCyptoTransform(decryptor, cipher[16..]);
     }
 
     // Private functions
@@ -198,7 +199,7 @@ public static class CommonUtil
     private static Aes NewAes(in byte[] key)
     {
         var keyData = SHA256.HashData(key);
-        var ivData = new byte[16];
+        var ivData = RandomNumberGenerator.GetBytes(16);
 
         var cipher = Aes.Create();
         cipher.Padding = PaddingMode.PKCS7;
