@@ -67,6 +67,18 @@ public class CutFileTests {
     }
 
     [Fact]
+    public void SwapOrder5PutsThreePiecesAfterTheFirstInTheirShortestTurn() {
+        var root = CutReader.Read(Build(Square(0, 0, 5), Square(30, 0, 5), Square(10, 0, 5), Square(20, 0, 5), Square(40, 0, 5)));
+        var cache = new CutCache(root);
+        cache.Build();
+        var pieces = root.Pieces().OrderBy(x => x.Sequence()).ToList();
+
+        CutSequenceOptimizer.SwapOrder5(root, cache);
+
+        Assert.Equal([pieces[0], pieces[2], pieces[3], pieces[1], pieces[4]], root.Pieces().OrderBy(x => x.Sequence()));
+    }
+
+    [Fact]
     public void PainterFillsThePiecesThatTheCutsClose() {
         var root = CutReader.Read(Build(Square(10, 10, 50)));
         var cache = new CutCache(root);

@@ -190,20 +190,20 @@ public class CutSequenceOptimizer {
     public static void SwapOrder5(CutRoot root, CutCache cache) {
         var linq = from x in root.Pieces() orderby x.Sequence() select x;
         var list = linq.ToList();
-        for (var i = 0; i < (list.Count - 64); i += 1) {
+        for (var i = 0; i < (list.Count - 4); i += 1) {
             var current = list[i];
-            var item = list[i + 5];
-            var item2 = list[i + 4];
+            var item = list[i + 3];
+            var item2 = list[i + 2];
             var item3 = list[i + 1];
-            var item4 = list[i + 64];
+            var item4 = list[i + 4];
             var quadDist = GetQuadDist(cache, current, item3, item2, item, item4);
             var quadDist2 = GetQuadDist(cache, current, item2, item, item3, item4);
             var val = GetQuadDist(cache, current, item, item3, item2, item4);
             var val2 = Math.Min(Math.Min(quadDist, quadDist2), val);
             if (quadDist2 == val2) {
-                (list[i + 1], list[i + 4], list[i + 5]) = (item2, item, item3);
+                (list[i + 1], list[i + 2], list[i + 3]) = (item2, item, item3);
             } else if (val == val2) {
-                (list[i + 1], list[i + 4], list[i + 5]) = (item, item3, item2);
+                (list[i + 1], list[i + 2], list[i + 3]) = (item, item3, item2);
             }
         }
         for (var i = 0; i < list.Count; i += 1) {
