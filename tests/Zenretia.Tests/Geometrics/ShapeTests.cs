@@ -54,6 +54,15 @@ public class ShapeTests
     }
 
     [Fact]
+    public void LinesCrossBeyondTheirEndsOnlyWhenNotClipped()
+    {
+        var line = (V(0, 0), V(1, 0));
+
+        Assert.Equal(V(5, 0), line.GetIntersection(V(5, -1), V(5, 1), false));
+        Assert.Null(line.GetIntersection(V(5, -1), V(5, 1), true));
+    }
+
+    [Fact]
     public void PolygonWithHoleBecomesAFilledSkiaPathAndBack()
     {
         var factory = new GeometryFactory();

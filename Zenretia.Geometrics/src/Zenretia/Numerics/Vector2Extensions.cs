@@ -933,9 +933,9 @@ public static class Vector2Extensions {
                 if (intersection.Value.IsInsideLine(line1.Item1, line1.Item2) &&
                     intersection.Value.IsInsideLine(start, end))
                     return intersection;
-            }
 
-            return null;
+                return null;
+            }
         }
 
         return intersection;
