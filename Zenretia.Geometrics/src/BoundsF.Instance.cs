@@ -130,6 +130,7 @@ namespace Zenretia.Geometrics
 
 		/// <summary>Returns the bounds, including the position passed to it.</summary>
 		public readonly BoundsF Union(float x, float y) =>
+				IsEmpty ? new BoundsF(x, y) :
 				new BoundsF(Math.Min(MinXValue, x),
 					Math.Min(MinYValue, y),
 					Math.Max(MaxXValue, x),

@@ -54,6 +54,15 @@ public class ShapeTests
     }
 
     [Fact]
+    public void BoundsGrownFromEmptyHoldOnlyTheirPoints()
+    {
+        var moved = BoundsF.Transform(BoundsF.Rect(0, 0, 1, 1), System.Numerics.Matrix3x2.CreateTranslation(5, 5));
+
+        Assert.Equal(BoundsF.Rect(5, 5, 1, 1), moved);
+        Assert.Equal(new BoundsF(-3, -4, -1, -2), BoundsF.Points([(-3f, -4f), (-1f, -2f)]));
+    }
+
+    [Fact]
     public void LinesCrossBeyondTheirEndsOnlyWhenNotClipped()
     {
         var line = (V(0, 0), V(1, 0));
