@@ -122,6 +122,7 @@ public struct BoundsI : IEquatable<BoundsI>
 
     public static BoundsI operator +(BoundsI a, (int x, int y) p)
     {
+        if (a.IsEmpty) return new BoundsI(p);
         return new BoundsI(
             Math.Min(a.MinX, p.x),
             Math.Min(a.MinY, p.y),
