@@ -8,9 +8,9 @@ namespace Zenretia.Geometrics
     {
         public static Polygon CreatePolygon(this IEnumerable<Vector2d> vectors)
         {
-            if(vectors == null ||  vectors.Count() < 5)
+            if(vectors == null ||  vectors.Count() < 4)
             {
-                throw new ArgumentException("Polygon requires at least 5 vectors (including the closing vector).");
+                throw new ArgumentException("Polygon requires at least 4 vectors (including the closing vector).");
             }
 
             if (vectors.First() != vectors.Last())

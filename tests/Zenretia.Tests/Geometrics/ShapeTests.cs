@@ -73,6 +73,12 @@ public class ShapeTests
     }
 
     [Fact]
+    public void ClosedTriangleBecomesAPolygon()
+    {
+        Assert.Equal(2, new[] { V(0, 0), V(2, 0), V(0, 2), V(0, 0) }.CreatePolygon().Area);
+    }
+
+    [Fact]
     public void PolygonWithHoleBecomesAFilledSkiaPathAndBack()
     {
         var factory = new GeometryFactory();
