@@ -10,6 +10,7 @@ public class UnitConvertTests
         var mm = "1.1/2".ToMM(DisplayUnit.inch_fraction);
 
         Assert.Equal(38.1, mm!.Value, 9);
+        Assert.Equal(-12.7, "-0.1/2".ToMM(DisplayUnit.inch_fraction)!.Value, 9);
         Assert.Equal("1.5", mm.Value.MMto(DisplayUnit.inch_decimal));
         Assert.Equal("1.1/2", mm.Value.MMto(DisplayUnit.inch_fraction));
         Assert.Equal("3.81", mm.Value.MMto(DisplayUnit.cm));

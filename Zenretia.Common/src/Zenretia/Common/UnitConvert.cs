@@ -253,7 +253,7 @@ public static class UnitConvert
           return null;
         }
 
-        fraction = dividend / divisor * Math.Sign(value);
+        fraction = dividend / divisor * (double.IsNegative(value) ? -1 : 1);
 
         return value + fraction;
     }
