@@ -121,7 +121,7 @@ public partial struct BoundsF
 				if (a.MaxXValue >= b.MaxXValue)
 					if (a.MinXValue <= b.MinXValue)
 						if (a.MaxYValue >= b.MaxYValue)
-							if (a.MinYValue < b.MinYValue)
+							if (a.MinYValue <= b.MinYValue)
 								return true;
 
 		return false;

@@ -64,6 +64,12 @@ public class ShapeTests
     }
 
     [Fact]
+    public void BoundsIncludeBoundsThatShareAnEdge()
+    {
+        Assert.True(BoundsF.TryInclude(BoundsF.Rect(0, 0, 4, 4), BoundsF.Rect(1, 0, 2, 2)));
+    }
+
+    [Fact]
     public void LinesCrossBeyondTheirEndsOnlyWhenNotClipped()
     {
         var line = (V(0, 0), V(1, 0));
