@@ -129,10 +129,5 @@ public partial struct BoundsF
 
 	/// <summary>Creates the minimum rect containing the bounds and the point.</summary>
 	public static BoundsF Union(BoundsF a, Vector2 b)
-		=> a.IsEmpty ? new BoundsF(b) :
-		   new BoundsF(Math.Min(a.MinXValue, b.X),
-					   Math.Min(a.MinYValue, b.Y),
-					   Math.Max(a.MaxXValue, b.X),
-					   Math.Max(a.MaxYValue, b.Y)
-					   );
+		=> a.Union(b);
 	}
