@@ -1032,7 +1032,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         try
         {
-            Logger.Info(string.Concat("UseAddon", ", addonType: ", addonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
+            Logger.Info(string.Concat("UseAddon, addonType: ", addonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
             var req = new UseAddonReq { BackKey = ServerAddress, AddonType = addonType, Force = force };
             var res = _service.UseAddon(req).Result;
             Logger.Info($"UseAddon {res.IntValue}", Zenretia.Login.Properties.Resources.AdditionalFunction);
@@ -1093,7 +1093,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
     {
         try
         {
-            Logger.Info(string.Concat("GetAddonHealthCheckCommand", ", addonType: ", AddonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
+            Logger.Info(string.Concat("GetAddonHealthCheckCommand, addonType: ", AddonType), Zenretia.Login.Properties.Resources.AdditionalFunction);
             var req = new AddonCommonReq { BackKey = ServerAddress, AddonType = AddonType };
             var res = _service.HealthAddon(req).Result;
             Logger.Info($"GetAddonHealthCheckCommand {res.IntValue}", Zenretia.Login.Properties.Resources.AdditionalFunction);
