@@ -13,6 +13,8 @@ public class AppUrlTests
         Assert.False(url.UseWebDownload);
         Assert.Equal("42", url.MdID);
         Assert.Equal("abc", url.SessionKey);
+        // as a browser hands the link over, with its scheme
+        Assert.Equal("abc", new AppUrl(["Zenretia.Nest.exe", "app://lg/mdid=42&ses=abc"]).SessionKey);
     }
 
     [Fact]

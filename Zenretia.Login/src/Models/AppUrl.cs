@@ -25,7 +25,7 @@ namespace Zenretia.Login.Models {
             if (!url.Contains("//"))
                 return;
 
-            url = url.Remove(0, "//".Length);
+            url = url.Remove(0, url.IndexOf("//") + "//".Length);
 
             // "//" 이 이후 결과를 '/'로 분리
             // [0] action
