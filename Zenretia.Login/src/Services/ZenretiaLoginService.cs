@@ -383,7 +383,7 @@ public partial class ZenretiaLoginService : ILoginService, ILicenseState
         if (NormalLogin)
         {
             ID = username;
-            var ids = History.ToList();
+            var ids = Enumerable.Reverse(History).ToList();
             ids.Remove(username);
             ids.Add(username);
             Password = password;
