@@ -33,18 +33,18 @@ namespace Zenretia.Login.Services
         static readonly IZenretiaRestService ApiChat = CreateApi(WriteTimeout);
 
 
-        public Task<VersionRes> Version(string ProgramType)
+        public async Task<VersionRes> Version(string ProgramType)
         {
             try
             {
-                return Api.Version(ProgramType);
+                return await Api.Version(ProgramType).ConfigureAwait(false);
             }
             catch
             {
                 System.Threading.Thread.Sleep(50);
                 try
                 {
-                    return Api.Version(ProgramType);
+                    return await Api.Version(ProgramType).ConfigureAwait(false);
                 }
                 catch
                 {
@@ -104,18 +104,18 @@ namespace Zenretia.Login.Services
                 }
             }
         }
-        public Task<IntResult> Logout([Body] CommonReq logout)
+        public async Task<IntResult> Logout([Body] CommonReq logout)
         {
             try
             {
-                return Api.Logout(logout);
+                return await Api.Logout(logout).ConfigureAwait(false);
             }
             catch
             {
                 System.Threading.Thread.Sleep(50);
                 try
                 {
-                    return Api.Logout(logout);
+                    return await Api.Logout(logout).ConfigureAwait(false);
                 }
                 catch
                 {
@@ -167,18 +167,18 @@ namespace Zenretia.Login.Services
             }
         }
 
-        public Task<IntResult> Agree([Body] AgreeReq agree)
+        public async Task<IntResult> Agree([Body] AgreeReq agree)
         {
             try
             {
-                return Api.Agree(agree);
+                return await Api.Agree(agree).ConfigureAwait(false);
             }
             catch
             {
                 System.Threading.Thread.Sleep(50);
                 try
                 {
-                    return Api.Agree(agree);
+                    return await Api.Agree(agree).ConfigureAwait(false);
                 }
                 catch
                 {
@@ -188,18 +188,18 @@ namespace Zenretia.Login.Services
             }
         }
 
-        public Task<ReadRes> Read(string Language)
+        public async Task<ReadRes> Read(string Language)
         {
             try
             {
-                return Api.Read(Language);
+                return await Api.Read(Language).ConfigureAwait(false);
             }
             catch
             {
                 System.Threading.Thread.Sleep(50);
                 try
                 {
-                    return Api.Read(Language);
+                    return await Api.Read(Language).ConfigureAwait(false);
                 }
                 catch
                 {
@@ -209,18 +209,18 @@ namespace Zenretia.Login.Services
             }
         }
 
-        public Task<DownloadRes> Download([Body] DownloadReq req)
+        public async Task<DownloadRes> Download([Body] DownloadReq req)
         {
             try
             {
-                return Api.Download(req);
+                return await Api.Download(req).ConfigureAwait(false);
             }
             catch
             {
                 System.Threading.Thread.Sleep(50);
                 try
                 {
-                    return Api.Download(req);
+                    return await Api.Download(req).ConfigureAwait(false);
                 }
                 catch
                 {
@@ -230,18 +230,18 @@ namespace Zenretia.Login.Services
             }
         }
 
-        public Task<IntResult> AddCount([Body] DownloadReq req)
+        public async Task<IntResult> AddCount([Body] DownloadReq req)
         {
             try
             {
-                return Api.AddCount(req);
+                return await Api.AddCount(req).ConfigureAwait(false);
             }
             catch
             {
                 System.Threading.Thread.Sleep(50);
                 try
                 {
-                    return Api.AddCount(req);
+                    return await Api.AddCount(req).ConfigureAwait(false);
                 }
                 catch
                 {
@@ -293,18 +293,18 @@ namespace Zenretia.Login.Services
             }
         }
 
-        public Task<IntResult> ReleaseAddon([Body] AddonCommonReq req)
+        public async Task<IntResult> ReleaseAddon([Body] AddonCommonReq req)
         {
             try
             {
-                return Api.ReleaseAddon(req);
+                return await Api.ReleaseAddon(req).ConfigureAwait(false);
             }
             catch
             {
                 System.Threading.Thread.Sleep(50);
                 try
                 {
-                    return Api.ReleaseAddon(req);
+                    return await Api.ReleaseAddon(req).ConfigureAwait(false);
                 }
                 catch
                 {
