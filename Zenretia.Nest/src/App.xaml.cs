@@ -325,7 +325,7 @@ namespace Zenretia.Nest
 
         private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            HandleException((Exception)e.ExceptionObject);
+            Dispatcher.Invoke(() => HandleException((Exception)e.ExceptionObject));
         }
 
         private void Observable_UnhandledException(Exception ex)
@@ -336,7 +336,7 @@ namespace Zenretia.Nest
         private void TaskScheduler_UnobservedTaskException(object? sender, UnobservedTaskExceptionEventArgs e)
         {
             e.SetObserved();
-            HandleException(e.Exception);
+            Dispatcher.Invoke(() => HandleException(e.Exception));
         }
 
         #endregion EventHandler
