@@ -75,7 +75,7 @@ public class AppSettings
                 WindowState = "Normal",
             };
             Nesting = new();
-            Workspace.Reset();
+            (Workspace ??= new()).Reset();
             Save();
             Debug.WriteLine("Reset completed", "Reset Settings");
         }
