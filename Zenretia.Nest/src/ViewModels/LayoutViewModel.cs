@@ -366,7 +366,7 @@ public partial class LayoutViewModel : PartArrangeViewModel
         double height = Math.Max(1.0, size.Height - 40.0);
         size = Canvas.ActualSize;
         double scale = Math.Min(size.Width / bounds.Width, height / bounds.Height);
-        Vector2d screenPos = new(20.0, canvasSize.Y);
+        Vector2d screenPos = new(20.0, canvasSize.Y / 2);
         Vector2d worldPos = new(0, center.Y);
 
         Canvas.Zoom.Update(worldPos, screenPos, scale);
