@@ -108,8 +108,8 @@ public partial class NestingViewModel : ReactiveObject
 
         var anchorX = m.M31 - center.X;
         var anchorY = m.M32 - center.Y;
-        var rotatedX = anchorX * sinTauRadian - anchorY * cosTauRadian;
-        var rotatedY = anchorX * cosTauRadian + anchorY * sinTauRadian;
+        var rotatedX = anchorX * cosTauRadian - anchorY * sinTauRadian;
+        var rotatedY = anchorX * sinTauRadian + anchorY * cosTauRadian;
         PartPlacementUpdater.nrx(new Vector2d(shiftX + margin + rotatedX - m2.M31, shiftY + margin + rotatedY - m2.M32), ref placement);
     }
 
