@@ -33,7 +33,6 @@ namespace Zenretia.Nest.ViewModels
          var closure = new MarkerClosure { Owner = this, Marker = marker };
          if (marker is null) throw new InvalidOperationException("현재 기준판이 없습니다.");
 
-         marker.NfpCachingWorker.Pause();
          CanvasView.Renderer.Invalidate();
 
          var parts = marker.Parts.Where(x => x.State != 0 && x.Outer.Count() > 2).ToList();
@@ -60,6 +59,7 @@ namespace Zenretia.Nest.ViewModels
          }
 
          if (cancellationSource is not null) throw new InvalidOperationException();
+         marker.NfpCachingWorker.Pause();
 
          Progress = 0;
 
