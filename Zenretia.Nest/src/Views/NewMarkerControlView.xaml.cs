@@ -46,7 +46,7 @@ namespace Zenretia.Nest.Views
             <DataTemplate 
             xmlns="http://schemas.microsoft.com/winfx/2006/xaml/presentation"
             xmlns:x="http://schemas.microsoft.com/winfx/2006/xaml"
-            xmlns:local="clr-namespace:Zenretia.Nest.ViewModels;assembly=Zenretia.Nest.ViewModels">
+            xmlns:local="clr-namespace:Zenretia.Nest.Views;assembly=Zenretia.Nest">
                 <local:MarkerEditView DataContext="{Binding {{bindingPath}}}"/>
             </DataTemplate>
             """;
