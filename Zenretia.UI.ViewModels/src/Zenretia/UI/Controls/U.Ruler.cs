@@ -190,8 +190,6 @@ public class Ruler : Control
             scale = inverseTransform!.Value.M22;
         }
 
-        var data = Ruler.RoundToNiceNumber(Math.Abs(scale), true);
-
         double unitFactor;
         switch (this.ScaleUnit)
         {
@@ -209,6 +207,8 @@ public class Ruler : Control
                 break;
         }
 
+        // major ticks about 100 screen pixels apart, on a round number of the scale unit
+        var data = Ruler.RoundToNiceNumber(Math.Abs(scale) * 100 / unitFactor, true);
         var ss = data.first * unitFactor;
         if (this.Orientation == Orientation.Horizontal)
         {
