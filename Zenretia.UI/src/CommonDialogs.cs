@@ -230,7 +230,7 @@ public static class CommonDialogs
         }
         return null;
     }
-    public static string? ImportDesignLibraryDialog()
+    public static string[]? ImportDesignLibraryDialog()
     {
         var dlg = new OpenFileDialog();
         dlg.Title = Strings.ImportDesignLibrary;
@@ -240,14 +240,14 @@ public static class CommonDialogs
         bool? result = dlg.ShowDialog(TopWindow);
         if (result == true)
         {
-            return dlg.FileName;
+            return dlg.FileNames;
         }
         else
         {
             return null;
         }
     }
-    public static string? ImportCurveRulerLibraryDialog()
+    public static string[]? ImportCurveRulerLibraryDialog()
     {
         var dlg = new OpenFileDialog();
         dlg.Title = Strings.ImportCurveRulerLibrary;
@@ -257,7 +257,7 @@ public static class CommonDialogs
         bool? result = dlg.ShowDialog(TopWindow);
         if (result == true)
         {
-            return dlg.FileName;
+            return dlg.FileNames;
         }
         else
         {
