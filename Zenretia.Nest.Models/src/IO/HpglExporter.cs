@@ -270,7 +270,7 @@ public partial class HpglExporter
             if (notch.Type == CNotchType.RightAngle)
             {
                 CPath first = new CLine(notch.Corners[0], notch.Corners[1]);
-                CPath middle = CPath.FromPoints(notch.Corners[1..^2]);
+                CPath middle = CPath.FromPoints(notch.Corners[1..^1]);
                 CPath last = new CLine(notch.Corners[^2], notch.Corners[^1]);
                 CPath joined = Utils.Join([first, middle, last], [], false).Simplify(5, 0.01);
                 segments.AddRange(joined.GetSegments());
