@@ -668,6 +668,7 @@ public partial class MkMarker : ReactiveObject {
 			masters.Add(p.Master);
 		}
 
+		InvalidateMeasure();
 		foreach (var master in masters) {
 			RebalancePlaceCounts(master);
 		}
