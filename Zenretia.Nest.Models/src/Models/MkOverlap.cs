@@ -28,7 +28,7 @@ public static class MkOverlap
         if (!IsFaster(a.PaddedBoundsTo(), b.PaddedBoundsTo())) return false;
         var apath = new Paths64 { a.ToPath64() };
         var bpath = new Paths64 { b.ToPath64() };
-        var splat = Clipper.Difference(apath, bpath, FillRule.NonZero);
+        var splat = Clipper.Intersect(apath, bpath, FillRule.NonZero);
         if (splat.Count == 0) return false;
         if (splat.Bounds().Area() <= 0) return false;
 
@@ -65,7 +65,7 @@ public static class MkOverlap
 
             var af = new Paths64 { subject.ToPath64() };
             var bf = new Paths64 { candidate.ToPath64() };
-            var p = Clipper.Difference(af, bf, FillRule.NonZero);
+            var p = Clipper.Intersect(af, bf, FillRule.NonZero);
             if (p.Count <= 0) continue;
             if (p.Bounds().Area() <= 0) continue;
 
