@@ -148,6 +148,8 @@ public class MkPlace : MkObject
             {
                 _angle = value;
                 this.InvalidateGeometry();
+                this.InvalidateOutOfMarker();
+                this.InvalidateOverlap();
             }
         }
     }
