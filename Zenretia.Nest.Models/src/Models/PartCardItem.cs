@@ -51,7 +51,7 @@ namespace Zenretia.Nest.Models
         public MkPart? HitTestSizeItem(Vector2d pos)
         {
             if (pos.Y < Bounds.Top) return null;
-            var i = (int)((pos.Y - Y - MiniatureHeight) / SizeItemHeight);
+            var i = (int)Math.Floor((pos.Y - Y - MiniatureHeight) / SizeItemHeight);
             if (i < 0)
                 return null;
             if (i > SizeItems.Length - 1)
