@@ -253,11 +253,10 @@ public class SwarmNestingSolver : SwarmNestingSolverBase
         if (_SwarmHandle == IntPtr.Zero)
         {
             ChangeState(CurState);
-            ChangeState(SwarmSolverStates.Initialized);
             return false;
         }
 
-        ChangeState(CurState);
+        ChangeState(SwarmSolverStates.Initialized);
         if (!IsTerminating)
             return true;
 

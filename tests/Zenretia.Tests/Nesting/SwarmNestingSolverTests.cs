@@ -66,6 +66,7 @@ public class SwarmNestingSolverTests
         var tooWide = Clipper2Lib.Clipper.MakePath([0.0, 0, 150, 0, 150, 120, 0, 120]);
 
         Assert.Equal((false, string.Empty), provider.Init(id, InputJson([.. NestingPieces.Pieces, tooWide])));
+        Assert.NotEqual(SwarmSolverStates.Initialized, provider.GetSolverState(id));
         var (code, message) = provider.GetLastError(id);
         Assert.NotEqual(0, code);
         Assert.Contains("item 4 is wider than the strip", message);
