@@ -4,7 +4,7 @@ public static class StreamExtention
 {
     public static byte[]? Peek(this Stream stream, int len)
     {
-        if (stream.Length < len)
+        if (stream.Length - stream.Position < len)
         {
             return null;
         }
