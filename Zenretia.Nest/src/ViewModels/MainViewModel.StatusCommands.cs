@@ -39,7 +39,7 @@ public partial class MainViewModel : ReactiveObject, IDisposable
 
         StatusBar.Marker = marker;
 
-        PlaceCount = marker.PlaceSelection.Count();
+        PlaceCount = marker?.PlaceSelection.Count() ?? 0;
 
         StatusBar.HasSizeBundle = marker?.SizeBundle?.Items?.Count > 0;
 
