@@ -382,7 +382,7 @@ public partial class StackViewModel : PartArrangeViewModel
 
     private void OnMarkerChanged(MkMarker _)
     {
-        UpdateMeasure();
+        InvalidateMeasure();
     }
 
     private CanvasViewModel CreateCanvas()
