@@ -105,8 +105,8 @@ namespace Zenretia.Nest.ViewModels
                 }
                 else
                 {
-                    sizeIndex = group.Select(q => sizes.IndexOf(q.PieceData.Size)).OrderBy(q => Math.Abs(q - sizeIndex)).First();
-                    var first = group.ToList()[sizeIndex];
+                    var nearest = group.Select(q => sizes.IndexOf(q.PieceData.Size)).OrderBy(q => Math.Abs(q - sizeIndex)).First();
+                    var first = group.First(q => sizes.IndexOf(q.PieceData.Size) == nearest);
                     first.PieceData.PieceName = CDesign.GetNextPieceName(pieceList, first.PieceData.PieceName + "" + first.PieceData.Size + "");
                     first.PieceData.Size = size;
                     var missing = sizes.Where(s => !group.Any(q => q.PieceData.Size == s));
