@@ -55,7 +55,7 @@ public class Stacker(List<MkPart> parts)
     }
 
     var arr = set.BestStack(false);
-    arr.PushRight(GroupSpacing * 12.mm());
+    arr.PushRight(GroupSpacing);
     arr.Add();
   }
 
