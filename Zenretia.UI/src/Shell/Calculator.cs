@@ -113,7 +113,7 @@ namespace Zenretia.UI.Shell
                 {
                     UseShellExecute = true,
                     FileName = folderPath,
-                    Verb = "runas" // 관리자권한 요청
+                    Verb = "open" // 탐색기로 열기
                 };
 
                 Process.Start(processInfo);
