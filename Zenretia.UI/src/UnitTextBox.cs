@@ -416,9 +416,9 @@ public class UnitTextBox : TextBox, ICommandSource
 
         double? oldValue = Value;
 
-        var a = DecimalPlaces <= 0 ? "" : $".{new string('#', DecimalPlaces)}";
+        var a = DecimalPlaces <= 0 ? "" : $"(\\.\\d{{0,{DecimalPlaces}}})?";
         const double min = 1.0;
-        var b = oldValue >= min && IsPositiveOnly ? "" : "-";
+        var b = oldValue >= min && IsPositiveOnly ? "" : "-?";
 
         return Regex.IsMatch(input, $"{b}\\d*{a}");
     }
