@@ -51,7 +51,7 @@ public static class Extensions
         var destRatio = outer.Width / inner.Width;
         var outerCenter = outer.Center();
 
-        if (destRatio > ((double)outer.Height / (double)inner.Height))
+        if (destRatio < ((double)outer.Height / (double)inner.Height))
         {
             var ratio = (double)outer.Width / inner.Width;
 
