@@ -30,7 +30,7 @@ public static class Media3DExtensions
     return rect.SizeX * rect.SizeY * rect.SizeZ;
   }
 
-  public static void Inflate(this Rect3D rect, double dx, double dy, double dz)
+  public static void Inflate(this ref Rect3D rect, double dx, double dy, double dz)
   {
     if (!rect.IsEmpty) {
       rect.X = rect.X - dx;
