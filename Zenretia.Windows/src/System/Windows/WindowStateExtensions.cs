@@ -10,7 +10,7 @@ public static class WindowStateExtensions
         var rect = new Rect(window.Left, window.Top, window.Width, window.Height);
         if (!rect.IsEmpty)
         {
-            properties.Append(rect.ToString());
+            properties.Append(rect.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
         if (window.WindowState == WindowState.Maximized)
         {
