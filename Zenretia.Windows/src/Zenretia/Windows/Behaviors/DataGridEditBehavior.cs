@@ -138,7 +138,7 @@ public class DataGridEditBehavior : Behavior<DataGrid>
 	{
 		if (FindType == null) { return; }
 		// AssociatedObjectをDataGridにキャストできないならキャンセル
-		if (sender is not ThemedDataGrid thisDataGrid) { return; }
+		if (AssociatedObject is not ThemedDataGrid thisDataGrid) { return; }
 
 		DataGridCellInfo cellInfo = thisDataGrid.CurrentCell;
 
