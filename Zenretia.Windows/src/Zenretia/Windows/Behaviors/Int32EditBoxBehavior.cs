@@ -42,7 +42,7 @@ namespace Zenretia.Windows.Behaviors
                 {
                     if(IsPositiveOnly == false)
                     {
-                        e.Handled = true;
+                        e.Handled = false;
                         return;
                     }
                 }
