@@ -13,7 +13,7 @@ public class ListViewBehavior : Behavior<ListView>
     {
         base.OnAttached();
 
-        if (VirtualizingPanel.GetIsVirtualizing(AssociatedObject)) return;
+        if (!VirtualizingPanel.GetIsVirtualizing(AssociatedObject)) return;
 
         AssociatedObject.SelectionChanged += OnSelectionChanged;
         AssociatedObject.MouseMove += OnMouseMove;
