@@ -13,7 +13,7 @@ namespace Zenretia.Windows.Behaviors;
 public class RibbonBehavior : Behavior<Ribbon>
 {
     public static readonly DependencyProperty IsLockProperty =
-        DependencyProperty.Register(null!, typeof(bool), typeof(RibbonBehavior), new PropertyMetadata(false));
+        DependencyProperty.Register("IsLock", typeof(bool), typeof(RibbonBehavior), new PropertyMetadata(false));
 
     public static readonly DependencyProperty SelectedTabProperty =
         DependencyProperty.Register(nameof(SelectedTab),
