@@ -68,9 +68,9 @@ public static class ApplicationExtensions
         sb.AppendLine(exception.StackTrace);
 
         if (application.MainWindow is not null)
-            return;
-
-        sb.ToString().ToConsole();
+            MessageBox.Show(application.MainWindow, sb.ToString(), "Error");
+        else
+            sb.ToString().ToConsole();
 
         await Task.CompletedTask;
     }
