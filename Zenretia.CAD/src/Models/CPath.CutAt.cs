@@ -96,11 +96,11 @@ namespace Zenretia.CAD.Models
 			if (IsGeometricEmpty || Segments.Count == 0 || positions.Count == 0) { return []; }
 
 			// Reversed before edges are read, so edge order, lengths and pieces follow the
-			// reversed direction.
+			// reversed direction; the path is turned back before each return.
 			Reverse();
 
 			List<CEdge> edges = AllEdges.ToList();
-			if (edges.Count == 0) { return []; }
+			if (edges.Count == 0) { Reverse(); return []; }
 
 			// Prefix sums of edge lengths. Edges of length 3 and 4 give [0, 3, 7], so lengths[i]
 			// is the arc length where edge i starts.
@@ -111,7 +111,7 @@ namespace Zenretia.CAD.Models
 			}
 
 			double totalLength = lengths[lengths.Length - 1];
-			if (totalLength <= IndexConstants.DoubleConstant(2)) { return []; }
+			if (totalLength <= IndexConstants.DoubleConstant(2)) { Reverse(); return []; }
 
 			bool wrap = this.IsClosed;
 			var anchors = new List<CrossingPoint>();
@@ -122,7 +122,7 @@ namespace Zenretia.CAD.Models
 			}
 
 			NormalizeCrossings(anchors, totalLength, wrap);
-			if (anchors.Count == 0) { return []; }
+			if (anchors.Count == 0) { Reverse(); return []; }
 
 			List<CurveSegment> ordered = BuildSegments(edges, lengths, anchors, wrap);
 
@@ -133,7 +133,7 @@ namespace Zenretia.CAD.Models
 			{
 				int start = ordered.FindIndex(DelegateCache.Instance.IsSampleActive) + 1;
 
-				if (start <= 0) return [];
+				if (start <= 0) { Reverse(); return []; }
 
 				start %= ordered.Count;
 				var rotated = new List<CurveSegment>();
@@ -143,7 +143,9 @@ namespace Zenretia.CAD.Models
 				ordered = rotated;
 			}
 
-			return BuildSubPaths(edges, lengths, ordered, shapeTolerance);
+			var pieces = BuildSubPaths(edges, lengths, ordered, shapeTolerance);
+			Reverse();
+			return pieces;
 		}
 
 		/// <summary>

@@ -144,7 +144,8 @@ public class CPathTests
         Assert.True(Near(middle, new(50, 15)) || Near(middle, new(50, 85)));
     }
 
-    // Cutting a curve keeps each piece on the curve, also where its ends are split off.
+    // Cutting a curve keeps each piece on the curve, also where its ends are split off, and
+    // leaves the path in its own direction.
     [Fact]
     public void CutPiecesOfACurveStayOnIt()
     {
@@ -154,6 +155,7 @@ public class CPathTests
         var pieces = path.CutAt([curve.Evaluate(0.5)]);
 
         Assert.NotEmpty(pieces);
+        Assert.True(Near(path.Start!.Value, new(0, 0)));
         Assert.All(pieces.SelectMany(p => p.GetFlattenPoints()), p => Assert.True(Enumerable.Range(0, 1001).Min(i => (curve.Evaluate(i / 1000.0) - p).Length) < 0.5));
     }
 
