@@ -175,7 +175,7 @@ public partial class CSegment : CObject, IDirectionObject, ISegmentSelect, ITran
     {
         get
         {
-            return this.Edges.Count > 1 && !this.IsPoint && !this.IsLine;
+            return this.Edges.Count > 0 && !this.IsPoint && !this.IsLine;
         }
     }
     [System.ComponentModel.Category("Attribute")]

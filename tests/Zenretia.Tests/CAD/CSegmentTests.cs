@@ -27,7 +27,8 @@ public class CSegmentTests
         Assert.Equal(-90, notch.Angle, 6);
     }
 
-    // A polyline divides through its beziers; the pieces meet at the cut and keep its length.
+    // A polyline divides through its beziers; the pieces meet at the cut and keep its length. A
+    // single curve divides as a curve.
     [Fact]
     public void ADividedPolylineKeepsItsLength()
     {
@@ -40,6 +41,9 @@ public class CSegmentTests
         Assert.Equal([12.0, 58.0], pieces.Select(p => Math.Round(p.Length, 6)));
         Assert.True((pieces[0].End!.Value - cut).Length < 1e-6);
         Assert.True((pieces[1].Start!.Value - cut).Length < 1e-6);
+
+        var curve = new CBezier(new(0, 0), new(0, 100), new(100, 100), new(100, 0));
+        Assert.Equal(2, CSegment.Create([curve], false).Divide(curve.Evaluate(0.5)).Count);
     }
 
     // Two segments that already meet cross at their shared joint.
