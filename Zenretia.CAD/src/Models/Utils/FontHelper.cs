@@ -64,7 +64,7 @@ namespace Zenretia.CAD.Models.Utils {
         }
 
         private static SKPath MultiLineText2Path(SKFont skFont, SKPaint skFontPaint, string text, bool rightSideUp) {
-            string[] lines = text.Replace("<br>", "\n").Replace('\r', '\n').Split('\n', StringSplitOptions.None);
+            string[] lines = text.Replace("<br>", "\n").Replace("\r\n", "\n").Replace('\r', '\n').Split('\n', StringSplitOptions.None);
             if (lines.Length == 1) {
                 return SingleLineText2Path(skFont, skFontPaint, lines[0], rightSideUp);
             }
