@@ -85,8 +85,8 @@ namespace Zenretia.CAD.Painting
 
         public void DrawStrokeArc(SKCanvas canvas, Arc arc, SKPaint paint)
         {
-            var rect = arc.Bounds.ToSKRect();
-            canvas.DrawArc(rect, (float)arc.StartAngle, (float)arc.EndAngle, false, paint);
+            var rect = arc.Oval().ToSKRect();
+            canvas.DrawArc(rect, (float)arc.StartAngle, (float)arc.SweepAngle, false, paint);
         }
 
         public void DrawStrokeText(SKCanvas canvas, CText text, SKPaint paint)

@@ -39,7 +39,8 @@ public class CPainterTests
         Assert.Equal((75, 4), (bitmap.Width, bitmap.Height));
     }
 
-    // The basic painter's background is not the colour it strokes in.
+    // The basic painter's background is not the colour it strokes in; an arc is stroked on its
+    // circle, from its start angle over its sweep.
     [Fact]
     public void TheBasicPainterStrokesAnEntityVisiblyOverItsBackground()
     {
@@ -51,6 +52,11 @@ public class CPainterTests
         painter.DrawEntities(canvas, [CPath.CreateLine(new(0, 10.5), new(20, 10.5))]);
 
         Assert.NotEqual(bitmap.GetPixel(10, 2), bitmap.GetPixel(10, 10));
+
+        painter.DrawBackground(canvas);
+        painter.DrawEntities(canvas, [new Arc { Center = new(10, 10), Radius = 8, IsCCW = true, StartAngle = 90, EndAngle = 180 }]);
+
+        Assert.NotEqual(bitmap.GetPixel(10, 2), bitmap.GetPixel(4, 15));
     }
 
     // A cut notch on the outline is plotted in its own colour, not left out.
