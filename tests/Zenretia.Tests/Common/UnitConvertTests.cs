@@ -26,6 +26,15 @@ public class UnitConvertTests
         Assert.Equal("123.46mm", 123.456.ToUnitString(DisplayUnit.mm));
     }
 
+    // An area in square millimetres shows in the square of the chosen unit.
+    [Fact]
+    public void AreaShowsInTheSquareOfItsUnit()
+    {
+        Assert.Equal("1m²", 1_000_000.0.ToSquaredString(DisplayUnit.m));
+        Assert.Equal("1yd²", 836_127.36.ToSquaredString(DisplayUnit.yd));
+        Assert.Equal("1ift²", 645.16.ToSquaredString(DisplayUnit.inch_decimal));
+    }
+
     [Fact]
     public void EmptyEntryGivesNoLength()
     {

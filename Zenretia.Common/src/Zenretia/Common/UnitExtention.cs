@@ -62,13 +62,13 @@ public static class UnitExtention
     {
         unit ??= DisplayUnit.mm;
 
-        // Convert double value by upm to corresponding square unit.
+        // Divided once here by the unit in millimetres and once more when shown, giving the square unit.
         var formattedValue = unit switch
         {
             DisplayUnit.cm => value / 10.0,
-            DisplayUnit.inch_decimal or DisplayUnit.inch_fraction => value / (12.0 * 12.0),
-            DisplayUnit.yd => value / (3.0 * 3.0),
-            DisplayUnit.m => value / 2.0,
+            DisplayUnit.inch_decimal or DisplayUnit.inch_fraction => value / 25.4,
+            DisplayUnit.yd => value / 914.4,
+            DisplayUnit.m => value / 1000.0,
             _ => value,
         };
 
