@@ -298,7 +298,7 @@ public class CutBuilder
     {
         CBezier cb = new CBezier(new(X, Y), new(firstX, firstY), new(secondX, secondY), new(thirdX, thirdY));
         int d = 8;
-        for (int i = 1; i < d; i++)
+        for (int i = 1; i <= d; i++)
         {
             double t = i / (double)d;
             var mp = cb.CalculatePoint(t);
