@@ -44,6 +44,7 @@ public class CutFileTests {
         File.Delete(path);
 
         Assert.Equal(text, Write(doc.Root));
+        Assert.Equal(text, Write(CutReader.Read(text.TrimEnd('\n'))));
         Assert.Equal(2, doc.Root.Pieces().Count());
         Assert.Equal("7", doc.Root.GetIdentifier());
         Assert.Same(CutUnits.G71, doc.Root.GetUnit());

@@ -76,6 +76,7 @@ public class CutReader
             yield return x.Substring(start, i - start - 1);
             start = i;
         }
+        if (start < x.Length) yield return x.Substring(start);
     }
 
     static IEnumerable<CutCmd> ParseCommands(IList<string> source)
