@@ -80,6 +80,18 @@ public class CutFileTests {
     }
 
     [Fact]
+    public void SwapOrder4KeepsATurnThatNoNeighbourSwapShortens() {
+        var root = CutReader.Read(Build(Square(0, 0, 5), Square(200, 0, 5), Square(200, 100, 5), Square(100, 100, 5), Square(100, 0, 5), Square(50, 50, 5)));
+        var cache = new CutCache(root);
+        cache.Build();
+        var pieces = root.Pieces().OrderBy(x => x.Sequence()).ToList();
+
+        CutSequenceOptimizer.SwapOrder4(root, cache);
+
+        Assert.Equal(pieces, root.Pieces().OrderBy(x => x.Sequence()));
+    }
+
+    [Fact]
     public void PainterFillsThePiecesThatTheCutsClose() {
         var root = CutReader.Read(Build(Square(10, 10, 50)));
         var cache = new CutCache(root);

@@ -171,16 +171,16 @@ public class CutSequenceOptimizer {
     public static void SwapOrder4(CutRoot root, CutCache cache) {
         var linq = from x in root.Pieces() orderby x.Sequence() select x;
         var list = linq.ToList();
-        for (var i = 0; i < (list.Count - 5); i += 1) {
+        for (var i = 0; i < (list.Count - 3); i += 1) {
             var current = list[i];
-            var item = list[i + 4];
-            var item2 = list[i + 5];
+            var item = list[i + 2];
+            var item2 = list[i + 3];
             var triDist = GetTriDist(cache, current, list[i + 1], item, item2);
             var triDist2 = GetTriDist(cache, current, item, list[i + 1], item2);
             if ((triDist > triDist2) == false) {
                 continue;
             }
-            (list[i + 1], list[i + 4]) = (item, list[i + 1]);
+            (list[i + 1], list[i + 2]) = (item, list[i + 1]);
         }
         for (var i = 0; i < list.Count; i += 1) {
             list[i].SetSequence(i + 1);
