@@ -15,7 +15,7 @@ public struct BoundsI : IEquatable<BoundsI>
     
     public static readonly BoundsI Empty = CreateEmpty();
     
-    public readonly bool IsEmpty => this.minX == 0 && this.minY == 0 && this.maxX == 0 && this.maxY == 0;
+    public readonly bool IsEmpty => this.minX > this.maxX || this.minY > this.maxY;
 
     private static BoundsI CreateEmpty()
     {
@@ -26,10 +26,10 @@ public struct BoundsI : IEquatable<BoundsI>
 
     private void Init()
     {
-        this.minX = 0;
-        this.minY = 0;
-        this.maxX = 0;
-        this.maxY = 0;
+        this.minX = int.MaxValue;
+        this.minY = int.MaxValue;
+        this.maxX = int.MinValue;
+        this.maxY = int.MinValue;
     }
 
     public BoundsI(int x, int y) {

@@ -61,6 +61,7 @@ public class ShapeTests
         Assert.Equal(BoundsF.Rect(5, 5, 1, 1), moved);
         Assert.Equal(new BoundsF(-3, -4, -1, -2), BoundsF.Points([(-3f, -4f), (-1f, -2f)]));
         Assert.Equal(new BoundsI(3, 4, 5, 6), BoundsI.Empty + (3, 4) + (5, 6));
+        Assert.Equal(new BoundsI(0, 0, 5, 6), new BoundsI(0, 0) + (5, 6));
     }
 
     [Fact]
