@@ -10,9 +10,8 @@ using Zenretia.Geometrics;
 using Zenretia.Numerics;
 using static Zenretia.CAD.Models.CPath;
 
-// The helpers that the design (CDesign, CBitmap) calls.
+// The helpers that the design (CDesign) and the seam values (CPath) call.
 
-internal static class PolygonTest { public static bool ContainsPoint(List<Vector2d> polygon, Vector2d point) => Geom2D.IsPointInPolygon(point, polygon.ToArray()); }
 /// <summary>Two chain ends may be joined when the gap between them crosses no chain.</summary>
 internal static class ChainEnds { public static bool CanJoin((int, bool) a, (int, bool) b, ref SegmentState state) => !IntersectsSegment(GetEdgeEndpoint(a, ref state).position, GetEdgeEndpoint(b, ref state).position, ref state); }
 internal static class SkiaHelper

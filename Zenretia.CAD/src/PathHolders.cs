@@ -14,9 +14,6 @@ internal static class Trigonometry
     public static double calculateHighAccuracyCurveLength(Vector2d p0, Vector2d p1, Vector2d p2, Vector2d p3) => new CBezier(p0, p1, p2, p3).Length();
 }
 
-// The seam values along the outline (CPath.UpdateSeamValue and TrimCorners).
-internal static class SeamOverlap { public static (double item1, double item2, bool item3)? ComputeRange(CPath path, CSection section, CPath seamPath) => path.ComputeOverlapRange(section, seamPath); }
-
 internal static class Vertex
 {
     /// <summary>A vertex a point; a closed list ends on its first vertex again.</summary>
@@ -157,9 +154,6 @@ public static class PointPathExtensions
     }
 
     public static IEnumerable<CPosition> GetPositions(this IEnumerable<CPath> paths) => paths.SelectMany(p => p.GetPositions());
-
-    /// <summary>The chains the paths join into, each with the direction of its pieces and whether it closes (CPath.GetGroup).</summary>
-    public static List<Tuple<List<CPath>, List<bool>, bool>> Connect(this List<CPath> paths) => CPath.GetGroup(paths);
 }
 
 /// <summary>The paths the segments chain into (CSegment.GetPath).</summary>

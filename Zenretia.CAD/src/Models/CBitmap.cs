@@ -445,7 +445,7 @@ namespace Zenretia.CAD.Models
         public override bool IsInside(Vector2d v)
         {
             // Tested against the rotated four-corner outline, not the axis-aligned bounds.
-            return PolygonTest.ContainsPoint(BoundsPoints, v);
+            return BoundsPoints.ContainsPoint(v);
         }
 
         /// <summary>

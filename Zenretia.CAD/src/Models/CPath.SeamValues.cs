@@ -29,7 +29,7 @@ public partial class CPath : CCurve, IDirectionObject
         var flag = false;
         for (int i = 0; i < this.Sections.Count; i++)
         {
-            js[i] = SeamOverlap.ComputeRange(this, this.Sections[i], seamPath);
+            js[i] = this.ComputeOverlapRange(this.Sections[i], seamPath);
             if (js[i].HasValue)
                 flag = true;
         }
@@ -341,7 +341,7 @@ public partial class CPath : CCurve, IDirectionObject
                 var cvertex2 = csection.Edges[csection.Edges.Count - 1].NextVertex;
                 if (cvertex != null && cvertex2 != null)
                 {
-                    var js2 = SeamOverlap.ComputeRange(this, csection, cpath);
+                    (double item1, double item2, bool item3)? js2 = this.ComputeOverlapRange(csection, cpath);
                     array[i] = js2;
                     if (js2.HasValue && seamValue != null)
                     {
