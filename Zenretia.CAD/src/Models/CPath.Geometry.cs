@@ -35,9 +35,8 @@ public partial class CPath : CCurve, IDirectionObject
 			// The start point and direction are worked out on every read, as an edit that keeps the
 			// edge count can move them; the edge count is kept for EdgeCount. Refresh runs first so
 			// the count reflects current state.
-			cachedBounds = GetFirstDirectionVector( );
 			cachedEdgeCount = Edges( ).Count( );
-			return cachedBounds;
+			return GetFirstDirectionVector( );
 		}
 	}
 		

@@ -56,7 +56,6 @@ public partial class CPath
     /// <summary>Drops what was derived from the geometry, so it is computed again when next read.</summary>
     public void Invalidate()
     {
-        cachedBounds = null;
         cachedEdgeCount = null;
         isCCW = null;
         base.InvalidateGeometry();

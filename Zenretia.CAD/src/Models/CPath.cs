@@ -238,7 +238,6 @@ public partial class CPath : CCurve, IDirectionObject
     private int geometryRevision = 0;
     private bool geometryPending = false;
     private bool ensuringGeometry = false;
-    private (Vector2d, Vector2d)? cachedBounds;
     private int? cachedEdgeCount;
 
     #region Derivative Geometry
