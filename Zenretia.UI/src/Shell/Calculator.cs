@@ -90,7 +90,7 @@ namespace Zenretia.UI.Shell
                     {
                         UseShellExecute = true,
                         FileName = filePath,
-                        Verb = "runas" // 관리자권한 요청
+                        Verb = "open" // 연결된 프로그램으로 열기
                     };
 
                     Process.Start(processInfo);
