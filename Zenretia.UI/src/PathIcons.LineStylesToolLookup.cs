@@ -104,7 +104,7 @@ namespace Zenretia.UI {
 			geometry.Transform = transform;
 			pathString = geometry.GetFlattenedPathGeometry().ToString(CultureInfo.InvariantCulture);
 			pathString = PathIcons.NumberRegex.Replace(pathString, PathIcons.NumberRewriter.Instance.RewriteNumber);
-			return $"M{pathString}";
+			return pathString;
 		}
 
 		public static ImageSource TakeToImage(ToolIconType? toolName) {
