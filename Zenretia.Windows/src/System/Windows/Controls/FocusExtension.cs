@@ -48,7 +48,7 @@ namespace System.Windows.Controls
         {
             if (d is FrameworkElement fe)
             {
-                if (e.NewValue == null)
+                if (e.OldValue == null)
                 {
                     fe.GotFocus += OnGotFocus;
                     fe.LostFocus += OnLostFocus;
