@@ -34,7 +34,8 @@ public static class BitmapSourceExtensions
       BmpBitmapEncoder enc = new BmpBitmapEncoder();
       enc.Frames.Add(BitmapFrame.Create(source));
       enc.Save(outStream);
-      System.Drawing.Bitmap bitmap = new(outStream);
+      using var streamBitmap = new System.Drawing.Bitmap(outStream);
+      System.Drawing.Bitmap bitmap = new(streamBitmap);
       outStream.Close();
       return bitmap;
     }
