@@ -140,13 +140,9 @@ public class SelectionBehavior : Behavior<Selector>
         public void Synchronize()
         {
             this.AttachSource(this.masterList);
+            this.SyncLists(this.masterList, this.targetList, this.Convert);
 
-            if (this.AreListsSynchornized())
-            {
-                this.SyncLists(this.masterList, this.targetList, this.Convert);
-                this.AttachSource(this.targetList);
-            }
-            else
+            if (!this.AreListsSynchornized())
             {
                 this.SyncLists(this.targetList, this.masterList, this.ConvertBack);
             }
