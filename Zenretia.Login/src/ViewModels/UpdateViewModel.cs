@@ -113,6 +113,7 @@ namespace Zenretia.Login.ViewModels
             catch
             {
                 Msg = "다운로드 과정에 문제가 발생하였습니다.";
+                if (!cancellationToken.IsCancellationRequested) MessageBox.Show(window, Msg, Title);
                 Exit();
             }
             finally
