@@ -11,7 +11,7 @@ namespace Zenretia.CAD.Models
             _group = group;
             foreach (var layer in group.Layers.Except(_visibleLayerTypes.Select(_ => group[_])))
             {
-                _status.Add(layer.Type, layer);
+                _status.Add(layer.Type, new CLayer(layer));
             }
         }
 
