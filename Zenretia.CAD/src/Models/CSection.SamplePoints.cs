@@ -28,9 +28,9 @@ namespace Zenretia.CAD.Models
             if (Length < IndexConstants.DoubleConstant(2) || divides < 1)
                 yield break;
 
-            // A closed outline yields only one point: the first edge's start, or the last edge's
+            // A single point yields only itself: the first edge's start, or the last edge's
             // end when that start is null.
-            if (IsClosed)
+            if (IsPoint)
             {
                 var start = Edges[0].Start;
 
@@ -83,7 +83,7 @@ namespace Zenretia.CAD.Models
         /// </summary>
         public IEnumerable<Vector2d> GetPoints(int divides, int offset)
         {
-            if (IsClosed)
+            if (IsPoint)
             {
                 var start = Edges[0].Start;
 
