@@ -46,7 +46,7 @@ namespace Zenretia.CAD.Models.Utils {
             skFontPaint.Style = SKPaintStyle.Fill;
             skFontPaint.Color = SKColors.DarkBlue;
             skFontPaint.IsAntialias = true;
-            float strokeWidth = 4;
+            float strokeWidth = 1;
             double _verticalScale = 0.96;
             SKPath skPath = MultiLineText2Path(skFont, skFontPaint, text, true);
             var skPathBound = skPath.Bounds;
