@@ -77,6 +77,8 @@ public class ShapeTests
 
         Assert.Equal(V(5, 0), line.GetIntersection(V(5, -1), V(5, 1), false));
         Assert.Null(line.GetIntersection(V(5, -1), V(5, 1), true));
+        // lying on one line, two segments meet only where they overlap, upright ones too
+        Assert.Null((V(0, 0), V(0, 1)).GetIntersection(V(0, 2), V(0, 3), false));
     }
 
     [Fact]

@@ -903,13 +903,15 @@ public static class Vector2Extensions {
 
         var divisor = (line1.Item2 - line1.Item1).CCW(end - start);
         if (double.Abs(divisor) < 1e-10) {
-            if (line1.Item1.X > line1.Item2.X) (line1.Item2, line1.Item1) = (line1.Item1, line1.Item2);
-            if (start.X > end.X) (start, end) = (end, start);
+            // parallel lines are ordered and compared along X, or along Y when they are vertical
+            Func<Vector2d, double> at = line1.Item1.X == line1.Item2.X ? v => v.Y : v => v.X;
+            if (at(line1.Item1) > at(line1.Item2)) (line1.Item2, line1.Item1) = (line1.Item1, line1.Item2);
+            if (at(start) > at(end)) (start, end) = (end, start);
 
-            if ((line1.Item2 - line1.Item1).CCW(start - line1.Item1) != 0 || line1.Item2.X < start.X || end.X < line1.Item1.X)
+            if ((line1.Item2 - line1.Item1).CCW(start - line1.Item1) != 0 || at(line1.Item2) < at(start) || at(end) < at(line1.Item1))
                 return null;
 
-            return line1.Item1.X < start.X ? start : line1.Item1;
+            return at(line1.Item1) < at(start) ? start : line1.Item1;
         }
 
         if (line1.Item1.IsEqual(start) || line1.Item1.IsEqual(end))
