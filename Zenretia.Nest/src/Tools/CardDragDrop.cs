@@ -60,7 +60,7 @@ namespace Zenretia.Nest.Tools
         {
             PlaceDrop = null;
             Card.RemovePlace = null;
-            Main.CurrentWork.Layout.Canvas.Invalidate();
+            Main.CurrentWork.Layout?.Canvas.Invalidate();
         }
 
         void IDragDropHandler.Drop(object sender, DragEventArgs e)
@@ -76,7 +76,7 @@ namespace Zenretia.Nest.Tools
                 }
             }
 
-            Main.CurrentWork.Layout.Canvas.Invalidate();
+            Main.CurrentWork.Layout?.Canvas.Invalidate();
         }
     }
 }
