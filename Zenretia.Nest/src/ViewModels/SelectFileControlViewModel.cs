@@ -54,7 +54,11 @@ namespace Zenretia.Nest.ViewModels
             CDesign design;
             try
             {
-                if (CDesign.Load(filepath) is not CDesign cdesign) throw new Exception();
+                if (CDesign.Load(filepath) is not CDesign cdesign)
+                {
+                    MessageBox.Show(string.Concat(Resources.Strings.OpenFileError, "\n", filepath), Resources.Strings.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 design = cdesign;
             }
             catch (Zenretia.Nest.IO.IncompatibleProjectFileVersionException)
