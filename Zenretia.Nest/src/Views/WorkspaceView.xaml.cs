@@ -40,9 +40,9 @@ public partial class WorkspaceView : UserControl
         var cardHeight = viewModel.Card.Items.Max(c => c.Bounds.Height) +
             cardView.toolBar.Height;
         var splitterHeight = splitter.Height;
-        var mainPanelHeight = ActualHeight - cardHeight - splitterHeight;
 
         cardHeight = Math.Min(cardHeight, ActualHeight - SystemParameters.IconHeight * 2);
+        var mainPanelHeight = ActualHeight - cardHeight - splitterHeight;
 
         LayoutRow.Height = new GridLength(mainPanelHeight / (cardHeight + mainPanelHeight), GridUnitType.Star);
         CardRow.Height = new GridLength(cardHeight / (cardHeight + mainPanelHeight), GridUnitType.Star);
