@@ -42,7 +42,7 @@ namespace Zenretia.Nest.Models
 		{
 			var matrix = SKMatrix.Identity;
 			matrix = matrix.PostConcat(SKMatrix.CreateScale((float)Height, (float)Height));
-			matrix = matrix.PostConcat(SKMatrix.CreateScale((float)WidthFactor, (float)WidthFactor));
+			matrix = matrix.PostConcat(SKMatrix.CreateScale((float)WidthFactor, 1));
 			matrix = matrix.PostConcat(SKMatrix.CreateScale(DataTables.GetFloat(3), DataTables.GetFloat(19)));
 			matrix = matrix.PostConcat(SKMatrix.CreateRotationDegrees((float)Angle));
 			matrix = matrix.PostConcat(SKMatrix.CreateTranslation((float)X, (float)Y));
