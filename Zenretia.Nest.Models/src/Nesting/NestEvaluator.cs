@@ -90,7 +90,7 @@ namespace Zenretia.Nest.Nesting
                     }
                 }
                 double freeArea = Math.Abs(Clipper.Area(free));
-                return (hullArea - freeArea) / (hullArea - shapeArea);
+                return hullArea > shapeArea ? (hullArea - freeArea) / (hullArea - shapeArea) : 0;
             }
         }
     }
