@@ -49,8 +49,8 @@ namespace Zenretia.Nest.IO
             {
                 foreach (KeyValuePair<MkPart, MkPart> link in ReadPartLinks(subElement))
                 {
-                    link.Key.IsSubPart = true;
-                    parts.Add(link.Key);
+                    link.Value.IsSubPart = true;
+                    parts.Add(link.Value);
                 }
             }
 

@@ -1,4 +1,6 @@
 using System.IO.Compression;
+using System.Text;
+using System.Text.Json.Nodes;
 using Clipper2Lib;
 using SkiaSharp;
 using Zenretia.CAD.Models;
@@ -95,6 +97,27 @@ public class MarkerFileTests
         using (var archive = ZipFile.OpenRead(path))
             Assert.Throws<IncompatibleProjectFileVersionException>(() => MkMarker.FromArchive(archive));
         File.Delete(path);
+    }
+
+    // A body that links a sub part (here a copy of the part) to its parent: the child is read as the sub part, the parent stays as it is.
+    [Fact]
+    public void ASubPartLinkReadsItsChildAsTheSubPart()
+    {
+        var size = new MkSize("M", true);
+        var marker = Markers.Create(200, 400, Markers.Bundle((size, 1)), Markers.Part(size, new MkPieceShape(100, 40), "back"));
+        var body = new MemoryStream();
+        using (var writer = new NestJsonWriter(body))
+            writer.Write(marker);
+        var root = JsonNode.Parse(body.ToArray())!.AsObject();
+        var parent = root["single_parts"]![0]!;
+        var child = parent.DeepClone();
+        child["id"] = 1000;
+        root["sub_parts"] = new JsonArray(new JsonObject { ["parent"] = new JsonObject { ["index"] = parent["id"]!.GetValue<int>() }, ["child"] = child });
+
+        var parts = new NestJsonReader(Encoding.UTF8.GetBytes(root.ToJsonString())).Read().Parts;
+
+        Assert.Equal(2, parts.Distinct().Count());
+        Assert.Equal([false, true], parts.Select(p => p.IsSubPart));
     }
 
     static string Summary(MkSizeBundle bundle) =>
